@@ -1,0 +1,146 @@
+using System;
+using System.IO;
+using System.Net;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
+using Newtonsoft.Json;
+
+namespace Elvobex.Http
+{
+    public class NFHttpListener : INFHttpListener
+    {
+        public event MessageHandler MessageReceived;
+        /// <summary>
+        /// Static, so one Stop signals this event for every instance in the process, and it is
+        /// never reset.
+        /// </summary>
+        private static readonly ManualResetEvent _shutDownEvent = new ManualResetEvent(false);
+        private readonly HttpListener _Listener;
+        private bool _shuttingDown;
+
+        public NFHttpListener(int port)
+        {
+            _Listener = new HttpListener();
+            _Listener.Prefixes.Add($"http://localhost:{port}/");
+        }
+
+        public void StartListen()
+        {
+            _Listener.Start();
+            // The accept loop runs on its own task so StartListen returns at once.
+            new TaskFactory().StartNew(() => { Listen(); });
+        }
+
+        private void Listen()
+        {
+            while (!_shuttingDown)
+            {
+                try
+                {
+                    var result = _Listener.BeginGetContext(ListenerCallback, _Listener);
+                    // Waits for either a request or shutdown; without the wait the loop would keep
+                    // calling BeginGetContext.
+                    WaitHandle.WaitAny(new[] { _shutDownEvent, result.AsyncWaitHandle });
+                }
+                catch (Exception ex)
+                {
+                    Console.WriteLine(ex);
+                    // Any failure starting an accept ends the loop instead of retrying.
+                    _shuttingDown = true;
+                }
+            }
+            Console.WriteLine("Exiting Listen");
+        }
+
+        public void Stop()
+        {
+            // Clearing handlers first makes requests still in flight answer 501 rather than call a
+            // detached handler.
+            MessageReceived = null;
+            _shuttingDown = true;
+            _shutDownEvent.Set();
+            _Listener.Stop();
+        }
+
+        private void HandlePost(HttpListenerContext context, HttpListenerRequest request, HttpListenerResponse response)
+        {
+            if (MessageReceived == null)
+            {
+                response.StatusCode = (int)HttpStatusCode.NotImplemented;
+                response.StatusDescription = "Call registered but no response handled";
+                return;
+            }
+            var jsonString = string.Empty;
+            using (var br = new StreamReader(request.InputStream)) jsonString = br.ReadToEnd();
+            // An empty or whitespace body reaches the handler as a null MessageObject.
+            var _m = string.IsNullOrWhiteSpace(jsonString) ? null : JsonConvert.DeserializeObject(jsonString);
+            var args = new MessageHandlerArgs(request.Url.AbsolutePath, _m);
+            MessageReceived.Invoke(this, args);
+            if (args.ResponseObject == null)
+            {
+                response.StatusCode = (int)HttpStatusCode.NotImplemented;
+                response.StatusDescription = "Call registered but no response handled";
+                return;
+            }
+            // Headers are sent on the first write, so the status set after it may not reach the
+            // client.
+            var _js = JsonConvert.SerializeObject(args.ResponseObject);
+            var buffer = Encoding.UTF8.GetBytes(_js);
+            response.ContentLength64 = buffer.Length;
+            var _output = response.OutputStream;
+            _output.Write(buffer, 0, buffer.Length);
+            _output.Close();
+            response.StatusDescription = "Ok";
+            response.StatusCode = (int)HttpStatusCode.OK;
+        }
+
+        public void ListenerCallback(IAsyncResult result)
+        {
+            try
+            {
+                var listener = (HttpListener)result.AsyncState;
+                // Throws once the listener is stopped; the catches below keep that from escaping
+                // the callback thread.
+                var context = listener.EndGetContext(result);
+                var request = context.Request;
+                var response = context.Response;
+                Console.WriteLine($"Processing {request.HttpMethod} {request.Url}");
+                switch (request.HttpMethod.ToUpper())
+                {
+                    case "GET":
+                        HandleGet(context, request, response);
+                        break;
+                    case "POST":
+                        HandlePost(context, request, response);
+                        break;
+                    default:
+                        response.StatusCode = (int)HttpStatusCode.InternalServerError;
+                        // Only pauses when a debugger is attached; the client otherwise gets 500.
+                        System.Diagnostics.Debugger.Break();
+                        break;
+                }
+
+                response.Close();
+            }
+            catch(HttpListenerException ex)
+            {
+                Console.WriteLine(ex);
+            }
+            catch (Exception ex)
+            {
+                Console.WriteLine(ex);
+            }
+        }
+        private void HandleGet(HttpListenerContext context, HttpListenerRequest request, HttpListenerResponse response)
+        {
+            var buffer = Encoding.UTF8.GetBytes("ELVOBEX HTTP Server");
+            response.ContentLength64 = buffer.Length;
+            var _output = response.OutputStream;
+            _output.Write(buffer, 0, buffer.Length);
+            _output.Close();
+            response.StatusCode = (int)HttpStatusCode.OK;
+            response.Close();
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Elvobex.Presentation.WPF.Shell
+{
+
+    public interface INFSettingsViewerView : INFSettingsGroupView
+    {
+
+        INFSettingsViewerViewModel ViewModel { get; }
+    }
+}

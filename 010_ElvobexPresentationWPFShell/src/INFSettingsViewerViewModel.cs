@@ -1,0 +1,9 @@
+namespace Elvobex.Presentation.WPF.Shell
+{
+
+    public interface INFSettingsViewerViewModel : INFSettingsGroupViewModel
+    {
+
+        INFSettingsViewerView View { get; set; }
+    }
+}

@@ -1,0 +1,240 @@
+using System;
+using System.Windows.Input;
+using Microsoft.Practices.Prism.Commands;
+using Elvobex.Presentation.WPF.Infrastructure;
+using Elvobex.Tools;
+using Elvobex.Tools.Logging;
+using Elvobex.Presentation.WPF.Controls;
+using System.Windows.Controls;
+using Elvobex.Presentation.WPF.Module.EMail.Properties;
+
+namespace Elvobex.Presentation.WPF.Shell
+{
+	/// <summary>
+	/// Settings page view model that shows the three global shortcuts as "modifier + key" text and
+	/// writes the edited modifiers and key codes back to application settings.
+	/// </summary>
+	public sealed class NFSettingsGlobalShortcutsViewModel : NFViewModel, INFSettingsGlobalShortcutsViewModel, INFSettingsGroupViewModel
+	{
+		#region Methods
+
+		// Public Methods
+
+		public string GetShortcutText(bool Alt, bool Control, bool Shift, string Key)
+		{
+			string AltPrex = "";
+			string ControlPrex = "";
+			string ShiftPrex = "";
+			if (Alt) AltPrex = "ALT + ";
+			if (Control) ControlPrex = "CTRL + ";
+			if (Shift) ShiftPrex = "SHIFT + ";
+			// Prefixes always come in the order ALT, CTRL, SHIFT regardless of which were set;
+			// Control and Shift with key "A" gives "CTRL + SHIFT + A", and no modifiers gives just
+			// the key name.
+			return AltPrex + ControlPrex + ShiftPrex + Key;
+		}
+
+		public override void GetSettings()
+		{
+			// The stored key is an int cast to System.Windows.Input.Key, so the text shows the
+			// enum name (for example "F5"); an int with no named member prints as its number
+			// instead.
+			this.ShortcutAttachmentBox = this.GetShortcutText(Settings.Default.KeyboardAttachmentBoxAlt, Settings.Default.KeyboardAttachmentBoxControl, Settings.Default.KeyboardAttachmentBoxShift, ((Key)Settings.Default.KeyboardAttachmentBoxKey).ToString());
+			this.ShortcutToList = this.GetShortcutText(Settings.Default.KeyboardToListAlt, Settings.Default.KeyboardToListControl, Settings.Default.KeyboardToListShift, ((Key)Settings.Default.KeyboardToListKey).ToString());
+			this.ShortcutToStructure = this.GetShortcutText(Settings.Default.KeyboardToStructureAlt, Settings.Default.KeyboardToStructureControl, Settings.Default.KeyboardToStructureShift, ((Key)Settings.Default.KeyboardToStructureKey).ToString());
+			// Watermarks wrap the built text in parentheses, for example "(CTRL + A)", and must
+			// follow the three shortcut assignments above so they pick up the freshly built
+			// strings.
+			this.WatermarkAttachmentBox = "(" + this.ShortcutAttachmentBox + ")";
+			this.WatermarkToList = "(" + this.ShortcutToList + ")";
+			this.WatermarkToStructure = "(" + this.ShortcutToStructure + ")";
+			// The raw modifier flags and key codes are loaded here separately from the display
+			// strings; SaveSettings writes only these raw values, not the display text.
+			this.AttachmentBoxControlKey = base.GetValue<bool>(Settings.Default, "KeyboardAttachmentBoxControl");
+			this.AttachmentBoxShiftKey = base.GetValue<bool>(Settings.Default, "KeyboardAttachmentBoxShift");
+			this.AttachmentBoxAltKey = base.GetValue<bool>(Settings.Default, "KeyboardAttachmentBoxAlt");
+			this.AttachmentBoxKey = base.GetValue<int>(Settings.Default, "KeyboardAttachmentBoxKey");
+			this.ToListControlKey = base.GetValue<bool>(Settings.Default, "KeyboardToListControl");
+			this.ToListShiftKey = base.GetValue<bool>(Settings.Default, "KeyboardToListShift");
+			this.ToListAltKey = base.GetValue<bool>(Settings.Default, "KeyboardToListAlt");
+			this.ToListKey = base.GetValue<int>(Settings.Default, "KeyboardToListKey");
+			this.ToStructureControlKey = base.GetValue<bool>(Settings.Default, "KeyboardToStructureControl");
+			this.ToStructureShiftKey = base.GetValue<bool>(Settings.Default, "KeyboardToStructureShift");
+			this.ToStructureAltKey = base.GetValue<bool>(Settings.Default, "KeyboardToStructureAlt");
+			this.ToStructureKey = base.GetValue<int>(Settings.Default, "KeyboardToStructureKey"); ;
+		}
+		public void GotFocus()
+		{
+		}
+
+		public void Initialize()
+		{
+			// Watermarks are cleared first, and GetSettings then fills them in again from the
+			// stored shortcuts.
+			this.WatermarkAttachmentBox = "";
+			this.WatermarkToList = "";
+			this.WatermarkToStructure = "";
+			this.GetSettings();
+		}
+
+		/// <summary>
+		/// Writes all twelve values before a single Save call, so the three shortcuts are persisted
+		/// together as one write.
+		/// </summary>
+		public override void SaveSettings()
+		{
+			Settings.Default.KeyboardAttachmentBoxControl = this.AttachmentBoxControlKey;
+			Settings.Default.KeyboardAttachmentBoxShift = this.AttachmentBoxShiftKey;
+			Settings.Default.KeyboardAttachmentBoxAlt = this.AttachmentBoxAltKey;
+			Settings.Default.KeyboardAttachmentBoxKey = this.AttachmentBoxKey;
+			Settings.Default.KeyboardToListControl = this.ToListControlKey;
+			Settings.Default.KeyboardToListShift = this.ToListShiftKey;
+			Settings.Default.KeyboardToListAlt = this.ToListAltKey;
+			Settings.Default.KeyboardToListKey = this.ToListKey;
+			Settings.Default.KeyboardToStructureControl = this.ToStructureControlKey;
+			Settings.Default.KeyboardToStructureShift = this.ToStructureShiftKey;
+			Settings.Default.KeyboardToStructureAlt = this.ToStructureAltKey;
+			Settings.Default.KeyboardToStructureKey =this.ToStructureKey;
+			// Save persists the user-scoped application settings, so the shortcuts survive a
+			// restart.
+			Settings.Default.Save();
+		}
+
+		public override string ToString()
+		{
+			// The page title is a resource lookup, so the list of settings groups shows localized
+			// text.
+			return this.GetText("GlobalShortcuts_Title_Text");
+		}
+
+		public override void UpdateCommandStates()
+		{
+		}
+
+		// Private Methods
+
+		private bool CanChangeAttachmentBox()
+		{
+			return true;
+		}
+
+		private bool CanChangeToList()
+		{
+			return true;
+		}
+
+		private bool CanChangeToStructure()
+		{
+			return true;
+		}
+
+		private bool CanRemoveAll()
+		{
+			return true;
+		}
+
+		private bool CanReset()
+		{
+			return true;
+		}
+
+		private void OnChangeAttachmentBox()
+		{
+		}
+
+		private void OnChangeToList()
+		{
+		}
+
+		private void OnChangeToStructure()
+		{
+		}
+
+		private void OnRemoveAll()
+		{
+		}
+
+		private void OnReset()
+		{
+		}
+
+		protected override void Dispose(bool disposing)
+		{
+			// Exceptions from disposal are logged and swallowed so closing the settings page never
+			// throws.
+			try
+			{
+				if (disposing == true)
+				{
+				}
+				base.Dispose(disposing);
+			}
+			catch (Exception ex)
+			{
+				NFLog.LogException(ex);
+			}
+		}
+
+		// Properties
+
+		public INFSettingsGlobalShortcutsView View { get; set; }
+
+		public string Title { get; set; }
+
+		public bool PressKeyMode { get; set; }
+
+		public bool PressKeyForAttachmentBox { get; set; }
+
+		public bool PressKeyForToList { get; set; }
+
+		public bool PressKeyForToStructure { get; set; }
+
+		public string ShortcutAttachmentBox { get; set; }
+
+		public string ShortcutToList { get; set; }
+
+		public string ShortcutToStructure { get; set; }
+
+		public string WatermarkAttachmentBox { get; set; }
+
+		public string WatermarkToList { get; set; }
+
+		public string WatermarkToStructure { get; set; }
+
+		public ICommand ChangeAttachmentBoxCommand { get; private set; }
+
+		public ICommand ChangeToListCommand { get; private set; }
+
+		public ICommand ChangeToStructureCommand { get; private set; }
+
+		public bool AttachmentBoxControlKey { get; set; }
+
+		public bool AttachmentBoxShiftKey { get; set; }
+
+		public bool AttachmentBoxAltKey { get; set; }
+
+		public int AttachmentBoxKey { get; set; }
+
+		public bool ToListControlKey{ get; set; }
+
+		public bool ToListShiftKey { get; set; }
+
+		public bool ToListAltKey { get; set; }
+
+		public int ToListKey { get; set; }
+
+		public bool ToStructureControlKey { get; set; }
+
+		public bool ToStructureShiftKey { get; set; }
+
+		public bool ToStructureAltKey { get; set; }
+
+		public int ToStructureKey { get; set; }
+
+		public ICommand RemoveAllCommand { get; private set; }
+
+		public ICommand ResetCommand { get; private set; }
+
+		#endregion Methods 
+	}
+}

@@ -1,0 +1,96 @@
+using System.Windows;
+using System.ComponentModel.Composition;
+using System.Windows.Controls;
+using Elvobex.Tools;
+
+
+namespace Elvobex.Presentation.WPF.Shell
+{
+    [Export("NFSettingsView")]
+    [PartCreationPolicy(CreationPolicy.Shared)]
+    [System.Reflection.Obfuscation(Exclude = true, ApplyToMembers = true)]
+    public partial class NFSettingsView : NFDialogUserControl,
+                                          INFConcreteDialogUserControl,
+                                          INFSettingsView
+    {
+        /// <summary>
+        /// MEF exports this view as a shared part, so every import receives the same instance and
+        /// state carries over between openings.
+        /// </summary>
+        public NFSettingsView()
+        {
+            // Builds the XAML tree and hooks up the Loaded and Unloaded handlers. Named children
+            // are null until this runs.
+            InitializeComponent();
+        }
+
+        #region Methods
+
+        private void NFDialogUserControl_Loaded(object sender, RoutedEventArgs e)
+        {
+        }
+
+        private void NFDialogUserControl_Unloaded(object sender, RoutedEventArgs e)
+        {
+        }
+
+        public void Close()
+        {
+            
+        }
+
+        public void Refresh()
+        {
+        }
+
+        #endregion
+
+        #region Properties
+
+        /// <summary>
+        /// MEF sets this after the constructor has run, so it is still null inside the constructor
+        /// and must not be read there.
+        /// </summary>
+        [Import]
+        public NFSettingsViewModel ViewModel
+        {
+            get;
+            set;
+        }
+
+        /// <summary>
+        /// Only this class can assign the localizer, and nothing shown assigns it, so callers must
+        /// allow for null.
+        /// </summary>
+        public INFStringLocalizer Localizer
+        {
+            get;
+            private set;
+        }
+
+        public System.Windows.Window ParentWindow
+        {
+            get;
+            set;
+        }
+
+        #endregion
+
+        #region INFConcreteDialogUserControl
+
+        public string Title
+        {
+            get { return null; }
+            set { }
+        }
+
+        public string HelpContext
+        {
+            get { return null; }
+            set { }
+        }
+
+        #endregion
+
+    }
+}

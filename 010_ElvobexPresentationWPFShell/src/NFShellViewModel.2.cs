@@ -1,0 +1,96 @@
+using Microsoft.Practices.Prism.Events;
+using Microsoft.Practices.Prism.Logging;
+using Microsoft.Win32;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using Elvobex.BusinessLogic.ApplicationServices.Infrastructure.Interfaces.Services;
+using Elvobex.Client.Core;
+using Elvobex.Client.Framework;
+using Elvobex.Common;
+using Elvobex.Common.Delegates;
+using Elvobex.Core;
+using Elvobex.Core.Caching;
+using Elvobex.Core.Exceptions;
+using Elvobex.Core.InstanceType;
+using Elvobex.Core.Licensing;
+using Elvobex.Core.Logging;
+using Elvobex.Core.Logging.Audit;
+using Elvobex.Core.SplashScreen;
+using Elvobex.Domain.Model;
+using Elvobex.Domain.Model.Enumerations;
+using Elvobex.Domain.Model.Extensions;
+using Elvobex.Domain.Model.Helper;
+using Elvobex.Domain.Model.Helper.Version;
+using Elvobex.Domain.Model.Infrastructure;
+using Elvobex.Domain.Model.Infrastructure.Extensions;
+using Elvobex.Domain.Model.Messages;
+using Elvobex.Domain.Model.Metric;
+using Elvobex.Domain.Model.Projections;
+using Elvobex.Domain.Model.Projections.Items;
+using Elvobex.Domain.Model.Projects;
+using Elvobex.Domain.Model.Serializer;
+using Elvobex.Domain.Types;
+using Elvobex.Model;
+using Elvobex.Model.BAB;
+using Elvobex.Model.Notifications;
+using Elvobex.Model.Projections;
+using Elvobex.Presentation.BusinessComponents;
+using Elvobex.Presentation.Common.SoundSystem;
+using Elvobex.Presentation.DependencyInjection;
+using Elvobex.Presentation.ViewModel;
+using Elvobex.Presentation.Views;
+using Elvobex.Presentation.Wcf.Base;
+using Elvobex.Presentation.WPF.Infrastructure;
+using ElvobexProperty.Presentation.ViewModel;
+using System;
+using System.ComponentModel.Composition;
+using System.Management;
+using System.Timers;
+using System.Windows.Threading;
+using Telerik.Windows.Controls;
+
+namespace Elvobex.Presentation.WPF.Shell
+{
+    /// <summary>
+    /// Shared creation policy makes MEF hand every importer the same instance, so state set here is
+    /// seen app-wide and Dispose affects all users.
+    /// </summary>
+    [PartCreationPolicy(CreationPolicy.Shared)]
+    public sealed class NFShellViewModel : NFViewModel, IDisposable
+    {
+        
+        /// <summary>
+        /// Plain bag of licence fields, all held as strings with no parsing or validation here, so
+        /// callers must convert values such as the version limit or logo flag themselves.
+        /// </summary>
+        internal class LicenseDetails
+        {
+            /// <summary>
+            /// Internal constructor keeps creation within this assembly; every property starts null
+            /// until assigned.
+            /// </summary>
+            internal LicenseDetails()
+            {
+            }
+
+            public string Mode { get; set; }
+            public string Edition { get; set; }
+            public string LicenseType { get; set; }
+            public string LicenseId { get; set; }
+            public string Title { get; set; }
+            public string FirstName { get; set; }
+            public string LastName { get; set; }
+            public string Company { get; set; }
+            public string ClientId { get; set; }
+            /// <summary>
+            /// Kept as text, so an empty or non-numeric value must be handled wherever it is
+            /// compared.
+            /// </summary>
+            public string VersionLimit { get; set; }
+            /// <summary>
+            /// A string rather than a bool, so any comparison depends on the exact text stored.
+            /// </summary>
+            public string LogoImageVisible { get; set; }
+        }
+    }
+}

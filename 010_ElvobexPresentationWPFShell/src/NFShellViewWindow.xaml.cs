@@ -1,0 +1,516 @@
+using System;
+using System.Diagnostics;
+using System.Management;
+using System.ComponentModel.Composition;
+using System.ComponentModel;
+using System.Windows;
+using System.Windows.Controls;
+using Microsoft.Practices.EnterpriseLibrary.ExceptionHandling;
+using Microsoft.Practices.EnterpriseLibrary.Logging;
+using Microsoft.Practices.Prism.Events;
+using Microsoft.Practices.Prism.Logging;
+using Elvobex.Common;
+using Elvobex.Common.Globalization;
+using Elvobex.Presentation.WPF.Valvaria.E2A;
+using Elvobex.Presentation.WPF.Dialogs;
+using Elvobex.Presentation.WPF.EventMessages;
+using Elvobex.Presentation.WPF.ExceptionHandling;
+using Elvobex.Presentation.WPF.Infrastructure;
+using Elvobex.Presentation.WPF.Projects;
+using Elvobex.Presentation.WPF.Projects.NewProject;
+using Elvobex.Presentation.WPF.Structures;
+using Elvobex.Presentation.WPF.Structures.Items;
+using Elvobex.Presentation.WPF.Wait;
+using Elvobex.Tools;
+using Elvobex.Presentation.WPF.Shell.Ribbon;
+using Elvobex.Contracts;
+using NFFileSystem;
+using NFTaskDialog;
+using Telerik.Windows;
+using Telerik.Windows.Controls;
+using Telerik.Windows.Controls.Docking;
+using Telerik.Windows.Controls.Navigation;
+using Elvobex.Presentation.WPF.Managers;
+using Elvobex.Communication.ServiceLocator;
+
+namespace Elvobex.Presentation.WPF.Shell
+{
+	/// <summary>
+	/// Interaktionslogik für NFShellViewWindow.xaml
+	/// </summary>
+	[PartCreationPolicy(CreationPolicy.Shared), Export]
+	public partial class NFShellViewWindow : Window, INFShellView
+	{
+
+		[ImportingConstructor]
+		public NFShellViewWindow()
+		{
+            InitializeComponent();
+
+            // The handlers are attached after InitializeComponent because the named elements such
+            // as RadDocking and MdiDocumentPaneGroup exist only once the XAML has loaded.
+            this.Closing += Window_Closing;
+            this.Closed += Window_Closed;
+            this.Loaded += Window_Loaded;
+            this.Activated += Window_Activated;
+            this.PreviewMouseWheel += Window_PreviewMouseWheel;
+            this.PreviewMouseDown += Window_PreviewMouseDown;
+            this.SizeChanged += Window_SizeChanged;
+            this.LocationChanged += Window_LocationChanged;
+            this.PreviewKeyDown += Window_KeyDown;
+            this.MdiDocumentPaneGroup.SelectionChanged += MdiDocumentPaneGroup_SelectionChanged;
+            this.RadDocking.Close += RadDocking_Close;
+            this.RadDocking.PreviewClose += RadDocking_PreviewClose;
+            this.RadDocking.ActivePaneChanged += RadDocking_ActivePaneChanged;
+            this.RadDocking.PaneStateChange += RadDocking_PaneStateChange;
+            this.RadDocking.ElementLoading += RadDocking_ElementLoading;
+            this.RadDocking.ElementLoaded += RadDocking_ElementLoaded;
+            this.RadDocking.ElementSaving += RadDocking_ElementSaving;
+            this.RadDocking.ElementSaved += RadDocking_ElementSaved;
+            this.RadDocking.Unpin += RadDocking_Unpin;
+            this.RadDocking.PreviewShowCompass += RadDocking_PreviewShowCompass;
+
+            _WindowState = new NFPersistWindowState();
+            // The mapping is keyed by the runtime type name, so a subclass of this window would
+            // save its position under its own name.
+            _WindowState.AddSerializationMapping(this.GetType().Name, typeof(NFWindowPositionSerializationInfo));
+        }
+
+
+        /// <summary>
+        /// Gets the Localizer class instance
+        /// </summary>
+        public INFStringLocalizer Localizer { get; private set; }
+
+
+		/// <summary>
+		/// Gets the IEventAggregator class instance
+		/// </summary>
+		public IEventAggregator EventAggregator { get; private set; }
+
+
+        /// <summary>
+        /// Gets or sets the INFCommonInfrastructureService instance
+        /// </summary>
+        public INFCommonInfrastructureService CommonInfrastructureService { get; set; }
+
+
+        /// <summary>
+        /// These are exported through MEF so other parts can reach the docking control and the
+        /// document pane group without a reference to the window.
+        /// </summary>
+        [Export]
+        public RadDocking DockingManager { get { return RadDocking; } }
+
+
+        [Export]
+        public RadPaneGroup MdiDocumentGroup { get { return MdiDocumentPaneGroup; } }
+
+
+        /// <summary>
+        /// Both properties are registered with INFShellView as the owner type, while the XAML binds
+        /// to them by name through the ancestor Window.
+        /// </summary>
+        public static readonly DependencyProperty StatusProgressValueProperty = DependencyProperty.Register("StatusProgressValue", typeof(int), typeof(INFShellView), new UIPropertyMetadata(null));
+        public static readonly DependencyProperty StatusProgressVisibilityProperty = DependencyProperty.Register("StatusProgressVisibility", typeof(Visibility), typeof(INFShellView), new UIPropertyMetadata(null));
+
+        public int StatusProgressValue
+        {
+            get { return (int)GetValue(StatusProgressValueProperty); }
+            set { SetValue(StatusProgressValueProperty, value); }
+        }
+
+        public Visibility StatusProgressVisibility
+        {
+            get { return (Visibility)GetValue(StatusProgressVisibilityProperty); }
+            set { SetValue(StatusProgressVisibilityProperty, value); }
+        }
+
+		[Import]
+		private NFShellViewModel ViewModel { get; set; }
+
+
+        public ExceptionManager ExceptionManager
+        {
+            get { return NFExceptionHandlingManager.ExceptionManager(); }
+        }
+
+        public LogWriter LogWriter
+        {
+            get { return NFLoggingManager.LogWriter(); }
+        }
+
+        public TraceManager TraceManager
+        {
+            get { return NFLoggingManager.TraceManager(); }
+        }
+
+
+        public bool ValvariaSyncOnlineToOfflineEnabled { get; set; }
+
+        public bool ValvariaSyncOfflineToOnlineEnabled { get; set; }
+
+
+        private bool _Initialized;
+        private bool _MainWindowClosing;
+        private bool _ModulesLoaded = false;
+        private bool _NoPaneSelectEvents = false;
+        private bool _ApplicationMenuOpenState;
+
+        private void ApplicationReady(object ob)
+        {
+        }
+
+        private void OnWaitCursorTimedEvent(Object source, System.Timers.ElapsedEventArgs e)
+        {
+            RadBusyIndicator busyIndicator = (RadBusyIndicator)source;
+            // The timer fires on a thread-pool thread, and the busy indicator may only be changed
+            // on the UI thread, so the change is marshalled through the dispatcher. The source
+            // must be the busy indicator itself, or the cast throws.
+            App.Current.Dispatcher.Invoke((Action)(() =>
+               busyIndicator.IsBusyIndicatorShowDelayExpired = true
+            ));
+        }
+
+        /// <summary>
+        /// Befehl -> Anzeigen Statusleiste
+        /// </summary>
+        private void StatusMessage(string Text)
+        {
+            StatusUsername.Text = Text;
+        }
+
+        /// <summary>
+        /// Aktualisiert den Wert im Statusbalken .
+        /// </summary>
+        /// <param name="Value">Zu setzender Wert.</param>
+        private void Progress(int Value)
+        {
+            StatusProgressValue = Value;
+        }
+
+        private void ProgressVisible(bool Visible)
+        {
+            // Hidden rather than Collapsed keeps the progress bar's space in the status bar, so
+            // the items around it do not shift when it appears.
+            StatusProgressVisibility = Visible ? Visibility.Visible : Visibility.Hidden;
+        }
+
+        private readonly NFPersistWindowState _WindowState;
+
+        public override string ToString()
+        {
+            return NFStringHelper.ToStringHelper(this.GetType());
+        }
+
+        private void Window_Loaded(object sender, RoutedEventArgs e)
+        {
+		}
+
+        private void Window_Activated(object sender, EventArgs e)
+        {
+        }
+
+        private void Window_ContentRendered(object sender, EventArgs e)
+        {
+          
+        }
+
+        private void Window_Closing(object sender, System.ComponentModel.CancelEventArgs e)
+        {
+            // This is set before the settings are touched, so the flag is already true even if
+            // reading the settings throws.
+            _MainWindowClosing = true;
+
+            NFUiClientSettings _ClientSettings = (NFUiClientSettings)NFAppData.AppData[NFApplicationSettingNames.QNManUiClientSettings];
+            // Only the maximized flag is kept here; the normal position and size go through the
+            // window state mapping set up in the constructor.
+            _ClientSettings.WindowIsMaximized = this.WindowState == WindowState.Maximized;
+            // Round-tripping through the long date string drops the time of day, so a close at
+            // 14:35 is stored as midnight of that day. Both the format and the parse use the
+            // current culture, so the string must be read back under the same culture it was
+            // written in.
+            _ClientSettings._LastClose = DateTime.Parse(DateTime.Now.ToLongDateString());
+		}
+
+		private void Window_Closed(object sender, EventArgs e)
+        {
+		}
+
+		private void Window_PreviewMouseWheel(object sender, System.Windows.Input.MouseWheelEventArgs e)
+		{
+		}
+
+
+		private void Window_PreviewMouseDown(object sender, System.Windows.Input.MouseButtonEventArgs e)
+		{
+		}
+
+
+        private void Window_SizeChanged(object sender, SizeChangedEventArgs e)
+        {
+        }
+
+        void Window_LocationChanged(object Sender, EventArgs e)
+        {
+        }
+
+
+        private void Window_KeyDown(object sender, System.Windows.Input.KeyEventArgs e)
+        {
+            // Every key press is traced before any filtering, so the log also shows keys that are
+            // ignored below.
+            NFLogHelper.WriteTraceSource(TraceEventType.Information, "Window_KeyDown=" + e.Key);
+
+            // Key presses go on to the key tip check only while the mouse is directly over the
+            // window itself and not over a child element.
+            if (this.IsMouseDirectlyOver == false)
+            {
+                return;
+            }
+
+            NFLogHelper.WriteTraceSource(TraceEventType.Information, "Window_KeyDown_X");
+
+            // Only keys that the ribbon treats as key tips get past this point.
+            if (RadKeyboardNavigation.IsKeyTip(e.Key) == false)
+            {
+                return;
+            }
+
+            NFLogHelper.WriteTraceSource(TraceEventType.Information, "Window_KeyDown_Y");
+        }
+
+
+        private void MdiDocumentPaneGroup_SelectionChanged(object sender, RadSelectionChangedEventArgs e)
+        {
+
+		}
+
+		private void RadDocking_Close(object sender, StateChangeEventArgs e)
+		{
+		}
+
+
+		private void RadDocking_PreviewClose(object sender, StateChangeEventArgs e)
+		{
+		}
+
+
+		private void UiScaleSlider_MouseDoubleClick(object sender, System.Windows.Input.MouseButtonEventArgs e)
+		{
+		}
+
+        private void RadRibbonView_ApplicationMenuOpenStateChanged(object sender, RadRoutedEventArgs e)
+        {
+        }
+
+        private void RadDocking_ActivePaneChanged(object sender, ActivePangeChangedEventArgs e)
+        {
+
+		}
+
+		private void RadDocking_PaneStateChange(object sender, RadRoutedEventArgs e)
+		{
+		}
+
+
+		private void RadDocking_ElementLoading(object sender, LayoutSerializationLoadingEventArgs e)
+		{
+		}
+
+
+		private void RadDocking_ElementLoaded(object sender, LayoutSerializationEventArgs e)
+		{
+		}
+
+		private void RadDocking_ElementSaving(object sender, LayoutSerializationEventArgs e)
+		{
+		}
+
+		private void RadDocking_ElementSaved(object sender, LayoutSerializationEventArgs e)
+		{
+		}
+
+		private void RadDocking_Unpin(object sender, StateChangeEventArgs e)
+		{
+		}
+
+
+		private void RadDocking_PreviewShowCompass(object sender, PreviewShowCompassEventArgs e)
+		{
+		}
+
+
+		public void ActivatePane(string Tag)
+		{
+
+        }
+
+
+        public string GetString(string ResourceKey)
+        {
+            // The resource base name is fixed, and the lookup always uses this window's assembly
+            // whatever the caller is.
+            return NFStringResourceHelper.GetResourceString(@"ProjectManager.Presentation.Resources.Resource", typeof(NFShellViewWindow).Assembly, ResourceKey);
+        }
+
+
+        /// <summary>
+        /// Das Fenster ist aktiv und befindet sich im Vordergrund.
+        /// </summary>
+        public void BringToFront()
+        {
+            // A hidden or minimized window is restored first, because activating it in either
+            // state would not show it to the user.
+            if (Visibility == Visibility.Hidden)
+            {
+                Visibility = Visibility.Visible;
+            }
+
+            if (WindowState == System.Windows.WindowState.Minimized)
+            {
+                WindowState = System.Windows.WindowState.Normal;
+            }
+
+            Activate();
+
+            // This runs only when the first Activate did not leave the window active.
+            if (this.IsActive == false)
+            {
+                Topmost = true;
+                // Activate alone can fail to bring the window forward; making it topmost for the
+                // moment of a second Activate forces it to the front, and resetting Topmost
+                // straight after keeps it from staying above other windows.
+                Activate();
+                Topmost = false;
+            }
+
+        }
+
+        /// <summary>
+        /// Exits ElvobexManager software with exit code
+        /// </summary>
+        /// <param name="ExitCode">Application exit code</param>
+        /// <param name="Restart">Restart application</param>
+        public void Exit(NFProcessExitCode ExitCode, bool Restart = false)
+        {
+        }
+
+
+
+		#region Projektaktionen
+
+		public void ResetPositionAndSize()
+		{
+
+		}
+
+
+        public bool CloseAllProjects()
+        {
+            // This always reports success, so callers go on as if every project closed.
+            return true;
+        }
+
+
+        public void OpenWithValvariaE2A(string FileUri)
+        {
+        }
+
+        public void DeleteValvariaAttachment(string AttachmentUri)
+        {
+        }
+
+
+        public void SyncOnlineToOfflineStartedForValvariaE2A(NFRepository OfflineRepository, NFProject OfflineProject)
+        {
+            NotificationContent Content = new NotificationContent();
+            // There is no close button, so the notification goes away only through the Stop button
+            // or through the manager itself.
+            Content.CloseButtonVisibility = Visibility.Collapsed;
+            Content.ImageSymbol = NFTaskDialogSymbol.Information;
+            // The notification is half the window width but never below 450: a 1200-wide window
+            // gives 600, while an 800-wide window gives 450.
+            Content.Width = Math.Max(450, this.ActualWidth / 2);
+
+            NotificationButton Abort = new NotificationButton();
+            Abort.Content = "Stop";
+            // The project is carried on the button so the click handler can tell which project's
+            // sync to stop.
+            Abort.Tag = OfflineProject;
+            Content.Buttons.Add(Abort);
+
+            NFNotificationManager NotificationManager = NFAppManager.GetObject(NFGlobalNames.NotificationManager) as NFNotificationManager;
+            NotificationManager.Show(Content);
+        }
+
+
+        public void SyncOnlineToOfflineFinishedForValvariaE2A(NFRepository OfflineRepository, NFProject OfflineProject)
+        {
+            NotificationContent Content = new NotificationContent();
+
+            NFNotificationManager NotificationManager = NFAppManager.GetObject(NFGlobalNames.NotificationManager) as NFNotificationManager;
+            NotificationManager.Show(Content);
+        }
+
+
+        public void SyncOfflineToOnlineStartedForValvariaE2A(NFRepository OfflineRepository, NFProject OfflineProject)
+        {
+            NotificationContent Content = new NotificationContent();
+            Content.CloseButtonVisibility = Visibility.Collapsed;
+            Content.ImageSymbol = NFTaskDialogSymbol.Information;
+            Content.Width = Math.Max(450, this.ActualWidth / 2);
+
+            NotificationButton Abort = new NotificationButton();
+            Abort.Content = "Stop";
+            Abort.Tag = OfflineProject;
+            Content.Buttons.Add(Abort);
+
+            NFNotificationManager NotificationManager = NFAppManager.GetObject(NFGlobalNames.NotificationManager) as NFNotificationManager;
+            NotificationManager.Show(Content);
+        }
+
+
+        public void SyncOfflineToOnlineFinishedForValvariaE2A(NFRepository OfflineRepository, NFProject OfflineProject)
+        {
+        }
+
+        #endregion
+
+
+        #region Attachments
+
+        public void ClearRecentProjectsListSelection()
+        {
+            // Clearing the selection lets the user pick the same recent project again, because a
+            // ListBox raises SelectionChanged only when the selection actually changes.
+            RecentProjectsListBox.UnselectAll();
+        }
+
+        #endregion
+
+
+        /// <summary>
+        /// Enable or disable ribbon key tips
+        /// </summary>
+        /// <param name="Enable"></param>
+        public void EnableRibbonKeyTips(bool Enable)
+        {
+            // All three key tip flags are always switched together, so the ribbon never shows key
+            // tips it cannot act on, or the reverse.
+            if(Enable == false)
+            {
+                MainRibbonView.IsKeyTipGroupEnabled = false;
+                MainRibbonView.IsKeyTipGroupDisplayed = false;
+                MainRibbonView.IsKeyTipContainerDecorationEnabled = false;
+            }
+            else
+            {
+                MainRibbonView.IsKeyTipGroupEnabled = true;
+                MainRibbonView.IsKeyTipGroupDisplayed = true;
+                MainRibbonView.IsKeyTipContainerDecorationEnabled = true;
+            }
+            
+        }
+    }
+}

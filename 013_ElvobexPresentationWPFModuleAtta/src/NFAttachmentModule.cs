@@ -1,0 +1,38 @@
+using Elvobex.Presentation.WPF.Infrastructure;
+using Microsoft.Practices.Prism.MefExtensions.Modularity;
+using Microsoft.Practices.Prism.Modularity;
+using Microsoft.Practices.Prism.Regions;
+using System.ComponentModel.Composition;
+using System.ComponentModel.Composition.Hosting;
+
+namespace Elvobex.Presentation.WPF.Module.Attachment
+{
+  #region InitializationMode = OnDemand
+
+  // Prism loads this module only when it is requested by name, so this string must match the name
+  // used in that request.
+  [ModuleExport("NFAttachmentModule", typeof(NFAttachmentModule), InitializationMode = InitializationMode.OnDemand)]
+  #endregion
+
+  public class NFAttachmentModule : IModule
+  {
+    /// <summary>
+    /// MEF fills the imports after construction, so they are null in the constructor and can only
+    /// be used from Initialize onward.
+    /// </summary>
+    [Import]
+    public IRegionManager RegionManager;
+
+    [Import]
+    public CompositionContainer Container;
+
+    private INFAttachmentController _attachmentController;
+
+    [Import]
+    public INFAttachmentController Controller { get; private set; }
+
+    public void Initialize()
+    {
+    }
+  }
+}

@@ -1,0 +1,54 @@
+using Microsoft.Practices.Prism.MefExtensions.Modularity;
+using Elvobex.Presentation.WPF.Infrastructure.Constants;
+using Elvobex.Presentation.WPF.Infrastructure;
+using System.Windows;
+using System.Windows.Controls;
+using Elvobex.Presentation.WPF.Infrastructure.Modularity;
+using System.ComponentModel.Composition;
+using Telerik.Windows.Controls;
+
+namespace Elvobex.Presentation.WPF.Module.Attachment
+{
+    [Export()]
+    [PartCreationPolicy(CreationPolicy.Shared)]
+    /// <summary>
+    /// Interaction logic for NFAttachmentPoolRibbonTab.xaml
+    /// </summary>
+    public partial class NFAttachmentPoolRibbonTab 
+    {
+        #region Private static member variables (alphabetical)
+        #endregion
+        #region Private static properties (alphabetical)
+        #endregion
+        #region Lifetime
+
+        /// <summary>
+        /// The imported VM is assigned by MEF after this constructor returns, so it cannot be used
+        /// here.
+        /// </summary>
+        public NFAttachmentPoolRibbonTab()
+        {
+            this.InitializeComponent();
+        }
+        #endregion
+        #region Public static methods (alphabetical)
+        #endregion
+        #region Public static commands (alphabetical)
+        #endregion
+        #region Public properties (alphabetical)
+        #endregion
+        #region Public imports MEF (alphabetical)
+
+        /// <summary>
+        /// With the Shared creation policy, this tab is a single container-wide instance, and MEF
+        /// fills this import once for it.
+        /// </summary>
+        [Import]
+        NFAttachmentPoolViewModel VM
+        {
+            get;
+            set;
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,285 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.ComponentModel.Composition;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.InteropServices;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
+using System.Windows.Threading;
+using Microsoft.Practices.Prism.Commands;
+using Microsoft.Practices.Prism.Events;
+using Microsoft.Practices.Prism.MefExtensions;
+using Microsoft.Win32;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Serialization;
+using Elvobex.Client.Core;
+using Elvobex.Common;
+using Elvobex.Presentation.WPF.Infrastructure;
+using Elvobex.Tools;
+using Elvobex.Resource.Lib;
+
+namespace Elvobex.Presentation.WPF.Module.Attachment 
+{
+    /// <summary>
+    /// MEF shares a single instance, so the filter state and the subscriptions are common to every
+    /// consumer of this view model.
+    /// </summary>
+    [PartCreationPolicy(CreationPolicy.Shared)]
+    public sealed class NFAttachmentPoolViewModel : NFViewModel , INFAttachmentPoolViewModel, INFShutDownSubscriber, INFAllProjectsClosedSubscriber {
+        private void ViewDocument(){}
+        
+        protected override void Dispose(bool disposing) { }
+
+
+
+        private bool CanViewDocument() => true;
+        private void OpenDocument(){}
+        private bool CanOpenDocument() => true;
+        private void EnableFileFilter(){}
+        private bool CanEnableFileFilter() => true;
+        private void DisableFileFilter(){}
+        private bool CanDisableFileFilter() => true;
+        private void RenameTitle(){}
+        private bool CanRenameTitle() => true;
+        private void Delete(){}
+        private bool CanDelete() => true;
+        private void Reload(){}
+        private bool CanReload() => true;
+        private void AttachViaDialog(){}
+        private void MoveAndAttachViaDialog(){}
+        private bool CanAttachViaDialog() => true;
+        private void AttachToStructure(){}
+        private void MoveAndAttachToStructure(){}
+        private bool CanAttachToStructure() => true;
+        private void AttachToList(){}
+        private void MoveAndAttachToList(){}
+        private bool CanAttachToList() => true;
+        private void OnInternalAttachmentSelected(string fileName){}
+        private void OnFileFilterReset(string fileName){}
+        private void OnDocumentSelectedOrOpened(object payload){}
+        private void OnInternalAttachmentsSelected(IList<NFAttachmentInfo> attachments){}
+        private void OnTitleEdited(NFStructureItemViewModel structureItem){}
+        private void UpdateShownItems(){}
+        private string GetFilterDescription() => null;
+
+        private void Load(bool ShowMessages = true) { }
+
+        public INFAttachmentPoolView View { get; set; } = null;
+        public bool ViewVisible { get; set; } = true;
+        public INFProjectController ProjectController { get; private set; } = null;
+        public NFStructureItemViewModel ActiveStructureItemViewModel { get; set; } = null;
+        public bool SelectionEvents { get; set; } = true;
+        public NFAttachmentItemViewModel SelectedItem { get; set; } = null;
+        public IList<NFAttachmentInfo> PoolItems { get; set; } = null;
+        public NFObservableCollection<NFAttachmentItemViewModel> ShownItems { get; set; } = null;
+        public bool FileFilterOn { get; set; } = true;
+        public string FileFilterFilename { get; set; } = null;
+        public Guid FileFilterDocumentGuid { get; set; }
+        public bool TableLayoutChanged { get; set; } = true;
+
+        public ICommand ViewDocumentCommand { get; private set; } = null;
+        public ICommand OpenDocumentCommand { get; private set; } = null;
+        public ICommand FileFilterOnCommand { get; private set; } = null;
+        public ICommand FileFilterOffCommand { get; private set; } = null;
+        public ICommand RenameTitleCommand { get; private set; } = null;
+        public ICommand DeleteCommand { get; private set; } = null;
+        public ICommand RefreshCommand{ get; private set; } = null;
+
+        public ICommand AttachViaDialogCommand { get; private set; } = null;
+        public ICommand AttachToStructureCommand { get; private set; } = null;
+        public ICommand AttachToListCommand { get; private set; } = null;
+        public ICommand MoveAndAttachViaDialogCommand { get; private set; } = null;
+        public ICommand MoveAndAttachToStructureCommand { get; private set; } = null;
+        public ICommand MoveAndAttachToListCommand { get; private set; } = null;
+
+        public bool ShowSeparator0 { get { return true; } }
+        public bool ShowSeparator1 { get { return true; } }
+        public bool ShowSeparator2 { get { return true; } }
+        public bool ShowSeparator3 { get { return true; } }
+
+        public bool ShowAttachMenu1 { get { return true; } }
+        public bool ShowAttachMenu2 { get { return true; } }
+
+        public void Initialize()
+        {
+            DebugHelper.EnterMethod();
+
+            // Starting with an empty list means bindings and handlers see no items, rather than
+            // null, before the first load.
+            PoolItems = new List<NFAttachmentInfo>();
+
+            ViewDocumentCommand = new DelegateCommand(ViewDocument, CanViewDocument);
+            OpenDocumentCommand = new DelegateCommand(OpenDocument, CanOpenDocument);
+            FileFilterOnCommand = new DelegateCommand(EnableFileFilter, CanEnableFileFilter);
+            FileFilterOffCommand = new DelegateCommand(DisableFileFilter, CanDisableFileFilter);
+            RenameTitleCommand = new DelegateCommand(RenameTitle, CanRenameTitle);
+            DeleteCommand = new DelegateCommand(Delete, CanDelete);
+            RefreshCommand = new DelegateCommand(Reload, CanReload);
+
+            AttachViaDialogCommand = new DelegateCommand(AttachViaDialog, CanAttachViaDialog);
+            AttachToStructureCommand = new DelegateCommand(AttachToStructure, CanAttachToStructure);
+            AttachToListCommand = new DelegateCommand(AttachToList, CanAttachToList);
+
+            // The move-and-attach commands reuse the plain attach predicates, so both variants are
+            // always enabled or disabled together.
+            MoveAndAttachViaDialogCommand = new DelegateCommand(MoveAndAttachViaDialog, CanAttachViaDialog);
+            MoveAndAttachToStructureCommand = new DelegateCommand(MoveAndAttachToStructure, CanAttachToStructure);
+            MoveAndAttachToListCommand = new DelegateCommand(MoveAndAttachToList, CanAttachToList);
+
+            SubscribeToEvents();
+
+            DebugHelper.LeaveMethod();
+        }
+
+
+
+        public void Reset()
+        {
+            DebugHelper.EnterMethod();
+
+            // State is cleared and events are unsubscribed only when a worker exists and is idle.
+            // If the worker is still running, or none exists, Reset leaves everything in place, so
+            // the worker's results are not overwritten by nulls mid-run.
+            if (BackgroundWorker != null && !BackgroundWorker.IsBusy)
+            {
+                PoolItems = null;
+                ShownItems = null;
+                FileFilterOn = false;
+                FileFilterFilename = null;
+                FileFilterDocumentGuid = Guid.Empty;
+                TableLayoutChanged = false;
+                UnsubscribeFromEvents();
+            }
+
+            DebugHelper.LeaveMethod();
+        }
+
+
+
+        /// <summary>
+        /// Save runs before Reset because Reset nulls PoolItems and ShownItems, which would leave
+        /// nothing to save.
+        /// </summary>
+        public void ShutDown()
+        {
+            DebugHelper.EnterMethod();
+
+            Save(false);
+            Reset();
+
+            DebugHelper.LeaveMethod();
+        }
+        public void AllProjectsClosed() { }
+
+
+
+        public void Save(bool ShowMessages = true) { }
+
+        public override void UpdateCommandStates()
+        {
+            ((DelegateCommand)(ViewDocumentCommand)).RaiseCanExecuteChanged();
+            ((DelegateCommand)(OpenDocumentCommand)).RaiseCanExecuteChanged();
+            ((DelegateCommand)(FileFilterOnCommand)).RaiseCanExecuteChanged();
+            ((DelegateCommand)(FileFilterOffCommand)).RaiseCanExecuteChanged();
+            ((DelegateCommand)(RefreshCommand)).RaiseCanExecuteChanged();
+            ((DelegateCommand)(MoveAndAttachViaDialogCommand)).RaiseCanExecuteChanged();
+            ((DelegateCommand)(MoveAndAttachToStructureCommand)).RaiseCanExecuteChanged();
+            ((DelegateCommand)(MoveAndAttachToListCommand)).RaiseCanExecuteChanged();
+        }
+
+        public override void SubscribeToEvents()
+        {
+            DebugHelper.EnterMethod();
+
+            // Only payloads that are a Tuple of project controller and structure item reach the
+            // handler, and it is invoked on the UI thread. Passing false keeps a weak reference,
+            // so the subscription does not keep this instance alive.
+            XEventAggregator.GetEvent<EventPresentationWPFModuleAttachmentOnDocumentSelectedOrOpened>().Subscribe(OnDocumentSelectedOrOpened, ThreadOption.UIThread, false, p => (p is Tuple<INFProjectController, NFStructureItemViewModel>));
+            // These subscriptions use the default options, so the handlers run on the publisher's
+            // thread.
+            XEventAggregator.GetEvent<EventPresentationWPFModuleAttachmentOnInternalAttachmentSelected>().Subscribe(OnInternalAttachmentSelected);
+            XEventAggregator.GetEvent<EventPresentationWPFModuleAttachmentOnInternalAttachmentsSelected>().Subscribe(OnInternalAttachmentsSelected);
+            // Title edits are delivered only for structure item payloads that carry
+            // EntityOperationArgs, so the handler can rely on both being non-null.
+            XEventAggregator.GetEvent<EventDomainModelOnDocumentTitleEdited>().Subscribe(OnTitleEdited, ThreadOption.UIThread, false, p => (p != null && p is INFStructureItemViewModel && p.EntityOperationArgs != null));
+            XEventAggregator.GetEvent<EventPresentationWPFModuleAttachmentOnPoolFilterReset>().Subscribe(OnFileFilterReset);
+
+            DebugHelper.LeaveMethod();
+        }
+
+        public override void UnsubscribeFromEvents()
+        {
+            DebugHelper.EnterMethod();
+
+            // Unsubscribe needs the same handler methods that were passed to Subscribe. Keep both
+            // lists in step when adding events.
+            XEventAggregator.GetEvent<EventPresentationWPFModuleAttachmentOnDocumentSelectedOrOpened>().Unsubscribe(OnDocumentSelectedOrOpened);
+            XEventAggregator.GetEvent<EventPresentationWPFModuleAttachmentOnInternalAttachmentSelected>().Unsubscribe(OnInternalAttachmentSelected);
+            XEventAggregator.GetEvent<EventPresentationWPFModuleAttachmentOnInternalAttachmentsSelected>().Unsubscribe(OnInternalAttachmentsSelected);
+            XEventAggregator.GetEvent<EventDomainModelOnDocumentTitleEdited>().Unsubscribe(OnTitleEdited);
+            XEventAggregator.GetEvent<EventPresentationWPFModuleAttachmentOnPoolFilterReset>().Unsubscribe(OnFileFilterReset);
+
+            DebugHelper.LeaveMethod();
+        }
+        public override void GetSettings()
+        {
+            DebugHelper.EnterMethod();
+
+            DebugHelper.LeaveMethod();
+        }
+        public override void SaveSettings()
+        {
+            DebugHelper.EnterMethod();
+
+            DebugHelper.LeaveMethod();
+        }
+
+        public override string ToString()
+        {
+            // This is the localization key for the view's display name. The catalog returns the
+            // translated text.
+            return NFLocalizedStringCatalog.GetString("Anlageverzeichnis Ansicht");
+        }
+
+        private void OnBackgroundWorkerDoWork(object sender, DoWorkEventArgs args)
+        {
+            DebugHelper.EnterMethod();
+                ShutdownIfRunning();
+
+                // Without a project controller, PoolItems keeps whatever it held before, and the
+                // list below is built from that.
+                if (ProjectController != null)
+                    PoolItems = ProjectController.AttachmentController.GetPoolItems(IsReset, ShowMessages, BackgroundWorker);
+
+                // ShownItems is rebuilt on every run, and each filter step replaces the collection
+                // rather than removing items from it. When PoolItems is null the result is an
+                // empty collection, not null.
+                ShownItems = new NFObservableCollection<NFAttachmentItemViewModel>();
+                if (PoolItems != null)
+                    for (int i = 0; i < PoolItems.Count; i++)
+                        ShownItems.Add(new NFAttachmentItemViewModel(PoolItems[i]));
+
+                // The name filter is a case-insensitive substring match on Title, so "rep" keeps
+                // "Report.pdf" and "PREP.docx". It applies only while FileFilterOn is set and the
+                // filter text is non-empty.
+                if (FileFilterOn && !string.IsNullOrEmpty(FileFilterFilename))
+                    ShownItems = new NFObservableCollection<NFAttachmentItemViewModel>(ShownItems.Where(a => a.Title.IndexOf(FileFilterFilename, StringComparison.OrdinalIgnoreCase) >= 0));
+
+                // The document filter does not depend on FileFilterOn. Any non-empty
+                // FileFilterDocumentGuid narrows the list to attachments whose ParentEntityGuid
+                // matches it, and it combines with the name filter.
+                if (FileFilterDocumentGuid != Guid.Empty)
+                    ShownItems = new NFObservableCollection<NFAttachmentItemViewModel>(ShownItems.Where(a => a.ParentEntityGuid == FileFilterDocumentGuid));
+
+                // Each OrderBy re-sorts the whole sequence, and LINQ sorting is stable. The final
+                // order is therefore valid items first, then by FileType, then by Title. To change
+                // the priority, reorder these calls, or use ThenBy to keep the first key as the
+                // primary one.
+                ShownItems = new NFObservableCollection<NFAttachmentItemViewModel>(ShownItems.OrderBy(a => a.Title).OrderBy(a => a.FileType).OrderByDescending(a => a.IsValid));
+            DebugHelper.LeaveMethod();
+        }
+    }
+}

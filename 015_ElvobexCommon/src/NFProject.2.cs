@@ -1,0 +1,6 @@
+using System.Data.SqlClient;
+using Elvobex.Tools;
+
+namespace Elvobex.Common
+{
+}

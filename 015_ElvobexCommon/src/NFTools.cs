@@ -1,0 +1,7 @@
+using System.Drawing.Imaging;
+using System.IO.Compression;
+using System.Security.Cryptography;
+
+namespace Elvobex.Common
+{
+}

@@ -1,0 +1,12 @@
+namespace MELTETIX.Common.Infrastructure
+{
+    /// <summary>
+    /// Numeric values are fixed, so the gap before 5 stays.
+    /// </summary>
+    public enum AuthenticationMethod
+    {
+        None = 0,
+        Windows = 1,
+        OAuthResourceOwnerPasswordCrendentialsGrant = 5
+    }
+}

@@ -1,0 +1,7 @@
+namespace MELTETIX.Common.Infrastructure
+{
+	public struct FulltextIndexType
+	{
+		public const string DtSearch = "DtSearch";
+	}
+}

@@ -1,0 +1,11 @@
+namespace MELTETIX.Common.Infrastructure
+{
+    /// <summary>
+    /// The view a node opens with by default.
+    /// </summary>
+    public enum NodeDefaultViewType
+    {
+        ItemList,
+        Relation
+    }
+}

@@ -1,0 +1,722 @@
+using System;
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+using String = System.String;
+using Elvobex.Common;
+
+namespace Elvobex.DataAccessLayer
+{
+    public partial class NFRepositoryDataService : INFRepositoryDataService, INFDataService, IDisposable
+    {
+        /// <summary>
+        /// NoInlining keeps this method as its own stack frame, so the JIT never folds it into a
+        /// caller. Every member of this partial class carries the same attribute.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public NFProject GetProject(Guid ProjectGuid,
+            bool Recursive = false,
+            bool WithRelationColumns = false,
+            bool WithItems = false,
+            bool WithAnnotations = false,
+            bool WithAuthorizationContexts = false,
+            bool WithAttachments = false,
+            bool WithTags = false)
+        {
+            // Callers get null whatever flags they pass, so they must null-check before using the
+            // project or any child collection.
+            return(null);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public NFProject GetProjectQuick(Guid ProjectGuid,
+            bool WithRelationColumns = false,
+            bool WithItems = false,
+            bool WithAnnotations = false,
+            bool WithAuthorizationContexts = false,
+            bool WithAttachments = false,
+            bool WithTags = false)
+        {
+            return(null);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public NFProject GetProjectForOpen(Guid ProjectGuid)
+        {
+            return(null);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public IEnumerable<NFProject> GetProjects()
+        {
+            // This returns null rather than an empty sequence, so a caller's foreach without a
+            // null check would throw NullReferenceException.
+            return(null);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public Dictionary<Guid, NFNodeInfo> GetAllNodeInfosDepthFirstTopDown(
+            Guid ProjectGuid)
+        {
+            // The result is null, not an empty dictionary, so key lookups need a prior null check.
+            return(null);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public Dictionary<Guid, NFNodeInfo> GetNodeInfosDepthFirstTopDown(
+            Guid ProjectGuid,
+            bool WithRelationColumns = false,
+            bool WithItems = false,
+            bool WithAnnotations = false,
+            bool WithAuthorizationContexts = false,
+            bool WithAttachments = false,
+            bool WithTags = false,
+            bool WithDocuments = false,
+            bool WithFiles = false)
+        {
+            return(null);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public Dictionary<Guid, List<Guid>> GetSyncCopyMap(Guid ProjectGuid)
+        {
+            return(null);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public IEnumerable<Guid> GetPathBottomUp(Guid StructureNodeGuid)
+        {
+            // A null path is not an empty path. A caller that counts steps bottom-up must treat
+            // null as "no result" before enumerating.
+            return(null);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public int GetObjectCountForProject(Guid ProjectGuid,
+            NFDomainObjectType DomainObjectType)
+        {
+            // Zero comes back for every project and every DomainObjectType, so a count of 0 does
+            // not show that the project is empty.
+            return(0);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void PopulateProject(NFDbContext7 context, NFProject project)
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public bool CleanAndPurgeProject(Guid ProjectGuid)
+        {
+            // This reports success without touching ProjectGuid. Callers that branch on false will
+            // never see the failure path.
+            return(true);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public NFSaveResult SaveStructureNode(NFStructureNode Node,
+            ref NFConcurrencyItemBag ConcurrencyItemBag,
+            bool DeepSave = true,
+            bool UpdateFulltextIndex = true)
+        {
+            // ConcurrencyItemBag is passed by ref but left unchanged. The caller's bag keeps
+            // whatever it held before the call.
+            return(null);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public NFSaveResult SaveStructureNodes(IEnumerable<NFStructureNode> Nodes,
+            ref NFConcurrencyItemBag ConcurrencyItemBag,
+            bool UpdateFulltextIndex = true)
+        {
+            // The result is null for any Nodes input, including an empty or null sequence, so
+            // callers must not dereference the result.
+            return(null);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public bool DeleteStructureNode(Guid StructureNodeGuid)
+        {
+            // Deletes always report true, so a missing or unknown StructureNodeGuid cannot be told
+            // apart from a real removal.
+            return(true);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public IEnumerable<NFStructureNode> GetRootNodes(Guid ProjectGuid, bool WithChildren = false,
+            bool WithRelationColumns = false,
+            bool WithAnnotations = false,
+            bool WithAuthorizationContexts = false,
+            bool WithAttachments = false,
+            bool WithTags = false)
+        {
+            return(null);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public IEnumerable<NFStructureNode> GetStructureNodeChildren(Guid StructureNodeGuid, bool WithChildren = false,
+            bool WithRelationColumns = false,
+            bool WithAnnotations = false,
+            bool WithAuthorizationContexts = true,
+            bool WithAttachments = true,
+            bool WithTags = true)
+        {
+            return(null);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public int GetStructureNodeChildrenCount(Guid StructureNodeGuid)
+        {
+            // A count of 0 here may disagree with a later child enumeration only in that both give
+            // no children. The count is 0, the list is null.
+            return(0);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public NFStructureNode GetStructureNode(Guid StructureNodeGuid,
+            bool Recursive = false,
+            bool WithChildren = false,
+            bool WithRelationColumns = false,
+            bool WithItems = false,
+            bool WithAnnotations = false,
+            bool WithAuthorizationContexts = false,
+            bool WithAttachments = false,
+            bool WithTags = false,
+            bool WithLinkNodes = true)
+        {
+            return(null);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public IEnumerable<NFStructureNode> GetStructureNodesById(IList<Guid> StructureNodeGuidList,
+            bool Recursive = false,
+            bool WithChildren = false,
+            bool WithRelationColumns = false,
+            bool WithItems = false,
+            bool WithAnnotations = false,
+            bool WithAuthorizationContexts = false,
+            bool WithAttachments = false,
+            bool WithTags = false)
+        {
+            return(null);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public bool CreateOwnDocumentCopiesForStructureNode(NFStructureNode StructureNode, Guid SourceProjectGuid,
+            INFRepositoryDataService SourceRepositoryDataService)
+        {
+            // True is returned without reading SourceRepositoryDataService, so a null source
+            // service still reports success.
+            return(true);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public IEnumerable<NFStructureNode> GetSyncGroupStructureNodes(Guid ProjectGuid, Guid SyncGroupGuid)
+        {
+            return(null);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private bool CheckStructureNode(NFStructureNode node)
+        {
+            // The check accepts every node, including null.
+            return(true);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public bool HasAnyLinkDescendants(Guid StructureNodeGuid)
+        {
+            // This always answers true. Code that skips work when no link descendants exist will
+            // never take that shortcut.
+            return(true);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public IEnumerable<NFStructureNode> QueryStructureNodes(Guid ProjectGuid,
+            Serialize.Linq.Nodes.ExpressionNode Query, Guid ContextDomainObjectGuid,
+            NFDomainObjectType ContextDomainObjectType, bool WithRelationColumns = false, bool WithAnnotations = false,
+            bool WithAuthorizationContexts = false, bool WithAttachments = false, bool WithTags = false,
+            bool ReduceSyncGroups = true)
+        {
+            // Query is not evaluated. The result is null for any expression, context object or
+            // ReduceSyncGroups setting.
+            return(null);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public IEnumerable<Tuple<int, Guid>> GetStructureNodePathBottomUp(Guid StructureNodeGuid)
+        {
+            // Each tuple would pair an int with a node Guid, but the sequence is null here, so
+            // nothing can be read from it.
+            return(null);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public NFSaveResult SaveRelationColumn(NFRelationColumn Column,
+            ref NFConcurrencyItemBag ConcurrencyItemBag,
+            bool DeepSave = true,
+            bool UpdateFulltextIndex = true)
+        {
+            return(null);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public NFSaveResult SaveRelationColumns(IEnumerable<NFRelationColumn> RelationColumns,
+            ref NFConcurrencyItemBag ConcurrencyItemBag,
+            bool UpdateFulltextIndex = true)
+        {
+            return(null);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public bool DeleteRelationColumn(Guid RelationColumnGuid)
+        {
+            return(true);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public IEnumerable<NFRelationColumn> GetProjectRelationColumns(Guid ProjectGuid)
+        {
+            return(null);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public IEnumerable<NFRelationColumn> GetStructureNodeRelationColumns(Guid StructureNodeGuid)
+        {
+            return(null);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public NFRelationColumn GetRelationColumn(Guid RelationColumnGuid,
+            bool Recursive = false,
+            bool WithAnnotations = false,
+            bool WithAuthorizationContexts = false,
+            bool WithTags = false)
+        {
+            return(null);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public NFSaveResult SaveListItem(NFListItem ListItem,
+            ref NFConcurrencyItemBag ConcurrencyItemBag,
+            bool DeepSave = true,
+            bool UpdateFulltextIndex = true)
+        {
+            return(null);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public NFSaveResult SaveListItems(IEnumerable<NFListItem> ListItems,
+            ref NFConcurrencyItemBag ConcurrencyItemBag,
+            bool UpdateFulltextIndex = true)
+        {
+            return(null);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public bool DeleteListItem(Guid ListItemGuid)
+        {
+            return(true);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public IEnumerable<NFListItem> GetRelationColumnItems(Guid RelationColumnGuid, bool WithChildren = false,
+            bool WithAnnotations = true,
+            bool WithAuthorizationContexts = true,
+            bool WithAttachments = true,
+            bool WithTags = true)
+        {
+            return(null);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public IEnumerable<NFListItem> GetListItemChildren(Guid ListItemGuid)
+        {
+            return(null);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public NFListItem GetListItem(Guid ListItemGuid,
+            bool Recursive = false,
+            bool WithChildren = false,
+            bool WithAnnotations = false,
+            bool WithAuthorizationContexts = false,
+            bool WithAttachments = false,
+            bool WithTags = false)
+        {
+            return(null);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public IEnumerable<NFListItem> GetListItems(Guid ReleationColumnGuid,
+            bool Recursive = false,
+            bool WithAnnotations = false,
+            bool WithAuthorizationContexts = false,
+            bool WithAttachments = false,
+            bool WithTags = false)
+        {
+            return(null);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public IEnumerable<NFListItem> GetListItemsById(IList<Guid> ListItemGuidList,
+            bool WithChildren = false,
+            bool WithAnnotations = false,
+            bool WithAuthorizationContexts = false,
+            bool WithAttachments = false,
+            bool WithTags = false)
+        {
+            return(null);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public Guid GetParentStructureNodeId(Guid ListItemGuid)
+        {
+            // Guid.Empty stands for "no parent found". Callers should compare against it rather
+            // than expect an exception.
+            return(Guid.Empty);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public IDictionary<Guid, Guid> GetParentStructureNodeMap(IEnumerable<Guid> ListItemGuids)
+        {
+            // The result is null, not a map with missing keys, so a TryGetValue call would throw
+            // before it could return false.
+            return(null);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public bool CreateOwnDocumentCopiesForListItem(NFListItem ListItem, Guid SourceProjectGuid,
+            INFRepositoryDataService SourceRepositoryDataService)
+        {
+            return(true);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public IEnumerable<NFListItem> GetSyncGroupListItems(Guid ProjectGuid, Guid SyncGroupGuid)
+        {
+            return(null);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public IEnumerable<NFListItem> QueryListItems(Guid ProjectGuid,
+            Serialize.Linq.Nodes.ExpressionNode Query, Guid ContextDomainObjectGuid,
+            NFDomainObjectType ContextDomainObjectType, bool Recursive = true, bool WithAnnotations = false,
+            bool WithAuthorizationContexts = false, bool WithAttachments = false, bool WithTags = false,
+            bool ReduceSyncGroups = true)
+        {
+            return(null);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public IEnumerable<Tuple<int, Guid>> GetListItemPathBottomUp(Guid ListItemGuid)
+        {
+            return(null);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public NFSaveResult SaveAnnotation(NFAnnotation Annotation, ref NFConcurrencyItemBag ConcurrencyItemBag,
+            bool UpdateFulltextIndex = true)
+        {
+            return(null);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public NFSaveResult SaveAnnotations(IEnumerable<NFAnnotation> Annotations,
+            ref NFConcurrencyItemBag ConcurrencyItemBag, bool UpdateFulltextIndex = true)
+        {
+            return(null);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public bool DeleteAnnotation(Guid AnnotationGuid)
+        {
+            return(true);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public bool DeleteAnnotations(IList<Guid> AnnotationGuidList)
+        {
+            return(true);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public IEnumerable<NFAnnotation> GetAnnotations(Guid NodeGuid)
+        {
+            return(null);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public IEnumerable<NFAnnotation> GetAllAnnotations(bool FilterByNeedsFulltextIndexUpdate = false,
+            int PageNumber = 0, int PageSize = 0)
+        {
+            // PageNumber and PageSize, including the default 0/0, have no effect. The result is
+            // null for every combination.
+            return(null);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public IEnumerable<NFAnnotation> GetAllAnnotationsForProject(Guid ProjectGuid,
+            bool FilterByNeedsFulltextIndexUpdate = false, int PageNumber = 0, int PageSize = 0)
+        {
+            return(null);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public NFAnnotation GetAnnotation(Guid AnnotationGuid)
+        {
+            return(null);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public IEnumerable<NFAnnotation> GetAnnotationsById(IList<Guid> AnnotationGuidList)
+        {
+            return(null);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public NFSaveResult SaveDocument(NFDocument Document, ref NFConcurrencyItemBag ConcurrencyItemBag,
+            bool UpdateFulltextIndex = true)
+        {
+            return(null);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public bool DeleteDocument(Guid DocumentGuid)
+        {
+            return(true);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public bool DeleteDocumentsForProject(Guid ProjectGuid)
+        {
+            return(true);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public IEnumerable<NFDocument> GetAllDocuments(bool WithFiles = true, bool GetAnnotations = false,
+            bool GetAuthorizationContexts = false, bool GetTags = false)
+        {
+            return(null);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public NFDocument GetDocument(Guid DocumentGuid, bool WithAnnotations = true,
+            bool WithAuthorizationContexts = true, bool WithTags = true)
+        {
+            return(null);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public NFDocument GetDocumentForFile(Guid FileGuid)
+        {
+            return(null);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public IEnumerable<NFDocument> GetDocumentsForProject(Guid ProjectGuid, bool ByAttachments = false,
+            bool WithFiles = true, bool GetAnnotations = false,
+            bool GetAuthorizationContexts = false, bool GetTags = false)
+        {
+            return(null);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public IEnumerable<NFDocument> GetDocumentsById(IList<Guid> DocumentGuidList)
+        {
+            return(null);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public NFSaveResult CheckOutDocument(Guid DocumentGuid, String User, String Host,
+            ref NFConcurrencyItemBag ConcurrencyItemBag)
+        {
+            // User and Host are not recorded, so a check-out leaves no holder that a later
+            // CheckInDocument could match.
+            return(null);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public NFSaveResult CheckInDocument(Guid DocumentGuid, ref NFConcurrencyItemBag ConcurrencyItemBag)
+        {
+            return(null);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public NFSaveResult SaveAttachment(NFAttachment Attachment, ref NFConcurrencyItemBag ConcurrencyItemBag)
+        {
+            return(null);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public NFSaveResult SaveAttachments(IEnumerable<NFAttachment> Attachments,
+            ref NFConcurrencyItemBag ConcurrencyItemBag)
+        {
+            return(null);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public bool DeleteAttachment(Guid AttachmentGuid)
+        {
+            return(true);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public IEnumerable<NFAttachment> GetAllAttachments()
+        {
+            return(null);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public IEnumerable<NFAttachment> GetAttachments(Guid NodeGuid)
+        {
+            return(null);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public IEnumerable<NFAttachment> GetAttachmentsForDocument(Guid DocumentGuid)
+        {
+            return(null);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public IEnumerable<NFAttachment> GetAttachmentsForProject(Guid ProjectGuid)
+        {
+            return(null);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public IEnumerable<NFAttachment> GetAttachmentsForStructureNode(Guid StructureNodeGuid)
+        {
+            return(null);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public IEnumerable<NFAttachment> GetAttachmentsForStructureNodeRecursive(Guid StructureNodeGuid)
+        {
+            return(null);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public IEnumerable<NFAttachment> GetAttachmentsByTypeAndUri(NFAttachmentType Type, string Uri)
+        {
+            // Type and Uri are not matched. The result is null even for a null or empty Uri.
+            return(null);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public NFSaveResult SaveFile(NFFile File, ref NFConcurrencyItemBag ConcurrencyItemBag,
+            bool UpdateFulltextIndex = true)
+        {
+            return(null);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public NFSaveResult SaveFiles(IEnumerable<NFFile> Files, ref NFConcurrencyItemBag ConcurrencyItemBag,
+            bool UpdateFulltextIndex = true)
+        {
+            return(null);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public IDictionary<Guid, NFDomainObjectType> GetLinkedNodeGuids(Guid ProjectGuid, Guid FileGuid)
+        {
+            return(null);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public bool FileUploadNeccessary(ZetaLongPaths.ZlpFileInfo FInfo, Guid ProjectGuid, String FilesBasePath,
+            ref NFDocument FoundDocument)
+        {
+            // This always reports that an upload is needed, and FoundDocument is passed back
+            // unchanged. A caller that reads it should expect the value it passed in.
+            return(true);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public bool FileExists(String Name, String Extension)
+        {
+            // True is returned for any Name and Extension, so a caller that avoids collisions by
+            // this check will always think the name is taken.
+            return(true);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public bool FileExistsForProject(String Name, String Extension, System.Guid ProjectGuid)
+        {
+            // As with FileExists, the answer is true for every project, name and extension.
+            return(true);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public NFFile GetFileByFilename(String Name, String Extension)
+        {
+            // The result is null even when FileExists reports true for the same name, so callers
+            // must not pair the two calls without a null check.
+            return(null);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public NFFile GetFileByFilenameForProject(String Name, String Extension, System.Guid ProjectGuid)
+        {
+            return(null);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public NFSaveResult SaveTag(NFTag Tag, ref NFConcurrencyItemBag ConcurrencyItemBag,
+            bool UpdateFulltextIndex = true)
+        {
+            return(null);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public bool DeleteTag(Guid TagGuid)
+        {
+            return(true);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public bool DeleteTags(IList<Guid> TagGuidList)
+        {
+            return(true);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public IEnumerable<NFTag> GetTags(NFDomainObjectType DomainObjectType, Guid NodeGuid)
+        {
+            return(null);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public NFTag GetTag(Guid TagGuid, bool WithAuthorizationContexts = false)
+        {
+            return(null);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public NFSaveResult SaveRecord(NFRecord Record, ref NFConcurrencyItemBag ConcurrencyItemBag,
+            bool UpdateFulltextIndex = true)
+        {
+            return(null);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public NFSaveResult SaveFulltextIndexInfos(IEnumerable<NFFulltextIndexInfo> FulltextIndexInfos)
+        {
+            // No index infos are stored, and the null result carries no per-item status.
+            return(null);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public bool DeleteFulltextIndexInfos(IList<Guid> DomainObjectIGuidList)
+        {
+            // True is returned for any id list, including an empty or null one.
+            return(true);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public IEnumerable<NFFulltextIndexInfo> GetFulltextIndexInfos(IList<Guid> DomainObjectIGuidList)
+        {
+            return(null);
+        }
+    }
+}

@@ -1,0 +1,77 @@
+using AutoMapper;
+
+using Elvobex.Client.Core.DataServices;
+using Elvobex.Client.Core.DomainManagers;
+using Elvobex.Client.Core.Mapping;
+
+using SimpleInjector;
+
+using System;
+using System.Linq;
+using System.Reflection;
+
+namespace Elvobex.Client.Core.IoCContainer
+{
+    public static class SimpleInjectorContainerHelper
+    {
+        private static readonly Container _Container;
+
+        public static Container Container
+        {
+            get { return _Container; }
+        }
+
+        /// <summary>
+        /// Runs once, on first use of the class, so the container is set up before any caller can
+        /// resolve from it.
+        /// </summary>
+        static SimpleInjectorContainerHelper()
+        {
+            _Container = new Container();
+
+            // Verification is not run automatically; resolving a registration that is broken fails
+            // only when it is first requested.
+            _Container.Options.EnableAutoVerification = false;
+
+            // Register DomainManager
+            _Container.RegisterSingleton<IRepositoryManager, RepositoryManager>();
+            // Register DataStores
+            _Container.Register<IProjectTreeDataStoreServiceAggregate, ProjectTreeDataStoreServiceAggregate>(Lifestyle.Transient);
+            _Container.Register<IProjectModelDataStoreService, NFProjectDataStoreService>(Lifestyle.Transient);
+            _Container.Register<IStructureNodeModelDataStoreService, NFStructureNodeDataStoreService>(Lifestyle.Transient);
+
+            // AutoMapper Setup
+            RegisterAutoMapper();
+        }
+
+        /// <summary>
+        /// Finds every Profile type in the executing assembly and creates each through its
+        /// parameterless constructor.
+        /// </summary>
+        public static void RegisterAutoMapper()
+        {
+            // Scan for Profiles
+            var profiles =
+                    from t in Assembly.GetExecutingAssembly().GetTypes()
+                    where typeof(Profile).IsAssignableFrom(t)
+                    select t;
+
+            // Configure Profiles
+            var config = new MapperConfiguration(cfg =>
+            {
+                // A matching type that cannot be created that way, such as an abstract one, makes
+                // this step throw.
+                foreach (var profile in profiles)
+                {
+                    cfg.AddProfile(Activator.CreateInstance(profile) as Profile);
+                }
+            });
+
+            // Register config als Instanz, dann Mapper via Config erzeuigen
+            _Container.RegisterInstance(config);
+            // A new mapper is built on each resolve, and it uses the container to create the
+            // services that mappings need.
+            _Container.Register(() => config.CreateMapper(_Container.GetInstance));
+        }
+    }
+}

@@ -1,0 +1,18 @@
+using System.ServiceModel;
+using Elvobex.Common;
+
+namespace Elvobex.BusinessLayer.ApplicationServices
+{
+  /// <summary>
+  /// Both operations are one-way, so the publisher does not block on the receiver.
+  /// </summary>
+  [ServiceContract]
+  public interface INFPublishingService
+  {
+    [OperationContract(IsOneWay = true)]
+    void OnOutputMessage(string Message);
+
+    [OperationContract(IsOneWay = true)]
+    void OnProgress(string Message, bool Reset, int Percentage);
+  }
+}

@@ -1,0 +1,10 @@
+namespace Elvobex.Presentation.WPF.Infrastructure
+{
+    /// <summary>
+    /// Contract with a single Initialize step.
+    /// </summary>
+    public interface INFDocumentController
+    {
+        void Initialize();
+    }
+}

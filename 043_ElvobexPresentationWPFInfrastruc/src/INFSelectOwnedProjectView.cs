@@ -1,0 +1,7 @@
+namespace Elvobex.Presentation.WPF.Infrastructure
+{
+    public interface INFSelectOwnedProjectView
+    {
+        void Close();
+    }
+}

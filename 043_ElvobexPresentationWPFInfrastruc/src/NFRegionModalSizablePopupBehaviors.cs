@@ -1,0 +1,96 @@
+using System.Windows;
+using Microsoft.Practices.Prism.Regions;
+using Microsoft.Practices.ServiceLocation;
+
+namespace Elvobex.Presentation.WPF.Infrastructure
+{
+    /// <summary>
+    /// Attached properties that make the owning element host a named popup region, whose active
+    /// view opens in a modal, sizable dialog window.
+    /// </summary>
+    public static class NFRegionModalSizablePopupBehaviors
+    {
+        /// <summary>
+        /// Setting this in XAML registers the region, and the value becomes the region name.
+        /// </summary>
+        public static readonly DependencyProperty CreatePopupRegionWithNameProperty =
+            DependencyProperty.RegisterAttached("CreatePopupRegionWithName", typeof(string), typeof(NFRegionModalSizablePopupBehaviors), new PropertyMetadata(CreatePopupRegionWithNamePropertyChanged));
+        public static string GetCreatePopupRegionWithName(DependencyObject owner)
+        {
+            return owner.GetValue(CreatePopupRegionWithNameProperty) as string;
+        }
+        public static void SetCreatePopupRegionWithName(DependencyObject owner, string value)
+        {
+            owner.SetValue(CreatePopupRegionWithNameProperty, value);
+        }
+
+        /// <summary>
+        /// Read by NFModalSizableDialogActivationBehavior from the host control to style the
+        /// wrapping window.
+        /// </summary>
+        public static readonly DependencyProperty ContainerWindowStyleProperty =
+            DependencyProperty.RegisterAttached("ContainerWindowStyle", typeof(Style), typeof(NFRegionModalSizablePopupBehaviors), null);
+        public static Style GetContainerWindowStyle(DependencyObject owner)
+        {
+            return owner.GetValue(ContainerWindowStyleProperty) as Style;
+        }
+        public static void SetContainerWindowStyle(DependencyObject owner, Style style)
+        {
+            owner.SetValue(ContainerWindowStyleProperty, style);
+        }
+
+        public static readonly DependencyProperty ContainerWindowTitleStyleProperty =
+            DependencyProperty.RegisterAttached("ContainerWindowTitleStyle", typeof(Style), typeof(NFRegionModalSizablePopupBehaviors), null);
+        public static Style GetContainerWindowTitleStyle(DependencyObject owner)
+        {
+            return owner.GetValue(ContainerWindowTitleStyleProperty) as Style;
+        }
+        public static void SetContainerWindowTitleStyle(DependencyObject owner, Style style)
+        {
+            owner.SetValue(ContainerWindowTitleStyleProperty, style);
+        }
+
+        public static void RegisterNewPopupRegion(DependencyObject Owner, string RegionName)
+        {
+            // register the region... 
+            IRegionManager iRegionManager = ServiceLocator.Current.GetInstance<IRegionManager>();
+            // Nothing is registered when the service locator returns no region manager.
+            if (iRegionManager != null)
+            {
+                // One active view at a time, matching the single window the behavior keeps.
+                IRegion popupRegion = new SingleActiveRegion();
+                NFModalSizableDialogActivationBehavior modalSizableDialogBehavior = new NFWindowModalSizableDialogActivationBehavior();
+                modalSizableDialogBehavior.HostControl = Owner;
+                popupRegion.Behaviors.Add(NFModalSizableDialogActivationBehavior.BehaviorKey, modalSizableDialogBehavior);
+
+                iRegionManager.Regions.Add(RegionName, popupRegion);
+            }
+        }
+
+        /// <summary>
+        /// Each change of the property registers a further region under the new name; the previous
+        /// one stays. A cleared value passes null as the name.
+        /// </summary>
+        private static void CreatePopupRegionWithNamePropertyChanged(DependencyObject hostControl,
+            DependencyPropertyChangedEventArgs e)
+        {
+            if (IsInDesignMode(hostControl))
+                return;
+
+            RegisterNewPopupRegion(hostControl, e.NewValue as string);
+        }
+
+        /// <summary>
+        /// Also true when there is no application object, or when it is the plain Application type
+        /// rather than a derived one.
+        /// </summary>
+        private static bool IsInDesignMode(DependencyObject element)
+        {
+            // most odd. 
+            // this will return True if you declare a region only, no actual create popup...
+            return System.ComponentModel.DesignerProperties.GetIsInDesignMode(element)
+             || Application.Current == null
+             || Application.Current.GetType() == typeof(Application);
+        }
+    }
+}
