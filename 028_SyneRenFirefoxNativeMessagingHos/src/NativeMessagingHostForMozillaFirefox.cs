@@ -14,7 +14,7 @@ namespace SyneRen.Firefox.NativeMessagingHost
   {
     private const bool SendConfirmationReceipt = false;
 
-    public NativeMessagingHostForMozillaFirefox(string logFilename) : base(NativeMessaging.Browser.MozillaFirefox, SendConfirmationReceipt)
+    public NativeMessagingHostForMozillaFirefox(string logFilename) : base(NativeMessaging.Browser.Firefox, SendConfirmationReceipt)
     {
       _logFilename = logFilename;
     }

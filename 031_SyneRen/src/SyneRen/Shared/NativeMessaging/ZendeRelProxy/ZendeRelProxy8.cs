@@ -1,4 +1,5 @@
 using Elvobex.Plugin.Shared.NativeMessaging.NF8;
+using TargetTypeEnum = SyneRen.Shared.NativeMessaging.Interfaces.NF7.TargetTypeEnum;
 using System;
 using System.IO;
 using System.Linq;

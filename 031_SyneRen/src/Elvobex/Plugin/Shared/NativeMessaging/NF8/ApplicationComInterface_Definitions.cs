@@ -3,6 +3,7 @@ using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using System.Runtime.InteropServices.ComTypes;
 using SyneRen.Shared.NativeMessaging.Interfaces.NF7;
+using IEnumUnknown = Microsoft.VisualStudio.OLE.Interop.IEnumUnknown;
 
 namespace Elvobex.Plugin.Shared.NativeMessaging.NF8
 {
