@@ -110,7 +110,7 @@ namespace Elvobex.Common
                     )
                     return false;
 
-                return this.TraceCategory == "";
+                return this.TraceCategory == NFLoggingCategory.Trace;
                 }
             }
 
