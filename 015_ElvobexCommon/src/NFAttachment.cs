@@ -5,7 +5,6 @@ using System.ComponentModel.DataAnnotations;
 using System.Runtime.Serialization;
 using System.Xml.XPath;
 
-using Elvobex.Resources;
 
 namespace Elvobex.Common
 {

@@ -1,5 +1,4 @@
 using System;
-using Elvobex.Tools.TxTextControlWrapper;
 using System.Linq;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;

@@ -1,4 +1,3 @@
-using NFTools;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;

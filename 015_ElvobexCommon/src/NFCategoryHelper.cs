@@ -1,4 +1,3 @@
-using Elvobex.Resources;
 using System.ComponentModel.DataAnnotations;
 
 namespace Elvobex.Common {

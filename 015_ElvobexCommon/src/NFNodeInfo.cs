@@ -8,8 +8,6 @@ using System.Web;
 
 using System.ComponentModel.DataAnnotations;
 
-using Elvobex.Project.Enumerations;
-using Elvobex.ResourceLib;
 
 #endregion // Imports
 

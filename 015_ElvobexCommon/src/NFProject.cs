@@ -3,9 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.Serialization;
 using System.ComponentModel.DataAnnotations;
-using NFCommon;
-using NFExceptions;
-using NFResourceLib;
 
 using DC = System.ComponentModel.DataAnnotations;
 

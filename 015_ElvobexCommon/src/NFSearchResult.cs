@@ -6,8 +6,6 @@ using System.ComponentModel.DataAnnotations;
 using System.Runtime.Serialization;
 using System.Xml.Serialization;
 
-using Elvobex.ExceptionManagement;
-using Elvobex.Project.Enumerations;
 #endregion // Imports
 
 namespace Elvobex.Common {

@@ -5,7 +5,6 @@ using System.Linq;
 using System.Runtime.Serialization;
 using System.ComponentModel.DataAnnotations;
 using System.Resources;
-using Elvobex.Resources;
 
 
 namespace Elvobex.Common
