@@ -42,7 +42,7 @@ namespace Elvobex.Common
 		public NFAnnotation()
 			: base()
 		{
-			DomainObjectType = NFDomainObjectType.NFAnnotation;
+			DomainObjectType = (int)NFDomainObjectType.Annotation;
 		}
 
 		#endregion

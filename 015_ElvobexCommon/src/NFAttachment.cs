@@ -89,7 +89,7 @@ namespace Elvobex.Common
         /// </summary>
         public NFAttachment()
         {
-            this.DomainObjectType = DomainObjectTypes.Attachment;
+            this.DomainObjectType = (int)NFDomainObjectType.Attachment;
             this.DocumentId = Guid.Empty;
         }
 

@@ -24,7 +24,7 @@ namespace Elvobex.Common
 		/// </summary>
 		public NFAuthorizationContext() : base()
 		{
-			DomainObjectType = NFDomainObjectType.AuthorizationContext;
+			DomainObjectType = (int)NFDomainObjectType.AuthorizationContext;
 		}
 
 

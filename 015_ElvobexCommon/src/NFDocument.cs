@@ -5,6 +5,7 @@ using System.ComponentModel.DataAnnotations;
 using System.Linq;
 using System.Runtime.Serialization;
 using System.Runtime.Serialization.Json;
+using MELTETIX.Common.Infrastructure;
 namespace Elvobex.Common
 {
     /// <summary>

@@ -395,7 +395,7 @@ namespace Elvobex.Common
             }
         }
 
-        protected void SetNeedsFulltextIndexUpdate(bool Set)
+        protected void SetNeedsFulltextIndexUpdate(bool Set = true)
         {
             // Populated records and records being deserialized keep their current flag, so loading
             // from storage never queues a fulltext reindex.

@@ -75,7 +75,7 @@ namespace Elvobex.Common
          set { if (value != _ProjectGuid) { _ProjectGuid = value; NotifyPropertyChanged("ProjectGuid"); } }
       }
 
-      private NFExportTarget _ExportTarget = NFExportTarget.NFX;
+      private NFExportTarget _ExportTarget = NFExportTarget.Nfx;
       [DataMember]
       public NFExportTarget ExportTarget
       {
@@ -100,7 +100,7 @@ namespace Elvobex.Common
                }
                // Switching to NFX always turns WithFiles on; switching away from it leaves
                // WithFiles as it was.
-               if (_ExportTarget == NFExportTarget.NFX)
+               if (_ExportTarget == NFExportTarget.Nfx)
                {
                   WithFiles = true;
                }
@@ -744,7 +744,7 @@ namespace Elvobex.Common
       /// PdfExportRecognizeAttachedPages, so whichever setter changes an input has to raise their
       /// notifications.
       /// </summary>
-      public bool ExportToNfx { get { return (ExportTarget == NFExportTarget.NFX); } }
+      public bool ExportToNfx { get { return (ExportTarget == NFExportTarget.Nfx); } }
 
       public bool ExportToTextDocument { get { return (ExportTarget == NFExportTarget.TextDocument); } }
 
@@ -758,7 +758,7 @@ namespace Elvobex.Common
       /// Detail options are offered for TextDocument only, plus any other target that is not NFX,
       /// NFXCopy or Pdf.
       /// </summary>
-      public bool DetailOptionsAvailable { get { return (ExportTarget != NFExportTarget.NFX && ExportTarget != NFExportTarget.NFXCopy && ExportTarget != NFExportTarget.Pdf); } }
+      public bool DetailOptionsAvailable { get { return (ExportTarget != NFExportTarget.Nfx && ExportTarget != NFExportTarget.NFXCopy && ExportTarget != NFExportTarget.Pdf); } }
       
       /// <summary>
       /// Opening the result makes sense only for a file: a text document written into a project has
@@ -768,7 +768,7 @@ namespace Elvobex.Common
 
       public bool SubStructurePossible { get { return SourceRootType != NFDomainObjectType.Project; } }
       
-      public bool WithFilesPossible { get { return (ExportTarget == NFExportTarget.NFX || ExportTarget == NFExportTarget.NFXCopy); } }
+      public bool WithFilesPossible { get { return (ExportTarget == NFExportTarget.Nfx || ExportTarget == NFExportTarget.NFXCopy); } }
 
       public bool ExportToRepositoryPossible { get { return (ExportTarget == NFExportTarget.NFXCopy); } }
 

@@ -12,7 +12,7 @@ namespace Elvobex.Common {
             // result before the operation fills it in.
             ExportDefinition = null;
 
-            ResultCode = NFExportResultCode.Undefined;
+            ResultCode = NFExportResultCode.UnknownType;
 
             // Message and URI fields start as empty strings rather than null, so they can be
             // concatenated or compared without a null check.

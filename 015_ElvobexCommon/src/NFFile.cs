@@ -7,6 +7,7 @@ using System.ComponentModel.DataAnnotations;
 using System.Linq;
 using System.Runtime.Serialization;
 using System.Collections.ObjectModel;
+using MELTETIX.Common.Infrastructure;
 
 namespace Elvobex.Common
 {

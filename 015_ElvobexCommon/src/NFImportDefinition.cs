@@ -394,7 +394,7 @@ namespace Elvobex.Common
               if (ProjectTitle != null)
                 switch (ImportSource)
                 {
-                  case NFImportSource.Filesystem:
+                  case NFImportSource.FileSystem:
                     {
                       // For a file-system source the files are taken from the source location
                       // itself.
@@ -681,7 +681,7 @@ namespace Elvobex.Common
 
     public bool IsSourceDocxOrNf5 => _ImportSource == NFImportSource.Docx || _ImportSource == NFImportSource.Nf5;
 
-    public bool IsSourceFilesystem => _ImportSource == NFImportSource.Filesystem;
+    public bool IsSourceFilesystem => _ImportSource == NFImportSource.FileSystem;
 
     /// <summary>
     /// Files can be imported only for a file-system source whose files become list items.

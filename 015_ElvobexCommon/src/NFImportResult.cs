@@ -11,7 +11,7 @@ namespace Elvobex.Common {
             // The import definition and the new objects stay null until the import produces them.
             ImportDefinition = null;
 
-            ResultCode = NFImportResultCode.Undefined;
+            ResultCode = NFImportResultCode.UnknownType;
 
             ErrorMessage = "";
 
@@ -21,7 +21,7 @@ namespace Elvobex.Common {
 
             // Undefined type together with Guid.Empty marks that no root object has been
             // identified yet.
-            ImportRootType = NFDomainObjectType.Undefined;
+            ImportRootType = NFDomainObjectType.Unknown;
 
             ImportRootGuid = Guid.Empty;
 

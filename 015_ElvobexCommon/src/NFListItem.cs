@@ -5,6 +5,7 @@ using System.Runtime.Serialization;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Data.Entity;
+using MELTETIX.Common.Infrastructure;
 
 
 namespace Elvobex.Common
@@ -30,7 +31,7 @@ namespace Elvobex.Common
         /// </summary>
         public NFListItem()
         {
-            DomainObjectType = eNFDomainObjectType.NFListItem;
+            DomainObjectType = (int)NFDomainObjectType.ListItem;
             Children = new ObservableCollection<NFListItem>();
             Attachments = new ObservableCollection<NFAttachment>();
             AuthorizationContexts = new ObservableCollection<NFAuthorizationContext>();

@@ -16,7 +16,7 @@ namespace Elvobex.Common
         public NFMigrationResult()
         {
             ImportDefinition = null;
-            ResultCode = NFMigrationResultCode.OK;
+            ResultCode = NFMigrationResultCode.Ok;
             ErrorMessage = "";
             ErrorCode = 0;
             Filename = "";

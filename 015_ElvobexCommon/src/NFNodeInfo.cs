@@ -84,36 +84,36 @@ namespace Elvobex.Common {
         /// </summary>
         public NFNodeInfo(NFDomainObject DomainObject, int Level = -1)
         {
-            switch ((Elvobex.Project.Enumerations.NFDomainObjectType)DomainObject.DomainObjectType)
+            switch ((NFDomainObjectType)DomainObject.DomainObjectType)
             {
-                case Elvobex.Project.Enumerations.NFDomainObjectType.Annotation:
+                case NFDomainObjectType.Annotation:
                     this.Initialize(DomainObject as NFAnnotation, Level);
                     break;
-                case Elvobex.Project.Enumerations.NFDomainObjectType.AuthorizationContext:
+                case NFDomainObjectType.AuthorizationContext:
                     this.Initialize(DomainObject as NFAuthorizationContext, Level);
                     break;
-                case Elvobex.Project.Enumerations.NFDomainObjectType.Document:
+                case NFDomainObjectType.Document:
                     this.Initialize(DomainObject as NFDocument, Level);
                     break;
-                case Elvobex.Project.Enumerations.NFDomainObjectType.Attachment:
+                case NFDomainObjectType.Attachment:
                     this.Initialize(DomainObject as NFAttachment, Level);
                     break;
-                case Elvobex.Project.Enumerations.NFDomainObjectType.File:
+                case NFDomainObjectType.File:
                     this.Initialize(DomainObject as NFFile, Level);
                     break;
-                case Elvobex.Project.Enumerations.NFDomainObjectType.ListItem:
+                case NFDomainObjectType.ListItem:
                     this.Initialize(DomainObject as NFListItem, Level);
                     break;
-                case Elvobex.Project.Enumerations.NFDomainObjectType.Project:
+                case NFDomainObjectType.Project:
                     this.Initialize(DomainObject as NFProject, Level);
                     break;
-                case Elvobex.Project.Enumerations.NFDomainObjectType.RelationColumn:
+                case NFDomainObjectType.RelationColumn:
                     this.Initialize(DomainObject as NFRelationColumn, Level);
                     break;
-                case Elvobex.Project.Enumerations.NFDomainObjectType.StructureNode:
+                case NFDomainObjectType.StructureNode:
                     this.Initialize(DomainObject as NFStructureNode, Level);
                     break;
-                case Elvobex.Project.Enumerations.NFDomainObjectType.Tag:
+                case NFDomainObjectType.Tag:
                     this.Initialize(DomainObject as NFTag, Level);
                     break;
             }
@@ -229,7 +229,7 @@ namespace Elvobex.Common {
         public void Initialize(NFProject Project, int level)
         {
             this.Id = Project.Id;
-            this.NodeType = (Elvobex.Project.Enumerations.NFDomainObjectType)Project.DomainObjectType;
+            this.NodeType = (NFDomainObjectType)Project.DomainObjectType;
             this.NodeLogicalType = Project.LogicalType;
             this.NodeClass = Project.Category;
             this.NodeSortIndex = Project.SortIndex;
@@ -250,7 +250,7 @@ namespace Elvobex.Common {
         public void Initialize(NFStructureNode StructureNode, int level)
         {
             this.Id = StructureNode.Id;
-            this.NodeType = (Elvobex.Project.Enumerations.NFDomainObjectType)StructureNode.DomainObjectType;
+            this.NodeType = (NFDomainObjectType)StructureNode.DomainObjectType;
             this.NodeLogicalType = StructureNode.LogicalType;
             this.NodeClass = StructureNode.Category;
             this.NodeSortIndex = StructureNode.SortIndex;
@@ -282,7 +282,7 @@ namespace Elvobex.Common {
         public void Initialize(NFRelationColumn RelationColumn, int level)
         {
             this.Id = RelationColumn.Id;
-            this.NodeType = (Elvobex.Project.Enumerations.NFDomainObjectType)RelationColumn.DomainObjectType;
+            this.NodeType = (NFDomainObjectType)RelationColumn.DomainObjectType;
             this.NodeLogicalType = RelationColumn.LogicalType;
             this.NodeClass = RelationColumn.Category;
             this.NodeSortIndex = RelationColumn.SortIndex;
@@ -307,7 +307,7 @@ namespace Elvobex.Common {
         public void Initialize(NFListItem ListItem, int level)
         {
             this.Id = ListItem.Id;
-            this.NodeType = (Elvobex.Project.Enumerations.NFDomainObjectType)ListItem.DomainObjectType;
+            this.NodeType = (NFDomainObjectType)ListItem.DomainObjectType;
             this.NodeLogicalType = ListItem.LogicalType;
             this.NodeClass = ListItem.Category;
             this.NodeSortIndex = ListItem.SortIndex;
@@ -337,7 +337,7 @@ namespace Elvobex.Common {
         public void Initialize(NFAnnotation Annotation, int level)
         {
             this.Id = Annotation.Id;
-            this.NodeType = (Elvobex.Project.Enumerations.NFDomainObjectType)Annotation.DomainObjectType;
+            this.NodeType = (NFDomainObjectType)Annotation.DomainObjectType;
             this.NodeLogicalType = Annotation.LogicalType;
             this.NodeClass = "";
             this.ParentId = Guid.Empty;
@@ -397,7 +397,7 @@ namespace Elvobex.Common {
         public void Initialize(NFAuthorizationContext AuthorizationContext, int level)
         {
             this.Id = AuthorizationContext.Id;
-            this.NodeType = (Elvobex.Project.Enumerations.NFDomainObjectType)AuthorizationContext.DomainObjectType;
+            this.NodeType = (NFDomainObjectType)AuthorizationContext.DomainObjectType;
             this.NodeLogicalType = AuthorizationContext.LogicalType;
             this.NodeClass = "";
             this.ParentId = Guid.Empty;
@@ -445,7 +445,7 @@ namespace Elvobex.Common {
         public void Initialize(NFDocument Document, int level)
         {
             this.Id = Document.Id;
-            this.NodeType = (Elvobex.Project.Enumerations.NFDomainObjectType)Document.DomainObjectType;
+            this.NodeType = (NFDomainObjectType)Document.DomainObjectType;
             this.NodeLogicalType = Document.LogicalType;
             this.NodeClass = Document.Category;
             this.NodeSortIndex = Document.SortIndex;
@@ -465,7 +465,7 @@ namespace Elvobex.Common {
         public void Initialize(NFFile File, int level)
         {
             this.Id = File.Id;
-            this.NodeType = (Elvobex.Project.Enumerations.NFDomainObjectType)File.DomainObjectType;
+            this.NodeType = (NFDomainObjectType)File.DomainObjectType;
             this.NodeLogicalType = File.LogicalType;
             this.NodeClass = File.Category;
             this.NodeSortIndex = File.SortIndex;
@@ -491,7 +491,7 @@ namespace Elvobex.Common {
         public void Initialize(NFAttachment Attachment, int level)
         {
             this.Id = Attachment.Id;
-            this.NodeType = (Elvobex.Project.Enumerations.NFDomainObjectType)Attachment.DomainObjectType;
+            this.NodeType = (NFDomainObjectType)Attachment.DomainObjectType;
             this.NodeLogicalType = Attachment.LogicalType;
             this.NodeClass = "";
             this.ParentId = Guid.Empty;
@@ -522,7 +522,7 @@ namespace Elvobex.Common {
         public void Initialize(NFTag Tag, int level)
         {
             this.Id = Tag.Id;
-            this.NodeType = (Elvobex.Project.Enumerations.NFDomainObjectType)Tag.DomainObjectType;
+            this.NodeType = (NFDomainObjectType)Tag.DomainObjectType;
             this.NodeLogicalType = Tag.LogicalType;
             this.NodeClass = Tag.Category;
             this.NodeSortIndex = Tag.SortIndex;

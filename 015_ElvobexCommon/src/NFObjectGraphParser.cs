@@ -104,29 +104,29 @@ namespace Elvobex.Common
         /// none set the input order is kept. SortedSet drops items its comparer rates equal, so
         /// nodes with equal keys can go missing.
         /// </summary>
-        private IEnumerable<NFNode> GetSortedList(IEnumerable<NFNode> UnsortedList, bool ForcedSortBySortIndex = false)
+        private IEnumerable<T> GetSortedList<T>(IEnumerable<T> UnsortedList, bool ForcedSortBySortIndex = false) where T : NFNode
         {
             if (ForcedSortBySortIndex || SortBySortIndex)
             {
-                return new SortedSet<NFNode>(UnsortedList, new NFNodeSortIndexComparer());
+                return new SortedSet<T>(UnsortedList, new NFNodeSortIndexComparer());
             }
 
             if (SortByTitle)
             {
                 if (SortAscending)
                 {
-                    return new SortedSet<NFNode>(UnsortedList, new NFNodeTitleAscendingComparer());
+                    return new SortedSet<T>(UnsortedList, new NFNodeTitleAscendingComparer());
                 }
-                return new SortedSet<NFNode>(UnsortedList, new NFNodeTitleDescendingComparer());
+                return new SortedSet<T>(UnsortedList, new NFNodeTitleDescendingComparer());
             }
 
             if (SortByReferencedOn)
             {
                 if (SortAscending)
                 {
-                    return new SortedSet<NFNode>(UnsortedList, new NFNodeReferencedOnAscendingComparer());
+                    return new SortedSet<T>(UnsortedList, new NFNodeReferencedOnAscendingComparer());
                 }
-                return new SortedSet<NFNode>(UnsortedList, new NFNodeReferencedOnDescendingComparer());
+                return new SortedSet<T>(UnsortedList, new NFNodeReferencedOnDescendingComparer());
             }
             return UnsortedList;
         }

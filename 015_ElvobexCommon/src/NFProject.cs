@@ -5,6 +5,7 @@ using System.Runtime.Serialization;
 using System.ComponentModel.DataAnnotations;
 
 using DC = System.ComponentModel.DataAnnotations;
+using MELTETIX.Common.Infrastructure;
 
 namespace Elvobex.Common
 {

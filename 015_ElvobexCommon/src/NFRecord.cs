@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
 using System.Linq;
 using System.Runtime.Serialization;
+using MELTETIX.Common.Infrastructure;
 
 namespace Elvobex.Common
 {

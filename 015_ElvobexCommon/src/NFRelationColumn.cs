@@ -5,6 +5,7 @@ using Elvobex.Common;
 using System.ComponentModel.DataAnnotations;
 using System.Runtime.Serialization;
 using System.Collections.ObjectModel;
+using MELTETIX.Common.Infrastructure;
 
 namespace Elvobex.Common
 {
@@ -25,7 +26,7 @@ namespace Elvobex.Common
 		/// </summary>
 		public NFRelationColumn() : base()
 		{
-			DomainObjectType = NFDomainObjectType.RelationColumn;
+			DomainObjectType = (int)NFDomainObjectType.RelationColumn;
 			ListItems = new ObservableCollection<NFListItem>();
 			AuthorizationContexts = new ObservableCollection<NFAuthorizationContext>();
 			Annotations = new ObservableCollection<NFAnnotation>();

@@ -6,6 +6,7 @@ using System.Runtime.Serialization;
 using System.Security;
 using System.Xml.Serialization;
 using ZetaLongPaths;
+using MELTETIX.Common.Infrastructure;
 
 namespace Elvobex.Common
 {

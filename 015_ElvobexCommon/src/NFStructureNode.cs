@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
 using System.Linq;
 using System.Runtime.Serialization;
+using MELTETIX.Common.Infrastructure;
 
 namespace Elvobex.Common
 {

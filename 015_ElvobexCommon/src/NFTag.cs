@@ -5,6 +5,7 @@ using System.Linq;
 using System.Runtime.Serialization;
 using System.ComponentModel.DataAnnotations;
 using System.Resources;
+using MELTETIX.Common.Infrastructure;
 
 
 namespace Elvobex.Common
@@ -49,7 +50,7 @@ namespace Elvobex.Common
 			: base()
 		{
 			// Identification: Record type.
-			DomainObjectType = NFDomainObjectType.DOT_TAG;
+			DomainObjectType = (int)NFDomainObjectType.Tag;
 
 			// Created here so Initialize, CreateNewIds and AddAuthorizationContext can iterate
 			// without a null check.

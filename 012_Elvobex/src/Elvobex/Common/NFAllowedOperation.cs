@@ -1956,6 +1956,11 @@ namespace Elvobex.Common
         AuthContext = 6,
 
         /// <summary>
+        /// The same authorization context object, under the name 015 and 032 use.
+        /// </summary>
+        AuthorizationContext = AuthContext,
+
+        /// <summary>
         /// RelCol object
         /// </summary>
         RelationColumn = 7,
