@@ -1,7 +1,6 @@
 namespace Elvobex.Tests.NativeMessaging
 {
     using System;
-    using System.Diagnostics;
     using System.IO;
     using System.Text;
     using global::NativeMessaging;
@@ -21,32 +20,9 @@ namespace Elvobex.Tests.NativeMessaging
             new object[] { "NativeMessagingHostForMozillaFirefox", "com.elvobex.nativemessaginghostformozillafirefox", "software/mozilla/nativemessaginghosts", "allowed_extensions", "NFFirefoxPluginError" },
         };
 
-        private static string ExePath(string program)
-        {
-            var root = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(typeof(HostProgramTests).Assembly.Location), "../../../.."));
-            return Path.Combine(root, "build", program, "bin", "Release", program + ".exe");
-        }
+        private static string ExePath(string program) => ProgramRunner.ExePath(program);
 
-        private static void Run(string program, string home, string argument, byte[] input = null)
-        {
-            var start = new ProcessStartInfo("mono", "\"" + ExePath(program) + "\" " + argument)
-            {
-                UseShellExecute = false,
-                RedirectStandardInput = true,
-            };
-            start.EnvironmentVariables["HOME"] = home;
-            start.EnvironmentVariables["MONO_IOMAP"] = "all";
-            using (var process = Process.Start(start))
-            {
-                if (input != null)
-                {
-                    process.StandardInput.BaseStream.Write(input, 0, input.Length);
-                }
-
-                process.StandardInput.Close();
-                Assert.True(process.WaitForExit(60000));
-            }
-        }
+        private static void Run(string program, string home, string argument, byte[] input = null) => ProgramRunner.Run(program, argument, input, home);
 
         [Theory]
         [MemberData(nameof(Hosts))]
