@@ -1,7 +1,7 @@
 using System;
 using System.Runtime.Serialization;
 
-using Elvobex.Core.Interfaces;
+using MELTETIX.Common.Infrastructure;
 using Elvobex.Core.Constants;
 using Elvobex.Core.ValueObjects;
 using System.Collections.Generic;

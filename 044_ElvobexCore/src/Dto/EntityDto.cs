@@ -2,7 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
 
-using Elvobex.Core.Interfaces;
+using MELTETIX.Common.Infrastructure;
+using MELTETIX.Common.Tools.Interfaces;
 using Elvobex.Core.ValueObjects;
 using Elvobex.Core.Constants;
 using Elvobex.Core.Extensions;
@@ -249,6 +250,28 @@ namespace Elvobex.Core.Dto
         public virtual IEntityDto CreateClone(bool deepClone = false, bool withDependencies = true, bool newIds = true)
         {
             return null;
+        }
+
+        /// <summary>
+        /// IEntityDto's form with a guid provider: hands on to the clone above.
+        /// </summary>
+        public virtual IEntityDto CreateClone(IGuidProvider guidProvider, bool deepClone = false, bool withDependencies = true, bool newIds = true)
+        {
+            return CreateClone(deepClone, withDependencies, newIds);
+        }
+
+        public void CreateNewId(IGuidProvider guidProvider)
+        {
+            Id = guidProvider.CreateGuidComb();
+        }
+
+        public virtual void Initialize(ITimeProvider timeProvider, IGuidProvider guidProvider, bool newId = true)
+        {
+            if (newId)
+            {
+                CreateNewId(guidProvider);
+            }
+            CreatedOn = timeProvider.NowOffset;
         }
 
         /// <summary>

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
 
-using Elvobex.Core.Interfaces;
+using MELTETIX.Common.Infrastructure;
 using Elvobex.Core.ValueObjects;
 using Elvobex.Core.Constants;
 using Elvobex.Core.Extensions;

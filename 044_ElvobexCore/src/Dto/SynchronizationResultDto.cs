@@ -1,7 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
-using Elvobex.Core.Constants;
+using MELTETIX.Common.Infrastructure;
+using SyncResultCode = Elvobex.Common.NFSyncResultCode;
 
 namespace Elvobex.Core.Dto
 {

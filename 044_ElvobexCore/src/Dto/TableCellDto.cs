@@ -4,7 +4,7 @@ using System.Linq;
 using System.Diagnostics.Contracts;
 using System.Runtime.Serialization;
 using Elvobex.Core.Extensions;
-using Elvobex.Core.Constants;
+using MELTETIX.Common.Infrastructure;
 using Elvobex.Core.ValueObjects;
 
 namespace Elvobex.Core.Dto

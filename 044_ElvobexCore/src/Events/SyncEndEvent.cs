@@ -1,6 +1,6 @@
 using System;
 using System.Runtime.Serialization;
-using Elvobex.Core.Constants;
+using MELTETIX.Common.Infrastructure;
 using Elvobex.Core.Dto;
 
 namespace Elvobex.Core.Events

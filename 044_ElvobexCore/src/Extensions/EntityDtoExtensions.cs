@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Elvobex.Core.Dto;
+using MELTETIX.Common.Infrastructure;
 
 namespace Elvobex.Core.Extensions
 {

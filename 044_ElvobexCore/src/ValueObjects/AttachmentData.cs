@@ -4,7 +4,7 @@ using System.Runtime.Serialization;
 
 using Newtonsoft.Json;
 
-using Elvobex.Core.Constants;
+using MELTETIX.Common.Infrastructure;
 
 namespace Elvobex.Core.ValueObjects
 {

@@ -3,7 +3,7 @@ using System.Runtime.Serialization;
 
 using Newtonsoft.Json;
 
-using Elvobex.Core.Constants;
+using MELTETIX.Common.Infrastructure;
 
 namespace Elvobex.Core.ValueObjects
 {

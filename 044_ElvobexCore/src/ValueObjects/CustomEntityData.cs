@@ -1,5 +1,6 @@
 using System;
 using System.Runtime.Serialization;
+using MELTETIX.Common.Infrastructure;
 
 namespace Elvobex.Core.ValueObjects
 {

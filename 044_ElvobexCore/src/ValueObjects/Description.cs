@@ -1,4 +1,5 @@
 using System.Runtime.Serialization;
+using MELTETIX.Common.Infrastructure;
 
 namespace Elvobex.Core.ValueObjects
 {
