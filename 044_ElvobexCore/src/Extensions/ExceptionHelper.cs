@@ -2,9 +2,9 @@ using System;
 
 namespace Elvobex.Core.Extensions
 {
-    public class ExceptionHelper
+    public static class ExceptionHelper
     {
-        public static string GetExceptionMessage(Exception ex,
+        public static string GetExceptionMessage(this Exception ex,
             bool source = false,
             bool targetSite = false,
             bool stackTrace = false,
