@@ -1,5 +1,6 @@
 using System.Runtime.Serialization;
 using MELTETIX.Common.Infrastructure;
+using Elvobex.Core.Dto;
 
 namespace MELTETIX.Common.Dto
 {

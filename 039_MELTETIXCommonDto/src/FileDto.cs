@@ -1,9 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
-using MELTETIX.Common.Dto.ValueObjects;
+using Elvobex.Core.ValueObjects;
 using MELTETIX.Common.Infrastructure;
 using MELTETIX.Common.Tools.Interfaces;
+using Elvobex.Core.Dto;
 
 namespace MELTETIX.Common.Dto
 {

@@ -1,7 +1,8 @@
 using System;
 using System.Collections.Generic;
 
-using MELTETIX.Common.Dto.ValueObjects;
+using Elvobex.Core.ValueObjects;
+using Elvobex.Core.Dto;
 
 namespace MELTETIX.Common.Dto
 {

@@ -4,6 +4,7 @@ namespace MELTETIX.Common.Dto
     using System.Runtime.Serialization;
 
     using MELTETIX.Common.Infrastructure;
+    using Elvobex.Core.Dto;
 
     /// <summary>
     /// A node that holds list items. Its list is read-only from outside.

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using MELTETIX.Common.Infrastructure;
 using MELTETIX.Common.Tools.Interfaces;
 using System.Runtime.Serialization;
+using Elvobex.Core.Dto;
 
 namespace MELTETIX.Common.Dto
 {

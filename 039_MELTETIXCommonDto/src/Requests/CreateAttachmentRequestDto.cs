@@ -2,7 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
 using MELTETIX.Common.Infrastructure;
-using MELTETIX.Common.Dto.ValueObjects;
+using Elvobex.Core.ValueObjects;
+using Elvobex.Core.Dto;
 
 namespace MELTETIX.Common.Dto.Requests
 {

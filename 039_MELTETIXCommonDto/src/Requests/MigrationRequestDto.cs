@@ -1,6 +1,7 @@
 using System.Runtime.Serialization;
 
 using MELTETIX.Common.Infrastructure;
+using Elvobex.Core.Dto;
 
 namespace MELTETIX.Common.Dto.Requests
 {

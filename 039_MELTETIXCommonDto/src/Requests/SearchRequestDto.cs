@@ -1,5 +1,6 @@
 using System;
 using System.Runtime.Serialization;
+using Elvobex.Core.Dto;
 
 namespace MELTETIX.Common.Dto.Requests
 {

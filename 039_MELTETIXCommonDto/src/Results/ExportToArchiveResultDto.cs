@@ -1,7 +1,7 @@
 using System;
 using System.Runtime.Serialization;
 using MELTETIX.Common.Infrastructure;
-using MELTETIX.Common.Dto.Requests;
+using Elvobex.Core.Dto;
 
 namespace MELTETIX.Common.Dto.Results
 {
@@ -17,7 +17,7 @@ namespace MELTETIX.Common.Dto.Results
         public ExportToArchiveResultDto()
         {
             this.ExportRequest = null;
-            this.ResultCode = ExportResultCode.OK;
+            this.ResultCode = ExportResultCode.Ok;
             this.ErrorMessage = "";
             this.ErrorCode = 0;
             this.TargetUri = "";

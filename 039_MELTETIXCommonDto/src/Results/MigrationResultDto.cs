@@ -18,7 +18,7 @@ namespace MELTETIX.Common.Dto.Results
         public MigrationResultDto()
         {
             this.MigrationRequest = null;
-            this.ResultCode = MigrationResultCode.OK;
+            this.ResultCode = MigrationResultCode.Ok;
             this.ErrorMessage = "";
             this.ErrorCode = 0;
             this.Filename = "";

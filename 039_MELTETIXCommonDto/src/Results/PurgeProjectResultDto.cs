@@ -1,7 +1,7 @@
 using System;
 using System.Runtime.Serialization;
 using MELTETIX.Common.Infrastructure;
-using MELTETIX.Common.Dto.Requests;
+using Elvobex.Core.Dto;
 
 namespace MELTETIX.Common.Dto.Results
 {
@@ -16,7 +16,7 @@ namespace MELTETIX.Common.Dto.Results
         public PurgeProjectResultDto()
         {
             PurgeProjectRequest = null;
-            ResultCode = PurgeProjectResultCode.OK;
+            ResultCode = PurgeProjectResultCode.Ok;
             this.ErrorMessage = "";
             this.ErrorCode = 0;
         }

@@ -1,7 +1,7 @@
 using System;
 using System.Runtime.Serialization;
 using MELTETIX.Common.Infrastructure;
-using MELTETIX.Common.Dto.Requests;
+using Elvobex.Core.Dto;
 
 namespace MELTETIX.Common.Dto.Results
 {
@@ -15,7 +15,7 @@ namespace MELTETIX.Common.Dto.Results
         public RegenerateQueryStoresResultDto()
         {
             RegenerateQueryStoresRequest = null;
-            ResultCode = RegenerateQueryStoresResultCode.OK;
+            ResultCode = RegenerateQueryStoresResultCode.Ok;
             this.ErrorMessage = "";
             this.ErrorCode = 0;
         }

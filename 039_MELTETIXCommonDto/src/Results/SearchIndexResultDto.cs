@@ -16,7 +16,7 @@ namespace MELTETIX.Common.Dto.Results
 
         public SearchIndexResultDto()
         {
-            this.ResultCode = FulltextIndexResultCode.OK;
+            this.ResultCode = FulltextIndexResultCode.Ok;
             this.ErrorMessage = "";
             this.ErrorCode = 0;
             this.SearchResultItems = new List<SearchIndexSearchResultItemDto>();
