@@ -1,7 +1,7 @@
 namespace Elvobex.Tools
 {
     /// <summary> A enum of all supported operating systems. </summary>
-    public enum OsVersion
+    public enum NFOsVersion
     {
         /// <summary> Unknown OS - Either it's a newer or a unsupported OS. </summary>
         Unknown = -1,
@@ -38,6 +38,17 @@ namespace Elvobex.Tools
 
         Windows8X64,
 
-        WindowsServer2012
+        WindowsServer2012,
+
+        /// <summary> Compared against in 004 and 043; GetOsVersion returns none of these. </summary>
+        WindowsVista,
+
+        Windows7,
+
+        Windows8,
+
+        Windows8_1,
+
+        Windows10
     }
 }

@@ -1,0 +1,42 @@
+// Stand-in for Outlook's interop types: Application starts Outlook's COM server by its ProgID
+// and hands each call on to it late-bound; the enums carry Outlook's own numbers.
+using System;
+
+namespace Microsoft.Office.Interop.Outlook
+{
+    public class Application
+    {
+        private readonly dynamic _Outlook;
+
+        /// <summary>Throws when no Outlook is registered on this machine.</summary>
+        public Application()
+        {
+            Type type = Type.GetTypeFromProgID("Outlook.Application");
+            if (type == null)
+            {
+                throw new InvalidOperationException("Outlook.Application is not registered.");
+            }
+            _Outlook = Activator.CreateInstance(type);
+        }
+
+        public object CreateItem(OlItemType ItemType)
+        {
+            return _Outlook.CreateItem((int)ItemType);
+        }
+    }
+
+    public enum OlItemType
+    {
+        olMailItem = 0
+    }
+
+    public enum OlAttachmentType
+    {
+        olByValue = 1
+    }
+
+    public enum OlImportance
+    {
+        olImportanceNormal = 1
+    }
+}
