@@ -5,8 +5,6 @@ using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.Navigation;
 using Telerik.Windows.Controls.TreeView;
 using Elvobex.Common;
-using Elvobex.Presentation.WPF.Resources.Resources;
-using Elvobex.Presentation.WPF.ViewModels;
 
 namespace Elvobex.Presentation.WPF.Infrastructure
 {

@@ -5,7 +5,6 @@ using System.ComponentModel.Composition;
 using System.Linq;
 using System.Reflection;
 using System.Threading.Tasks;
-using Microsoft.Practices.Prism.PubSubEvents;
 using Elvobex.Common;
 using Elvobex.Tools;
 

@@ -5,16 +5,11 @@ using Microsoft.Practices.ServiceLocation;
 using Microsoft.Practices.Prism.Events;
 using System.ComponentModel.Composition;
 using Elvobex.Common;
-using NF.Infrastructure.Client;
 using Elvobex.Tools;
-using Elvobex.Tools.Exceptions;
 using Microsoft.Practices.EnterpriseLibrary.ExceptionHandling;
-using Elvobex.Presentation.WPF.Controls;
 using System.Collections.ObjectModel;
 using System.Windows;
-using Elvobex.Presentation.WPF.Controls.Dialogs;
 using Elvobex.Core;
-using NFResourceLib.NFApplication;
 using TXTextControl;
 
 namespace Elvobex.Presentation.WPF.Infrastructure

@@ -7,9 +7,6 @@ using System.Windows;
 using System.Windows.Input;
 using Telerik.Windows.Controls;
 using Elvobex.Common;
-using Elvobex.Presentation.WPF.Controls;
-using Elvobex.Presentation.WPF.Resources.Resources;
-using Elvobex.Presentation.WPF.ViewModels;
 using Telerik.Windows.Controls.GridView;
 
 namespace Elvobex.Presentation.WPF.Infrastructure

@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 using Elvobex.Common;
-using Elvobex.Windows;
 
 namespace Elvobex.Presentation.WPF.Infrastructure
 {

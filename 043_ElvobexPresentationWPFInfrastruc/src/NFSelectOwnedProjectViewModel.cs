@@ -9,7 +9,6 @@ using Elvobex.Common;
 using Elvobex.Client.Core.DomainManagers;
 using Elvobex.Client.Core.IoCContainer;
 using Elvobex.Tools;
-using Elvobex.Tools.Collections;
 using ZetaLongPaths;
 using System.Windows;
 using Elvobex.Client.Core.Configurations;

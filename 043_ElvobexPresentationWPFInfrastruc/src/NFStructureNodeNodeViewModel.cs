@@ -12,7 +12,6 @@ namespace Elvobex.Presentation.WPF.Infrastructure
     using Elvobex.Common;
     using Elvobex.Client.Core;
     using Elvobex.Core.Constants;
-    using Elvobex.Client.Core.CommandManager;
     using Elvobex.Client.Core.Configurations;
     using Elvobex.Client.Core.DomainManagers;
     using Elvobex.Tools;

@@ -15,7 +15,6 @@ using Microsoft.Practices.Prism.Regions;
 using Microsoft.Practices.ServiceLocation;
 using Elvobex.Client.Core.DomainManagers;
 using Elvobex.Common;
-using Elvobex.Presentation.WPF.Infrastructure.Services;
 using Elvobex.Tools;
 using Telerik.Windows.Data;
 using ZetaLongPaths;

@@ -3,7 +3,6 @@ namespace Elvobex.Presentation.WPF.Infrastructure
     using System;
     using System.Windows;
     using Elvobex.Common;
-    using Elvobex.Common.Enums;
 
     /// <summary>
     /// Holds project information of a user.

@@ -6,7 +6,6 @@ namespace Elvobex.Presentation.WPF.Infrastructure
     using System.Text;
     using Elvobex.Client.Core.DomainManagers;
     using Elvobex.Common;
-    using Elvobex.Common.Enums;
     using Elvobex.Client.Core.DomainModelExtensions;
 
     using Microsoft.Practices.EnterpriseLibrary.Logging;
