@@ -31,7 +31,7 @@ namespace Elvobex.Common
 			Annotation.Initialize();
 			Annotation.ContentTextMimeFormat = "application/nfrtf";
 			Annotation.SourceMimeFormat = "application/nfrtf";
-			Annotation.LogicalType = NFLogicalType.Annotation;
+			Annotation.LogicalType = (int)NFLogicalType.Annotation;
 			Annotation.MyProjectId = ProjectId;
 			// The default content is an empty RTF document with one paragraph, matching the nfrtf
 			// format tags set above.

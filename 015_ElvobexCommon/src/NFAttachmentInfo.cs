@@ -36,7 +36,7 @@ namespace Elvobex.Common
             SortIndex = 0;
             AttachToNode = null;
 
-            Type = NFAttachmentType.FileDefault;
+            Type = NFAttachmentType.FileSystem;
             AttachAsStructureNode = false;
             AttachAsSyncGroup = true;
             StructureNodeGuid = Guid.Empty;
@@ -49,7 +49,7 @@ namespace Elvobex.Common
             DeleteSourceAfterAttach = false;
             CreateNewFilenameIfExists = false;
 
-            TargetType = NFAttachmentTargetType.File;
+            TargetType = NFAttachmentTargetType.FileDocument;
             TargetValue1 = "";
             TargetValue2 = "";
             Page = 0;
@@ -230,7 +230,7 @@ namespace Elvobex.Common
                 // also lets GetDefaultTitleText take the title from the file name.
                 if(Type == NFAttachmentType.None)
                 {
-                    Type = NFAttachmentType.FileDefault;
+                    Type = NFAttachmentType.FileSystem;
                 }
                 FileReadOnly = MainFile.ReadOnly;
                 SourceUri = MainFile.FilenameCheckedOut;
@@ -433,7 +433,7 @@ namespace Elvobex.Common
             //No Title is managed
             if (string.IsNullOrWhiteSpace(Title) && !string.IsNullOrWhiteSpace(SourceUri))
             {
-                if (Type == NFAttachmentType.FileDefault)
+                if (Type == NFAttachmentType.FileSystem)
                 {
                     // An unusable path is ignored, so the title stays empty and only the suffix is
                     // added.
@@ -460,10 +460,10 @@ namespace Elvobex.Common
                         Title += string.Format(Elvobex.Tools.Strings.AttachmentTitleForPagesOrRegion, TargetValue1);
                     }
                     break;
-                case NFAttachmentTargetType.Sheet:
+                case NFAttachmentTargetType.FileSheet:
                     Title += string.Format(Elvobex.Tools.Strings.AttachmentTitleForPagesOrRegion, TargetValue1);
                     break;
-                case NFAttachmentTargetType.Range:
+                case NFAttachmentTargetType.CellRange:
                     Title += string.Format(", Ausschnitt: {0}", TargetValue1);
                     break;
             }

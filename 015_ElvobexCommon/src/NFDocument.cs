@@ -250,7 +250,7 @@ namespace Elvobex.Common
             base.Initialize(NewId);
             // Every call resets the category to the standard document category, including on
             // existing documents.
-            Category = NFDefaultCategories.Document_Standard.ToString();
+            Category = NFDomainObjectCategoryName.DocumentStandard;
             // base.Initialize runs first, so each child receives this document's current Id.
             // Children also get the same NewId flag.
             foreach (NFAnnotation note in Annotations)

@@ -96,7 +96,7 @@ namespace Elvobex.Common
                // IsExistingDocument and IsProject flags.
                if (_ExportTarget != NFExportTarget.TextDocument)
                {
-                  ExportTextDocumentTarget = NFExportTextDocumentTarget.NewDocument;
+                  ExportTextDocumentTarget = NFExportTextDocumentTarget.NewFile;
                }
                // Switching to NFX always turns WithFiles on; switching away from it leaves
                // WithFiles as it was.
@@ -111,7 +111,7 @@ namespace Elvobex.Common
          }
       }
 
-      private NFExportTextDocumentTarget _ExportTextDocumentTarget = NFExportTextDocumentTarget.NewDocument;
+      private NFExportTextDocumentTarget _ExportTextDocumentTarget = NFExportTextDocumentTarget.NewFile;
       [DataMember]
       public NFExportTextDocumentTarget ExportTextDocumentTarget
       {
@@ -128,7 +128,7 @@ namespace Elvobex.Common
             }
       }
 
-      private NFExportTextDocumentToProjectType _ExportTextDocumentToProjectType = NFExportTextDocumentToProjectType.InNewProjectAndTopStructureNode;
+      private NFExportTextDocumentToProjectType _ExportTextDocumentToProjectType = NFExportTextDocumentToProjectType.NewStructureNodeSibbling;
       [DataMember]
       public NFExportTextDocumentToProjectType ExportTextDocumentToProjectType
       {
@@ -156,7 +156,7 @@ namespace Elvobex.Common
       /// Integer mirror of ExportTextDocumentToProjectType for a selection control bound by index;
       /// its default must equal the enum default so both start in agreement.
       /// </summary>
-      private int _SelectedExportTextDocumentToProjectType = (int)(NFExportTextDocumentToProjectType.InNewProjectAndTopStructureNode);
+      private int _SelectedExportTextDocumentToProjectType = (int)(NFExportTextDocumentToProjectType.NewStructureNodeSibbling);
       [DataMember]
       public int SelectedExportTextDocumentToProjectType
       {
@@ -752,30 +752,30 @@ namespace Elvobex.Common
 
       public bool ExportToTextDocumentOrPdf { get { return (ExportTarget == NFExportTarget.TextDocument || ExportTarget == NFExportTarget.Pdf); } }
 
-      public bool ExportAsCopy { get { return (ExportTarget == NFExportTarget.NFXCopy); } }
+      public bool ExportAsCopy { get { return (ExportTarget == NFExportTarget.Repository); } }
 
       /// <summary>
       /// Detail options are offered for TextDocument only, plus any other target that is not NFX,
-      /// NFXCopy or Pdf.
+      /// Repository or Pdf.
       /// </summary>
-      public bool DetailOptionsAvailable { get { return (ExportTarget != NFExportTarget.Nfx && ExportTarget != NFExportTarget.NFXCopy && ExportTarget != NFExportTarget.Pdf); } }
+      public bool DetailOptionsAvailable { get { return (ExportTarget != NFExportTarget.Nfx && ExportTarget != NFExportTarget.Repository && ExportTarget != NFExportTarget.Pdf); } }
       
       /// <summary>
       /// Opening the result makes sense only for a file: a text document written into a project has
       /// nothing to open, while a PDF always does.
       /// </summary>
-      public bool OpenTargetPossible { get { return (ExportTarget == NFExportTarget.TextDocument && ExportTextDocumentTarget != NFExportTextDocumentTarget.ToProject) || ExportTarget == NFExportTarget.Pdf; } }
+      public bool OpenTargetPossible { get { return (ExportTarget == NFExportTarget.TextDocument && ExportTextDocumentTarget != NFExportTextDocumentTarget.Project) || ExportTarget == NFExportTarget.Pdf; } }
 
       public bool SubStructurePossible { get { return SourceRootType != NFDomainObjectType.Project; } }
       
-      public bool WithFilesPossible { get { return (ExportTarget == NFExportTarget.Nfx || ExportTarget == NFExportTarget.NFXCopy); } }
+      public bool WithFilesPossible { get { return (ExportTarget == NFExportTarget.Nfx || ExportTarget == NFExportTarget.Repository); } }
 
-      public bool ExportToRepositoryPossible { get { return (ExportTarget == NFExportTarget.NFXCopy); } }
+      public bool ExportToRepositoryPossible { get { return (ExportTarget == NFExportTarget.Repository); } }
 
-      public bool ExportTextDocumentTargetIsExistingDocument { get { return (ExportTextDocumentTarget == NFExportTextDocumentTarget.ExistingDocument); } }
-      public bool ExportTextDocumentTargetIsProject { get { return (ExportTextDocumentTarget == NFExportTextDocumentTarget.ToProject); } }
+      public bool ExportTextDocumentTargetIsExistingDocument { get { return (ExportTextDocumentTarget == NFExportTextDocumentTarget.ExistingFile); } }
+      public bool ExportTextDocumentTargetIsProject { get { return (ExportTextDocumentTarget == NFExportTextDocumentTarget.Project); } }
 
-      public bool ExportTextDocumentTargetIsContextNode { get { return (ExportTextDocumentToProjectType == NFExportTextDocumentToProjectType.InNewProjectAndContextNode); } }
+      public bool ExportTextDocumentTargetIsContextNode { get { return (ExportTextDocumentToProjectType == NFExportTextDocumentToProjectType.ContextStructureNode); } }
 
       /// <summary>
       /// Only when exporting to PDF with attached-page recognition enabled; true for Pdf with

@@ -71,7 +71,7 @@ namespace Elvobex.Common
                         // here; types with no case add nothing to the link.
                         case NFDomainObjectType.Project: break;
 
-                        case NFDomainObjectType.StdNode:
+                        case NFDomainObjectType.StructureNode:
                             Result += $"/sn:{idbyt.Item2.ToString()}";
                             break;
 
@@ -91,7 +91,7 @@ namespace Elvobex.Common
                             Result += $"/ac:{idbyt.Item2.ToString()}";
                             break;
 
-                        case NFDomainObjectType.DocumentContext:
+                        case NFDomainObjectType.Document:
                             Result += $"/dc:{idbyt.Item2.ToString()}";
                             break;
 
@@ -109,7 +109,7 @@ namespace Elvobex.Common
                     {
                         case NFDomainObjectType.Project: break;
 
-                        case NFDomainObjectType.StdNode:
+                        case NFDomainObjectType.StructureNode:
                             Result += $"/sn:{DomainObject.Id.ToString()}";
                             break;
 
@@ -129,7 +129,7 @@ namespace Elvobex.Common
                             Result += $"/ac:{DomainObject.Id.ToString()}";
                             break;
 
-                        case NFDomainObjectType.DocumentContext:
+                        case NFDomainObjectType.Document:
                             Result += $"/dc:{DomainObject.Id.ToString()}";
                             break;
 
@@ -226,7 +226,7 @@ namespace Elvobex.Common
                             break;
 
                         case "sn":
-                            NodeTypeList.Add(NFDomainObjectType.StdNode);
+                            NodeTypeList.Add(NFDomainObjectType.StructureNode);
                             break;
 
                         case "rc":
@@ -246,7 +246,7 @@ namespace Elvobex.Common
                             break;
 
                         case "dc":
-                            NodeTypeList.Add(NFDomainObjectType.DocumentContext);
+                            NodeTypeList.Add(NFDomainObjectType.Document);
                             break;
 
                         case "fi":

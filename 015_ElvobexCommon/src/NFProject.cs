@@ -652,7 +652,7 @@ namespace Elvobex.Common
         {
             if (RelationColumns.Count == 0)
             {
-                var Column = NFRelationColumn.GetInstance(MyProjectId, NFRelationColumnType.Title);
+                var Column = NFRelationColumn.GetInstance(MyProjectId, NFRelationColumnType.Standard);
                 Column.Title = "";
 
                 AddRelationColumn(Column);

@@ -394,7 +394,7 @@ namespace Elvobex.Tools
 			return string.Join(string.Empty, String.ToCharArray().Select(o => Invalid.Contains(o) ? ReplaceChar : o));
 		}
 
-		public static string MakeStringFileSystemCompatible(string StringToConvert, bool ContainsSuffix, int MaxLength = 0)
+		public static string MakeStringFileSystemCompatible(string StringToConvert, bool ContainsSuffix = false, int MaxLength = 0)
 		{
 			//----------------------------trim away evil file system characters-----------
 

@@ -43,6 +43,14 @@ namespace Elvobex.Common
         /// Execute Manager or eFile (elvobex 6) .
         /// </summary>
         Manager6 = 0x00000100,  // 0000 0000 0000 0000 0000 0001 0000 0000
+
+        /// <summary>
+        /// Editions the structure node rules of NFStructureNode name; no licence of this version carries them.
+        /// </summary>
+        Professional = 0x00000200,
+        Expert = 0x00000400,
+        Demo = 0x00000800,
+        Port = 0x00001000,
     }
 
     /// <summary>
@@ -268,6 +276,16 @@ namespace Elvobex.Common
         /// ICI.
         /// </summary>
         Ici = 50,
+
+        /// <summary>
+        /// No source chosen yet (the start value of an import definition).
+        /// </summary>
+        None = -1,
+
+        /// <summary>
+        /// Flat XML, which can only be imported into an open project.
+        /// </summary>
+        FlatXml = 40,
     }
 
     /// <summary>
@@ -454,6 +472,14 @@ namespace Elvobex.Common
         /// An template structure expansion for resulting text from actual items content.
         /// </summary>
         TextTemplates = 5,
+
+        /// <summary>
+        /// Project kinds the structure node rules of NFStructureNode name.
+        /// </summary>
+        Construction = 10,
+        Partner = 11,
+        Profiles = 12,
+        Norm = 13,
     }
 
     /// <summary>

@@ -2013,6 +2013,11 @@ namespace Elvobex.Common
         AttachmentInfo = 35,
 
         /// <summary>
+        /// Extent object: a change stamps its SyncTimestamp only, not its Updated* values.
+        /// </summary>
+        Extent = 40,
+
+        /// <summary>
         /// License record
         /// </summary>
         LicenseRecord = 300

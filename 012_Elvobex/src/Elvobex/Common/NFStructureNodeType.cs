@@ -43,6 +43,28 @@ namespace Elvobex.Common
         IciImportRoot = 150,
         IciImportResult = 151,
         IciImportOriginals = 152,
-        IciCategory = 153
+        IciCategory = 153,
+        /// <summary>
+        /// Node kinds the child rules of NFStructureNode name, in a range of their own from 60.
+        /// </summary>
+        Document = 60,
+        Provider = 61,
+        Supplier = 62,
+        Index = 63,
+        QueryIndex = 64,
+        ActiveIndex = 65,
+        ProfileElement = 66,
+        ProfileGroup = 67,
+        NormModule = 68,
+        NormPart = 69,
+        NormChapter = 70,
+        NormTable = 71,
+        Action = 72,
+        BIMProject = 73,
+        BIMModel = 74,
+        Correspondence = 75,
+        Task = 76,
+        Milestone = 77,
+        Note = 78
     }
 }
