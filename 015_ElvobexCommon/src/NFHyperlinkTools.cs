@@ -161,7 +161,7 @@ namespace Elvobex.Common
                                           ref string ProjectFilename,
                                           ref string EnginePostfix)
         {
-            // Only the scheme and host are checked case-insensitively; the offset of 21 further
+            // Only the scheme and host are checked case-insensitively; the offset of 20 further
             // down equals the length of this prefix.
             if (!Hyperlink.ToLower().StartsWith(@"elvobex://localhost/"))
             {
@@ -192,7 +192,7 @@ namespace Elvobex.Common
                 ProjectFilename = ProjectFilename.Replace("/", @"\");
                 hl = hl.Remove(idx + 1, jdx - idx - 1);
             }
-            var ipca = hl.Substring(21).Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries);
+            var ipca = hl.Substring(20).Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries);
             foreach (var ipc in ipca)
             {
                 var ip = ipc;
