@@ -5,7 +5,6 @@ using System.ComponentModel.DataAnnotations;
 using System.Runtime.Serialization;
 using System.Xml.XPath;
 
-using Elvobex.Resources;
 
 namespace Elvobex.Common
 {
@@ -90,7 +89,7 @@ namespace Elvobex.Common
         /// </summary>
         public NFAttachment()
         {
-            this.DomainObjectType = DomainObjectTypes.Attachment;
+            this.DomainObjectType = (int)NFDomainObjectType.Attachment;
             this.DocumentId = Guid.Empty;
         }
 

@@ -1,4 +1,3 @@
-using NFTools;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
@@ -25,7 +24,7 @@ namespace Elvobex.Common
 		/// </summary>
 		public NFAuthorizationContext() : base()
 		{
-			DomainObjectType = NFDomainObjectType.AuthorizationContext;
+			DomainObjectType = (int)NFDomainObjectType.AuthorizationContext;
 		}
 
 

@@ -3,11 +3,9 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.Serialization;
 using System.ComponentModel.DataAnnotations;
-using NFCommon;
-using NFExceptions;
-using NFResourceLib;
 
 using DC = System.ComponentModel.DataAnnotations;
+using MELTETIX.Common.Infrastructure;
 
 namespace Elvobex.Common
 {
