@@ -111,8 +111,15 @@ namespace Telerik.Windows.Controls
         public static readonly RoutedEvent ItemClickEvent =
             EventManager.RegisterRoutedEvent("ItemClick", RoutingStrategy.Bubble, typeof(RadRoutedEventHandler), typeof(RadContextMenu));
 
-        public static readonly DependencyProperty ContextMenuProperty =
-            DependencyProperty.RegisterAttached("ContextMenu", typeof(RadContextMenu), typeof(RadContextMenu), new PropertyMetadata(null));
+        /// <summary>Attaches the menu to an element: it becomes the element's WPF context menu.</summary>
+        public static new readonly DependencyProperty ContextMenuProperty =
+            DependencyProperty.RegisterAttached("ContextMenu", typeof(RadContextMenu), typeof(RadContextMenu),
+                new PropertyMetadata(null, (d, e) =>
+                {
+                    var element = d as FrameworkElement;
+                    if (element != null)
+                        element.ContextMenu = (RadContextMenu)e.NewValue;
+                }));
 
         private DependencyObject _ClickedElement;
 
