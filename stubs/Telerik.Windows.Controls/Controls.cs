@@ -104,8 +104,6 @@ namespace Telerik.Windows.Controls
 
     public class RadMenu : Menu { }
 
-    public class RadMenuItem : MenuItem { }
-
     public class RadContextMenu : ContextMenu
     {
         public static readonly RoutedEvent ItemClickEvent =

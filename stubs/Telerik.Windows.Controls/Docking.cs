@@ -114,7 +114,7 @@ namespace Telerik.Windows.Controls
         public event EventHandler<ActivePangeChangedEventArgs> ActivePaneChanged;
         public event EventHandler<LayoutSerializationLoadingEventArgs> ElementLoading;
         public event EventHandler<LayoutSerializationEventArgs> ElementLoaded;
-        public event EventHandler<LayoutSerializationSavingEventArgs> ElementSaving;
+        public event EventHandler<LayoutSerializationEventArgs> ElementSaving;
         public event EventHandler<LayoutSerializationEventArgs> ElementSaved;
         public event EventHandler<PreviewShowCompassEventArgs> PreviewShowCompass;
 
@@ -152,14 +152,6 @@ namespace Telerik.Windows.Controls
 
         public bool Cancel { get; set; }
         public DependencyObject SetAffectedElement { get; set; }
-    }
-
-    public class LayoutSerializationSavingEventArgs : LayoutSerializationEventArgs
-    {
-        public LayoutSerializationSavingEventArgs(DependencyObject affectedElement, string affectedElementSerializationTag)
-            : base(affectedElement, affectedElementSerializationTag) { }
-
-        public bool Cancel { get; set; }
     }
 }
 

@@ -267,7 +267,6 @@ namespace Telerik.Windows.Controls.GridView
         public event EventHandler<GridViewSortedEventArgs> Sorted;
         public event EventHandler<GridViewSortingEventArgs> Sorting;
         public event EventHandler<GridViewDeletingEventArgs> Deleting;
-        public event EventHandler<GridViewDeletedEventArgs> Deleted;
         public event EventHandler DataLoaded;
         public event EventHandler<GridViewRowDetailsEventArgs> LoadingRowDetails;
         public event EventHandler<GridViewRowDetailsEventArgs> RowDetailsVisibilityChanged;
@@ -402,7 +401,6 @@ namespace Telerik.Windows.Controls.GridView
                     Items.Remove(item);
             }
             SelectedItems.Clear();
-            Deleted?.Invoke(this, new GridViewDeletedEventArgs(items));
         }
     }
 
@@ -562,16 +560,6 @@ namespace Telerik.Windows.Controls
     public class GridViewDeletingEventArgs : CancelEventArgs
     {
         public GridViewDeletingEventArgs(IEnumerable<object> items)
-        {
-            Items = items;
-        }
-
-        public IEnumerable<object> Items { get; private set; }
-    }
-
-    public class GridViewDeletedEventArgs : EventArgs
-    {
-        public GridViewDeletedEventArgs(IEnumerable<object> items)
         {
             Items = items;
         }

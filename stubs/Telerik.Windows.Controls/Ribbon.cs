@@ -78,10 +78,6 @@ namespace Telerik.Windows.Controls
 
     public class RadRibbonTab : HeaderedItemsControl { }
 
-    public class RadRibbonGroup : HeaderedItemsControl { }
-
-    public class RadRibbonButton : Button { }
-
     public class RadRibbonToggleButton : ToggleButton { }
 
     /// <summary>Visual-tree searches the parts call on any element.</summary>
