@@ -122,10 +122,10 @@ namespace Elvobex.Presentation.WPF.Shell
             _CmdLineArguments = CmdLineArguments;
         }
 
-        private static void SingleInstanceArgsReceived(object Args)
+        private static void SingleInstanceArgsReceived(Guid AppGuid, string[] Args)
         {
             //Hier die Commando-Zeilen-Parameter übergeben
-            ProcessCommandLineParameters((string[])Args);
+            ProcessCommandLineParameters(Args);
         }
 
         private static void OnDispatcherUnhandledException(object sender, DispatcherUnhandledExceptionEventArgs e)

@@ -1,7 +1,12 @@
 using System;
 using System.Diagnostics;
 using System.Runtime.CompilerServices;
+using System.Runtime.Remoting;
+using System.Runtime.Remoting.Channels;
+using System.Runtime.Remoting.Channels.Ipc;
 using System.Runtime.Remoting.Messaging;
+using System.Threading;
+using System.Windows;
 using System.ServiceModel;
 using System.Windows.Threading;
 
@@ -21,11 +26,11 @@ namespace Elvobex.Presentation.WPF.Shell
 
 		private readonly Guid _AppGuid;
 
-		private readonly object _AssemblyName;
+		private readonly string _AssemblyName;
 
-		private readonly object _Mutex;
+		private readonly Mutex _Mutex;
 
-		private object _Application;
+		private NFApplication _Application;
 
 		private bool _Owned;
 
@@ -40,21 +45,33 @@ namespace Elvobex.Presentation.WPF.Shell
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			add
 			{
+				_ArgsRecieved += value;
 			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			remove
 			{
+				_ArgsRecieved -= value;
 			}
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public NFSingleInstance(Guid AppGuid)
 		{
+			_AppGuid = AppGuid;
+			_AssemblyName = AppGuid.ToString("N");
+			// The first launch that creates the named mutex owns it and runs the program.
+			_Mutex = new Mutex(true, _AssemblyName, out _Owned);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void Dispose()
 		{
+			if (_Owned)
+			{
+				_Owned = false;
+				_Mutex.ReleaseMutex();
+			}
+			_Mutex.Close();
 		}
 
 		/// <summary>
@@ -64,26 +81,61 @@ namespace Elvobex.Presentation.WPF.Shell
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void Run(Func<NFApplication> CreateApplication, string[] Args)
 		{
+			if (!_Owned)
+			{
+				// Another copy runs: hand it the arguments and end this launch.
+				SendCommandLineArgs(Args);
+				return;
+			}
+			StartService();
+			_Application = CreateApplication();
+			_Application.InitializeComponent();
+			_Application.Run();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void StartService()
 		{
+			ChannelServices.RegisterChannel(new IpcServerChannel(_AssemblyName), false);
+			RemotingConfiguration.RegisterWellKnownServiceType(typeof(RemotableObject), "RemotableObject", WellKnownObjectMode.Singleton);
+			Bridge.Instance.BringToFront += BringToFront;
+			Bridge.Instance.ProcessArgs += ProcessArgs;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void BringToFront(Guid AppGuid)
 		{
+			if (AppGuid != _AppGuid || _Application == null)
+				return;
+			_Application.Dispatcher.BeginInvoke(new Action(() =>
+			{
+				var window = _Application.MainWindow;
+				if (window == null)
+					return;
+				if (window.WindowState == WindowState.Minimized)
+					window.WindowState = WindowState.Normal;
+				window.Activate();
+			}));
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void ProcessArgs(Guid AppGuid, string[] Args)
 		{
+			var handler = _ArgsRecieved;
+			if (AppGuid != _AppGuid || handler == null)
+				return;
+			if (_Application != null)
+				_Application.Dispatcher.BeginInvoke(handler, AppGuid, Args);
+			else
+				handler(AppGuid, Args);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void SendCommandLineArgs(string[] Args)
 		{
+			var remote = (RemotableObject)Activator.GetObject(typeof(RemotableObject), "ipc://" + _AssemblyName + "/RemotableObject");
+			remote.BringToFront(_AppGuid);
+			remote.ProcessArguments(_AppGuid, Args);
 		}
 
 		/// <summary>
@@ -105,7 +157,7 @@ namespace Elvobex.Presentation.WPF.Shell
 				[MethodImpl(MethodImplOptions.NoInlining)]
 				get
 				{
-					return null;
+					return (Bridge)_Instance;
 				}
 			}
 
@@ -114,10 +166,12 @@ namespace Elvobex.Presentation.WPF.Shell
 				[MethodImpl(MethodImplOptions.NoInlining)]
 				add
 				{
+					_BringToFront += value;
 				}
 				[MethodImpl(MethodImplOptions.NoInlining)]
 				remove
 				{
+					_BringToFront -= value;
 				}
 			}
 
@@ -126,21 +180,25 @@ namespace Elvobex.Presentation.WPF.Shell
 				[MethodImpl(MethodImplOptions.NoInlining)]
 				add
 				{
+					_ProcessArgs += value;
 				}
 				[MethodImpl(MethodImplOptions.NoInlining)]
 				remove
 				{
+					_ProcessArgs -= value;
 				}
 			}
 
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			public void OnBringToFront(Guid AppGuid)
 			{
+				_BringToFront?.Invoke(AppGuid);
 			}
 
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			public void OnProcessArgs(Guid AppGuid, string[] Args)
 			{
+				_ProcessArgs?.Invoke(AppGuid, Args);
 			}
 
 			[MethodImpl(MethodImplOptions.NoInlining)]
@@ -163,11 +221,13 @@ namespace Elvobex.Presentation.WPF.Shell
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			public void BringToFront(Guid AppGuid)
 			{
+				Bridge.Instance.OnBringToFront(AppGuid);
 			}
 
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			public void ProcessArguments(Guid AppGuid, string[] Args)
 			{
+				Bridge.Instance.OnProcessArgs(AppGuid, Args);
 			}
 
 			[MethodImpl(MethodImplOptions.NoInlining)]
