@@ -253,6 +253,8 @@ namespace Elvobex.Presentation.WPF.Shell
                 // already use the licensed library.
                 NFLicense.RegisterNFAspose();
                 l.Load();
+                // The plug-ins' HTTP messages are answered once the shell is loaded.
+                Container.GetExportedValue<Interface.IHttpMessageProcessor>().Initialize();
                 // The internal error handler is swapped in only after loading completes, so errors
                 // raised while loading go to whatever handler was set before.
                 NFErrorHandling.HandleError = NFErrorHandling.HandleErrorInternal;

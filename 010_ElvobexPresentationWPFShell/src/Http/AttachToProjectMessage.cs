@@ -1,4 +1,3 @@
-using Elvobex.Presentation.WPF.Shell.Classes;
 using Elvobex.Presentation.WPF.Shell.Code.Extentions;
 
 namespace Elvobex.Presentation.WPF.Shell.Http;

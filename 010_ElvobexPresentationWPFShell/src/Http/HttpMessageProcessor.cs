@@ -4,7 +4,7 @@ using System.ComponentModel.Composition;
 using Elvobex.Http;
 using Elvobex.Presentation.WPF.Shell.Code.Extentions;
 using Elvobex.Presentation.WPF.Shell.Interface;
-using Elvobex.Presentation.WPF.Shell.Services;
+using SyneRen.Shared.NativeMessaging.Interfaces.NF7;
 
 namespace Elvobex.Presentation.WPF.Shell.Http;
 
@@ -13,6 +13,12 @@ namespace Elvobex.Presentation.WPF.Shell.Http;
 public class HttpMessageProcessor : IHttpMessageProcessor, IDisposable
 {
   #region PUBLIC
+
+  /// <summary>
+  ///     The Manager's COM API, which the plug-ins called before they spoke HTTP: each message is handed on to it.
+  /// </summary>
+  [Import]
+  public INFComApplication ComApplication { get; set; }
 
   public void Initialize()
   {
@@ -40,27 +46,8 @@ public class HttpMessageProcessor : IHttpMessageProcessor, IDisposable
         // Object to fill with the information
         var currentProjectInfo = new CurrentProjectInfo();
 
-        var activeProject = Runtime.DataModel?.ActiveProject;
-        if (activeProject != null)
-        {
-          currentProjectInfo.ProjectId = activeProject.Id;
-
-          var exCtx = activeProject.ExternalContext;
-          if (exCtx != null)
-          {
-            var id = exCtx.Id;
-            var uniqueKey = exCtx.UniqueKey;
-
-            // Conversion of potential list items
-            if (id is IList list && list.Count > 0)
-              id = list[0];
-            if (uniqueKey is IList list1 && list1.Count > 0)
-              uniqueKey = list1[0];
-
-            currentProjectInfo.ExternalContextId = id;
-            currentProjectInfo.ExternalContextUniqueKey = uniqueKey;
-          }
-        }
+        if (ComApplication.GetActiveProjectData(out var projectId, out _, out _) == 0)
+          currentProjectInfo.ProjectId = projectId;
 
         args.Output = currentProjectInfo.ToJson();
       }
@@ -78,48 +65,18 @@ public class HttpMessageProcessor : IHttpMessageProcessor, IDisposable
 
           _httpListener.HttpListenerContextToBeProcessed = args.HttpListenerContext;
 
-          var projectProperties = new ProjectServicesUseCases.ProjectProperties
-          {
-            ProjectTemplate = ((string)msg.ProjectTemplate).GetProjectTemplateByName(),
-            ExternalContext = new ExternalContext
-            {
-              Id = (string) msg.ExternalContextId,
-              UniqueKey = externalContextString
-            },
-            FilesInFilesystem = msg.FilesInFilesystem,
-            FilesBasePath = ((string) msg.FilesBasePath ?? "").Trim(),
-            Name = (string) msg.Name,
-            SingleProjectMode = msg.SingleProjectMode,
-            UserId = (string) msg.UserId
-          };
-
-          var groups = new string[1];
-          var usernames = new string[1];
-          var groupNames = new string[1];
-
-          // Should at least the user be declared
-          if (string.IsNullOrEmpty(projectProperties.UserId))
-            projectProperties.UserId = Runtime.UserInformationService.GetCurrentSystemName();
-
-          usernames[0] = (string) msg.UserName;
-          groupNames[0] = (string) msg.GroupName;
-          groups[0] = (string) msg.GroupId;
-
-          var projectServicesUseCases = new ProjectServicesUseCases();
-          var openProjectProgress = projectServicesUseCases.DoCreateOpenProject(projectProperties, usernames, groupNames, groups);
-          openProjectProgress.ErrorRethrow();
-          openProjectProgress.Wait();
+          ComApplication.CreateOpenProject((string) msg.RepositoryId, (string) msg.ProjectId, (string) msg.ExternalContextId, externalContextString,
+            (string) msg.Name, msg.SingleProjectMode, (string) msg.ProjectTemplate, msg.FilesInFilesystem, ((string) msg.FilesBasePath ?? "").Trim(),
+            (string) msg.UserId, (string) msg.GroupId, (string) msg.UserName, (string) msg.GroupName, msg.ShowSharedProjects, out var newProjectId, out _, out _);
           _httpListener.HttpListenerContextToBeProcessed = null;
 
           var response = new CreateOpenProjectResponse();
-          if (openProjectProgress.Exception == null)
-            response.NewProjectId = Runtime.DataModel.ActiveProject.Id;
-          else
-            response.NewProjectId = "";
+          // The COM API sets the new id only when the project was opened.
+          response.NewProjectId = newProjectId ?? "";
           args.Output = response.ToJson();
 
-          // Maximize the main window at the and of opening the Project.
-          MainWindowHelper.MaximizeMainWindowOnUIThread();
+          // Bring the main window up at the end of opening the Project.
+          ComApplication.Activate();
         }
 
     #endregion
@@ -130,9 +87,31 @@ public class HttpMessageProcessor : IHttpMessageProcessor, IDisposable
       if (args.Input != null)
         if (AttachToProjectMessage.FromMessage(args.Input) is { } msg)
         {
-          var response = new AttachToProjectResponse {HResult = new AttachmentServicesUseCases().DoAttachToProject(msg)};
+          var response = new AttachToProjectResponse
+          {
+            HResult = ComApplication.AddNodeWithAttachment((AttachmentTypeEnum) msg.AttachmentType, (AttachActionEnum) msg.AttachAction, msg.SourceUri,
+              msg.PostDeleteSource, msg.ReferenceDateTime, msg.TitleText, (TargetTypeEnum) msg.AttachmentTargetType, msg.TargetValue1, msg.TargetValue2,
+              msg.Page, msg.RelationColumnName, msg.RelationColumnIndex, msg.ExcerptPayload, msg.ExcerptIsReadOnly, msg.ExcerptMimeType,
+              msg.ParentTreeNodeIds, msg.SelectNewNode)
+          };
           args.Output = response.ToJson();
         }
+
+    #endregion
+
+    #region The Office plug-in's queries
+
+    if (args.Resource == PathsProvider.HttpMessageHandlerPing)
+      args.Output = new PingResponse {Result = true}.ToJson();
+
+    if (args.Resource == PathsProvider.HttpMessageHandlerLoaded)
+      args.Output = new LoadedResponse {IsLoaded = ComApplication.Loaded}.ToJson();
+
+    if (args.Resource == PathsProvider.HttpMessageHandlerProjectFolder)
+      args.Output = new ProjectFolderResponse {ProjectFolder = ComApplication.ProjectFolder}.ToJson();
+
+    if (args.Resource == PathsProvider.HttpMessageHandlerInboxFolder)
+      args.Output = new InboxFolderResponse {InboxFolder = ComApplication.InboxFolder}.ToJson();
 
     #endregion
   }

@@ -1,4 +1,3 @@
-using Elvobex.Presentation.WPF.Infrastructure;
 using System.Windows;
 using System.Windows.Controls;
 
