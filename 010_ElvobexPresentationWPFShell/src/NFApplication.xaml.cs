@@ -362,7 +362,7 @@ namespace Elvobex.Presentation.WPF.Shell
         {
             get
             {
-                return _Bootstrapper.Container.Resolve<IEventAggregator>();
+                return _Bootstrapper.Container.GetExportedValue<IEventAggregator>();
             }
         }
 
@@ -370,7 +370,7 @@ namespace Elvobex.Presentation.WPF.Shell
         {
             get
             {
-                return _Bootstrapper.Container.Resolve<IRegionManager>();
+                return _Bootstrapper.Container.GetExportedValue<IRegionManager>();
             }
         }
 
@@ -386,7 +386,7 @@ namespace Elvobex.Presentation.WPF.Shell
         {
             get
             {
-                return (INFInfrastructureClientService)_Bootstrapper.Container.Resolve<INFInfrastructureClientService>();
+                return (INFInfrastructureClientService)_Bootstrapper.Container.GetExportedValue<INFInfrastructureClientService>();
             }
         }
 
@@ -489,7 +489,7 @@ namespace Elvobex.Presentation.WPF.Shell
                     case "normInitParser":
                         Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(delegate ()
                         {
-                            var normDialogService = this._Bootstrapper.Container.Resolve<INFNormDialogService>();
+                            var normDialogService = this._Bootstrapper.Container.GetExportedValue<INFNormDialogService>();
 
                             normDialogService.IsOriginalInstallation = true;
 
@@ -594,11 +594,11 @@ namespace Elvobex.Presentation.WPF.Shell
             { typeof(NFBootstrapper).Assembly, typeof(Accounting.NFProjectDataAccounting).Assembly, typeof(Elvobex.DataStore.NFContextFactory).Assembly }));
 #endif
 
-            _Bootstrapper = new NFBootstrapper();
+            ComposeGlobalMefContainer();
+
+            _Bootstrapper = new NFBootstrapper(_AggCatalog, _Container, TraceCategory);
  
             _Bootstrapper.PrepareRegionSegments();
-
-            ComposeGlobalMefContainer();
 
             try
             {
@@ -618,6 +618,8 @@ namespace Elvobex.Presentation.WPF.Shell
             ManagerModeLibrary.SynchListe.ReadFile();
 
             base.OnStartup(e);
+
+            _Bootstrapper.Run();
 
             NFTrace.addTrace("Application:OnStartup", TraceCategory);
         }

@@ -55,15 +55,14 @@ namespace Elvobex.Presentation.WPF.Shell
     /// Shared creation policy makes MEF hand every importer the same instance, so state set here is
     /// seen app-wide and Dispose affects all users.
     /// </summary>
-    [PartCreationPolicy(CreationPolicy.Shared)]
-    public sealed class NFShellViewModel : NFViewModel, IDisposable
+    public sealed partial class NFShellViewModel : NFViewModel, IDisposable
     {
         
         /// <summary>
         /// Plain bag of licence fields, all held as strings with no parsing or validation here, so
         /// callers must convert values such as the version limit or logo flag themselves.
         /// </summary>
-        internal class LicenseDetails
+        internal partial class LicenseDetails
         {
             /// <summary>
             /// Internal constructor keeps creation within this assembly; every property starts null

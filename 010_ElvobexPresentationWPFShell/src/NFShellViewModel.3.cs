@@ -8,10 +8,9 @@ namespace Elvobex.Presentation.WPF.Shell
     /// <summary>
     /// One shared MEF instance serves every importer, so its state is common to all views.
     /// </summary>
-    [PartCreationPolicy(CreationPolicy.Shared)]
-    public sealed class NFShellViewModel : NFViewModel, IDisposable
+    public sealed partial class NFShellViewModel : NFViewModel, IDisposable
     {
-        internal class LicenseDetails
+        internal partial class LicenseDetails
         {
             /// <summary>
             /// Logo image carried as base64 text.

@@ -32,7 +32,7 @@ namespace Elvobex.Presentation.WPF.Shell
 	///   View model for the shell menu
 	/// </summary>
 	[PartCreationPolicy(CreationPolicy.Shared)]
-	public sealed class NFShellViewModel : NFViewModel, IDisposable
+	public sealed partial class NFShellViewModel : NFViewModel, IDisposable
 	{
 		#region Import
 
