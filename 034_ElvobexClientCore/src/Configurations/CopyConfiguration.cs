@@ -1,4 +1,4 @@
-using Elvobex.Core.Constants;
+using MELTETIX.Common.Infrastructure;
 
 namespace Elvobex.Client.Core.Configurations
 {

@@ -1,5 +1,5 @@
 using Elvobex.Common;
-using Elvobex.Core.Constants;
+using MELTETIX.Common.Infrastructure;
 
 namespace Elvobex.Client.Core.Configurations
 {

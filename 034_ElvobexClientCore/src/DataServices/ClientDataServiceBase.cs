@@ -2,8 +2,8 @@ using System;
 using System.Net.Http;
 using System.Net.Http.Headers;
 using Elvobex.Client.Core.ElvobexApiClient;
-using Elvobex.Core.Constants;
-using Elvobex.Core.Logging;
+using MELTETIX.Common.Infrastructure;
+using ILogger = MELTETIX.Common.Infrastructure.ILogger;
 
 namespace Elvobex.Client.Core.DataServices
 {

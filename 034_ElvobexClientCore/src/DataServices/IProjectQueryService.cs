@@ -5,7 +5,7 @@ using System.Threading.Tasks;
 
 using MAPI = Elvobex.Client.Core.ElvobexApiClient;
 using Elvobex.Core.Dto;
-using Elvobex.Core.Constants;
+using MELTETIX.Common.Infrastructure;
 using Elvobex.Client.Core.Configurations;
 
 namespace Elvobex.Client.Core.DataServices

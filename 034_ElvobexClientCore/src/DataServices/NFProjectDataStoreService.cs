@@ -36,13 +36,13 @@ namespace Elvobex.Client.Core.DataServices {
                     // goes to the catch block and yields eUnknownError even if the delete itself
                     // succeeded.
                     RepositoryServiceProxy.Close();
-                    Result.Result = (ProjectDeleted ? Constants.DeleteResultType.eDeletedSuccessful : Constants.DeleteResultType.eUnknownError);
+                    Result.Result = (ProjectDeleted ? MELTETIX.Common.Infrastructure.DeleteResultType.Deleted : MELTETIX.Common.Infrastructure.DeleteResultType.Error);
                     return Result;
                 }
                 catch(Exception ex) {
                     RepositoryServiceProxy.Abort();
                     this.HandleMiscException(ex, showMessages);
-                    Result.Result = Constants.DeleteResultType.eUnknownError;
+                    Result.Result = MELTETIX.Common.Infrastructure.DeleteResultType.Error;
                     return Result;
                 }
             }

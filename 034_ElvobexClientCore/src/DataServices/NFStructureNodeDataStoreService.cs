@@ -5,7 +5,7 @@ using Elvobex.Client.Core.Configurations;
 using Elvobex.Client.Core.Constants;
 using Elvobex.Client.Core.Connections;
 using Elvobex.Common;
-using Elvobex.Core.Constants;
+using MELTETIX.Common.Infrastructure;
 using Elvobex.Presentation.ApplicationServices;
 using Elvobex.UsecaseDataAccess.DataContract;
 using Elvobex.UsecaseDataAccess.DataServices;
@@ -125,7 +125,7 @@ namespace Elvobex.Client.Core.DataServices
                 proxy.Close();
                 if (outcome)
                 {
-                    result.Result = DeleteResultType.Success;
+                    result.Result = DeleteResultType.Deleted;
                 }
                 else
                 {

@@ -1,7 +1,7 @@
 namespace Elvobex.Client.Core.DataServices
     {
     using Elvobex.Core.Dto;
-    using Elvobex.Core.Logging;
+    using ILogger = MELTETIX.Common.Infrastructure.ILogger;
     using System;
     using System.Collections.Generic;
     using System.Net;

@@ -1,7 +1,7 @@
 using System;
-using Elvobex.Core.Constants;
+using MELTETIX.Common.Infrastructure;
 using Elvobex.Core.Dto;
-using Elvobex.Core.Logging;
+using ILogger = MELTETIX.Common.Infrastructure.ILogger;
 using Nito.AsyncEx;
 using System.Collections.Generic;
 using System.Linq;

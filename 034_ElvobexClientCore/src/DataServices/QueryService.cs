@@ -10,10 +10,10 @@ using System.Threading.Tasks;
 
 using Serialize.Linq.Extensions;
 
-using Elvobex.Core.Constants;
+using MELTETIX.Common.Infrastructure;
 using Elvobex.Core.Dto;
 using Elvobex.Core.Extensions;
-using Elvobex.Core.Logging;
+using ILogger = MELTETIX.Common.Infrastructure.ILogger;
 
 namespace Elvobex.Client.Core.DataServices
 {

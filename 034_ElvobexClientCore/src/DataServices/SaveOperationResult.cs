@@ -1,5 +1,5 @@
 using System;
-using Elvobex.Core.Constants;
+using MELTETIX.Common.Infrastructure;
 
 namespace Elvobex.Client.Core.DataServices
 {

@@ -6,7 +6,7 @@ using System.Net.Http.Formatting;
 using System.Threading;
 using System.Threading.Tasks;
 using Elvobex.Core.Dto;
-using Elvobex.Core.Logging;
+using ILogger = MELTETIX.Common.Infrastructure.ILogger;
 
 namespace Elvobex.Client.Core.DataServices
 {

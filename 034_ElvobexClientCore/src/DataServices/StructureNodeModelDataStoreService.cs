@@ -9,9 +9,9 @@ using Elvobex.Client.Core.Configurations;
 using Elvobex.Client.Core.IoCContainer;
 using Elvobex.Client.Core.Models;
 using Elvobex.Client.Core.ElvobexApiClient;
-using Elvobex.Core.Constants;
+using MELTETIX.Common.Infrastructure;
 using Elvobex.Core.Dto;
-using Elvobex.Core.Logging;
+using ILogger = MELTETIX.Common.Infrastructure.ILogger;
 using Nito.AsyncEx;
 
 namespace Elvobex.Client.Core.DataServices
@@ -157,13 +157,13 @@ public class StructureNodeModelDataStoreService : DataStoreServiceBase
       catch (ServiceCallException ex)
       {
         this.HandleServiceCallException(repositoryId, ex, saveConfiguration.ShowMessages);
-        deleteResult.Result = DeleteResultType.Unknown;
+        deleteResult.Result = DeleteResultType.Error;
         return deleteResult;
       }
       catch (Exception ex)
       {
         this.HandleMiscException(ex, saveConfiguration.ShowMessages);
-        deleteResult.Result = DeleteResultType.Unknown;
+        deleteResult.Result = DeleteResultType.Error;
         return deleteResult;
       }
     }
@@ -207,7 +207,7 @@ public class StructureNodeModelDataStoreService : DataStoreServiceBase
       }
     }
 
-    public Task<IList<StructureNodeDto>> GetStructureNodesAsync(IElvobexApiClientConfiguration clientDataServiceConfiguration, Guid repositoryId, Guid projectId, Guid parentstructureNodeId = default(Guid), LoadConfiguration loadConfiguration = null, CancellationToken cancellationToken = default(CancellationToken))
+    public Task<IList<StructureNodeDto>> GetStructureNodesAsync(IElvobexApiClientConfiguration clientDataServiceConfiguration, Guid repositoryId, Guid projectId, Guid parentstructureNodeId = default(Guid), LoadConfiguration loadConfiguration = default, CancellationToken cancellationToken = default(CancellationToken))
     {
       return Task.FromResult((IList<StructureNodeDto>) new List<StructureNodeDto>());
     }
@@ -395,7 +395,7 @@ public class StructureNodeModelDataStoreService : DataStoreServiceBase
         this.RefreshVersionRecursive(child, createUpdateResultDto);
     }
 
-    public async Task<SaveOperationResult> SaveStructureNodesAsync(IElvobexApiClientConfiguration clientDataServiceConfiguration, Guid repositoryGuid, Guid projectGuid, IList<StructureNodeModel> structureNodeModels, SaveConfiguration saveConfiguration = null, CancellationToken cancellationToken = default(CancellationToken))
+    public async Task<SaveOperationResult> SaveStructureNodesAsync(IElvobexApiClientConfiguration clientDataServiceConfiguration, Guid repositoryGuid, Guid projectGuid, IList<StructureNodeModel> structureNodeModels, SaveConfiguration saveConfiguration = default, CancellationToken cancellationToken = default(CancellationToken))
     {
       using (await this._AsyncLockObject.LockAsync().ConfigureAwait(true))
       {
@@ -472,7 +472,7 @@ public class StructureNodeModelDataStoreService : DataStoreServiceBase
       }
     }
 
-    public async Task<SaveOperationResult> SaveStructureNodeAsync(IElvobexApiClientConfiguration clientDataServiceConfiguration, Guid repositoryId, Guid projectId, StructureNodeModel structureNodeModel, SaveConfiguration saveConfig = null, CancellationToken cancellationToken = default(CancellationToken))
+    public async Task<SaveOperationResult> SaveStructureNodeAsync(IElvobexApiClientConfiguration clientDataServiceConfiguration, Guid repositoryId, Guid projectId, StructureNodeModel structureNodeModel, SaveConfiguration saveConfig = default, CancellationToken cancellationToken = default(CancellationToken))
     {
       using (await this._AsyncLockObject.LockAsync().ConfigureAwait(true))
       {

@@ -7,9 +7,9 @@ using System.Linq.Expressions;
 
 using Elvobex.Core.Dto;
 using Elvobex.Client.Core.Configurations;
-using Elvobex.Core.Constants;
+using MELTETIX.Common.Infrastructure;
 using Elvobex.Core.Extensions;
-using Elvobex.Core.Logging;
+using ILogger = MELTETIX.Common.Infrastructure.ILogger;
 
 namespace Elvobex.Client.Core.DataServices
 {

@@ -376,7 +376,7 @@ namespace Elvobex.Client.Core.DomainManagers
             }
             else
             {
-                return new DeleteOperationResult(Constants.DeleteResultType.Aborted, Guid.NewGuid());
+                return new DeleteOperationResult(MELTETIX.Common.Infrastructure.DeleteResultType.NoSuccess, Guid.NewGuid());
             }
         }
 

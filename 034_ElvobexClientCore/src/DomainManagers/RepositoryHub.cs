@@ -7,7 +7,7 @@ using System.Threading.Tasks;
 using Elvobex.Client.Core.HostManager;
 using Elvobex.Client.Core.ElvobexApiClient;
 using Elvobex.Common;
-using Elvobex.Core.Constants;
+using MELTETIX.Common.Infrastructure;
 using Elvobex.Core.Dto;
 
 namespace Elvobex.Client.Core.DomainManagers

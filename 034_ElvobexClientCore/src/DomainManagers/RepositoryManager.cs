@@ -78,7 +78,7 @@ namespace Elvobex.Client.Core.DomainManagers
         /// <param name="projectId">The project identifier.</param>
         /// <param name="repositoryId">The repository identifier.</param>
         /// <param name="cancellationToken">The cancellation token.</param>
-        public ProjectManager GetProject(Guid projectId, Guid repositoryId, string enginePostfix, LoadConfiguration loadConfiguration = null,
+        public ProjectManager GetProject(Guid projectId, Guid repositoryId, string enginePostfix, LoadConfiguration loadConfiguration = default,
             CancellationToken cancellationToken = default(CancellationToken))
         {
             // The cache check and the later add are separate steps, so two callers asking for the

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
 using System.Threading.Tasks;
-using Elvobex.Core.Constants;
+using MELTETIX.Common.Infrastructure;
 using Elvobex.Core.ValueObjects;
 using Elvobex.Core.Extensions;
 using Elvobex.Client.Core.ElvobexApiClient;

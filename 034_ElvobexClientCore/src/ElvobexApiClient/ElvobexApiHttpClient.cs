@@ -5,10 +5,10 @@ using Elvobex.Client.Core.Configurations;
 using Elvobex.Client.Core.DataServices;
 using Elvobex.Client.Core.Models;
 using Elvobex.Core;
-using Elvobex.Core.Constants;
+using MELTETIX.Common.Infrastructure;
 using Elvobex.Core.Dto;
 using Elvobex.Core.Extensions;
-using Elvobex.Core.Logging;
+using ILogger = MELTETIX.Common.Infrastructure.ILogger;
 using Elvobex.Core.ValueObjects;
 using Elvobex.Common;
 using Serialize.Linq.Extensions;
@@ -101,13 +101,13 @@ namespace Elvobex.Client.Core.ElvobexApiClient
             catch (ElvobexApiClientException serviceCallException)
             {
                 HandleServiceCallException(repositoryGuid, serviceCallException, showMessages);
-                result.Result = DeleteResultType.Failed;
+                result.Result = DeleteResultType.Error;
                 return result;
             }
             catch (Exception exception)
             {
                 HandleMiscException(exception, showMessages);
-                result.Result = DeleteResultType.Failed;
+                result.Result = DeleteResultType.Error;
                 return result;
             }
         }
@@ -133,13 +133,13 @@ namespace Elvobex.Client.Core.ElvobexApiClient
             catch (ElvobexApiClientException serviceCallException)
             {
                 HandleServiceCallException(repositoryId, serviceCallException, saveConfiguration.ShowMessages);
-                result.Result = DeleteResultType.Failed;
+                result.Result = DeleteResultType.Error;
                 return result;
             }
             catch (Exception exception)
             {
                 HandleMiscException(exception, saveConfiguration.ShowMessages);
-                result.Result = DeleteResultType.Failed;
+                result.Result = DeleteResultType.Error;
                 return result;
             }
         }
@@ -270,7 +270,7 @@ namespace Elvobex.Client.Core.ElvobexApiClient
             }
         }
 
-        public async Task<IList<ProjectDto>> GetProjectsAsync(Guid repositoryId, LoadConfiguration loadConfiguration = null, CancellationToken cancellationToken = default)
+        public async Task<IList<ProjectDto>> GetProjectsAsync(Guid repositoryId, LoadConfiguration loadConfiguration = default, CancellationToken cancellationToken = default)
         {
             try
             {
@@ -290,7 +290,7 @@ namespace Elvobex.Client.Core.ElvobexApiClient
             }
         }
 
-        public Task<IList<ProjectDto>> GetAllAsync(Guid repositoryId, LoadConfiguration loadConfiguration = null, CancellationToken cancellationToken = default)
+        public Task<IList<ProjectDto>> GetAllAsync(Guid repositoryId, LoadConfiguration loadConfiguration = default, CancellationToken cancellationToken = default)
         {
             string uriString = $"api/Repository/{repositoryId}/Projects\r\n" +
                                $"                            ?Tables={loadConfiguration.WithTables}\r\n" +
@@ -311,7 +311,7 @@ namespace Elvobex.Client.Core.ElvobexApiClient
             return GetMultipleAsync<ProjectDto>(uriString, cancellationToken);
         }
 
-        public async Task<IList<StructureNodeDto>> GetRootNodesAsync(Guid repositoryId, Guid projectId, LoadConfiguration loadConfiguration = null,
+        public async Task<IList<StructureNodeDto>> GetRootNodesAsync(Guid repositoryId, Guid projectId, LoadConfiguration loadConfiguration = default,
             CancellationToken cancellationToken = default)
         {
             // The URL template is multi-line, but unlike GetAllAsync the string is not stripped of
@@ -329,7 +329,7 @@ namespace Elvobex.Client.Core.ElvobexApiClient
                                                             $"                &ClientId={_clientConfig.ClientId}", cancellationToken).ConfigureAwait(true);
         }
 
-        public async Task<IList<StructureNodeDto>> GetChildNodesAsync(Guid repositoryId, Guid projectId, Guid parentId, LoadConfiguration loadConfiguration = null,
+        public async Task<IList<StructureNodeDto>> GetChildNodesAsync(Guid repositoryId, Guid projectId, Guid parentId, LoadConfiguration loadConfiguration = default,
             CancellationToken cancellationToken = default)
         {
             return await GetMultipleAsync<StructureNodeDto>($"api/Repository/{repositoryId}/Project/{projectId}/StructureNode/{parentId}/StructureNodes\r\n" +
@@ -345,7 +345,7 @@ namespace Elvobex.Client.Core.ElvobexApiClient
                                                             $"                &ClientId={_clientConfig.ClientId}", cancellationToken).ConfigureAwait(true);
         }
 
-        public async Task<IList<StructureNodeDto>> GetSyncGroupNodesAsync(Guid repositoryId, Guid projectId, Guid syncGroupId, LoadConfiguration loadConfiguration = null,
+        public async Task<IList<StructureNodeDto>> GetSyncGroupNodesAsync(Guid repositoryId, Guid projectId, Guid syncGroupId, LoadConfiguration loadConfiguration = default,
             CancellationToken cancellationToken = default)
         {
             return await GetMultipleAsync<StructureNodeDto>($"api/Repository/{repositoryId}/Project/{projectId}/SyncGroup/{syncGroupId}/StructureNodes\r\n" +
@@ -441,7 +441,7 @@ namespace Elvobex.Client.Core.ElvobexApiClient
             }
         }
 
-        public Task<StructureNodeDto> GetSingleAsync(Guid repositoryId, Guid projectId, Guid structureNodeId, LoadConfiguration loadConfiguration = null,
+        public Task<StructureNodeDto> GetSingleAsync(Guid repositoryId, Guid projectId, Guid structureNodeId, LoadConfiguration loadConfiguration = default,
             CancellationToken cancellationToken = default)
         {
             // Every load flag is sent explicitly as True or False so the server does not fall back
@@ -463,7 +463,7 @@ namespace Elvobex.Client.Core.ElvobexApiClient
             return GetSingleAsync<StructureNodeDto>(uriString, cancellationToken);
         }
 
-        public Task<IList<StructureNodeDto>> GetByIdsAsync(Guid repositoryId, Guid projectId, IList<Guid> ids, LoadConfiguration loadConfiguration = null,
+        public Task<IList<StructureNodeDto>> GetByIdsAsync(Guid repositoryId, Guid projectId, IList<Guid> ids, LoadConfiguration loadConfiguration = default,
             CancellationToken cancellationToken = default)
         {
             return GetMultipleByIdAsync<StructureNodeDto>($"api/Repository/{repositoryId}/Project/{projectId}/GetStructureNodesById\r\n" +
@@ -479,7 +479,7 @@ namespace Elvobex.Client.Core.ElvobexApiClient
         }
 
         public async Task<IList<StructureNodeDto>> GetStructureNodesAsync(Guid repositoryId, Guid projectId, Guid parentstructureNodeId = default,
-            LoadConfiguration loadConfiguration = null, CancellationToken cancellationToken = default)
+            LoadConfiguration loadConfiguration = default, CancellationToken cancellationToken = default)
         {
             return new List<StructureNodeDto>();
         }
@@ -723,13 +723,13 @@ namespace Elvobex.Client.Core.ElvobexApiClient
             catch (ElvobexApiClientException serviceCallException)
             {
                 HandleServiceCallException(repositoryGuid, serviceCallException, showMessages);
-                result.Result = DeleteResultType.Failed;
+                result.Result = DeleteResultType.Error;
                 return result;
             }
             catch (Exception exception)
             {
                 HandleMiscException(exception, showMessages);
-                result.Result = DeleteResultType.Failed;
+                result.Result = DeleteResultType.Error;
                 return result;
             }
         }
@@ -1311,7 +1311,7 @@ namespace Elvobex.Client.Core.ElvobexApiClient
         #region Save
 
         public async Task<SaveOperationResult> SaveStructureNodesAsync(Guid repositoryGuid, Guid projectGuid, IList<StructureNodeModel> structureNodeModels,
-            SaveConfiguration saveConfiguration = null, CancellationToken cancellationToken = default)
+            SaveConfiguration saveConfiguration = default, CancellationToken cancellationToken = default)
         {
             // Every save method takes this same AsyncLock, so saves on one client instance run one
             // at a time. Nito's AsyncLock is not reentrant, so code inside the lock must not call
@@ -1407,7 +1407,7 @@ namespace Elvobex.Client.Core.ElvobexApiClient
             }
         }
 
-        public async Task<SaveOperationResult> SaveStructureNodeAsync(Guid repositoryId, Guid projectId, StructureNodeModel structureNodeModel, SaveConfiguration saveConfig = null,
+        public async Task<SaveOperationResult> SaveStructureNodeAsync(Guid repositoryId, Guid projectId, StructureNodeModel structureNodeModel, SaveConfiguration saveConfig = default,
             CancellationToken cancellationToken = default)
         {
             using (await _AsyncLockObject.LockAsync().ConfigureAwait(true))
@@ -1724,7 +1724,7 @@ namespace Elvobex.Client.Core.ElvobexApiClient
         #region Queries
 
         public async Task<IList<StructureNodeDto>> QueryNodesAsync(Guid repositoryId, Guid projectId, Expression<Func<StructureNodeDto, bool>> query, Guid contextDomainObjectGuid,
-            EntityType contextDomainObjectType, bool reduceSyncGroups, LoadConfiguration loadConfiguration = null, CancellationToken cancellationToken = default)
+            EntityType contextDomainObjectType, bool reduceSyncGroups, LoadConfiguration loadConfiguration = default, CancellationToken cancellationToken = default)
         {
             return await QueryAsync<StructureNodeDto>($"api/Repository/{repositoryId}/Project/{projectId}/QueryStructureNodes\r\n" +
                                                       $"                ?ContextDomainObjectId={contextDomainObjectGuid}\r\n" +

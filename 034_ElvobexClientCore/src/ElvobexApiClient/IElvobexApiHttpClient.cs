@@ -7,7 +7,7 @@ using Elvobex.Client.Core.DataServices;
 using Elvobex.Client.Core.Models;
 using Elvobex.Common;
 using Elvobex.Core;
-using Elvobex.Core.Constants;
+using MELTETIX.Common.Infrastructure;
 using Elvobex.Core.Dto;
 using Elvobex.Core.ValueObjects;
 
@@ -96,11 +96,11 @@ namespace Elvobex.Client.Core.ElvobexApiClient
         /// </summary>
         Task ExportToArchiveAsync(Guid repositoryId, Guid projectId, Guid structureNodeId, ExportToArchiveRequestDto exportToArchiveRequestDto, System.Threading.CancellationToken cancellationToken);
         Task ExportToDocumentAsync(Guid repositoryId, Guid projectId, ExportToDocumentRequestDto exportToDocumentRequestDto, System.Threading.CancellationToken cancellationToken);
-        Task<IList<ProjectDto>> GetAllAsync(Guid repositoryId, LoadConfiguration loadConfiguration = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        Task<IList<ProjectDto>> GetAllAsync(Guid repositoryId, LoadConfiguration loadConfiguration = default, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
         Task<IList<string>> GetAllAuthorizationSubjectsAsync(System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
-        Task<IList<StructureNodeDto>> GetByIdsAsync(Guid repositoryId, Guid projectId, IList<Guid> ids, LoadConfiguration loadConfiguration = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        Task<IList<StructureNodeDto>> GetByIdsAsync(Guid repositoryId, Guid projectId, IList<Guid> ids, LoadConfiguration loadConfiguration = default, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
         Task<IList<CategoryModel>> GetCategoriesAsync(System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
-        Task<IList<StructureNodeDto>> GetChildNodesAsync(Guid repositoryId, Guid projectId, Guid parentId, LoadConfiguration loadConfiguration = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        Task<IList<StructureNodeDto>> GetChildNodesAsync(Guid repositoryId, Guid projectId, Guid parentId, LoadConfiguration loadConfiguration = default, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
         Task<int> GetChildrenCountAsync(Guid repositoryId, Guid projectId, Guid structureNodeId, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
         Task<int> GetCountAsync(Guid repositoryId, Guid projectId, EntityType entityType, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
         Task<int> GetDescendantsCountAsync(Guid repositoryId, Guid projectId, Guid structureNodeId, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
@@ -126,10 +126,10 @@ namespace Elvobex.Client.Core.ElvobexApiClient
         /// without the project's structure nodes.
         /// </summary>
         Task<ProjectDto> GetProjectAsync(Guid repositoryGuid, Guid projectGuid, LoadConfiguration projectModelConfiguration = default(LoadConfiguration), System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
-        Task<IList<ProjectDto>> GetProjectsAsync(Guid repositoryId, LoadConfiguration loadConfiguration = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
-        Task<IList<StructureNodeDto>> GetRootNodesAsync(Guid repositoryId, Guid projectId, LoadConfiguration loadConfiguration = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        Task<IList<ProjectDto>> GetProjectsAsync(Guid repositoryId, LoadConfiguration loadConfiguration = default, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        Task<IList<StructureNodeDto>> GetRootNodesAsync(Guid repositoryId, Guid projectId, LoadConfiguration loadConfiguration = default, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
         Task<int> GetRootNodesCountAsync(Guid repositoryId, Guid projectId, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
-        Task<StructureNodeDto> GetSingleAsync(Guid repositoryId, Guid projectId, Guid structureNodeId, LoadConfiguration loadConfiguration = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        Task<StructureNodeDto> GetSingleAsync(Guid repositoryId, Guid projectId, Guid structureNodeId, LoadConfiguration loadConfiguration = default, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
         /// <summary>
         /// Overload of GetSingleAsync without a node id; it returns the project instead of a node.
         /// </summary>
@@ -150,7 +150,7 @@ namespace Elvobex.Client.Core.ElvobexApiClient
         /// It is required in order to support the DefaultInterfaceImplementation-Pattern and
         /// to discern this method from others with the same number of parameters,
         /// whose signatures are otherwise identical in the interface and base class</param>
-        Task<IList<StructureNodeDto>> GetStructureNodesAsync(Guid repositoryId, Guid projectId, Guid parentstructureNodeId = default(Guid), LoadConfiguration loadConfiguration = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        Task<IList<StructureNodeDto>> GetStructureNodesAsync(Guid repositoryId, Guid projectId, Guid parentstructureNodeId = default(Guid), LoadConfiguration loadConfiguration = default, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
         /// <summary>
         /// The map relates each Guid key to a list of Guids; the overload with showMessages hides
         /// messages by default.
@@ -161,7 +161,7 @@ namespace Elvobex.Client.Core.ElvobexApiClient
         /// above.
         /// </summary>
         Task<IDictionary<Guid, IList<Guid>>> GetSyncCopyMapAsync(Guid repositoryGuid, Guid projectGuid, bool showMessages = false, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
-        Task<IList<StructureNodeDto>> GetSyncGroupNodesAsync(Guid repositoryId, Guid projectId, Guid syncGroupId, LoadConfiguration loadConfiguration = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        Task<IList<StructureNodeDto>> GetSyncGroupNodesAsync(Guid repositoryId, Guid projectId, Guid syncGroupId, LoadConfiguration loadConfiguration = default, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
         Task<SynchronizationStatusDto> GetSyncStatusAsync(Guid repositoryId, Guid projectId, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
         Task<SynchronizationStatusDto> GetSyncStatusAsync(Guid repositoryGuid, Guid projectGuid, bool showMessages = false, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
         Task<IList<Authorization>> GetSystemAuthorizationsAsync(System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
@@ -193,7 +193,7 @@ namespace Elvobex.Client.Core.ElvobexApiClient
         /// The query is passed as an expression tree rather than a delegate, so it can be inspected
         /// instead of only run.
         /// </summary>
-        Task<IList<StructureNodeDto>> QueryNodesAsync(Guid repositoryId, Guid projectId, System.Linq.Expressions.Expression<Func<StructureNodeDto, bool>> query, Guid contextDomainObjectGuid, EntityType contextDomainObjectType, bool reduceSyncGroups, LoadConfiguration loadConfiguration = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+        Task<IList<StructureNodeDto>> QueryNodesAsync(Guid repositoryId, Guid projectId, System.Linq.Expressions.Expression<Func<StructureNodeDto, bool>> query, Guid contextDomainObjectGuid, EntityType contextDomainObjectType, bool reduceSyncGroups, LoadConfiguration loadConfiguration = default, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
         Task<bool> RegenerateQueryStoresAsync(Guid repositoryId, Guid projectId, RegenerateQueryStoresRequestDto regenerateQueryStoresRequestDto, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
         /// <summary>
         /// Both versions are kept: the Old variant returns a SaveResult, the new one a

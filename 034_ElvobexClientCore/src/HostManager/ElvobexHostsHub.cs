@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using AutoMapper;
 using Elvobex.Client.Core.ElvobexApiClient;
-using Elvobex.Core.Logging;
+using ILogger = MELTETIX.Common.Infrastructure.ILogger;
 
 namespace Elvobex.Client.Core.HostManager
 {

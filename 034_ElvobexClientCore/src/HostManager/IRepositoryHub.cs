@@ -4,7 +4,7 @@ using System.Threading.Tasks;
 using Elvobex.Client.Core.DomainManagers;
 using Elvobex.Common;
 using Elvobex.Core;
-using Elvobex.Core.Constants;
+using MELTETIX.Common.Infrastructure;
 using Elvobex.Core.Dto;
 
 namespace Elvobex.Client.Core.HostManager

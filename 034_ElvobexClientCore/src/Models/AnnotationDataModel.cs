@@ -1,7 +1,7 @@
 using System;
 using System.Runtime.CompilerServices;
 using System.Runtime.Serialization;
-using Elvobex.Core.Constants;
+using MELTETIX.Common.Infrastructure;
 
 namespace Elvobex.Client.Core.Models
 {

@@ -6,7 +6,7 @@ namespace Elvobex.Client.Core.Models
     using System.Collections.ObjectModel;
     using System.Runtime.Serialization;
     using Elvobex.Core;
-    using Elvobex.Core.Constants;
+    using MELTETIX.Common.Infrastructure;
     using Elvobex.Core.Extensions;
 
     #endregion Using Directives

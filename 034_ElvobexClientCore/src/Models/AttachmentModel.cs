@@ -5,7 +5,7 @@ namespace Elvobex.Client.Core.Models
     using System.Collections.ObjectModel;
     using System.Runtime.Serialization;
     using Elvobex.Core;
-    using Elvobex.Core.Constants;
+    using MELTETIX.Common.Infrastructure;
     using Elvobex.Core.Extensions;
     /// <summary>
     /// Serialized with object references preserved, so an attachment reachable twice in a graph is

@@ -1,7 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.Runtime.Serialization;
-using Elvobex.Core.Constants;
+using MELTETIX.Common.Infrastructure;
 using Elvobex.Core.ValueObjects;
 
 namespace Elvobex.Client.Core.Models

@@ -9,7 +9,7 @@ namespace Elvobex.Client.Core.Models
     using System.Runtime.Serialization;
     using System.Xml.Serialization;
 
-    using Elvobex.Core.Constants;
+    using MELTETIX.Common.Infrastructure;
     using Elvobex.Core.Extensions;
 
     [DataContract(IsReference = true)]

@@ -1,5 +1,5 @@
 using Nito.AsyncEx;
-using Elvobex.Core.Constants;
+using MELTETIX.Common.Infrastructure;
 using Elvobex.Core.ValueObjects;
 using System;
 using System.Collections;

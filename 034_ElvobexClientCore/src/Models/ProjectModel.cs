@@ -1,4 +1,4 @@
-using Elvobex.Core.Constants;
+using MELTETIX.Common.Infrastructure;
 using Elvobex.Core.Extensions;
 using System;
 using System.Collections.Generic;

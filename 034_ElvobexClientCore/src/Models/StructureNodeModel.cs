@@ -1,5 +1,5 @@
 using Elvobex.Core;
-using Elvobex.Core.Constants;
+using MELTETIX.Common.Infrastructure;
 using Elvobex.Core.Extensions;
 using System;
 using System.Collections.Generic;

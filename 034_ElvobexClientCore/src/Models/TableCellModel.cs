@@ -3,7 +3,7 @@ using System.Linq;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Runtime.Serialization;
-using Elvobex.Core.Constants;
+using MELTETIX.Common.Infrastructure;
 using Elvobex.Core.Extensions;
 
 namespace Elvobex.Client.Core.Models
