@@ -1,10 +1,11 @@
 // Stand-in for Outlook's interop types: Application starts Outlook's COM server by its ProgID
-// and hands each call on to it late-bound; the enums carry Outlook's own numbers.
+// and hands each call on to it late-bound; the objects Outlook hands to the Office plug-in (003)
+// are the interfaces in Items.cs; the enums carry Outlook's own numbers.
 using System;
 
 namespace Microsoft.Office.Interop.Outlook
 {
-    public class Application
+    public class Application : _Application
     {
         private readonly dynamic _Outlook;
 
@@ -23,6 +24,21 @@ namespace Microsoft.Office.Interop.Outlook
         {
             return _Outlook.CreateItem((int)ItemType);
         }
+
+        public NameSpace GetNamespace(string Type)
+        {
+            return _Outlook.GetNamespace(Type);
+        }
+
+        public Inspector ActiveInspector()
+        {
+            return _Outlook.ActiveInspector();
+        }
+
+        public Explorer ActiveExplorer()
+        {
+            return _Outlook.ActiveExplorer();
+        }
     }
 
     public enum OlItemType
@@ -38,5 +54,17 @@ namespace Microsoft.Office.Interop.Outlook
     public enum OlImportance
     {
         olImportanceNormal = 1
+    }
+
+    public enum OlDefaultFolders
+    {
+        olFolderSentMail = 5
+    }
+
+    public enum OlSaveAsType
+    {
+        olMSG = 3,
+        olVCard = 6,
+        olVCal = 7
     }
 }

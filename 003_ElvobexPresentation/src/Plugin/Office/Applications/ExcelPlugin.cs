@@ -1,6 +1,6 @@
 using AddinExpress.MSO;
 using MELTETIX.Common.Infrastructure;
-using Elvobex.Presentation.Plugin.Office.Interfaces;
+using MELTETIX.Common.Tools.Interfaces;
 using System;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
@@ -28,6 +28,54 @@ namespace Elvobex.Presentation.Plugin.Office.Applications
                                   loggingFilename)
         {
             _ExcelApp = excelApp;
+        }
+
+        /// <summary>
+        /// Attaches the active workbook as saved on disk, pointing at the active worksheet, as
+        /// WordPlugin and PowerPointPlugin attach their documents.
+        /// </summary>
+        public void Attach(AttachAction attachAction)
+        {
+            try
+            {
+                var window = _ExcelApp.ActiveWindow;
+            }
+            catch
+            {
+                MessageBox.Show("Kein aktives Fenster.", "Microsoft Office Add-In für Elvobex Manager");
+                return;
+            }
+            OfficeExcel.Workbook workbook = _ExcelApp.ActiveWorkbook;
+
+            if (workbook == null)
+            {
+                return;
+            }
+
+            if (String.IsNullOrWhiteSpace(workbook.FullName) || !FileSystem.File.Exists(workbook.FullName))
+            {
+                MessageBox.Show("Die Excel Mappe wurde noch nicht gespeichert. Bitte speichern Sie die Mappe und wenden Sie den Befehl anschließend erneut an.", "Microsoft Office Add-In für Elvobex Manager");
+                return;
+            }
+
+            if (!workbook.Saved)
+            {
+                workbook.Save();
+            }
+
+            AttachmentTargetType targetType = AttachmentTargetType.Document;
+            string targetData = String.Empty;
+            OfficeExcel.Worksheet worksheet = _ExcelApp.ActiveSheet as OfficeExcel.Worksheet;
+            if (worksheet != null)
+            {
+                targetType = AttachmentTargetType.Worksheet;
+                targetData = worksheet.Name;
+            }
+
+            AttachToElvobexProject(AttachmentType.FileSystem, attachAction, workbook.FullName, false, DateTime.Now.ToString(),
+                workbook.Name, targetType, targetData, String.Empty,
+                0, String.Empty, 0, String.Empty, false, "text/plain",
+                String.Empty, true, true);
         }
 
         /// <summary>

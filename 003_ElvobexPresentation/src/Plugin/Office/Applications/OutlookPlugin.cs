@@ -1,6 +1,6 @@
 using AddinExpress.MSO;
 using MELTETIX.Common.Infrastructure;
-using Elvobex.Presentation.Plugin.Office.Interfaces;
+using MELTETIX.Common.Tools.Interfaces;
 using System;
 using NPEW = Elvobex.Presentation.WPF.Plugin.Office;
 using Outlook = Microsoft.Office.Interop.Outlook;
@@ -42,7 +42,7 @@ namespace Elvobex.Presentation.Plugin.Office.Applications
         /// </summary>
         public void Attach(AttachAction attachAction, object context, NPEW.AddinModule addinModule)
         {
-            AttachmentTargetType targetType = AttachmentTargetType.None;
+            AttachmentTargetType targetType = AttachmentTargetType.Document;
             String targetData = String.Empty;
 
             // An open inspector alone is not enough: the context must also be an Inspector whose
@@ -78,9 +78,9 @@ namespace Elvobex.Presentation.Plugin.Office.Applications
                                 addinModule.OlItems.RemoveConnection();
                                 addinModule.OlItems.ConnectTo(sentFolder.Items);
 
-                                addinModule.SendAndAttachToList = (attachAction == AttachAction.AttachToList);
-                                addinModule.SendAndAttachToStructure = (attachAction == AttachAction.AttachToStructure);
-                                addinModule.SendAndAttachBySelection = (attachAction == AttachAction.AttachBySelection);
+                                addinModule.SendAndAttachToList = (attachAction == AttachAction.ToList);
+                                addinModule.SendAndAttachToStructure = (attachAction == AttachAction.ToStructure);
+                                addinModule.SendAndAttachBySelection = (attachAction == AttachAction.AttachBox);
 
                                 // Saved before sending so that the current content is what gets
                                 // sent and later attached.
@@ -100,19 +100,19 @@ namespace Elvobex.Presentation.Plugin.Office.Applications
 
                             if (!String.IsNullOrWhiteSpace(mailItem.SenderEmailAddress))
                             {
-                                filename += Elvobex.Tools.SystemTools.MakeStringFileSystemCompatible(mailItem.SenderEmailAddress, true);
+                                filename += Elvobex.Tools.NFSystemTools.MakeStringFileSystemCompatible(mailItem.SenderEmailAddress, true);
                             }
                             else
                             {
                                 // A draft may have no sender address yet, so the name of the
                                 // current Windows user stands in for it.
-                                filename += Elvobex.Tools.SystemTools.MakeStringFileSystemCompatible(Elvobex.Tools.SystemTools.GetExecutingUsername(), true);
+                                filename += Elvobex.Tools.NFSystemTools.MakeStringFileSystemCompatible(Elvobex.Tools.NFSystemTools.GetExecutingUsername(), true);
                             }
 
                             if (!String.IsNullOrWhiteSpace(mailItem.Subject))
                             {
                                 filename += "_";
-                                filename += Elvobex.Tools.SystemTools.MakeStringFileSystemCompatible(mailItem.Subject, true);
+                                filename += Elvobex.Tools.NFSystemTools.MakeStringFileSystemCompatible(mailItem.Subject, true);
                             }
                             else
                             {
@@ -135,7 +135,7 @@ namespace Elvobex.Presentation.Plugin.Office.Applications
 
                             // The fourth argument true appears to mark the file as temporary; the
                             // finally block removes the .msg file either way.
-                            AttachToElvobexProject(AttachmentType.OutlookFile,
+                            AttachToElvobexProject(AttachmentType.FileSystem,
                                                     attachAction,
                                                     tempPath,
                                                     true,
@@ -157,7 +157,7 @@ namespace Elvobex.Presentation.Plugin.Office.Applications
                         }
                         catch (Exception ex)
                         {
-                            Elvobex.Tools.DebugHelper.WriteExceptionToFileWithAddText(ex, "Error in Elvobex Outlook Add-In", _LoggingFilename);
+                            Elvobex.Tools.NFDebugTools.WriteExceptionToFileWithAddText(ex, "Error in Elvobex Outlook Add-In", _LoggingFilename);
                             return;
                         }
                         finally
@@ -176,7 +176,7 @@ namespace Elvobex.Presentation.Plugin.Office.Applications
                             if (!String.IsNullOrWhiteSpace(tempPath) && FileSystem.File.Exists(tempPath) && tempPath.EndsWith(".msg", StringComparison.OrdinalIgnoreCase))
                             {
                                 // Datei löschen
-                                Elvobex.Tools.SystemTools.DeleteLockedFile(tempPath, 5000);
+                                Elvobex.Tools.NFSystemTools.DeleteLockedFile(tempPath, 5000);
                             }
                         }
                     }
@@ -203,12 +203,12 @@ namespace Elvobex.Presentation.Plugin.Office.Applications
 
                         if (!String.IsNullOrWhiteSpace(mailItem.SenderEmailAddress))
                         {
-                            filename += Elvobex.Tools.SystemTools.MakeStringFileSystemCompatible(mailItem.SenderEmailAddress, true);
+                            filename += Elvobex.Tools.NFSystemTools.MakeStringFileSystemCompatible(mailItem.SenderEmailAddress, true);
                         }
                         if (!String.IsNullOrWhiteSpace(mailItem.Subject))
                         {
                             filename += "_";
-                            filename += Elvobex.Tools.SystemTools.MakeStringFileSystemCompatible(mailItem.Subject, true);
+                            filename += Elvobex.Tools.NFSystemTools.MakeStringFileSystemCompatible(mailItem.Subject, true);
                         }
                         else
                         {
@@ -233,7 +233,7 @@ namespace Elvobex.Presentation.Plugin.Office.Applications
 
                             // Empty contact fields still add their separators, so a contact with
                             // only a last name yields a name like "Smith___".
-                            filename += Elvobex.Tools.SystemTools.MakeStringFileSystemCompatible(
+                            filename += Elvobex.Tools.NFSystemTools.MakeStringFileSystemCompatible(
                                 contactItem.LastName + "_" +
                                 contactItem.FirstName + "_" +
                                 contactItem.CompanyName + "_" +
@@ -262,7 +262,7 @@ namespace Elvobex.Presentation.Plugin.Office.Applications
 
                                 if (!String.IsNullOrWhiteSpace(appointmentItem.Subject))
                                 {
-                                    filename += Elvobex.Tools.SystemTools.MakeStringFileSystemCompatible(appointmentItem.Subject, true);
+                                    filename += Elvobex.Tools.NFSystemTools.MakeStringFileSystemCompatible(appointmentItem.Subject, true);
                                 }
 
                                 if (filename.Length > MAX_FILENAME_LENGTH)
@@ -287,7 +287,7 @@ namespace Elvobex.Presentation.Plugin.Office.Applications
                     {
                         continue;
                     }
-                    AttachToElvobexProject(AttachmentType.OutlookFile,
+                    AttachToElvobexProject(AttachmentType.FileSystem,
                                             attachAction,
                                             tempPath,
                                             true,
@@ -310,7 +310,7 @@ namespace Elvobex.Presentation.Plugin.Office.Applications
                 {
                     // An error is logged and the loop goes on, so one failing item does not stop
                     // the rest of the selection.
-                    Elvobex.Tools.DebugHelper.WriteExceptionToFileWithAddText(ex, "Error in Elvobex Outlook Add-In", _LoggingFilename);
+                    Elvobex.Tools.NFDebugTools.WriteExceptionToFileWithAddText(ex, "Error in Elvobex Outlook Add-In", _LoggingFilename);
                 }
                 finally
                 {
@@ -323,7 +323,7 @@ namespace Elvobex.Presentation.Plugin.Office.Applications
                     if (!String.IsNullOrWhiteSpace(tempPath) && FileSystem.File.Exists(tempPath) && tempPath.EndsWith(".msg", StringComparison.OrdinalIgnoreCase))
                     {
                         // Datei löschen
-                        Elvobex.Tools.SystemTools.DeleteLockedFile(tempPath, 5000);
+                        Elvobex.Tools.NFSystemTools.DeleteLockedFile(tempPath, 5000);
                     }
                 }
             }
@@ -335,7 +335,7 @@ namespace Elvobex.Presentation.Plugin.Office.Applications
         /// </summary>
         public void Attach(AttachAction attachAction, Outlook.MailItem mailItem)
         {
-            AttachmentTargetType targetType = AttachmentTargetType.None;
+            AttachmentTargetType targetType = AttachmentTargetType.Document;
             String targetData = String.Empty;
 
             string filename = String.Empty;
@@ -347,13 +347,13 @@ namespace Elvobex.Presentation.Plugin.Office.Applications
 
                 if (!String.IsNullOrWhiteSpace(mailItem.SenderEmailAddress))
                 {
-                    filename += Elvobex.Tools.SystemTools.MakeStringFileSystemCompatible(mailItem.SenderEmailAddress, true);
+                    filename += Elvobex.Tools.NFSystemTools.MakeStringFileSystemCompatible(mailItem.SenderEmailAddress, true);
                 }
 
                 if (!String.IsNullOrWhiteSpace(mailItem.Subject))
                 {
                     filename += "_";
-                    filename += Elvobex.Tools.SystemTools.MakeStringFileSystemCompatible(mailItem.Subject, true);
+                    filename += Elvobex.Tools.NFSystemTools.MakeStringFileSystemCompatible(mailItem.Subject, true);
                 }
                 else
                 {
@@ -372,7 +372,7 @@ namespace Elvobex.Presentation.Plugin.Office.Applications
                 {
                     return;
                 }
-                AttachToElvobexProject(AttachmentType.OutlookFile,
+                AttachToElvobexProject(AttachmentType.FileSystem,
                                         attachAction,
                                         tempPath,
                                         true,
@@ -393,14 +393,14 @@ namespace Elvobex.Presentation.Plugin.Office.Applications
             }
             catch (Exception ex)
             {
-                Elvobex.Tools.DebugHelper.WriteExceptionToFileWithAddText(ex, "Error in Elvobex Outlook Add-In", _LoggingFilename);
+                Elvobex.Tools.NFDebugTools.WriteExceptionToFileWithAddText(ex, "Error in Elvobex Outlook Add-In", _LoggingFilename);
             }
             finally
             {
                 if (!String.IsNullOrWhiteSpace(tempPath) && FileSystem.File.Exists(tempPath) && tempPath.EndsWith(".msg", StringComparison.OrdinalIgnoreCase))
                 {
                     // Datei löschen
-                    Elvobex.Tools.SystemTools.DeleteLockedFile(tempPath, 5000);
+                    Elvobex.Tools.NFSystemTools.DeleteLockedFile(tempPath, 5000);
                 }
             }
         }
@@ -452,17 +452,17 @@ namespace Elvobex.Presentation.Plugin.Office.Applications
 
                             if (!String.IsNullOrWhiteSpace(mailItem.SenderEmailAddress))
                             {
-                                filename += Elvobex.Tools.SystemTools.MakeStringFileSystemCompatible(mailItem.SenderEmailAddress, true);
+                                filename += Elvobex.Tools.NFSystemTools.MakeStringFileSystemCompatible(mailItem.SenderEmailAddress, true);
                             }
                             else
                             {
-                                filename += Elvobex.Tools.SystemTools.MakeStringFileSystemCompatible(Elvobex.Tools.SystemTools.GetExecutingUsername(), true);
+                                filename += Elvobex.Tools.NFSystemTools.MakeStringFileSystemCompatible(Elvobex.Tools.NFSystemTools.GetExecutingUsername(), true);
                             }
 
                             if (!String.IsNullOrWhiteSpace(mailItem.Subject))
                             {
                                 filename += "_";
-                                filename += Elvobex.Tools.SystemTools.MakeStringFileSystemCompatible(mailItem.Subject, true);
+                                filename += Elvobex.Tools.NFSystemTools.MakeStringFileSystemCompatible(mailItem.Subject, true);
                             }
                             else
                             {
@@ -482,7 +482,7 @@ namespace Elvobex.Presentation.Plugin.Office.Applications
                         }
                         catch (Exception ex)
                         {
-                            Elvobex.Tools.DebugHelper.WriteExceptionToFileWithAddText(ex, "Error in Elvobex Outlook Add-In", _LoggingFilename);
+                            Elvobex.Tools.NFDebugTools.WriteExceptionToFileWithAddText(ex, "Error in Elvobex Outlook Add-In", _LoggingFilename);
                             return;
                         }
                         finally
@@ -499,7 +499,7 @@ namespace Elvobex.Presentation.Plugin.Office.Applications
                             if (!String.IsNullOrWhiteSpace(tempPath) && FileSystem.File.Exists(tempPath))
                             {
                                 // Datei löschen
-                                Elvobex.Tools.SystemTools.DeleteLockedFile(tempPath, 5000);
+                                Elvobex.Tools.NFSystemTools.DeleteLockedFile(tempPath, 5000);
                             }
                         }
                     }
@@ -523,13 +523,13 @@ namespace Elvobex.Presentation.Plugin.Office.Applications
 
                         if (!String.IsNullOrWhiteSpace(mailItem.SenderEmailAddress))
                         {
-                            filename += Elvobex.Tools.SystemTools.MakeStringFileSystemCompatible(mailItem.SenderEmailAddress, true);
+                            filename += Elvobex.Tools.NFSystemTools.MakeStringFileSystemCompatible(mailItem.SenderEmailAddress, true);
                         }
 
                         if (!String.IsNullOrWhiteSpace(mailItem.Subject))
                         {
                             filename += "_";
-                            filename += Elvobex.Tools.SystemTools.MakeStringFileSystemCompatible(mailItem.Subject, true);
+                            filename += Elvobex.Tools.NFSystemTools.MakeStringFileSystemCompatible(mailItem.Subject, true);
                         }
                         else
                         {
@@ -552,7 +552,7 @@ namespace Elvobex.Presentation.Plugin.Office.Applications
                         {
                             string filename = String.Empty;
 
-                            filename += Elvobex.Tools.SystemTools.MakeStringFileSystemCompatible(
+                            filename += Elvobex.Tools.NFSystemTools.MakeStringFileSystemCompatible(
                                 contactItem.LastName + "_" +
                                 contactItem.FirstName + "_" +
                                 contactItem.CompanyName + "_" +
@@ -579,7 +579,7 @@ namespace Elvobex.Presentation.Plugin.Office.Applications
 
                                 if (!String.IsNullOrWhiteSpace(appointmentItem.Subject))
                                 {
-                                    filename += Elvobex.Tools.SystemTools.MakeStringFileSystemCompatible(appointmentItem.Subject, true);
+                                    filename += Elvobex.Tools.NFSystemTools.MakeStringFileSystemCompatible(appointmentItem.Subject, true);
                                 }
 
                                 if (filename.Length > MAX_FILENAME_LENGTH)
@@ -605,7 +605,7 @@ namespace Elvobex.Presentation.Plugin.Office.Applications
                 }
                 catch (Exception ex)
                 {
-                    Elvobex.Tools.DebugHelper.WriteExceptionToFileWithAddText(ex, "Error in Elvobex Outlook Add-In", _LoggingFilename);
+                    Elvobex.Tools.NFDebugTools.WriteExceptionToFileWithAddText(ex, "Error in Elvobex Outlook Add-In", _LoggingFilename);
                 }
                 finally
                 {
@@ -614,7 +614,7 @@ namespace Elvobex.Presentation.Plugin.Office.Applications
                     if (!String.IsNullOrWhiteSpace(tempPath) && FileSystem.File.Exists(tempPath))
                     {
                         // Datei löschen
-                        Elvobex.Tools.SystemTools.DeleteLockedFile(tempPath, 5000);
+                        Elvobex.Tools.NFSystemTools.DeleteLockedFile(tempPath, 5000);
                     }
                 }
             }
@@ -635,13 +635,13 @@ namespace Elvobex.Presentation.Plugin.Office.Applications
 
                 if (!String.IsNullOrWhiteSpace(mailItem.SenderEmailAddress))
                 {
-                    filename += Elvobex.Tools.SystemTools.MakeStringFileSystemCompatible(mailItem.SenderEmailAddress, true);
+                    filename += Elvobex.Tools.NFSystemTools.MakeStringFileSystemCompatible(mailItem.SenderEmailAddress, true);
                 }
 
                 if (!String.IsNullOrWhiteSpace(mailItem.Subject))
                 {
                     filename += "_";
-                    filename += Elvobex.Tools.SystemTools.MakeStringFileSystemCompatible(mailItem.Subject, true);
+                    filename += Elvobex.Tools.NFSystemTools.MakeStringFileSystemCompatible(mailItem.Subject, true);
                 }
                 else
                 {
@@ -664,13 +664,13 @@ namespace Elvobex.Presentation.Plugin.Office.Applications
             }
             catch (Exception ex)
             {
-                Elvobex.Tools.DebugHelper.WriteExceptionToFileWithAddText(ex, "Error in Elvobex Outlook Add-In", _LoggingFilename);
+                Elvobex.Tools.NFDebugTools.WriteExceptionToFileWithAddText(ex, "Error in Elvobex Outlook Add-In", _LoggingFilename);
             }
             finally
             {
                 if (!String.IsNullOrWhiteSpace(tempPath) && FileSystem.File.Exists(tempPath))
                 {
-                    Elvobex.Tools.SystemTools.DeleteLockedFile(tempPath, 5000);
+                    Elvobex.Tools.NFSystemTools.DeleteLockedFile(tempPath, 5000);
                 }
             }
         }

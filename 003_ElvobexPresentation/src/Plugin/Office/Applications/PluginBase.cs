@@ -5,11 +5,12 @@ using System.IO.Abstractions;
 using System.Diagnostics;
 using System.Linq;
 using System.Windows.Forms;
-using Elvobex.Presentation.Plugin.Office.Interfaces;
+using MELTETIX.Common.Tools.Interfaces;
 using Elvobex.Presentation.Plugin.Office.Interfaces.NF8;
 using AddinExpress.MSO;
 using MELTETIX.Common.Infrastructure;
 using Elvobex.Presentation.Plugin.Office.Http;
+using Elvobex.Plugin.Shared.NativeMessaging.NF8;
 
 namespace Elvobex.Presentation.Plugin.Office.Applications
 {
@@ -346,13 +347,13 @@ namespace Elvobex.Presentation.Plugin.Office.Applications
                     if (_Elvobex8Application != null)
                     {
                         resultCode = (ComMethodResultCode)_Elvobex8Application.AddNodeWithAttachment(
-                            attachmentType,
-                            attachAction,
+                            (AttachmentTypeEnum)attachmentType,
+                            (AttachActionEnum)attachAction,
                             sourceUri,
                             postDeleteSource,
                             referenceDateTime,
                             titleText,
-                            attachmentTargetType,
+                            (SyneRen.Shared.NativeMessaging.Interfaces.NF7.TargetTypeEnum)attachmentTargetType,
                             targetValue1,
                             targetValue2,
                             page,
@@ -403,7 +404,7 @@ namespace Elvobex.Presentation.Plugin.Office.Applications
             }
             catch (Exception ex)
             {
-                Elvobex.Tools.DebugHelper.WriteExceptionToFileWithAddText(ex, "Error in Elvobex Office Add-In", _LoggingFilename);
+                Elvobex.Tools.NFDebugTools.WriteExceptionToFileWithAddText(ex, "Error in Elvobex Office Add-In", _LoggingFilename);
 
                 MessageBox.Show("Fehler in Elvobex Office Add-In bei der Anbindung. Weitere Informationen befinden sich in der Datei "
                     + _LoggingFilename
@@ -470,7 +471,7 @@ namespace Elvobex.Presentation.Plugin.Office.Applications
             }
             catch (Exception ex)
             {
-                Elvobex.Tools.DebugHelper.WriteExceptionToFileWithAddText(ex, "Error in Elvobex Office Add-In", _LoggingFilename);
+                Elvobex.Tools.NFDebugTools.WriteExceptionToFileWithAddText(ex, "Error in Elvobex Office Add-In", _LoggingFilename);
 
                 MessageBox.Show("Fehler in Elvobex Office Add-In bei der Anbindung. Weitere Informationen befinden sich in der Datei "
                     + _LoggingFilename + " im Logs-Verzeichnis von Elvobex.",

@@ -1,6 +1,6 @@
 using Microsoft.Office.Core;
 using Microsoft.Office.Interop.PowerPoint;
-using Elvobex.Presentation.Plugin.Office.Interfaces;
+using MELTETIX.Common.Tools.Interfaces;
 using MELTETIX.Common.Infrastructure;
 using System;
 using System.IO.Abstractions;
@@ -68,7 +68,7 @@ namespace Elvobex.Presentation.Plugin.Office.Applications
       if (activePresentation.Saved == MsoTriState.msoFalse)
         activePresentation.Save();
 
-      AttachmentTargetType attachmentTargetType = AttachmentTargetType.None;
+      AttachmentTargetType attachmentTargetType = AttachmentTargetType.Document;
       var targetValue1 = string.Empty;
       var excerptPayload = string.Empty;
       // A slide ID is preferred over a slide index because the ID stays the same when slides are
@@ -77,12 +77,12 @@ namespace Elvobex.Presentation.Plugin.Office.Applications
       {
         if (activeWindow.Selection.SlideRange.SlideID > 0)
         {
-          attachmentTargetType = AttachmentTargetType.PowerPointSlideId;
+          attachmentTargetType = AttachmentTargetType.SlideById;
           targetValue1 = activeWindow.Selection.SlideRange.SlideID.ToString();
         }
         else if (activeWindow.Selection.SlideRange.SlideIndex > 0)
         {
-          attachmentTargetType = AttachmentTargetType.PowerPointSlideIndex;
+          attachmentTargetType = AttachmentTargetType.SlideByIndex;
           targetValue1 = activeWindow.Selection.SlideRange.SlideIndex.ToString();
         }
         try
@@ -97,7 +97,7 @@ namespace Elvobex.Presentation.Plugin.Office.Applications
       }
       // Sends an empty second target, page 0 and no relation column; the excerpt is always sent as
       // plain, editable text.
-      AttachToElvobexProject(AttachmentType.File, attachAction, activePresentation.FullName, false, DateTime.Now.ToString(),
+      AttachToElvobexProject(AttachmentType.FileSystem, attachAction, activePresentation.FullName, false, DateTime.Now.ToString(),
         activePresentation.Name, attachmentTargetType, targetValue1, string.Empty,
         0, string.Empty, 0, excerptPayload, false, "text/plain",
         string.Empty, true, true);

@@ -1,6 +1,6 @@
 using AddinExpress.MSO;
 using MELTETIX.Common.Infrastructure;
-using Elvobex.Presentation.Plugin.Office.Interfaces;
+using MELTETIX.Common.Tools.Interfaces;
 using Elvobex.Tools;
 using System;
 using System.IO;
@@ -68,7 +68,7 @@ namespace Elvobex.Presentation.Plugin.Office.Applications
                 document.Save();
             }
 
-            AttachmentTargetType targetType = AttachmentTargetType.None;
+            AttachmentTargetType targetType = AttachmentTargetType.Document;
             string targetData = String.Empty;
 
             string selectionText = window.Selection.Text;
@@ -90,7 +90,7 @@ namespace Elvobex.Presentation.Plugin.Office.Applications
 
             // The selected text is passed along even when no bookmark was set, for example when
             // the document is read-only.
-            AttachToElvobexProject(AttachmentType.OutlookFile,
+            AttachToElvobexProject(AttachmentType.FileSystem,
                                    attachAction,
                                    document.FullName,
                                    false,

@@ -1,9 +1,9 @@
 using AddinExpress.MSO;
 using MELTETIX.Common.Infrastructure;
 using Elvobex.Presentation.Plugin.Office.Applications;
-using Elvobex.Presentation.Plugin.Office.Interfaces;
+using MELTETIX.Common.Tools.Interfaces;
 using Elvobex.Presentation.Plugin.Office.Properties;
-using Elvobex.Presentation.Plugin.Office.Tools;
+using MELTETIX.Common.Tools;
 using Elvobex.Tools;
 using System;
 using System.ComponentModel;
@@ -222,7 +222,7 @@ namespace Elvobex.Presentation.WPF.Plugin.Office
         {
             // The inner exception goes to the log file and the top-level message to the dialog;
             // the log file name is shown to the user so the two can be matched.
-            DebugHelper.WriteExceptionToFileWithAddText(e.ADXError.InnerException, "Error in Elvobex Office Add-In:\n\n" + e.ADXError.Message, _LoggingFilename);
+            NFDebugTools.WriteExceptionToFileWithAddText(e.ADXError.InnerException, "Error in Elvobex Office Add-In:\n\n" + e.ADXError.Message, _LoggingFilename);
             System.Windows.Forms.MessageBox.Show("Fehler in Elvobex Office Add-In:\n\n" + e.ADXError.Message +
                 "\n\nWeitere Informationen befinden sich in der Datei " + _LoggingFilename + " im Logs-Verzeichnis von Elvobex.",
                 "Microsoft Office Add-In für Elvobex Manager", MessageBoxButtons.OK, MessageBoxIcon.Error);
@@ -242,7 +242,7 @@ namespace Elvobex.Presentation.WPF.Plugin.Office
                 {
                     if (wordPlugin.Initialize())
                     {
-                        wordPlugin.Attach(AttachAction.AttachBySelection);
+                        wordPlugin.Attach(AttachAction.AttachBox);
                     }
                 }
             }
@@ -252,7 +252,7 @@ namespace Elvobex.Presentation.WPF.Plugin.Office
                 {
                     if (excelPlugin.Initialize())
                     {
-                        excelPlugin.Attach(AttachAction.AttachBySelection);
+                        excelPlugin.Attach(AttachAction.AttachBox);
                     }
                 }
             }
@@ -262,7 +262,7 @@ namespace Elvobex.Presentation.WPF.Plugin.Office
                 {
                     if (powerPointPlugin.Initialize())
                     {
-                        powerPointPlugin.Attach(AttachAction.AttachBySelection);
+                        powerPointPlugin.Attach(AttachAction.AttachBox);
                     }
                 }
             }
@@ -275,7 +275,7 @@ namespace Elvobex.Presentation.WPF.Plugin.Office
                     {
                         // Only the mail plugin gets the ribbon context and this module, which lets
                         // it set the send-and-attach flags that ItemAdd later reads.
-                        outlookPlugin.Attach(AttachAction.AttachBySelection, control.Context, this);
+                        outlookPlugin.Attach(AttachAction.AttachBox, control.Context, this);
                     }
                 }
             }
@@ -289,7 +289,7 @@ namespace Elvobex.Presentation.WPF.Plugin.Office
                 {
                     if (wordPlugin.Initialize())
                     {
-                        wordPlugin.Attach(AttachAction.AttachToStructure);
+                        wordPlugin.Attach(AttachAction.ToStructure);
                     }
                 }
             }
@@ -299,7 +299,7 @@ namespace Elvobex.Presentation.WPF.Plugin.Office
                 {
                     if (excelPlugin.Initialize())
                     {
-                        excelPlugin.Attach(AttachAction.AttachToStructure);
+                        excelPlugin.Attach(AttachAction.ToStructure);
                     }
                 }
             }
@@ -309,7 +309,7 @@ namespace Elvobex.Presentation.WPF.Plugin.Office
                 {
                     if (powerPointPlugin.Initialize())
                     {
-                        powerPointPlugin.Attach(AttachAction.AttachToStructure);
+                        powerPointPlugin.Attach(AttachAction.ToStructure);
                     }
                 }
             }
@@ -319,7 +319,7 @@ namespace Elvobex.Presentation.WPF.Plugin.Office
                 {
                     if (outlookPlugin.Initialize())
                     {
-                        outlookPlugin.Attach(AttachAction.AttachToStructure, control.Context, this);
+                        outlookPlugin.Attach(AttachAction.ToStructure, control.Context, this);
                     }
                 }
             }
@@ -333,7 +333,7 @@ namespace Elvobex.Presentation.WPF.Plugin.Office
                 {
                     if (wordPlugin.Initialize())
                     {
-                        wordPlugin.Attach(AttachAction.AttachToList);
+                        wordPlugin.Attach(AttachAction.ToList);
                     }
                 }
             }
@@ -343,7 +343,7 @@ namespace Elvobex.Presentation.WPF.Plugin.Office
                 {
                     if (excelPlugin.Initialize())
                     {
-                        excelPlugin.Attach(AttachAction.AttachToList);
+                        excelPlugin.Attach(AttachAction.ToList);
                     }
                 }
             }
@@ -353,7 +353,7 @@ namespace Elvobex.Presentation.WPF.Plugin.Office
                 {
                     if (powerPointPlugin.Initialize())
                     {
-                        powerPointPlugin.Attach(AttachAction.AttachToList);
+                        powerPointPlugin.Attach(AttachAction.ToList);
                     }
                 }
             }
@@ -363,7 +363,7 @@ namespace Elvobex.Presentation.WPF.Plugin.Office
                 {
                     if (outlookPlugin.Initialize())
                     {
-                        outlookPlugin.Attach(AttachAction.AttachToList, control.Context, this);
+                        outlookPlugin.Attach(AttachAction.ToList, control.Context, this);
                     }
                 }
             }
@@ -646,7 +646,7 @@ namespace Elvobex.Presentation.WPF.Plugin.Office
                         {
                             // Item may be something other than a mail item; the cast then yields
                             // null and that null is what reaches Attach.
-                            outlookPlugin.Attach(AttachAction.AttachBySelection, Item as Microsoft.Office.Interop.Outlook.MailItem);
+                            outlookPlugin.Attach(AttachAction.AttachBox, Item as Microsoft.Office.Interop.Outlook.MailItem);
                         }
                     }
                 }
@@ -661,7 +661,7 @@ namespace Elvobex.Presentation.WPF.Plugin.Office
                     {
                         if (outlookPlugin.Initialize())
                         {
-                            outlookPlugin.Attach(AttachAction.AttachToStructure, Item as Microsoft.Office.Interop.Outlook.MailItem);
+                            outlookPlugin.Attach(AttachAction.ToStructure, Item as Microsoft.Office.Interop.Outlook.MailItem);
                         }
                     }
                 }
@@ -676,7 +676,7 @@ namespace Elvobex.Presentation.WPF.Plugin.Office
                     {
                         if (outlookPlugin.Initialize())
                         {
-                            outlookPlugin.Attach(AttachAction.AttachToList, Item as Microsoft.Office.Interop.Outlook.MailItem);
+                            outlookPlugin.Attach(AttachAction.ToList, Item as Microsoft.Office.Interop.Outlook.MailItem);
                         }
                     }
                 }
