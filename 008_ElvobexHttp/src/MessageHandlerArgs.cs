@@ -11,6 +11,10 @@ namespace Elvobex.Http
         public String Path { get; }
         public object MessageObject { get; }
         public object ResponseObject { get; set; }
+        public string Resource => Path;
+        public object Input => MessageObject;
+        public object Output { get => ResponseObject; set => ResponseObject = value; }
+        public System.Net.HttpListenerContext HttpListenerContext { get; set; }
 
         public MessageHandlerArgs(string path, object messageObject)
         {

@@ -18,12 +18,15 @@ namespace Elvobex.Http
         private static readonly ManualResetEvent _shutDownEvent = new ManualResetEvent(false);
         private readonly HttpListener _Listener;
         private bool _shuttingDown;
+        public HttpListenerContext HttpListenerContextToBeProcessed { get; set; }
 
         public NFHttpListener(int port)
         {
             _Listener = new HttpListener();
             _Listener.Prefixes.Add($"http://localhost:{port}/");
         }
+
+        public void Start() => StartListen();
 
         public void StartListen()
         {
@@ -75,7 +78,7 @@ namespace Elvobex.Http
             using (var br = new StreamReader(request.InputStream)) jsonString = br.ReadToEnd();
             // An empty or whitespace body reaches the handler as a null MessageObject.
             var _m = string.IsNullOrWhiteSpace(jsonString) ? null : JsonConvert.DeserializeObject(jsonString);
-            var args = new MessageHandlerArgs(request.Url.AbsolutePath, _m);
+            var args = new MessageHandlerArgs(request.Url.AbsolutePath, _m) { HttpListenerContext = context };
             MessageReceived.Invoke(this, args);
             if (args.ResponseObject == null)
             {
