@@ -4,20 +4,7 @@ using System.ComponentModel.Composition.Hosting;
 using System.ServiceModel;
 using Microsoft.Practices.EnterpriseLibrary.ExceptionHandling;
 using Microsoft.Practices.EnterpriseLibrary.Logging;
-using Elvobex.BusinessLayer.ApplicationServices.DocumentManagement;
-using Elvobex.BusinessLayer.ApplicationServices.FulltextSearch;
-using Elvobex.BusinessLayer.ApplicationServices.ModelPublisher;
-using Elvobex.BusinessLayer.ApplicationServices.ModelSubscriber;
-using Elvobex.BusinessLayer.ApplicationServices.PeristentModelSubscriber;
-using Elvobex.BusinessLayer.ApplicationServices.Project;
-using Elvobex.BusinessLayer.ApplicationServices.Repository;
-using Elvobex.BusinessLayer.ApplicationServices.RepositoryStream;
-using Elvobex.BusinessLayer.ApplicationServices.System;
 using Elvobex.Common;
-using NFBusinessLayerApplicationServicesInterfaces.Repository;
-using NFBusinessLayerApplicationServicesInterfaces.Project;
-using NFBusinessLayerApplicationServicesInterfaces.System;
-using NFBusinessLayerApplicationServicesInterfaces.DocumentManagement;
 using ServiceModelEx;
 
 namespace Elvobex.BusinessLayer.ApplicationServices

@@ -94,4 +94,13 @@ namespace Elvobex.BusinessLayer.ApplicationServices
   }
 
   #endregion
+
+  /// <summary>
+  /// The proxies' async face of INFDocumentService, on the same endpoint.
+  /// </summary>
+  [ServiceContract(Name = "INFDocumentService")]
+  public interface INFDocumentServiceAsync
+  {
+  }
+
 }

@@ -15,4 +15,12 @@ namespace Elvobex.BusinessLayer.ApplicationServices
     [OperationContract(IsOneWay = true)]
     void OnProgress(string Message, bool Reset, int Percentage);
   }
+
+  /// <summary>
+  /// Transient subscriptions to the publishing service's events: the subscriber's callback receives them.
+  /// </summary>
+  [ServiceContract(CallbackContract = typeof(INFPublishingService))]
+  public interface INFSubscriptionService : ServiceModelEx.ISubscriptionService
+  {
+  }
 }

@@ -686,4 +686,12 @@ namespace Elvobex.BusinessLayer.ApplicationServices
 
 		#endregion
 	}
+
+	/// <summary>
+	/// The proxies' async face of INFRepositoryService, on the same endpoint.
+	/// </summary>
+	[ServiceContract(CallbackContract = typeof(INFApplicationServiceCallback), Name = "INFRepositoryService")]
+	public interface INFRepositoryServiceAsync
+	{
+	}
 }

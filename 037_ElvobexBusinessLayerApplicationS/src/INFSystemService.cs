@@ -106,4 +106,12 @@ namespace Elvobex.BusinessLayer.ApplicationServices
 
     #endregion Favorites
   }
+
+  /// <summary>
+  /// The proxies' async face of INFSystemService, on the same endpoint.
+  /// </summary>
+  [ServiceContract(CallbackContract = typeof(INFApplicationServiceCallback), Name = "INFSystemService")]
+  public interface INFSystemServiceAsync
+  {
+  }
 }

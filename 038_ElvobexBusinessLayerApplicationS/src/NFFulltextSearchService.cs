@@ -8,7 +8,6 @@ using Microsoft.Practices.EnterpriseLibrary.ExceptionHandling;
 using Microsoft.Practices.EnterpriseLibrary.ExceptionHandling.WCF;
 using Microsoft.Practices.EnterpriseLibrary.Logging;
 using Microsoft.Practices.ServiceLocation;
-using Elvobex.BusinessLayer.ApplicationServices.Manager;
 using Elvobex.Common;
 using Elvobex.DataAccessLayer;
 using Elvobex.Tools;

@@ -1,6 +1,5 @@
 using Elvobex.Common;
 using Elvobex.DataAccessLayer;
-using Elvobex.DataAccessLayer.DataAccessInterfaces;
 using Microsoft.Practices.EnterpriseLibrary.ExceptionHandling;
 using Microsoft.Practices.EnterpriseLibrary.ExceptionHandling.WCF;
 using Microsoft.Practices.EnterpriseLibrary.Logging;
@@ -9,7 +8,6 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel.Composition;
 using System.ServiceModel;
-using Elvobex.BusinessLayer.ApplicationServiceInterface.Interfaces;
 
 namespace Elvobex.BusinessLayer.ApplicationServices
 {

@@ -1,6 +1,4 @@
-using Elvobex.BusinessLayer.ApplicationServiceInterfaces;
 using Elvobex.DataAccessLayer;
-using Elvobex.Common.NFSerializeLINQ.Documents;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.Composition;

@@ -1,24 +1,16 @@
 using System;
 using Microsoft.Practices.EnterpriseLibrary.ExceptionHandling;
 using Elvobex.Common;
-using Elvobex.MultiCast;
 using Microsoft.Practices.EnterpriseLibrary.ExceptionHandling.WCF;
 using System.ServiceModel;
-using Elvobex.BusinessLayer.Common;
-using Elvobex.Common.Exceptions;
 using Elvobex.DataAccessLayer;
 using System.Linq;
 using System.Collections.Generic;
 using System.ComponentModel.Composition;
 using System.Windows;
 using ZetaLongPaths;
-using Elvobex.MEF;
-using Elvobex.DataAccessLayer.Common;
 using Elvobex.Tools;
-using Elvobex.DataAccessLayer.DocumentAccess;
 using System.Data.SqlClient;
-using Elvobex.ServiceModelEx;
-using Elvobex.Filter;
 
 namespace Elvobex.BusinessLayer.ApplicationServices
 {

@@ -14,7 +14,6 @@ using ZetaLongPaths;
 using Elvobex.Common;
 using Elvobex.DataAccessLayer;
 using Elvobex.BusinessLayer.ApplicationServices.State;
-using Elvobex.BusinessLayer.ApplicationServices.Streaming;
 using Microsoft.Practices.EnterpriseLibrary.ExceptionHandling;
 using Microsoft.Practices.EnterpriseLibrary.ExceptionHandling.WCF;
 using Microsoft.Practices.EnterpriseLibrary.Logging;
