@@ -1,6 +1,7 @@
 using Ionic.Zip;
 using Elvobex.BusinessLayer.ApplicationServices;
 using Elvobex.Engine.Resources;
+using Strings = Elvobex.Engine.Resources.Strings;
 using Elvobex.Tools;
 using Elvobex.WindowsServiceHost.Service;
 using System;

@@ -557,7 +557,7 @@ namespace Elvobex.BusinessLayer.ApplicationServices
                         using (JsonReader _reader = new JsonTextReader(_sr))
                         {
                             _LiveProject = Serializer.Deserialize<NFProject>(_reader);
-                            _LiveProject.SetState(NFEntityState.Changed);  //Also an old project, uses State NFEntityState.Changed
+                            _LiveProject.SetState(NFEntityState.Modified);  //Also an old project, uses State NFEntityState.Modified
                         }
                     }
 

@@ -117,7 +117,7 @@ namespace Elvobex.BusinessLayer.ApplicationServices
 
                 // When no data service is found, nothing is written and ResultOk is still
                 // returned. A caller that checks only the result sees this as a successful save.
-                return NFSaveResult.ResultOk;
+                return NFSaveResult.Ok;
             }
             catch (Exception ex1)
             {
@@ -253,7 +253,7 @@ namespace Elvobex.BusinessLayer.ApplicationServices
 
                 // As with the other saves, a missing data service still yields ResultOk with
                 // nothing stored.
-                return NFSaveResult.ResultOk;
+                return NFSaveResult.Ok;
             }
             catch (Exception ex1)
             {
@@ -324,7 +324,7 @@ namespace Elvobex.BusinessLayer.ApplicationServices
                     return oNFDataService.SaveCompleteProject(Project, UpdateFulltextIndex);
 
                 // Nothing is saved here, yet ResultOk is returned.
-                return NFSaveResult.ResultOk;
+                return NFSaveResult.Ok;
             }
             catch (Exception ex1)
             {
@@ -361,7 +361,7 @@ namespace Elvobex.BusinessLayer.ApplicationServices
                     return oNFDataService.SaveProject(Project, ref ConcurrencyItemBag, DeepSave,
                         UpdateFulltextIndex);
 
-                return NFSaveResult.ResultOk;
+                return NFSaveResult.Ok;
             }
             catch (Exception ex1)
             {
@@ -601,7 +601,7 @@ namespace Elvobex.BusinessLayer.ApplicationServices
                     // The clone is saved deep and with a fulltext-index update. Per the DeepSave
                     // rule, a deep save is required to store the structure nodes and child objects
                     // of the copy.
-                    if (oTargetNFDataService.SaveProject(oProject, ref oConcurrencyItemBag, true, true) == NFSaveResult.ResultOk)
+                    if (oTargetNFDataService.SaveProject(oProject, ref oConcurrencyItemBag, true, true) == NFSaveResult.Ok)
                     {
                         // The Id is read from the clone, which according to the summary carries
                         // new ids. It is therefore the new project's id in the target, not
@@ -818,7 +818,7 @@ namespace Elvobex.BusinessLayer.ApplicationServices
                         UpdateFulltextIndex);
 
                 // Nothing is saved here, yet ResultOk is returned.
-                return NFSaveResult.ResultOk;
+                return NFSaveResult.Ok;
             }
             catch (Exception ex1)
             {
@@ -850,7 +850,7 @@ namespace Elvobex.BusinessLayer.ApplicationServices
                     return oNFDataService.SaveStructureNodes(Nodes,
                         ref ConcurrencyItemBag, UpdateFulltextIndex);
 
-                return NFSaveResult.ResultOk;
+                return NFSaveResult.Ok;
             }
             catch (Exception ex1)
             {

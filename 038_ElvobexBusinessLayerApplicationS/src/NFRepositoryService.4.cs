@@ -37,8 +37,8 @@ namespace Elvobex.BusinessLayer.ApplicationServices
                     NFDomainObject targetParent = targetRepositoryDataService.GetDomainObject(TargetParentGuid, TargetParentDomainObjectType);
                     if (targetParent != null)
                     {
-                        if ((targetParent.DomainObjectType == NFDomainObjectType.Project) || 
-                            (targetParent.DomainObjectType == NFDomainObjectType.StructureNode))
+                        if ((targetParent.DomainObjectType == (int)NFDomainObjectType.Project) || 
+                            (targetParent.DomainObjectType == (int)NFDomainObjectType.StructureNode))
                         {
                             NFStructureNode newStructureNode = null;
                             // A link copies nothing, so the id remapping, the annotation rewrite
@@ -217,11 +217,11 @@ namespace Elvobex.BusinessLayer.ApplicationServices
                                 newStructureNode.Title = TitlePrefix + newStructureNode.Title;
                             }
 
-                            if (targetParent.DomainObjectType == NFDomainObjectType.Project)
+                            if (targetParent.DomainObjectType == (int)NFDomainObjectType.Project)
                             {
                                 // append copy to the root of the target project
                                 int newStructureNodeSortIndex = (targetParent as NFProject).AddRootNode(newStructureNode);
-                                targetParent.State = NFEntityState.Changed;
+                                targetParent.State = NFEntityState.Modified;
                                 // A NewSortIndex of 0 or below, including the default -1, keeps
                                 // the index that AddRootNode returned. Only positive values
                                 // override it.
@@ -236,18 +236,18 @@ namespace Elvobex.BusinessLayer.ApplicationServices
                                 // CopyGuid stays empty unless the save succeeds. Callers therefore
                                 // see Guid.Empty both when the input was invalid and when the save
                                 // failed.
-                                if (targetRepositoryDataService.SaveProject(targetParent as NFProject, ref ConcurrencyItemBag, true, true) == NFSaveResult.Successful)
+                                if (targetRepositoryDataService.SaveProject(targetParent as NFProject, ref ConcurrencyItemBag, true, true) == NFSaveResult.Ok)
                                 {
                                     CopyGuid = newStructureNode.Id;
                                 }
                             }
                             // This is a separate if rather than an else. That is harmless, because
                             // the parent type was already limited to Project or StructureNode.
-                            if (targetParent.DomainObjectType == NFDomainObjectType.StructureNode)
+                            if (targetParent.DomainObjectType == (int)NFDomainObjectType.StructureNode)
                             {
                                 // append copy to the end of the child list of the target structureNode
                                 int newStructureNodeSortIndex = (targetParent as NFStructureNode).AddChild(newStructureNode);
-                                targetParent.State = NFEntityState.Changed;
+                                targetParent.State = NFEntityState.Modified;
                                 // 0 or below keeps the position that AddChild appended the node
                                 // at. Only a positive NewSortIndex overrides it.
                                 if (NewSortIndex > 0)
@@ -258,7 +258,7 @@ namespace Elvobex.BusinessLayer.ApplicationServices
                                 {
                                     newStructureNode.SortIndex = newStructureNodeSortIndex;
                                 }
-                                if (targetRepositoryDataService.SaveStructureNode(targetParent as NFStructureNode, ref ConcurrencyItemBag, true, true) == NFSaveResult.Successful)
+                                if (targetRepositoryDataService.SaveStructureNode(targetParent as NFStructureNode, ref ConcurrencyItemBag, true, true) == NFSaveResult.Ok)
                                 {
                                     CopyGuid = newStructureNode.Id;
                                 }
@@ -354,7 +354,7 @@ namespace Elvobex.BusinessLayer.ApplicationServices
                     // The parent is saved before the source node is deleted, so a failed save
                     // never loses the original. If the delete fails after a successful save, both
                     // copies remain and Guid.Empty is returned.
-                    if (repositoryDataService.SaveStructureNode(parentStructureNode, ref ConcurrencyItemBag, true, true) == NFSaveResult.Successful)
+                    if (repositoryDataService.SaveStructureNode(parentStructureNode, ref ConcurrencyItemBag, true, true) == NFSaveResult.Ok)
                     {
                         if (repositoryDataService.DeleteStructureNode(StructureNodeGuid))
                         {
@@ -610,7 +610,7 @@ namespace Elvobex.BusinessLayer.ApplicationServices
                 {
                     // A repository that cannot be resolved is reported as Successful, even though
                     // nothing was saved.
-                    return NFSaveResult.Successful;
+                    return NFSaveResult.Ok;
                 }
             }
             catch (Exception exception)
@@ -642,7 +642,7 @@ namespace Elvobex.BusinessLayer.ApplicationServices
                 {
                     // An unresolved repository likewise reports Successful without saving
                     // anything.
-                    return NFSaveResult.Successful;
+                    return NFSaveResult.Ok;
                 }
             }
             catch (Exception exception)

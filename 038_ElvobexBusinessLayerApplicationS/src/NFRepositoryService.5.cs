@@ -34,7 +34,7 @@ namespace Elvobex.BusinessLayer.ApplicationServices
                 if (service != null) {
                     return service.SaveListItem(ListItem, ref ConcurrencyItemBag, DeepSave, UpdateFulltextIndex);
                 }
-                return NFSaveResult.Success;
+                return NFSaveResult.Ok;
             }
             catch (Exception ex) {
                 Exception newEx;
@@ -55,7 +55,7 @@ namespace Elvobex.BusinessLayer.ApplicationServices
                 if (service != null) {
                     return service.SaveListItems(ListItems, ref ConcurrencyItemBag, UpdateFulltextIndex);
                 }
-                return NFSaveResult.Success;
+                return NFSaveResult.Ok;
             }
             catch (Exception ex) {
                 Exception newEx;
@@ -93,11 +93,11 @@ namespace Elvobex.BusinessLayer.ApplicationServices
                     // document links and tags, but never children.
                     return service.GetRelationColumnItems(
                         RelationColumnGuid,
-                        GetChildren: false,
-                        GetAnnotations: true,
-                        GetAuthorizationContexts: true,
-                        GetDocumentLinks: true,
-                        GetTags: true);
+                        WithChildren: false,
+                        WithAnnotations: true,
+                        WithAuthorizationContexts: true,
+                        WithAttachments: true,
+                        WithTags: true);
                 }
                 return new List<NFListItem>();
             }
@@ -255,8 +255,8 @@ namespace Elvobex.BusinessLayer.ApplicationServices
                     if (parent != null) {
                         // Only list entries and relation columns can hold a copied entry; any
                         // other parent type returns Guid.Empty.
-                        if (parent.DomainObjectType == NFDomainObjectType.ListItem ||
-                            parent.DomainObjectType == NFDomainObjectType.RelationColumn) {
+                        if (parent.DomainObjectType == (int)NFDomainObjectType.ListItem ||
+                            parent.DomainObjectType == (int)NFDomainObjectType.RelationColumn) {
 
                             NFListItem itemClone = null;
                             if (AsLink) {
@@ -383,7 +383,7 @@ namespace Elvobex.BusinessLayer.ApplicationServices
                             itemClone.Title = TitlePrefix + itemClone.Title;
 
                             if (parent.DomainObjectType ==
-                                NFDomainObjectType.RelationColumn) {
+                                (int)NFDomainObjectType.RelationColumn) {
                                 // The clone is appended with -1 as index, and the returned index
                                 // is used as its sort index unless the caller asked for a positive
                                 // one; zero and negative values fall back to the appended
@@ -406,11 +406,11 @@ namespace Elvobex.BusinessLayer.ApplicationServices
                                 var retColumnSave = targetService.SaveRelationColumn(
                                     (NFRelationColumn)parent,
                                     ref ConcurrencyItemBag);
-                                if (retColumnSave == NFSaveResult.Success) {
+                                if (retColumnSave == NFSaveResult.Ok) {
                                     copyGuid = itemClone.Id;
                                 }
                             }
-                            if (parent.DomainObjectType == NFDomainObjectType.ListItem) {
+                            if (parent.DomainObjectType == (int)NFDomainObjectType.ListItem) {
                                 // Same placement rule as for a relation column: a NewSortIndex of
                                 // 1 or more overrides the appended index.
                                 var itemSortIndex = ((NFListItem)parent).AddChild(
@@ -427,7 +427,7 @@ namespace Elvobex.BusinessLayer.ApplicationServices
                                 var retItemSave = targetService.SaveListItem(
                                     (NFListItem)parent,
                                     ref ConcurrencyItemBag);
-                                if (retItemSave == NFSaveResult.Success) {
+                                if (retItemSave == NFSaveResult.Ok) {
                                     copyGuid = itemClone.Id;
                                 }
                             }
@@ -523,7 +523,7 @@ namespace Elvobex.BusinessLayer.ApplicationServices
                     // The entry is deleted only after the structure node was saved, so a failed
                     // save leaves the original in place; if the delete then fails, the new node
                     // stays saved but Guid.Empty is still returned.
-                    if (retStructureNodeSave == NFSaveResult.Success) {
+                    if (retStructureNodeSave == NFSaveResult.Ok) {
                         if (service.DeleteListItem(ListItemGuid)) {
                             ret = convertedQueryNode.Id;
                         }
@@ -689,15 +689,13 @@ namespace Elvobex.BusinessLayer.ApplicationServices
                     var tempQueryResultNode = 
                         service.GetStructureNode(
                             QueryResultNodeGuid,
-                            includeLockState: false,
-                            GetOnlyOneLevelBelow: true,
-                            GetChildren: true,
-                            GetAnnotations: false,
-                            GetAuthorizationContexts: false,
-                            GetFavoritesFlag: false,
-                            GetRelationColumns: false,
-                            GetDocumentLinks: false,
-                            GetTags: true);
+                            Recursive: false,
+                            WithChildren: true,
+                            WithAnnotations: false,
+                            WithAuthorizationContexts: false,
+                            WithRelationColumns: false,
+                            WithAttachments: false,
+                            WithTags: true);
 
                     // Old columns are deleted in the store before the new one is built, so earlier
                     // results never mix with new ones; a failure after this point leaves the node
@@ -733,8 +731,8 @@ namespace Elvobex.BusinessLayer.ApplicationServices
                     service.SaveRelationColumn(
                         tempQueryResultNode.RelationColumns.First(),
                         ref concurrencyItemBag,
-                        saveDocument: true,
-                        updateIndex: false);
+                        DeepSave: true,
+                        UpdateFulltextIndex: false);
 
                     // An empty query still saves an empty column and returns 0.
                     return lis.Count;
@@ -779,7 +777,7 @@ namespace Elvobex.BusinessLayer.ApplicationServices
                 if (service != null) {
                     return service.SaveAnnotation(Annotation, ref ConcurrencyItemBag, UpdateFulltextIndex);
                 }
-                return NFSaveResult.Success;
+                return NFSaveResult.Ok;
             }
             catch (Exception ex) {
                 Exception newEx;
@@ -797,7 +795,7 @@ namespace Elvobex.BusinessLayer.ApplicationServices
                 if (service != null) {
                     return service.SaveAnnotations(Annotations, ref ConcurrencyItemBag, UpdateFulltextIndex);
                 }
-                return NFSaveResult.Success;
+                return NFSaveResult.Ok;
             }
             catch (Exception ex) {
                 Exception newEx;

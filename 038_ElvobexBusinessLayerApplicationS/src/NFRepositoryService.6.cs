@@ -10,6 +10,15 @@ namespace Elvobex.BusinessLayer.ApplicationServices
 {
     public partial class NFRepositoryService : INFRepositoryService, IDisposable
     {
+        /// <summary>
+        /// The form this part of the class calls: the data service of a repository the service
+        /// already holds (see the full form in NFRepositoryService.cs).
+        /// </summary>
+        private INFRepositoryDataService GetRepositoryDataService(Guid RepositoryGuid, bool ForWriting, bool CheckIfLoaded)
+        {
+            return GetRepositoryDataService(RepositoryGuid);
+        }
+
         #region Annotation
 
         /// <summary>
@@ -165,11 +174,11 @@ namespace Elvobex.BusinessLayer.ApplicationServices
                 // UpdateFulltextIndex defaults to true, so the full-text index is updated unless
                 // the caller turns it off. Callers saving in bulk can pass false.
                 var RepositoryDataService = GetRepositoryDataService(RepositoryGuid, ForWriting: false, CheckIfLoaded: true);
-                // With no repository, nothing is written, NFSaveResult.None is returned, and the
+                // With no repository, nothing is written, NFSaveResult.NoSuccess is returned, and the
                 // ConcurrencyItemBag goes back unchanged.
                 return (RepositoryDataService != null)
                    ? RepositoryDataService.SaveDocument(Document, ref ConcurrencyItemBag, UpdateFulltextIndex)
-                   : Common.NFSaveResult.None;
+                   : Common.NFSaveResult.NoSuccess;
             }
             catch (Exception ex)
             {
@@ -401,7 +410,7 @@ namespace Elvobex.BusinessLayer.ApplicationServices
                 // SaveDocument. The ConcurrencyItemBag returns to the client through ref.
                 return (RepositoryDataService != null)
                    ? RepositoryDataService.SaveAttachment(Attachment, ref ConcurrencyItemBag)
-                   : Common.NFSaveResult.None;
+                   : Common.NFSaveResult.NoSuccess;
             }
             catch (Exception ex)
             {
@@ -429,7 +438,7 @@ namespace Elvobex.BusinessLayer.ApplicationServices
                 // covers all of it. The caller gets no result per item.
                 return (RepositoryDataService != null)
                    ? RepositoryDataService.SaveAttachments(Attachments, ref ConcurrencyItemBag)
-                   : Common.NFSaveResult.None;
+                   : Common.NFSaveResult.NoSuccess;
             }
             catch (Exception ex)
             {
@@ -678,7 +687,7 @@ namespace Elvobex.BusinessLayer.ApplicationServices
                 var RepositoryDataService = GetRepositoryDataService(RepositoryGuid, ForWriting: false, CheckIfLoaded: true);
                 return (RepositoryDataService != null)
                    ? RepositoryDataService.SaveFile(File, ref ConcurrencyItemBag, UpdateFulltextIndex)
-                   : Common.NFSaveResult.None;
+                   : Common.NFSaveResult.NoSuccess;
             }
             catch (Exception ex)
             {
@@ -706,7 +715,7 @@ namespace Elvobex.BusinessLayer.ApplicationServices
                 // all of them. The index flag applies to the whole batch.
                 return (RepositoryDataService != null)
                    ? RepositoryDataService.SaveFiles(Files, ref ConcurrencyItemBag, UpdateFulltextIndex)
-                   : Common.NFSaveResult.None;
+                   : Common.NFSaveResult.NoSuccess;
             }
             catch (Exception ex)
             {
@@ -854,7 +863,7 @@ namespace Elvobex.BusinessLayer.ApplicationServices
                 // optional full-text index update.
                 return (RepositoryDataService != null)
                    ? RepositoryDataService.SaveTag(Tag, ref ConcurrencyItemBag, UpdateFulltextIndex)
-                   : Common.NFSaveResult.None;
+                   : Common.NFSaveResult.NoSuccess;
             }
             catch (Exception ex)
             {

@@ -242,7 +242,7 @@ namespace Elvobex.BusinessLayer.ApplicationServices
                     return Rds.SaveFulltextIndexInfos(FulltextIndexInfos);
                 }
 
-                return NFSaveResult.NoError;
+                return NFSaveResult.Ok;
             }
             catch (Exception ex)
             {
