@@ -5,6 +5,7 @@ using Elvobex.DataAccessLayer;
 using System;
 using System.ComponentModel.Composition;
 using System.ComponentModel.Composition.Hosting;
+using System.Linq;
 using System.Reflection;
 
 namespace Elvobex.Engine
@@ -109,17 +110,19 @@ namespace Elvobex.Engine
 
                     // Adding the same assembly twice would double its exports, and imports that
                     // expect exactly one, such as EngineServer, would then fail.
-                    _AggCatalog.Catalogs.Add(new AssemblyCatalog(typeof(ListIndexJob).Assembly));
-                    _AggCatalog.Catalogs.Add(new AssemblyCatalog(Assembly.GetExecutingAssembly()));
-                    _AggCatalog.Catalogs.Add(new AssemblyCatalog(typeof(NFCommonInfrastructureService).Assembly));
-                    _AggCatalog.Catalogs.Add(new AssemblyCatalog(typeof(NFDomainObject).Assembly));
-                    _AggCatalog.Catalogs.Add(new AssemblyCatalog(typeof(NFDbContext7).Assembly));
-                    _AggCatalog.Catalogs.Add(new AssemblyCatalog(typeof(NFSqlCeDocumentDataService).Assembly));
-                    _AggCatalog.Catalogs.Add(new AssemblyCatalog(typeof(NFDtSearchFulltextSearchDataService).Assembly));
-                    _AggCatalog.Catalogs.Add(new AssemblyCatalog(typeof(INFDataService).Assembly));
-                    _AggCatalog.Catalogs.Add(new AssemblyCatalog(typeof(NFSystemService).Assembly));
-                    _AggCatalog.Catalogs.Add(new AssemblyCatalog(typeof(INFSystemService).Assembly));
-                    _AggCatalog.Catalogs.Add(new AssemblyCatalog(typeof(NFEngineServer).Assembly));
+                    foreach (var CatalogAssembly in new[] {
+                        typeof(ListIndexJob).Assembly,
+                        Assembly.GetExecutingAssembly(),
+                        typeof(NFCommonInfrastructureService).Assembly,
+                        typeof(NFDomainObject).Assembly,
+                        typeof(NFDbContext7).Assembly,
+                        typeof(NFSqlCeDocumentDataService).Assembly,
+                        typeof(NFDtSearchFulltextSearchDataService).Assembly,
+                        typeof(INFDataService).Assembly,
+                        typeof(NFSystemService).Assembly,
+                        typeof(INFSystemService).Assembly,
+                        typeof(NFEngineServer).Assembly }.Distinct())
+                        _AggCatalog.Catalogs.Add(new AssemblyCatalog(CatalogAssembly));
 
                     _Container = new CompositionContainer(_AggCatalog);
 

@@ -14,6 +14,7 @@ using ZetaLongPaths;
 using Elvobex.Common;
 using Elvobex.DataAccessLayer;
 using Elvobex.BusinessLayer.ApplicationServices.State;
+using Elvobex.BusinessLayer.ApplicationServices.Streaming;
 using Microsoft.Practices.EnterpriseLibrary.ExceptionHandling;
 using Microsoft.Practices.EnterpriseLibrary.ExceptionHandling.WCF;
 using Microsoft.Practices.EnterpriseLibrary.Logging;
@@ -260,9 +261,9 @@ namespace Elvobex.BusinessLayer.ApplicationServices
                   {              
                     var project = ds.GetProject(ProjectGuid, true, true, true, true, true, true, true);
                
-                    NFProjectSerializer serializer = new NFProjectSerializer(project);
+                    ProjectSerializer serializer = new ProjectSerializer(project);
 
-                    ObjectSerializerStream<NFProjectSerializer> serial_stream = new ObjectSerializerStream<NFProjectSerializer>(serializer);
+                    ObjectSerializerStream<ProjectSerializer> serial_stream = new ObjectSerializerStream<ProjectSerializer>(serializer);
 
                     // WCF disposes a returned Stream once the reply has been written, so this
                     // method must not dispose it.

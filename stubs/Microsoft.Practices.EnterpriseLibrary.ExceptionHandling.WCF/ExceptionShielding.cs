@@ -5,6 +5,7 @@ namespace Microsoft.Practices.EnterpriseLibrary.ExceptionHandling.WCF
 {
     using System;
     using System.Collections.ObjectModel;
+    using System.Linq;
     using System.ServiceModel;
     using System.ServiceModel.Channels;
     using System.ServiceModel.Description;
@@ -55,26 +56,30 @@ namespace Microsoft.Practices.EnterpriseLibrary.ExceptionHandling.WCF
         public void ProvideFault(Exception error, MessageVersion version, ref Message fault)
         {
             // A fault the operation threw on purpose is the contract's answer: it passes unchanged.
-            if (error is FaultException)
+            var faultException = error as FaultException;
+            if (faultException == null)
             {
-                return;
+                var handlingInstanceId = Guid.NewGuid();
+                Exception exceptionToThrow = null;
+                try
+                {
+                    EnterpriseLibraryContainer.Current.GetInstance<ExceptionManager>().HandleException(error, ExceptionPolicyName, out exceptionToThrow);
+                }
+                catch (Exception)
+                {
+                    exceptionToThrow = null;
+                }
+
+                faultException = exceptionToThrow as FaultException ?? new FaultException(new FaultReason(string.Format(
+                    "An error has occurred while consuming this service. Please contact your administrator for more information. Error ID: {0}",
+                    handlingInstanceId)), FaultCode.CreateReceiverFaultCode("UnhandledException", "http://www.microsoft.com/practices/EnterpriseLibrary/ExceptionHandling"));
             }
 
-            var handlingInstanceId = Guid.NewGuid();
-            Exception exceptionToThrow = null;
-            try
-            {
-                EnterpriseLibraryContainer.Current.GetInstance<ExceptionManager>().HandleException(error, ExceptionPolicyName, out exceptionToThrow);
-            }
-            catch (Exception)
-            {
-                exceptionToThrow = null;
-            }
-
-            var faultException = exceptionToThrow as FaultException ?? new FaultException(string.Format(
-                "An error has occurred while consuming this service. Please contact your administrator for more information. Error ID: {0}",
-                handlingInstanceId));
-            fault = Message.CreateMessage(version, faultException.CreateMessageFault(), faultException.Action);
+            // Sent under the operation's reply action, so that a duplex client that matches replies by
+            // their action (Mono's) hands the fault to the waiting call.
+            var context = OperationContext.Current;
+            var operation = context == null ? null : context.EndpointDispatcher.DispatchRuntime.Operations.FirstOrDefault(o => o.Action == context.IncomingMessageHeaders.Action);
+            fault = Message.CreateMessage(version, faultException.CreateMessageFault(), operation != null ? operation.ReplyAction : faultException.Action);
         }
     }
 }
