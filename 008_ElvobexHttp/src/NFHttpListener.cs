@@ -8,7 +8,7 @@ using Newtonsoft.Json;
 
 namespace Elvobex.Http
 {
-    public class NFHttpListener : INFHttpListener
+    public class NFHttpListener : INFHttpListener, IDisposable
     {
         public event MessageHandler MessageReceived;
         /// <summary>
@@ -66,6 +66,8 @@ namespace Elvobex.Http
             _Listener.Stop();
         }
 
+        public void Dispose() => Stop();
+
         private void HandlePost(HttpListenerContext context, HttpListenerRequest request, HttpListenerResponse response)
         {
             if (MessageReceived == null)
@@ -77,7 +79,7 @@ namespace Elvobex.Http
             var jsonString = string.Empty;
             using (var br = new StreamReader(request.InputStream)) jsonString = br.ReadToEnd();
             // An empty or whitespace body reaches the handler as a null MessageObject.
-            var _m = string.IsNullOrWhiteSpace(jsonString) ? null : JsonConvert.DeserializeObject(jsonString);
+            var _m = string.IsNullOrWhiteSpace(jsonString) ? null : JsonConvert.DeserializeObject<System.Collections.Hashtable>(jsonString);
             var args = new MessageHandlerArgs(request.Url.AbsolutePath, _m) { HttpListenerContext = context };
             MessageReceived.Invoke(this, args);
             if (args.ResponseObject == null)

@@ -2,7 +2,7 @@ namespace Elvobex.Tests.Engine
 {
     using System.Net;
     using Elvobex.Http;
-    using Newtonsoft.Json.Linq;
+    using System.Collections;
     using Xunit;
 
     public class HttpListenerTests
@@ -15,7 +15,7 @@ namespace Elvobex.Tests.Engine
             {
                 if (args.Path == "/echo")
                 {
-                    args.ResponseObject = new { Got = ((JObject)args.MessageObject)["Name"] };
+                    args.ResponseObject = new { Got = ((Hashtable)args.MessageObject)["Name"] };
                 }
             };
             listener.StartListen();
