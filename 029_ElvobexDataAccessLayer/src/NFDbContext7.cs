@@ -1,4 +1,3 @@
-using NFCommon;
 using System;
 using System.Collections.Concurrent;
 using System.Data.Common;
@@ -30,9 +29,9 @@ namespace Elvobex.DataAccessLayer
             {
                 // The exception, log and trace managers are shared instances, so every context
                 // uses the same configured instances.
-                ExceptionManager = NFCommon.NFCommonHelper.NFExceptionManager;
-                LogWriter = NFCommon.NFCommonHelper.NFLogWriter;
-                TraceManager = NFCommon.NFCommonHelper.NFTraceManager;
+                ExceptionManager = Microsoft.Practices.EnterpriseLibrary.Common.Configuration.EnterpriseLibraryContainer.Current.GetInstance<ExceptionManager>();
+                LogWriter = Microsoft.Practices.EnterpriseLibrary.Common.Configuration.EnterpriseLibraryContainer.Current.GetInstance<LogWriter>();
+                TraceManager = Microsoft.Practices.EnterpriseLibrary.Common.Configuration.EnterpriseLibraryContainer.Current.GetInstance<TraceManager>();
 
                 // A null initializer stops Entity Framework from creating or checking the database
                 // schema; the tables must already exist with the names mapped below.
@@ -51,7 +50,7 @@ namespace Elvobex.DataAccessLayer
             {
                 // Any failure during setup is passed to the shared handler instead of being thrown
                 // here, so a context can exist with its managers or the save hook unset.
-                NFCommonHelper.HandleException(null, ErrorMessagesNFRepositoryAccess.DalErrorNFDbContextConstructor, exception);
+                ExceptionManager?.HandleException(exception, "ExceptionShieldingNFEngine", out _);
             }
         }
 
@@ -258,7 +257,7 @@ namespace Elvobex.DataAccessLayer
             {
                 // This runs inside SavingChanges, before change detection for the save completes,
                 // so the new timestamp is written in the same save.
-                changedDomainObject.ModificationTimestamp = now;
+                changedDomainObject.UpdatedOn = now;
             }
         }
     }

@@ -10,7 +10,6 @@ namespace Elvobex.DataAccessLayer
 {
 	#region using
 
-    using Elvobex.DataAccessProviderInterfaces;
 
     using System;
 	using System.Collections.Generic;
@@ -20,7 +19,6 @@ namespace Elvobex.DataAccessLayer
 	using System.Linq;
 	using System.Runtime.CompilerServices;
 
-	using DataAccessObjects;
 
 	using Microsoft.Practices.EnterpriseLibrary.ExceptionHandling;
 	using Microsoft.Practices.EnterpriseLibrary.Logging;

@@ -5,7 +5,6 @@ namespace Elvobex.DataAccessLayer
     using System.Runtime.CompilerServices;
     using Elvobex.Common;
 
-    using NFTools;
     using ZetaLongPaths;
 
     /// <summary>

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel.Composition;
 using System.Data;
 using System.Data.Common;
-using System.Data.SqlServerCe;
 using System.Linq;
 using System.Runtime.InteropServices;
 using System.Threading;

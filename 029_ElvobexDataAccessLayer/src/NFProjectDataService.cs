@@ -25,16 +25,16 @@ namespace Elvobex.DataAccessLayer
         /// MEF sets imported properties only after the constructor returns, so the constructor must
         /// not use any of them.
         /// </summary>
-        [Import]
+        [Import(AllowDefault = true)]
         public INFSyncManager SyncManager { get; set; }
 
         [Import]
         public INFMigrationManager MigrationManager { get; set; }
 
-        [Import]
+        [Import(AllowDefault = true)]
         public INFImportManager ImportManager { get; set; }
 
-        [Import]
+        [Import(AllowDefault = true)]
         public INFExportManager ExportManager { get; set; }
 
         [Import]

@@ -120,7 +120,7 @@ namespace Elvobex.DataAccessLayer
         {
             // ConcurrencyItemBag is passed by ref but left unchanged. The caller's bag keeps
             // whatever it held before the call.
-            return(null);
+            return(default(NFSaveResult));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -130,7 +130,7 @@ namespace Elvobex.DataAccessLayer
         {
             // The result is null for any Nodes input, including an empty or null sequence, so
             // callers must not dereference the result.
-            return(null);
+            return(default(NFSaveResult));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -256,7 +256,7 @@ namespace Elvobex.DataAccessLayer
             bool DeepSave = true,
             bool UpdateFulltextIndex = true)
         {
-            return(null);
+            return(default(NFSaveResult));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -264,7 +264,7 @@ namespace Elvobex.DataAccessLayer
             ref NFConcurrencyItemBag ConcurrencyItemBag,
             bool UpdateFulltextIndex = true)
         {
-            return(null);
+            return(default(NFSaveResult));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -301,7 +301,7 @@ namespace Elvobex.DataAccessLayer
             bool DeepSave = true,
             bool UpdateFulltextIndex = true)
         {
-            return(null);
+            return(default(NFSaveResult));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -309,7 +309,7 @@ namespace Elvobex.DataAccessLayer
             ref NFConcurrencyItemBag ConcurrencyItemBag,
             bool UpdateFulltextIndex = true)
         {
-            return(null);
+            return(default(NFSaveResult));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -417,14 +417,14 @@ namespace Elvobex.DataAccessLayer
         public NFSaveResult SaveAnnotation(NFAnnotation Annotation, ref NFConcurrencyItemBag ConcurrencyItemBag,
             bool UpdateFulltextIndex = true)
         {
-            return(null);
+            return(default(NFSaveResult));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public NFSaveResult SaveAnnotations(IEnumerable<NFAnnotation> Annotations,
             ref NFConcurrencyItemBag ConcurrencyItemBag, bool UpdateFulltextIndex = true)
         {
-            return(null);
+            return(default(NFSaveResult));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -477,7 +477,7 @@ namespace Elvobex.DataAccessLayer
         public NFSaveResult SaveDocument(NFDocument Document, ref NFConcurrencyItemBag ConcurrencyItemBag,
             bool UpdateFulltextIndex = true)
         {
-            return(null);
+            return(default(NFSaveResult));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -532,26 +532,26 @@ namespace Elvobex.DataAccessLayer
         {
             // User and Host are not recorded, so a check-out leaves no holder that a later
             // CheckInDocument could match.
-            return(null);
+            return(default(NFSaveResult));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public NFSaveResult CheckInDocument(Guid DocumentGuid, ref NFConcurrencyItemBag ConcurrencyItemBag)
         {
-            return(null);
+            return(default(NFSaveResult));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public NFSaveResult SaveAttachment(NFAttachment Attachment, ref NFConcurrencyItemBag ConcurrencyItemBag)
         {
-            return(null);
+            return(default(NFSaveResult));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public NFSaveResult SaveAttachments(IEnumerable<NFAttachment> Attachments,
             ref NFConcurrencyItemBag ConcurrencyItemBag)
         {
-            return(null);
+            return(default(NFSaveResult));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -607,14 +607,14 @@ namespace Elvobex.DataAccessLayer
         public NFSaveResult SaveFile(NFFile File, ref NFConcurrencyItemBag ConcurrencyItemBag,
             bool UpdateFulltextIndex = true)
         {
-            return(null);
+            return(default(NFSaveResult));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public NFSaveResult SaveFiles(IEnumerable<NFFile> Files, ref NFConcurrencyItemBag ConcurrencyItemBag,
             bool UpdateFulltextIndex = true)
         {
-            return(null);
+            return(default(NFSaveResult));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -665,7 +665,7 @@ namespace Elvobex.DataAccessLayer
         public NFSaveResult SaveTag(NFTag Tag, ref NFConcurrencyItemBag ConcurrencyItemBag,
             bool UpdateFulltextIndex = true)
         {
-            return(null);
+            return(default(NFSaveResult));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -696,14 +696,14 @@ namespace Elvobex.DataAccessLayer
         public NFSaveResult SaveRecord(NFRecord Record, ref NFConcurrencyItemBag ConcurrencyItemBag,
             bool UpdateFulltextIndex = true)
         {
-            return(null);
+            return(default(NFSaveResult));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public NFSaveResult SaveFulltextIndexInfos(IEnumerable<NFFulltextIndexInfo> FulltextIndexInfos)
         {
             // No index infos are stored, and the null result carries no per-item status.
-            return(null);
+            return(default(NFSaveResult));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -715,6 +715,17 @@ namespace Elvobex.DataAccessLayer
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public IEnumerable<NFFulltextIndexInfo> GetFulltextIndexInfos(IList<Guid> DomainObjectIGuidList)
+        {
+            return(null);
+        }
+    
+
+        public IEnumerable<int> GetDocIdsForProject(Guid ProjectGuid, bool WithProjectIndependentFiles = true)
+        {
+            return(null);
+        }
+
+        public IEnumerable<NFFulltextIndexInfo> GetFulltextIndexInfosForProject(Guid ProjectGuid, bool WithProjectIndependentFiles = true)
         {
             return(null);
         }

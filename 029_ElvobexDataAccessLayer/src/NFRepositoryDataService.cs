@@ -20,7 +20,6 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Elvobex.Common;
 using Elvobex.DataAccessLayer;
-using Elvobex.DomainModel;
 using Elvobex.Tools;
 using ZetaLongPaths;
 

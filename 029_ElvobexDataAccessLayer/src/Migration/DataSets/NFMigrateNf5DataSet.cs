@@ -185,10 +185,6 @@ namespace Elvobex.DataAccessLayer.Migration.DataSets {
 
         [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         static NFMigrateNf5DataSet() {
-            // Runs before g.iw.fut. Keep this order, because the two calls are not shown to be
-            // independent.
-            b.ib.fna();
-            g.iw.fut();
         }
 
         [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -470,7 +466,6 @@ namespace Elvobex.DataAccessLayer.Migration.DataSets {
             [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "16.0.0.0")]
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             static MigrateDataRowChangeEvent() {
-                b.ib.fna();
                 InitializeStatics();
             }
 
@@ -525,8 +520,6 @@ namespace Elvobex.DataAccessLayer.Migration.DataSets {
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "16.0.0.0")]
             static SyncGroupsRowChangeEvent() {
-                b.ib.fna();
-                g.iw.fut();
             }
 
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -572,7 +565,6 @@ namespace Elvobex.DataAccessLayer.Migration.DataSets {
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "16.0.0.0")]
             static InformationRowChangeEvent() {
-                b.ib.fna();
                 InitializeStatics();
             }
 
