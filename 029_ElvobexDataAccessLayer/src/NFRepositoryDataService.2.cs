@@ -22,9 +22,36 @@ namespace Elvobex.DataAccessLayer
             bool WithAttachments = false,
             bool WithTags = false)
         {
-            // Callers get null whatever flags they pass, so they must null-check before using the
-            // project or any child collection.
-            return(null);
+            using (System.Data.Common.DbConnection connection = OpenConnection())
+            {
+                var rows = Query(connection, "SELECT Id, Title, Remarks, SortIndex FROM NFProject WHERE Id=@p0", ProjectGuid);
+                if (rows.Count == 0)
+                    return(null);
+                NFProject project = Loaded(new NFProject(), ProjectGuid, Text(rows[0][1]), Text(rows[0][2]));
+                project.MyProjectId = ProjectGuid;
+                var nodes = new Dictionary<Guid, NFStructureNode>();
+                var parents = new List<Tuple<NFStructureNode, Guid?>>();
+                foreach (object[] row in Query(connection, "SELECT Id, ParentId, Title, Remarks, SortIndex FROM NFStructureNode WHERE ProjectId=@p0 ORDER BY SortIndex", ProjectGuid))
+                {
+                    if (!Recursive && Id(row[1]) != null)
+                        continue;
+                    NFStructureNode node = Loaded(new NFStructureNode(), Id(row[0]).Value, Text(row[2]), Text(row[3]));
+                    node.SortIndex = Convert.ToInt32(row[4]);
+                    node.MyProjectId = ProjectGuid;
+                    nodes[node.Id] = node;
+                    parents.Add(Tuple.Create(node, Id(row[1])));
+                }
+                foreach (var pair in parents)
+                {
+                    if (pair.Item2 == null)
+                        project.AddRootNode(pair.Item1);
+                    else if (nodes.ContainsKey(pair.Item2.Value))
+                        nodes[pair.Item2.Value].AddChild(pair.Item1);
+                    pair.Item1.State = NFEntityState.Unchanged;
+                }
+                project.State = NFEntityState.Unchanged;
+                return(project);
+            }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -477,7 +504,16 @@ namespace Elvobex.DataAccessLayer
         public NFSaveResult SaveDocument(NFDocument Document, ref NFConcurrencyItemBag ConcurrencyItemBag,
             bool UpdateFulltextIndex = true)
         {
-            return(default(NFSaveResult));
+            return SaveInTransaction(Document, (connection, transaction, saved) =>
+            {
+                Write(connection, transaction, Document, "NFDocument", "ProjectId,Title,Remarks", Document.MyProjectId, Document.Title, Document.Remarks);
+                saved.Add(Document);
+                foreach (NFFile file in Document.Files)
+                {
+                    Write(connection, transaction, file, "NFFile", "DocumentId,Name,Extension,Size,Hash,MimeType", Document.Id, file.Name, file.Extension, file.Size, file.Hash, file.MimeType);
+                    saved.Add(file);
+                }
+            });
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -503,7 +539,11 @@ namespace Elvobex.DataAccessLayer
         public NFDocument GetDocument(Guid DocumentGuid, bool WithAnnotations = true,
             bool WithAuthorizationContexts = true, bool WithTags = true)
         {
-            return(null);
+            using (System.Data.Common.DbConnection connection = OpenConnection())
+            {
+                var rows = Query(connection, "SELECT Id, ProjectId, Title, Remarks FROM NFDocument WHERE Id=@p0", DocumentGuid);
+                return(rows.Count == 0 ? null : ReadDocument(connection, rows[0]));
+            }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -517,7 +557,13 @@ namespace Elvobex.DataAccessLayer
             bool WithFiles = true, bool GetAnnotations = false,
             bool GetAuthorizationContexts = false, bool GetTags = false)
         {
-            return(null);
+            using (System.Data.Common.DbConnection connection = OpenConnection())
+            {
+                var documents = new List<NFDocument>();
+                foreach (object[] row in Query(connection, "SELECT Id, ProjectId, Title, Remarks FROM NFDocument WHERE ProjectId=@p0", ProjectGuid))
+                    documents.Add(ReadDocument(connection, row));
+                return(documents);
+            }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

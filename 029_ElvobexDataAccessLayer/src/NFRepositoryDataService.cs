@@ -97,8 +97,8 @@ namespace Elvobex.DataAccessLayer
 
     public NFRepository Repository
     {
-      [MethodImpl(MethodImplOptions.NoInlining)] get { return null; }
-      [MethodImpl(MethodImplOptions.NoInlining)] set { }
+      [MethodImpl(MethodImplOptions.NoInlining)] get { return repository; }
+      [MethodImpl(MethodImplOptions.NoInlining)] set { repository = value; }
     }
 
     public INFDocumentDataService ElvobexDocumentDataService
@@ -181,14 +181,14 @@ namespace Elvobex.DataAccessLayer
 
     public List<NFDomainObject> LastFailedUpdateDomainObjects
     {
-      [MethodImpl(MethodImplOptions.NoInlining)] get { return null; }
-      [MethodImpl(MethodImplOptions.NoInlining)] set { }
+      [MethodImpl(MethodImplOptions.NoInlining)] get { return lastFailedUpdateDomainObjects; }
+      [MethodImpl(MethodImplOptions.NoInlining)] set { lastFailedUpdateDomainObjects = value; }
     }
 
     public string Secret
     {
-      [MethodImpl(MethodImplOptions.NoInlining)] get { return null; }
-      [MethodImpl(MethodImplOptions.NoInlining)] set { }
+      [MethodImpl(MethodImplOptions.NoInlining)] get { return secret; }
+      [MethodImpl(MethodImplOptions.NoInlining)] set { secret = value; }
     }
 
     #endregion Computed Properties
@@ -509,7 +509,36 @@ namespace Elvobex.DataAccessLayer
     public string Initialize(NFRepository Repository, bool CreateIfNotExists = true, bool ThrowException = true,
       string Secret = "")
     {
-      return null;
+      repository = Repository;
+      secret = Secret;
+      try
+      {
+        if (Repository.MySql)
+        {
+          connectionFactory = new MySqlConnectionFactory(null);
+          if (CreateIfNotExists)
+            CreateMySqlDatabase();
+        }
+        else if (Repository.SqLite)
+        {
+          connectionFactory = new SQLiteConnectionFactory(null);
+          var builder = new DbConnectionStringBuilder { ConnectionString = Repository.ConnectionStringRepository };
+          if (!CreateIfNotExists && !ZlpIOHelper.FileExists(Convert.ToString(builder["Data Source"])))
+            throw new NFException("Database file not found: " + builder["Data Source"]);
+        }
+        else
+          throw new NFException("Repository type not supported: " + Repository.RepositoryType);
+        using (DbConnection connection = OpenConnection())
+          foreach (string sql in schema)
+            Execute(connection, null, sql);
+        return "";
+      }
+      catch (Exception exception)
+      {
+        if (ThrowException)
+          throw;
+        return exception.Message;
+      }
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -540,7 +569,7 @@ namespace Elvobex.DataAccessLayer
     [MethodImpl(MethodImplOptions.NoInlining)]
     public Guid GetId()
     {
-      return default(Guid);
+      return repository.Id;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -627,7 +656,14 @@ namespace Elvobex.DataAccessLayer
     public NFSaveResult SaveProject(NFProject Project, ref NFConcurrencyItemBag ConcurrencyItemBag,
       bool DeepSave = true, bool UpdateFulltextIndex = true)
     {
-      return default(NFSaveResult);
+      return SaveInTransaction(Project, (connection, transaction, saved) =>
+      {
+        Write(connection, transaction, Project, "NFProject", "Title,Remarks,SortIndex", Project.Title, Project.Remarks, Project.SortIndex);
+        saved.Add(Project);
+        if (DeepSave)
+          foreach (NFStructureNode node in Project.RootNodes)
+            WriteStructureNode(connection, transaction, node, Project.Id, null, true, saved);
+      });
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -640,7 +676,11 @@ namespace Elvobex.DataAccessLayer
     [MethodImpl(MethodImplOptions.NoInlining)]
     public bool DeleteProject(Guid ProjectGuid)
     {
-      return true;
+      using (DbConnection connection = OpenConnection())
+      {
+        Execute(connection, null, "DELETE FROM NFStructureNode WHERE ProjectId=@p0", ProjectGuid);
+        return Execute(connection, null, "DELETE FROM NFProject WHERE Id=@p0", ProjectGuid) > 0;
+      }
     }
 
     #endregion Instance Methods

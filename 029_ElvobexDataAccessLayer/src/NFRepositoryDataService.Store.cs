@@ -1,0 +1,170 @@
+using System;
+using System.Collections.Generic;
+using System.Data.Common;
+using System.Text.RegularExpressions;
+using Devart.Data.MySql;
+using Elvobex.Common;
+using ZetaLongPaths;
+
+namespace Elvobex.DataAccessLayer
+{
+    // The repository's tables over plain ADO.NET through the Devart providers (one schema for MySQL
+    // and SQLite), since no schema ships for NFDbContext7; the table names are those NFDbContext7 maps.
+    public partial class NFRepositoryDataService
+    {
+        private static readonly string[] schema =
+        {
+            "CREATE TABLE IF NOT EXISTS NFProject (Id CHAR(36) NOT NULL PRIMARY KEY, Title VARCHAR(400), Remarks TEXT, SortIndex INT)",
+            "CREATE TABLE IF NOT EXISTS NFStructureNode (Id CHAR(36) NOT NULL PRIMARY KEY, ProjectId CHAR(36) NOT NULL, ParentId CHAR(36), Title VARCHAR(400), Remarks TEXT, SortIndex INT)",
+            "CREATE TABLE IF NOT EXISTS NFDocument (Id CHAR(36) NOT NULL PRIMARY KEY, ProjectId CHAR(36), Title VARCHAR(400), Remarks TEXT)",
+            "CREATE TABLE IF NOT EXISTS NFFile (Id CHAR(36) NOT NULL PRIMARY KEY, DocumentId CHAR(36), Name VARCHAR(400), Extension VARCHAR(40), Size BIGINT, Hash VARCHAR(100), MimeType VARCHAR(100))"
+        };
+
+        private DbConnection OpenConnection()
+        {
+            DbConnection connection = connectionFactory.CreateConnection(repository.ConnectionStringRepository);
+            connection.Open();
+            return connection;
+        }
+
+        private static int Execute(DbConnection connection, DbTransaction transaction, string sql, params object[] values)
+        {
+            using (DbCommand command = CreateCommand(connection, transaction, sql, values))
+                return command.ExecuteNonQuery();
+        }
+
+        private static DbCommand CreateCommand(DbConnection connection, DbTransaction transaction, string sql, object[] values)
+        {
+            DbCommand command = connection.CreateCommand();
+            command.Transaction = transaction;
+            command.CommandText = sql;
+            for (int i = 0; i < values.Length; i++)
+            {
+                DbParameter parameter = command.CreateParameter();
+                parameter.ParameterName = "@p" + i;
+                parameter.Value = values[i] is Guid ? values[i].ToString() : (values[i] ?? DBNull.Value);
+                command.Parameters.Add(parameter);
+            }
+            return command;
+        }
+
+        private static List<object[]> Query(DbConnection connection, string sql, params object[] values)
+        {
+            var rows = new List<object[]>();
+            using (DbCommand command = CreateCommand(connection, null, sql, values))
+            using (DbDataReader reader = command.ExecuteReader())
+                while (reader.Read())
+                {
+                    var row = new object[reader.FieldCount];
+                    reader.GetValues(row);
+                    rows.Add(row);
+                }
+            return rows;
+        }
+
+        private static string Text(object value) { return value == DBNull.Value ? null : Convert.ToString(value); }
+
+        private static Guid? Id(object value) { return value == DBNull.Value || value == null ? (Guid?)null : new Guid(Convert.ToString(value)); }
+
+        /// <summary>
+        /// Creates the MySQL database named in the connection string when it is missing; the name can
+        /// be no parameter, so only letters, digits and underscores pass.
+        /// </summary>
+        private void CreateMySqlDatabase()
+        {
+            var builder = new MySqlConnectionStringBuilder(repository.ConnectionStringRepository);
+            string database = builder.Database;
+            if (!Regex.IsMatch(database ?? "", "^[A-Za-z0-9_]+$"))
+                throw new NFException("Invalid database name: " + database);
+            builder.Remove("Database");
+            using (DbConnection server = new MySqlConnectionFactory(null, null, builder.ConnectionString).CreateConnection(null))
+            {
+                server.Open();
+                Execute(server, null, "CREATE DATABASE IF NOT EXISTS `" + database + "`");
+            }
+        }
+
+        /// <summary>
+        /// Writes one object by its state: Added inserts, Modified updates, Deleted removes.
+        /// </summary>
+        private static void Write(DbConnection connection, DbTransaction transaction, NFDomainObject domainObject, string table, string columns, params object[] values)
+        {
+            string[] names = columns.Split(',');
+            if (domainObject.State == NFEntityState.Added)
+            {
+                var marks = new List<string> { "@p0" };
+                for (int i = 0; i < names.Length; i++) marks.Add("@p" + (i + 1));
+                var all = new List<object> { domainObject.Id };
+                all.AddRange(values);
+                Execute(connection, transaction, "INSERT INTO " + table + " (Id," + columns + ") VALUES (" + string.Join(",", marks) + ")", all.ToArray());
+            }
+            else if (domainObject.State == NFEntityState.Modified)
+            {
+                var sets = new List<string>();
+                for (int i = 0; i < names.Length; i++) sets.Add(names[i] + "=@p" + i);
+                var all = new List<object>(values) { domainObject.Id };
+                Execute(connection, transaction, "UPDATE " + table + " SET " + string.Join(",", sets) + " WHERE Id=@p" + names.Length, all.ToArray());
+            }
+            else if (domainObject.State == NFEntityState.Deleted)
+                Execute(connection, transaction, "DELETE FROM " + table + " WHERE Id=@p0", domainObject.Id);
+        }
+
+        private static void WriteStructureNode(DbConnection connection, DbTransaction transaction, NFStructureNode node, Guid projectGuid, Guid? parentGuid, bool deep, List<NFDomainObject> saved)
+        {
+            Write(connection, transaction, node, "NFStructureNode", "ProjectId,ParentId,Title,Remarks,SortIndex", projectGuid, parentGuid, node.Title, node.Remarks, node.SortIndex);
+            saved.Add(node);
+            if (deep && node.Children != null)
+                foreach (NFStructureNode child in node.Children)
+                    WriteStructureNode(connection, transaction, child, projectGuid, node.Id, true, saved);
+        }
+
+        /// <summary>
+        /// Runs one save in a transaction; a failing object lands in LastFailedUpdateDomainObjects.
+        /// </summary>
+        private NFSaveResult SaveInTransaction(NFDomainObject domainObject, Action<DbConnection, DbTransaction, List<NFDomainObject>> write)
+        {
+            var saved = new List<NFDomainObject>();
+            using (DbConnection connection = OpenConnection())
+            using (DbTransaction transaction = connection.BeginTransaction())
+            {
+                try
+                {
+                    write(connection, transaction, saved);
+                    transaction.Commit();
+                }
+                catch (DbException)
+                {
+                    transaction.Rollback();
+                    lastFailedUpdateDomainObjects = new List<NFDomainObject> { domainObject };
+                    return NFSaveResult.OtherException;
+                }
+            }
+            foreach (NFDomainObject domainObjectSaved in saved)
+                if (domainObjectSaved.State == NFEntityState.Deleted || domainObjectSaved.State == NFEntityState.Added || domainObjectSaved.State == NFEntityState.Modified)
+                    domainObjectSaved.State = NFEntityState.Unchanged;
+            return NFSaveResult.Ok;
+        }
+
+        private static T Loaded<T>(T domainObject, Guid id, string title, string remarks) where T : NFNode
+        {
+            domainObject.Id = id;
+            domainObject.Title = title;
+            domainObject.Remarks = remarks;
+            return domainObject;
+        }
+
+        private NFDocument ReadDocument(DbConnection connection, object[] row)
+        {
+            NFDocument document = Loaded(new NFDocument(), Id(row[0]).Value, Text(row[2]), Text(row[3]));
+            document.MyProjectId = Id(row[1]) ?? Guid.Empty;
+            foreach (object[] file in Query(connection, "SELECT Id, Name, Extension, Size, Hash, MimeType FROM NFFile WHERE DocumentId=@p0", document.Id))
+            {
+                NFFile nfFile = new NFFile { Id = Id(file[0]).Value, Name = Text(file[1]), Extension = Text(file[2]), Size = Convert.ToInt64(file[3]), Hash = Text(file[4]), MimeType = Text(file[5]), DocumentId = document.Id };
+                document.AddFile(nfFile);
+                nfFile.State = NFEntityState.Unchanged;
+            }
+            document.State = NFEntityState.Unchanged;
+            return document;
+        }
+    }
+}
