@@ -8,7 +8,7 @@ using Newtonsoft.Json;
 
 namespace Elvobex.Http
 {
-    public class NFHttpListener : INFHttpListener
+    public class NFHttpListener : INFHttpListener, IDisposable
     {
         public event MessageHandler MessageReceived;
         /// <summary>
@@ -18,12 +18,15 @@ namespace Elvobex.Http
         private static readonly ManualResetEvent _shutDownEvent = new ManualResetEvent(false);
         private readonly HttpListener _Listener;
         private bool _shuttingDown;
+        public HttpListenerContext HttpListenerContextToBeProcessed { get; set; }
 
         public NFHttpListener(int port)
         {
             _Listener = new HttpListener();
             _Listener.Prefixes.Add($"http://localhost:{port}/");
         }
+
+        public void Start() => StartListen();
 
         public void StartListen()
         {
@@ -63,6 +66,8 @@ namespace Elvobex.Http
             _Listener.Stop();
         }
 
+        public void Dispose() => Stop();
+
         private void HandlePost(HttpListenerContext context, HttpListenerRequest request, HttpListenerResponse response)
         {
             if (MessageReceived == null)
@@ -74,8 +79,8 @@ namespace Elvobex.Http
             var jsonString = string.Empty;
             using (var br = new StreamReader(request.InputStream)) jsonString = br.ReadToEnd();
             // An empty or whitespace body reaches the handler as a null MessageObject.
-            var _m = string.IsNullOrWhiteSpace(jsonString) ? null : JsonConvert.DeserializeObject(jsonString);
-            var args = new MessageHandlerArgs(request.Url.AbsolutePath, _m);
+            var _m = string.IsNullOrWhiteSpace(jsonString) ? null : JsonConvert.DeserializeObject<System.Collections.Hashtable>(jsonString);
+            var args = new MessageHandlerArgs(request.Url.AbsolutePath, _m) { HttpListenerContext = context };
             MessageReceived.Invoke(this, args);
             if (args.ResponseObject == null)
             {

@@ -261,9 +261,9 @@ namespace Elvobex.BusinessLayer.ApplicationServices
                   {              
                     var project = ds.GetProject(ProjectGuid, true, true, true, true, true, true, true);
                
-                    NFProjectSerializer serializer = new NFProjectSerializer(project);
+                    ProjectSerializer serializer = new ProjectSerializer(project);
 
-                    ObjectSerializerStream<NFProjectSerializer> serial_stream = new ObjectSerializerStream<NFProjectSerializer>(serializer);
+                    ObjectSerializerStream<ProjectSerializer> serial_stream = new ObjectSerializerStream<ProjectSerializer>(serializer);
 
                     // WCF disposes a returned Stream once the reply has been written, so this
                     // method must not dispose it.
