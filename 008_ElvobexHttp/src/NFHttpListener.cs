@@ -12,10 +12,9 @@ namespace Elvobex.Http
     {
         public event MessageHandler MessageReceived;
         /// <summary>
-        /// Static, so one Stop signals this event for every instance in the process, and it is
-        /// never reset.
+        /// One a listener, so that stopping one listener does not leave a later one spinning in its accept loop.
         /// </summary>
-        private static readonly ManualResetEvent _shutDownEvent = new ManualResetEvent(false);
+        private readonly ManualResetEvent _shutDownEvent = new ManualResetEvent(false);
         private readonly HttpListener _Listener;
         private bool _shuttingDown;
         public HttpListenerContext HttpListenerContextToBeProcessed { get; set; }
