@@ -20,7 +20,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
     /// <summary>
     /// Shows each newly activated view in its own modal window owned by HostControl, and
     /// deactivates the view when that window closes. Styles are read from
-    /// NFRegionModalPopupBehaviors properties on the host.
+    /// NFRegionModalChildPopupBehaviors properties on the host.
     /// </summary>
     public abstract class NFModalDialogActivationBehavior : RegionBehavior, IHostAwareRegionBehavior
     {
@@ -58,12 +58,12 @@ namespace Elvobex.Presentation.WPF.Infrastructure
 
         private Style GetStyleForView()
         {
-            return this.HostControl.GetValue(NFRegionModalPopupBehaviors.ContainerWindowStyleProperty) as Style;
+            return this.HostControl.GetValue(NFRegionModalChildPopupBehaviors.ContainerWindowStyleProperty) as Style;
         }
 
         private Style GetTitleStyleForView()
         {
-            return this.HostControl.GetValue(NFRegionModalPopupBehaviors.ContainerWindowTitleStyleProperty) as Style;
+            return this.HostControl.GetValue(NFRegionModalChildPopupBehaviors.ContainerWindowTitleStyleProperty) as Style;
         }
 
         private void PrepareDialogWrapper(object view)
