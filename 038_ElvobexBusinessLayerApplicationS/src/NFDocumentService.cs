@@ -4,11 +4,9 @@ using Microsoft.Practices.EnterpriseLibrary.Logging;
 using Microsoft.Practices.ServiceLocation;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
-using Elvobex.BusinessLayer.ApplicationServiceInterfaces;
 using Elvobex.BusinessLayer.ApplicationServices.State;
 using Elvobex.Common;
 using Elvobex.DataAccessLayer;
-using Elvobex.ServiceModelEx;
 using Elvobex.Tools;
 using System;
 using System.Collections.Generic;
@@ -559,7 +557,7 @@ namespace Elvobex.BusinessLayer.ApplicationServices
                         using (JsonReader _reader = new JsonTextReader(_sr))
                         {
                             _LiveProject = Serializer.Deserialize<NFProject>(_reader);
-                            _LiveProject.SetState(NFEntityState.Changed);  //Also an old project, uses State NFEntityState.Changed
+                            _LiveProject.SetState(NFEntityState.Modified);  //Also an old project, uses State NFEntityState.Modified
                         }
                     }
 
