@@ -78,13 +78,13 @@ namespace Elvobex.Presentation.WPF.Infrastructure
 
                     // Walking backwards, an End marker opens an attachment bracket. Steps are not
                     // counted until the matching Begin closes it.
-                    if (_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].Action == NFCommandUndoRedoAction.NFAttachment_End)
+                    if (_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].Action == NFCommandUndoRedoAction.GroupEnd)
                     {
                         temp++;
                         attachmentInProgress = true;
                     }
 
-                    if (_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].Action == NFCommandUndoRedoAction.NFAttachment_Begin)
+                    if (_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].Action == NFCommandUndoRedoAction.GroupStart)
                     {
                         temp--;
                         if (temp == 0)
@@ -119,16 +119,16 @@ namespace Elvobex.Presentation.WPF.Infrastructure
                             {
                                 switch (_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].Action)
                                 {
-                                    case NFCommandUndoRedoAction.NFNavigationAction_StructureHistory:
+                                    case NFCommandUndoRedoAction.SelectedTreeNodeChanged:
                                         // Reselection happens only when a node is selected, it
                                         // differs from the recorded old id, and the previous entry
                                         // is not a list sort swap. OldValue must be a boxed Guid.
-                                        if ((InfrastructureClientService.ActiveOpenProjectStructureViewModel.SelectedNodeViewModel != null) && (InfrastructureClientService.ActiveOpenProjectStructureViewModel.SelectedNodeViewModel.GetNode().Id != (Guid)_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].OldValue) && !((_EditIndex[_ActiveProjectGuid] != 0) && (_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid] - 1].Action == NFCommandUndoRedoAction.NFHistory_Navigation_ListSwapSortIndex)))
+                                        if ((InfrastructureClientService.ActiveOpenProjectStructureViewModel.SelectedNodeViewModel != null) && (InfrastructureClientService.ActiveOpenProjectStructureViewModel.SelectedNodeViewModel.GetNode().Id != (Guid)_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].OldValue) && !((_EditIndex[_ActiveProjectGuid] != 0) && (_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid] - 1].Action == NFCommandUndoRedoAction.SortNodes)))
                                         {
                                             // When the previous entry is a node delete or a
                                             // convert, no handlers are counted. The select event
                                             // is then published without waiting for the views.
-                                            if ((_EditIndex[_ActiveProjectGuid] == 0) || ((_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid] - 1].Action != NFCommandUndoRedoAction.NFNode_Delete) && (_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid] - 1].Action != NFCommandUndoRedoAction.NFHistory_Navigation_StructureNodeConvert)))
+                                            if ((_EditIndex[_ActiveProjectGuid] == 0) || ((_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid] - 1].Action != NFCommandUndoRedoAction.DeleteNode) && (_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid] - 1].Action != NFCommandUndoRedoAction.ConvertNode)))
                                             {
                                                 // Counts the unselect handler before publishing, so
                                                 // the wait below covers it.
@@ -183,9 +183,9 @@ namespace Elvobex.Presentation.WPF.Infrastructure
                                     // Same rule as the structure case: no handlers are counted
                                     // when the previous entry is a delete or a convert, but the
                                     // list item is still selected.
-                                    case NFCommandUndoRedoAction.NFNavigationAction_ListHistory:
+                                    case NFCommandUndoRedoAction.SelectedListItemChanged:
 
-                                        if ((_EditIndex[_ActiveProjectGuid] == 0) || ((_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid] - 1].Action != NFCommandUndoRedoAction.NFNode_Delete) && (_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid] - 1].Action != NFCommandUndoRedoAction.NFHistory_Navigation_StructureNodeConvert)))
+                                        if ((_EditIndex[_ActiveProjectGuid] == 0) || ((_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid] - 1].Action != NFCommandUndoRedoAction.DeleteNode) && (_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid] - 1].Action != NFCommandUndoRedoAction.ConvertNode)))
                                         {
                                             if (InfrastructureClientService.ModuleIsActive("NFItemsModule"))
                                             {
@@ -230,13 +230,13 @@ namespace Elvobex.Presentation.WPF.Infrastructure
                             break;
                         }
 
-                        if (_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].Action == NFCommandUndoRedoAction.NFAttachment_End)
+                        if (_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].Action == NFCommandUndoRedoAction.GroupEnd)
                         {
                             temp++;
                             attachmentInProgress = true;
                         }
 
-                        if (_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].Action == NFCommandUndoRedoAction.NFAttachment_Begin)
+                        if (_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].Action == NFCommandUndoRedoAction.GroupStart)
                         {
                             temp--;
                             if (temp == 0)
@@ -271,10 +271,10 @@ namespace Elvobex.Presentation.WPF.Infrastructure
                     // Updates to properties listed in StepOverPropertyNames are reverted here
                     // without counting as a step. They fold into the next real entry. Index 0 is
                     // not consumed by this loop, so it reaches the switch.
-                    if (_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].Action == NFCommandUndoRedoAction.NFNode_UpdateProperty)
+                    if (_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].Action == NFCommandUndoRedoAction.EditNode)
                     {
                         while (((_EditIndex[_ActiveProjectGuid] > 0) &&
-                                (_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].Action == NFCommandUndoRedoAction.NFNode_UpdateProperty &&
+                                (_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].Action == NFCommandUndoRedoAction.EditNode &&
                                  StepOverPropertyNames.Contains(_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].PropertyName))))
                         {
                             // Restores the old value through reflection. PropertyName must name a
@@ -299,13 +299,13 @@ namespace Elvobex.Presentation.WPF.Infrastructure
                                 break;
                             }
 
-                            if (_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].Action == NFCommandUndoRedoAction.NFAttachment_End)
+                            if (_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].Action == NFCommandUndoRedoAction.GroupEnd)
                             {
                                 temp++;
                                 attachmentInProgress = true;
                             }
 
-                            if (_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].Action == NFCommandUndoRedoAction.NFAttachment_Begin)
+                            if (_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].Action == NFCommandUndoRedoAction.GroupStart)
                             {
                                 temp--;
                                 if (temp == 0)
@@ -329,7 +329,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
                     // point at items that no longer exist.
                     switch (_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].Action)
                     {
-                        case NFCommandUndoRedoAction.NFNode_UpdateProperty:
+                        case NFCommandUndoRedoAction.EditNode:
                             _EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].Node.GetType().GetProperty(_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].PropertyName).SetValue(_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].Node,
                                                                                                                                                                                                 _EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].OldValue,
                                                                                                                                                                                                 null);
@@ -350,7 +350,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
                             }
 
                             break;
-                        case NFCommandUndoRedoAction.NFAnnotation_UpdateProperty:
+                        case NFCommandUndoRedoAction.EditAnnotation:
                             _EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].Annotation.GetType().GetProperty(_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].PropertyName).SetValue(_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].Annotation,
                                                                                                                                                                                                         _EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].OldValue,
                                                                                                                                                                                                         null);
@@ -370,26 +370,26 @@ namespace Elvobex.Presentation.WPF.Infrastructure
                         // Kind changes are undone only through the views' tag events, using
                         // OldGuid. The node is not put in savedNodes, so no save happens here.
                         // Projects, users and relation columns are ignored.
-                        case NFCommandUndoRedoAction.NFNode_UpdateKind:
+                        case NFCommandUndoRedoAction.EditTag:
                             switch (_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].Node.DomainObjectType)
                             {
-                                case (int)NFDomainObjectType.NFProject:
+                                case (int)NFDomainObjectType.Project:
                                     break;
                                 case (int)NFDomainObjectType.NFUser:
                                     break;
-                                case (int)NFDomainObjectType.NFRelationColumn:
+                                case (int)NFDomainObjectType.RelationColumn:
                                     break;
-                                case (int)NFDomainObjectType.NFListItem:
+                                case (int)NFDomainObjectType.ListItem:
                                     AsyncHandlerStarted();
                                     EventAggregator.GetEvent<NFSetTagForListItemEvent>().Publish(new[] { _EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].Node.Id.ToString(), _EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].OldGuid.ToString(), _EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].PropertyName });
                                     break;
-                                case (int)NFDomainObjectType.NFStructureNode:
+                                case (int)NFDomainObjectType.StructureNode:
                                     AsyncHandlerStarted();
                                     EventAggregator.GetEvent<NFSetTagForStructureNodeEvent>().Publish(new[] { _EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].Node.Id.ToString(), _EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].OldGuid.ToString(), _EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].PropertyName });
                                     break;
                             }
                             break;
-                        case NFCommandUndoRedoAction.NFNode_UpdateCategory:
+                        case NFCommandUndoRedoAction.ChangeCategory:
                             // OldValue is stored as a category name and restored as its string
                             // form.
                             _EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].Node.Category = _EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].OldValue.ToString();
@@ -404,14 +404,14 @@ namespace Elvobex.Presentation.WPF.Infrastructure
                                 savedNodes.Add(_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].Node);
                             }
 
-                            if (_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].Node.DomainObjectType == (int)NFDomainObjectType.NFStructureNode)
+                            if (_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].Node.DomainObjectType == (int)NFDomainObjectType.StructureNode)
                             {
                                 // Structure node view models get their category object refreshed
                                 // directly. List items are refreshed through the items view
                                 // instead.
                                 _EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].ViewModel.Category = SystemService.GetCategory(_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].Node.DomainObjectType, _EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].Node.GetFullCategoryName(false));
                             }
-                            else if (_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].Node.DomainObjectType == (int)NFDomainObjectType.NFListItem)
+                            else if (_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].Node.DomainObjectType == (int)NFDomainObjectType.ListItem)
                             {
                                 AsyncHandlerStarted();
                                 EventAggregator.GetEvent<NFRefreshItemsViewEvent>().Publish(_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].Node.Id);
@@ -432,22 +432,22 @@ namespace Elvobex.Presentation.WPF.Infrastructure
 
                             InternalClearNavigationHistory();
                             break;
-                        case NFCommandUndoRedoAction.NFNode_Add:
+                        case NFCommandUndoRedoAction.CreateNode:
                             // Undoing an add marks the node Deleted and has the owning view remove
                             // it. Domain types other than the three listed are only marked.
                             _EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].Node.State = NFEntityState.Deleted;
 
                             switch (_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].Node.DomainObjectType)
                             {
-                                case (int)NFDomainObjectType.NFListItem:
+                                case (int)NFDomainObjectType.ListItem:
                                     AsyncHandlerStarted();
                                     EventAggregator.GetEvent<NFDeleteListItemEvent>().Publish(_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].Node as NFListItem);
                                     break;
-                                case (int)NFDomainObjectType.NFStructureNode:
+                                case (int)NFDomainObjectType.StructureNode:
                                     AsyncHandlerStarted();
                                     EventAggregator.GetEvent<NFDeleteStructureNodeEvent>().Publish(_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].Node as NFStructureNode);
                                     break;
-                                case (int)NFDomainObjectType.NFRelationColumn:
+                                case (int)NFDomainObjectType.RelationColumn:
                                     AsyncHandlerStarted();
                                     EventAggregator.GetEvent<NFDeleteRelationColumnEvent>().Publish(_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].Node as NFRelationColumn);
                                     break;
@@ -457,11 +457,11 @@ namespace Elvobex.Presentation.WPF.Infrastructure
                             break;
                         // Undoing a delete marks the node and its descendants Added, so they are
                         // inserted again, and then lets the view re-add them.
-                        case NFCommandUndoRedoAction.NFNode_Delete:
+                        case NFCommandUndoRedoAction.DeleteNode:
 
                             switch (_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].Node.DomainObjectType)
                             {
-                                case (int)NFDomainObjectType.NFListItem:
+                                case (int)NFDomainObjectType.ListItem:
                                     SetItemStateRecursive(_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].Node as NFListItem, NFEntityState.Added, true);
 
                                     // The items module is counted as pending only for the first
@@ -481,7 +481,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
                                     AsyncHandlerStarted();
                                     EventAggregator.GetEvent<NFAddListItemEvent>().Publish(_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].Node as NFListItem);
                                     break;
-                                case (int)NFDomainObjectType.NFStructureNode:
+                                case (int)NFDomainObjectType.StructureNode:
 
                                     // The old parent is set before the add event is published, so
                                     // the handler inserts the node under its original parent.
@@ -492,7 +492,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
                                     (_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].Node as NFStructureNode).StructureNodeParentId = (_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].OldParent).Id;
                                     EventAggregator.GetEvent<NFAddStructureNodeEvent>().Publish(_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].Node as NFStructureNode);
                                     break;
-                                case (int)NFDomainObjectType.NFRelationColumn:
+                                case (int)NFDomainObjectType.RelationColumn:
 
                                     SetNodeStateRecursive(_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].Node as NFRelationColumn, NFEntityState.Added, true);
                                     AsyncHandlerStarted();
@@ -505,11 +505,11 @@ namespace Elvobex.Presentation.WPF.Infrastructure
                         // Moves an entry back to the old parent and position it had before a sort
                         // or move. OldValue is a one-based position, so tmp_index - 1 is the
                         // insert index.
-                        case NFCommandUndoRedoAction.NFHistory_Navigation_StructureNodeSwapSortIndex:
+                        case NFCommandUndoRedoAction.MoveNode:
 
                             switch (_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].Node.DomainObjectType)
                             {
-                                case (int)NFDomainObjectType.NFListItem:
+                                case (int)NFDomainObjectType.ListItem:
                                     var d = _EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].Node as NFListItem;
                                     if (d != null)
                                     {
@@ -625,7 +625,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
                                 // A structure node move is undone as a cut from NewParent followed
                                 // by a paste into OldParent. The wait between them keeps the paste
                                 // from running before the cut has finished.
-                                case (int)NFDomainObjectType.NFStructureNode:
+                                case (int)NFDomainObjectType.StructureNode:
 
                                     AsyncHandlerStarted();
                                     EventAggregator.GetEvent<NFCutStructureNodeEvent>().Publish(new NFNode[] { _EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].Node, _EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].NewParent });
@@ -649,17 +649,17 @@ namespace Elvobex.Presentation.WPF.Infrastructure
                                     EventAggregator.GetEvent<NFPasteStructureNodeEvent>().Publish(new NFNode[] { _EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].Node, _EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].OldParent });
 
                                     break;
-                                case (int)NFDomainObjectType.NFProject:
+                                case (int)NFDomainObjectType.Project:
                                     break;
                                 case (int)NFDomainObjectType.NFUser:
                                     break;
-                                case (int)NFDomainObjectType.NFRelationColumn:
+                                case (int)NFDomainObjectType.RelationColumn:
                                     break;
                             }
 
                             InternalClearNavigationHistory();
                             break;
-                        case NFCommandUndoRedoAction.NFHistory_Navigation_ListSwapSortIndex:
+                        case NFCommandUndoRedoAction.SortNodes:
 
                             {
                                 // NewValue maps node id to a pair of positions. Item1 is applied
@@ -699,15 +699,15 @@ namespace Elvobex.Presentation.WPF.Infrastructure
                                 InternalClearNavigationHistory();
                             }
                             break;
-                        case NFCommandUndoRedoAction.NFHistory_Navigation_StructureNodeConvert:
+                        case NFCommandUndoRedoAction.ConvertNode:
 
                             // OldValue is the original type and NewValue the type it was converted
                             // to. The entry converts back through the repository. Pairs of types
                             // other than the two handled do nothing.
                             switch ((int)_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].OldValue)
                             {
-                                case (int)NFDomainObjectType.NFListItem:
-                                    if ((int)_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].NewValue == (int)NFDomainObjectType.NFStructureNode)
+                                case (int)NFDomainObjectType.ListItem:
+                                    if ((int)_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].NewValue == (int)NFDomainObjectType.StructureNode)
                                     {
                                         Guid new_structurenode_id =
                                             RepositoryService.ConvertStructureNodeToListItem(
@@ -767,8 +767,8 @@ namespace Elvobex.Presentation.WPF.Infrastructure
                                         }
                                     }
                                     break;
-                                case (int)NFDomainObjectType.NFStructureNode:
-                                    if ((int)_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].NewValue == (int)NFDomainObjectType.NFListItem)
+                                case (int)NFDomainObjectType.StructureNode:
+                                    if ((int)_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].NewValue == (int)NFDomainObjectType.ListItem)
                                     {
                                         Guid new_listitem_id =
                                             RepositoryService.ConvertListItemToStructureNode(
@@ -825,11 +825,11 @@ namespace Elvobex.Presentation.WPF.Infrastructure
                                         }
                                     }
                                     break;
-                                case (int)NFDomainObjectType.NFProject:
+                                case (int)NFDomainObjectType.Project:
                                     break;
                                 case (int)NFDomainObjectType.NFUser:
                                     break;
-                                case (int)NFDomainObjectType.NFRelationColumn:
+                                case (int)NFDomainObjectType.RelationColumn:
                                     break;
                             }
 
@@ -838,7 +838,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
                         // If the entry before this attachment add is a navigation, that selection
                         // is replayed first. Index 1 is excluded by the > 0 test, so entry 0 is
                         // never replayed here.
-                        case NFCommandUndoRedoAction.NFAttachment_Add:
+                        case NFCommandUndoRedoAction.CreateAttachment:
                             if (_EditIndex[_ActiveProjectGuid] - 1 > 0)
                             {
                                 if (_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid] - 1].IsNavigationAction)
@@ -847,7 +847,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
 
                                     switch (_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid] - 1].Action)
                                     {
-                                        case NFCommandUndoRedoAction.NFNavigationAction_StructureHistory:
+                                        case NFCommandUndoRedoAction.SelectedTreeNodeChanged:
                                             AsyncHandlerStarted();
                                             // The structure case first unselects the node recorded
                                             // as NewValue, then selects OldValue. Both handlers
@@ -857,7 +857,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
                                             EventAggregator.GetEvent<NFSelectTreeNodeEvent>().Publish(new[] { _EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid] - 1].StructureItemViewModel.Project.Id, (Guid)_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid] - 1].OldValue });
                                             break;
 
-                                        case NFCommandUndoRedoAction.NFNavigationAction_ListHistory:
+                                        case NFCommandUndoRedoAction.SelectedListItemChanged:
                                             AsyncHandlerStarted();
                                             EventAggregator.GetEvent<NFSelectListItemEvent>().Publish(new[] { _EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid] - 1].StructureItemViewModel.Project.Id, (Guid)_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid] - 1].OldValue });
                                             break;
@@ -913,7 +913,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
                             InternalClearNavigationHistory();
 
                             break;
-                        case NFCommandUndoRedoAction.NFAttachment_Remove:
+                        case NFCommandUndoRedoAction.DeleteAttachment:
                             // Marking the attachment Added makes the add handler insert it again
                             // rather than update it.
                             _EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].Attachment.State = NFEntityState.Added;

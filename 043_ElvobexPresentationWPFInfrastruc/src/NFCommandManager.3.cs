@@ -60,12 +60,12 @@ namespace Elvobex.Presentation.WPF.Infrastructure
                     // runs after every advance of the index, so that nested blocks keep
                     // redoCounter balanced and redoRunning stays true until the outermost
                     // EndCompoundAction.
-                    if (_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].Action == NFCommandUndoRedoAction.BeginCompoundAction)
+                    if (_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].Action == NFCommandUndoRedoAction.GroupStart)
                     {
                         redoCounter++;
                         redoRunning = true;
                     }
-                    if (_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].Action == NFCommandUndoRedoAction.EndCompoundAction)
+                    if (_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].Action == NFCommandUndoRedoAction.GroupEnd)
                     {
                         redoCounter--;
                         if (redoCounter == 0)
@@ -95,7 +95,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
                             {
                                 switch (_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].Action)
                                 {
-                                    case NFCommandUndoRedoAction.PropertyChanged:
+                                    case NFCommandUndoRedoAction.SelectedTreeNodeChanged:
                                         // NewValue holds the Guid of the node to select. Nothing
                                         // is published when that node is already selected, which
                                         // saves a full unselect and reselect round.
@@ -129,7 +129,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
                                             // leave the wait to time out. The index + 1 lookup is
                                             // only done when this is not the last entry, which the
                                             // || guarantees.
-                                            if (_EditIndex[_ActiveProjectGuid] == _EditHistory[_ActiveProjectGuid].Count - 1 || _EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid] + 1].Action != NFCommandUndoRedoAction.AddListItem)
+                                            if (_EditIndex[_ActiveProjectGuid] == _EditHistory[_ActiveProjectGuid].Count - 1 || _EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid] + 1].Action != NFCommandUndoRedoAction.CreateNode)
                                             {
                                                 if (InfrastructureClientService.ModuleIsActive("NFItemsModule"))
                                                 {
@@ -147,11 +147,11 @@ namespace Elvobex.Presentation.WPF.Infrastructure
                                             EventAggregator.GetEvent<NFSelectTreeNodeEvent>().Publish(new Guid[] { _EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].StructureItemViewModel.Project.Id, (Guid)_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].NewValue });
                                         }
                                         break;
-                                    case NFCommandUndoRedoAction.ChangedListItemTreeNode:
+                                    case NFCommandUndoRedoAction.SelectedListItemChanged:
                                         // Same rule as for PropertyChanged: when the next entry is
                                         // AddListItem, the item and text views are not counted as
                                         // handlers.
-                                        if (_EditIndex[_ActiveProjectGuid] == _EditHistory[_ActiveProjectGuid].Count - 1 || _EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid] + 1].Action != NFCommandUndoRedoAction.AddListItem)
+                                        if (_EditIndex[_ActiveProjectGuid] == _EditHistory[_ActiveProjectGuid].Count - 1 || _EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid] + 1].Action != NFCommandUndoRedoAction.CreateNode)
                                         {
                                             if (InfrastructureClientService.ModuleIsActive("NFItemsModule"))
                                             {
@@ -193,12 +193,12 @@ namespace Elvobex.Presentation.WPF.Infrastructure
                         }
                         else
                         {
-                            if (_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].Action == NFCommandUndoRedoAction.BeginCompoundAction)
+                            if (_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].Action == NFCommandUndoRedoAction.GroupStart)
                             {
                                 redoCounter++;
                                 redoRunning = true;
                             }
-                            if (_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].Action == NFCommandUndoRedoAction.EndCompoundAction)
+                            if (_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].Action == NFCommandUndoRedoAction.GroupEnd)
                             {
                                 redoCounter--;
                                 if (redoCounter == 0)
@@ -209,13 +209,13 @@ namespace Elvobex.Presentation.WPF.Infrastructure
                         }
                     }
 
-                    if ( _EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].Action == NFCommandUndoRedoAction.NavigationPropertyChanged )
+                    if ( _EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].Action == NFCommandUndoRedoAction.EditNode )
                     {
                         // A run of NavigationPropertyChanged entries whose property name is in
                         // StepOverPropertyNames is applied silently with no UI events, and the
                         // loop moves on to the next entry. The State of these nodes is not set to
                         // Modified here, unlike in the switch below.
-                        while (_EditIndex[_ActiveProjectGuid] < _EditHistory[_ActiveProjectGuid].Count - 1 && (_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].Action == NFCommandUndoRedoAction.NavigationPropertyChanged && StepOverPropertyNames.Contains(_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].PropertyName)))
+                        while (_EditIndex[_ActiveProjectGuid] < _EditHistory[_ActiveProjectGuid].Count - 1 && (_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].Action == NFCommandUndoRedoAction.EditNode && StepOverPropertyNames.Contains(_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].PropertyName)))
                         {
                             // Sets the property by reflection by its recorded name. If the node
                             // type has no such public property, GetProperty returns null and this
@@ -234,12 +234,12 @@ namespace Elvobex.Presentation.WPF.Infrastructure
                             // follow stay in range.
                             _EditIndex[_ActiveProjectGuid]++;
 
-                            if (_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].Action == NFCommandUndoRedoAction.BeginCompoundAction)
+                            if (_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].Action == NFCommandUndoRedoAction.GroupStart)
                             {
                                 redoCounter++;
                                 redoRunning = true;
                             }
-                            if (_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].Action == NFCommandUndoRedoAction.EndCompoundAction)
+                            if (_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].Action == NFCommandUndoRedoAction.GroupEnd)
                             {
                                 redoCounter--;
                                 if (redoCounter == 0)
@@ -261,7 +261,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
                     // the switch in every case.
                     switch (_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].Action)
                     {
-                        case NFCommandUndoRedoAction.NavigationPropertyChanged:
+                        case NFCommandUndoRedoAction.EditNode:
                             _EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].Node.GetType().GetProperty(_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].PropertyName).SetValue(_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].Node, _EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].NewValue, null);
                             // A node that is still Added keeps that state, so the save inserts it;
                             // it must not be downgraded to an update of a row that does not exist
@@ -276,7 +276,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
                                 changedNodes.Add(_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].Node);
                             }
                             break;
-                        case NFCommandUndoRedoAction.AnnotationPropertyChanged:
+                        case NFCommandUndoRedoAction.EditAnnotation:
                             _EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].Annotation.GetType().GetProperty(_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].PropertyName).SetValue(_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].Annotation, _EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].NewValue, null);
                             if (_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].Annotation.State != NFEntityState.Added)
                             {
@@ -288,7 +288,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
                                 changedAnnotations.Add(_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].Annotation);
                             }
                             break;
-                        case NFCommandUndoRedoAction.TagChanged:
+                        case NFCommandUndoRedoAction.EditTag:
                             // Tags on relation books, relations and columns are not replayed; only
                             // list items and structure nodes publish a tag event. The payload is
                             // the node id, the new tag Guid and the property name, all as strings.
@@ -310,7 +310,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
                                     break;
                             }
                             break;
-                        case NFCommandUndoRedoAction.CategoryChanged:
+                        case NFCommandUndoRedoAction.ChangeCategory:
                             // NewValue.ToString() throws NullReferenceException when the recorded
                             // category is null.
                             _EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].Node.Category = _EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].NewValue.ToString();
@@ -346,7 +346,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
                             // may refer to items that no longer exist or have moved.
                             InternalClearNavigationHistory();
                             break;
-                        case NFCommandUndoRedoAction.AddListItem:
+                        case NFCommandUndoRedoAction.CreateNode:
                             switch ((NFDomainObjectType)_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].Node.DomainObjectType)
                             {
                                 case NFDomainObjectType.ListItem:
@@ -377,7 +377,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
                             }
                             InternalClearNavigationHistory();
                             break;
-                        case NFCommandUndoRedoAction.DeleteListItem:
+                        case NFCommandUndoRedoAction.DeleteNode:
                             // Marked Deleted before publishing, so the handlers and later saves
                             // see the node as removed.
                             _EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].Node.State = NFEntityState.Deleted;
@@ -408,7 +408,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
                             }
                             InternalClearNavigationHistory();
                             break;
-                        case NFCommandUndoRedoAction.ChangedListItemParentParent:
+                        case NFCommandUndoRedoAction.MoveNode:
                             switch ((NFDomainObjectType)_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].Node.DomainObjectType)
                             {
                                 case NFDomainObjectType.ListItem:
@@ -557,7 +557,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
                             }
                             InternalClearNavigationHistory();
                             break;
-                        case NFCommandUndoRedoAction.MoveStructureNodeSibling:
+                        case NFCommandUndoRedoAction.SortNodes:
                             {
                                 // The map is node id to a pair of old and new sort index; redo
                                 // applies Item2. Nodes are loaded and saved straight away, not
@@ -579,7 +579,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
                                 InternalClearNavigationHistory();
                                 break;
                             }
-                        case NFCommandUndoRedoAction.ConvertNodeToListItem:
+                        case NFCommandUndoRedoAction.ConvertNode:
                             // OldValue and NewValue hold the domain types before and after the
                             // conversion. NewGuid holds the id of the object to convert and is
                             // replaced below by the id of the converted object.
@@ -650,7 +650,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
                             }
                             InternalClearNavigationHistory();
                             break;
-                        case NFCommandUndoRedoAction.AddAttchment:
+                        case NFCommandUndoRedoAction.CreateAttachment:
                             _EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].Attachment.State = NFEntityState.Added;
                             // Counted as a handler before the target is checked. An attachment
                             // with neither a list item id nor a structure node id publishes
@@ -669,7 +669,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
                             }
                             InternalClearNavigationHistory();
                             break;
-                        case NFCommandUndoRedoAction.DeleteAttchment:
+                        case NFCommandUndoRedoAction.DeleteAttachment:
                             AsyncHandlerStarted();
                             if (_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].Attachment.ListItemId.HasValue && _EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].Attachment.ListItemId.Value != Guid.Empty)
                             {

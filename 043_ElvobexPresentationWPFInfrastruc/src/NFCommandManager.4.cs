@@ -41,7 +41,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
                 {
                     switch (_NavigationHistory[this._ActiveProjectGuid][_NavigationIndex[this._ActiveProjectGuid]].Action)
                     {
-                        case NFCommandUndoRedoAction.SelectTreeNode:
+                        case NFCommandUndoRedoAction.SelectedTreeNodeChanged:
                             // Counts one handler for the unselect-all publish. The wait below
                             // blocks on it only if a handler actually answered and left the count
                             // above zero.
@@ -78,7 +78,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
                             // throws.
                             this.EventAggregator.GetEvent<NFSelectTreeNodeEvent>().Publish(new Guid[] { _NavigationHistory[this._ActiveProjectGuid][this._NavigationIndex[this._ActiveProjectGuid]].StructureItemViewModel.Project.Id, (Guid)_NavigationHistory[this._ActiveProjectGuid][_NavigationIndex[this._ActiveProjectGuid]].OldValue });
                             break;
-                        case NFCommandUndoRedoAction.SelectListItem:
+                        case NFCommandUndoRedoAction.SelectedListItemChanged:
                             if (InfrastructureClientService.ModuleIsActive("NFItemsModule"))
                                 this.AsyncHandlerStarted();
                             if (InfrastructureClientService.ModuleIsActive("NFTextEditorModule"))
@@ -137,7 +137,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
                     NFCommandUndoRedoAction action = _NavigationHistory[this._ActiveProjectGuid][_NavigationIndex[this._ActiveProjectGuid]].Action;
                     switch (action)
                     {
-                        case NFCommandUndoRedoAction.SelectTreeNode:
+                        case NFCommandUndoRedoAction.SelectedTreeNodeChanged:
                             this.AsyncHandlerStarted();
                             // Only the previously selected node (OldValue) is unselected, whereas
                             // undo clears every tree selection.
@@ -161,7 +161,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
                             // Redo selects NewValue, the node chosen by this navigation entry.
                             this.EventAggregator.GetEvent<NFSelectTreeNodeEvent>().Publish(new Guid[] { _NavigationHistory[this._ActiveProjectGuid][this._NavigationIndex[this._ActiveProjectGuid]].StructureItemViewModel.Project.Id, (Guid)_NavigationHistory[this._ActiveProjectGuid][this._NavigationIndex[this._ActiveProjectGuid]].NewValue });
                             break;
-                        case NFCommandUndoRedoAction.SelectListItem:
+                        case NFCommandUndoRedoAction.SelectedListItemChanged:
                             if (InfrastructureClientService.ModuleIsActive("NFItemsModule"))
                                 this.AsyncHandlerStarted();
                             if (InfrastructureClientService.ModuleIsActive("NFTextEditorModule"))
@@ -536,7 +536,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
                 }
                 NFCommandHistoryItem nfCommandHistoryItem = new NFCommandHistoryItem
                 {
-                    Action = NFCommandUndoRedoAction.EditBegin,
+                    Action = NFCommandUndoRedoAction.GroupStart,
                     StructureItemViewModel = StructureItemViewModel
                 };
                 return this.AddEditAction(nfCommandHistoryItem);
@@ -552,7 +552,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
 
                 NFCommandHistoryItem nfCommandHistoryItem = new NFCommandHistoryItem
                 {
-                    Action = NFCommandUndoRedoAction.EditEnd,
+                    Action = NFCommandUndoRedoAction.GroupEnd,
                     StructureItemViewModel = StructureItemViewModel
                 };
                 return this.AddEditAction(nfCommandHistoryItem);
@@ -590,7 +590,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
                 }
                 // The item is always appended, even for step-over names. The group bookkeeping
                 // above decides only the bracketing.
-                NFCommandHistoryItem item = new NFCommandHistoryItem { Action = NFCommandUndoRedoAction.EditNodeProperty, StructureItemViewModel = StructureItemViewModel, Node = Node, PropertyName = PropertyName, PropertyType = PropertyType, OldValue = OldValue, NewValue = NewValue };
+                NFCommandHistoryItem item = new NFCommandHistoryItem { Action = NFCommandUndoRedoAction.EditNode, StructureItemViewModel = StructureItemViewModel, Node = Node, PropertyName = PropertyName, PropertyType = PropertyType, OldValue = OldValue, NewValue = NewValue };
 
                 this.AddEditAction(item);
 
@@ -621,7 +621,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
                     this._OpenEditGroup = true;
                 }
 
-                NFCommandHistoryItem item = new NFCommandHistoryItem { Action = NFCommandUndoRedoAction.EditAnnotationProperty, StructureItemViewModel = StructureItemViewModel, Annotation = Annotation, PropertyName = PropertyName, PropertyType = PropertyType, OldValue = OldValue, NewValue = NewValue };
+                NFCommandHistoryItem item = new NFCommandHistoryItem { Action = NFCommandUndoRedoAction.EditAnnotation, StructureItemViewModel = StructureItemViewModel, Annotation = Annotation, PropertyName = PropertyName, PropertyType = PropertyType, OldValue = OldValue, NewValue = NewValue };
 
                 this.AddEditAction(item);
 
@@ -637,7 +637,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
                 // replacing its NewValue with the latest text.
                 if (this._EditIndex[this._ActiveProjectGuid] > 0 && this._EditHistory[this._ActiveProjectGuid].Count > this._EditIndex[this._ActiveProjectGuid])
                 {
-                    if (this._EditHistory[this._ActiveProjectGuid][this._EditIndex[this._ActiveProjectGuid] - 1].Action == NFCommandUndoRedoAction.EditAnnotationProperty)
+                    if (this._EditHistory[this._ActiveProjectGuid][this._EditIndex[this._ActiveProjectGuid] - 1].Action == NFCommandUndoRedoAction.EditAnnotation)
                     {
                         this._EditHistory[this._ActiveProjectGuid][this._EditIndex[this._ActiveProjectGuid] - 1].NewValue = ContentText;
                     }

@@ -57,7 +57,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
                 // read them back from these same fields.
                 var item = new NFCommandHistoryItem
                                {
-                                   Action = NFCommandUndoRedoAction.ConvertTo,
+                                   Action = NFCommandUndoRedoAction.ConvertNode,
                                    StructureItemViewModel = StructureItemViewModel,
                                    OldParent = ParentNode,
                                    OldValue = (int)FromType,

@@ -411,7 +411,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
         {
             _EditHistory[_ActiveProjectGuid].Clear();
             NFCommandHistoryItem Item = new NFCommandHistoryItem();
-            Item.Action = NFCommandUndoRedoAction.ProjectActivated;
+            Item.Action = NFCommandUndoRedoAction.SelectedProjectChanged;
             _EditHistory[_ActiveProjectGuid].Add(Item);
             _EditIndex[_ActiveProjectGuid] = 0;
         }
@@ -424,7 +424,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
         {
             _NavigationHistory[_ActiveProjectGuid].Clear();
             NFCommandHistoryItem Item = new NFCommandHistoryItem();
-            Item.Action = NFCommandUndoRedoAction.ProjectActivated;
+            Item.Action = NFCommandUndoRedoAction.SelectedProjectChanged;
             _NavigationHistory[_ActiveProjectGuid].Add(Item);
             _NavigationIndex[_ActiveProjectGuid] = 0;
         }
@@ -446,7 +446,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
             for (int i = 0; i <= _EditIndex[StructureItemViewModel.Project.Id]; i++)
             {
                 var Item = _EditHistory[StructureItemViewModel.Project.Id][i];
-                if (Item.Action == NFCommandUndoRedoAction.InsertSubTree && Item.Node != null)
+                if (Item.Action == NFCommandUndoRedoAction.CreateNode && Item.Node != null)
                 {
                     if (Item.Node is NFListItem)
                     {
@@ -480,7 +480,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
                         }
                     }
                 }
-                else if (Item.Action == NFCommandUndoRedoAction.InsertAttachment)
+                else if (Item.Action == NFCommandUndoRedoAction.CreateAttachment)
                 {
                     if (Item.Attachment != null && Item.Attachment.DocumentId != Guid.Empty && !DocumentIds.Contains(Item.Attachment.DocumentId)
                         && !RepositoryService.GetAttachmentsForDocument(StructureItemViewModel.Engine.EndpointNamePostfix, StructureItemViewModel.Repository.Id, Item.Attachment.DocumentId).Any())

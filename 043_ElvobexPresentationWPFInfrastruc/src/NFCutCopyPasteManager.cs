@@ -269,11 +269,11 @@ namespace Elvobex.Presentation.WPF.Infrastructure
 
 			string type = "";
 			// Prüfung ob die Nodes gültig sind.
-			if(nodes.First().DomainObjectType == NFDomainObjectType.NFStructureNode)
+			if(nodes.First().DomainObjectType == (int)NFDomainObjectType.StructureNode)
 			{
 				type = "com.elvobex.7.structurenode.list";
 			}
-			else if(nodes.First().DomainObjectType == NFDomainObjectType.NFListItem)
+			else if(nodes.First().DomainObjectType == (int)NFDomainObjectType.ListItem)
 			{
 				type = "com.elvobex.7.listitem.list";
 
@@ -292,7 +292,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
 					}
 				}
 			}
-			else if (nodes.First().DomainObjectType == NFDomainObjectType.NFFile)
+			else if (nodes.First().DomainObjectType == (int)NFDomainObjectType.File)
 			{
 				type = "com.elvobex.7.file.list";
 			}
@@ -314,7 +314,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
 			foreach (NFNode Node in nodes)
 			{
 				clipboardData.SourceNodeGuidList.Add(Node.Id);
-				clipboardData.SourceNodeTypeList.Add(Node.DomainObjectType);
+				clipboardData.SourceNodeTypeList.Add((NFDomainObjectType)Node.DomainObjectType);
 			}
 
 			DataObject dataObject = new DataObject();
@@ -393,15 +393,15 @@ namespace Elvobex.Presentation.WPF.Infrastructure
 
 			string type = "";
 			// Prüfung ob die Nodes gültig sind.
-			if (Nodes.First().DomainObjectType == NFDomainObjectType.NFStructureNodeLink)
+			if (Nodes.First().DomainObjectType == (int)NFDomainObjectType.NFStructureNodeLink)
 			{
 				type = "com.elvobex.7.structurenode.link.list";
 			}
-			else if (Nodes.First().DomainObjectType == NFDomainObjectType.NFStructureNode)
+			else if (Nodes.First().DomainObjectType == (int)NFDomainObjectType.StructureNode)
 			{
 				type = "com.elvobex.7.structurenode.link.list";
 			}
-			else if (Nodes.First().DomainObjectType == NFDomainObjectType.NFListItem)
+			else if (Nodes.First().DomainObjectType == (int)NFDomainObjectType.ListItem)
 			{
 				type = "com.elvobex.7.listitem.link.list";
 
@@ -434,7 +434,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
 			foreach (NFNode Node in Nodes)
 			{
 				clipboardData.SourceNodeGuidList.Add(Node.Id);
-				clipboardData.SourceNodeTypeList.Add(Node.DomainObjectType);
+				clipboardData.SourceNodeTypeList.Add((NFDomainObjectType)Node.DomainObjectType);
 			}
 			// Stores the payload without format conversion, matching CopyNodesToClipboard.
 			Data.SetData(dataFormat.Name, false, clipboardData);
@@ -739,11 +739,11 @@ namespace Elvobex.Presentation.WPF.Infrastructure
 
 				switch (Type)
 				{
-					case NFDomainObjectType.NFStructureNode:
+					case NFDomainObjectType.StructureNode:
 						return dataObject.GetDataPresent("com.elvobex.7.structurenode.list");
-					case NFDomainObjectType.NFListItem:
+					case NFDomainObjectType.ListItem:
 						return dataObject.GetDataPresent("com.elvobex.7.listitem.list");
-					case NFDomainObjectType.NFFile:
+					case NFDomainObjectType.File:
 						return dataObject.GetDataPresent("com.elvobex.7.file.list");
 					default:
 						break;
@@ -783,7 +783,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
 			// are assumed to be served by the same engine.
 			ProjectManager sourceProject = ProjectTreeManager.GetProject(SourceProjectGuid, SourceRepositoryGuid, TargetParentObject.MyEnginePostfix);
 			ProjectManager targetProject = ProjectTreeManager.GetProject(TargetProjectGuid, TargetRepositoryGuid, TargetParentObject.MyEnginePostfix);
-			if (Operation == NFCutCopyPasteOperation.Copy)
+			if (Operation == NFCutCopyPasteOperation.DeepCopy)
 			{
 				
 				string prefix = "";
@@ -822,7 +822,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
 					new CopyConfiguration() // <-- hier mit Standard Optionen:
 					{
 						DepthLevel = 2,
-						Operation = CutCopyPasteOperation.Copy,
+						Operation = MELTETIX.Common.Infrastructure.CutCopyPasteOperation.DeepCopy,
 						NewSortIndex = NewSortIndex, 
 						TitlePrefix = prefix, 
 						CreateDocumentCopy = true
@@ -858,7 +858,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
 					}
 				}
 			}
-			else if (Operation == NFCutCopyPasteOperation.PasteLink)
+			else if (Operation == NFCutCopyPasteOperation.Link)
 			{
 				NFStructureNode sourceNode = sourceProject.FindStructureNodeById(SourceNodeGuid);
 
@@ -876,7 +876,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
 					new CopyConfiguration() // die Kopier operations parameter
 					{
 						DepthLevel = 2,
-						Operation = CutCopyPasteOperation.PasteLink,
+						Operation = MELTETIX.Common.Infrastructure.CutCopyPasteOperation.Link,
 						NewSortIndex = NewSortIndex
 					}
 				);
@@ -971,7 +971,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
 
 				}
 			}
-			else if (Operation == NFCutCopyPasteOperation.PasteClone)
+			else if (Operation == NFCutCopyPasteOperation.DeepSyncCopy)
 			{
 				NFStructureNode sourceNode = sourceProject.FindStructureNodeById(SourceNodeGuid);
 
@@ -987,7 +987,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
 					new CopyConfiguration() // <-- Einstellungen für die Kopier-Operation.
 					{
 						DepthLevel = 2,
-						Operation = CutCopyPasteOperation.PasteClone,
+						Operation = MELTETIX.Common.Infrastructure.CutCopyPasteOperation.FlatSyncCopy,
 						NewSortIndex = NewSortIndex
 					}
 				);
@@ -1010,7 +1010,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
 					}
 				}
 			}
-			else if (Operation == NFCutCopyPasteOperation.PasteCloneAndDetach)
+			else if (Operation == NFCutCopyPasteOperation.FlatCopy)
 			{
 				NFStructureNode sourceNode = sourceProject.FindStructureNodeById(SourceNodeGuid);
 				if (sourceNode == null)
@@ -1026,7 +1026,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
 					new CopyConfiguration() // <-- hier mit Standard Optionen:
 					{
 						DepthLevel = 0,
-						Operation = CutCopyPasteOperation.PasteCloneAndDetach,
+						Operation = MELTETIX.Common.Infrastructure.CutCopyPasteOperation.FlatCopy,
 						NewSortIndex = NewSortIndex
 					}
 				);
@@ -1069,7 +1069,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
 			LastCopyOperationForCut = false;
 
 			NFListItem insertedNode = null;
-			if (Operation == NFCutCopyPasteOperation.Copy)
+			if (Operation == NFCutCopyPasteOperation.DeepCopy)
 			{
 				string prefix = "";
 				if (TargetParentObject as NFRelationColumn != null)
@@ -1142,7 +1142,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
 					}
 				}
 			}
-			else if (Operation == NFCutCopyPasteOperation.PasteLink)
+			else if (Operation == NFCutCopyPasteOperation.Link)
 			{
 				NFListItem sourceNode = RepositoryService.GetListItem(InfrastructureClientService.ActiveOpenStructureItemViewModel.Engine.EndpointNamePostfix, SourceRepositoryGuid, SourceNodeGuid, true, false, false, false, false, false);
 
@@ -1232,7 +1232,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
 					{}
 				}
 			}
-			else if (Operation == NFCutCopyPasteOperation.PasteClone)
+			else if (Operation == NFCutCopyPasteOperation.DeepSyncCopy)
 			{
 				NFListItem sourceNode = RepositoryService.GetListItem(InfrastructureClientService.ActiveOpenStructureItemViewModel.Engine.EndpointNamePostfix, SourceRepositoryGuid, SourceNodeGuid, false, false, false, false, false, false);
 				
@@ -1263,7 +1263,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
 					} 
 				}
 			}
-			else if (Operation == NFCutCopyPasteOperation.PasteCloneAndDetach)
+			else if (Operation == NFCutCopyPasteOperation.FlatCopy)
 			{
 				// Kopier-Operation an der Infrastruktur ausloesen:
 				Guid copyResult = RepositoryService.CopyListItem(InfrastructureClientService.ActiveOpenStructureItemViewModel.Engine.EndpointNamePostfix, SourceRepositoryGuid, SourceNodeGuid, TargetRepositoryGuid, TargetProjectGuid, TargetParentObject, false, NewSortIndex, "", false, true, false);

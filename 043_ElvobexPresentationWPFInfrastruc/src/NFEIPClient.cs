@@ -252,7 +252,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
                 cmd.param.Add(new Dictionary<string, string>() { { "Dokumentenname", AttachmentInfo.SourceUri } });  //param2=>Dokumentenname
                 // The page parameter is added only for page-numbered targets, so the partner
                 // receives either two or three parameters.
-                if (AttachmentInfo.TargetType == NFAttachmentTargetType.PageNumbered)
+                if (AttachmentInfo.TargetType == NFAttachmentTargetType.Page)
                     cmd.param.Add(new Dictionary<string, string>() { { "Seite", AttachmentInfo.TargetValue1 } });  //param3=>Seite zu öffnen
 
                 var msg = Command2Json(cmd);   //Umwandeln in JSON-Nachricht

@@ -114,7 +114,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
         {
             foreach (NFStructureNode sn in ParentNode.Children.ToList())
             {
-                sn.State = NFEntityState.Delete;
+                sn.State = NFEntityState.Deleted;
                 DeleteStateRecursive(sn);
             }
         }
@@ -130,11 +130,11 @@ namespace Elvobex.Presentation.WPF.Infrastructure
             {
                 case NFAttachmentType.Http:
                     return "Http";
-                case NFAttachmentType.Juris:
+                case NFAttachmentType.JurisOnline:
                     return "JurisOnline";
                 case NFAttachmentType.JurisOffline:
                     return "JurisOffline";
-                case NFAttachmentType.Document:
+                case NFAttachmentType.Elvobex:
                     NFDocument nfDocument = ProjectStructureViewModel.RepositoryService.GetDocument(this.MyStructureItemViewModel.Engine.EndpointNamePostfix, this.MyStructureItemViewModel.Repository.Id, Attachment.DocumentId, true, true, true);
                     if (nfDocument != null && nfDocument.Files.Any())
                     {
@@ -408,7 +408,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
                 for (int i = 0; i < this.ListItem.Children.Count; i++)
                 {
                     this.ListItem.Children[i].SortIndex = i + 1;
-                    this.ListItem.Children[i].State = NFEntityState.Update;
+                    this.ListItem.Children[i].State = NFEntityState.Modified;
                     SaveList.Add(this.ListItem.Children[i]);
                 }
                 // The view insert is skipped when the node is already present, so a repeat call
@@ -430,7 +430,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
                 this.ListItem.AddChild(ChildNode.GetNode() as NFListItem, -1, true);
                 // When appended, SortIndex equals the new count, e.g. the 5th child gets 5.
                 ChildNode.GetNode().SortIndex = this.ListItem.Children.Count;
-                ChildNode.GetNode().State = NFEntityState.Update;
+                ChildNode.GetNode().State = NFEntityState.Modified;
                 SaveList.Add(ChildNode.GetNode() as NFListItem);
                 if (this.Children.Contains(ChildNode) == false)
                 {
@@ -455,7 +455,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
             for (int i = 0; i < this.ListItem.Children.Count; i++)
             {
                 this.ListItem.Children[i].SortIndex = i + 1;
-                this.ListItem.Children[i].State = NFEntityState.Update;
+                this.ListItem.Children[i].State = NFEntityState.Modified;
                 SaveList.Add(this.ListItem.Children[i]);
             }
             if (Save)
@@ -497,7 +497,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
                 for (int i = 0; i < this.ListItem.Children.Count; i++)
                 {
                     this.ListItem.Children[i].SortIndex = i + 1;
-                    this.ListItem.Children[i].State = NFEntityState.Update;
+                    this.ListItem.Children[i].State = NFEntityState.Modified;
                     SaveList.Add(this.ListItem.Children[i]);
                 }
                 if (Before)
@@ -539,7 +539,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
                 }
 
                 Item.SortIndex = this._ListItem.AddChild(Item, -1, true);
-                Item.State = NFEntityState.Update;
+                Item.State = NFEntityState.Modified;
             }
 
             ProjectStructureViewModel.RepositoryService.SaveListItem(this.ProjectStructureViewModel.MyStructureItemViewModel.Engine.EndpointNamePostfix, this.ProjectStructureViewModel.MyStructureItemViewModel.Repository.Id, this._ListItem, true, null, true, true);
@@ -550,7 +550,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
                 for (int i = 0; i < rc.ListItems.Count; i++)
                 {
                     rc.ListItems[i].SortIndex = i + 1;
-                    rc.ListItems[i].State = NFEntityState.Update;
+                    rc.ListItems[i].State = NFEntityState.Modified;
                 }
                 ProjectStructureViewModel.RepositoryService.SaveListItems(this.ProjectStructureViewModel.MyStructureItemViewModel.Engine.EndpointNamePostfix, this.ProjectStructureViewModel.MyStructureItemViewModel.Repository.Id, rc.ListItems, true, true);
             }
@@ -559,7 +559,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
                 for (int i = 0; i < li.Children.Count; i++)
                 {
                     li.Children[i].SortIndex = i + 1;
-                    li.Children[i].State = NFEntityState.Update;
+                    li.Children[i].State = NFEntityState.Modified;
                 }
                 ProjectStructureViewModel.RepositoryService.SaveListItems(this.ProjectStructureViewModel.MyStructureItemViewModel.Engine.EndpointNamePostfix, this.ProjectStructureViewModel.MyStructureItemViewModel.Repository.Id, li.Children, true, true);
             }
@@ -593,7 +593,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
             }
             if (li != null)
             {
-                Attachment.State = NFEntityState.Add;
+                Attachment.State = NFEntityState.Added;
                 // The model is changed and an undo step recorded only after the repository save
                 // succeeds. The node is refreshed either way.
                 if (ProjectStructureViewModel.RepositoryService.SaveAttachment(this.MyStructureItemViewModel.Engine.EndpointNamePostfix, this.MyStructureItemViewModel.Repository.Id, Attachment, true) == NFSaveResult.Success)
@@ -658,7 +658,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
             string ResultString = "";
             if (_ListItem != null)
             {
-                NFCategory rcc = this.ProjectStructureViewModel.SystemService.GetCategory((int)NFCatalogueType.CategoryRelationSet, _ListItem.GetParentRelationColumn().Category);
+                NFCategory rcc = this.ProjectStructureViewModel.SystemService.GetCategory((int)NFDomainObjectType.RelationColumn, _ListItem.GetParentRelationColumn().Category);
                 // Format is "title~@~R,G,B", e.g. "Claims~@~255,0,0". The parent relation column
                 // and its category must exist, or this throws.
                 string RelationColumnString = String.Format("{0}~@~{1},{2},{3}", _ListItem.GetParentRelationColumn().Title, rcc.ColorR, rcc.ColorG, rcc.ColorB);

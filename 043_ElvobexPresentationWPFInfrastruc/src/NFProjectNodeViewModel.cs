@@ -27,7 +27,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
                                        NFStructureNode LinkItem = null, bool IsNewNode = false)
             : base(ProjectStructureViewModel, null, project, true, AsLink, LinkItem, IsNewNode)
         {
-            cp = IoCContainer.SimpleInjectorContainerHelper.Container.GetInstance<IRepositoryManager>();
+            cp = Elvobex.Client.Core.IoCContainer.SimpleInjectorContainerHelper.Container.GetInstance<IRepositoryManager>();
             NodeType = NFDomainObjectType.Project;
             OptionListType = NFOptionListType.ProjectNode;
             Project = project;
@@ -686,7 +686,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
             {
                 foreach (var col in _Project.RelationColumns)
                 {
-                    var category = ProjectStructureViewModel.SystemService.GetCategory(NFDomainObjectType.RelationColumn, col.Category);
+                    var category = ProjectStructureViewModel.SystemService.GetCategory((int)NFDomainObjectType.RelationColumn, col.Category);
 
                     // Each column becomes "Title~R,G,B", taking the colour from its category, and
                     // the entries are joined with "|". Two columns give, for example,
@@ -1005,7 +1005,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
             // created is selected afterwards.
             for (var i = 0; i < ProjectStructureViewModel.ProjectController.NewNodeCount; i++)
             {
-                var newModel = ProjectStructureViewModel.MyStructureItemViewModel.ProjectManager.AddNewStructureNodeAsync(GetNode(), ProjectStructureViewModel.ProjectController.NewNodeCategory);
+                var newModel = ProjectStructureViewModel.MyStructureItemViewModel.ProjectManager.AddNewStructureNodeAsync(GetNode(), ProjectStructureViewModel.ProjectController.NewNodeCategory, false, false, false);
 
                 newModel.Title = ProjectStructureViewModel.ProjectController.NewNodeTitle;
 
@@ -1020,7 +1020,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
                 }
                 else
                 {
-                    var newcol = NFRelationColumn.GetInstance(ProjectStructureViewModel.MyStructureItemViewModel.Project.Id, NFRelationColumnType.UnAssigned);
+                    var newcol = NFRelationColumn.GetInstance(ProjectStructureViewModel.MyStructureItemViewModel.Project.Id, NFRelationColumnType.Default);
                     newcol.Title = "Standard";
                     newcol.Category = "RelationColumn_Standard";
 
@@ -1063,7 +1063,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
             // The first column of a project is unassigned and titled "Standard"; later ones are
             // standard columns numbered by count plus one, so with 2 existing the new one gets
             // number 3.
-            var newCol = NFRelationColumn.GetInstance(ProjectStructureViewModel.MyStructureItemViewModel.Project.Id, _Project.RelationColumns.Count == 0 ? NFRelationColumnType.UnAssigned : NFRelationColumnType.Standard);
+            var newCol = NFRelationColumn.GetInstance(ProjectStructureViewModel.MyStructureItemViewModel.Project.Id, _Project.RelationColumns.Count == 0 ? NFRelationColumnType.Default : NFRelationColumnType.Standard);
             if (_Project.RelationColumns.Count == 0)
                 newCol.Title = "Standard";
             else
@@ -1223,7 +1223,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
             exportDefinition.EnginePostfix = ProjectStructureViewModel.MyStructureItemViewModel.Engine.EndpointNamePostfix;
             exportDefinition.RepositoryGuid = ProjectStructureViewModel.MyStructureItemViewModel.Repository.Id;
             exportDefinition.ProjectGuid = ProjectStructureViewModel.MyStructureItemViewModel.Project.Id;
-            exportDefinition.ExportTarget = NFExportTarget.File;
+            exportDefinition.ExportTarget = NFExportTarget.Nfx;
 
             exportDefinition.SourceRootType = NFDomainObjectType.Project;
             exportDefinition.SourceRootGuidList = new List<Guid>() { _Project.Id }; //local project can be saved ad SourceItem!
@@ -1257,7 +1257,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
             importDefinition.RepositoryGuid = ProjectStructureViewModel.MyStructureItemViewModel.Repository.Id;
             importDefinition.ProjectFilesBasePath = ProjectStructureViewModel.MyStructureItemViewModel.Repository.ProjectFilesBasePath;
 
-            importDefinition.ImportSource = NFImportSource.File;
+            importDefinition.ImportSource = NFImportSource.Nfx;
 
             // The import goes into the current repository instead of creating a new project.
             importDefinition.CreateNewProject = false;
@@ -1432,7 +1432,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
         public override void OnEditTagConfiguration()
         {
             ProjectStructureViewModel.ProjectController.SelectTagDefinitionsOk = false;
-            ProjectStructureViewModel.ProjectController.SelectTagDefinitionsSetting = NFTagDefinitionsSetting.Default;
+            ProjectStructureViewModel.ProjectController.SelectTagDefinitionsSetting = NFTagDefinitionsSetting.None;
             ProjectStructureViewModel.ProjectController.SelectTagDefinitionsStructureItem = null;
             ProjectStructureViewModel.ProjectController.SelectTagDefinitionsProjectFilename = string.Empty;
 
@@ -1445,7 +1445,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
             // another project, or a file path. Empty means default.
             if (Project.TagDefinitionsSource.Equals("$FROMSETTINGS", StringComparison.InvariantCultureIgnoreCase))
             {
-                ProjectStructureViewModel.ProjectController.SelectTagDefinitionsSetting = NFTagDefinitionsSetting.Settings;
+                ProjectStructureViewModel.ProjectController.SelectTagDefinitionsSetting = NFTagDefinitionsSetting.FromSettings;
             }
             else
             {
@@ -1457,11 +1457,11 @@ namespace Elvobex.Presentation.WPF.Infrastructure
                     var infoItem = ProjectStructureViewModel.InfrastructureClientService.AccessibleStructureItems.FirstOrDefault(n => n.Project.Id == TagDefinitionsProjectGuid);
                     if (infoItem != null)
                     {
-                        ProjectStructureViewModel.ProjectController.SelectTagDefinitionsSetting = NFTagDefinitionsSetting.Project;
+                        ProjectStructureViewModel.ProjectController.SelectTagDefinitionsSetting = NFTagDefinitionsSetting.FromRepository;
                         ProjectStructureViewModel.ProjectController.SelectTagDefinitionsStructureItem = infoItem;
                     }
                     else
-                        ProjectStructureViewModel.ProjectController.SelectTagDefinitionsSetting = NFTagDefinitionsSetting.Default;
+                        ProjectStructureViewModel.ProjectController.SelectTagDefinitionsSetting = NFTagDefinitionsSetting.None;
                 }
                 else
                 {
@@ -1471,10 +1471,10 @@ namespace Elvobex.Presentation.WPF.Infrastructure
                     ProjectStructureViewModel.ProjectController.SelectTagDefinitionsProjectFilename = Project.TagDefinitionsSource;
                     if (ZlpIOHelper.FileExists(Project.TagDefinitionsSource))
                     {
-                        ProjectStructureViewModel.ProjectController.SelectTagDefinitionsSetting = NFTagDefinitionsSetting.CustomProject;
+                        ProjectStructureViewModel.ProjectController.SelectTagDefinitionsSetting = NFTagDefinitionsSetting.FromFilesystem;
                     }
                     else
-                        ProjectStructureViewModel.ProjectController.SelectTagDefinitionsSetting = NFTagDefinitionsSetting.Default;
+                        ProjectStructureViewModel.ProjectController.SelectTagDefinitionsSetting = NFTagDefinitionsSetting.None;
                 }
             }
 
@@ -1486,19 +1486,19 @@ namespace Elvobex.Presentation.WPF.Infrastructure
 
             switch (ProjectStructureViewModel.ProjectController.SelectTagDefinitionsSetting)
             {
-                case NFTagDefinitionsSetting.Default:
+                case NFTagDefinitionsSetting.None:
                     Project.TagDefinitionsSource = string.Empty;
                     break;
-                case NFTagDefinitionsSetting.Settings:
+                case NFTagDefinitionsSetting.FromSettings:
                     Project.TagDefinitionsSource = "$FROMSETTINGS";
                     break;
-                case NFTagDefinitionsSetting.Project:
+                case NFTagDefinitionsSetting.FromRepository:
                     // When the chosen project or file is missing, the previous source is kept,
                     // though the project is still marked modified and saved.
                     if (ProjectStructureViewModel.ProjectController.SelectTagDefinitionsStructureItem != null)
                         Project.TagDefinitionsSource = ProjectStructureViewModel.ProjectController.SelectTagDefinitionsStructureItem.Project.Id.ToString();
                     break;
-                case NFTagDefinitionsSetting.CustomProject:
+                case NFTagDefinitionsSetting.FromFilesystem:
                     if (!string.IsNullOrWhiteSpace(ProjectStructureViewModel.ProjectController.SelectTagDefinitionsProjectFilename))
                         Project.TagDefinitionsSource = ProjectStructureViewModel.ProjectController.SelectTagDefinitionsProjectFilename;
                     break;
@@ -1539,11 +1539,11 @@ namespace Elvobex.Presentation.WPF.Infrastructure
             IsExpanded = true;
             // A null parent makes the new node a root node of this project; the category and
             // LogicalType 10 mark it as a collection folder.
-            var newModel = ProjectStructureViewModel.MyStructureItemViewModel.ProjectManager.AddNewStructureNodeAsync(null, "_StructureNode_CollectionFolder");
+            var newModel = ProjectStructureViewModel.MyStructureItemViewModel.ProjectManager.AddNewStructureNodeAsync(null, "_StructureNode_CollectionFolder", false, false, false);
             newModel.Title = ProjectStructureViewModel.ProjectController.NewNodeTitle;
             newModel.LogicalType = 10;
 
-            newModel.AddRelationColumn(NFRelationColumn.GetInstance(ProjectStructureViewModel.MyStructureItemViewModel.Project.Id, NFRelationColumnType.UnAssigned));
+            newModel.AddRelationColumn(NFRelationColumn.GetInstance(ProjectStructureViewModel.MyStructureItemViewModel.Project.Id, NFRelationColumnType.Default));
 
             var newNodeViewModel = AddChildNode(newModel, false, false, true, null, true, true);
 
@@ -1587,11 +1587,11 @@ namespace Elvobex.Presentation.WPF.Infrastructure
             Mouse.OverrideCursor = Cursors.Wait;
 
             IsExpanded = true;
-            var newModel = ProjectStructureViewModel.MyStructureItemViewModel.ProjectManager.AddNewStructureNodeAsync(null, "_StructureNode_EFile");
+            var newModel = ProjectStructureViewModel.MyStructureItemViewModel.ProjectManager.AddNewStructureNodeAsync(null, "_StructureNode_EFile", false, false, false);
             newModel.Title = ProjectStructureViewModel.ProjectController.NewNodeTitle;
             newModel.LogicalType = 11;
 
-            newModel.AddRelationColumn(NFRelationColumn.GetInstance(ProjectStructureViewModel.MyStructureItemViewModel.Project.Id, NFRelationColumnType.UnAssigned));
+            newModel.AddRelationColumn(NFRelationColumn.GetInstance(ProjectStructureViewModel.MyStructureItemViewModel.Project.Id, NFRelationColumnType.Default));
 
             var newNodeViewModel = AddChildNode(newModel, false, false, true, null, true, true);
 
@@ -1639,11 +1639,11 @@ namespace Elvobex.Presentation.WPF.Infrastructure
             Mouse.OverrideCursor = Cursors.Wait;
 
             IsExpanded = true;
-            var newModel = ProjectStructureViewModel.MyStructureItemViewModel.ProjectManager.AddNewStructureNodeAsync(null, "_StructureNode_Documents");
+            var newModel = ProjectStructureViewModel.MyStructureItemViewModel.ProjectManager.AddNewStructureNodeAsync(null, "_StructureNode_Documents", false, false, false);
             newModel.Title = ProjectStructureViewModel.ProjectController.NewNodeTitle;
             newModel.LogicalType = 12;
 
-            newModel.AddRelationColumn(NFRelationColumn.GetInstance(ProjectStructureViewModel.MyStructureItemViewModel.Project.Id, NFRelationColumnType.UnAssigned));
+            newModel.AddRelationColumn(NFRelationColumn.GetInstance(ProjectStructureViewModel.MyStructureItemViewModel.Project.Id, NFRelationColumnType.Default));
 
             var newNodeViewModel = AddChildNode(newModel, false, false, true, null, true, true);
 
@@ -1683,11 +1683,11 @@ namespace Elvobex.Presentation.WPF.Infrastructure
             Mouse.OverrideCursor = Cursors.Wait;
 
             IsExpanded = true;
-            var newModel = ProjectStructureViewModel.MyStructureItemViewModel.ProjectManager.AddNewStructureNodeAsync(null, "_StructureNode_PropertyClass");
+            var newModel = ProjectStructureViewModel.MyStructureItemViewModel.ProjectManager.AddNewStructureNodeAsync(null, "_StructureNode_PropertyClass", false, false, false);
             newModel.Title = ProjectStructureViewModel.ProjectController.NewNodeTitle;
             newModel.LogicalType = 14;
 
-            newModel.AddRelationColumn(NFRelationColumn.GetInstance(ProjectStructureViewModel.MyStructureItemViewModel.Project.Id, NFRelationColumnType.UnAssigned));
+            newModel.AddRelationColumn(NFRelationColumn.GetInstance(ProjectStructureViewModel.MyStructureItemViewModel.Project.Id, NFRelationColumnType.Default));
 
             var newNodeViewModel = AddChildNode(newModel, false, false, true, null, true, true);
 
@@ -1730,11 +1730,11 @@ namespace Elvobex.Presentation.WPF.Infrastructure
             var angesprochenerSammelknoten = "_StructureNode_TemplateSet";
 
             IsExpanded = true;
-            var newModel = ProjectStructureViewModel.MyStructureItemViewModel.ProjectManager.AddNewStructureNodeAsync(null, angesprochenerSammelknoten);
+            var newModel = ProjectStructureViewModel.MyStructureItemViewModel.ProjectManager.AddNewStructureNodeAsync(null, angesprochenerSammelknoten, false, false, false);
             newModel.Title = ProjectStructureViewModel.ProjectController.NewNodeTitle;
             newModel.LogicalType = 51;
 
-            newModel.AddRelationColumn(NFRelationColumn.GetInstance(ProjectStructureViewModel.MyStructureItemViewModel.Project.Id, NFRelationColumnType.UnAssigned));
+            newModel.AddRelationColumn(NFRelationColumn.GetInstance(ProjectStructureViewModel.MyStructureItemViewModel.Project.Id, NFRelationColumnType.Default));
 
             var newNodeViewModel = AddChildNode(newModel, false, false, true, null, true, true);
 
@@ -1754,10 +1754,10 @@ namespace Elvobex.Presentation.WPF.Infrastructure
                 // The cover sheet child (LogicalType 53) and the document template child
                 // (LogicalType 52) each carry an annotation of LogicalType 1 and are added under
                 // the new set, not under the project.
-                var deckblattKnoten = ProjectStructureViewModel.MyStructureItemViewModel.ProjectManager.AddNewStructureNodeAsync(null, "_StructureNode_TemplateFirstSheet");
+                var deckblattKnoten = ProjectStructureViewModel.MyStructureItemViewModel.ProjectManager.AddNewStructureNodeAsync(null, "_StructureNode_TemplateFirstSheet", false, false, false);
                 deckblattKnoten.Title = "Deckblatt";
                 deckblattKnoten.LogicalType = 53;
-                deckblattKnoten.AddRelationColumn(NFRelationColumn.GetInstance(ProjectStructureViewModel.MyStructureItemViewModel.Project.Id, NFRelationColumnType.UnAssigned));
+                deckblattKnoten.AddRelationColumn(NFRelationColumn.GetInstance(ProjectStructureViewModel.MyStructureItemViewModel.Project.Id, NFRelationColumnType.Default));
 
                 var deckblattAnnotation = NFAnnotation.GetInstance(ProjectStructureViewModel.MyStructureItemViewModel.Project.Id);
                 deckblattAnnotation.LogicalType = 1;
@@ -1771,10 +1771,10 @@ namespace Elvobex.Presentation.WPF.Infrastructure
                     ProjectStructureViewModel.CommandManager.AddCreateAction(ProjectStructureViewModel.MyStructureItemViewModel, deckblattKnoten, newModel);
                 }
 
-                var dokumentKnoten = ProjectStructureViewModel.MyStructureItemViewModel.ProjectManager.AddNewStructureNodeAsync(null, "_StructureNode_TemplateDocument");
+                var dokumentKnoten = ProjectStructureViewModel.MyStructureItemViewModel.ProjectManager.AddNewStructureNodeAsync(null, "_StructureNode_TemplateDocument", false, false, false);
                 dokumentKnoten.Title = "Dokumentvorlage";
                 dokumentKnoten.LogicalType = 52;
-                dokumentKnoten.AddRelationColumn(NFRelationColumn.GetInstance(ProjectStructureViewModel.MyStructureItemViewModel.Project.Id, NFRelationColumnType.UnAssigned));
+                dokumentKnoten.AddRelationColumn(NFRelationColumn.GetInstance(ProjectStructureViewModel.MyStructureItemViewModel.Project.Id, NFRelationColumnType.Default));
 
                 var dokumentAnnotation = NFAnnotation.GetInstance(ProjectStructureViewModel.MyStructureItemViewModel.Project.Id);
                 dokumentAnnotation.LogicalType = 1;
@@ -1829,11 +1829,11 @@ namespace Elvobex.Presentation.WPF.Infrastructure
             var angesprochenerSammelknoten = "_StructureNode_TemplateTextEditor";
 
             IsExpanded = true;
-            var newModel = ProjectStructureViewModel.MyStructureItemViewModel.ProjectManager.AddNewStructureNodeAsync(null, angesprochenerSammelknoten);
+            var newModel = ProjectStructureViewModel.MyStructureItemViewModel.ProjectManager.AddNewStructureNodeAsync(null, angesprochenerSammelknoten, false, false, false);
             newModel.Title = ProjectStructureViewModel.ProjectController.NewNodeTitle;
             newModel.LogicalType = 50;
 
-            newModel.AddRelationColumn(NFRelationColumn.GetInstance(ProjectStructureViewModel.MyStructureItemViewModel.Project.Id, NFRelationColumnType.UnAssigned));
+            newModel.AddRelationColumn(NFRelationColumn.GetInstance(ProjectStructureViewModel.MyStructureItemViewModel.Project.Id, NFRelationColumnType.Default));
 
             var textEditorTemplateAnnotation = NFAnnotation.GetInstance(ProjectStructureViewModel.MyStructureItemViewModel.Project.Id);
             textEditorTemplateAnnotation.LogicalType = 0;

@@ -784,7 +784,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
                 NFTreeNodeViewModel lastDisplayedChild = null;
                 foreach (NFStructureNode node in StructureNodes.ToList())
                 {
-                    NFTreeNodeViewModel vmNode = projectNode.AddChildNode(node, false, false, node.State != NFEntityState.NoChange, null, false, false, true);
+                    NFTreeNodeViewModel vmNode = projectNode.AddChildNode(node, false, false, node.State != NFEntityState.Unchanged, null, false, false, true);
                     if (vmNode != null)
                     {
                         lastDisplayedChild = vmNode;
@@ -835,7 +835,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
             {
                 MyStructureItemViewModel.ProjectManager.AddExistingStructureNode(StructureNode);
 
-                if (projectNode.AddChildNode(StructureNode, true, StructureNode.TagClass1.IsNotNullOrWhiteSpace(), StructureNode.State != NFEntityState.NoChange, linkedNode, false, true, false) != null)
+                if (projectNode.AddChildNode(StructureNode, true, StructureNode.TagClass1.IsNotNullOrWhiteSpace(), StructureNode.State != NFEntityState.Unchanged, linkedNode, false, true, false) != null)
                 {
                     CommandManager.AddCreateAction(MyStructureItemViewModel, StructureNode, projectNode.GetNode());
                     #region Update SyncCopies
@@ -1296,7 +1296,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
             if (SelectedNodeViewModel == null || !SelectedNodeViewModel.CanInsertAsSibblingLink())
             {
                 InfrastructureClientService.ShowMessageBox("Aufgrund von Rekursionen ist das Einfügen einer Verknüpfung an dieser Stelle nicht möglich!",
-                    "Einfügen nicht möglich", NFMessageBoxButton.Okay, Elvobex.Common.NFMessageBoxImage.Error);
+                    "Einfügen nicht möglich", NFMessageBoxButton.OK, Elvobex.Common.NFMessageBoxImage.Error);
                 return;
             }
             UnselectAll();
@@ -1355,7 +1355,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
             if (SelectedNodeViewModel == null || !SelectedNodeViewModel.CanInsertAsChildLink())
             {
                 InfrastructureClientService.ShowMessageBox("Aufgrund von Rekursionen ist das Einfügen einer Verknüpfung an dieser Stelle nicht möglich!",
-                    "Einfügen nicht möglich", NFMessageBoxButton.Okay, Elvobex.Common.NFMessageBoxImage.Error);
+                    "Einfügen nicht möglich", NFMessageBoxButton.OK, Elvobex.Common.NFMessageBoxImage.Error);
                 return;
             }
             UnselectAll();
@@ -1626,7 +1626,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
                 var structureNodesToDelete = new SortedSet<NFTreeNodeViewModel>(SelectedNodes, new NFTreeNodeViewModelSortIndexComparer());
                 foreach (var node in structureNodesToDelete.Reverse())
                 {
-                    if (node.GetNode().DomainObjectType == NFDomainObjectType.StructureNode)
+                    if (node.GetNode().DomainObjectType == (int)NFDomainObjectType.StructureNode)
                     {
                         NFStructureNode nodeToDelete = null;
                         if (node.IsLink)
@@ -2607,8 +2607,8 @@ namespace Elvobex.Presentation.WPF.Infrastructure
                 if(node != null)
                 {
                     // A node is saved when it, or any of its attachments, is new or modified.
-                    NFAttachment newAttachment = node.GetNode().GetAttachments().FirstOrDefault(n => n.State == NFEntityState.New || n.State == NFEntityState.Modified);
-                    if (node.GetNode().State == NFEntityState.New || node.GetNode().State == NFEntityState.Modified || newAttachment != null)
+                    NFAttachment newAttachment = node.GetNode().GetAttachments().FirstOrDefault(n => n.State == NFEntityState.Added || n.State == NFEntityState.Modified);
+                    if (node.GetNode().State == NFEntityState.Added || node.GetNode().State == NFEntityState.Modified || newAttachment != null)
                     {
                         node.Save(true);
                     }
@@ -2636,7 +2636,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
                         {
                             node.LinkNode.Title = SourceTreeNode.GetNode().Title;
                         }
-                        node.GetNode().State = NFEntityState.NoChange;
+                        node.GetNode().State = NFEntityState.Unchanged;
                         node.Refresh();
                     }
                 }
@@ -2662,7 +2662,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
                         RemoveChildIsOkay = false;
                         InfrastructureClientService.ShowMessageBox(Elvobex.Tools.Strings.NFProjectStructureViewModel_MoveTreeNodes_,
                             Elvobex.Tools.Strings.NFProjectStructureViewModel_MoveTreeNodes_Operation_nicht_möglich,
-                            NFMessageBoxButton.Okay, Elvobex.Common.NFMessageBoxImage.Exclamation);
+                            NFMessageBoxButton.OK, Elvobex.Common.NFMessageBoxImage.Exclamation);
                         return false;
                     }
 
@@ -2676,7 +2676,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
                             {
                                 RemoveChildIsOkay = false;
                                 InfrastructureClientService.ShowMessageBox(Elvobex.Tools.Strings.NFProjectStructureViewModel_MoveTreeNodes_,
-                                    Elvobex.Tools.Strings.NFProjectStructureViewModel_MoveTreeNodes_Operation_nicht_möglich, NFMessageBoxButton.Okay, Elvobex.Common.NFMessageBoxImage.Exclamation);
+                                    Elvobex.Tools.Strings.NFProjectStructureViewModel_MoveTreeNodes_Operation_nicht_möglich, NFMessageBoxButton.OK, Elvobex.Common.NFMessageBoxImage.Exclamation);
 
                                 return false;
                             }
@@ -2693,7 +2693,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
                                 {
                                     RemoveChildIsOkay = false;
                                     InfrastructureClientService.ShowMessageBox(Elvobex.Tools.Strings.NFProjectStructureViewModel_MoveTreeNodes_,
-                                            Elvobex.Tools.Strings.NFProjectStructureViewModel_MoveTreeNodes_Operation_nicht_möglich, NFMessageBoxButton.Okay, Elvobex.Common.NFMessageBoxImage.Exclamation);
+                                            Elvobex.Tools.Strings.NFProjectStructureViewModel_MoveTreeNodes_Operation_nicht_möglich, NFMessageBoxButton.OK, Elvobex.Common.NFMessageBoxImage.Exclamation);
 
                                     return false;
                                 }
@@ -2805,7 +2805,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
 
                         node.CreateNewIds(MyStructureItemViewModel.Project.Id, pairs);
                         node.UpdateLinkIds(pairs);
-                        node.SetState(NFEntityState.New);
+                        node.SetState(NFEntityState.Added);
                     }
                     if (!NewParent.GetNode().Equals(Node.Parent.GetNode()))
                     {
@@ -2893,7 +2893,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
                     return true;
                 }
 
-                if (NewParent.GetNode().DomainObjectType == NFDomainObjectType.StructureNode)
+                if (NewParent.GetNode().DomainObjectType == (int)NFDomainObjectType.StructureNode)
                 {
                     if (SourceStructureItemViewModel.Project.FilesInFilesystem == true
                         && SourceStructureItemViewModel.Project.Id != MyStructureItemViewModel.Project.Id)
@@ -2994,7 +2994,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
                             var pairs = new Dictionary<Guid, Guid>();
                             item.CreateNewIds(MyStructureItemViewModel.Project.Id, pairs);
                             item.UpdateLinkIds(pairs);
-                            item.SetState(NFEntityState.New);
+                            item.SetState(NFEntityState.Added);
                         }
                         NewParent.AddListItems(SourceStructureItemViewModel, sortedListItems.ToList());
                     }
@@ -3688,7 +3688,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
                 EventAggregator.GetEvent<NFProtocolCompleteItemEvent>().Publish(x);
                 InfrastructureClientService.ShowMessageBox(String.Format(Elvobex.Tools.Strings.NFProjectStructureViewModel_UpdateFilePaginationWorkerRunWorkerCompleted_2),
                     Elvobex.Tools.Strings.NFProjectStructureViewModel_UpdateFilePaginationWorkerRunWorkerCompleted_Fehler,
-                    NFMessageBoxButton.Okay, Elvobex.Common.NFMessageBoxImage.Error);
+                    NFMessageBoxButton.OK, Elvobex.Common.NFMessageBoxImage.Error);
             }
             else if (e.Cancelled)
             {
@@ -3696,7 +3696,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
                 InfrastructureClientService.BackgroundOperationIsRunning = false;
                 InfrastructureClientService.ShowMessageBox(String.Format(Elvobex.Tools.Strings.NFProjectStructureViewModel_UpdateFilePaginationWorkerRunWorkerCompleted_Die_Paginierung_der_Akte_wurde_vorzeitig_abgebrochen_),
                     Elvobex.Tools.Strings.NFProjectStructureViewModel_UpdateFilePaginationWorkerRunWorkerCompleted_Hinweis,
-                    NFMessageBoxButton.Okay, Elvobex.Common.NFMessageBoxImage.Warning);
+                    NFMessageBoxButton.OK, Elvobex.Common.NFMessageBoxImage.Warning);
             }
             else
             {
@@ -3710,13 +3710,13 @@ namespace Elvobex.Presentation.WPF.Infrastructure
                 {
                     InfrastructureClientService.ShowMessageBox(String.Format(Elvobex.Tools.Strings.NFProjectStructureViewModel_UpdateFilePaginationWorkerRunWorkerCompleted_Die_Paginierung_der_Akte_konnte_nicht_vollständig_ausgeführt_werden_),
                         Elvobex.Tools.Strings.NFProjectStructureViewModel_UpdateFilePaginationWorkerRunWorkerCompleted_Hinweis,
-                        NFMessageBoxButton.Okay, Elvobex.Common.NFMessageBoxImage.Warning);
+                        NFMessageBoxButton.OK, Elvobex.Common.NFMessageBoxImage.Warning);
                 }
                 else
                 {
                     InfrastructureClientService.ShowMessageBox(String.Format(Elvobex.Tools.Strings.NFProjectStructureViewModel_UpdateFilePaginationWorkerRunWorkerCompleted_Die_Paginierung_der_Akte_wurde_erfolgreich_erzeugt_bzw__aktualisiert_),
                         Elvobex.Tools.Strings.NFProjectStructureViewModel_UpdateFilePaginationWorkerRunWorkerCompleted_Hinweis,
-                        NFMessageBoxButton.Okay, Elvobex.Common.NFMessageBoxImage.Information);
+                        NFMessageBoxButton.OK, Elvobex.Common.NFMessageBoxImage.Information);
                 }
             }
         }

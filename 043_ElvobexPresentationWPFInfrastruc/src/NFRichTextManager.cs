@@ -79,7 +79,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
             NFStructureNode DefaultTemplateNode = InfrastructureClientService.TextEditorTemplateNodes.FirstOrDefault(n => n.Id == SystemService.GetGuidSetting("TextEditorSelectedTextEditorTemplateId"));
             if (DefaultTemplateNode != null)
             {
-                NFAnnotation DefaultTemplateAnnotation = DefaultTemplateNode.Annotations.FirstOrDefault(n => n.LogicalType == NFAnnotationTypeEnum.RichText || n.LogicalType == NFAnnotationTypeEnum.PlainText);
+                NFAnnotation DefaultTemplateAnnotation = DefaultTemplateNode.Annotations.FirstOrDefault(n => n.LogicalType == (int)NFLogicalType.Annotation || n.LogicalType == (int)NFLogicalType.Note);
                 if (DefaultTemplateAnnotation != null)
                 {
                     using (ServerTextControl MyRTFEditor = new ServerTextControl())

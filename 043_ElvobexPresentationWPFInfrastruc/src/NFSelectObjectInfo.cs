@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Microsoft.Practices.Prism.ViewModel;
 using Elvobex.Common;
 using System.Linq.Expressions;
+using MELTETIX.Common.Infrastructure;
 
 namespace Elvobex.Presentation.WPF.Infrastructure
 {

@@ -65,7 +65,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
 
             // Resolved from the SimpleInjector container, not from MEF, because the parent lookup
             // needs project data loaded by node id.
-            _projectTreeManager = IoCContainer.SimpleInjectorContainerHelper.Container.GetInstance<IRepositoryManager>();
+            _projectTreeManager = Elvobex.Client.Core.IoCContainer.SimpleInjectorContainerHelper.Container.GetInstance<IRepositoryManager>();
 
             OkCommand = new DelegateCommand(OnOk, CanOk);
         }

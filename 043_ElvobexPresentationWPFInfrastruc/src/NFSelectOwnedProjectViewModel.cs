@@ -243,7 +243,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
             {
                 ExportTextDocumentTarget = NFExportTextDocumentTarget.DocumentAndItemData,
                 ExportProject = true,
-                ExportTarget = NFExportTarget.File,
+                ExportTarget = NFExportTarget.Nfx,
                 FileStoreFilesystem = SelectedProject.FilesInFilesystem,
                 FilesBasePath = SelectedProject.FileWorkspacePath,
                 ProjectGuid = SelectedProject.Id,
@@ -252,7 +252,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
                 Secret = RepositoryService.GetSecret(engine.EndpointNamePostfix, repo.Id),
                 SourceRootGuidList = new List<Guid>() { SelectedProject.Id },
                 SourceRootTitle = SelectedProject.Title,
-                SourceRootType = NFDomainObjectType.NFProject,
+                SourceRootType = NFDomainObjectType.Project,
                 TargetUri = TargetFilePath,
                 WithFiles = true
             };
@@ -261,7 +261,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
 
             var result = ExportManager.Export(exportDefinition);
 
-            if (result.ResultCode == NFExportResultCode.Success)
+            if (result.ResultCode == NFExportResultCode.Ok)
             {
                 // The exported project is imported into the currently open project. CreateNewGuids
                 // keeps its ids from clashing with existing ones, and CreateNewProject is false so
@@ -276,7 +276,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
                     FilesBasePath = SelectedProject.FileWorkspacePath,
                     FileStoreFilesystem = SelectedProject.FilesInFilesystem,
                     FileStoreElvobex = !SelectedProject.FilesInFilesystem,
-                    ImportSource = NFImportSource.File,
+                    ImportSource = NFImportSource.Nfx,
                     ProjectFilename = string.Empty,
                     ProjectTitle = string.Empty,
                     RepositoryGuid = InfrastructureClientService.ActiveOpenStructureItemViewModel.Repository.Id,
@@ -294,7 +294,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
                 ImportManager.Initialize(InfrastructureClientService.ActiveOpenStructureItemViewModel.Repository, null);
                 var result2 = ImportManager.Import(importDefinition);
 
-                if (result2.ResultCode == NFImportResultCode.Success)
+                if (result2.ResultCode == NFImportResultCode.Ok)
                 {
                     Mouse.OverrideCursor = null;
                     InfrastructureClientService.ShowMessageBox(

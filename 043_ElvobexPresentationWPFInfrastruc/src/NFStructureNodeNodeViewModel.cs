@@ -174,13 +174,13 @@ namespace Elvobex.Presentation.WPF.Infrastructure
         {
             switch ((NFAttachmentType)Attachment.AttachmentType)
             {
-                case NFAttachmentType.Url:
+                case NFAttachmentType.Http:
                     return "Http";
-                case NFAttachmentType.AnOnline:
+                case NFAttachmentType.JurisOnline:
                     return "JurisOnline";
-                case NFAttachmentType.AnOffline:
+                case NFAttachmentType.JurisOffline:
                     return "JurisOffline";
-                case NFAttachmentType.Document:
+                case NFAttachmentType.Elvobex:
                     // For a document attachment the category comes from the extension of the
                     // document's first file, for example "$FILE:.pdf". A document without files
                     // falls back to the standard category.
@@ -502,7 +502,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
             {
                 if (Node.IsLink)
                 {
-                    NFTreeNodeViewModel Linkee = this.ProjectStructureViewModel.FindTreeNode(Node.LinkedToId, true);
+                    NFTreeNodeViewModel Linkee = this.ProjectStructureViewModel.FindTreeNode(Node.LinkedToId, true, false);
                     if (Linkee != null)
                     {
                         if (!externalNodes.ContainsKey(Node.LinkedToId))
@@ -1256,7 +1256,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
             {
                 // The attachment is added to the node and to the undo history only after it was
                 // saved. The category is derived from the attachment that was just saved.
-                Attachment.State = NFEntityState.Inserted;
+                Attachment.State = NFEntityState.Added;
                 if (this.ProjectStructureViewModel.RepositoryService.SaveAttachment(this.MyStructureItemViewModel.Engine.EndpointNamePostfix, this.MyStructureItemViewModel.Repository.Id, Attachment, true) == NFSaveResult.Success)
                 {
                     StructureNode.AddAttachment(Attachment);
@@ -2438,7 +2438,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
                 }
                 else
                 {
-                    NFRelationColumn rowColumn = NFRelationColumn.GetInstance(this.ProjectStructureViewModel.MyStructureItemViewModel.Project.Id);
+                    NFRelationColumn rowColumn = NFRelationColumn.GetInstance(this.ProjectStructureViewModel.MyStructureItemViewModel.Project.Id, NFRelationColumnType.Default);
                     rowColumn.Title = "Standard";
                     rowColumn.Category = "RelationColumn_Standard";
                     node.AddRelationColumn(rowColumn);
@@ -2557,7 +2557,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
                 }
                 else
                 {
-                    NFRelationColumn rowColumn = NFRelationColumn.GetInstance(this.ProjectStructureViewModel.MyStructureItemViewModel.Project.Id);
+                    NFRelationColumn rowColumn = NFRelationColumn.GetInstance(this.ProjectStructureViewModel.MyStructureItemViewModel.Project.Id, NFRelationColumnType.Default);
                     rowColumn.Title = "Standard";
                     rowColumn.Category = "RelationColumn_Standard";
                     node.AddRelationColumn(rowColumn);
@@ -2977,7 +2977,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
         {
             if (this.ProjectStructureViewModel.SelectedNodeViewModel.GetNode().HasAttachments)
             {
-                if (this.ProjectStructureViewModel.InfrastructureClientService.ShowMessageBox(Strings.NFStructureNodeNodeViewModel_OnAttachDocument_Möchten_Sie_die_vorhandene_Anbindung_ersetzen_, Strings.NFStructureNodeNodeViewModel_OnAttachDocument_Sicherheitsabfrage, Elvobex.Common.NFMessageBoxButton.OkCancel, Elvobex.Common.NFMessageBoxImage.Question, Elvobex.Common.NFMessageBoxResult.Ok) == Elvobex.Common.NFMessageBoxResult.Cancel)
+                if (this.ProjectStructureViewModel.InfrastructureClientService.ShowMessageBox(Strings.NFStructureNodeNodeViewModel_OnAttachDocument_Möchten_Sie_die_vorhandene_Anbindung_ersetzen_, Strings.NFStructureNodeNodeViewModel_OnAttachDocument_Sicherheitsabfrage, Elvobex.Common.NFMessageBoxButton.OKCancel, Elvobex.Common.NFMessageBoxImage.Question, Elvobex.Common.NFMessageBoxResult.Ok) == Elvobex.Common.NFMessageBoxResult.Cancel)
                 {
                     return;
                 }
@@ -3088,7 +3088,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
                 Caption = String.Format(Strings.NFStructureNodeNodeViewModel_OnDeleteAttachment_Möchten_Sie_die_externen_Anbindungen_der__0__ausgewählten_Strukturpunkte_wirklich_entfernen_, this.ProjectStructureViewModel.SelectedNodes.Count.ToString(CultureInfo.InvariantCulture));
             }
 
-            if (this.ProjectStructureViewModel.InfrastructureClientService.ShowMessageBox(Caption, Strings.NFStructureNodeNodeViewModel_OnAttachDocument_Sicherheitsabfrage, Elvobex.Common.NFMessageBoxButton.OkCancel, Elvobex.Common.NFMessageBoxImage.Warning, Elvobex.Common.NFMessageBoxResult.Ok) == Elvobex.Common.NFMessageBoxResult.Ok)
+            if (this.ProjectStructureViewModel.InfrastructureClientService.ShowMessageBox(Caption, Strings.NFStructureNodeNodeViewModel_OnAttachDocument_Sicherheitsabfrage, Elvobex.Common.NFMessageBoxButton.OKCancel, Elvobex.Common.NFMessageBoxImage.Warning, Elvobex.Common.NFMessageBoxResult.Ok) == Elvobex.Common.NFMessageBoxResult.Ok)
             {
                 Mouse.OverrideCursor = Cursors.Wait;
                 this.ProjectStructureViewModel.CommandManager.AddEditGroupStart(this.MyStructureItemViewModel);
@@ -3110,7 +3110,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
                             // No need to iterate through members which are selected but are not deleted yet
                             if (this.ProjectStructureViewModel.SelectedNodes.FirstOrDefault(n => n.GetNode().Id == MemberGuid) == null)
                             {
-                                NFTreeNodeViewModel nodeViewModel = this.ProjectStructureViewModel.FindTreeNode(MemberGuid, true);
+                                NFTreeNodeViewModel nodeViewModel = this.ProjectStructureViewModel.FindTreeNode(MemberGuid, true, false);
                                 if (nodeViewModel != null)
                                 {
                                     this.DeleteAttachment(nodeViewModel, refreshAttachmentsDocumentGuids);
@@ -3197,7 +3197,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
                 }
 
                 
-                if (this.ProjectStructureViewModel.MyStructureItemViewModel.ProjectManager.DeleteStructureNode(structNode.Id).Result == DeleteResultType.Success)
+                if (this.ProjectStructureViewModel.MyStructureItemViewModel.ProjectManager.DeleteStructureNode(structNode.Id).Result == MELTETIX.Common.Infrastructure.DeleteResultType.Deleted)
                 {
                     if (structNode.StructureNodeParent != null)
                     {
@@ -3236,7 +3236,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
                     catch { }
 
                     this.ProjectStructureViewModel.UnselectAll();
-                    NFTreeNodeViewModel viewModel = this.ProjectStructureViewModel.FindTreeNode(structNode.Id, true);
+                    NFTreeNodeViewModel viewModel = this.ProjectStructureViewModel.FindTreeNode(structNode.Id, true, false);
                     // Every other view of the deleted node (links included) is removed, one at a
                     // time, until none is found. A found view without a parent ends the loop.
                     while (viewModel != null)
@@ -3256,7 +3256,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
 
                         viewModel.Parent.Children.Remove(viewModel);
 
-                        viewModel = this.ProjectStructureViewModel.FindTreeNode(structNode.Id, true);
+                        viewModel = this.ProjectStructureViewModel.FindTreeNode(structNode.Id, true, false);
                     }
 
                     // Links in the parent's subtree are reloaded so that they stop showing the
@@ -3285,7 +3285,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
 
                     if (NFIntegrationContext.E2A)
                     {
-                        foreach (NFAttachment att in delayedDeleteList.Where(att => att.AttachmentType == (int)NFAttachmentType.ValvariaOnline))
+                        foreach (NFAttachment att in delayedDeleteList.Where(att => att.AttachmentType == (int)NFAttachmentType.E2a))
                         {
                             this.ProjectStructureViewModel.EventAggregator.GetEvent<NFDeleteValvariaAttachmentEvent>().Publish(att.Uri);
                         }
@@ -3347,7 +3347,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
             Mouse.OverrideCursor = Cursors.Wait;
             // The first column is the title column and is named "Standard". Later ones are
             // numbered, for example the third gets 3.
-            NFRelationColumn NewRelationColumn = NFRelationColumn.GetInstance(this.ProjectStructureViewModel.MyStructureItemViewModel.Project.Id, this._Node.RelationColumns.Count == 0 ? NFRelationColumnType.Title : NFRelationColumnType.Normal);
+            NFRelationColumn NewRelationColumn = NFRelationColumn.GetInstance(this.ProjectStructureViewModel.MyStructureItemViewModel.Project.Id, this._Node.RelationColumns.Count == 0 ? NFRelationColumnType.Default : NFRelationColumnType.Standard);
             if (this._Node.RelationColumns.Count == 0)
             {
                 NewRelationColumn.Title = "Standard";
@@ -3406,7 +3406,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
                         {
                             if (this._Node.RelationColumns.Count == 0)
                             {
-                                NFRelationColumn rowColumn = NFRelationColumn.GetInstance(this.ProjectStructureViewModel.MyStructureItemViewModel.Project.Id);
+                                NFRelationColumn rowColumn = NFRelationColumn.GetInstance(this.ProjectStructureViewModel.MyStructureItemViewModel.Project.Id, NFRelationColumnType.Default);
                                 rowColumn.Title = "Standard";
                                 rowColumn.Category = "RelationColumn_Standard";
                                 (node.GetNode() as NFStructureNode).AddRelationColumn(rowColumn);
@@ -3476,7 +3476,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
                             {
                                 if (this._Node.RelationColumns.Count == 0)
                                 {
-                                    NFRelationColumn rowColumn = NFRelationColumn.GetInstance(this.ProjectStructureViewModel.MyStructureItemViewModel.Project.Id);
+                                    NFRelationColumn rowColumn = NFRelationColumn.GetInstance(this.ProjectStructureViewModel.MyStructureItemViewModel.Project.Id, NFRelationColumnType.Default);
                                     rowColumn.Title = "Standard";
                                     rowColumn.Category = "RelationColumn_Standard";
                                     (node.GetNode() as NFStructureNode).AddRelationColumn(rowColumn);
@@ -3596,7 +3596,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
         /// </summary>
         public override void OnRemoveEmptyRelationColumns()
         {
-            if (this.ProjectStructureViewModel.InfrastructureClientService.ShowMessageBox(Strings.NFStructureNodeNodeViewModel_OnRemoveEmptyRelationColumns_Möchten_Sie_wirklich_alle_leeren_Relationspalten_am_aktuellen_Strukturpunkt_entfernen_, Strings.NFStructureNodeNodeViewModel_OnAttachDocument_Sicherheitsabfrage, Elvobex.Common.NFMessageBoxButton.OkCancel, Elvobex.Common.NFMessageBoxImage.Warning, Elvobex.Common.NFMessageBoxResult.Ok) == Elvobex.Common.NFMessageBoxResult.Ok)
+            if (this.ProjectStructureViewModel.InfrastructureClientService.ShowMessageBox(Strings.NFStructureNodeNodeViewModel_OnRemoveEmptyRelationColumns_Möchten_Sie_wirklich_alle_leeren_Relationspalten_am_aktuellen_Strukturpunkt_entfernen_, Strings.NFStructureNodeNodeViewModel_OnAttachDocument_Sicherheitsabfrage, Elvobex.Common.NFMessageBoxButton.OKCancel, Elvobex.Common.NFMessageBoxImage.Warning, Elvobex.Common.NFMessageBoxResult.Ok) == Elvobex.Common.NFMessageBoxResult.Ok)
             {
                 Mouse.OverrideCursor = Cursors.Wait;
 
@@ -3785,7 +3785,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
                 oldSortIndex = this.LinkNode.SortIndex;
             }
 
-            this.MyStructureItemViewModel.ProjectManager.MoveNode(node.Id, NodeMoveDirection.Down);
+            this.MyStructureItemViewModel.ProjectManager.MoveNode(node.Id, Elvobex.Client.Core.Constants.NodeMoveDirection.Down);
 
             // The view is moved by the old sort index, which assumes sort indexes are 1-based and
             // match the view order.
@@ -3948,7 +3948,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
                 NFTreeNodeViewModel First = List.FirstOrDefault(n => n.IsLink);
                 if (First != null)
                 {
-                    NFTreeNodeViewModel linkPointer = this.ProjectStructureViewModel.FindTreeNode(First.GetNode().Id, true);
+                    NFTreeNodeViewModel linkPointer = this.ProjectStructureViewModel.FindTreeNode(First.GetNode().Id, true, false);
                     if (linkPointer != null)
                     {
                         linkPointer.Reload(false, false, true);
@@ -4158,7 +4158,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
                 EnginePostfix = this.ProjectStructureViewModel.MyStructureItemViewModel.Engine.EndpointNamePostfix,
                 RepositoryGuid = this.ProjectStructureViewModel.MyStructureItemViewModel.Repository.Id,
                 ProjectGuid = this.ProjectStructureViewModel.MyStructureItemViewModel.Project.Id,
-                ExportTarget = NFExportTarget.NFXml,
+                ExportTarget = NFExportTarget.Nfx,
                 SourceRootType = NFDomainObjectType.StructureNode,
                 SourceRootGuidList = nodeGuidList,
                 SourceRootTitle = this.GetNode().Title,
@@ -4216,7 +4216,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
                 EnginePostfix = this.ProjectStructureViewModel.MyStructureItemViewModel.Engine.EndpointNamePostfix,
                 RepositoryGuid = this.ProjectStructureViewModel.MyStructureItemViewModel.Repository.Id,
                 ProjectFilesBasePath = this.ProjectStructureViewModel.MyStructureItemViewModel.Repository.ProjectFilesBasePath,
-                ImportSource = NFImportSource.NFXml |
+                ImportSource = NFImportSource.Nfx |
                            NFImportSource.StrukFile,
                 CreateNewProject = false,
             };
@@ -4328,7 +4328,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
             node.Title = this.ProjectStructureViewModel.ProjectController.NewNodeTitle;
             node.LogicalType = 10;
 
-            NFRelationColumn rowColumn = NFRelationColumn.GetInstance(this.ProjectStructureViewModel.MyStructureItemViewModel.Project.Id);
+            NFRelationColumn rowColumn = NFRelationColumn.GetInstance(this.ProjectStructureViewModel.MyStructureItemViewModel.Project.Id, NFRelationColumnType.Default);
             node.AddRelationColumn(rowColumn);
                         
             NFTreeNodeViewModel LastNode = this.AddChildNode(node, false, false, true, null, true, true);
@@ -4384,7 +4384,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
             node.Title = this.ProjectStructureViewModel.ProjectController.NewNodeTitle;
             node.LogicalType = 11;
 
-            NFRelationColumn rowColumn = NFRelationColumn.GetInstance(this.ProjectStructureViewModel.MyStructureItemViewModel.Project.Id);
+            NFRelationColumn rowColumn = NFRelationColumn.GetInstance(this.ProjectStructureViewModel.MyStructureItemViewModel.Project.Id, NFRelationColumnType.Default);
             node.AddRelationColumn(rowColumn);
 
             NFTreeNodeViewModel LastNode = this.AddChildNode(node, false, false, true, null, true, true);
@@ -4443,7 +4443,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
             node.Title = this.ProjectStructureViewModel.ProjectController.NewNodeTitle;
             node.LogicalType = 12;
 
-            NFRelationColumn rowColumn = NFRelationColumn.GetInstance(this.ProjectStructureViewModel.MyStructureItemViewModel.Project.Id);
+            NFRelationColumn rowColumn = NFRelationColumn.GetInstance(this.ProjectStructureViewModel.MyStructureItemViewModel.Project.Id, NFRelationColumnType.Default);
             node.AddRelationColumn(rowColumn);
 
             NFTreeNodeViewModel LastNode = this.AddChildNode(node, false, false, true, null, true, true);
@@ -4499,7 +4499,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
             node.Title = this.ProjectStructureViewModel.ProjectController.NewNodeTitle;
             node.LogicalType = 14;
             
-            NFRelationColumn rowColumn = NFRelationColumn.GetInstance(this.ProjectStructureViewModel.MyStructureItemViewModel.Project.Id);
+            NFRelationColumn rowColumn = NFRelationColumn.GetInstance(this.ProjectStructureViewModel.MyStructureItemViewModel.Project.Id, NFRelationColumnType.Default);
             node.AddRelationColumn(rowColumn);
 
             NFTreeNodeViewModel LastNode = this.AddChildNode(node, false, false, true, null, true, true);
@@ -4555,7 +4555,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
             node.Title = this.ProjectStructureViewModel.ProjectController.NewNodeTitle;
             node.LogicalType = 15;
 
-            NFRelationColumn rowColumn = NFRelationColumn.GetInstance(this.ProjectStructureViewModel.MyStructureItemViewModel.Project.Id);
+            NFRelationColumn rowColumn = NFRelationColumn.GetInstance(this.ProjectStructureViewModel.MyStructureItemViewModel.Project.Id, NFRelationColumnType.Default);
             node.AddRelationColumn(rowColumn);
 
             NFTreeNodeViewModel LastNode = this.AddChildNode(node, false, false, true, null, true, true);
@@ -4599,7 +4599,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
             node.Title = Strings.NFStructureNodeNodeViewModel_OnNewSubNodeBooleanAnd_UND;
             node.LogicalType = 30;
 
-            NFRelationColumn rowColumn = NFRelationColumn.GetInstance(this.ProjectStructureViewModel.MyStructureItemViewModel.Project.Id);
+            NFRelationColumn rowColumn = NFRelationColumn.GetInstance(this.ProjectStructureViewModel.MyStructureItemViewModel.Project.Id, NFRelationColumnType.Default);
             node.AddRelationColumn(rowColumn);
 
             NFTreeNodeViewModel LastNode = this.AddChildNode(node, false, false, true, null, true, true);
@@ -4651,7 +4651,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
             node.Title = Strings.NFStructureNodeNodeViewModel_OnNewSubNodeBooleanOr_ODER;
             node.LogicalType = 31;
 
-            NFRelationColumn rowColumn = NFRelationColumn.GetInstance(this.ProjectStructureViewModel.MyStructureItemViewModel.Project.Id);
+            NFRelationColumn rowColumn = NFRelationColumn.GetInstance(this.ProjectStructureViewModel.MyStructureItemViewModel.Project.Id, NFRelationColumnType.Default);
             node.AddRelationColumn(rowColumn);
 
             NFTreeNodeViewModel LastNode = this.AddChildNode(node, false, false, true, null, true, true);
@@ -4703,7 +4703,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
             node.Title = Strings.NFStructureNodeNodeViewModel_OnNewSubNodeBooleanNot_NICHT;
             node.LogicalType = 32;
 
-            NFRelationColumn rowColumn = NFRelationColumn.GetInstance(this.ProjectStructureViewModel.MyStructureItemViewModel.Project.Id);
+            NFRelationColumn rowColumn = NFRelationColumn.GetInstance(this.ProjectStructureViewModel.MyStructureItemViewModel.Project.Id, NFRelationColumnType.Default);
             node.AddRelationColumn(rowColumn);
 
             NFTreeNodeViewModel LastNode = this.AddChildNode(node, false, false, true, null, true, true);
@@ -4763,7 +4763,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
             node.LogicalType = 23;
             node.ExternalId1 = this.ProjectStructureViewModel.QueryController.QueryFilterItemExpression;
 
-            NFRelationColumn rowColumn = NFRelationColumn.GetInstance(this.ProjectStructureViewModel.MyStructureItemViewModel.Project.Id);
+            NFRelationColumn rowColumn = NFRelationColumn.GetInstance(this.ProjectStructureViewModel.MyStructureItemViewModel.Project.Id, NFRelationColumnType.Default);
             node.AddRelationColumn(rowColumn);
 
             NFTreeNodeViewModel LastNode = this.AddChildNode(node, false, false, true, null, true, true);
@@ -4823,7 +4823,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
             node.LogicalType = 25;
             node.ExternalId1 = this.ProjectStructureViewModel.QueryController.QuerySortItemExpression;
 
-            NFRelationColumn rowColumn = NFRelationColumn.GetInstance(this.ProjectStructureViewModel.MyStructureItemViewModel.Project.Id);
+            NFRelationColumn rowColumn = NFRelationColumn.GetInstance(this.ProjectStructureViewModel.MyStructureItemViewModel.Project.Id, NFRelationColumnType.Default);
             node.AddRelationColumn(rowColumn);
 
             NFTreeNodeViewModel LastNode = this.AddChildNode(node, false, false, true, null, true, true);

@@ -1462,7 +1462,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
 			IsExpanded = true;
 
 			// Knoten definieren
-			NFStructureNode Node = ProjectStructureViewModel.MyStructureItemViewModel.ProjectManager.AddNewStructureNodeAsync(GetNode(), "_StructureNode_QueryStructureNodes");
+			NFStructureNode Node = ProjectStructureViewModel.MyStructureItemViewModel.ProjectManager.AddNewStructureNodeAsync(GetNode(), "_StructureNode_QueryStructureNodes", false, false, false);
 			Node.Title = _ProjectStructureViewModel.ProjectController.NewNodeTitle;
 			Node.LogicalType = 19;
 
@@ -1473,7 +1473,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
 			}
 
 			// Merkmalsspalte anfügen
-			Node.AddRelationColumn(NFRelationColumn.GetInstance(ProjectStructureViewModel.MyStructureItemViewModel.Project.Id, NFRelationColumnType.Normal), -1);
+			Node.AddRelationColumn(NFRelationColumn.GetInstance(ProjectStructureViewModel.MyStructureItemViewModel.Project.Id, NFRelationColumnType.Standard), -1);
 
 			// Flags (false, false, true, null, true, true): no expand, no select, save now, no
 			// master node, adjust the sort index, treat as new so no dummy child is created.
@@ -1492,11 +1492,11 @@ namespace Elvobex.Presentation.WPF.Infrastructure
 				ProjectStructureViewModel.CommandManager.AddCreateAction(ProjectStructureViewModel.MyStructureItemViewModel, Node, GetNode());
 
 				// Den Ergebnisknoten anfügen
-				NFStructureNode InternalNode = ProjectStructureViewModel.MyStructureItemViewModel.ProjectManager.AddNewStructureNodeAsync(null, "_StructureNode_QueryResult");
+				NFStructureNode InternalNode = ProjectStructureViewModel.MyStructureItemViewModel.ProjectManager.AddNewStructureNodeAsync(null, "_StructureNode_QueryResult", false, false, false);
 				InternalNode.Title = Strings.NFTreeNodeViewModel_OnNewSubNodeQueryStructureNodes_Ergebnis__Verknüpfungen_auf_Strukturpunkte_;
 				InternalNode.LogicalType = 26;
 				// Merkmalsspalte anfügen
-				InternalNode.AddRelationColumn(NFRelationColumn.GetInstance(ProjectStructureViewModel.MyStructureItemViewModel.Project.Id, NFRelationColumnType.Normal), -1);
+				InternalNode.AddRelationColumn(NFRelationColumn.GetInstance(ProjectStructureViewModel.MyStructureItemViewModel.Project.Id, NFRelationColumnType.Standard), -1);
 
 				if (Child.AddChildNode(InternalNode, false, false, true, null, true, true) != null)
 				{
@@ -1504,10 +1504,10 @@ namespace Elvobex.Presentation.WPF.Infrastructure
 				}
 
 				// Den Filterknoten anfügen
-				InternalNode = ProjectStructureViewModel.MyStructureItemViewModel.ProjectManager.AddNewStructureNodeAsync(null, "_StructureNode_Filter");
+				InternalNode = ProjectStructureViewModel.MyStructureItemViewModel.ProjectManager.AddNewStructureNodeAsync(null, "_StructureNode_Filter", false, false, false);
 				InternalNode.Title = Strings.NFTreeNodeViewModel_OnNewSubNodeQueryStructureNodes_Filter;
 				InternalNode.LogicalType = 22;
-				InternalNode.AddRelationColumn(NFRelationColumn.GetInstance(ProjectStructureViewModel.MyStructureItemViewModel.Project.Id, NFRelationColumnType.Normal), -1);
+				InternalNode.AddRelationColumn(NFRelationColumn.GetInstance(ProjectStructureViewModel.MyStructureItemViewModel.Project.Id, NFRelationColumnType.Standard), -1);
 
 				if (Child.AddChildNode(InternalNode, false, false, true, null, true, true) != null)
 				{
@@ -1515,10 +1515,10 @@ namespace Elvobex.Presentation.WPF.Infrastructure
 				}
 
 				// Den Sortierknoten anfügen
-				InternalNode = ProjectStructureViewModel.MyStructureItemViewModel.ProjectManager.AddNewStructureNodeAsync(null, "_StructureNode_Sort");
+				InternalNode = ProjectStructureViewModel.MyStructureItemViewModel.ProjectManager.AddNewStructureNodeAsync(null, "_StructureNode_Sort", false, false, false);
 				InternalNode.Title = Strings.NFTreeNodeViewModel_OnNewSubNodeQueryStructureNodes_Sortierung;
 				InternalNode.LogicalType = 24;
-				InternalNode.AddRelationColumn(NFRelationColumn.GetInstance(ProjectStructureViewModel.MyStructureItemViewModel.Project.Id, NFRelationColumnType.Normal), -1);
+				InternalNode.AddRelationColumn(NFRelationColumn.GetInstance(ProjectStructureViewModel.MyStructureItemViewModel.Project.Id, NFRelationColumnType.Standard), -1);
 
 				if (Child.AddChildNode(InternalNode, false, false, true, null, true, true) != null)
 				{
@@ -1573,7 +1573,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
 			IsExpanded = true;
 
 			// Knoten definieren
-			NFStructureNode Node = ProjectStructureViewModel.MyStructureItemViewModel.ProjectManager.AddNewStructureNodeAsync(null, "_StructureNode_QueryListItems");
+			NFStructureNode Node = ProjectStructureViewModel.MyStructureItemViewModel.ProjectManager.AddNewStructureNodeAsync(null, "_StructureNode_QueryListItems", false, false, false);
 			Node.Title = _ProjectStructureViewModel.ProjectController.NewNodeTitle;
 			Node.LogicalType = 20;
 
@@ -1584,7 +1584,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
 			}
 
 			// Merkmalsspalte anfügen
-			Node.AddRelationColumn(NFRelationColumn.GetInstance(ProjectStructureViewModel.MyStructureItemViewModel.Project.Id, NFRelationColumnType.Normal), -1);
+			Node.AddRelationColumn(NFRelationColumn.GetInstance(ProjectStructureViewModel.MyStructureItemViewModel.Project.Id, NFRelationColumnType.Standard), -1);
 
 			NFTreeNodeViewModel Child = AddChildNode(Node, false, false, true, null, true, true);
 
@@ -1601,10 +1601,10 @@ namespace Elvobex.Presentation.WPF.Infrastructure
 				ProjectStructureViewModel.CommandManager.AddCreateAction(ProjectStructureViewModel.MyStructureItemViewModel, Node, GetNode());
 
 				// Den Filterknoten anfügen
-				NFStructureNode InternalNode = ProjectStructureViewModel.MyStructureItemViewModel.ProjectManager.AddNewStructureNodeAsync(null, "_StructureNode_Filter");
+				NFStructureNode InternalNode = ProjectStructureViewModel.MyStructureItemViewModel.ProjectManager.AddNewStructureNodeAsync(null, "_StructureNode_Filter", false, false, false);
 				InternalNode.Title = Strings.NFTreeNodeViewModel_OnNewSubNodeQueryStructureNodes_Filter;
 				InternalNode.LogicalType = 22;
-				InternalNode.AddRelationColumn(NFRelationColumn.GetInstance(ProjectStructureViewModel.MyStructureItemViewModel.Project.Id, NFRelationColumnType.Normal), -1);
+				InternalNode.AddRelationColumn(NFRelationColumn.GetInstance(ProjectStructureViewModel.MyStructureItemViewModel.Project.Id, NFRelationColumnType.Standard), -1);
 
 				if (Child.AddChildNode(InternalNode, false, false, true, null, true, true) != null)
 				{
@@ -1612,10 +1612,10 @@ namespace Elvobex.Presentation.WPF.Infrastructure
 				}
 
 				// Den Sortierknoten anfügen
-				InternalNode = ProjectStructureViewModel.MyStructureItemViewModel.ProjectManager.AddNewStructureNodeAsync(null, "_StructureNode_Sort");
+				InternalNode = ProjectStructureViewModel.MyStructureItemViewModel.ProjectManager.AddNewStructureNodeAsync(null, "_StructureNode_Sort", false, false, false);
 				InternalNode.Title = Strings.NFTreeNodeViewModel_OnNewSubNodeQueryStructureNodes_Sortierung;
 				InternalNode.LogicalType = 24;
-				InternalNode.AddRelationColumn(NFRelationColumn.GetInstance(ProjectStructureViewModel.MyStructureItemViewModel.Project.Id, NFRelationColumnType.Normal), -1);
+				InternalNode.AddRelationColumn(NFRelationColumn.GetInstance(ProjectStructureViewModel.MyStructureItemViewModel.Project.Id, NFRelationColumnType.Standard), -1);
 
 				if (Child.AddChildNode(InternalNode, false, false, true, null, true, true) != null)
 				{
@@ -1873,7 +1873,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
 				if (IsLink)
 				{
 					// Das darf nicht passieren, aber falls doch, leiten wir Operation an das Quellknoten weiter (nicht beim Drag&Drop!)
-					NFTreeNodeViewModel NodeViewModel = ProjectStructureViewModel.FindTreeNode(GetNode().Id);
+					NFTreeNodeViewModel NodeViewModel = ProjectStructureViewModel.FindTreeNode(GetNode().Id, true, false);
 					NodeViewModel.AddNodesFromClipboardAsChildren(AsSyncCopy, AsLink, AsHyperlink);
 					return;
 				}
@@ -1885,7 +1885,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
 				{
 					if (!AsSyncCopy && !AsLink)
 					{
-						ProjectStructureViewModel.MoveTreeNodes(ProjectStructureViewModel.CutCopyPasteManager.LastCopyOperationForCutProjectStructureViewModel.ClipboardCutNodes.ToList(), this); // #6415
+						ProjectStructureViewModel.MoveTreeNodes(ProjectStructureViewModel.CutCopyPasteManager.LastCopyOperationForCutProjectStructureViewModel.ClipboardCutNodes.ToList(), this, null); // #6415
 					}
 					ProjectStructureViewModel.CutCopyPasteManager.LastCopyOperationForCutProjectStructureViewModel.RemoveAllCutFlags();
 					return;
@@ -1935,11 +1935,11 @@ namespace Elvobex.Presentation.WPF.Infrastructure
 				NFCutCopyPasteOperation CutCopyPasteOperation;
 				if (AsSyncCopy)
 				{
-					CutCopyPasteOperation = NFCutCopyPasteOperation.PasteAsSyncView;
+					CutCopyPasteOperation = NFCutCopyPasteOperation.DeepSyncCopy;
 				}
 				else if (AsLink)
 				{
-					CutCopyPasteOperation = NFCutCopyPasteOperation.PasteAsLink;
+					CutCopyPasteOperation = NFCutCopyPasteOperation.Link;
 					// Prüfe auf Quelle selbst oder Vorfahren (#6290)
 					foreach (Guid SourceNodeGuid in ClipboardDataFormat.SourceNodeGuidList)
 					{
@@ -1961,11 +1961,11 @@ namespace Elvobex.Presentation.WPF.Infrastructure
 				}
 				else if (AsHyperlink)
 				{
-					CutCopyPasteOperation = NFCutCopyPasteOperation.PasteAsHyperlink;
+					CutCopyPasteOperation = NFCutCopyPasteOperation.Hyperlink;
 				}
 				else
 				{
-					CutCopyPasteOperation = NFCutCopyPasteOperation.PasteAsNewNode;
+					CutCopyPasteOperation = NFCutCopyPasteOperation.DeepCopy;
 				}
 
 				// The node is expanded before inserting, so stored children are loaded and the
@@ -2024,7 +2024,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
 								// For sync copies, every tree view of the source node is refreshed
 								// so it shows its new sync state, and both source and copy are
 								// recorded under the same sync group.
-								NFTreeNodeViewModel SyncSourceNodeViewModel = ProjectStructureViewModel.FindTreeNode(SourceNodeGuid);
+								NFTreeNodeViewModel SyncSourceNodeViewModel = ProjectStructureViewModel.FindTreeNode(SourceNodeGuid, true, false);
 								ProjectStructureViewModel.FindTreeNodes(new List<NFNode> { SyncSourceNodeViewModel.GetNode() })
 								                         .ToList()
 								                         .ForEach(n => n.Refresh());
@@ -2107,11 +2107,11 @@ namespace Elvobex.Presentation.WPF.Infrastructure
 				NFCutCopyPasteOperation CutCopyPasteOperation;
 				if (AsSyncCopy)
 				{
-					CutCopyPasteOperation = NFCutCopyPasteOperation.PasteAsSyncView;
+					CutCopyPasteOperation = NFCutCopyPasteOperation.DeepSyncCopy;
 				}
 				else if (AsLink)
 				{
-					CutCopyPasteOperation = NFCutCopyPasteOperation.PasteAsLink;
+					CutCopyPasteOperation = NFCutCopyPasteOperation.Link;
 					// Prüfe auf Parent (kann nicht auf Quelle selbst oder Vorfahren sein)
 					foreach (NFTreeNodeViewModel Ancestor in GetAncestors(this))
 					{
@@ -2126,11 +2126,11 @@ namespace Elvobex.Presentation.WPF.Infrastructure
 				}
 				else if (AsHyperlink)
 				{
-					CutCopyPasteOperation = NFCutCopyPasteOperation.PasteAsHyperlink;
+					CutCopyPasteOperation = NFCutCopyPasteOperation.Hyperlink;
 				}
 				else
 				{
-					CutCopyPasteOperation = NFCutCopyPasteOperation.PasteAsNewNode;
+					CutCopyPasteOperation = NFCutCopyPasteOperation.DeepCopy;
 				}
 
 				// Einfügen
@@ -2217,7 +2217,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
 							ProjectStructureViewModel.CommandManager.AddCreateAction(ProjectStructureViewModel.MyStructureItemViewModel, LastInsertedStructureNodeTree.GetNode(), Parent.GetNode());
 							if (AsSyncCopy)
 							{
-								NFTreeNodeViewModel SyncSourceNodeViewModel = ProjectStructureViewModel.FindTreeNode(SourceNodeGuid);
+								NFTreeNodeViewModel SyncSourceNodeViewModel = ProjectStructureViewModel.FindTreeNode(SourceNodeGuid, true, false);
 								if (SyncSourceNodeViewModel != null)
 								{
 									SyncSourceNodeViewModel.Refresh();
@@ -2246,7 +2246,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
 				// #4359
 				if (Parent.IsLink)
 				{
-					NFTreeNodeViewModel LinkedToTreeViewModel = ProjectStructureViewModel.FindTreeNode(Parent.GetNode().Id);
+					NFTreeNodeViewModel LinkedToTreeViewModel = ProjectStructureViewModel.FindTreeNode(Parent.GetNode().Id, true, false);
 					LinkedToTreeViewModel.Reload(false, false, true);
 				}
 
@@ -2290,19 +2290,19 @@ namespace Elvobex.Presentation.WPF.Infrastructure
 				NFCutCopyPasteOperation CutCopyPasteOperation;
 				if (AsSyncCopy)
 				{
-					CutCopyPasteOperation = NFCutCopyPasteOperation.PasteAsSyncView;
+					CutCopyPasteOperation = NFCutCopyPasteOperation.DeepSyncCopy;
 				}
 				else if (AsLink)
 				{
-					CutCopyPasteOperation = NFCutCopyPasteOperation.PasteAsLink;
+					CutCopyPasteOperation = NFCutCopyPasteOperation.Link;
 				}
 				else if (AsHyperlink)
 				{
-					CutCopyPasteOperation = NFCutCopyPasteOperation.PasteAsHyperlink;
+					CutCopyPasteOperation = NFCutCopyPasteOperation.Hyperlink;
 				}
 				else
 				{
-					CutCopyPasteOperation = NFCutCopyPasteOperation.PasteAsNewNode;
+					CutCopyPasteOperation = NFCutCopyPasteOperation.DeepCopy;
 				}
 
 
@@ -2322,7 +2322,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
 					// Wenn der Knoten ein Projekt ist...
 					if (((NFProject)GetNode()).RelationColumns.Count == 0)
 					{
-						NFRelationColumn CreatedRelationColumn = NFRelationColumn.GetInstance(ProjectStructureViewModel.MyStructureItemViewModel.Project.Id, NFRelationColumnType.Normal);
+						NFRelationColumn CreatedRelationColumn = NFRelationColumn.GetInstance(ProjectStructureViewModel.MyStructureItemViewModel.Project.Id, NFRelationColumnType.Standard);
 						CreatedRelationColumn.Title = "Standard";
 						((NFProject)GetNode()).AddRelationColumn(CreatedRelationColumn, -1);
 						ProjectStructureViewModel.MyStructureItemViewModel.ProjectManager.SaveProject();
@@ -2334,7 +2334,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
 					// Wenn der Knoten ein Strukturpunkt ist...
 					if (((NFStructureNode)GetNode()).RelationColumns.Count == 0)
 					{
-						NFRelationColumn CreatedRelationColumn = NFRelationColumn.GetInstance(ProjectStructureViewModel.MyStructureItemViewModel.Project.Id, NFRelationColumnType.Normal);
+						NFRelationColumn CreatedRelationColumn = NFRelationColumn.GetInstance(ProjectStructureViewModel.MyStructureItemViewModel.Project.Id, NFRelationColumnType.Standard);
 						CreatedRelationColumn.Title = "Standard";
 						((NFStructureNode)GetNode()).AddRelationColumn(CreatedRelationColumn, -1);
 						ProjectStructureViewModel.RepositoryService.SaveStructureNode(ProjectStructureViewModel.MyStructureItemViewModel.Engine.EndpointNamePostfix, ProjectStructureViewModel.MyStructureItemViewModel.Repository.Id, (NFStructureNode)GetNode(), true);

@@ -99,7 +99,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
 
             // This structure check runs on every call, whatever flags are set; the options are
             // passed on for it to evaluate.
-            List<string> dbResult = projectDto.CheckStructureConsistency(options);
+            List<string> dbResult = projectDto.CheckStructureConsistency((ProjectStructureChecks)options);
             dbInconsistencyFound = dbResult.Count > 0;
             if (dbInconsistencyFound)
             {
@@ -153,7 +153,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
             string endpointNamePostfix = vm.Engine.EndpointNamePostfix;
             // The project is loaded for the currently active structure item, which need not be the
             // one given to the constructor.
-            return _projectManager.ProjectTreeDataStoreServiceAggregate.ProjectModelDataStoreService.GetProject(endpointNamePostfix, vm.Repository.Id, vm.Project.Id);
+            return _projectManager.ProjectTreeDataStoreServiceAggregate.ProjectModelDataStoreService.GetProject(endpointNamePostfix, vm.Repository.Id, vm.Project.Id, new Elvobex.Client.Core.Configurations.LoadConfiguration { WithStructureNodes = true, WithDepth = -1 });
         }
 
         private List<string> CheckProjectManagerAgainstDbConsistency(NFProject projectDto)

@@ -103,6 +103,10 @@ namespace Elvobex.Common
         /// Default.
         /// </summary>
         Default = 3,
+
+        ProjectNode = 10,
+
+        UpdateDialogTreeViewContextLinkDescription = 11,
     }
 
     /// <summary>
@@ -286,6 +290,8 @@ namespace Elvobex.Common
         /// Flat XML, which can only be imported into an open project.
         /// </summary>
         FlatXml = 40,
+
+        StrukFile = 64,
     }
 
     /// <summary>
@@ -379,6 +385,8 @@ namespace Elvobex.Common
         /// Export to the opened project.
         /// </summary>
         Project = 5,
+
+        DocumentAndItemData = 10,
     }
 
     /// <summary>

@@ -1074,7 +1074,11 @@ namespace Elvobex.Common
         /// <summary>
         /// Undo/Redo Data: OldId, NewId, Name
         /// </summary>
-        SelectedProjectChanged = 32
+        SelectedProjectChanged = 32,
+
+        DoNothing = 40,
+
+        NFNavigationAction_ReportHistory = 41
     }
 }
 
@@ -2020,7 +2024,15 @@ namespace Elvobex.Common
         /// <summary>
         /// License record
         /// </summary>
-        LicenseRecord = 300
+        LicenseRecord = 300,
+
+        NFUser = 50,
+
+        ProjectRelationsBook = 51,
+
+        ProjectRelations = 52,
+
+        NFStructureNodeLink = 53
     }
 }
 
