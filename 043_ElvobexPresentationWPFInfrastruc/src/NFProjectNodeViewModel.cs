@@ -1005,7 +1005,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
             // created is selected afterwards.
             for (var i = 0; i < ProjectStructureViewModel.ProjectController.NewNodeCount; i++)
             {
-                var newModel = ProjectStructureViewModel.MyStructureItemViewModel.ProjectManager.AddNewStructureNodeAsync(GetNode(), ProjectStructureViewModel.ProjectController.NewNodeCategory, false, false, false);
+                var newModel = ProjectStructureViewModel.MyStructureItemViewModel.ProjectManager.AddNewStructureNodeAsync(GetNode(), ProjectStructureViewModel.ProjectController.NewNodeCategory);
 
                 newModel.Title = ProjectStructureViewModel.ProjectController.NewNodeTitle;
 
@@ -1539,7 +1539,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
             IsExpanded = true;
             // A null parent makes the new node a root node of this project; the category and
             // LogicalType 10 mark it as a collection folder.
-            var newModel = ProjectStructureViewModel.MyStructureItemViewModel.ProjectManager.AddNewStructureNodeAsync(null, "_StructureNode_CollectionFolder", false, false, false);
+            var newModel = ProjectStructureViewModel.MyStructureItemViewModel.ProjectManager.AddNewStructureNodeAsync(null, "_StructureNode_CollectionFolder");
             newModel.Title = ProjectStructureViewModel.ProjectController.NewNodeTitle;
             newModel.LogicalType = 10;
 
@@ -1587,7 +1587,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
             Mouse.OverrideCursor = Cursors.Wait;
 
             IsExpanded = true;
-            var newModel = ProjectStructureViewModel.MyStructureItemViewModel.ProjectManager.AddNewStructureNodeAsync(null, "_StructureNode_EFile", false, false, false);
+            var newModel = ProjectStructureViewModel.MyStructureItemViewModel.ProjectManager.AddNewStructureNodeAsync(null, "_StructureNode_EFile");
             newModel.Title = ProjectStructureViewModel.ProjectController.NewNodeTitle;
             newModel.LogicalType = 11;
 
@@ -1639,7 +1639,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
             Mouse.OverrideCursor = Cursors.Wait;
 
             IsExpanded = true;
-            var newModel = ProjectStructureViewModel.MyStructureItemViewModel.ProjectManager.AddNewStructureNodeAsync(null, "_StructureNode_Documents", false, false, false);
+            var newModel = ProjectStructureViewModel.MyStructureItemViewModel.ProjectManager.AddNewStructureNodeAsync(null, "_StructureNode_Documents");
             newModel.Title = ProjectStructureViewModel.ProjectController.NewNodeTitle;
             newModel.LogicalType = 12;
 
@@ -1683,7 +1683,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
             Mouse.OverrideCursor = Cursors.Wait;
 
             IsExpanded = true;
-            var newModel = ProjectStructureViewModel.MyStructureItemViewModel.ProjectManager.AddNewStructureNodeAsync(null, "_StructureNode_PropertyClass", false, false, false);
+            var newModel = ProjectStructureViewModel.MyStructureItemViewModel.ProjectManager.AddNewStructureNodeAsync(null, "_StructureNode_PropertyClass");
             newModel.Title = ProjectStructureViewModel.ProjectController.NewNodeTitle;
             newModel.LogicalType = 14;
 
@@ -1730,7 +1730,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
             var angesprochenerSammelknoten = "_StructureNode_TemplateSet";
 
             IsExpanded = true;
-            var newModel = ProjectStructureViewModel.MyStructureItemViewModel.ProjectManager.AddNewStructureNodeAsync(null, angesprochenerSammelknoten, false, false, false);
+            var newModel = ProjectStructureViewModel.MyStructureItemViewModel.ProjectManager.AddNewStructureNodeAsync(null, angesprochenerSammelknoten);
             newModel.Title = ProjectStructureViewModel.ProjectController.NewNodeTitle;
             newModel.LogicalType = 51;
 
@@ -1754,7 +1754,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
                 // The cover sheet child (LogicalType 53) and the document template child
                 // (LogicalType 52) each carry an annotation of LogicalType 1 and are added under
                 // the new set, not under the project.
-                var deckblattKnoten = ProjectStructureViewModel.MyStructureItemViewModel.ProjectManager.AddNewStructureNodeAsync(null, "_StructureNode_TemplateFirstSheet", false, false, false);
+                var deckblattKnoten = ProjectStructureViewModel.MyStructureItemViewModel.ProjectManager.AddNewStructureNodeAsync(null, "_StructureNode_TemplateFirstSheet");
                 deckblattKnoten.Title = "Deckblatt";
                 deckblattKnoten.LogicalType = 53;
                 deckblattKnoten.AddRelationColumn(NFRelationColumn.GetInstance(ProjectStructureViewModel.MyStructureItemViewModel.Project.Id, NFRelationColumnType.Default));
@@ -1771,7 +1771,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
                     ProjectStructureViewModel.CommandManager.AddCreateAction(ProjectStructureViewModel.MyStructureItemViewModel, deckblattKnoten, newModel);
                 }
 
-                var dokumentKnoten = ProjectStructureViewModel.MyStructureItemViewModel.ProjectManager.AddNewStructureNodeAsync(null, "_StructureNode_TemplateDocument", false, false, false);
+                var dokumentKnoten = ProjectStructureViewModel.MyStructureItemViewModel.ProjectManager.AddNewStructureNodeAsync(null, "_StructureNode_TemplateDocument");
                 dokumentKnoten.Title = "Dokumentvorlage";
                 dokumentKnoten.LogicalType = 52;
                 dokumentKnoten.AddRelationColumn(NFRelationColumn.GetInstance(ProjectStructureViewModel.MyStructureItemViewModel.Project.Id, NFRelationColumnType.Default));
@@ -1829,7 +1829,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
             var angesprochenerSammelknoten = "_StructureNode_TemplateTextEditor";
 
             IsExpanded = true;
-            var newModel = ProjectStructureViewModel.MyStructureItemViewModel.ProjectManager.AddNewStructureNodeAsync(null, angesprochenerSammelknoten, false, false, false);
+            var newModel = ProjectStructureViewModel.MyStructureItemViewModel.ProjectManager.AddNewStructureNodeAsync(null, angesprochenerSammelknoten);
             newModel.Title = ProjectStructureViewModel.ProjectController.NewNodeTitle;
             newModel.LogicalType = 50;
 

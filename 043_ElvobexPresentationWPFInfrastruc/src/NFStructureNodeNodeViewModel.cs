@@ -3785,7 +3785,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
                 oldSortIndex = this.LinkNode.SortIndex;
             }
 
-            this.MyStructureItemViewModel.ProjectManager.MoveNode(node.Id, Elvobex.Client.Core.Constants.NodeMoveDirection.Down);
+            this.MyStructureItemViewModel.ProjectManager.MoveNode(node.Id, NodeMoveDirection.Down);
 
             // The view is moved by the old sort index, which assumes sort indexes are 1-based and
             // match the view order.

@@ -1462,7 +1462,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
 			IsExpanded = true;
 
 			// Knoten definieren
-			NFStructureNode Node = ProjectStructureViewModel.MyStructureItemViewModel.ProjectManager.AddNewStructureNodeAsync(GetNode(), "_StructureNode_QueryStructureNodes", false, false, false);
+			NFStructureNode Node = ProjectStructureViewModel.MyStructureItemViewModel.ProjectManager.AddNewStructureNodeAsync(GetNode(), "_StructureNode_QueryStructureNodes");
 			Node.Title = _ProjectStructureViewModel.ProjectController.NewNodeTitle;
 			Node.LogicalType = 19;
 
@@ -1492,7 +1492,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
 				ProjectStructureViewModel.CommandManager.AddCreateAction(ProjectStructureViewModel.MyStructureItemViewModel, Node, GetNode());
 
 				// Den Ergebnisknoten anfügen
-				NFStructureNode InternalNode = ProjectStructureViewModel.MyStructureItemViewModel.ProjectManager.AddNewStructureNodeAsync(null, "_StructureNode_QueryResult", false, false, false);
+				NFStructureNode InternalNode = ProjectStructureViewModel.MyStructureItemViewModel.ProjectManager.AddNewStructureNodeAsync(null, "_StructureNode_QueryResult");
 				InternalNode.Title = Strings.NFTreeNodeViewModel_OnNewSubNodeQueryStructureNodes_Ergebnis__Verknüpfungen_auf_Strukturpunkte_;
 				InternalNode.LogicalType = 26;
 				// Merkmalsspalte anfügen
@@ -1504,7 +1504,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
 				}
 
 				// Den Filterknoten anfügen
-				InternalNode = ProjectStructureViewModel.MyStructureItemViewModel.ProjectManager.AddNewStructureNodeAsync(null, "_StructureNode_Filter", false, false, false);
+				InternalNode = ProjectStructureViewModel.MyStructureItemViewModel.ProjectManager.AddNewStructureNodeAsync(null, "_StructureNode_Filter");
 				InternalNode.Title = Strings.NFTreeNodeViewModel_OnNewSubNodeQueryStructureNodes_Filter;
 				InternalNode.LogicalType = 22;
 				InternalNode.AddRelationColumn(NFRelationColumn.GetInstance(ProjectStructureViewModel.MyStructureItemViewModel.Project.Id, NFRelationColumnType.Standard), -1);
@@ -1515,7 +1515,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
 				}
 
 				// Den Sortierknoten anfügen
-				InternalNode = ProjectStructureViewModel.MyStructureItemViewModel.ProjectManager.AddNewStructureNodeAsync(null, "_StructureNode_Sort", false, false, false);
+				InternalNode = ProjectStructureViewModel.MyStructureItemViewModel.ProjectManager.AddNewStructureNodeAsync(null, "_StructureNode_Sort");
 				InternalNode.Title = Strings.NFTreeNodeViewModel_OnNewSubNodeQueryStructureNodes_Sortierung;
 				InternalNode.LogicalType = 24;
 				InternalNode.AddRelationColumn(NFRelationColumn.GetInstance(ProjectStructureViewModel.MyStructureItemViewModel.Project.Id, NFRelationColumnType.Standard), -1);
@@ -1573,7 +1573,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
 			IsExpanded = true;
 
 			// Knoten definieren
-			NFStructureNode Node = ProjectStructureViewModel.MyStructureItemViewModel.ProjectManager.AddNewStructureNodeAsync(null, "_StructureNode_QueryListItems", false, false, false);
+			NFStructureNode Node = ProjectStructureViewModel.MyStructureItemViewModel.ProjectManager.AddNewStructureNodeAsync(null, "_StructureNode_QueryListItems");
 			Node.Title = _ProjectStructureViewModel.ProjectController.NewNodeTitle;
 			Node.LogicalType = 20;
 
@@ -1601,7 +1601,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
 				ProjectStructureViewModel.CommandManager.AddCreateAction(ProjectStructureViewModel.MyStructureItemViewModel, Node, GetNode());
 
 				// Den Filterknoten anfügen
-				NFStructureNode InternalNode = ProjectStructureViewModel.MyStructureItemViewModel.ProjectManager.AddNewStructureNodeAsync(null, "_StructureNode_Filter", false, false, false);
+				NFStructureNode InternalNode = ProjectStructureViewModel.MyStructureItemViewModel.ProjectManager.AddNewStructureNodeAsync(null, "_StructureNode_Filter");
 				InternalNode.Title = Strings.NFTreeNodeViewModel_OnNewSubNodeQueryStructureNodes_Filter;
 				InternalNode.LogicalType = 22;
 				InternalNode.AddRelationColumn(NFRelationColumn.GetInstance(ProjectStructureViewModel.MyStructureItemViewModel.Project.Id, NFRelationColumnType.Standard), -1);
@@ -1612,7 +1612,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
 				}
 
 				// Den Sortierknoten anfügen
-				InternalNode = ProjectStructureViewModel.MyStructureItemViewModel.ProjectManager.AddNewStructureNodeAsync(null, "_StructureNode_Sort", false, false, false);
+				InternalNode = ProjectStructureViewModel.MyStructureItemViewModel.ProjectManager.AddNewStructureNodeAsync(null, "_StructureNode_Sort");
 				InternalNode.Title = Strings.NFTreeNodeViewModel_OnNewSubNodeQueryStructureNodes_Sortierung;
 				InternalNode.LogicalType = 24;
 				InternalNode.AddRelationColumn(NFRelationColumn.GetInstance(ProjectStructureViewModel.MyStructureItemViewModel.Project.Id, NFRelationColumnType.Standard), -1);

@@ -153,7 +153,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
             string endpointNamePostfix = vm.Engine.EndpointNamePostfix;
             // The project is loaded for the currently active structure item, which need not be the
             // one given to the constructor.
-            return _projectManager.ProjectTreeDataStoreServiceAggregate.ProjectModelDataStoreService.GetProject(endpointNamePostfix, vm.Repository.Id, vm.Project.Id, new Elvobex.Client.Core.Configurations.LoadConfiguration { WithStructureNodes = true, WithDepth = -1 });
+            return _projectManager.ProjectTreeDataStoreServiceAggregate.ProjectModelDataStoreService.GetProject(endpointNamePostfix, vm.Repository.Id, vm.Project.Id);
         }
 
         private List<string> CheckProjectManagerAgainstDbConsistency(NFProject projectDto)
