@@ -77,12 +77,14 @@ namespace Elvobex.DataAccessLayer
 
         public NFMigrationResult GetObjectCountFromOldNfProject(NFImportDefinition ImportDefinition)
         {
-            return default(NFMigrationResult);
+            MigrationManager.Initialize(ImportDefinition.RepositoryGuid, ImportDefinition.FileStoreFilesystem, ImportDefinition.FilesBasePath);
+            return MigrationManager.GetObjectCountFromOldNfProject(ImportDefinition);
         }
 
         public NFMigrationResult MigrateProjectFromPreVersion6(NFImportDefinition ImportDefinition)
         {
-            return default(NFMigrationResult);
+            MigrationManager.Initialize(ImportDefinition.RepositoryGuid, ImportDefinition.FileStoreFilesystem, ImportDefinition.FilesBasePath);
+            return MigrationManager.MigrateFromPreVersion6(ImportDefinition);
         }
 
         /// <summary>
@@ -90,16 +92,22 @@ namespace Elvobex.DataAccessLayer
         /// </summary>
         public NFExportResult Export(NFExportDefinition ExportDefinition, string FilesBasePath = "")
         {
-            return default(NFExportResult);
+            ExportManager.Initialize(ExportDefinition, ExportDefinition.FileStoreFilesystem, FilesBasePath);
+            return ExportManager.Export(ExportDefinition);
         }
 
         public NFImportResult Import(NFImportDefinition ImportDefinition, string FilesBasePath = "")
         {
-            return default(NFImportResult);
+            ImportManager.Initialize(ImportDefinition.RepositoryGuid, ImportDefinition.FileStoreFilesystem, FilesBasePath, ImportDefinition.Secret);
+            return ImportManager.Import(ImportDefinition);
         }
 
         public void CancelExportImport()
         {
+            if (ExportManager != null)
+                ExportManager.Cancel();
+            if (ImportManager != null)
+                ImportManager.Cancel();
         }
 
         public override string ToString()

@@ -75,9 +75,11 @@ namespace Elvobex.DataAccessLayer
         [MethodImpl(MethodImplOptions.NoInlining)]
         public IEnumerable<NFProject> GetProjects()
         {
-            // This returns null rather than an empty sequence, so a caller's foreach without a
-            // null check would throw NullReferenceException.
-            return(null);
+            var projects = new List<NFProject>();
+            using (System.Data.Common.DbConnection connection = OpenConnection())
+                foreach (object[] row in Query(connection, "SELECT Id FROM NFProject ORDER BY SortIndex"))
+                    projects.Add(GetProject(Id(row[0]).Value));
+            return(projects);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -748,32 +750,59 @@ namespace Elvobex.DataAccessLayer
         [MethodImpl(MethodImplOptions.NoInlining)]
         public NFSaveResult SaveFulltextIndexInfos(IEnumerable<NFFulltextIndexInfo> FulltextIndexInfos)
         {
-            // No index infos are stored, and the null result carries no per-item status.
-            return(default(NFSaveResult));
+            using (System.Data.Common.DbConnection connection = OpenConnection())
+            using (System.Data.Common.DbTransaction transaction = connection.BeginTransaction())
+            {
+                foreach (NFFulltextIndexInfo info in FulltextIndexInfos)
+                {
+                    Execute(connection, transaction, "DELETE FROM NFFulltextIndexInfo WHERE Id=@p0", info.Id);
+                    if (info.State != NFEntityState.Deleted)
+                        Execute(connection, transaction, "INSERT INTO NFFulltextIndexInfo (Id, ProjectId, FulltextIndexIdFirst, FulltextIndexIdLast) VALUES (@p0, @p1, @p2, @p3)",
+                            info.Id, info.ProjectId == Guid.Empty ? null : (object)info.ProjectId, info.FulltextIndexIdFirst, info.FulltextIndexIdLast);
+                    info.State = NFEntityState.Unchanged;
+                }
+                transaction.Commit();
+            }
+            return(NFSaveResult.Ok);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public bool DeleteFulltextIndexInfos(IList<Guid> DomainObjectIGuidList)
         {
-            // True is returned for any id list, including an empty or null one.
+            using (System.Data.Common.DbConnection connection = OpenConnection())
+                foreach (Guid id in DomainObjectIGuidList)
+                    Execute(connection, null, "DELETE FROM NFFulltextIndexInfo WHERE Id=@p0", id);
             return(true);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public IEnumerable<NFFulltextIndexInfo> GetFulltextIndexInfos(IList<Guid> DomainObjectIGuidList)
         {
-            return(null);
+            var infos = new List<NFFulltextIndexInfo>();
+            using (System.Data.Common.DbConnection connection = OpenConnection())
+                foreach (Guid id in DomainObjectIGuidList)
+                    foreach (object[] row in Query(connection, "SELECT Id, ProjectId, FulltextIndexIdFirst, FulltextIndexIdLast FROM NFFulltextIndexInfo WHERE Id=@p0", id))
+                        infos.Add(ReadFulltextIndexInfo(row));
+            return(infos);
         }
     
 
         public IEnumerable<int> GetDocIdsForProject(Guid ProjectGuid, bool WithProjectIndependentFiles = true)
         {
-            return(null);
+            var docIds = new List<int>();
+            foreach (NFFulltextIndexInfo info in GetFulltextIndexInfosForProject(ProjectGuid, WithProjectIndependentFiles))
+                for (int docId = info.FulltextIndexIdFirst; docId <= info.FulltextIndexIdLast; docId++)
+                    docIds.Add(docId);
+            return(docIds);
         }
 
         public IEnumerable<NFFulltextIndexInfo> GetFulltextIndexInfosForProject(Guid ProjectGuid, bool WithProjectIndependentFiles = true)
         {
-            return(null);
+            var infos = new List<NFFulltextIndexInfo>();
+            using (System.Data.Common.DbConnection connection = OpenConnection())
+                foreach (object[] row in Query(connection, "SELECT Id, ProjectId, FulltextIndexIdFirst, FulltextIndexIdLast FROM NFFulltextIndexInfo WHERE ProjectId=@p0" + (WithProjectIndependentFiles ? " OR ProjectId IS NULL" : ""), ProjectGuid))
+                    infos.Add(ReadFulltextIndexInfo(row));
+            return(infos);
         }
     }
 }

@@ -17,7 +17,23 @@ namespace Elvobex.DataAccessLayer
             "CREATE TABLE IF NOT EXISTS NFProject (Id CHAR(36) NOT NULL PRIMARY KEY, Title VARCHAR(400), Remarks TEXT, SortIndex INT)",
             "CREATE TABLE IF NOT EXISTS NFStructureNode (Id CHAR(36) NOT NULL PRIMARY KEY, ProjectId CHAR(36) NOT NULL, ParentId CHAR(36), Title VARCHAR(400), Remarks TEXT, SortIndex INT)",
             "CREATE TABLE IF NOT EXISTS NFDocument (Id CHAR(36) NOT NULL PRIMARY KEY, ProjectId CHAR(36), Title VARCHAR(400), Remarks TEXT)",
-            "CREATE TABLE IF NOT EXISTS NFFile (Id CHAR(36) NOT NULL PRIMARY KEY, DocumentId CHAR(36), Name VARCHAR(400), Extension VARCHAR(40), Size BIGINT, Hash VARCHAR(100), MimeType VARCHAR(100))"
+            "CREATE TABLE IF NOT EXISTS NFFile (Id CHAR(36) NOT NULL PRIMARY KEY, DocumentId CHAR(36), Name VARCHAR(400), Extension VARCHAR(40), Size BIGINT, Hash VARCHAR(100), MimeType VARCHAR(100))",
+            "CREATE TABLE IF NOT EXISTS NFFileContent (Id CHAR(36) NOT NULL PRIMARY KEY, Content LONGBLOB)",
+            "CREATE TABLE IF NOT EXISTS NFFulltextIndexInfo (Id CHAR(36) NOT NULL PRIMARY KEY, ProjectId CHAR(36), FulltextIndexIdFirst INT, FulltextIndexIdLast INT)"
+        };
+
+        /// <summary>
+        /// The rows of one project in each table, in the order they can be written back: the
+        /// project archive that the export and import hand on to.
+        /// </summary>
+        private static readonly string[,] projectTables =
+        {
+            { "NFProject", "Id=@p0" },
+            { "NFStructureNode", "ProjectId=@p0" },
+            { "NFDocument", "ProjectId=@p0" },
+            { "NFFile", "DocumentId IN (SELECT Id FROM NFDocument WHERE ProjectId=@p0)" },
+            { "NFFileContent", "Id IN (SELECT f.Id FROM NFFile f JOIN NFDocument d ON f.DocumentId=d.Id WHERE d.ProjectId=@p0)" },
+            { "NFFulltextIndexInfo", "ProjectId=@p0" }
         };
 
         private DbConnection OpenConnection()
@@ -62,6 +78,100 @@ namespace Elvobex.DataAccessLayer
             return rows;
         }
 
+        internal Dictionary<string, List<Dictionary<string, object>>> ReadProjectTables(Guid projectGuid)
+        {
+            var tables = new Dictionary<string, List<Dictionary<string, object>>>();
+            using (DbConnection connection = OpenConnection())
+                for (int t = 0; t < projectTables.GetLength(0); t++)
+                    using (DbCommand command = CreateCommand(connection, null, "SELECT * FROM " + projectTables[t, 0] + " WHERE " + projectTables[t, 1], new object[] { projectGuid }))
+                    using (DbDataReader reader = command.ExecuteReader())
+                    {
+                        var rows = tables[projectTables[t, 0]] = new List<Dictionary<string, object>>();
+                        while (reader.Read())
+                        {
+                            var row = new Dictionary<string, object>();
+                            for (int i = 0; i < reader.FieldCount; i++)
+                                row[reader.GetName(i)] = reader.IsDBNull(i) ? null : reader.GetValue(i);
+                            rows.Add(row);
+                        }
+                    }
+            return tables;
+        }
+
+        /// <summary>
+        /// Writes a project's rows in one transaction: a row whose key is taken fails them all.
+        /// </summary>
+        internal void WriteProjectTables(IDictionary<string, List<Dictionary<string, object>>> tables)
+        {
+            using (DbConnection connection = OpenConnection())
+            using (DbTransaction transaction = connection.BeginTransaction())
+            {
+                for (int t = 0; t < projectTables.GetLength(0); t++)
+                {
+                    List<Dictionary<string, object>> rows;
+                    if (!tables.TryGetValue(projectTables[t, 0], out rows))
+                        continue;
+                    foreach (Dictionary<string, object> row in rows)
+                    {
+                        var names = new List<string>(row.Keys);
+                        var marks = new List<string>();
+                        for (int i = 0; i < names.Count; i++)
+                        {
+                            if (!Regex.IsMatch(names[i], "^[A-Za-z]+$"))
+                                throw new NFException("Invalid column name: " + names[i]);
+                            marks.Add("@p" + i);
+                        }
+                        Execute(connection, transaction, "INSERT INTO " + projectTables[t, 0] + " (" + string.Join(",", names) + ") VALUES (" + string.Join(",", marks) + ")", new List<object>(row.Values).ToArray());
+                    }
+                }
+                transaction.Commit();
+            }
+        }
+
+        internal void WriteFileContent(Guid fileGuid, byte[] content)
+        {
+            using (DbConnection connection = OpenConnection())
+            using (DbTransaction transaction = connection.BeginTransaction())
+            {
+                Execute(connection, transaction, "DELETE FROM NFFileContent WHERE Id=@p0", fileGuid);
+                Execute(connection, transaction, "INSERT INTO NFFileContent (Id, Content) VALUES (@p0, @p1)", fileGuid, content);
+                transaction.Commit();
+            }
+        }
+
+        internal byte[] ReadFileContent(Guid fileGuid)
+        {
+            using (DbConnection connection = OpenConnection())
+            {
+                var rows = Query(connection, "SELECT Content FROM NFFileContent WHERE Id=@p0", fileGuid);
+                return rows.Count == 0 || rows[0][0] == DBNull.Value ? null : (byte[])rows[0][0];
+            }
+        }
+
+        internal bool DeleteFileContent(Guid fileGuid)
+        {
+            using (DbConnection connection = OpenConnection())
+                return Execute(connection, null, "DELETE FROM NFFileContent WHERE Id=@p0", fileGuid) > 0;
+        }
+
+        internal int MaxFulltextDocId()
+        {
+            using (DbConnection connection = OpenConnection())
+            {
+                object max = Query(connection, "SELECT MAX(FulltextIndexIdLast) FROM NFFulltextIndexInfo")[0][0];
+                return max == DBNull.Value ? 0 : Convert.ToInt32(max);
+            }
+        }
+
+        private static NFFulltextIndexInfo ReadFulltextIndexInfo(object[] row)
+        {
+            NFFulltextIndexInfo info = NFFulltextIndexInfo.GetInstance(new NFDomainObject { Id = Id(row[0]).Value, MyProjectId = Id(row[1]) ?? Guid.Empty });
+            info.FulltextIndexIdFirst = Convert.ToInt32(row[2]);
+            info.FulltextIndexIdLast = Convert.ToInt32(row[3]);
+            info.State = NFEntityState.Unchanged;
+            return info;
+        }
+
         private static string Text(object value) { return value == DBNull.Value ? null : Convert.ToString(value); }
 
         private static Guid? Id(object value) { return value == DBNull.Value || value == null ? (Guid?)null : new Guid(Convert.ToString(value)); }
@@ -82,6 +192,22 @@ namespace Elvobex.DataAccessLayer
                 server.Open();
                 Execute(server, null, "CREATE DATABASE IF NOT EXISTS `" + database + "`");
             }
+        }
+
+        /// <summary>
+        /// Removes the repository's database: the MySQL database or the SQLite file.
+        /// </summary>
+        internal void DropDatabase()
+        {
+            if (repository.SqLite)
+            {
+                var builder = new DbConnectionStringBuilder { ConnectionString = repository.ConnectionStringRepository };
+                ZlpIOHelper.DeleteFile(Convert.ToString(builder["Data Source"]));
+                return;
+            }
+            string database = new MySqlConnectionStringBuilder(repository.ConnectionStringRepository).Database;
+            using (DbConnection connection = OpenConnection())
+                Execute(connection, null, "DROP DATABASE `" + database + "`");
         }
 
         /// <summary>

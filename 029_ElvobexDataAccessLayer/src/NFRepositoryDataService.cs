@@ -120,38 +120,38 @@ namespace Elvobex.DataAccessLayer
     [Import]
     public INFFulltextSearchDataService FulltextSearchDataService
     {
-      [MethodImpl(MethodImplOptions.NoInlining)] get { return null; }
+      [MethodImpl(MethodImplOptions.NoInlining)] get { return fulltextSearchDataService; }
       // The setter is private because only MEF is meant to assign this import; MEF can still set a
       // private setter.
-      [MethodImpl(MethodImplOptions.NoInlining)] private set { }
+      [MethodImpl(MethodImplOptions.NoInlining)] private set { fulltextSearchDataService = value; }
     }
 
     [Import]
     public ExceptionManager ExceptionManager
     {
-      [MethodImpl(MethodImplOptions.NoInlining)] get { return null; }
-      [MethodImpl(MethodImplOptions.NoInlining)] set { }
+      [MethodImpl(MethodImplOptions.NoInlining)] get { return exceptionManager; }
+      [MethodImpl(MethodImplOptions.NoInlining)] set { exceptionManager = value; }
     }
 
     [Import]
     public TraceManager TraceManager
     {
-      [MethodImpl(MethodImplOptions.NoInlining)] get { return null; }
-      [MethodImpl(MethodImplOptions.NoInlining)] set { }
+      [MethodImpl(MethodImplOptions.NoInlining)] get { return traceManager; }
+      [MethodImpl(MethodImplOptions.NoInlining)] set { traceManager = value; }
     }
 
     [Import]
     public LogWriter LogWriter
     {
-      [MethodImpl(MethodImplOptions.NoInlining)] get { return null; }
-      [MethodImpl(MethodImplOptions.NoInlining)] set { }
+      [MethodImpl(MethodImplOptions.NoInlining)] get { return logWriter; }
+      [MethodImpl(MethodImplOptions.NoInlining)] set { logWriter = value; }
     }
 
     [Import]
     public INFCommonInfrastructureService CommonInfrastructureService
     {
-      [MethodImpl(MethodImplOptions.NoInlining)] get { return null; }
-      [MethodImpl(MethodImplOptions.NoInlining)] set { }
+      [MethodImpl(MethodImplOptions.NoInlining)] get { return commonInfrastructureService; }
+      [MethodImpl(MethodImplOptions.NoInlining)] set { commonInfrastructureService = value; }
     }
 
     /// <summary>
