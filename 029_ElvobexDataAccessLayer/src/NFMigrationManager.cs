@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.ComponentModel.Composition;
 using System.Data;
 using System.Data.Common;
+using System.Data.OleDb;
+using System.IO;
 using System.Linq;
 using System.Runtime.InteropServices;
 using System.Threading;
@@ -277,6 +279,129 @@ namespace Elvobex.DataAccessLayer
             }
         }
 
+        /// <summary>
+        /// The given query of the older data set's items, their nodes and documents.
+        /// </summary>
+        private const string m_SqlMigrateData = "SELECT Items.GUID, Nodes.ParentID, Nodes.ID, Nodes.StructElem, Items.Title, Items.Text, Nodes.Pos, Documents.Path " +
+            "FROM (Items LEFT JOIN Nodes ON Items.GUID = Nodes.ItemGUID) LEFT JOIN Documents ON Items.Document = Documents.DocID ORDER BY Nodes.ParentID, Nodes.ID";
+
+        /// <summary>
+        /// Opens the older data set: a Jet database through OleDb where Windows has the Jet provider;
+        /// a data set kept as a SQLite file (where no Jet provider runs) through the SQLite provider.
+        /// </summary>
+        private static DbConnection OpenOldDataSet(string SourceUri)
+        {
+            var header = new byte[15];
+            using (FileStream stream = File.OpenRead(SourceUri))
+                stream.Read(header, 0, header.Length);
+            DbConnection connection = System.Text.Encoding.ASCII.GetString(header) == "SQLite format 3"
+                ? new SQLiteConnectionFactory(null).CreateConnection("Data Source=" + SourceUri)
+                : new OleDbConnection("Provider=Microsoft.Jet.Oledb.4.0;OLE DB Services=-4;Data Source=" + SourceUri);
+            connection.Open();
+            return connection;
+        }
+
+        private static object Scalar(DbConnection Connection, string Sql)
+        {
+            using (DbCommand command = Connection.CreateCommand())
+            {
+                command.CommandText = Sql;
+                return command.ExecuteScalar();
+            }
+        }
+
+        /// <summary>
+        /// Builds the project from the older data set's rows: a structure element becomes a
+        /// structure node under its parent's, an item with a document path a document whose file
+        /// is read from beside the data set.
+        /// </summary>
+        private void MigrateDataSet(NFImportDefinition ImportDefinition, NFMigrateNf5DataSet MigrateNfDataSet)
+        {
+            NFProject project = NFProject.GetInstance();
+            project.Title = string.IsNullOrWhiteSpace(ImportDefinition.ProjectTitle) ? Path.GetFileNameWithoutExtension(ImportDefinition.SourceUri) : ImportDefinition.ProjectTitle;
+            var structureNodes = new Dictionary<int, NFStructureNode>();
+            var parents = new List<Tuple<NFStructureNode, int>>();
+            var files = new Dictionary<NFFile, string>();
+            var documents = new List<NFDocument>();
+            foreach (DataRow row in MigrateNfDataSet.Tables["MigrateData"].Rows)
+            {
+                cancellationTokenSource.Token.ThrowIfCancellationRequested();
+                string documentPath = row["Path"] as string;
+                if (!string.IsNullOrEmpty(documentPath))
+                {
+                    NFDocument document = NFDocument.GetInstance();
+                    document.Title = row["Title"] as string;
+                    document.MyProjectId = project.Id;
+                    NFFile file = NFFile.GetInstance();
+                    file.Name = Path.GetFileNameWithoutExtension(documentPath);
+                    file.Extension = Path.GetExtension(documentPath).TrimStart('.');
+                    string filename = Path.Combine(Path.GetDirectoryName(Path.GetFullPath(ImportDefinition.SourceUri)), documentPath);
+                    if (File.Exists(filename))
+                    {
+                        file.Size = new FileInfo(filename).Length;
+                        files[file] = filename;
+                    }
+                    else
+                        m_Result.FilenamesNotFound.Add(documentPath);
+                    document.AddFile(file);
+                    documents.Add(document);
+                }
+                else if (row["StructElem"] != DBNull.Value && Convert.ToBoolean(row["StructElem"]))
+                {
+                    NFStructureNode node = NFStructureNode.GetInstance(project.Id);
+                    node.Title = row["Title"] as string;
+                    node.Remarks = row["Text"] as string;
+                    node.SortIndex = row["Pos"] == DBNull.Value ? 0 : Convert.ToInt32(row["Pos"]);
+                    structureNodes[Convert.ToInt32(row["ID"])] = node;
+                    parents.Add(Tuple.Create(node, row["ParentID"] == DBNull.Value ? 0 : Convert.ToInt32(row["ParentID"])));
+                }
+            }
+            foreach (var pair in parents)
+                if (structureNodes.ContainsKey(pair.Item2))
+                    structureNodes[pair.Item2].AddChild(pair.Item1);
+                else
+                    project.AddRootNode(pair.Item1);
+            var concurrencyItemBag = new NFConcurrencyItemBag();
+            if (m_RepositoryDataService.SaveProject(project, ref concurrencyItemBag) != NFSaveResult.Ok)
+                throw new NFException("The migrated project could not be saved: " + project.Title);
+            foreach (NFDocument document in documents)
+                if (m_RepositoryDataService.SaveDocument(document, ref concurrencyItemBag) != NFSaveResult.Ok)
+                    throw new NFException("The migrated document could not be saved: " + document.Title);
+            foreach (var file in files)
+                ((NFRepositoryDataService)m_RepositoryDataService).WriteFileContent(file.Key.Id, File.ReadAllBytes(file.Value));
+            m_Result.ProjectGuid = project.Id;
+        }
+
+        /// <summary>
+        /// Runs one step over the older data set; a missing file, a cancel or a failure is told in
+        /// the result.
+        /// </summary>
+        private NFMigrationResult Run(NFImportDefinition ImportDefinition, Action<DbConnection> Step)
+        {
+            m_Result = new NFMigrationResult { RepositoryGuid = m_Repository.Id, Filename = ImportDefinition.SourceUri, ImportDefinition = ImportDefinition };
+            cancellationTokenSource = new CancellationTokenSource();
+            try
+            {
+                if (!File.Exists(ImportDefinition.SourceUri))
+                {
+                    m_Result.ResultCode = NFMigrationResultCode.NotFound;
+                    return m_Result;
+                }
+                using (DbConnection connection = OpenOldDataSet(ImportDefinition.SourceUri))
+                    Step(connection);
+            }
+            catch (OperationCanceledException)
+            {
+                m_Result.ResultCode = NFMigrationResultCode.Aborted;
+            }
+            catch (Exception exception)
+            {
+                m_Result.ResultCode = NFMigrationResultCode.Error;
+                m_Result.ErrorMessage = exception.Message;
+            }
+            return m_Result;
+        }
+
         #endregion
 
         #region INFExportManager
@@ -289,6 +414,12 @@ namespace Elvobex.DataAccessLayer
         /// <param name="FilesBasePath">Defines the root location of the migration source data</param>
         public void Initialize(Guid TargetRepositoryGuid, bool FilesInFilesystem = false, string FilesBasePath = "")
         {
+            m_SystemDataService = new NFSystemDataService();
+            m_Repository = m_SystemDataService.GetRepository(TargetRepositoryGuid);
+            if (m_Repository == null)
+                throw new NFException("Repository not found: " + TargetRepositoryGuid);
+            m_RepositoryDataService = new NFRepositoryDataService();
+            m_RepositoryDataService.Initialize(m_Repository, false);
         }
 
 
@@ -299,7 +430,8 @@ namespace Elvobex.DataAccessLayer
         /// <returns>Returns a migration result containing a listing of what has already been done and what caused issues</returns>
         public NFMigrationResult GetObjectCountFromOldNfProject(NFImportDefinition ImportDefinition)
         {
-
+            // The count of the older data set's nodes comes back in ErrorCode.
+            Run(ImportDefinition, connection => m_Result.ErrorCode = Convert.ToInt32(Scalar(connection, "SELECT COUNT(*) FROM Nodes")));
 
             // Returns the shared field rather than a fresh object, so the caller gets the same
             // instance the manager keeps. A later call on this shared part can change what the
@@ -313,7 +445,19 @@ namespace Elvobex.DataAccessLayer
         /// <returns>Returns a migration result containing a listing of what has already been done and what caused issues</returns>
         public NFMigrationResult MigrateFromPreVersion6(NFImportDefinition ImportDefinition)
         {
-
+            Run(ImportDefinition, connection =>
+            {
+                var migrateDataSet = new NFMigrateNf5DataSet();
+                var migrateData = new DataTable("MigrateData");
+                using (DbCommand command = connection.CreateCommand())
+                {
+                    command.CommandText = m_SqlMigrateData;
+                    using (DbDataReader reader = command.ExecuteReader())
+                        migrateData.Load(reader);
+                }
+                migrateDataSet.Tables.Add(migrateData);
+                MigrateDataSet(ImportDefinition, migrateDataSet);
+            });
   
 
             // Hands back the manager's own result field. Because the part is shared, two callers
