@@ -80,7 +80,7 @@ namespace Elvobex.DataAccessLayer.Migration.DataSets {
         [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "16.0.0.0")]
         public new global::System.Data.DataTableCollection Tables {
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            get => default;
+            get => base.Tables;
         }
 
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
@@ -88,7 +88,7 @@ namespace Elvobex.DataAccessLayer.Migration.DataSets {
         [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "16.0.0.0")]
         public new global::System.Data.DataRelationCollection Relations {
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            get => default;
+            get => base.Relations;
         }
 
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
