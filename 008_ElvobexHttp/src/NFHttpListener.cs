@@ -8,7 +8,7 @@ using Newtonsoft.Json;
 
 namespace Elvobex.Http
 {
-    public class NFHttpListener : INFHttpListener
+    public class NFHttpListener : INFHttpListener, IDisposable
     {
         public event MessageHandler MessageReceived;
         /// <summary>
@@ -64,6 +64,12 @@ namespace Elvobex.Http
             _shuttingDown = true;
             _shutDownEvent.Set();
             _Listener.Stop();
+        }
+
+        public void Dispose()
+        {
+            Stop();
+            _Listener.Close();
         }
 
         private void HandlePost(HttpListenerContext context, HttpListenerRequest request, HttpListenerResponse response)

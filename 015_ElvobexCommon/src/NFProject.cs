@@ -3,11 +3,9 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.Serialization;
 using System.ComponentModel.DataAnnotations;
-using NFCommon;
-using NFExceptions;
-using NFResourceLib;
 
 using DC = System.ComponentModel.DataAnnotations;
+using MELTETIX.Common.Infrastructure;
 
 namespace Elvobex.Common
 {
@@ -654,7 +652,7 @@ namespace Elvobex.Common
         {
             if (RelationColumns.Count == 0)
             {
-                var Column = NFRelationColumn.GetInstance(MyProjectId, NFRelationColumnType.Title);
+                var Column = NFRelationColumn.GetInstance(MyProjectId, NFRelationColumnType.Standard);
                 Column.Title = "";
 
                 AddRelationColumn(Column);

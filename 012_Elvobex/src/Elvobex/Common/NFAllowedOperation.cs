@@ -1956,6 +1956,11 @@ namespace Elvobex.Common
         AuthContext = 6,
 
         /// <summary>
+        /// The same authorization context object, under the name 015 and 032 use.
+        /// </summary>
+        AuthorizationContext = AuthContext,
+
+        /// <summary>
         /// RelCol object
         /// </summary>
         RelationColumn = 7,
@@ -2006,6 +2011,11 @@ namespace Elvobex.Common
         /// object values.
         /// </summary>
         AttachmentInfo = 35,
+
+        /// <summary>
+        /// Extent object: a change stamps its SyncTimestamp only, not its Updated* values.
+        /// </summary>
+        Extent = 40,
 
         /// <summary>
         /// License record
