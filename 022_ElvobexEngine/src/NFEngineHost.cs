@@ -116,13 +116,13 @@ namespace Elvobex.Engine
                         typeof(NFCommonInfrastructureService).Assembly,
                         typeof(NFDomainObject).Assembly,
                         typeof(NFDbContext7).Assembly,
-                        typeof(NFSqlCeDocumentDataService).Assembly,
-                        typeof(NFDtSearchFulltextSearchDataService).Assembly,
+                        typeof(INFDocumentDataService).Assembly,
+                        typeof(INFFulltextSearchDataService).Assembly,
                         typeof(INFDataService).Assembly,
                         typeof(NFSystemService).Assembly,
                         typeof(INFSystemService).Assembly,
                         typeof(NFEngineServer).Assembly }.Distinct())
-                        _AggCatalog.Catalogs.Add(new AssemblyCatalog(CatalogAssembly));
+                        _AggCatalog.Catalogs.Add(new TypeCatalog(LoadableTypes(CatalogAssembly)));
 
                     _Container = new CompositionContainer(_AggCatalog);
 
@@ -142,6 +142,35 @@ namespace Elvobex.Engine
             {
                 throw;
             }
+        }
+
+        /// <summary>
+        /// The assembly's types; those that cannot load or be looked into in this process (the
+        /// library's WPF screens where WPF is missing) stay out of the catalog.
+        /// </summary>
+        private static Type[] LoadableTypes(Assembly CatalogAssembly)
+        {
+            Type[] Types;
+            try
+            {
+                Types = CatalogAssembly.GetTypes();
+            }
+            catch (ReflectionTypeLoadException ex)
+            {
+                Types = ex.Types.Where(t => t != null).ToArray();
+            }
+
+            return Types.Where(t =>
+            {
+                try
+                {
+                    return new TypeCatalog(t).Parts.Any() || true;
+                }
+                catch (Exception)
+                {
+                    return false;
+                }
+            }).ToArray();
         }
 
         public void Start()

@@ -336,7 +336,7 @@ namespace Elvobex.BusinessLayer.ApplicationServices
                     {
                         // create default relation column
 
-                        NFRelationColumn standardRelationColumn = NFRelationColumn.GetInstance(parentStructureNode.MyProjectId, NFRelationColumnType.ListItem);
+                        NFRelationColumn standardRelationColumn = NFRelationColumn.GetInstance(parentStructureNode.MyProjectId, NFRelationColumnType.Standard);
                         standardRelationColumn.Title = "Standard";
                         standardRelationColumn.Category = "RelationColumn_Standard";
                         parentStructureNode.AddRelationColumn(standardRelationColumn);

@@ -319,7 +319,7 @@ namespace Elvobex.BusinessLayer.ApplicationServices
 
                                 var noteAnnotation = 
                                     itemClone.Annotations.FirstOrDefault(n =>
-                                    n.LogicalType == NFAnnotationType.MainText);
+                                    n.LogicalType == (int)NFLogicalType.Note);
                                 
                                 if (noteAnnotation != null) {
                                     // Only children whose LogicalType lies in 10..25 inclusive are
@@ -709,7 +709,7 @@ namespace Elvobex.BusinessLayer.ApplicationServices
                     
                     var tempRC = NFRelationColumn.GetInstance(
                         tempQueryResultNode.MyProjectId,
-                        NFRelationColumnType.StructureNodeColumn);
+                        NFRelationColumnType.Standard);
                     tempQueryResultNode.AddRelationColumn(tempRC);
 
                     foreach (var queryLI in lis) {
