@@ -12,10 +12,9 @@ namespace Elvobex.Http
     {
         public event MessageHandler MessageReceived;
         /// <summary>
-        /// Static, so one Stop signals this event for every instance in the process, and it is
-        /// never reset.
+        /// One a listener, so that stopping one listener does not leave a later one spinning in its accept loop.
         /// </summary>
-        private static readonly ManualResetEvent _shutDownEvent = new ManualResetEvent(false);
+        private readonly ManualResetEvent _shutDownEvent = new ManualResetEvent(false);
         private readonly HttpListener _Listener;
         private bool _shuttingDown;
         public HttpListenerContext HttpListenerContextToBeProcessed { get; set; }
@@ -66,11 +65,7 @@ namespace Elvobex.Http
             _Listener.Stop();
         }
 
-        public void Dispose()
-        {
-            Stop();
-            _Listener.Close();
-        }
+        public void Dispose() => Stop();
 
         private void HandlePost(HttpListenerContext context, HttpListenerRequest request, HttpListenerResponse response)
         {
@@ -83,7 +78,7 @@ namespace Elvobex.Http
             var jsonString = string.Empty;
             using (var br = new StreamReader(request.InputStream)) jsonString = br.ReadToEnd();
             // An empty or whitespace body reaches the handler as a null MessageObject.
-            var _m = string.IsNullOrWhiteSpace(jsonString) ? null : JsonConvert.DeserializeObject(jsonString);
+            var _m = string.IsNullOrWhiteSpace(jsonString) ? null : JsonConvert.DeserializeObject<System.Collections.Hashtable>(jsonString);
             var args = new MessageHandlerArgs(request.Url.AbsolutePath, _m) { HttpListenerContext = context };
             MessageReceived.Invoke(this, args);
             if (args.ResponseObject == null)
