@@ -125,7 +125,7 @@ namespace Elvobex.Client.Core.DataServices
         /// Returns normally only for NotFound, so callers go on to return an empty result; every
         /// other code is logged and thrown as ServiceCallException.
         /// </summary>
-        protected void HandleStatusCode(System.Net.HttpStatusCode statusCode, string methodName, Type type)
+        protected void HandleStatusCode(System.Net.HttpStatusCode statusCode, string methodName, Type type = null)
         {
             switch (statusCode)
             {

@@ -5,6 +5,7 @@ using System.Net.Http;
 using System.Threading;
 using System.Threading.Tasks;
 using Elvobex.Core.Dto;
+using MELTETIX.Common.Infrastructure;
 using ILogger = MELTETIX.Common.Infrastructure.ILogger;
 
 namespace Elvobex.Client.Core.DataServices

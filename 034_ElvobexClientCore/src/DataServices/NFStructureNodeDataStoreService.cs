@@ -3,17 +3,12 @@ using System.Collections.Generic;
 using AutoMapper;
 using Elvobex.Client.Core.Configurations;
 using Elvobex.Client.Core.Constants;
-using Elvobex.Client.Core.Connections;
 using Elvobex.Common;
 using MELTETIX.Common.Infrastructure;
 using Elvobex.Presentation.ApplicationServices;
-using Elvobex.UsecaseDataAccess.DataContract;
-using Elvobex.UsecaseDataAccess.DataServices;
 using System.Linq;
 using System.Threading;
 using Microsoft.Practices.Prism;
-using Elvobex.Core.NFSerializeLINQ;
-using Elvobex.ServerProxy;
 using Elvobex.Tools;
 using Newtonsoft.Json;
 

@@ -1,12 +1,10 @@
 using Elvobex.Client.Core.Configurations;
-using Elvobex.Client.Core.Interfaces;
 using Elvobex.Client.Core.IoCContainer;
 using Elvobex.Client.Core.Models;
 using Elvobex.Client.Core.ElvobexApiClient;
 using MELTETIX.Common.Infrastructure;
 using Elvobex.Core.Dto;
 using Elvobex.Core.Extensions;
-using Elvobex.Core.Helper;
 using ILogger = MELTETIX.Common.Infrastructure.ILogger;
 using Nito.AsyncEx;
 using System;

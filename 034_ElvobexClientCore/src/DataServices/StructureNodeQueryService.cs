@@ -40,7 +40,7 @@ namespace Elvobex.Client.Core.DataServices
             // WithStructureNodes and ShowMessages are not sent, so no children are requested. A
             // default LoadConfiguration sends every flag as False.
             return GetMultipleByIdAsync(
-                resourcePath: $@"api/Repository/{repositoryId}/Project/{projectId}/GetStructureNodesById
+                subUrl: $@"api/Repository/{repositoryId}/Project/{projectId}/GetStructureNodesById
                 ?Tables={loadConfiguration.WithTables}
                 &ListItems={loadConfiguration.WithListItems}
                 &Attachments={loadConfiguration.WithAttachments}
@@ -63,7 +63,7 @@ namespace Elvobex.Client.Core.DataServices
             // Every request in this class appends the configured ClientId as the last query
             // parameter.
             return GetMultipleAsync(
-                resourcePath: $@"api/Repository/{repositoryId}/Project/{projectId}/StructureNode/{parentId}/StructureNodes
+                subUrl: $@"api/Repository/{repositoryId}/Project/{projectId}/StructureNode/{parentId}/StructureNodes
                 ?Depth={loadConfiguration.WithDepth}
                 &Tables={loadConfiguration.WithTables}
                 &ListItems={loadConfiguration.WithListItems}
@@ -83,7 +83,7 @@ namespace Elvobex.Client.Core.DataServices
         public Task<int> GetChildrenCountAsync(Guid repositoryId, Guid projectId, Guid structureNodeId, CancellationToken cancellationToken = default)
         {
             return GetIntAsync(
-                resourcePath: $@"api/Repository/{repositoryId}/Project/{projectId}/StructureNode/{structureNodeId}/ChildrenCount?ClientId={ClientDataServiceConfiguration.ClientId}",
+                subUrl: $@"api/Repository/{repositoryId}/Project/{projectId}/StructureNode/{structureNodeId}/ChildrenCount?ClientId={ClientDataServiceConfiguration.ClientId}",
                 cancellationToken: cancellationToken);
         }
 
@@ -94,7 +94,7 @@ namespace Elvobex.Client.Core.DataServices
         public Task<int> GetDescendantsCountAsync(Guid repositoryId, Guid projectId, Guid structureNodeId, CancellationToken cancellationToken = default)
         {
             return GetIntAsync(
-                resourcePath: $@"api/Repository/{repositoryId}/Project/{projectId}/StructureNode/{structureNodeId}/DescendantsCount?ClientId={ClientDataServiceConfiguration.ClientId}",
+                subUrl: $@"api/Repository/{repositoryId}/Project/{projectId}/StructureNode/{structureNodeId}/DescendantsCount?ClientId={ClientDataServiceConfiguration.ClientId}",
                 cancellationToken: cancellationToken);
         }
 
@@ -104,7 +104,7 @@ namespace Elvobex.Client.Core.DataServices
         public Task<IList<Guid>> GetLinkIdsAsync(Guid repositoryId, Guid projectId, Guid structureNodeId, CancellationToken cancellationToken = default)
         {
             return GetGuidListAsync(
-                resourcePath: $@"api/Repository/{repositoryId}/Project/{projectId}/StructureNode/{structureNodeId}/GetLinkIds?ClientId={ClientDataServiceConfiguration.ClientId}",
+                subUrl: $@"api/Repository/{repositoryId}/Project/{projectId}/StructureNode/{structureNodeId}/GetLinkIds?ClientId={ClientDataServiceConfiguration.ClientId}",
                 cancellationToken: cancellationToken);
         }
 
@@ -114,7 +114,7 @@ namespace Elvobex.Client.Core.DataServices
         public Task<int> GetListItemCountAsync(Guid repositoryId, Guid projectId, Guid structureNodeId, CancellationToken cancellationToken = default)
         {
             return GetIntAsync(
-                resourcePath: $@"api/Repository/{repositoryId}/Project/{projectId}/StructureNode/{structureNodeId}/ListItemCount?ClientId={ClientDataServiceConfiguration.ClientId}",
+                subUrl: $@"api/Repository/{repositoryId}/Project/{projectId}/StructureNode/{structureNodeId}/ListItemCount?ClientId={ClientDataServiceConfiguration.ClientId}",
                 cancellationToken: cancellationToken);
         }
 
@@ -128,7 +128,7 @@ namespace Elvobex.Client.Core.DataServices
             // ConfigureAwait(true) resumes on the caller's captured context, so a UI caller
             // continues on its own thread.
             var pathItems = await GetStringAsync(
-                resourcePath: $@"api/Repository/{repositoryId}/Project/{projectId}/StructureNode/{structureNodeId}/PathTuples?ClientId={ClientDataServiceConfiguration.ClientId}",
+                subUrl: $@"api/Repository/{repositoryId}/Project/{projectId}/StructureNode/{structureNodeId}/PathTuples?ClientId={ClientDataServiceConfiguration.ClientId}",
                 cancellationToken: cancellationToken)
                 .ConfigureAwait(true);
 
@@ -155,7 +155,7 @@ namespace Elvobex.Client.Core.DataServices
         public Task<IList<StructureNodeDto>> GetRootNodesAsync(Guid repositoryId, Guid projectId, LoadConfiguration loadConfiguration = default, CancellationToken cancellationToken = default)
         {
             return GetMultipleAsync(
-                resourcePath: $@"api/Repository/{repositoryId}/Project/{projectId}/StructureNodes
+                subUrl: $@"api/Repository/{repositoryId}/Project/{projectId}/StructureNodes
                 ?Depth={loadConfiguration.WithDepth}
                 &Tables={loadConfiguration.WithTables}
                 &ListItems={loadConfiguration.WithListItems}
@@ -176,7 +176,7 @@ namespace Elvobex.Client.Core.DataServices
         public Task<StructureNodeDto> GetSingleAsync(Guid repositoryId, Guid projectId, Guid structureNodeId, LoadConfiguration loadConfiguration = default, CancellationToken cancellationToken = default)
         {
             return GetSingleAsync(
-                resourcePath: $@"api/Repository/{repositoryId}/Project/{projectId}/StructureNode/{structureNodeId}
+                subUrl: $@"api/Repository/{repositoryId}/Project/{projectId}/StructureNode/{structureNodeId}
                 ?Depth={loadConfiguration.WithDepth}
                 &Tables={loadConfiguration.WithTables}
                 &ListItems={loadConfiguration.WithListItems}
@@ -197,7 +197,7 @@ namespace Elvobex.Client.Core.DataServices
         public Task<IList<StructureNodeDto>> GetSyncGroupNodesAsync(Guid repositoryId, Guid projectId, Guid syncGroupId, LoadConfiguration loadConfiguration = default, CancellationToken cancellationToken = default)
         {
             return GetMultipleAsync(
-                resourcePath: $@"api/Repository/{repositoryId}/Project/{projectId}/SyncGroup/{syncGroupId}/StructureNodes
+                subUrl: $@"api/Repository/{repositoryId}/Project/{projectId}/SyncGroup/{syncGroupId}/StructureNodes
                 ?Attachments={loadConfiguration.WithAttachments}
                 &Annotations={loadConfiguration.WithAnnotations}
                 &CustomEntities={loadConfiguration.WithCustomEntities}
@@ -214,7 +214,7 @@ namespace Elvobex.Client.Core.DataServices
         public Task<bool> HasAnyLinkDescendantsAsync(Guid repositoryId, Guid projectId, Guid structureNodeId, CancellationToken cancellationToken = default)
         {
             return GetBoolByStatusCodeAsync(
-                resourcePath: $@"api/Repository/{repositoryId}/Project/{projectId}/StructureNode/{structureNodeId}/HasLinkDescendants?ClientId={ClientDataServiceConfiguration.ClientId}",
+                subUrl: $@"api/Repository/{repositoryId}/Project/{projectId}/StructureNode/{structureNodeId}/HasLinkDescendants?ClientId={ClientDataServiceConfiguration.ClientId}",
                 cancellationToken);
         }
 
@@ -226,9 +226,9 @@ namespace Elvobex.Client.Core.DataServices
         public Task<IList<StructureNodeDto>> QueryNodesAsync(Guid repositoryId, Guid projectId, Expression<Func<StructureNodeDto, bool>> query, Guid contextDomainObjectGuid, EntityType contextDomainObjectType, bool reduceSyncGroups, LoadConfiguration loadConfiguration = default, CancellationToken cancellationToken = default)
         {
             return QueryAsync(
-                resourcePath: $@"api/Repository/{repositoryId}/Project/{projectId}/QueryStructureNodes
+                subUrl: $@"api/Repository/{repositoryId}/Project/{projectId}/QueryStructureNodes
                 ?ContextDomainObjectId={contextDomainObjectGuid}
-                &ContextDomainObjectType={contextDomainObjectType.GetEntityTypePrefix()}
+                &ContextDomainObjectType={EntityTypeHelper.GetEntityTypePrefix(contextDomainObjectType)}
                 &ReduceSyncGroups={reduceSyncGroups}
                 &Attachments={loadConfiguration.WithAttachments}
                 &Annotations={loadConfiguration.WithAnnotations}
@@ -237,7 +237,7 @@ namespace Elvobex.Client.Core.DataServices
                 &Tags={loadConfiguration.WithTags}
                 &ExternalReferences={loadConfiguration.WithExternalReferences}
                 &ClientId={ClientDataServiceConfiguration.ClientId}",
-                queryExpression: query,
+                query: query,
                 cancellationToken: cancellationToken);
         }
         #endregion

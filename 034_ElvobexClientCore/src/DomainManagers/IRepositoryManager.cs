@@ -6,7 +6,6 @@ using MELTETIX.Common.Infrastructure;
 using ILogger = MELTETIX.Common.Infrastructure.ILogger;
 using System;
 using System.Collections.Generic;
-using Elvobex.Client.Core.ViewModel.Interface.Security;
 
 namespace Elvobex.Client.Core.DomainManagers
 {

@@ -245,7 +245,7 @@ namespace Elvobex.Client.Core.DomainManagers
             };
             // Copies and hyperlinks are reloaded with their full subtree (WithDepth -1). A link
             // keeps the default depth.
-            if (copyConfiguration.Operation != Constants.CutCopyPasteOperation.Link)
+            if (copyConfiguration.Operation != MELTETIX.Common.Infrastructure.CutCopyPasteOperation.Link)
             {
                 loadConfig.WithDepth = -1;
             }
@@ -264,7 +264,7 @@ namespace Elvobex.Client.Core.DomainManagers
 
             // A link takes the source title, is marked Loaded so its property changes are saved,
             // and records the source as its link root.
-            if (copyConfiguration.Operation == Constants.CutCopyPasteOperation.Link)
+            if (copyConfiguration.Operation == MELTETIX.Common.Infrastructure.CutCopyPasteOperation.Link)
             {
                 n.Title = sourceNode.Title;
                 n.State = NF.NFEntityState.Loaded;
@@ -276,7 +276,7 @@ namespace Elvobex.Client.Core.DomainManagers
                     }
                 });
             }
-            if (copyConfiguration.Operation == Constants.CutCopyPasteOperation.Hyperlink)
+            if (copyConfiguration.Operation == MELTETIX.Common.Infrastructure.CutCopyPasteOperation.Hyperlink)
             {
                 MasterLinkMap.TryAdd(n.Id, new List<LinkInfo>() {
                     new LinkInfo() {

@@ -1728,7 +1728,7 @@ namespace Elvobex.Client.Core.ElvobexApiClient
         {
             return await QueryAsync<StructureNodeDto>($"api/Repository/{repositoryId}/Project/{projectId}/QueryStructureNodes\r\n" +
                                                       $"                ?ContextDomainObjectId={contextDomainObjectGuid}\r\n" +
-                                                      $"                &ContextDomainObjectType={contextDomainObjectType.GetEntityTypePrefix()}\r\n" +
+                                                      $"                &ContextDomainObjectType={EntityTypeHelper.GetEntityTypePrefix(contextDomainObjectType)}\r\n" +
                                                       $"                &ReduceSyncGroups={reduceSyncGroups}\r\n" +
                                                       $"                &Attachments={loadConfiguration.WithAttachments}\r\n" +
                                                       $"                &Annotations={loadConfiguration.WithAnnotations}\r\n" +

@@ -39,6 +39,12 @@ namespace Elvobex.Client.Core.IoCContainer
             _Container.Register<IProjectTreeDataStoreServiceAggregate, ProjectTreeDataStoreServiceAggregate>(Lifestyle.Transient);
             _Container.Register<IProjectModelDataStoreService, NFProjectDataStoreService>(Lifestyle.Transient);
             _Container.Register<IStructureNodeModelDataStoreService, NFStructureNodeDataStoreService>(Lifestyle.Transient);
+            // Register the HTTP command and query services that the model data stores resolve
+            _Container.RegisterSingleton<MELTETIX.Common.Infrastructure.ILogger, Logging.TraceLogger>();
+            _Container.Register<IProjectCommandService, ProjectCommandService>(Lifestyle.Transient);
+            _Container.Register<IProjectQueryService, ProjectQueryService>(Lifestyle.Transient);
+            _Container.Register<IStructureNodeCommandService, StructureNodeCommandService>(Lifestyle.Transient);
+            _Container.Register<IStructureNodeQueryService, StructureNodeQueryService>(Lifestyle.Transient);
 
             // AutoMapper Setup
             RegisterAutoMapper();

@@ -204,7 +204,7 @@ namespace Elvobex.Client.Core.Models
                 var cloneObject = this.DeepClone();
                 if (initialize)
                 {
-                    cloneObject.Initialize(newIds: newIds);
+                    cloneObject.Initialize(newId: newIds);
                 }
 
                 if (setParentNull)

@@ -8,9 +8,7 @@ using System.ComponentModel;
 using System.ComponentModel.Composition;
 using System.Linq;
 using System.Runtime.Serialization;
-using Elvobex.Client.Core.Extensions;
 using System.Collections.ObjectModel;
-using Elvobex.Client.Core.Interfaces;
 using Microsoft.Practices.Prism.Events;
 
 namespace Elvobex.Client.Core.Models

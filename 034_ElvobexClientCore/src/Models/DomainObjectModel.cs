@@ -935,7 +935,7 @@ namespace Elvobex.Client.Core.Models
         {
             // The type name in each PathAsList entry is converted through GetEntityType, and the
             // result is cast to int.
-            return PathAsList.Select(tuple => new Tuple<int, Guid>((int)tuple.Item1.GetEntityType(), tuple.Item2))
+            return PathAsList.Select(tuple => new Tuple<int, Guid>((int)EntityTypeHelper.GetEntityType(tuple.Item1), tuple.Item2))
                              .ToList();
         }
 
@@ -947,7 +947,7 @@ namespace Elvobex.Client.Core.Models
         /// </returns>
         public IList<Tuple<EntityType, Guid>> GetPathTopDownTuples2()
         {
-            return PathAsList.Select(tuple => new Tuple<EntityType, Guid>(tuple.Item1.GetEntityType(), tuple.Item2))
+            return PathAsList.Select(tuple => new Tuple<EntityType, Guid>(EntityTypeHelper.GetEntityType(tuple.Item1), tuple.Item2))
                              .ToList();
         }
 

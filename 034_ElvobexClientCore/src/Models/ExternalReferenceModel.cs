@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Runtime.Serialization;
 using Elvobex.Core.ValueObjects;
+using MELTETIX.Common.Infrastructure;
 
 namespace Elvobex.Client.Core.Models
 {

@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel.Composition;
 using System.Runtime.CompilerServices;
 using System.Runtime.Serialization;
-using Elvobex.Core.Models;
 
 namespace Elvobex.Client.Core.Models
 {

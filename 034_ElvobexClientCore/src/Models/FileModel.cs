@@ -11,7 +11,6 @@ using System.Runtime.Serialization;
 using System.IO;
 using System.Collections.ObjectModel;
 using ZetaLongPaths;
-using ApplicationServiceInterfaces = Elvobex.ApplicationServiceInterfaces;
 
 namespace Elvobex.Client.Core.Models
 {

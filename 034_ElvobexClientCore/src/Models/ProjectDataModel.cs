@@ -1,7 +1,5 @@
 using System;
 using System.Runtime.Serialization;
-using Elvobex.Base;
-using Elvobex.Core.Models;
 
 namespace Elvobex.Client.Core.Models
 {

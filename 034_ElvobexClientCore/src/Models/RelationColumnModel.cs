@@ -1,5 +1,4 @@
 using MELTETIX.Common.Infrastructure;
-using Elvobex.Core.Interfaces;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

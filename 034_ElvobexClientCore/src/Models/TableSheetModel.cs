@@ -7,7 +7,6 @@ using System.IO;
 using System.Linq;
 using System.Runtime.Serialization;
 using System.Runtime.Serialization.Json;
-using Elvobex.Core.Common;
 using MELTETIX.Common.Infrastructure;
 using Elvobex.Core.Extensions;
 

@@ -1,8 +1,6 @@
 using System;
 using System.Collections;
 using System.Runtime.Serialization;
-using Elvobex.Base;
-using Elvobex.Core.Models;
 
 namespace Elvobex.Client.Core.Models
 {
