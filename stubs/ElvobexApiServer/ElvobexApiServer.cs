@@ -88,20 +88,20 @@ namespace ElvobexApiServer
             if (projectId == Guid.Empty)
             {
                 if (rest.Length == 1 && rest[0] == "Projects" && method == "GET") { body = _projects.Values.ToList(); return 200; }
-                if (rest.Length == 1 && rest[0] == "Projects" && method == "POST") return Save(_projects, (JArray)input, out body);
+                if (rest.Length == 1 && rest[0] == "Projects" && method == "POST") return Save(_projects, (JArray)input, null, out body);
                 return 404;
             }
             if (rest.Length == 0 && method == "GET") { return Found(_projects, projectId, out body); }
             if (rest.Length == 0 && method == "DELETE") return Delete(projectId, out body);
             if (rest.Length == 1 && rest[0] == "StructureNodes" && method == "GET") { body = Children(projectId); return 200; }
-            if (rest.Length == 1 && rest[0] == "StructureNodes" && method == "POST") return Save(_nodes, (JArray)input, out body);
+            if (rest.Length == 1 && rest[0] == "StructureNodes" && method == "POST") return Save(_nodes, (JArray)input, projectId, out body);
             if (rest.Length < 2 || rest[0] != "StructureNode") return 404;
 
             Guid nodeId = Guid.Parse(rest[1]);
             if (rest.Length == 2 && method == "GET") return Found(_nodes, nodeId, out body);
             if (rest.Length == 2 && method == "DELETE") return Delete(nodeId, out body);
             if (rest.Length == 3 && rest[2] == "StructureNodes" && method == "GET") { body = Children(nodeId); return 200; }
-            if (rest.Length == 3 && rest[2] == "StructureNodes" && method == "POST") return Save(_nodes, (JArray)input, out body);
+            if (rest.Length == 3 && rest[2] == "StructureNodes" && method == "POST") return Save(_nodes, (JArray)input, nodeId, out body);
             if (rest.Length == 3 && rest[2] == "Copy" && method == "POST") return Copy(nodeId, (JObject)input, out body);
             return 404;
         }
@@ -118,19 +118,20 @@ namespace ElvobexApiServer
             return _nodes.Values.Where(n => (Guid)n["ParentId"] == parentId).OrderBy(n => (int?)n["SortIndex"] ?? 0).ToList();
         }
 
-        // A node whose parent is neither a stored project nor a stored node is refused, so the tree
-        // stays whole.
-        private int Save(Dictionary<Guid, JObject> store, JArray entities, out object body)
+        // Nodes go under the parent their route names (the project for root nodes); a parent that
+        // is neither a stored project nor a stored node is refused, so the tree stays whole.
+        private int Save(Dictionary<Guid, JObject> store, JArray entities, Guid? parentId, out object body)
         {
             var items = new List<object>();
             foreach (JObject entity in entities.Cast<JObject>())
             {
                 Guid id = (Guid)entity["Id"];
-                if (store == _nodes && !_projects.ContainsKey((Guid)entity["ParentId"]) && !_nodes.ContainsKey((Guid)entity["ParentId"]))
+                if (parentId.HasValue && !_projects.ContainsKey(parentId.Value) && !_nodes.ContainsKey(parentId.Value))
                 {
                     body = null;
                     return 400;
                 }
+                if (parentId.HasValue) entity["ParentId"] = parentId.Value;
                 bool known = store.TryGetValue(id, out JObject old);
                 entity["Version"] = known ? (int)old["Version"] + 1 : 1;
                 store[id] = entity;

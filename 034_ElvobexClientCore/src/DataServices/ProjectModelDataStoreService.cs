@@ -390,12 +390,13 @@ namespace Elvobex.Client.Core.DataServices
 
                     do
                     {
+                        NodeModel slimModel = projectModel;
                         if (!projectModelSaveConfiguration.DeepSave)
                         {
-                            projectModel.CreateClone(false, projectModelSaveConfiguration.SaveDependencies, false, false, false, false);
+                            slimModel = projectModel.CreateClone(false, projectModelSaveConfiguration.SaveDependencies, false, false, false, false);
                         }
 
-                        var toSave = new ProjectDto();
+                        var toSave = SimpleInjectorContainerHelper.Container.GetInstance<AutoMapper.IMapper>().Map<ProjectDto>(slimModel);
                         createUpdateResultDto = await projectCommandService.CreateUpdateAsync(repositoryGuid, toSave, projectModelSaveConfiguration.WaitForCreateResult, projectModelSaveConfiguration.WaitForUpdateResult, cancellationToken).ConfigureAwait(true);
                         result.Result = GetSaveResultFromResultDto(createUpdateResultDto);
                         // The TransactionId is taken from the latest attempt, so after a retry it
@@ -476,12 +477,13 @@ namespace Elvobex.Client.Core.DataServices
 
                     do
                     {
+                        NodeModel slimModel = projectModel;
                         if (!projectModelSaveConfiguration.DeepSave)
                         {
-                            projectModel.CreateClone(false, projectModelSaveConfiguration.SaveDependencies, false, false, false, false);
+                            slimModel = projectModel.CreateClone(false, projectModelSaveConfiguration.SaveDependencies, false, false, false, false);
                         }
 
-                        var toSave = new ProjectDto();
+                        var toSave = SimpleInjectorContainerHelper.Container.GetInstance<AutoMapper.IMapper>().Map<ProjectDto>(slimModel);
                         createUpdateResultDto = await projectCommandService.CreateUpdateAsync(repositoryGuid, toSave, projectModelSaveConfiguration.WaitForCreateResult, projectModelSaveConfiguration.WaitForUpdateResult, cancellationToken).ConfigureAwait(true);
                         result = GetSaveResultFromResultDto(createUpdateResultDto);
 

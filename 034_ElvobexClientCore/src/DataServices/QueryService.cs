@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Linq.Expressions;
 using System.Net;
 using System.Net.Http;
@@ -235,6 +236,8 @@ namespace Elvobex.Client.Core.DataServices
         /// <returns>List of entities</returns>
         protected async Task<IList<T>> GetMultipleAsync(string subUrl, CancellationToken cancellationToken = new CancellationToken())
         {            
+            // The URL templates of the query services span several lines; their whitespace never belongs to the request.
+            subUrl = string.Concat(subUrl.Where(c => !char.IsWhiteSpace(c) && !char.IsControl(c)));
             var response = await HttpClient.GetAsync(subUrl, cancellationToken).ConfigureAwait(true);
             if (response.StatusCode == HttpStatusCode.OK)
                 return await response.Content.ReadAsAsync<List<T>>(cancellationToken).ConfigureAwait(true);
@@ -253,6 +256,7 @@ namespace Elvobex.Client.Core.DataServices
         /// <returns>List of entities</returns>
         protected async Task<IList<T>> GetMultipleByIdAsync(string subUrl, IList<Guid> ids, CancellationToken cancellationToken = new CancellationToken())
         {
+            subUrl = string.Concat(subUrl.Where(c => !char.IsWhiteSpace(c) && !char.IsControl(c)));
             var response = await HttpClient.PostAsJsonAsync(subUrl, ids, cancellationToken).ConfigureAwait(true);
             if (response.StatusCode == HttpStatusCode.OK)
                 return await response.Content.ReadAsAsync<List<T>>(cancellationToken).ConfigureAwait(true);
@@ -270,6 +274,7 @@ namespace Elvobex.Client.Core.DataServices
         /// <returns>Entity</returns>
         protected async Task<T> GetSingleAsync(string subUrl, CancellationToken cancellationToken = new CancellationToken())
         {
+            subUrl = string.Concat(subUrl.Where(c => !char.IsWhiteSpace(c) && !char.IsControl(c)));
             var response = await HttpClient.GetAsync(subUrl, cancellationToken).ConfigureAwait(true);
             if (response.StatusCode == HttpStatusCode.OK)
                 return await response.Content.ReadAsJsonAsync<T>(null).ConfigureAwait(true);
@@ -312,6 +317,7 @@ namespace Elvobex.Client.Core.DataServices
         /// <returns>List of entities</returns>
         protected async Task<IList<T>> QueryAsync(string subUrl, Expression<Func<T, bool>> query, CancellationToken cancellationToken = new CancellationToken())
         {
+            subUrl = string.Concat(subUrl.Where(c => !char.IsWhiteSpace(c) && !char.IsControl(c)));
             var response = await HttpClient.PostAsync(subUrl, query.ToExpressionNode(), _Formatters[0], _MediaTypeJson, cancellationToken).ConfigureAwait(true);
             if (response.StatusCode == HttpStatusCode.OK)
                 return await response.Content.ReadAsAsync<List<T>>(cancellationToken).ConfigureAwait(true);

@@ -227,7 +227,7 @@ public class StructureNodeModelDataStoreService : DataStoreServiceBase
           do
           {
             if (!saveConfiguration.DeepSave)
-              slimModel = structureNodeModel.CreateClone(false, saveConfiguration.SaveDependencies) as StructureNodeModel;
+              slimModel = structureNodeModel.CreateClone(false, saveConfiguration.SaveDependencies, false, false, false, false) as StructureNodeModel;
             StructureNodeDto dto = this._mapper.Map<StructureNodeDto>(slimModel);
             // A node with a non-empty ProjectId is saved as a root node. Any other node goes
             // through its parent, and an unset StructureNodeParentId makes .Value throw, which the
@@ -409,7 +409,7 @@ public class StructureNodeModelDataStoreService : DataStoreServiceBase
           {
             StructureNodeModel slimModel = structureNodeModel;
             if (!saveConfiguration.DeepSave)
-              slimModel = structureNodeModel.CreateClone(false, saveConfiguration.SaveDependencies) as StructureNodeModel;
+              slimModel = structureNodeModel.CreateClone(false, saveConfiguration.SaveDependencies, false, false, false, false) as StructureNodeModel;
             dtos.Add(this._mapper.Map<StructureNodeDto>(slimModel));
           }
           // The whole batch is routed by the first model alone, so every model is sent as a root
@@ -485,7 +485,7 @@ public class StructureNodeModelDataStoreService : DataStoreServiceBase
           do
           {
             if (!saveConfig.DeepSave)
-              slimModel = structureNodeModel.CreateClone(false, saveConfig.SaveDependencies) as StructureNodeModel;
+              slimModel = structureNodeModel.CreateClone(false, saveConfig.SaveDependencies, false, false, false, false) as StructureNodeModel;
             StructureNodeDto dto = this._mapper.Map<StructureNodeDto>(slimModel);
             IoIssueRetryResult ioIssueRetryResult;
             // Same routing as the batch save, except that a missing parent id fails here without a

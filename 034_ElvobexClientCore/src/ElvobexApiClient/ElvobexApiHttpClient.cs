@@ -314,8 +314,6 @@ namespace Elvobex.Client.Core.ElvobexApiClient
         public async Task<IList<StructureNodeDto>> GetRootNodesAsync(Guid repositoryId, Guid projectId, LoadConfiguration loadConfiguration = default,
             CancellationToken cancellationToken = default)
         {
-            // The URL template is multi-line, but unlike GetAllAsync the string is not stripped of
-            // whitespace before it is passed on.
             return await GetMultipleAsync<StructureNodeDto>($"api/Repository/{repositoryId}/Project/{projectId}/StructureNodes\r\n" +
                                                             $"                ?Depth={loadConfiguration.WithDepth}\r\n" +
                                                             $"                &Tables={loadConfiguration.WithTables}\r\n" +
@@ -1517,12 +1515,13 @@ namespace Elvobex.Client.Core.ElvobexApiClient
 
                     do
                     {
+                        NodeModel slimModel = projectModel;
                         if (!projectModelSaveConfiguration.DeepSave)
                         {
-                            projectModel.CreateClone(false, projectModelSaveConfiguration.SaveDependencies, false, false, false, false);
+                            slimModel = projectModel.CreateClone(false, projectModelSaveConfiguration.SaveDependencies, false, false, false, false);
                         }
 
-                        var dto = new ProjectDto();
+                        var dto = _mapper.Map<ProjectDto>(slimModel);
 
                         createUpdateResultDto = await CreateUpdateAsync(repositoryGuid, dto, projectModelSaveConfiguration.WaitForCreateResult, projectModelSaveConfiguration.WaitForUpdateResult, cancellationToken).ConfigureAwait(true);
                         result.Result = GetSaveResultFromResultDto(createUpdateResultDto);
@@ -1595,12 +1594,13 @@ namespace Elvobex.Client.Core.ElvobexApiClient
                     // server stops reporting one.
                     do
                     {
+                        NodeModel slimModel = projectModel;
                         if (!projectModelSaveConfiguration.DeepSave)
                         {
-                            projectModel.CreateClone(false, projectModelSaveConfiguration.SaveDependencies, false, false, false, false);
+                            slimModel = projectModel.CreateClone(false, projectModelSaveConfiguration.SaveDependencies, false, false, false, false);
                         }
 
-                        var dto = new ProjectDto();
+                        var dto = _mapper.Map<ProjectDto>(slimModel);
 
                         createUpdateResultDto = await CreateUpdateAsync(repositoryGuid, dto, projectModelSaveConfiguration.WaitForCreateResult, projectModelSaveConfiguration.WaitForUpdateResult, cancellationToken).ConfigureAwait(true);
                         saveResult = GetSaveResultFromResultDto(createUpdateResultDto);
@@ -2249,6 +2249,8 @@ namespace Elvobex.Client.Core.ElvobexApiClient
 
         protected async Task<IList<T>> GetMultipleAsync<T>(string subUrl, CancellationToken cancellationToken = default) where T : EntityDto, new()
         {
+            // The node list templates span several lines; their whitespace never belongs to the request.
+            subUrl = new string(subUrl.Where(c => !char.IsWhiteSpace(c) && !char.IsControl(c)).ToArray());
             var httpResponseMessage = await _httpClient.GetAsync(subUrl, cancellationToken).ConfigureAwait(true);
 
             if (httpResponseMessage.StatusCode == HttpStatusCode.OK)

@@ -51,6 +51,26 @@ namespace Elvobex.Client.Core.IoCContainer
         }
 
         /// <summary>
+        /// The types of this assembly that load; where the framework of some views is missing (WPF
+        /// under Mono) the others are still scanned.
+        /// </summary>
+        private static Type[] LoadableTypes()
+        {
+            try
+            {
+                return Assembly.GetExecutingAssembly().GetTypes();
+            }
+            catch (ReflectionTypeLoadException e)
+            {
+                return e.Types.Where(t =>
+                {
+                    try { return t != null && typeof(Profile).IsAssignableFrom(t); }
+                    catch (TypeLoadException) { return false; }
+                }).ToArray();
+            }
+        }
+
+        /// <summary>
         /// Finds every Profile type in the executing assembly and creates each through its
         /// parameterless constructor.
         /// </summary>
@@ -58,7 +78,7 @@ namespace Elvobex.Client.Core.IoCContainer
         {
             // Scan for Profiles
             var profiles =
-                    from t in Assembly.GetExecutingAssembly().GetTypes()
+                    from t in LoadableTypes()
                     where typeof(Profile).IsAssignableFrom(t)
                     select t;
 
