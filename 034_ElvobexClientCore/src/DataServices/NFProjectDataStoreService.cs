@@ -31,7 +31,7 @@ namespace Elvobex.Client.Core.DataServices {
             using(this._TraceManager.StartTrace(this._CommonInfrastructureService.TraceCategory)) {
                 NFRepositoryServiceProxy RepositoryServiceProxy = new NFRepositoryServiceProxy(enginePostfix);
                 try {
-                    bool ProjectDeleted = RepositoryServiceProxy.RepositoryService.DeleteProject(repositoryId: repositoryGuid, projectId: projectGuid);
+                    bool ProjectDeleted = RepositoryServiceProxy.RepositoryService.DeleteProject(RepositoryGuid: repositoryGuid, ProjectGuid: projectGuid);
                     // The proxy is closed before the result is mapped, so a failure while closing
                     // goes to the catch block and yields eUnknownError even if the delete itself
                     // succeeded.
@@ -57,7 +57,7 @@ namespace Elvobex.Client.Core.DataServices {
                 NFRepositoryServiceProxy RepositoryServiceProxy = new NFRepositoryServiceProxy(enginePostfix);
                 NFRepositoryStreamServiceProxy ProjectStreamServiceProxy = new NFRepositoryStreamServiceProxy(enginePostfix);
                 try {
-                    Stream projectResult = ProjectStreamServiceProxy.RepositoryService.GetProjectAsStream(repositoryId: repositoryGuid, projectId: projectGuid);
+                    Stream projectResult = ProjectStreamServiceProxy.RepositoryService.GetProjectAsStream(RepositoryGuid: repositoryGuid, ProjectGuid: projectGuid);
 
                     NFProject tempNode = null;
                     // Disposing the reader also disposes the stream from the service, so the
@@ -77,9 +77,9 @@ namespace Elvobex.Client.Core.DataServices {
                         tempNode.State = NFEntityState.NotModified;
                         // Counts come from separate calls on the second proxy, because the
                         // deserialized project does not carry them.
-                        tempNode.StructureNodeCount = RepositoryServiceProxy.RepositoryService.GetObjectCountForProject(repositoryId: repositoryGuid, projectId: projectGuid, objectType: NFDomainObjectType.StructureNode); ;
-                        tempNode.ListItemCount = RepositoryServiceProxy.RepositoryService.GetObjectCountForProject(repositoryId: repositoryGuid, projectId: projectGuid, objectType: NFDomainObjectType.ListItem);
-                        tempNode.AttachmentCount = RepositoryServiceProxy.RepositoryService.GetObjectCountForProject(repositoryId: repositoryGuid, projectId: projectGuid, objectType: NFDomainObjectType.Attachment);
+                        tempNode.StructureNodeCount = RepositoryServiceProxy.RepositoryService.GetObjectCountForProject(RepositoryGuid: repositoryGuid, ProjectGuid: projectGuid, DomainObjectType: NFDomainObjectType.StructureNode); ;
+                        tempNode.ListItemCount = RepositoryServiceProxy.RepositoryService.GetObjectCountForProject(RepositoryGuid: repositoryGuid, ProjectGuid: projectGuid, DomainObjectType: NFDomainObjectType.ListItem);
+                        tempNode.AttachmentCount = RepositoryServiceProxy.RepositoryService.GetObjectCountForProject(RepositoryGuid: repositoryGuid, ProjectGuid: projectGuid, DomainObjectType: NFDomainObjectType.Attachment);
                         foreach(NFRelationColumn relCol in tempNode.RelationColumns) {
                             relCol.State = NFEntityState.NotModified;
                         }
@@ -167,7 +167,7 @@ namespace Elvobex.Client.Core.DataServices {
             using (this._TraceManager.StartTrace(this._CommonInfrastructureService.TraceCategory)) {
                 NFRepositoryServiceProxy RepositoryServiceProxy = new NFRepositoryServiceProxy(enginePostfix);
                 try {
-                    Boolean result = RepositoryServiceProxy.RepositoryService.CleanAndPurgeProject(repositoryId: repositoryId, projectId: projectId);
+                    Boolean result = RepositoryServiceProxy.RepositoryService.CleanAndPurgeProject(RepositoryGuid: repositoryId, ProjectGuid: projectId);
                     RepositoryServiceProxy.Close();
                     return result;
                 }
@@ -208,7 +208,7 @@ namespace Elvobex.Client.Core.DataServices {
                         // The bag is passed by ref and filled by the server with the new row
                         // versions of every entity it wrote; a fresh bag is made each pass so
                         // versions from an earlier attempt never leak in.
-                        saveRes = RepositoryServiceProxy.RepositoryService.SaveProject(repositoryId: repositoryGuid, project:  projectModel, concurrencyItemBag: ref concurrencyItemBag, updateSubTree: projectModelSaveConfiguration.DeepSave, updateFulltextIndex: projectModelSaveConfiguration.DeepSave);
+                        saveRes = RepositoryServiceProxy.RepositoryService.SaveProject(RepositoryGuid: repositoryGuid, Project: projectModel, ConcurrencyItemBag: ref concurrencyItemBag, DeepSave: projectModelSaveConfiguration.DeepSave, UpdateFulltextIndex: projectModelSaveConfiguration.DeepSave);
 
                         if(saveRes == NFSaveResult.Saved) {
                             // set fake state. for detecting project and property loading we need to explicitly set the states

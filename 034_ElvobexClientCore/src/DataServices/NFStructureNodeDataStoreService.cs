@@ -83,7 +83,7 @@ namespace Elvobex.Client.Core.DataServices
                 // The copy depth is only a yes or no flag: any DepthLevel above 0 means a deep
                 // copy. The operation is mapped to two flags, swap move and move; a plain copy
                 // sets neither.
-                var copyId = proxy.RepositoryService.CopyStructureNode(sourceRepositoryId, sourceNodeId, targetRepositoryId, targetProjectId, targetParentNode.Id, targetParentNode.DomainObjectType, copyConfiguration.DepthLevel > 0, out concurrencyBag, copyConfiguration.NewSortIndex, copyConfiguration.TitlePrefix, (copyConfiguration.Operation == CutCopyPasteOperation.SwapMove), copyConfiguration.Operation == CutCopyPasteOperation.Move, copyConfiguration.CreateDocumentCopy);
+                var copyId = proxy.RepositoryService.CopyStructureNode(sourceRepositoryId, sourceNodeId, targetRepositoryId, targetProjectId, targetParentNode.Id, (NFDomainObjectType)targetParentNode.DomainObjectType, copyConfiguration.DepthLevel > 0, ref concurrencyBag, copyConfiguration.NewSortIndex, copyConfiguration.TitlePrefix, (copyConfiguration.Operation == CutCopyPasteOperation.SwapMove), copyConfiguration.Operation == CutCopyPasteOperation.Move, copyConfiguration.CreateDocumentCopy);
                 proxy.Close();
 
                 if (copyId != Guid.Empty)
@@ -331,7 +331,7 @@ namespace Elvobex.Client.Core.DataServices
                         structureNodeModel.SetUpdateInfo();
 
                     //Änderungen zum Server schicken
-                    outcome = Proxy.RepositoryService.SaveStructureNodes(repositoryGuid, structureNodeModels, out concurrencyBag, saveConfiguration.DeepSave);
+                    outcome = Proxy.RepositoryService.SaveStructureNodes(repositoryGuid, structureNodeModels, ref concurrencyBag, saveConfiguration.DeepSave);
 
                     //Erfolgreiche Operationen aktualisieren
                     if (outcome == NFSaveResult.Success)
@@ -454,7 +454,7 @@ namespace Elvobex.Client.Core.DataServices
                     structureNodeModel.SetUpdateInfo();
 
                     //Änderungen zum Server schicken
-                    outcome = Proxy.RepositoryService.SaveStructureNode(repositoryId, structureNodeModel, out concurrencyBag,
+                    outcome = Proxy.RepositoryService.SaveStructureNode(repositoryId, structureNodeModel, ref concurrencyBag,
                         saveConfig.DeepSave, saveConfig.DeepSave);
 
                     //Erfolgreiche Operationen aktualisieren
