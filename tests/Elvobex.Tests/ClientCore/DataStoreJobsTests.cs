@@ -1,0 +1,134 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net;
+using System.Threading.Tasks;
+using AutoMapper;
+using Elvobex.Client.Core.Configurations;
+using Elvobex.Client.Core.DataServices;
+using Elvobex.Client.Core.ElvobexApiClient;
+using Elvobex.Client.Core.IoCContainer;
+using Elvobex.Client.Core.Models;
+using Elvobex.Core.Dto;
+using MELTETIX.Common.Infrastructure;
+using Xunit;
+
+namespace Elvobex.Tests.ClientCore
+{
+    public class DataStoreJobsTests : IDisposable
+    {
+        private readonly ClientCoreHost _host = new ClientCoreHost();
+        private readonly ProjectModelDataStoreService _projects;
+        private readonly StructureNodeModelDataStoreService _nodes;
+        private readonly IStructureNodeQueryService _query;
+
+        public DataStoreJobsTests()
+        {
+            var container = SimpleInjectorContainerHelper.Container;
+            _projects = new ProjectModelDataStoreService(container.GetInstance<ILogger>());
+            _nodes = new StructureNodeModelDataStoreService(container.GetInstance<ILogger>(), container.GetInstance<IMapper>());
+            _query = container.GetInstance<IStructureNodeQueryService>();
+            _query.ClientDataServiceConfiguration = _host.Configuration;
+        }
+
+        public void Dispose() => _host.Dispose();
+
+        private async Task<ProjectModel> NewProjectAsync()
+        {
+            var project = ProjectModel.CreateInstance();
+            project.Title = "Project";
+            var saved = await _projects.SaveProjectAsync(_host.Configuration, _host.RepositoryId, project, new SaveConfiguration());
+            Assert.Equal(SaveResult.SuccessfullySaved, saved.Result);
+            return project;
+        }
+
+        private async Task<StructureNodeModel> NewNodeAsync(ProjectModel project, string title, Guid? parentId = null)
+        {
+            var node = StructureNodeModel.CreateInstance(project.Id);
+            node.Title = title;
+            if (parentId.HasValue) node.StructureNodeParentId = parentId; else node.ProjectId = project.Id;
+            var saved = await _nodes.SaveStructureNodeAsync(_host.Configuration, _host.RepositoryId, project.Id, node);
+            Assert.Equal(SaveResult.SuccessfullySaved, saved.Result);
+            return node;
+        }
+
+        [Fact]
+        public async Task A_project_and_its_structure_tree_load_from_the_services()
+        {
+            var project = await NewProjectAsync();
+            var root = await NewNodeAsync(project, "Root");
+            await NewNodeAsync(project, "Child", root.Id);
+
+            var loaded = await _projects.GetProjectAsync(_host.Configuration, _host.RepositoryId, project.Id, new LoadConfiguration());
+            var roots = await _query.GetRootNodesAsync(_host.RepositoryId, project.Id);
+            var children = await _query.GetChildNodesAsync(_host.RepositoryId, project.Id, root.Id);
+
+            Assert.Equal("Project", loaded.Description.Title);
+            Assert.Equal(new[] { "Root" }, roots.Select(n => n.Description.Title));
+            Assert.Equal(new[] { "Child" }, children.Select(n => n.Description.Title));
+        }
+
+        [Fact]
+        public async Task Nodes_are_renamed_moved_copied_and_deleted_with_their_operation_results()
+        {
+            var project = await NewProjectAsync();
+            var a = await NewNodeAsync(project, "A");
+            var b = await NewNodeAsync(project, "B");
+            var c = await NewNodeAsync(project, "C", a.Id);
+
+            c.Title = "C2";
+            c.StructureNodeParentId = b.Id;
+            var moved = await _nodes.SaveStructureNodeAsync(_host.Configuration, _host.RepositoryId, project.Id, c);
+            Assert.Equal(SaveResult.SuccessfullySaved, moved.Result);
+            Assert.Equal(2, c.Version);
+            Assert.Empty(await _query.GetChildNodesAsync(_host.RepositoryId, project.Id, a.Id));
+            Assert.Equal(new[] { "C2" }, (await _query.GetChildNodesAsync(_host.RepositoryId, project.Id, b.Id)).Select(n => n.Description.Title));
+
+            var copy = await _nodes.CopyStructureNodeAsync(_host.Configuration, _host.RepositoryId, project.Id, b.Id, _host.RepositoryId, project.Id, a,
+                new CopyConfiguration { Operation = CutCopyPasteOperation.CopyDeep, DepthLevel = 1, NewSortIndex = -1, TitlePrefix = "Copy of " });
+            Assert.Equal(SaveResult.SuccessfullySaved, copy.Result);
+            var copied = await _nodes.GetStructureNodeAsync(_host.Configuration, _host.RepositoryId, project.Id, copy.CopyId, new LoadConfiguration());
+            Assert.Equal("Copy of B", copied.Description.Title);
+            Assert.Equal(new[] { "C2" }, (await _query.GetChildNodesAsync(_host.RepositoryId, project.Id, copy.CopyId)).Select(n => n.Description.Title));
+
+            var deleted = await _nodes.DeleteStructureNodeAsync(_host.Configuration, _host.RepositoryId, project.Id, b.Id, new SaveConfiguration());
+            Assert.Equal(DeleteResultType.Deleted, deleted.Result);
+            Assert.Null(await _nodes.GetStructureNodeAsync(_host.Configuration, _host.RepositoryId, project.Id, c.Id, new LoadConfiguration()));
+        }
+
+        [Fact]
+        public async Task A_refused_service_call_is_reported_as_ServiceCallException_and_SaveFail()
+        {
+            var project = await NewProjectAsync();
+            var orphan = StructureNodeModel.CreateInstance(project.Id);
+            orphan.StructureNodeParentId = Guid.NewGuid();
+            DataStoreExceptionHandlerArgs reported = null;
+            DataStoreExceptionHandler handler = (sender, args) => reported = args;
+            DataStoreServiceBase.HandleDataStoreServiceCallException += handler;
+            try
+            {
+                var saved = await _nodes.SaveStructureNodeAsync(_host.Configuration, _host.RepositoryId, project.Id, orphan);
+                Assert.Equal(SaveResult.SaveFail, saved.Result);
+            }
+            finally
+            {
+                DataStoreServiceBase.HandleDataStoreServiceCallException -= handler;
+            }
+
+            var exception = Assert.IsType<ServiceCallException>(reported.Exception);
+            Assert.Equal(HttpStatusCode.BadRequest, exception.StatusCode);
+            Assert.Equal(_host.RepositoryId, reported.RepositoryId);
+        }
+
+        [Fact]
+        public async Task The_api_client_reports_a_refused_call_as_ElvobexApiClientException()
+        {
+            var project = await NewProjectAsync();
+            var client = new ElvobexApiHttpClient(_host.Configuration);
+
+            var exception = await Assert.ThrowsAsync<ElvobexApiClientException>(() =>
+                client.CreateUpdateChildNodesAsync(_host.RepositoryId, project.Id, Guid.NewGuid(), new List<StructureNodeDto> { new StructureNodeDto { Id = Guid.NewGuid() } }));
+            Assert.Equal(HttpStatusCode.BadRequest, exception.StatusCode);
+        }
+    }
+}
