@@ -1,4 +1,4 @@
-namespace Elvobex.Client.Core.Constants
+namespace Elvobex.Core.Constants
 {
     /// <summary>
     /// Direction in which ProjectManager.MoveNode shifts a node among its siblings.

@@ -16,7 +16,7 @@ namespace Elvobex.Client.Core.DataServices
         /// which defaults to false.
         /// </summary>
         DeleteOperationResult DeleteProject(string enginePostfix, Guid repositoryGuid, Guid projectGuid, bool showMessages = true, bool eraseInStore = false, bool waitForResult = false, CancellationToken cancellationToken = default);
-        NFProject GetProject(string enginePostfix, Guid repositoryGuid, Guid projectGuid, LoadConfiguration projectModelConfiguration, CancellationToken cancellationToken = default);
+        NFProject GetProject(string enginePostfix, Guid repositoryGuid, Guid projectGuid, LoadConfiguration projectModelConfiguration = default, CancellationToken cancellationToken = default);
         IList<NFProject> GetProjects(string enginePostfix, Guid repositoryGuid, LoadConfiguration loadConfiguration = default, CancellationToken cancellationToken = default);
         bool PurgeProject(string enginePostfix, Guid repositoryId, Guid projectId, Elvobex.Core.Dto.PurgeProjectRequestDto purgeRequestDto, CancellationToken cancellationToken = default);
         /// <summary>

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using AutoMapper;
 using Elvobex.Client.Core.Configurations;
-using Elvobex.Client.Core.Constants;
 using Elvobex.Common;
 using MELTETIX.Common.Infrastructure;
 using Elvobex.Presentation.ApplicationServices;

@@ -78,7 +78,7 @@ namespace Elvobex.Client.Core.DomainManagers
         /// SortIndex is 1-based. The new node is put in the index before it is attached to the
         /// tree.
         /// </summary>
-        public NFStructureNode AddNewStructureNodeAsync(NFNode parentOrSibling, string category, bool asSibling, bool autoDateTime, bool newChildAsFirst)
+        public NFStructureNode AddNewStructureNodeAsync(NFNode parentOrSibling, string category, bool asSibling = false, bool autoDateTime = true, bool newChildAsFirst = false)
         {
             category = (!string.IsNullOrWhiteSpace(category)) ? category : "StructureNode_Standard";
             var structureNode = NF.NFStructureNode.GetInstance(_projectModel.Id);
@@ -668,10 +668,10 @@ namespace Elvobex.Client.Core.DomainManagers
         /// moving index 2 Down swaps it with 3. The node must be indexed and must have a neighbour
         /// in that direction.
         /// </summary>
-        public void MoveNode(Guid structureNodeId, Constants.NodeMoveDirection direction)
+        public void MoveNode(Guid structureNodeId, Elvobex.Core.Constants.NodeMoveDirection direction)
         {
             var node = FindStructureNodeById(structureNodeId);
-            var newSortIndex = (direction == Constants.NodeMoveDirection.Down) ? node.SortIndex + 1 : node.SortIndex - 1;
+            var newSortIndex = (direction == Elvobex.Core.Constants.NodeMoveDirection.Down) ? node.SortIndex + 1 : node.SortIndex - 1;
             var otherNode = FindStructureNodeByIndex(GetParentNode(node) as NFNode, newSortIndex);
             var sortIndex = node.SortIndex;
             node.SortIndex = otherNode.SortIndex;
