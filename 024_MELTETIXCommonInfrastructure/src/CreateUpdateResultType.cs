@@ -16,6 +16,18 @@ namespace MELTETIX.Common.Infrastructure
         SourceNotFound = 10,
         TargetNotFound = 11,
         NoUpdateNecessary = 15,
-        IoError = 20
+        IoError = 20,
+        Added = Created,
+        Create = Created,
+        Update = Updated,
+        Copy = 7,
+        SavedAsCopy = Copy,
+        ConcurrentUpdate = ConcurrencyConflict,
+        Conflict = ConcurrencyConflict,
+        OtherError = Error,
+        NothingToUpdate = NoUpdateNecessary,
+        InvalidData = 12,
+        LockUpdated = 16,
+        IoIssueRaisedGracefullyGetNewItemAndRetry = 21
     }
 }

@@ -2,18 +2,12 @@ using System;
 using System.Collections.Generic;
 using AutoMapper;
 using Elvobex.Client.Core.Configurations;
-using Elvobex.Client.Core.Constants;
-using Elvobex.Client.Core.Connections;
 using Elvobex.Common;
 using MELTETIX.Common.Infrastructure;
 using Elvobex.Presentation.ApplicationServices;
-using Elvobex.UsecaseDataAccess.DataContract;
-using Elvobex.UsecaseDataAccess.DataServices;
 using System.Linq;
 using System.Threading;
 using Microsoft.Practices.Prism;
-using Elvobex.Core.NFSerializeLINQ;
-using Elvobex.ServerProxy;
 using Elvobex.Tools;
 using Newtonsoft.Json;
 
@@ -88,7 +82,7 @@ namespace Elvobex.Client.Core.DataServices
                 // The copy depth is only a yes or no flag: any DepthLevel above 0 means a deep
                 // copy. The operation is mapped to two flags, swap move and move; a plain copy
                 // sets neither.
-                var copyId = proxy.RepositoryService.CopyStructureNode(sourceRepositoryId, sourceNodeId, targetRepositoryId, targetProjectId, targetParentNode.Id, targetParentNode.DomainObjectType, copyConfiguration.DepthLevel > 0, out concurrencyBag, copyConfiguration.NewSortIndex, copyConfiguration.TitlePrefix, (copyConfiguration.Operation == CutCopyPasteOperation.SwapMove), copyConfiguration.Operation == CutCopyPasteOperation.Move, copyConfiguration.CreateDocumentCopy);
+                var copyId = proxy.RepositoryService.CopyStructureNode(sourceRepositoryId, sourceNodeId, targetRepositoryId, targetProjectId, targetParentNode.Id, (NFDomainObjectType)targetParentNode.DomainObjectType, copyConfiguration.DepthLevel > 0, ref concurrencyBag, copyConfiguration.NewSortIndex, copyConfiguration.TitlePrefix, (copyConfiguration.Operation == CutCopyPasteOperation.SwapMove), copyConfiguration.Operation == CutCopyPasteOperation.Move, copyConfiguration.CreateDocumentCopy);
                 proxy.Close();
 
                 if (copyId != Guid.Empty)
@@ -336,7 +330,7 @@ namespace Elvobex.Client.Core.DataServices
                         structureNodeModel.SetUpdateInfo();
 
                     //Änderungen zum Server schicken
-                    outcome = Proxy.RepositoryService.SaveStructureNodes(repositoryGuid, structureNodeModels, out concurrencyBag, saveConfiguration.DeepSave);
+                    outcome = Proxy.RepositoryService.SaveStructureNodes(repositoryGuid, structureNodeModels, ref concurrencyBag, saveConfiguration.DeepSave);
 
                     //Erfolgreiche Operationen aktualisieren
                     if (outcome == NFSaveResult.Success)
@@ -459,7 +453,7 @@ namespace Elvobex.Client.Core.DataServices
                     structureNodeModel.SetUpdateInfo();
 
                     //Änderungen zum Server schicken
-                    outcome = Proxy.RepositoryService.SaveStructureNode(repositoryId, structureNodeModel, out concurrencyBag,
+                    outcome = Proxy.RepositoryService.SaveStructureNode(repositoryId, structureNodeModel, ref concurrencyBag,
                         saveConfig.DeepSave, saveConfig.DeepSave);
 
                     //Erfolgreiche Operationen aktualisieren

@@ -39,9 +39,35 @@ namespace Elvobex.Client.Core.IoCContainer
             _Container.Register<IProjectTreeDataStoreServiceAggregate, ProjectTreeDataStoreServiceAggregate>(Lifestyle.Transient);
             _Container.Register<IProjectModelDataStoreService, NFProjectDataStoreService>(Lifestyle.Transient);
             _Container.Register<IStructureNodeModelDataStoreService, NFStructureNodeDataStoreService>(Lifestyle.Transient);
+            // Register the HTTP command and query services that the model data stores resolve
+            _Container.RegisterSingleton<MELTETIX.Common.Infrastructure.ILogger, Logging.TraceLogger>();
+            _Container.Register<IProjectCommandService, ProjectCommandService>(Lifestyle.Transient);
+            _Container.Register<IProjectQueryService, ProjectQueryService>(Lifestyle.Transient);
+            _Container.Register<IStructureNodeCommandService, StructureNodeCommandService>(Lifestyle.Transient);
+            _Container.Register<IStructureNodeQueryService, StructureNodeQueryService>(Lifestyle.Transient);
 
             // AutoMapper Setup
             RegisterAutoMapper();
+        }
+
+        /// <summary>
+        /// The types of this assembly that load; where the framework of some views is missing (WPF
+        /// under Mono) the others are still scanned.
+        /// </summary>
+        private static Type[] LoadableTypes()
+        {
+            try
+            {
+                return Assembly.GetExecutingAssembly().GetTypes();
+            }
+            catch (ReflectionTypeLoadException e)
+            {
+                return e.Types.Where(t =>
+                {
+                    try { return t != null && typeof(Profile).IsAssignableFrom(t); }
+                    catch (TypeLoadException) { return false; }
+                }).ToArray();
+            }
         }
 
         /// <summary>
@@ -52,7 +78,7 @@ namespace Elvobex.Client.Core.IoCContainer
         {
             // Scan for Profiles
             var profiles =
-                    from t in Assembly.GetExecutingAssembly().GetTypes()
+                    from t in LoadableTypes()
                     where typeof(Profile).IsAssignableFrom(t)
                     select t;
 

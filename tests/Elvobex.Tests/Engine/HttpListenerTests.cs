@@ -1,37 +1,31 @@
 namespace Elvobex.Tests.Engine
 {
     using System.Net;
-    using Elvobex.Http;
-    using System.Collections;
+    using Elvobex.Presentation.WPF.Shell.Http;
+    using Newtonsoft.Json;
     using Xunit;
 
     public class HttpListenerTests
     {
         [Fact]
-        public void PostReachesTheRegisteredHandlerAndUnansweredPostIs501()
+        public void Listener_answers_with_the_registered_handlers_and_501_where_none_answers()
         {
-            var listener = new NFHttpListener(20091);
-            listener.MessageReceived += (sender, args) =>
-            {
-                if (args.Path == "/echo")
-                {
-                    args.ResponseObject = new { Got = ((Hashtable)args.MessageObject)["Name"] };
-                }
-            };
-            listener.StartListen();
+            // localhost, as the listener's prefix names it. The Manager's message processor registers its handlers on the listener at port 20001, as it does at start.
+            var processor = new HttpMessageProcessor();
+            processor.Initialize();
             try
             {
                 using (var client = new WebClient())
                 {
-                    Assert.Equal("ELVOBEX HTTP Server", client.DownloadString("http://localhost:20091/"));
-                    Assert.Equal("{\"Got\":\"Anna\"}", client.UploadString("http://localhost:20091/echo", "{\"Name\":\"Anna\"}"));
-                    var ex = Assert.Throws<WebException>(() => client.UploadString("http://localhost:20091/other", "{}"));
+                    Assert.Equal("ELVOBEX HTTP Server", client.DownloadString("http://localhost:20001/"));
+                    Assert.True(JsonConvert.DeserializeObject<PingResponse>(client.UploadString("http://localhost:20001/ping", "{}")).Result);
+                    var ex = Assert.Throws<WebException>(() => client.UploadString("http://localhost:20001/nothing", "{}"));
                     Assert.Equal(HttpStatusCode.NotImplemented, ((HttpWebResponse)ex.Response).StatusCode);
                 }
             }
             finally
             {
-                listener.Stop();
+                processor.Dispose();
             }
         }
     }
