@@ -1,4 +1,5 @@
 using Elvobex.Common;
+using MELTETIX.Common.Infrastructure;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
