@@ -10,8 +10,6 @@ using System.Xml.Linq;
 using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.ServiceLocation;
 using Elvobex.Common;
-using Elvobex.Infos;
-using Elvobex.Reports.Base;
 using Elvobex.Tools;
 using Elvobex.Presentation.WPF.Infrastructure;
 using ZetaLongPaths;

@@ -97,4 +97,18 @@ namespace Elvobex.Presentation.WPF.Module.Viewer
 
         double GetCurrentPlayerPositionSeconds();
     }
+
+    /// <summary>
+    /// The viewer as an independent window.
+    /// </summary>
+    public interface INFViewerWindow : INFViewerView
+    {
+    }
+
+    /// <summary>
+    /// The viewer as a docked pane.
+    /// </summary>
+    public interface INFViewerPane : INFViewerView
+    {
+    }
 }

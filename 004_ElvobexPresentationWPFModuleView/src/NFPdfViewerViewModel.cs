@@ -5,7 +5,6 @@ using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.Logging;
 using Microsoft.Practices.Prism.ViewModel;
 using Elvobex.Presentation.WPF.Infrastructure;
-using Elvobex.Service.DomainModel;
 
 
 namespace Elvobex.Presentation.WPF.Module.Viewer

@@ -11,7 +11,6 @@ using Microsoft.Practices.ServiceLocation;
 using Elvobex.Common;
 using Elvobex.Presentation.WPF.Infrastructure;
 using Elvobex.Tools;
-using Elvobex.DomainModel;
 
 namespace Elvobex.Presentation.WPF.Module.Viewer
 {

@@ -1,5 +1,4 @@
 using Elvobex.Tools;
-using Elvobex.WpfControls;
 using System;
 using System.ComponentModel.Composition;
 using System.ComponentModel.Composition.Hosting;
@@ -11,7 +10,6 @@ using System.Windows.Input;
 using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.ServiceLocation;
 using Elvobex.Common;
-using Elvobex.DomainModel;
 using Elvobex.Presentation.WPF.Infrastructure;
 
 namespace Elvobex.Presentation.WPF.Module.Viewer

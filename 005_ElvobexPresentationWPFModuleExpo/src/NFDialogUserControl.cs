@@ -1,6 +1,5 @@
 using Microsoft.Practices.ServiceLocation;
 using Elvobex.Presentation.WPF.Infrastructure;
-using Elvobex.Presentation.WPF.Module.ExportImport.Properties;
 using Elvobex.Tools;
 using System.Configuration;
 using System.Windows;

@@ -1,5 +1,4 @@
 using Aspose.Email;
-using Common.Tools;
 using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.Prism.Regions;
 using Microsoft.Practices.ServiceLocation;
@@ -7,9 +6,7 @@ using Elvobex.Client.Core;
 using Elvobex.Client.Core.Configurations;
 using Elvobex.Common;
 using Elvobex.Presentation.WPF.Infrastructure;
-using Elvobex.Presentation.WPF.ModuleWpfControls;
 using Elvobex.Tools;
-using Elvobex.Tools.DebuggEx;
 using SimpleInjector;
 using System;
 using System.Collections.Generic;

@@ -8,7 +8,6 @@ using System.Windows.Input;
 using Elvobex.Common;
 using Elvobex.Presentation.WPF.Infrastructure;
 using Elvobex.Tools;
-using Elvobex.Presentation.WPF.ResourceLib;
 using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.ServiceLocation;
 using System.Collections.ObjectModel;

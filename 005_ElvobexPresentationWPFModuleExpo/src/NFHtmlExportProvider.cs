@@ -1,9 +1,6 @@
 using Microsoft.Practices.ServiceLocation;
 using Elvobex.Common;
-using Elvobex.Presentation.WPF.DomainModel.Infrastructure.Service;
-using Elvobex.Presentation.WPF.Extensions.ViewModel;
 using Elvobex.Presentation.WPF.Infrastructure;
-using Elvobex.Presentation.WPF.Infrastructure.Service;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -15,10 +15,8 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport {
     using Elvobex.Common;
     using Elvobex.Client.Core;
     using Elvobex.Client.Core.Configurations;
-    using Elvobex.Client.Core.DB;
     using Elvobex.Presentation.WPF.Infrastructure;
     using Elvobex.Tools;
-    using Elvobex.Presentation.WPF.Module.ExportImport.Properties;
 
 
 

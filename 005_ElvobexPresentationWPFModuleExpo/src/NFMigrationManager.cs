@@ -18,7 +18,6 @@ using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.ServiceLocation;
 using Elvobex.Common;
 using Elvobex.Presentation.WPF.Infrastructure;
-using Elvobex.Presentation.WPF.Module.ExportImport.Migration.DataSets;
 using Elvobex.Tools;
 using ZetaLongPaths;
 using TracingType = Elvobex.Common.TracingType;

@@ -9,7 +9,6 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
 using Elvobex.Common;
 using Elvobex.Presentation.WPF.Infrastructure;
-using Elvobex.Presentation.WPF.Module.ExportCommon.Properties;
 using Elvobex.Tools;
 using ZetaLongPaths;
 

@@ -8,16 +8,7 @@ namespace Elvobex.Presentation.WPF.Module.Attachment
     using System.Runtime.CompilerServices;
     using System.Windows;
     using System.Windows.Controls;
-    using Elvobex.Application;
-    using Elvobex.Application.Authorization;
     using Elvobex.Common;
-    using Elvobex.Common.Factory;
-    using Elvobex.DomainModel.Common;
-    using Elvobex.DomainModel.GDV;
-    using Elvobex.Model;
-    using Elvobex.PresentationModel;
-    using Elvobex.PresentationModel.Module;
-    using Elvobex.Resource;
     using Elvobex.Tools;
     using TXTextControl;
     using TXTextControl.WPF;

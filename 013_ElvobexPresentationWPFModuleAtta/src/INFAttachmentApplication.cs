@@ -1,10 +1,7 @@
 using Microsoft.Practices.Prism.ViewModel;
 using Elvobex.Common;
-using Elvobex.Model.Common;
-using Elvobex.Model.GTBErfassung;
 using Elvobex.Presentation.WPF.Infrastructure;
 using Elvobex.Presentation.WPF.Module.Attachment;
-using Elvobex.Resources;
 
 namespace Elvobex.Presentation.WPF.Module.Attachment
 {

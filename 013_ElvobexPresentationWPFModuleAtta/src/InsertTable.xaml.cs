@@ -2,7 +2,6 @@
 
 namespace Elvobex.Presentation.WPF.Module.Attachment
 {
-	using CustomControlLibrary;
 	using System;
 	using System.Runtime.CompilerServices;
 	using System.Windows;

@@ -10,11 +10,8 @@ using Microsoft.Practices.Prism.Events;
 using Telerik.Windows.Controls;
 using ZetaLongPaths;
 using Elvobex.Client.Core;
-using Elvobex.Client.Core.Arguments;
 using Elvobex.Common;
-using Elvobex.Infrastructure;
 using Elvobex.Presentation.WPF.Infrastructure;
-using Elvobex.Resource;
 using Elvobex.Tools;
 using Elvobex.Client.Core.DomainManagers;
 

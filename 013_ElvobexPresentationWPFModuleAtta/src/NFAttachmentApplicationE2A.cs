@@ -5,9 +5,6 @@ using Elvobex.Common;
 using System.ComponentModel.Composition; // MEF
 using Elvobex.Client.Core;
 using Elvobex.Presentation.WPF.Infrastructure;
-using Elvobex.Resource.Library;
-using Elvobex.Presentation.WPF.Module.Attachment.Management;
-using Elvobex.Presentation.WPF.Infrastructure.Common;
 
 namespace Elvobex.Presentation.WPF.Module.Attachment
 {

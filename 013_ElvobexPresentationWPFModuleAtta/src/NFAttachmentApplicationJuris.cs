@@ -8,11 +8,7 @@ using Microsoft.Practices.ServiceLocation;
 using Elvobex.Common;
 using Elvobex.Client.Core;
 using Elvobex.Presentation.WPF.Infrastructure;
-using Elvobex.Drawing.ElvobexDrawingControl;
-using Elvobex.Presentation.WPF.CommonLibrary;
 using NFFile = Elvobex.Common.NFFile;
-using Elvobex.Presentation.WPF.Attachment;
-using Elvobex.QES.AssignCadFile;
 
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.Docking;

@@ -11,10 +11,7 @@ namespace Elvobex.Presentation.WPF.Module.Attachment
    using ZetaLongPaths;
 
    using Elvobex.Common;
-   using Elvobex.Client.Core.Services;
    using Elvobex.Tools;
-   using Elvobex.Tools.File;
-   using Elvobex.BusinessLogic.Entities;
 
    using Elvobex.Presentation.WPF.Infrastructure;
    using System.ComponentModel.Composition;

@@ -12,16 +12,12 @@ namespace Elvobex.Presentation.WPF.Module.Attachment
    using Microsoft.Practices.ServiceLocation;
    using ZetaLongPaths;
 
-   using Elvobex.Presentation.WPF.Controls;
    using Elvobex.Presentation.WPF.Infrastructure;
 
    using Elvobex.Common;
    using Elvobex.Tools;
-   using Elvobex.Tools.File;
-   using Elvobex.Client.Core.Services;
 
 
-   using Elvobex.BusinessLogic.Entities;
 
    /// <summary>
    /// The contract name differs from the Excel handler's. Both share the INFAttachmentApplication

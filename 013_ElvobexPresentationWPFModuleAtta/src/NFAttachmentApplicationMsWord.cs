@@ -7,9 +7,6 @@ using Elvobex.Common;        // types
 using Elvobex.Client.Core;
 using Elvobex.Presentation.WPF.Infrastructure;
 using Microsoft.Office.Interop.Word;
-using Elvobex.Presentation.WPF.Module.Attachment.Management;
-using Elvobex.Presentation.WPF.Infrastructure.Common;
-using Elvobex.Presentation.WPF.Infrastructure.Events;
 
 namespace Elvobex.Presentation.WPF.Module.Attachment
 {

@@ -1,9 +1,7 @@
 using Microsoft.Practices.Prism.MefExtensions.Modularity;
-using Elvobex.Presentation.WPF.Infrastructure.Constants;
 using Elvobex.Presentation.WPF.Infrastructure;
 using System.Windows;
 using System.Windows.Controls;
-using Elvobex.Presentation.WPF.Infrastructure.Modularity;
 using Telerik.Windows.Controls;
 
 using System.ComponentModel.Composition;

@@ -1,5 +1,4 @@
 using Elvobex.Presentation.WPF.Infrastructure;
-using Elvobex.Resources;
 using System.Collections.Generic;
 using Elvobex.Common;
 

@@ -19,7 +19,6 @@ using Elvobex.Client.Core;
 using Elvobex.Common;
 using Elvobex.Presentation.WPF.Infrastructure;
 using Elvobex.Tools;
-using Elvobex.Resource.Lib;
 
 namespace Elvobex.Presentation.WPF.Module.Attachment 
 {

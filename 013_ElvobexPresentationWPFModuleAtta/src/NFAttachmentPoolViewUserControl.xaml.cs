@@ -4,7 +4,6 @@ using System.Windows;
 using System.Windows.Controls;
 using Telerik.Windows;
 using Telerik.Windows.Controls;
-using Elvobex.Presentation.WPF.Module.Main;
 
 namespace Elvobex.Presentation.WPF.Module.Attachment
 {

@@ -8,7 +8,6 @@ using System.Linq;
 using System.Linq.Expressions;
 using Elvobex.Common;
 using Elvobex.Presentation.WPF.Infrastructure;
-using Elvobex.Client.Core.Services;
 using Telerik.Windows.Persistence;
 using Telerik.Windows.Persistence.Services;
 

@@ -6,7 +6,6 @@ using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.Prism.Regions;
 using Elvobex.Presentation.WPF.Module.Services.ViewModel;
 using Elvobex.Tools;
-using Elvobex.Tools.Framework;
 using Telerik.Windows.Controls;
 
 namespace Elvobex.Presentation.WPF.Module.Services

@@ -8,31 +8,13 @@ using Ionic.Zip;
 using Microsoft.Practices.Prism.ViewModel;
 using ZetaLongPaths;
 using Elvobex.Common;
-using Elvobex.Presentation.Infrastructure;
-using Elvobex.Presentation.Services;
 using Elvobex.Presentation.WPF.Infrastructure;
-using Elvobex.Resource;
-using Elvobex.Service.Infrastructure;
-using Elvobex.Service.Proxies;
-using Elvobex.Presentation.WPF.Module.ViewModel;
 using Telerik.Windows.Controls;
-using Elvobex.Presentation.Utils;
-using Elvobex.Resource.Services;
-using Elvobex.Utils;
-using Elvobex.Presentation.Utils.UI;
-using Elvobex.Application;
-using Elvobex.Service;
-using Elvobex.Presentation.WPF.Utils.UI;
 using System.Windows;
 using Telerik.Windows.Persistence.Core;
 using Telerik.Windows.Persistence.Storage;
-using Elvobex.Domain;
 using Telerik.Windows.Data;
 using Telerik.Windows.Controls.RibbonView;
-using Elvobex.Resource.Utils;
-using Elvobex.Utils.Extensions.IQueryable;
-using Elvobex.Presentation.WPF.Dialogs;
-using Elvobex.Domain.BI;
 using System.Xml.Serialization;
 using Microsoft.WindowsAPICodePack.Dialogs;
 using System.Net.Mail;
@@ -41,11 +23,9 @@ using Polenter.SharpSerializer;
 using System.Data.Common;
 using System.Collections.Concurrent;
 using Microsoft.Practices.Prism.Commands;
-using Elvobex.Utils.Common;
 using System.Windows.Threading;
 using static Elvobex.Service.Proxies.NFRepositoryServiceClient;
 
-using Elvobex.Service.Common;
 
 namespace Elvobex.Presentation.WPF.Module.Services
 {

@@ -1,8 +1,4 @@
 using Elvobex.Common;
-using Elvobex.Common.NFEntities;
-using Elvobex.DomainModel;
-using Elvobex.DomainModel.NFEntities;
-using Elvobex.Presentation.WPF.CTL.Data;
 using Elvobex.Presentation.WPF.Infrastructure;
 using Elvobex.Tools;
 using Microsoft.Practices.Prism.Events;

@@ -12,7 +12,6 @@ using Elvobex.Client.Core;
 using Elvobex.Client.Core.DomainManagers;
 using Elvobex.Presentation.WPF.Infrastructure;
 using Elvobex.Tools;
-using Elvobex.Tools.ExtensionMethods;
 using Microsoft.Practices.ServiceLocation;
 using Microsoft.Practices.Prism.Events;
 #region System.ComponentModel.Composition
@@ -20,7 +19,6 @@ using System.ComponentModel.Composition;
 #endregion
 using Telerik.Windows;
 using Telerik.Windows.Controls;
-using NFResourceLib;
 using Microsoft.Practices.Prism.ViewModel;
 using Microsoft.Practices.EnterpriseLibrary.Logging;
 

@@ -5,8 +5,6 @@ using System.Diagnostics;
 using System.Linq;
 using System.Threading;
 using Elvobex.Common;
-using Elvobex.Common.BusinessLayerApplicationServiceInterfaces;
-using Elvobex.Common.DataAccessLayerAbstraction;
 using Elvobex.Presentation.WPF.Infrastructure;
 using Elvobex.Tools;
 using Microsoft.Practices.Prism.ViewModel;

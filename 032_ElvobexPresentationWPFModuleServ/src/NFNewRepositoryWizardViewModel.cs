@@ -1,7 +1,6 @@
 using Elvobex.Common;
 using Elvobex.Presentation.WPF.Infrastructure;
 using Elvobex.Tools;
-using Elvobex.Tools.Wpf;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

@@ -10,8 +10,6 @@ using Microsoft.Practices.Prism.Regions;
 using Microsoft.Practices.ServiceLocation;
 using Elvobex.Common;
 using Elvobex.Presentation.WPF.Infrastructure;
-using Elvobex.Presentation.WPF.Infrastructure.Common;
-using Elvobex.Presentation.WPF.Infrastructure.Events;
 using Elvobex.Tools;
 
 namespace Elvobex.Presentation.WPF.Module.Services {

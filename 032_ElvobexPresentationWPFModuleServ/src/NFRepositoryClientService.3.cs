@@ -7,7 +7,6 @@ using Microsoft.Practices.Prism.Regions;
 using Microsoft.Practices.ServiceLocation;
 using Elvobex.BusinessLayer.ApplicationServices;
 using Elvobex.Common;
-using Elvobex.ExceptionHandling;
 using Elvobex.Presentation.ApplicationServices;
 using Elvobex.Presentation.WPF.Infrastructure;
 using Elvobex.Tools;

@@ -1,8 +1,5 @@
-using Elvobex.BusinessLayer.Model;
 using Elvobex.BusinessLayer.ApplicationServices;
 using Elvobex.Common;
-using Elvobex.BusinessLayer.DataAccessInterface;
-using Elvobex.Domain;
 using Serialize.Linq.Extensions;
 using System;
 using System.Collections.Generic;
@@ -11,25 +8,13 @@ using System.Linq.Expressions;
 using System.ComponentModel.Composition;
 using Elvobex.Presentation.WPF.Infrastructure;
 using Elvobex.Presentation.ApplicationServices;
-using Elvobex.Presentation.Infrastructure;
-using Elvobex.Presentation.Model;
-using Elvobex.Presentation.WPF.Module.Views.Dialogs;
 using System.Windows;
 using System.Windows.Controls;
 using Microsoft.Practices.ServiceLocation;
 using System.Windows.Threading;
-using Elvobex.Presentation.WPF.Module.Views.Controls;
-using Elvobex.ClientUtil;
 using Elvobex.Client.Core;
-using Elvobex.Presentation.WPF.Module.Events;
-using Elvobex.ResourceLib;
 using System.Windows.Controls.Primitives;
 using Telerik.Windows.DragDrop;
-using Elvobex.Presentation.Common;
-using Elvobex.Presentation.WPF.Module.ViewModel.Controls;
-using Elvobex.Presentation.WPF.Module.Dialogs;
-using Elvobex.Presentation.WPF.Module.Views.Controls.Dialogs;
-using Elvobex.Shell;
 
 //NUGET
 using Telerik.Windows.Controls.GridView;
@@ -37,11 +22,6 @@ using Telerik.Windows.Controls.GridView.Resources;
 using Telerik.Windows.Data;
 using Polenter.Serialization;
 using NDde.Client;
-using Elvobex.Common.Identity;
-using Elvobex.BusinessLayer.Services;
-using Elvobex.Presentation.ApplicationServices.Video;
-using Elvobex.Wpf.Printing;
-using Elvobex.Presentation.WPF.Module.Utils;
 
 
 

@@ -3,25 +3,12 @@ using System.Collections.Generic;
 using System.ComponentModel.Composition;
 using System.Linq;
 using Elvobex.BusinessLayer.ApplicationServices;
-using Elvobex.BusinessLayer.Repository.LocationManager;
-using Elvobex.Client.Core.Log;
 using Elvobex.Common;
-using Elvobex.DomainModel;
 using Elvobex.Presentation.ApplicationServices;
-using Elvobex.Presentation.WPF.Infrastructure.Commands;
 using Elvobex.Presentation.WPF.Infrastructure;
-using Elvobex.Presentation.WPF.Infrastructure.Windows;
-using Elvobex.Tools.Core;
-using Elvobex.Tools.BusinessLayer;
-using Elvobex.Common.Helper;
-using Elvobex.Presentation.WPF.Infrastructure.Interface;
-using Elvobex.Presentation.WPF.Infrastructure.Interface.Xbap;
 using Microsoft.Practices.Prism;
 using System.Diagnostics.Contracts;
-using Elvobex.Presentation.BusinessLayer;
-using Elvobex.Presentation.Loc_en_US;
 using Microsoft.Practices.Prism.Modularity;
-using Elvobex.Presentation.WPF.Infrastructure.Taxonomy;
 using ZetaLongPaths;
 
 namespace Elvobex.Presentation.WPF.Module.Services

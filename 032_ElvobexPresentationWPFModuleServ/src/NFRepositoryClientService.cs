@@ -3,35 +3,22 @@ using Microsoft.Practices.EnterpriseLibrary.ExceptionHandling;
 using Microsoft.Practices.EnterpriseLibrary.Logging;
 using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.Prism.Regions;
-using Elvobex.Client.Core.DataAccessHelper;
 using Elvobex.Client.Core.DomainManagers;
 using Elvobex.Client.Core.IoCContainer;
-using Elvobex.Client.Core.Interfaces;
 
-using Elvobex.Client.Core.Managers;
 using Elvobex.Common;
 using Elvobex.Presentation.WPF.Infrastructure;
-using Elvobex.Presentation.WPF.Infrastructure.Events;
 using System.Collections.Generic;
 using System.ComponentModel.Composition;
 using System.Linq;
 using System.Windows.Threading;
-using Elvobex.Common.Facades;
-using Elvobex.Common.Managers;
-using Elvobex.Presentation.WPF.Infrastructure.WorkspacesAndModules;
 using Telerik.Windows.Controls;
 using MessageBox = Telerik.Windows.Controls.RadMessageBox;
 using System.Collections;
 using System.Reflection;
-using Elvobex.Client.Core.Helper;
 using TreeView = Telerik.Windows.Controls.RadTreeView;
-using Elvobex.Client.Core.ProjectTreeObjects;
-using Elvobex.Common.Exceptions;
 using System.ServiceModel;
-using Elvobex.Client.Core.BusinessLayerProxy;
-using Elvobex.Presentation.WPF.Infrastructure.Events.NFEntityStateEvents;
 using System.Security.Principal;
-using Elvobex.Client.Core.ClientSession;
 
 namespace Elvobex.Presentation.WPF.Module.Services 
 {

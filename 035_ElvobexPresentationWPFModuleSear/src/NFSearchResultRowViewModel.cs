@@ -4,7 +4,6 @@ using System.Linq;
 using System.Text;
 using Elvobex.Common;
 using Elvobex.Presentation.WPF.Infrastructure;
-using Elvobex.Tools.Logic;
 
 namespace Elvobex.Presentation.WPF.Module.Search
 {

@@ -1,7 +1,5 @@
 using Microsoft.Windows.Controls.Ribbon;
-using Elvobex.Infrastructure;
 using Elvobex.Tools;
-using Elvobex.Tools.Properties;
 using System;
 using System.Collections.Generic;
 using System.Data;

@@ -8,14 +8,7 @@ namespace Elvobex.Presentation.WPF.Module.TextEditor
     using System.Windows.Input;
     using System.Windows.Media;
     using System.Windows.Shapes;
-    using Elvobex.Common.Interfaces;
-    using Elvobex.Presentation.WPF.Module.TextEditor.ViewModel;
     using Elvobex.Tools;
-    using Elvobex.Tools.Controls.Input;
-    using Elvobex.Tools.Controls.TextEditor;
-    using Elvobex.Tools.Controls.TextEditor.Properties;
-    using Elvobex.Tools.Diagnostics;
-    using Elvobex.Tools.Extensions.Reflection;
     using TXTextControl;
     using TXSpell;
     using ZetaLongPaths;

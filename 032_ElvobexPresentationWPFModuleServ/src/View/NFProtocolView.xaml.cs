@@ -5,7 +5,6 @@ using System.Windows;
 using System.Windows.Controls;
 using Microsoft.Practices.Prism.Events;
 using Elvobex.Presentation.WPF.Infrastructure;
-using Elvobex.Presentation.WPF.Module.Services.Interface;
 using Elvobex.Presentation.WPF.Module.Services.ViewModel;
 
 namespace Elvobex.Presentation.WPF.Module.Services.View

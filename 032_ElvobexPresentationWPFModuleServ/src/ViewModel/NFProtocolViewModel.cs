@@ -6,12 +6,8 @@ using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.Prism.Regions;
 using Microsoft.Practices.ServiceLocation;
 using Elvobex.Presentation.WPF.Infrastructure;
-using Elvobex.Presentation.WPF.Module.Services.Interface;
 using Elvobex.Presentation.WPF.Module.Services.View;
 using Elvobex.Tools;
-using Elvobex.Tools.Framework;
-using Elvobex.Tools.Framework.Log;
-using Elvobex.Tools.Logging;
 
 namespace Elvobex.Presentation.WPF.Module.Services.ViewModel
 {
