@@ -20,7 +20,8 @@ using Elvobex.Common;
 using Elvobex.Presentation.WPF.Infrastructure;
 using Elvobex.Tools;
 using ZetaLongPaths;
-using TracingType = Elvobex.Common.TracingType;
+using TracingType = Elvobex.Common.NFLoggingCategory;
+using NFMigrateDataSet = Elvobex.DataAccessLayer.Migration.DataSets.NFMigrateNf5DataSet;
 
 namespace Elvobex.Presentation.WPF.Module.ExportImport
 {
