@@ -18,13 +18,10 @@ using Telerik.Windows.Controls.RibbonView;
 using System.Xml.Serialization;
 using Microsoft.WindowsAPICodePack.Dialogs;
 using System.Net.Mail;
-using MailBee.Pop3Mail;
-using Polenter.SharpSerializer;
 using System.Data.Common;
 using System.Collections.Concurrent;
 using Microsoft.Practices.Prism.Commands;
 using System.Windows.Threading;
-using static Elvobex.Service.Proxies.NFRepositoryServiceClient;
 
 
 namespace Elvobex.Presentation.WPF.Module.Services

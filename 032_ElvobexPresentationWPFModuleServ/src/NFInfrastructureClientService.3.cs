@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel.Composition;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -22,6 +23,8 @@ namespace Elvobex.Presentation.WPF.Module.Services
     /// This class raises notification events and is exported as
     /// a singleton for others to subscribe to the event via Event Aggregation.
     /// </summary>
+    [Export(typeof(INFInfrastructureClientService))]
+    [PartCreationPolicy(CreationPolicy.Shared)]
     public partial class NFInfrastructureClientService : NotificationObject, INFInfrastructureClientService, IDisposable
     {
         #region Public Methods

@@ -9,8 +9,6 @@ using Elvobex.Presentation.WPF.Infrastructure;
 
 namespace Elvobex.Presentation.WPF.Module.Services
 {
-    [PartCreationPolicy(CreationPolicy.Shared)]
-    [Export(typeof (INFRepositoryClientService))]
     public partial class NFRepositoryClientService : INFRepositoryClientService, IDisposable
     {
         #region Tags

@@ -13,8 +13,6 @@ using Elvobex.Tools;
 
 namespace Elvobex.Presentation.WPF.Module.Services
 {
-    [PartCreationPolicy(CreationPolicy.Shared)]
-    [Export(typeof (INFRepositoryClientService))]
     public partial class NFRepositoryClientService : INFRepositoryClientService, IDisposable
     {
         /// <summary>

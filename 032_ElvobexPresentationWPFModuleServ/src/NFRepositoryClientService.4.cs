@@ -375,7 +375,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
             }
         }
 
-        public int GetObjectCountForProject(string EnginePostfix, Guid RepositoryGuid, Guid ProjectGuid, NFDomainObjectType DomainObjectType = NFDomainObjectType.All)
+        public int GetObjectCountForProject(string EnginePostfix, Guid RepositoryGuid, Guid ProjectGuid, NFDomainObjectType DomainObjectType = NFDomainObjectType.Unknown)
         {
             using (this._TraceManager.StartTrace(this._CommonInfrastructureService.TraceCategory))
             {

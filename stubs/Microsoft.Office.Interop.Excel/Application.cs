@@ -9,6 +9,11 @@ namespace Microsoft.Office.Interop.Excel
         object ActiveSheet { get; }
     }
 
+    // The application object that the attachment module (013) keeps.
+    public interface Application : _Application
+    {
+    }
+
     public interface Window
     {
     }

@@ -10,6 +10,11 @@ namespace Microsoft.Office.Interop.PowerPoint
         Presentation ActivePresentation { get; }
     }
 
+    // The application object that the attachment module (013) keeps.
+    public interface Application : _Application
+    {
+    }
+
     public interface DocumentWindow
     {
         Selection Selection { get; }

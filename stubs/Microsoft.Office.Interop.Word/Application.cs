@@ -7,6 +7,12 @@ namespace Microsoft.Office.Interop.Word
         Window ActiveWindow { get; }
     }
 
+    // The application object that the attachment module (013) keeps and quits.
+    public interface Application : _Application
+    {
+        void Quit();
+    }
+
     public interface Window
     {
         Document Document { get; }
