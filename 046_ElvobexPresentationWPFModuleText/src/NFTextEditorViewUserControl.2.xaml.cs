@@ -1,4 +1,4 @@
-using Microsoft.Windows.Controls.Ribbon;
+using System.Windows.Controls.Ribbon;
 using Elvobex.Tools;
 using System;
 using System.Collections.Generic;

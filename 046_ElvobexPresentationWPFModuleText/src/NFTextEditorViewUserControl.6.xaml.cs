@@ -15,7 +15,7 @@ using TXTextControl;
 using TXTextControl.Proofing;
 using TXTextControl.WPF;
 using TXTextControl.WPF.Proofing;
-using Microsoft.Windows.Controls.Ribbon;
+using System.Windows.Controls.Ribbon;
 
 namespace Elvobex.Presentation.WPF.Module.TextEditor
 {

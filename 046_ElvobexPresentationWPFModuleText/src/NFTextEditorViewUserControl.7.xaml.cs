@@ -369,61 +369,61 @@ namespace Elvobex.Presentation.WPF.Module.TextEditor
                     this.AnnotationArea = ((System.Windows.Controls.Grid)(target));
                     break;
                 case 106:
-                    this._ribbon = ((Microsoft.Windows.Controls.Ribbon.Ribbon)(target));
+                    this._ribbon = ((System.Windows.Controls.Ribbon.Ribbon)(target));
                     ((System.Windows.Controls.Primitives.Selector)(this._ribbon)).SelectionChanged += new System.Windows.Controls.SelectionChangedEventHandler(this._ribbon_SelectionChanged);
                     break;
                 case 107:
-                    ((Microsoft.Windows.Controls.Ribbon.RibbonGallery)(target)).SelectionChanged += new System.Windows.RoutedPropertyChangedEventHandler<object>(this.RecentFiles_SelectionChanged);
+                    ((System.Windows.Controls.Ribbon.RibbonGallery)(target)).SelectionChanged += new System.Windows.RoutedPropertyChangedEventHandler<object>(this.RecentFiles_SelectionChanged);
                     break;
                 case 108:
-                    this.rgcRecentDocuments = ((Microsoft.Windows.Controls.Ribbon.RibbonGalleryCategory)(target));
+                    this.rgcRecentDocuments = ((System.Windows.Controls.Ribbon.RibbonGalleryCategory)(target));
                     break;
                 case 109:
-                    this.rcbFontNames = ((Microsoft.Windows.Controls.Ribbon.RibbonComboBox)(target));
-                    ((Microsoft.Windows.Controls.Ribbon.RibbonMenuButton)(this.rcbFontNames)).DropDownOpened += new System.EventHandler(this.rcbFontNames_DropDownOpened);
+                    this.rcbFontNames = ((System.Windows.Controls.Ribbon.RibbonComboBox)(target));
+                    ((System.Windows.Controls.Ribbon.RibbonMenuButton)(this.rcbFontNames)).DropDownOpened += new System.EventHandler(this.rcbFontNames_DropDownOpened);
                     break;
                 case 110:
-                    this.rgcFontNames = ((Microsoft.Windows.Controls.Ribbon.RibbonGalleryCategory)(target));
+                    this.rgcFontNames = ((System.Windows.Controls.Ribbon.RibbonGalleryCategory)(target));
                     break;
                 case 111:
-                    this.rcbFontSizes = ((Microsoft.Windows.Controls.Ribbon.RibbonComboBox)(target));
-                    ((Microsoft.Windows.Controls.Ribbon.RibbonMenuButton)(this.rcbFontSizes)).DropDownOpened += new System.EventHandler(this.rcbFontSizes_DropDownOpened);
+                    this.rcbFontSizes = ((System.Windows.Controls.Ribbon.RibbonComboBox)(target));
+                    ((System.Windows.Controls.Ribbon.RibbonMenuButton)(this.rcbFontSizes)).DropDownOpened += new System.EventHandler(this.rcbFontSizes_DropDownOpened);
                     break;
                 case 112:
-                    this.rgcFontSizes = ((Microsoft.Windows.Controls.Ribbon.RibbonGalleryCategory)(target));
+                    this.rgcFontSizes = ((System.Windows.Controls.Ribbon.RibbonGalleryCategory)(target));
                     break;
                 case 113:
-                    this.RibbonGalleryFontHighlight = ((Microsoft.Windows.Controls.Ribbon.RibbonGallery)(target));
+                    this.RibbonGalleryFontHighlight = ((System.Windows.Controls.Ribbon.RibbonGallery)(target));
                     break;
                 case 114:
-                    this.RibbonGalleryFontColor = ((Microsoft.Windows.Controls.Ribbon.RibbonGallery)(target));
+                    this.RibbonGalleryFontColor = ((System.Windows.Controls.Ribbon.RibbonGallery)(target));
                     break;
                 case 115:
-                    ((Microsoft.Windows.Controls.Ribbon.RibbonSplitButton)(target)).Click += new System.Windows.RoutedEventHandler(this.BulletedListRibbonSplitButton_Click);
+                    ((System.Windows.Controls.Ribbon.RibbonSplitButton)(target)).Click += new System.Windows.RoutedEventHandler(this.BulletedListRibbonSplitButton_Click);
                     break;
                 case 116:
-                    ((Microsoft.Windows.Controls.Ribbon.RibbonSplitButton)(target)).Click += new System.Windows.RoutedEventHandler(this.NumberedListRibbonSplitButton_Click);
+                    ((System.Windows.Controls.Ribbon.RibbonSplitButton)(target)).Click += new System.Windows.RoutedEventHandler(this.NumberedListRibbonSplitButton_Click);
                     break;
                 case 117:
-                    this.ButtonLineSpace1_0 = ((Microsoft.Windows.Controls.Ribbon.RibbonMenuItem)(target));
+                    this.ButtonLineSpace1_0 = ((System.Windows.Controls.Ribbon.RibbonMenuItem)(target));
                     break;
                 case 118:
-                    this.ButtonLineSpace1_15 = ((Microsoft.Windows.Controls.Ribbon.RibbonMenuItem)(target));
+                    this.ButtonLineSpace1_15 = ((System.Windows.Controls.Ribbon.RibbonMenuItem)(target));
                     break;
                 case 119:
-                    this.ButtonLineSpace1_5 = ((Microsoft.Windows.Controls.Ribbon.RibbonMenuItem)(target));
+                    this.ButtonLineSpace1_5 = ((System.Windows.Controls.Ribbon.RibbonMenuItem)(target));
                     break;
                 case 120:
-                    this.ButtonLineSpace2_0 = ((Microsoft.Windows.Controls.Ribbon.RibbonMenuItem)(target));
+                    this.ButtonLineSpace2_0 = ((System.Windows.Controls.Ribbon.RibbonMenuItem)(target));
                     break;
                 case 121:
-                    this.ButtonLineSpace2_5 = ((Microsoft.Windows.Controls.Ribbon.RibbonMenuItem)(target));
+                    this.ButtonLineSpace2_5 = ((System.Windows.Controls.Ribbon.RibbonMenuItem)(target));
                     break;
                 case 122:
-                    this.ButtonLineSpace3_0 = ((Microsoft.Windows.Controls.Ribbon.RibbonMenuItem)(target));
+                    this.ButtonLineSpace3_0 = ((System.Windows.Controls.Ribbon.RibbonMenuItem)(target));
                     break;
                 case 123:
-                    this.rgcInsertTable = ((Microsoft.Windows.Controls.Ribbon.RibbonGalleryCategory)(target));
+                    this.rgcInsertTable = ((System.Windows.Controls.Ribbon.RibbonGalleryCategory)(target));
                     break;
                 case 124:
                     this.InsertTblCellMnuItemContainer = ((System.Windows.Controls.Canvas)(target));
@@ -431,52 +431,52 @@ namespace Elvobex.Presentation.WPF.Module.TextEditor
                     this.InsertTblCellMnuItemContainer.MouseLeave += new System.Windows.Input.MouseEventHandler(this.InsertTblCellMnuItemContainer_MouseLeave);
                     break;
                 case 125:
-                    this.ButtonBookmarkMarkers = ((Microsoft.Windows.Controls.Ribbon.RibbonMenuItem)(target));
+                    this.ButtonBookmarkMarkers = ((System.Windows.Controls.Ribbon.RibbonMenuItem)(target));
                     break;
                 case 126:
-                    this._rgSymbols = ((Microsoft.Windows.Controls.Ribbon.RibbonGallery)(target));
+                    this._rgSymbols = ((System.Windows.Controls.Ribbon.RibbonGallery)(target));
                     break;
                 case 127:
-                    this.rgPageOrientation = ((Microsoft.Windows.Controls.Ribbon.RibbonGallery)(target));
+                    this.rgPageOrientation = ((System.Windows.Controls.Ribbon.RibbonGallery)(target));
                     this.rgPageOrientation.SelectionChanged += new System.Windows.RoutedPropertyChangedEventHandler<object>(this.PageOrientationGallery_SelectionChanged);
                     break;
                 case 128:
-                    this.orientationPortrait = ((Microsoft.Windows.Controls.Ribbon.RibbonGalleryItem)(target));
+                    this.orientationPortrait = ((System.Windows.Controls.Ribbon.RibbonGalleryItem)(target));
                     break;
                 case 129:
-                    this.orientationLandscape = ((Microsoft.Windows.Controls.Ribbon.RibbonGalleryItem)(target));
+                    this.orientationLandscape = ((System.Windows.Controls.Ribbon.RibbonGalleryItem)(target));
                     break;
                 case 130:
-                    this.rgColumns = ((Microsoft.Windows.Controls.Ribbon.RibbonGallery)(target));
+                    this.rgColumns = ((System.Windows.Controls.Ribbon.RibbonGallery)(target));
                     this.rgColumns.SelectionChanged += new System.Windows.RoutedPropertyChangedEventHandler<object>(this.ColumnsGallery_SelectionChanged);
                     break;
                 case 131:
-                    this.columnsOne = ((Microsoft.Windows.Controls.Ribbon.RibbonGalleryItem)(target));
+                    this.columnsOne = ((System.Windows.Controls.Ribbon.RibbonGalleryItem)(target));
                     break;
                 case 132:
-                    this.columnsTwo = ((Microsoft.Windows.Controls.Ribbon.RibbonGalleryItem)(target));
+                    this.columnsTwo = ((System.Windows.Controls.Ribbon.RibbonGalleryItem)(target));
                     break;
                 case 133:
-                    this.columnsThree = ((Microsoft.Windows.Controls.Ribbon.RibbonGalleryItem)(target));
+                    this.columnsThree = ((System.Windows.Controls.Ribbon.RibbonGalleryItem)(target));
                     break;
                 case 134:
-                    this.rgBreaks = ((Microsoft.Windows.Controls.Ribbon.RibbonGallery)(target));
+                    this.rgBreaks = ((System.Windows.Controls.Ribbon.RibbonGallery)(target));
                     this.rgBreaks.SelectionChanged += new System.Windows.RoutedPropertyChangedEventHandler<object>(this.BreaksGallery_SelectionChanged);
                     break;
                 case 135:
-                    this.breaksPage = ((Microsoft.Windows.Controls.Ribbon.RibbonGalleryItem)(target));
+                    this.breaksPage = ((System.Windows.Controls.Ribbon.RibbonGalleryItem)(target));
                     break;
                 case 136:
-                    this.breaksColumn = ((Microsoft.Windows.Controls.Ribbon.RibbonGalleryItem)(target));
+                    this.breaksColumn = ((System.Windows.Controls.Ribbon.RibbonGalleryItem)(target));
                     break;
                 case 137:
-                    this.breaksTextWrapping = ((Microsoft.Windows.Controls.Ribbon.RibbonGalleryItem)(target));
+                    this.breaksTextWrapping = ((System.Windows.Controls.Ribbon.RibbonGalleryItem)(target));
                     break;
                 case 138:
-                    this.breaksNextPage = ((Microsoft.Windows.Controls.Ribbon.RibbonGalleryItem)(target));
+                    this.breaksNextPage = ((System.Windows.Controls.Ribbon.RibbonGalleryItem)(target));
                     break;
                 case 139:
-                    this.breaksContinuous = ((Microsoft.Windows.Controls.Ribbon.RibbonGalleryItem)(target));
+                    this.breaksContinuous = ((System.Windows.Controls.Ribbon.RibbonGalleryItem)(target));
                     break;
                 case 140:
                     ((System.Windows.Controls.TextBox)(target)).KeyDown += new System.Windows.Input.KeyEventHandler(this.ParagraphIndentTextBox_KeyDown);
@@ -491,191 +491,191 @@ namespace Elvobex.Presentation.WPF.Module.TextEditor
                     ((System.Windows.Controls.TextBox)(target)).KeyDown += new System.Windows.Input.KeyEventHandler(this.ParagraphIndentTextBox_KeyDown);
                     break;
                 case 144:
-                    this.rmbSelectTable = ((Microsoft.Windows.Controls.Ribbon.RibbonMenuButton)(target));
+                    this.rmbSelectTable = ((System.Windows.Controls.Ribbon.RibbonMenuButton)(target));
                     break;
                 case 145:
-                    this.rgcSelTblTables = ((Microsoft.Windows.Controls.Ribbon.RibbonGalleryCategory)(target));
+                    this.rgcSelTblTables = ((System.Windows.Controls.Ribbon.RibbonGalleryCategory)(target));
                     break;
                 case 146:
-                    this.rgcSelTblViews = ((Microsoft.Windows.Controls.Ribbon.RibbonGalleryCategory)(target));
+                    this.rgcSelTblViews = ((System.Windows.Controls.Ribbon.RibbonGalleryCategory)(target));
                     break;
                 case 147:
-                    this.rsbInsertMergeField = ((Microsoft.Windows.Controls.Ribbon.RibbonSplitButton)(target));
+                    this.rsbInsertMergeField = ((System.Windows.Controls.Ribbon.RibbonSplitButton)(target));
                     break;
                 case 148:
-                    this.rgInsSpecFld = ((Microsoft.Windows.Controls.Ribbon.RibbonGallery)(target));
+                    this.rgInsSpecFld = ((System.Windows.Controls.Ribbon.RibbonGallery)(target));
                     this.rgInsSpecFld.SelectionChanged += new System.Windows.RoutedPropertyChangedEventHandler<object>(this.rgInsSpecFld_SelectionChanged);
                     break;
                 case 149:
-                    this.rgcInsSpecFld_If = ((Microsoft.Windows.Controls.Ribbon.RibbonGalleryItem)(target));
+                    this.rgcInsSpecFld_If = ((System.Windows.Controls.Ribbon.RibbonGalleryItem)(target));
                     break;
                 case 150:
-                    this.rgcInsSpecFld_IncludeText = ((Microsoft.Windows.Controls.Ribbon.RibbonGalleryItem)(target));
+                    this.rgcInsSpecFld_IncludeText = ((System.Windows.Controls.Ribbon.RibbonGalleryItem)(target));
                     break;
                 case 151:
-                    this.rgcInsSpecFld_Date = ((Microsoft.Windows.Controls.Ribbon.RibbonGalleryItem)(target));
+                    this.rgcInsSpecFld_Date = ((System.Windows.Controls.Ribbon.RibbonGalleryItem)(target));
                     break;
                 case 152:
-                    this.rsbInsertMergeBlock = ((Microsoft.Windows.Controls.Ribbon.RibbonSplitButton)(target));
+                    this.rsbInsertMergeBlock = ((System.Windows.Controls.Ribbon.RibbonSplitButton)(target));
                     break;
                 case 153:
-                    this.rtgbtnHighlightMergeFields = ((Microsoft.Windows.Controls.Ribbon.RibbonToggleButton)(target));
+                    this.rtgbtnHighlightMergeFields = ((System.Windows.Controls.Ribbon.RibbonToggleButton)(target));
                     ((System.Windows.Controls.Primitives.ToggleButton)(this.rtgbtnHighlightMergeFields)).Checked += new System.Windows.RoutedEventHandler(this.rtgbtnHighlightMergeFields_Checked);
                     ((System.Windows.Controls.Primitives.ToggleButton)(this.rtgbtnHighlightMergeFields)).Unchecked += new System.Windows.RoutedEventHandler(this.rtgbtnHighlightMergeFields_Unchecked);
                     break;
                 case 154:
-                    this.rtgbtnShowFieldCodes = ((Microsoft.Windows.Controls.Ribbon.RibbonRadioButton)(target));
+                    this.rtgbtnShowFieldCodes = ((System.Windows.Controls.Ribbon.RibbonRadioButton)(target));
                     ((System.Windows.Controls.Primitives.ToggleButton)(this.rtgbtnShowFieldCodes)).Checked += new System.Windows.RoutedEventHandler(this.rrdbtnShowFieldCodes_Checked);
                     break;
                 case 155:
-                    this.rtgbtnShowFieldText = ((Microsoft.Windows.Controls.Ribbon.RibbonRadioButton)(target));
+                    this.rtgbtnShowFieldText = ((System.Windows.Controls.Ribbon.RibbonRadioButton)(target));
                     ((System.Windows.Controls.Primitives.ToggleButton)(this.rtgbtnShowFieldText)).Checked += new System.Windows.RoutedEventHandler(this.rrdbtnShowFieldText_Checked);
                     break;
                 case 156:
-                    this.rtgbtnPreviewMergeFields = ((Microsoft.Windows.Controls.Ribbon.RibbonRadioButton)(target));
+                    this.rtgbtnPreviewMergeFields = ((System.Windows.Controls.Ribbon.RibbonRadioButton)(target));
                     ((System.Windows.Controls.Primitives.ToggleButton)(this.rtgbtnPreviewMergeFields)).Checked += new System.Windows.RoutedEventHandler(this.rrdbtnPreviewMergeFields_Checked);
                     break;
                 case 157:
-                    this.rsbMergeFinish = ((Microsoft.Windows.Controls.Ribbon.RibbonSplitButton)(target));
+                    this.rsbMergeFinish = ((System.Windows.Controls.Ribbon.RibbonSplitButton)(target));
                     break;
                 case 158:
-                    this._cbStatusBar = ((Microsoft.Windows.Controls.Ribbon.RibbonCheckBox)(target));
+                    this._cbStatusBar = ((System.Windows.Controls.Ribbon.RibbonCheckBox)(target));
                     break;
                 case 159:
-                    this.rbtnSetLanguage = ((Microsoft.Windows.Controls.Ribbon.RibbonButton)(target));
+                    this.rbtnSetLanguage = ((System.Windows.Controls.Ribbon.RibbonButton)(target));
                     break;
                 case 160:
-                    this.rbtnSpelling = ((Microsoft.Windows.Controls.Ribbon.RibbonButton)(target));
+                    this.rbtnSpelling = ((System.Windows.Controls.Ribbon.RibbonButton)(target));
                     break;
                 case 161:
-                    this.rbtnEnableSpellChecking = ((Microsoft.Windows.Controls.Ribbon.RibbonToggleButton)(target));
+                    this.rbtnEnableSpellChecking = ((System.Windows.Controls.Ribbon.RibbonToggleButton)(target));
                     break;
                 case 162:
-                    this.rbtnEnableHyphenation = ((Microsoft.Windows.Controls.Ribbon.RibbonToggleButton)(target));
+                    this.rbtnEnableHyphenation = ((System.Windows.Controls.Ribbon.RibbonToggleButton)(target));
                     break;
                 case 163:
-                    this.rbtnProofingOptions = ((Microsoft.Windows.Controls.Ribbon.RibbonButton)(target));
+                    this.rbtnProofingOptions = ((System.Windows.Controls.Ribbon.RibbonButton)(target));
                     break;
                 case 164:
-                    this.TableGridLinesToggleButton = ((Microsoft.Windows.Controls.Ribbon.RibbonToggleButton)(target));
+                    this.TableGridLinesToggleButton = ((System.Windows.Controls.Ribbon.RibbonToggleButton)(target));
                     break;
                 case 165:
-                    this.rbtnInsertAbove = ((Microsoft.Windows.Controls.Ribbon.RibbonButton)(target));
+                    this.rbtnInsertAbove = ((System.Windows.Controls.Ribbon.RibbonButton)(target));
                     break;
                 case 166:
-                    this.rbtnInsertBelow = ((Microsoft.Windows.Controls.Ribbon.RibbonButton)(target));
+                    this.rbtnInsertBelow = ((System.Windows.Controls.Ribbon.RibbonButton)(target));
                     break;
                 case 167:
-                    this.rbtnInsertLeft = ((Microsoft.Windows.Controls.Ribbon.RibbonButton)(target));
+                    this.rbtnInsertLeft = ((System.Windows.Controls.Ribbon.RibbonButton)(target));
                     break;
                 case 168:
-                    this.rbtnInsertRight = ((Microsoft.Windows.Controls.Ribbon.RibbonButton)(target));
+                    this.rbtnInsertRight = ((System.Windows.Controls.Ribbon.RibbonButton)(target));
                     break;
                 case 169:
-                    this.rbtnMergeCells = ((Microsoft.Windows.Controls.Ribbon.RibbonButton)(target));
+                    this.rbtnMergeCells = ((System.Windows.Controls.Ribbon.RibbonButton)(target));
                     break;
                 case 170:
-                    this.rbtnSplitCells = ((Microsoft.Windows.Controls.Ribbon.RibbonButton)(target));
+                    this.rbtnSplitCells = ((System.Windows.Controls.Ribbon.RibbonButton)(target));
                     break;
                 case 171:
-                    this.TableCellAlignRadioBtnTL = ((Microsoft.Windows.Controls.Ribbon.RibbonRadioButton)(target));
+                    this.TableCellAlignRadioBtnTL = ((System.Windows.Controls.Ribbon.RibbonRadioButton)(target));
                     break;
                 case 172:
-                    this.TableCellAlignRadioBtnTC = ((Microsoft.Windows.Controls.Ribbon.RibbonRadioButton)(target));
+                    this.TableCellAlignRadioBtnTC = ((System.Windows.Controls.Ribbon.RibbonRadioButton)(target));
                     break;
                 case 173:
-                    this.TableCellAlignRadioBtnTR = ((Microsoft.Windows.Controls.Ribbon.RibbonRadioButton)(target));
+                    this.TableCellAlignRadioBtnTR = ((System.Windows.Controls.Ribbon.RibbonRadioButton)(target));
                     break;
                 case 174:
-                    this.TableCellAlignRadioBtnTJ = ((Microsoft.Windows.Controls.Ribbon.RibbonRadioButton)(target));
+                    this.TableCellAlignRadioBtnTJ = ((System.Windows.Controls.Ribbon.RibbonRadioButton)(target));
                     break;
                 case 175:
-                    this.TableCellAlignRadioBtnCL = ((Microsoft.Windows.Controls.Ribbon.RibbonRadioButton)(target));
+                    this.TableCellAlignRadioBtnCL = ((System.Windows.Controls.Ribbon.RibbonRadioButton)(target));
                     break;
                 case 176:
-                    this.TableCellAlignRadioBtnCC = ((Microsoft.Windows.Controls.Ribbon.RibbonRadioButton)(target));
+                    this.TableCellAlignRadioBtnCC = ((System.Windows.Controls.Ribbon.RibbonRadioButton)(target));
                     break;
                 case 177:
-                    this.TableCellAlignRadioBtnCR = ((Microsoft.Windows.Controls.Ribbon.RibbonRadioButton)(target));
+                    this.TableCellAlignRadioBtnCR = ((System.Windows.Controls.Ribbon.RibbonRadioButton)(target));
                     break;
                 case 178:
-                    this.TableCellAlignRadioBtnCJ = ((Microsoft.Windows.Controls.Ribbon.RibbonRadioButton)(target));
+                    this.TableCellAlignRadioBtnCJ = ((System.Windows.Controls.Ribbon.RibbonRadioButton)(target));
                     break;
                 case 179:
-                    this.TableCellAlignRadioBtnBL = ((Microsoft.Windows.Controls.Ribbon.RibbonRadioButton)(target));
+                    this.TableCellAlignRadioBtnBL = ((System.Windows.Controls.Ribbon.RibbonRadioButton)(target));
                     break;
                 case 180:
-                    this.TableCellAlignRadioBtnBC = ((Microsoft.Windows.Controls.Ribbon.RibbonRadioButton)(target));
+                    this.TableCellAlignRadioBtnBC = ((System.Windows.Controls.Ribbon.RibbonRadioButton)(target));
                     break;
                 case 181:
-                    this.TableCellAlignRadioBtnBR = ((Microsoft.Windows.Controls.Ribbon.RibbonRadioButton)(target));
+                    this.TableCellAlignRadioBtnBR = ((System.Windows.Controls.Ribbon.RibbonRadioButton)(target));
                     break;
                 case 182:
-                    this.TableCellAlignRadioBtnBJ = ((Microsoft.Windows.Controls.Ribbon.RibbonRadioButton)(target));
+                    this.TableCellAlignRadioBtnBJ = ((System.Windows.Controls.Ribbon.RibbonRadioButton)(target));
                     break;
                 case 183:
-                    this.rgObjectPosition = ((Microsoft.Windows.Controls.Ribbon.RibbonGallery)(target));
+                    this.rgObjectPosition = ((System.Windows.Controls.Ribbon.RibbonGallery)(target));
                     this.rgObjectPosition.SelectionChanged += new System.Windows.RoutedPropertyChangedEventHandler<object>(this.rgObjectPosition_SelectionChanged);
                     break;
                 case 184:
-                    this.rgiObjLeftAlign = ((Microsoft.Windows.Controls.Ribbon.RibbonGalleryItem)(target));
+                    this.rgiObjLeftAlign = ((System.Windows.Controls.Ribbon.RibbonGalleryItem)(target));
                     break;
                 case 185:
-                    this.rgiObjCenterAlign = ((Microsoft.Windows.Controls.Ribbon.RibbonGalleryItem)(target));
+                    this.rgiObjCenterAlign = ((System.Windows.Controls.Ribbon.RibbonGalleryItem)(target));
                     break;
                 case 186:
-                    this.rgiObjRightAlign = ((Microsoft.Windows.Controls.Ribbon.RibbonGalleryItem)(target));
+                    this.rgiObjRightAlign = ((System.Windows.Controls.Ribbon.RibbonGalleryItem)(target));
                     break;
                 case 187:
-                    this.rgObjSendToBack = ((Microsoft.Windows.Controls.Ribbon.RibbonGallery)(target));
+                    this.rgObjSendToBack = ((System.Windows.Controls.Ribbon.RibbonGallery)(target));
                     this.rgObjSendToBack.SelectionChanged += new System.Windows.RoutedPropertyChangedEventHandler<object>(this.rgObjSendToBack_SelectionChanged);
                     break;
                 case 188:
-                    this.rgiObjSendToBack = ((Microsoft.Windows.Controls.Ribbon.RibbonGalleryItem)(target));
+                    this.rgiObjSendToBack = ((System.Windows.Controls.Ribbon.RibbonGalleryItem)(target));
                     break;
                 case 189:
-                    this.rgiObjSendBackwards = ((Microsoft.Windows.Controls.Ribbon.RibbonGalleryItem)(target));
+                    this.rgiObjSendBackwards = ((System.Windows.Controls.Ribbon.RibbonGalleryItem)(target));
                     break;
                 case 190:
-                    this.rgiObjSendBehindText = ((Microsoft.Windows.Controls.Ribbon.RibbonGalleryItem)(target));
+                    this.rgiObjSendBehindText = ((System.Windows.Controls.Ribbon.RibbonGalleryItem)(target));
                     break;
                 case 191:
-                    this.rgObjBringToFront = ((Microsoft.Windows.Controls.Ribbon.RibbonGallery)(target));
+                    this.rgObjBringToFront = ((System.Windows.Controls.Ribbon.RibbonGallery)(target));
                     this.rgObjBringToFront.SelectionChanged += new System.Windows.RoutedPropertyChangedEventHandler<object>(this.rgObjBringToFront_SelectionChanged);
                     break;
                 case 192:
-                    this.rgiObjBringToFront = ((Microsoft.Windows.Controls.Ribbon.RibbonGalleryItem)(target));
+                    this.rgiObjBringToFront = ((System.Windows.Controls.Ribbon.RibbonGalleryItem)(target));
                     break;
                 case 193:
-                    this.rgiObjBringForward = ((Microsoft.Windows.Controls.Ribbon.RibbonGalleryItem)(target));
+                    this.rgiObjBringForward = ((System.Windows.Controls.Ribbon.RibbonGalleryItem)(target));
                     break;
                 case 194:
-                    this.rgiObjBringInFrontOfText = ((Microsoft.Windows.Controls.Ribbon.RibbonGalleryItem)(target));
+                    this.rgiObjBringInFrontOfText = ((System.Windows.Controls.Ribbon.RibbonGalleryItem)(target));
                     break;
                 case 195:
-                    this.rgObjectTextWrap = ((Microsoft.Windows.Controls.Ribbon.RibbonGallery)(target));
+                    this.rgObjectTextWrap = ((System.Windows.Controls.Ribbon.RibbonGallery)(target));
                     this.rgObjectTextWrap.SelectionChanged += new System.Windows.RoutedPropertyChangedEventHandler<object>(this.rgObjectTextWrap_SelectionChanged);
                     break;
                 case 196:
-                    this.rgiTextWrapInLine = ((Microsoft.Windows.Controls.Ribbon.RibbonGalleryItem)(target));
+                    this.rgiTextWrapInLine = ((System.Windows.Controls.Ribbon.RibbonGalleryItem)(target));
                     break;
                 case 197:
-                    this.rgiTextWrapTopBot = ((Microsoft.Windows.Controls.Ribbon.RibbonGalleryItem)(target));
+                    this.rgiTextWrapTopBot = ((System.Windows.Controls.Ribbon.RibbonGalleryItem)(target));
                     break;
                 case 198:
-                    this.rgiTextWrapSquare = ((Microsoft.Windows.Controls.Ribbon.RibbonGalleryItem)(target));
+                    this.rgiTextWrapSquare = ((System.Windows.Controls.Ribbon.RibbonGalleryItem)(target));
                     break;
                 case 199:
-                    this.rgiTextWrapBehind = ((Microsoft.Windows.Controls.Ribbon.RibbonGalleryItem)(target));
+                    this.rgiTextWrapBehind = ((System.Windows.Controls.Ribbon.RibbonGalleryItem)(target));
                     break;
                 case 200:
-                    this.rgiTextWrapInFrontOf = ((Microsoft.Windows.Controls.Ribbon.RibbonGalleryItem)(target));
+                    this.rgiTextWrapInFrontOf = ((System.Windows.Controls.Ribbon.RibbonGalleryItem)(target));
                     break;
                 case 201:
-                    this._rctgTblTools = ((Microsoft.Windows.Controls.Ribbon.RibbonContextualTabGroup)(target));
+                    this._rctgTblTools = ((System.Windows.Controls.Ribbon.RibbonContextualTabGroup)(target));
                     break;
                 case 202:
-                    this._rctgObjTools = ((Microsoft.Windows.Controls.Ribbon.RibbonContextualTabGroup)(target));
+                    this._rctgObjTools = ((System.Windows.Controls.Ribbon.RibbonContextualTabGroup)(target));
                     break;
                 case 203:
                     this.TextControlRulerBarHor = ((TXTextControl.WPF.RulerBar)(target));

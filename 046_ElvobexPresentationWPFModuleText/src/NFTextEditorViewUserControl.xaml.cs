@@ -15,7 +15,7 @@ using ZetaLongPaths;
 using TXTextControl;
 using TXTextControl.DocumentServer.Fields;
 
-using RibbonGalleryItem = Microsoft.Windows.Controls.Ribbon.RibbonGalleryItem;
+using RibbonGalleryItem = System.Windows.Controls.Ribbon.RibbonGalleryItem;
 
 #endregion
 
