@@ -80,7 +80,7 @@ namespace Elvobex.Presentation.WPF.Module.Attachment
         private readonly IList<NFAnnotation> allAnnotationsList;
 
         // ReSharper disable once NotAccessedField.Local
-        private readonly DomainManagers.IRepositoryManager repositoryManager;
+        private readonly IRepositoryManager repositoryManager;
         
         private bool isSubscribed;
         private bool isCandoItemChecked;
@@ -223,6 +223,8 @@ namespace Elvobex.Presentation.WPF.Module.Attachment
 
 
         #region public interface members
+        
+        public event Action<NFAttachment> CollectionChanged;
         
         public void Attach(IList<NFExtendedAttachmentInfo> AttachmentInfoList)
         {
