@@ -4,6 +4,7 @@ using System.Windows;
 using System.Windows.Input;
 using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.Prism.Regions;
+using Elvobex.Presentation.WPF.Infrastructure;
 using Elvobex.Presentation.WPF.Module.Services.ViewModel;
 using Elvobex.Tools;
 using Telerik.Windows.Controls;
