@@ -12,5 +12,12 @@ namespace MELTETIX.Common.Infrastructure
         DeepSyncCopy = 5,
         Link = 6,           // Structur
         Hyperlink = 7,
+        Copy = DeepCopy,
+        CopyDeep = DeepCopy,
+        SyncCopy = FlatSyncCopy,
+        CopySyncCopy = FlatSyncCopy,
+        CopyLink = Link,
+        CopyHardlink = Hyperlink,
+        SwapMove = 8
     }
 }

@@ -520,7 +520,13 @@ namespace Elvobex.Common
         /// <summary>
         /// Bulk data handling result indicating that not all operations were successful.
         /// </summary>
-        NoSuccess = 6
+        NoSuccess = 6,
+        Success = Ok,
+        Saved = Ok,
+        Error = OtherException,
+        Retry = 7,
+        NeedsReload = 8,
+        Unset = 9
     }
 
     /// <summary>
