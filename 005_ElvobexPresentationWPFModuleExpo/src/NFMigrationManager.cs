@@ -18,10 +18,10 @@ using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.ServiceLocation;
 using Elvobex.Common;
 using Elvobex.Presentation.WPF.Infrastructure;
-using Elvobex.Presentation.WPF.Module.ExportImport.Migration.DataSets;
 using Elvobex.Tools;
 using ZetaLongPaths;
-using TracingType = Elvobex.Common.TracingType;
+using TracingType = Elvobex.Common.NFLoggingCategory;
+using NFMigrateDataSet = Elvobex.DataAccessLayer.Migration.DataSets.NFMigrateNf5DataSet;
 
 namespace Elvobex.Presentation.WPF.Module.ExportImport
 {

@@ -9,17 +9,13 @@ using ZetaLongPaths;
 using Microsoft.Practices.Prism.Events;
 using Microsoft.Win32;
 using Elvobex.Common;
-using Elvobex.Common.Annotation;
-using Elvobex.Infrastructure;
 using Elvobex.Presentation.WPF.Infrastructure;
-using Elvobex.Presentation.WPF.Module.TextEditor.ViewModel;
 using Elvobex.Tools;
-using Elvobex.WpfControls;
 using TXTextControl;
 using TXTextControl.Proofing;
 using TXTextControl.WPF;
 using TXTextControl.WPF.Proofing;
-using Microsoft.Windows.Controls.Ribbon;
+using System.Windows.Controls.Ribbon;
 
 namespace Elvobex.Presentation.WPF.Module.TextEditor
 {
