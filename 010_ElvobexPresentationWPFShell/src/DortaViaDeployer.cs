@@ -4,9 +4,7 @@ using System.Windows.Forms;
 using Microsoft.Win32;
 using Elvobex.Common;
 using Elvobex.Tools;
-using NfLogManagerNet;
 using Elvobex.Client.Core;
-using Elvobex.Tools.Exceptions;
 
 namespace Elvobex.Presentation.WPF.Shell
 
@@ -24,11 +22,11 @@ namespace Elvobex.Presentation.WPF.Shell
 		protected const string MsOfficePluginSourceDir = @"Plugins\MsOffice";
 
 		public override string ConfigKeyName => PluginEnum.MsOffice.ToString();
-		public override SyneRen Plugin
+		public override Elvobex.Common.SyneRen Plugin
 		{
 			get
 			{
-				return SyneRen.MsOffice;
+				return Elvobex.Common.SyneRen.MsOffice;
 			}
 		}
 

@@ -3,6 +3,7 @@ namespace Elvobex.Presentation.WPF.Shell
     using System;
     using System.Runtime.CompilerServices;
     using System.Runtime.InteropServices;
+    using IEnumUnknown = Microsoft.VisualStudio.OLE.Interop.IEnumUnknown;
     using System.Runtime.InteropServices.ComTypes;
 
     /// <summary>

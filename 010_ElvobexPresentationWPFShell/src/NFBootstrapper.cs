@@ -6,21 +6,13 @@ using Microsoft.Practices.Prism.Modularity;
 using Microsoft.Practices.Prism.Regions;
 using Microsoft.Practices.ServiceLocation;
 using Elvobex.Core;
-using Elvobex.PresentationModule.Projects;
-using Elvobex.PresentationWpf.Infrastructure;
-using Elvobex.PresentationWpfLegacy.Infrastructure.Logging;
-using Elvobex.Tools.Config;
-using Elvobex.Tools.Constants;
-using Elvobex.Tools.Localization;
 using System;
 using System.ComponentModel.Composition.Hosting;
 using System.Diagnostics;
 using System.Linq;
 using System.Windows;
 using Telerik.Windows.Controls;
-using Elvobex.Presentation.Engine.Proxies;
 using Elvobex.Client.Core;
-using Elvobex.Win32;
 
 namespace Elvobex.Presentation.WPF.Shell
 {

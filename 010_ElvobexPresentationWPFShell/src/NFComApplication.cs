@@ -7,11 +7,8 @@ using System.Runtime.InteropServices;
 using System.Runtime.InteropServices.ComTypes;
 using System.Windows.Threading;
 using Elvobex.Common;
-using Elvobex.Presentation.ComInterOp.Shared;
 using Elvobex.Presentation.WPF.Infrastructure;
 using Telerik.Windows.Zip;
-using NFApp = Elvobex.Presentation.WPF.App;
-using MigConvertToNFProject = NFMigration.Common.ConvertXmlToNFProject;
 
 namespace Elvobex.Presentation.WPF.Shell
 {

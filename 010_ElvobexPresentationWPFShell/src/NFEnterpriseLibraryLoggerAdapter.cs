@@ -1,5 +1,3 @@
-using NFTraceCategory = Elvobex.Services.Tracing.Category;
-using NFTracePriority = Elvobex.Services.Tracing.Priority;
 using Microsoft.Practices.Prism.Logging;
 using System.Runtime.CompilerServices;
 

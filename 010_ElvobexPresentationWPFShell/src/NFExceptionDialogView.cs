@@ -1,4 +1,5 @@
 using System;
+using Elvobex.Presentation.WPF.Infrastructure;
 using System.Windows;
 using Telerik.Windows.Controls;
 using System.Reflection;
@@ -6,8 +7,6 @@ using System.ComponentModel.Composition;
 
 using Elvobex.Tools;
 using Process = System.Diagnostics.Process;
-using Elvobex.Tools.Constants;
-using Elvobex.Tools.Localization;
 using System.Windows.Controls;
 
 namespace Elvobex.Presentation.WPF.Shell

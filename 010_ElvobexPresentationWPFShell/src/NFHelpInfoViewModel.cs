@@ -11,14 +11,8 @@ using Microsoft.Win32;
 using Newtonsoft.Json;
 using Microsoft.Practices.Prism;
 using Elvobex.Common;
-using Elvobex.Core.Database;
-using Elvobex.Core.BusinessLayerApplicationServiceInterfaces;
-using Elvobex.Client.Interface;
-using NF.Http;
-using NF.Http.ServiceHost;
 using Elvobex.Presentation.WPF.Infrastructure;
 using Elvobex.Tools;
-using Elvobex.Module.Shell;
 using System.ServiceModel;
 
 namespace Elvobex.Presentation.WPF.Shell

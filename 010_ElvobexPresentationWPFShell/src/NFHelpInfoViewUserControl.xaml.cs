@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using Elvobex.Tools.Localization;
 
 namespace Elvobex.Presentation.WPF.Shell
 {

@@ -7,7 +7,6 @@ using System.Runtime.InteropServices;
 using System.Windows;
 using System.Windows.Controls;
 using Microsoft.Win32;
-using Elvobex.Presentation.Wpf.Services;
 
 namespace Elvobex.Presentation.WPF.Shell
 {

@@ -3,7 +3,6 @@ using System.ComponentModel.Composition;
 using Microsoft.Practices.Prism.Regions;
 using Telerik.Windows.Controls;
 using Elvobex.Common;
-using Elvobex.Resources;
 using System.Collections.Specialized;
 
 namespace Elvobex.Presentation.WPF.Shell

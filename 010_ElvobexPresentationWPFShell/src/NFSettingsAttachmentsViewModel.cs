@@ -3,14 +3,7 @@ namespace Elvobex.Presentation.WPF.Shell
 	using System.Windows.Input;
 	using Microsoft.WindowsAPICodePack.Dialogs;
 	using Elvobex.Common;
-	using Elvobex.Common.Diagnostics;
-	using Elvobex.Common.InterkommNet;
-	using Elvobex.Common.Settings;
-	using Elvobex.Domain.Model.DataObjects;
-	using Elvobex.Presentation.WPF.Dialogs;
 	using Elvobex.Presentation.WPF.Infrastructure;
-	using Elvobex.Presentation.WPF.Infrastructure.Commands;
-	using Elvobex.Presentation.WPF.Infrastructure.MessageBoxes;
 
 	public sealed class NFSettingsAttachmentsViewModel : NFViewModel, INFSettingsAttachmentsViewModel, INFSettingsGroupViewModel
 	{

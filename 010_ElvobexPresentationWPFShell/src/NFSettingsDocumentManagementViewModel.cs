@@ -1,14 +1,8 @@
+using ApplicationSettings = Elvobex.Common.NFSettingName;
 using System;
 using System.ComponentModel.DataAnnotations;
-using Elvobex.BusinessLayer.ApplicationServices;
 using Elvobex.Common;
-using Elvobex.Common.LoggingANFG;
-using Elvobex.DynDisplayModel;
 using Elvobex.Presentation.WPF.Infrastructure;
-using Elvobex.Presentation.WPF.Infrastructure.CommandBase;
-using Elvobex.Presentation.WPF.Infrastructure.Controls;
-using Elvobex.Common.FileSystem;
-using Elvobex.Tools.Miscellaneous;
 
 namespace Elvobex.Presentation.WPF.Shell {
     /// <summary>ViewModel for document file view settings (user).</summary>

@@ -2,17 +2,7 @@ namespace Elvobex.Presentation.WPF.Shell
 {
 	using System.Windows.Input;
 	using Elvobex.Common;
-	using Elvobex.Common.Infrastructure;
-	using Elvobex.Common.Provider;
-	using Elvobex.Common.Settings;
-	using Elvobex.Common.System.IO;
-	using Elvobex.Common.Utilities;
-	using Elvobex.Domain.Model.DataObjects;
-	using Elvobex.Domain.Model.DataObjects.DocumentTypes;
-	using Elvobex.Presentation.WPF.Dialogs;
 	using Elvobex.Presentation.WPF.Infrastructure;
-	using Elvobex.Presentation.WPF.Infrastructure.Commands;
-	using Elvobex.Presentation.WPF.Infrastructure.FileDialogs;
 
 	public sealed class NFSettingsExportImportViewModel : NFViewModel, INFSettingsExportImportViewModel, INFSettingsGroupViewModel
 	{

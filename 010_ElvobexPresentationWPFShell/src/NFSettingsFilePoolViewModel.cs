@@ -1,16 +1,8 @@
 using System;
 using System.ComponentModel.DataAnnotations;
 using System.Windows.Input;
-using Elvobex.BusinessLayer.ApplicationServices;
 using Elvobex.Common;
-using Elvobex.Common.LoggingANFG;
-using Elvobex.DynDisplayModel;
 using Elvobex.Presentation.WPF.Infrastructure;
-using Elvobex.Presentation.WPF.Infrastructure.CommandBase;
-using Elvobex.Presentation.WPF.Infrastructure.Controls;
-using Elvobex.Common.FileSystem;
-using Elvobex.Tools.Miscellaneous;
-using Elvobex.Global;
 using System.Windows.Forms;
 
 namespace Elvobex.Presentation.WPF.Shell {

@@ -1,7 +1,7 @@
+using ApplicationSettings = Elvobex.Common.NFSettingName;
+using EnumTextFormat = SyneRen.Shared.NativeMessaging.Interfaces.NF7.TextFormatEnum;
 using Elvobex.Common;
-using Elvobex.Presentation.WPF.Data;
 using Elvobex.Presentation.WPF.Infrastructure;
-using Elvobex.Service.SR;
 using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.Regions;
 using Microsoft.WindowsAPICodePack.Dialogs;
@@ -92,7 +92,7 @@ namespace Elvobex.Presentation.WPF.Shell
             // Enum.Parse ignores case here, so "plain" and "Plain" both load; a missing key or an
             // unknown name throws, and the page gets no values.
             TextFormat = (EnumTextFormat)Enum.Parse(typeof(EnumTextFormat),
-                System.Configuration.ConfigurationManager.AppSettings.Get(ApplicationSettings.TextFormat), true);
+                System.Configuration.ConfigurationManager.AppSettings.Get(ApplicationSettings.ConvertTextFormat), true);
             DateForAttachedDocuments = (EnumDateForAttachedDocuments)Enum.Parse(typeof(EnumDateForAttachedDocuments),
                 System.Configuration.ConfigurationManager.AppSettings.Get(ApplicationSettings.DateForAttachedDocuments), true);
             // ToType converts the stored text to a Boolean; values are written back with
@@ -103,7 +103,7 @@ namespace Elvobex.Presentation.WPF.Shell
             EditStructureNodeWithSecondMouseClick = (Boolean)System.Configuration.ConfigurationManager.AppSettings.Get(ApplicationSettings.EditStructureNodeWithSecondMouseClick).ToType(typeof(Boolean));
             ShowLastProjectViewWhenOpened = (Boolean)System.Configuration.ConfigurationManager.AppSettings.Get(ApplicationSettings.ShowLastProjectViewWhenOpened).ToType(typeof(Boolean));
             OpenWithPdfEditor = (Boolean)System.Configuration.ConfigurationManager.AppSettings.Get(ApplicationSettings.OpenWithPdfEditor).ToType(typeof(Boolean));
-            PdfEditorInOutOfBandMode = (Boolean)System.Configuration.ConfigurationManager.AppSettings.Get(ApplicationSettings.PdfEditorInOutOfBandMode).ToType(typeof(Boolean));
+            PdfEditorInOutOfBandMode = (Boolean)System.Configuration.ConfigurationManager.AppSettings.Get(ApplicationSettings.PdfEditorOutOfBandMode).ToType(typeof(Boolean));
             // The path is kept as stored, including null when the key is absent; no folder check
             // is made on loading.
             ProjectBasePath = System.Configuration.ConfigurationManager.AppSettings.Get(ApplicationSettings.ProjectBasePath);
@@ -117,7 +117,7 @@ namespace Elvobex.Presentation.WPF.Shell
         {
             // Enums are stored by name, which GetSettings parses back; renaming an enum member
             // breaks loading of saved settings.
-            System.Configuration.ConfigurationManager.AppSettings.Set(ApplicationSettings.TextFormat, TextFormat.ToString());
+            System.Configuration.ConfigurationManager.AppSettings.Set(ApplicationSettings.ConvertTextFormat, TextFormat.ToString());
             System.Configuration.ConfigurationManager.AppSettings.Set(ApplicationSettings.DateForAttachedDocuments, DateForAttachedDocuments.ToString());
             System.Configuration.ConfigurationManager.AppSettings.Set(ApplicationSettings.AutoDateTimeForDocuments, AutoDateTimeForDocuments.ToString());
             System.Configuration.ConfigurationManager.AppSettings.Set(ApplicationSettings.AutoDateTimeForCommentItems, AutoDateTimeForCommentItems.ToString());
@@ -125,7 +125,7 @@ namespace Elvobex.Presentation.WPF.Shell
             System.Configuration.ConfigurationManager.AppSettings.Set(ApplicationSettings.EditStructureNodeWithSecondMouseClick, EditStructureNodeWithSecondMouseClick.ToString());
             System.Configuration.ConfigurationManager.AppSettings.Set(ApplicationSettings.ShowLastProjectViewWhenOpened, ShowLastProjectViewWhenOpened.ToString());
             System.Configuration.ConfigurationManager.AppSettings.Set(ApplicationSettings.OpenWithPdfEditor, OpenWithPdfEditor.ToString());
-            System.Configuration.ConfigurationManager.AppSettings.Set(ApplicationSettings.PdfEditorInOutOfBandMode, PdfEditorInOutOfBandMode.ToString());
+            System.Configuration.ConfigurationManager.AppSettings.Set(ApplicationSettings.PdfEditorOutOfBandMode, PdfEditorInOutOfBandMode.ToString());
             // A null path is stored as null, and GetSettings reads it back unchanged.
             System.Configuration.ConfigurationManager.AppSettings.Set(ApplicationSettings.ProjectBasePath, ProjectBasePath);
         }

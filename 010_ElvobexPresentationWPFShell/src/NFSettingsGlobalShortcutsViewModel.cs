@@ -3,10 +3,7 @@ using System.Windows.Input;
 using Microsoft.Practices.Prism.Commands;
 using Elvobex.Presentation.WPF.Infrastructure;
 using Elvobex.Tools;
-using Elvobex.Tools.Logging;
-using Elvobex.Presentation.WPF.Controls;
 using System.Windows.Controls;
-using Elvobex.Presentation.WPF.Module.EMail.Properties;
 
 namespace Elvobex.Presentation.WPF.Shell
 {

@@ -1,8 +1,6 @@
+using ApplicationSettings = Elvobex.Common.NFSettingName;
 using Elvobex.Common;
-using Elvobex.Presentation.WPF.Data;
 using Elvobex.Presentation.WPF.Infrastructure;
-using Elvobex.Presentation.WPF.Shell.Data;
-using Elvobex.Service.SR;
 
 using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.Regions;

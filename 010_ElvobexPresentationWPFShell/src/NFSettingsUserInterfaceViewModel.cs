@@ -1,7 +1,6 @@
 namespace Elvobex.Presentation.WPF.Shell
 {
     using Infrastructure;
-    using PresentationEngine;
     using System;
 
     /// <summary>

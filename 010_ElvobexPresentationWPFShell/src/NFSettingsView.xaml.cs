@@ -1,4 +1,5 @@
 using System.Windows;
+using Elvobex.Presentation.WPF.Infrastructure;
 using System.ComponentModel.Composition;
 using System.Windows.Controls;
 using Elvobex.Tools;

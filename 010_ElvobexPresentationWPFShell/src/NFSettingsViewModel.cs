@@ -8,7 +8,6 @@ namespace Elvobex.Presentation.WPF.Shell
     using Elvobex.Presentation.WPF.Infrastructure;
     using Elvobex.Common;
     using Elvobex.Tools;
-    using R.Annotations;
 
     [PartCreationPolicy(CreationPolicy.Shared)]
     public sealed partial class NFSettingsViewModel : NFViewModel, INFSettingsViewModel

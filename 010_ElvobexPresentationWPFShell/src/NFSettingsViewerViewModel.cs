@@ -1,7 +1,6 @@
 namespace Elvobex.Presentation.WPF.Shell
 {
     using Elvobex.Presentation.WPF.Infrastructure;
-    using R.Annotations;
     using System.ComponentModel.Composition;
     using System.Windows.Media;
     using System.Xml.Serialization;

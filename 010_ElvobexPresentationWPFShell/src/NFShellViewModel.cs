@@ -10,21 +10,11 @@ using System.Windows;
 using System.Windows.Documents;
 using System.Windows.Input;
 
-using Elvobex.Domain.EntityDefinitions;
-using Elvobex.Domain.EntityDefinitions.Base;
-using Elvobex.Domain.Interfaces.Logic;
-using Elvobex.Infrastructure;
 using Elvobex.Presentation.WPF.Infrastructure;
 using Elvobex.Tools;
 
-using Elvobex.Domain.Interfaces.DAL;
-using Elvobex.Domain.Interfaces.FE.Search;
-using Elvobex.Presentation.WPF.Controls.Interfaces;
-using Elvobex.Presentation.WPF.Modules.Items;
-using Elvobex.Tools.Exceptions;
 using Microsoft.Practices.Prism.Regions;
 
-using Elvobex.Presentation.WPF.Modules.Items.EventAggregation;
 
 namespace Elvobex.Presentation.WPF.Shell
 {

@@ -10,28 +10,12 @@ using Microsoft.Practices.EnterpriseLibrary.Logging;
 using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.Prism.Logging;
 using Elvobex.Common;
-using Elvobex.Common.Globalization;
-using Elvobex.Presentation.WPF.Valvaria.E2A;
-using Elvobex.Presentation.WPF.Dialogs;
-using Elvobex.Presentation.WPF.EventMessages;
-using Elvobex.Presentation.WPF.ExceptionHandling;
 using Elvobex.Presentation.WPF.Infrastructure;
-using Elvobex.Presentation.WPF.Projects;
-using Elvobex.Presentation.WPF.Projects.NewProject;
-using Elvobex.Presentation.WPF.Structures;
-using Elvobex.Presentation.WPF.Structures.Items;
-using Elvobex.Presentation.WPF.Wait;
 using Elvobex.Tools;
-using Elvobex.Presentation.WPF.Shell.Ribbon;
-using Elvobex.Contracts;
-using NFFileSystem;
-using NFTaskDialog;
 using Telerik.Windows;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.Docking;
 using Telerik.Windows.Controls.Navigation;
-using Elvobex.Presentation.WPF.Managers;
-using Elvobex.Communication.ServiceLocator;
 
 namespace Elvobex.Presentation.WPF.Shell
 {

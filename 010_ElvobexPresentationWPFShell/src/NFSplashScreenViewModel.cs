@@ -1,7 +1,6 @@
 using System;
 using System.Reflection;
 using System.Runtime.CompilerServices;
-using Elvobex.Presentation.WPF.ResourceLibrary;
 
 namespace Elvobex.Presentation.WPF.Shell
 {

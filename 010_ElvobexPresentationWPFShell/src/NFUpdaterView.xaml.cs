@@ -1,6 +1,7 @@
 namespace Elvobex.Presentation.WPF.Shell
 {
     using System.ComponentModel.Composition;
+    using Elvobex.Presentation.WPF.Infrastructure;
     using System.Windows;
     using Microsoft.Practices.Prism.Regions;
     using Elvobex.Tools;

@@ -2,15 +2,8 @@ using System;
 using System.ComponentModel.Composition;
 using System.Windows;
 using System.Windows.Input;
-using Elvobex.BusinessLayer.Services.Client.WCF;
 using Elvobex.Common;
-using Elvobex.Modules.Documents.Contracts.ViewModels;
-using Elvobex.Modules.Items.Contracts.Models;
 using Elvobex.Presentation.WPF.Infrastructure;
-using Elvobex.Resources;
-using Elvobex.Services.Update.UpdateInformation;
-using Elvobex.Services.Update.UpdateInformation.Enumerations;
-using Elvobex.Services.Update.UpdateInformation.Models;
 
 namespace Elvobex.Presentation.WPF.Shell
 {

@@ -3,7 +3,6 @@ using System.Management;
 using Microsoft.Win32;
 using Elvobex.Common;
 using Elvobex.Tools;
-using NFResources.Messages;
 using System.Windows;
 using System.Windows.Interop;
 using System.Windows.Forms;
@@ -42,7 +41,7 @@ namespace Elvobex.Presentation.WPF.Shell
 		#endregion
 		#region Abstract and Virtual Methods
 
-		public abstract SyneRen Plugin { get; }
+		public abstract Elvobex.Common.SyneRen Plugin { get; }
 		/// <summary>
 		/// Default reports every add-in as installed with an empty reason; overrides may report
 		/// otherwise.

@@ -1,0 +1,21 @@
+using Elvobex.Presentation.WPF.Infrastructure;
+
+namespace Elvobex.Presentation.WPF.Shell
+{
+    /// <summary>
+    /// The tags settings group of NFSettingsView; it holds no stored values of its own, so it loads and saves
+    /// through NFViewModel's GetSettings and SaveSettings.
+    /// </summary>
+    public sealed class NFSettingsTagsViewModel : NFViewModel, INFSettingsTagsViewModel, INFSettingsGroupViewModel
+    {
+        public INFSettingsTagsView View { get; set; }
+
+        public void Initialize()
+        {
+        }
+
+        public void GotFocus()
+        {
+        }
+    }
+}
