@@ -1,3 +1,4 @@
+using Microsoft.Practices.EnterpriseLibrary.Common.Configuration;
 using Microsoft.Practices.EnterpriseLibrary.ExceptionHandling;
 using Microsoft.Practices.EnterpriseLibrary.Logging;
 using Microsoft.Practices.Prism.Logging;
@@ -7,6 +8,7 @@ using Microsoft.Practices.Prism.Regions;
 using Microsoft.Practices.ServiceLocation;
 using Elvobex.Core;
 using System;
+using System.ComponentModel.Composition;
 using System.ComponentModel.Composition.Hosting;
 using System.Diagnostics;
 using System.Linq;
@@ -190,6 +192,11 @@ namespace Elvobex.Presentation.WPF.Shell
                 // The result is discarded; the call only forces the DialogManager export to be
                 // created here, during container configuration.
                 Container.GetExportedValue<DialogManager>();
+
+                // The logging and exception services that the shell and the modules import.
+                Container.ComposeExportedValue(EnterpriseLibraryContainer.Current.GetInstance<LogWriter>());
+                Container.ComposeExportedValue(EnterpriseLibraryContainer.Current.GetInstance<ExceptionManager>());
+                Container.ComposeExportedValue(EnterpriseLibraryContainer.Current.GetInstance<TraceManager>());
             }
         }
 
@@ -208,19 +215,18 @@ namespace Elvobex.Presentation.WPF.Shell
             {
                 // Modules are added in this order; since no dependencies are declared on the
                 // ModuleInfo entries, the list order is the load order the catalog sees.
-                catalog.AddModule(new ModuleInfo { ModuleType = typeof(NFResourceManager.NFModule) });
-                catalog.AddModule(new ModuleInfo { ModuleType = typeof(NFPresentationWpfModuleServices.NFModule) });
-                catalog.AddModule(new ModuleInfo { ModuleType = typeof(Presentation.WPF.Modules.Projects.NFModule) });
-                catalog.AddModule(new ModuleInfo { ModuleType = typeof(Presentation.WPF.Modules.TextEditor.Module) });
-                catalog.AddModule(new ModuleInfo { ModuleType = typeof(Elvobex.PresentationModuleExportImport.NFModule) });
-                catalog.AddModule(new ModuleInfo { ModuleType = typeof(NFPresentationWpfModuleProperties.NFModule) });
-                catalog.AddModule(new ModuleInfo { ModuleType = typeof(Elvobex.Presentation.WPF.Modules.Structures.NFModule) });
-                catalog.AddModule(new ModuleInfo { ModuleType = typeof(Elvobex.Presentation.WPF.Modules.Items.NFModule) });
-                catalog.AddModule(new ModuleInfo { ModuleType = typeof(NFPresentationWpfModuleRelations.NFModule) });
-                catalog.AddModule(new ModuleInfo { ModuleType = typeof(NFPresentationWpfModuleDocuments.NFModule) });
-                catalog.AddModule(new ModuleInfo { ModuleType = typeof(NFPresentationWpfModuleSearch.NFModule) });
-                catalog.AddModule(new ModuleInfo { ModuleType = typeof(NFPresentationWpfModuleAttachment.NFModule) });
-                catalog.AddModule(new ModuleInfo { ModuleType = typeof(NFPresentationWpfModuleViewer.NFModule) });
+                // No part holds a resources module or a module class of the structures part (026).
+                catalog.AddModule(new ModuleInfo { ModuleType = typeof(Presentation.WPF.Module.Services.NFServiceModule) });
+                catalog.AddModule(new ModuleInfo { ModuleType = typeof(Presentation.WPF.Module.Projects.NFProjectsModule) });
+                catalog.AddModule(new ModuleInfo { ModuleType = typeof(Presentation.WPF.Module.TextEditor.NFTextEditorModule) });
+                catalog.AddModule(new ModuleInfo { ModuleType = typeof(Presentation.WPF.Module.ExportImport.NFExportImportModule) });
+                catalog.AddModule(new ModuleInfo { ModuleType = typeof(Presentation.WPF.Module.Properties.NFPropertiesModule) });
+                catalog.AddModule(new ModuleInfo { ModuleType = typeof(Presentation.WPF.Module.Items.NFItemsModule) });
+                catalog.AddModule(new ModuleInfo { ModuleType = typeof(Presentation.WPF.Module.Relations.NFRelationModule) });
+                catalog.AddModule(new ModuleInfo { ModuleType = typeof(Presentation.WPF.Module.Documents.NFDocumentModule) });
+                catalog.AddModule(new ModuleInfo { ModuleType = typeof(Presentation.WPF.Module.Search.NFSearchModule) });
+                catalog.AddModule(new ModuleInfo { ModuleType = typeof(Presentation.WPF.Module.Attachment.NFAttachmentModule) });
+                catalog.AddModule(new ModuleInfo { ModuleType = typeof(Presentation.WPF.Module.Viewer.NFViewerModule) });
             }
         }
 
@@ -241,9 +247,6 @@ namespace Elvobex.Presentation.WPF.Shell
                 // run, since both work on the shell window.
                 FindViewInVisualTree();
                 var l = new ShellLoader(this);
-                // License registration precedes Load so the modules loaded by ShellLoader can
-                // already use the licensed library.
-                NFLicense.RegisterNFAspose();
                 l.Load();
                 // The plug-ins' HTTP messages are answered once the shell is loaded.
                 Container.GetExportedValue<Interface.IHttpMessageProcessor>().Initialize();
@@ -275,6 +278,9 @@ namespace Elvobex.Presentation.WPF.Shell
             // Without this mapping, regions declared on a RadDocking control have no adapter, and
             // Prism fails when it creates them.
             mappings.RegisterMapping(typeof(RadDocking), Container.GetExportedValue<RadDockingRegionAdapter>());
+            mappings.RegisterMapping(typeof(RadRibbonView), Container.GetExportedValue<NFRadRibbonViewRegionAdapter>());
+            mappings.RegisterMapping(typeof(RadPaneGroup), Container.GetExportedValue<NFRadPaneGroupRegionAdapter>());
+            mappings.RegisterMapping(typeof(RadCollapsiblePanel), Container.GetExportedValue<NFRadRibbonGroupAdapterForToggleButtons>());
             return mappings;
         }
 
@@ -286,7 +292,7 @@ namespace Elvobex.Presentation.WPF.Shell
         {
             // Resolved through the service locator, which Prism points at the MEF container, so
             // the main window is a composed export.
-            var shell = ServiceLocator.Current.GetInstance<NFExportsMainWindow>();
+            var shell = ServiceLocator.Current.GetInstance<NFShellViewWindow>();
 
             return shell as DependencyObject;
         }
@@ -298,7 +304,7 @@ namespace Elvobex.Presentation.WPF.Shell
         /// <returns>An instance of <see cref="ILoggerFacade"/> that will be used as the default logger.</returns>
         protected override ILoggerFacade CreateLogger()
         {
-            var logger = new NFEnterpriseLibraryLoggerAdapterPrism(TracingConstants.NFShell);
+            var logger = new NFEnterpriseLibraryLoggerAdapter(_TraceCategory);
             return logger;
         }
 

@@ -1,4 +1,3 @@
-using ApplicationSettings = Elvobex.Common.NFSettingName;
 using System;
 using System.ComponentModel.DataAnnotations;
 using Elvobex.Common;

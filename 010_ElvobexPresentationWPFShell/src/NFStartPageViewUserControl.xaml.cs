@@ -58,5 +58,22 @@ namespace Elvobex.Presentation.WPF.Shell
         }
 
         #endregion Event Handlers
+
+        #region Methods
+
+        /// <summary>
+        /// Shows the recent projects again after the list changed.
+        /// </summary>
+        public void Refresh()
+        {
+            RecentProjectsListBox.Items.Refresh();
+        }
+
+        public void ClearRecentProjectsListSelection()
+        {
+            RecentProjectsListBox.UnselectAll();
+        }
+
+        #endregion Methods
     }
 }
