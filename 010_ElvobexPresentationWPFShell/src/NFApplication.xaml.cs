@@ -1,28 +1,6 @@
-using ManagerResource.Resources;
-using Elvobex.Client.ApplicationBase;
-using Elvobex.Client.ApplicationBase.ApplicationServices;
-using Elvobex.Client.ApplicationBase.Infrastructure;
 using Elvobex.Common;
-using Elvobex.Common.Infrastructure;
-using Elvobex.Common.Util;
-using Elvobex.Common.ZetaLib;
-using Elvobex.NormDocument;
-using Elvobex.Presentation.View.Infrastructure.WatiN;
 using Elvobex.Presentation.WPF.Infrastructure;
-using Elvobex.Presentation.WPF.Infrastructure.Events;
-using Elvobex.Presentation.WPF.Modules.Exchange.Infrastructure;
-using Elvobex.Presentation.WPF.Modules.Projects;
-using Elvobex.Presentation.WPF.Modules.Projects.ViewModels;
-using Elvobex.Presentation.WPF.Modules.Relations.Events;
-using Elvobex.Presentation.WPF.Shell.Models;
-using Elvobex.Splash;
-using Elvobex.Test.UnitTests;
 using Elvobex.Tools;
-using Elvobex.WatiN4Nf;
-using Elvobex.WpfControls.Controls.DetailsViewer;
-using Elvobex.WpfControls.Controls.FileBrowser.ViewModel;
-using Elvobex.WpfControls.Controls.NFTextEditor;
-using Elvobex.WpfControls.Controls.StructureTree;
 using Microsoft.Practices.EnterpriseLibrary.ExceptionHandling;
 using Microsoft.Practices.EnterpriseLibrary.Logging;
 using Microsoft.Practices.Prism;
@@ -57,11 +35,11 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Navigation;
 using System.Windows.Threading;
-using InterKommNet;
-using NFHubInprocServer32;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.RibbonView;
 using StartupEventArgs = System.Windows.StartupEventArgs;
+using SyneRen.Shared.NativeMessaging.Interfaces.NF7;
+using Elvobex.Client.Core.DataServices;
 
 namespace Elvobex.Presentation.WPF.Shell
 {

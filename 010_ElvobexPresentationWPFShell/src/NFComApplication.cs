@@ -10,6 +10,12 @@ using Elvobex.Common;
 using Elvobex.Presentation.WPF.Infrastructure;
 using Telerik.Windows.Zip;
 
+using SyneRen.Shared.NativeMessaging.Interfaces.NF7;
+using IOleClientSite = Microsoft.VisualStudio.OLE.Interop.IOleClientSite;
+using IStorage = Microsoft.VisualStudio.OLE.Interop.IStorage;
+using IEnumOLEVERB = Microsoft.VisualStudio.OLE.Interop.IEnumOLEVERB;
+using IOleWindow = Microsoft.VisualStudio.OLE.Interop.IOleWindow;
+
 namespace Elvobex.Presentation.WPF.Shell
 {
     [PartCreationPolicy(CreationPolicy.Shared)]

@@ -10,6 +10,7 @@ using System.ComponentModel.Composition;
 using Microsoft.Win32;
 using Newtonsoft.Json;
 using Microsoft.Practices.Prism;
+using Microsoft.Practices.Prism.Events;
 using Elvobex.Common;
 using Elvobex.Presentation.WPF.Infrastructure;
 using Elvobex.Tools;
@@ -119,12 +120,12 @@ namespace Elvobex.Presentation.WPF.Shell
 		/// </summary>
 		public override void SubscribeToEvents()
 		{
-			NFGlobals.Shell.ApplicationReady += ApplicationReady;
+			EventAggregator.GetEvent<NFApplicationReadyEvent>().Subscribe(ApplicationReady, ThreadOption.UIThread);
 		}
 
 		public override void UnsubscribeFromEvents()
 		{
-			NFGlobals.Shell.ApplicationReady -= ApplicationReady;
+			EventAggregator.GetEvent<NFApplicationReadyEvent>().Unsubscribe(ApplicationReady);
 		}
 
 		#endregion
