@@ -7,6 +7,10 @@ namespace MELTETIX.Common.Infrastructure
     {
         None = 0,
         Windows = 1,
-        OAuthResourceOwnerPasswordCrendentialsGrant = 5
+        OAuthResourceOwnerPasswordCrendentialsGrant = 5,
+        Anonymous = 2,
+        DbAccount = 3,
+        Token = 4,
+        AdfsOAuth2 = 6
     }
 }

@@ -41,6 +41,13 @@ namespace MELTETIX.Common.Infrastructure
         /// </summary>
         GraphLink = 38,
         LicenseRecord = 300,
-        ExportToDocumentProfile = 310
+        ExportToDocumentProfile = 310,
+        NONE = 400,
+        NFAnnotation = Annotation,
+        NFAttachment = Attachment,
+        NFCustomEntity = CustomEntity,
+        NFProject = Project,
+        NFTag = Tag,
+        ProjectDatabase = 320
     }
 }
