@@ -7,11 +7,14 @@ using System.Runtime.InteropServices;
 using System.Runtime.InteropServices.ComTypes;
 using System.Windows.Threading;
 using Elvobex.Common;
-using Elvobex.Presentation.ComInterOp.Shared;
 using Elvobex.Presentation.WPF.Infrastructure;
 using Telerik.Windows.Zip;
-using NFApp = Elvobex.Presentation.WPF.App;
-using MigConvertToNFProject = NFMigration.Common.ConvertXmlToNFProject;
+
+using SyneRen.Shared.NativeMessaging.Interfaces.NF7;
+using IOleClientSite = Microsoft.VisualStudio.OLE.Interop.IOleClientSite;
+using IStorage = Microsoft.VisualStudio.OLE.Interop.IStorage;
+using IEnumOLEVERB = Microsoft.VisualStudio.OLE.Interop.IEnumOLEVERB;
+using IOleWindow = Microsoft.VisualStudio.OLE.Interop.IOleWindow;
 
 namespace Elvobex.Presentation.WPF.Shell
 {

@@ -17,6 +17,8 @@ namespace Elvobex.Common
         Unchanged,
         Modified,
         Deleted,
-        Populated
+        Populated,
+        Loaded,
+        NotModified = Unchanged
     }
 }

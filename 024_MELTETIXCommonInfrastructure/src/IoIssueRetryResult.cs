@@ -7,6 +7,8 @@ namespace MELTETIX.Common.Infrastructure
     {
         Continue,
         Retry,
-        Exit
+        Exit,
+        None = 3,
+        ItemOk = 4
     }
 }

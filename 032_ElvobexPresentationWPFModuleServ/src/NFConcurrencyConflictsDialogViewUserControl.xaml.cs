@@ -4,9 +4,9 @@ using System.Windows;
 using System.Windows.Input;
 using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.Prism.Regions;
+using Elvobex.Presentation.WPF.Infrastructure;
 using Elvobex.Presentation.WPF.Module.Services.ViewModel;
 using Elvobex.Tools;
-using Elvobex.Tools.Framework;
 using Telerik.Windows.Controls;
 
 namespace Elvobex.Presentation.WPF.Module.Services

@@ -7,15 +7,12 @@ using Microsoft.Practices.Prism.Regions;
 using Microsoft.Practices.ServiceLocation;
 using Elvobex.BusinessLayer.ApplicationServices;
 using Elvobex.Common;
-using Elvobex.ExceptionHandling;
 using Elvobex.Presentation.ApplicationServices;
 using Elvobex.Presentation.WPF.Infrastructure;
 using Elvobex.Tools;
 
 namespace Elvobex.Presentation.WPF.Module.Services
 {
-    [PartCreationPolicy(CreationPolicy.Shared)]
-    [Export(typeof (INFRepositoryClientService))]
     public partial class NFRepositoryClientService : INFRepositoryClientService, IDisposable
     {
         /// <summary>
