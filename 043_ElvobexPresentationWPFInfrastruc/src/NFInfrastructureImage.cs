@@ -107,7 +107,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
         /// </returns>
         public static ImageSource GetImageSource(string ResourceName)
         {
-            return BitmapFrame.Create(new System.Uri("pack://application:,,,/NFPresentationWpfInfrastructure;component/" + ResourceName, System.UriKind.RelativeOrAbsolute));
+            return BitmapFrame.Create(new System.Uri("pack://application:,,,/Elvobex;component/" + ResourceName, System.UriKind.RelativeOrAbsolute));
         }
     }
 }
