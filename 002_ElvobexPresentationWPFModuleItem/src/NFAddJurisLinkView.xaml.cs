@@ -3,6 +3,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
     using Microsoft.Practices.Prism.Regions;
     using Microsoft.Practices.ServiceLocation;
     using Elvobex.Tools;
+    using Elvobex.Presentation.WPF.Infrastructure;
     using System;
     using System.ComponentModel.Composition;
     using System.Windows;

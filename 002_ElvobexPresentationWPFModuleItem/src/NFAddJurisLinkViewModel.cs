@@ -3,7 +3,6 @@ using System.ComponentModel.Composition;
 using System.Linq;
 using Elvobex.Presentation.WPF.Infrastructure;
 using Microsoft.Practices.Prism.Commands;
-using Elvobex.Presentation.WPF.Module.Items.Properties;
 using Elvobex.Tools;
 
 namespace Elvobex.Presentation.WPF.Module.Items

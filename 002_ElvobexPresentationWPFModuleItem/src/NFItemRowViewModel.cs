@@ -9,7 +9,6 @@ using Microsoft.Practices.Prism.ViewModel;
 using Elvobex.Common;
 using Elvobex.Presentation.WPF.Infrastructure;
 using Elvobex.Tools;
-using Elvobex.Tools.Extensions;
 
 namespace Elvobex.Presentation.WPF.Module.Items
 {

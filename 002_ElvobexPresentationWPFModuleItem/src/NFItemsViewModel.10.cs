@@ -8,8 +8,6 @@ namespace Elvobex.Presentation.WPF.Module.Items
 
 	using Elvobex.Common;
 	using Elvobex.Presentation.WPF.Infrastructure;
-	using Elvobex.Presentation.WPF.Infrastructure.ClientService;
-	using Elvobex.Presentation.WPF.Infrastructure.MessageContent;
 
 	public sealed partial class NFItemsViewModel : NFViewModel, INFItemsViewModel
 	{

@@ -1,8 +1,6 @@
 using Microsoft.Win32;
 using Microsoft.Practices.Prism.Regions;
 using Elvobex.Common;
-using Elvobex.Common.Client.Proxies;
-using Elvobex.Common.Client.ServiceContracts;
 using Elvobex.Presentation.WPF.Infrastructure;
 using System;
 using System.Linq;
@@ -15,10 +13,8 @@ using Telerik.Windows.Controls.GridView;
 using Telerik.Windows.Controls.Docking;
 using Elvobex.Tools;
 using System.ComponentModel;
-using Elvobex.Common.Client.InfrastructureServices;
 using Telerik.Windows.Data;
 using Microsoft.WindowsAPICodePack.Dialogs;
-using Elvobex.Presentation.WPF.Controls;
 using DelegateCommand = Microsoft.Practices.Prism.Commands.DelegateCommand;
 
 namespace Elvobex.Presentation.WPF.Module.Items

@@ -4,19 +4,15 @@ using System.ComponentModel.Composition;
 using System.Linq;
 using Elvobex.Common;
 using Elvobex.Presentation.WPF.Infrastructure;
-using Elvobex.Presentation.WPF.Infrastructure.RepositoryStructuring;
 using System.Windows;
 using System.Windows.Input;
 using Elvobex.Tools;
 using Microsoft.WindowsAPICodePack.Taskbar;
-using Elvobex.Presentation.WPF.Infrastructure.Helpers;
 using Telerik.Windows.Controls;
 using ZetaLongPaths;
 using ZetaLongPaths.Native;
 using Ionic.Zip;
 using System.Text;
-using Elvobex.Presentation.WPF.Infrastructure.Services;
-using Elvobex.Tools.EMailService;
 
 namespace Elvobex.Presentation.WPF.Module.Items
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using Elvobex.Common;
-using Elvobex.Module.Items.Properties;
 using Elvobex.Presentation.WPF.Infrastructure;
 using Elvobex.Tools;
 using Microsoft.Practices.Prism.Commands;
@@ -11,9 +10,7 @@ using Microsoft.Practices.Prism.ViewModel;
 using Microsoft.Practices.ServiceLocation;
 using System.ComponentModel.Composition;
 using System.Windows.Input;
-using Elvobex.Presentation.WPF.Infrastructure.Notification;
 using System.Linq;
-using Elvobex.Presentation.WPF.Infrastructure.Controls;
 using System.Collections.Specialized;
 using System.Windows;
 using Elvobex.Common;
@@ -21,7 +18,6 @@ using System.IO;
 using System.Windows.Controls;
 using System.Collections;
 using ZetaLongPaths;
-using Elvobex.Presentation.WPF.Infrastructure.Service;
 
 namespace Elvobex.Presentation.WPF.Module.Items
 {

@@ -1,10 +1,8 @@
 using Elvobex.Common;
-using Elvobex.Interfaces.Services;
 using Elvobex.Presentation.WPF.Infrastructure;
 using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.Prism.ViewModel;
 using Microsoft.Practices.ServiceLocation;
-using Elvobex.Resources;
 using Elvobex.Tools;
 using System;
 using System.Collections.Generic;

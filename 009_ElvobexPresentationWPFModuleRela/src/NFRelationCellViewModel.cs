@@ -8,12 +8,10 @@ using Elvobex.Presentation.WPF.Infrastructure;
 using System.Windows.Controls;
 using System.Windows;
 using System.Windows.Input;
-using Elvobex.Shared;
 using System.Windows.Threading;
 using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.ViewModel;
-using ElvoBex.Resources;
 using System.ComponentModel.Composition;
 
 namespace Elvobex.Presentation.WPF.Module.Relations

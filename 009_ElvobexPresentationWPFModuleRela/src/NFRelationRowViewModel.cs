@@ -6,7 +6,6 @@ using Elvobex.Tools;
 using Microsoft.Practices.Prism.Events;
 using System.Linq;
 using System;
-using Elvobex.Tools.Base;
 using System.Diagnostics.CodeAnalysis;
 using System.Globalization;
 using Microsoft.Practices.Prism;

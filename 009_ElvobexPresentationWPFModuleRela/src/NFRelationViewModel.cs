@@ -6,7 +6,6 @@ using Microsoft.Practices.Prism.Regions;
 using Microsoft.Practices.Prism.ViewModel;
 using Elvobex.Common;
 using Elvobex.Presentation.WPF.Infrastructure;
-using Elvobex.Shared.Base;
 using Elvobex.Tools;
 using System;
 using System.Collections.Generic;

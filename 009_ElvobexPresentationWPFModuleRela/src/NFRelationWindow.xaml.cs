@@ -4,7 +4,6 @@ using System.ComponentModel.Composition;
 using System.Windows;
 using System.Windows.Input;
 using Telerik.Windows.Controls;
-using Elvobex.Infrastructure;
 using Elvobex.Presentation.WPF.Infrastructure;
 using Elvobex.Tools;
 

@@ -6,7 +6,6 @@ using System.Windows;
 using Microsoft.Practices.Prism.ViewModel;
 using Microsoft.Practices.ServiceLocation;
 using Microsoft.Win32;
-using Elvobex.Domainmodel;
 using Elvobex.Presentation.WPF.Infrastructure;
 using Elvobex.Tools;
 using ZetaLongPaths;

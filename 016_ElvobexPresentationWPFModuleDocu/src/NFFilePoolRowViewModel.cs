@@ -9,7 +9,6 @@ using System.Windows.Media.Imaging;
 using Microsoft.Practices.Prism.ViewModel;
 using Microsoft.Practices.ServiceLocation;
 using Microsoft.Win32;
-using Elvobex.Domainmodel;
 using Elvobex.Presentation.WPF.Infrastructure;
 using Elvobex.Tools;
 using ZetaLongPaths;

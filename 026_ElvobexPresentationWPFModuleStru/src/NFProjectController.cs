@@ -4,7 +4,6 @@ using System.Linq;
 using System.ComponentModel.Composition;
 using Elvobex.Presentation.WPF.Infrastructure;
 using Elvobex.Common;
-using Elvobex.Presentation.WPF.ViewModel;
 using Elvobex.Client.Core;
 using Elvobex.Client.Core.DomainManagers;
 using Telerik.Windows.Controls;

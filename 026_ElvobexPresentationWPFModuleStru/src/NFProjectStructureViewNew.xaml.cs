@@ -345,7 +345,7 @@ namespace Elvobex.Presentation.WPF.Module.Structures
     /// </summary>
     /// <param name="sender">Kontextmenu</param>
     /// <param name="e">Routed Event Args</param>
-    private void RadContextMenu_ItemClick(object sender, Telerik.Windows.RadRoutedEventArgs e)
+    private void RadContextMenu_ItemClick(object sender, RadRoutedEventArgs e)
     {
       RadContextMenu rcm = (RadContextMenu)sender;
 

@@ -8,16 +8,9 @@ using System.Reflection;
 using System.Windows.Input;
 using Elvobex.Client.Core.DomainManagers;
 using Elvobex.Client.Core.IoCContainer;
-using Elvobex.Client.Core.PresentationCore;
-using Elvobex.Client.Core.PresentationCore.Events;
 using Elvobex.Common;
-using Elvobex.Common.LogicalTypes;
 using Elvobex.Presentation.WPF.Infrastructure;
-using Elvobex.Presentation.WPF.Infrastructure.Controls.TelerikControls.FilteringControls;
-using Elvobex.Presentation.WPF.Infrastructure.Controls.TelerikControls.ViewControls;
-using Elvobex.Presentation.WPF.Module.Structures.Views;
 using Elvobex.Tools;
-using Elvobex.Wpf.Infrastructure.FormView;
 using Telerik.Windows.Controls;
 
 #endregion Using directives

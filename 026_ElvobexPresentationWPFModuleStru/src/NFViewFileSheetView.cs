@@ -1,4 +1,5 @@
 using Elvobex.Tools;
+using Elvobex.Presentation.WPF.Infrastructure;
 using System.Windows;
 using Telerik.Windows.Controls;
 using System.ComponentModel.Composition;

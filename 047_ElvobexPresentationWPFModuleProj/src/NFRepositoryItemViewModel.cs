@@ -8,7 +8,6 @@ using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.Prism.Regions;
 using Microsoft.WindowsAPICodePack.Dialogs;
-using Elvobex.BusinessLayer.ApplicationServices;
 using Elvobex.Common;
 using Elvobex.Presentation.ApplicationServices;
 using Elvobex.Presentation.WPF.Infrastructure;

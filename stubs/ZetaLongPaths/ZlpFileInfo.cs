@@ -5,7 +5,14 @@ using System.Linq;
 
 namespace ZetaLongPaths
 {
-    public class ZlpFileInfo
+    /// <summary>What a file and a directory info have in common (the file pool watcher hands on either).</summary>
+    public interface IZlpFileSystemInfo
+    {
+        string FullName { get; }
+        string Name { get; }
+    }
+
+    public class ZlpFileInfo : IZlpFileSystemInfo
     {
         private readonly FileInfo _info;
 
@@ -42,7 +49,7 @@ namespace ZetaLongPaths
         public override string ToString() => FullName;
     }
 
-    public class ZlpDirectoryInfo
+    public class ZlpDirectoryInfo : IZlpFileSystemInfo
     {
         private readonly DirectoryInfo _info;
 
