@@ -394,7 +394,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
                                             MyStructureItemViewModel.Engine.EndpointNamePostfix,
                                             MyStructureItemViewModel.Repository.Id,
                                             ListItem,
-                                            true) == NFSaveResult.Success)
+                                            true) == NFSaveResult.Ok)
                                     {
                                         ParentViewModel.CommandManager.AddMoveAction(
                                             ListItem,

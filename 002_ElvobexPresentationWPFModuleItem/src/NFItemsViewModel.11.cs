@@ -64,7 +64,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
 
                     // The structure view and other subscribers are notified only after a
                     // successful project save. A failed save leaves the UI state as it was.
-                    if (saveResult == NFSaveResult.Success)
+                    if (saveResult == NFSaveResult.Ok)
                     {
                         MyStructureItemViewModel.RaisePropertyChangedEvents();
                         EventAggregator.GetEvent<NFProjectNodeSavedEvent>().Publish(Node as NFProject);

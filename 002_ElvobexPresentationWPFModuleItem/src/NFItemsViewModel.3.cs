@@ -45,7 +45,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
 
             var OpenWindow = true;
             NFItemRowViewModel VMItem = null;
-            var ReturnCode = NFSaveResult.Success;
+            var ReturnCode = NFSaveResult.Ok;
             var RelationColumnFound = false;
             NFRelationColumn Column = null;
             if (Item.ListItemParentId != null && Item.ListItemParentId != Guid.Empty)
@@ -69,7 +69,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
                                                                         ParentListItem, true);
                     }
 
-                    if (ReturnCode == NFSaveResult.Success)
+                    if (ReturnCode == NFSaveResult.Ok)
                     {
                         // For a link, the row shows the master item's content and keeps the link
                         // item as its own node. Child rows are therefore built from the master as
@@ -176,7 +176,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
                             Column, true, true, true);
                 }
 
-                if (ReturnCode == NFSaveResult.Success)
+                if (ReturnCode == NFSaveResult.Ok)
                 {
                     if (OpenWindow)
                     {
@@ -481,7 +481,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
                 var returnCode = RepositoryService.SaveAttachment(
                     MyStructureItemViewModel.Engine.EndpointNamePostfix, MyStructureItemViewModel.Repository.Id,
                     Attachment, true);
-                if (returnCode == NFSaveResult.Success)
+                if (returnCode == NFSaveResult.Ok)
                 {
                     item.AddAttachment(Attachment);
                     CommandManager.AddCreateAction(

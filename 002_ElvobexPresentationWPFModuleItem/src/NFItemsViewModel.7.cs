@@ -144,12 +144,12 @@ namespace Elvobex.Presentation.WPF.Module.Items
 			// the save succeeds, but the row is added to the list in both cases.
 			if (nFListItem.RelationColumn.State == NFEntityState.New)
 			{
-				if (base.RepositoryService.SaveRelationColumn(base.MyStructureItemViewModel.Engine.EndpointNamePostfix, base.MyStructureItemViewModel.Repository.Id, nFListItem.RelationColumn) == NFSaveResult.Success)
+				if (base.RepositoryService.SaveRelationColumn(base.MyStructureItemViewModel.Engine.EndpointNamePostfix, base.MyStructureItemViewModel.Repository.Id, nFListItem.RelationColumn) == NFSaveResult.Ok)
 				{
 					base.EventAggregator.GetEvent<NFListItemCreatedEvent>().Publish(nFListItem);
 				}
 			}
-			else if (base.RepositoryService.SaveListItem(base.MyStructureItemViewModel.Engine.EndpointNamePostfix, base.MyStructureItemViewModel.Repository.Id, nFListItem) == NFSaveResult.Success)
+			else if (base.RepositoryService.SaveListItem(base.MyStructureItemViewModel.Engine.EndpointNamePostfix, base.MyStructureItemViewModel.Repository.Id, nFListItem) == NFSaveResult.Ok)
 			{
 				base.EventAggregator.GetEvent<NFListItemCreatedEvent>().Publish(nFListItem);
 			}

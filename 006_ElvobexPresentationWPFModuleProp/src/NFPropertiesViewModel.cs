@@ -462,7 +462,7 @@ namespace Elvobex.Presentation.WPF.Module.Properties
                         ((NFNode)TargetListItem).SortIndex = TargetRelationColumn.ListItems.Count;
                         ((NFDomainObject)TargetListItem).State = NFEntityState.Modified;
                         // Verweis auf der Datenbank abspeichern
-                        if (RepositoryService.SaveListItem(MyStructureItemViewModel.Engine.EndpointNamePostfix, MyStructureItemViewModel.Repository.Id, TargetListItem, true, null) == NFSaveResult.Success)
+                        if (RepositoryService.SaveListItem(MyStructureItemViewModel.Engine.EndpointNamePostfix, MyStructureItemViewModel.Repository.Id, TargetListItem, true, null) == NFSaveResult.Ok)
                         {
                             // An undo move is only recorded when the database save succeeds, so
                             // undo never refers to a move that was not stored.
@@ -522,7 +522,7 @@ namespace Elvobex.Presentation.WPF.Module.Properties
                         // Loaded copies of the same entry are refreshed first, so the save can
                         // update them along with the original.
                         var NodesToUpdate = ProjectController.RefreshLoadedSyncCopies(MyStructureItemViewModel, (NFNode)ListItem);
-                        if (RepositoryService.SaveListItem(MyStructureItemViewModel.Engine.EndpointNamePostfix, MyStructureItemViewModel.Repository.Id, ListItem, false, NodesToUpdate) != NFSaveResult.Success)
+                        if (RepositoryService.SaveListItem(MyStructureItemViewModel.Engine.EndpointNamePostfix, MyStructureItemViewModel.Repository.Id, ListItem, false, NodesToUpdate) != NFSaveResult.Ok)
                             continue;
                     }
                 }
@@ -583,7 +583,7 @@ namespace Elvobex.Presentation.WPF.Module.Properties
                         ((NFNode)Tag).SortIndex = TagItem.SortIndex;
                         ((NFDomainObject)Tag).Modified();
                         var NodesToUpdate = ProjectController.RefreshLoadedSyncCopies(MyStructureItemViewModel, (NFNode)ListItem);
-                        if (RepositoryService.SaveListItem(MyStructureItemViewModel.Engine.EndpointNamePostfix, MyStructureItemViewModel.Repository.Id, ListItem, false, NodesToUpdate) != NFSaveResult.Success)
+                        if (RepositoryService.SaveListItem(MyStructureItemViewModel.Engine.EndpointNamePostfix, MyStructureItemViewModel.Repository.Id, ListItem, false, NodesToUpdate) != NFSaveResult.Ok)
                             continue;
                     }
                 }
@@ -638,7 +638,7 @@ namespace Elvobex.Presentation.WPF.Module.Properties
                         ((NFNode)Tag).SortIndex = TagItem.SortIndex;
                         ((NFDomainObject)Tag).Modified();
                         var NodesToUpdate = ProjectController.RefreshLoadedSyncCopies(MyStructureItemViewModel, (NFNode)ListItem);
-                        if (RepositoryService.SaveListItem(MyStructureItemViewModel.Engine.EndpointNamePostfix, MyStructureItemViewModel.Repository.Id, ListItem, false, NodesToUpdate) != NFSaveResult.Success)
+                        if (RepositoryService.SaveListItem(MyStructureItemViewModel.Engine.EndpointNamePostfix, MyStructureItemViewModel.Repository.Id, ListItem, false, NodesToUpdate) != NFSaveResult.Ok)
                             continue;
                     }
                 }
@@ -693,7 +693,7 @@ namespace Elvobex.Presentation.WPF.Module.Properties
                         ((NFNode)Tag).SortIndex = TagItem.SortIndex;
                         ((NFDomainObject)Tag).Modified();
                         var NodesToUpdate = ProjectController.RefreshLoadedSyncCopies(MyStructureItemViewModel, (NFNode)ListItem);
-                        if (RepositoryService.SaveListItem(MyStructureItemViewModel.Engine.EndpointNamePostfix, MyStructureItemViewModel.Repository.Id, ListItem, false, NodesToUpdate) != NFSaveResult.Success)
+                        if (RepositoryService.SaveListItem(MyStructureItemViewModel.Engine.EndpointNamePostfix, MyStructureItemViewModel.Repository.Id, ListItem, false, NodesToUpdate) != NFSaveResult.Ok)
                             continue;
                     }
                 }
@@ -748,7 +748,7 @@ namespace Elvobex.Presentation.WPF.Module.Properties
                         ((NFNode)Tag).SortIndex = TagItem.SortIndex;
                         ((NFDomainObject)Tag).Modified();
                         var NodesToUpdate = ProjectController.RefreshLoadedSyncCopies(MyStructureItemViewModel, (NFNode)ListItem);
-                        if (RepositoryService.SaveListItem(MyStructureItemViewModel.Engine.EndpointNamePostfix, MyStructureItemViewModel.Repository.Id, ListItem, false, NodesToUpdate) != NFSaveResult.Success)
+                        if (RepositoryService.SaveListItem(MyStructureItemViewModel.Engine.EndpointNamePostfix, MyStructureItemViewModel.Repository.Id, ListItem, false, NodesToUpdate) != NFSaveResult.Ok)
                             continue;
                     }
                 }
@@ -803,7 +803,7 @@ namespace Elvobex.Presentation.WPF.Module.Properties
                         ((NFNode)Tag).SortIndex = TagItem.SortIndex;
                         ((NFDomainObject)Tag).Modified();
                         var NodesToUpdate = ProjectController.RefreshLoadedSyncCopies(MyStructureItemViewModel, (NFNode)ListItem);
-                        if (RepositoryService.SaveListItem(MyStructureItemViewModel.Engine.EndpointNamePostfix, MyStructureItemViewModel.Repository.Id, ListItem, false, NodesToUpdate) != NFSaveResult.Success)
+                        if (RepositoryService.SaveListItem(MyStructureItemViewModel.Engine.EndpointNamePostfix, MyStructureItemViewModel.Repository.Id, ListItem, false, NodesToUpdate) != NFSaveResult.Ok)
                             continue;
                     }
                 }

@@ -751,7 +751,7 @@ namespace Elvobex.Presentation.WPF.Module.Relations
             _Project.AddRelationColumn(RelationColumn, RelationColumn.SortIndex - 1);
             // The create action for undo is recorded and the view rebuilt only after a successful
             // save.
-            if (RepositoryService.SaveProject(MyStructureItemViewModel.Engine.EndpointNamePostfix, MyStructureItemViewModel.Repository.Id, _Project) == NFSaveResult.Success)
+            if (RepositoryService.SaveProject(MyStructureItemViewModel.Engine.EndpointNamePostfix, MyStructureItemViewModel.Repository.Id, _Project) == NFSaveResult.Ok)
             {
               CommandManager.AddCreateAction(MyStructureItemViewModel, RelationColumn, _Project);
 
@@ -771,7 +771,7 @@ namespace Elvobex.Presentation.WPF.Module.Relations
           {
             // hinzufügen
             _StructureNode.AddRelationColumn(RelationColumn, RelationColumn.SortIndex - 1);
-            if (RepositoryService.SaveStructureNode(MyStructureItemViewModel.Engine.EndpointNamePostfix, MyStructureItemViewModel.Repository.Id, _StructureNode, true) == NFSaveResult.Success)
+            if (RepositoryService.SaveStructureNode(MyStructureItemViewModel.Engine.EndpointNamePostfix, MyStructureItemViewModel.Repository.Id, _StructureNode, true) == NFSaveResult.Ok)
             {
               CommandManager.AddCreateAction(MyStructureItemViewModel, RelationColumn, _StructureNode);
 
@@ -1710,7 +1710,7 @@ namespace Elvobex.Presentation.WPF.Module.Relations
       switch (Node.DomainObjectType)
       {
         case NFDomainObjectType.NFProject:
-          if (RepositoryService.SaveProject(MyStructureItemViewModel.Engine.EndpointNamePostfix, MyStructureItemViewModel.Repository.Id, Node as NFProject) == NFSaveResult.Success)
+          if (RepositoryService.SaveProject(MyStructureItemViewModel.Engine.EndpointNamePostfix, MyStructureItemViewModel.Repository.Id, Node as NFProject) == NFSaveResult.Ok)
           {
             MyStructureItemViewModel.RaisePropertyChangedEvents();
             EventAggregator.GetEvent<NFProjectNodeSavedEvent>().Publish(Node as NFProject);
@@ -1822,7 +1822,7 @@ namespace Elvobex.Presentation.WPF.Module.Relations
       string Msg = "";
       Msg = string.Format(Strings.NFRelationViewModel_RemoveRelationColumn_Möchten_Sie_die_Spalte___0___mit_ALLEN_INHALTEN_wirklich_löschen_, RelationColumn.Title);
 
-      if (InfrastructureClientService.ShowMessageBox(Msg, Strings.NFRelationViewModel_RemoveRelationColumn_Sicherheitsabfrage, NFMessageBoxButton.OKCancel, NFMessageBoxImage.Question, NFMessageBoxResult.Cancel) == NFMessageBoxResult.OK)
+      if (InfrastructureClientService.ShowMessageBox(Msg, Strings.NFRelationViewModel_RemoveRelationColumn_Sicherheitsabfrage, NFMessageBoxButton.OKCancel, NFMessageBoxImage.Question, NFMessageBoxResult.Cancel) == NFMessageBoxResult.Ok)
       {
         Mouse.OverrideCursor = Cursors.Wait;
         InfrastructureClientService.CurrentAnnotation = null;
@@ -1983,7 +1983,7 @@ namespace Elvobex.Presentation.WPF.Module.Relations
               NewListItem.Attachments[0].Uri = Akter.ToString();
             }
 
-            if (RepositoryService.SaveListItem(MyStructureItemViewModel.Engine.EndpointNamePostfix, MyStructureItemViewModel.Repository.Id, NewListItem, true) == NFSaveResult.Success)
+            if (RepositoryService.SaveListItem(MyStructureItemViewModel.Engine.EndpointNamePostfix, MyStructureItemViewModel.Repository.Id, NewListItem, true) == NFSaveResult.Ok)
             {
               CommandManager.AddCreateAction(MyStructureItemViewModel, NewListItem, RelationColumn);
             }
@@ -2044,7 +2044,7 @@ namespace Elvobex.Presentation.WPF.Module.Relations
                 Item.State = NFEntityState.Modified;
                 i++;
               }
-              if (RepositoryService.SaveRelationColumn(MyStructureItemViewModel.Engine.EndpointNamePostfix, MyStructureItemViewModel.Repository.Id, OldRelationColumn, true) == NFSaveResult.Success)
+              if (RepositoryService.SaveRelationColumn(MyStructureItemViewModel.Engine.EndpointNamePostfix, MyStructureItemViewModel.Repository.Id, OldRelationColumn, true) == NFSaveResult.Ok)
               {
                 CommandManager.AddMoveAction(ListItem, MyStructureItemViewModel, MyStructureItemViewModel, OldRelationColumn, RelationColumn);
               }
@@ -2068,7 +2068,7 @@ namespace Elvobex.Presentation.WPF.Module.Relations
                 ListItem.Attachments[0].Uri = Akter.ToString();
               }
 
-              if (RepositoryService.SaveListItem(MyStructureItemViewModel.Engine.EndpointNamePostfix, MyStructureItemViewModel.Repository.Id, ListItem, true) == NFSaveResult.Success)
+              if (RepositoryService.SaveListItem(MyStructureItemViewModel.Engine.EndpointNamePostfix, MyStructureItemViewModel.Repository.Id, ListItem, true) == NFSaveResult.Ok)
               {
                 CommandManager.AddMoveAction(ListItem, MyStructureItemViewModel, MyStructureItemViewModel, OldRelationColumn, RelationColumn);
               }

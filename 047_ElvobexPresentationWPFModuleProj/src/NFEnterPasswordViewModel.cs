@@ -91,7 +91,7 @@ namespace Elvobex.Presentation.WPF.Module.Projects
 
 			bool Success_ = false;
 			bool Access_ = false;
-			RepositoryService.GetAccessRights(InfrastructureClientService.ActiveRepositoryInNavigation.EnginePostfix, InfrastructureClientService.ActiveRepositoryInNavigation.Id, ref Success_, ref Access_);
+			RepositoryService.GetAccessRights(InfrastructureClientService.ActiveRepositoryInNavigation.EnginePostfix, InfrastructureClientService.ActiveRepositoryInNavigation.Id, out Success_, out Access_);
 			// Both the call and the access check must succeed before the repository is unlocked.
 			if (Success_ == false || Access_ != true)
 			{

@@ -64,13 +64,13 @@ namespace Elvobex.Presentation.WPF.Module.Projects
       this.ProjectTypes = new NFObservableCollection<NFImageListItem>();
       if (this.InfrastructureClientService.LicenseManager6)
       {
-        this.ProjectTypes.Add(new NFImageListItem() { String1 = Strings.ProjectTypeStandard, Number = (int)NFProjectType.ProjectStandard, Image = NFImageConverter.BitmapSourceToPngByteArray(NFInfrastructureImage.GetImageSource("Images/24x24/ELVOBEX-MAIN-ICON-24x24.png") as System.Windows.Media.Imaging.BitmapSource) });
+        this.ProjectTypes.Add(new NFImageListItem() { String1 = Strings.ProjectTypeStandard, Number = (int)NFProjectType.Standard, Image = NFImageConverter.BitmapSourceToPngByteArray(NFInfrastructureImage.GetImageSource("Images/24x24/ELVOBEX-MAIN-ICON-24x24.png") as System.Windows.Media.Imaging.BitmapSource) });
       }
       else
       {
         if (this.InfrastructureClientService.LicenseManager)
         {
-          this.ProjectTypes.Add(new NFImageListItem() { String1 = Strings.ProjectTypeStandard, Number = (int)NFProjectType.ProjectStandard, Image = NFImageConverter.BitmapSourceToPngByteArray(NFInfrastructureImage.GetImageSource("Images/24x24/ELVOBEX-MAIN-ICON-24x24.png") as System.Windows.Media.Imaging.BitmapSource) });
+          this.ProjectTypes.Add(new NFImageListItem() { String1 = Strings.ProjectTypeStandard, Number = (int)NFProjectType.Standard, Image = NFImageConverter.BitmapSourceToPngByteArray(NFInfrastructureImage.GetImageSource("Images/24x24/ELVOBEX-MAIN-ICON-24x24.png") as System.Windows.Media.Imaging.BitmapSource) });
           this.ProjectTypes.Add(new NFImageListItem() { String1 = Strings.ProjectTypeTemplate, Number = (int)NFProjectType.Template, Image = NFImageConverter.BitmapSourceToPngByteArray(NFInfrastructureImage.GetImageSource("Images/24x24/ProjektVorlage-24x24.png") as System.Windows.Media.Imaging.BitmapSource) });
           this.ProjectTypes.Add(new NFImageListItem() { String1 = Strings.ProjectTypeTextTemplates, Number = (int)NFProjectType.TextTemplates, Image = NFImageConverter.BitmapSourceToPngByteArray(NFInfrastructureImage.GetImageSource("Images/24x24/TextTemplates-24x24.png") as System.Windows.Media.Imaging.BitmapSource) });
         }
@@ -518,16 +518,16 @@ namespace Elvobex.Presentation.WPF.Module.Projects
 
       switch (this.ProjectController.SelectTagDefinitionsSetting)
       {
-        case NFTagDefinitionsSetting.FromResources:
+        case NFTagDefinitionsSetting.None:
           this.TagDefinitionsProjectName = Strings._83d033e1_2716_483f_bb64_d63db0535d8b;
           break;
         case NFTagDefinitionsSetting.FromSettings:
           this.TagDefinitionsProjectName = Strings._84d033e1_2716_483f_bb64_d63db0535d8b;
           break;
-        case NFTagDefinitionsSetting.FromInternalProject:
+        case NFTagDefinitionsSetting.FromRepository:
           this.TagDefinitionsProjectName = Strings._85d033e1_2716_483f_bb64_d63db0535d8b + this.ProjectController.SelectTagDefinitionsStructureItem.Project.Title;
           break;
-        case NFTagDefinitionsSetting.FromProjectFile:
+        case NFTagDefinitionsSetting.FromFilesystem:
           if (!string.IsNullOrWhiteSpace(this.ProjectController.SelectTagDefinitionsProjectFilename))
           {
             this.TagDefinitionsProjectName = Strings._85d033e1_2716_483f_bb64_d63db0535d8b + new ZlpFileInfo(this.ProjectController.SelectTagDefinitionsProjectFilename).Name;
@@ -763,7 +763,7 @@ namespace Elvobex.Presentation.WPF.Module.Projects
           }
           else
           {
-            importDefinition.ImportSource = NFImportSource.File;
+            importDefinition.ImportSource = NFImportSource.Nfx;
             importDefinition.SourceUri = this.TemplateProjectFilename;
           }
 
@@ -801,7 +801,7 @@ namespace Elvobex.Presentation.WPF.Module.Projects
           project.LogicalType = SelectedProjectType.Number;
           switch ((NFProjectType)project.LogicalType)
           {
-            case NFProjectType.ProjectStandard: project.Category = "Project_Standard"; break;
+            case NFProjectType.Standard: project.Category = "Project_Standard"; break;
             case NFProjectType.EFiles: project.Category = "Project_EFiles"; break;
             case NFProjectType.Tags: project.Category = "Project_Tags"; break;
             case NFProjectType.Queries: project.Category = "Project_Queries"; break;
@@ -809,7 +809,7 @@ namespace Elvobex.Presentation.WPF.Module.Projects
             // template. Example: a chosen Template type ends as LogicalType ProjectStandard with
             // category "Project_Template".
             case NFProjectType.Template:
-              project.LogicalType = (int)NFProjectType.ProjectStandard;
+              project.LogicalType = (int)NFProjectType.Standard;
               project.Category = "Project_Template";
               break;
             case NFProjectType.TextTemplates: project.Category = "Project_TextTemplates"; break;
@@ -817,7 +817,7 @@ namespace Elvobex.Presentation.WPF.Module.Projects
 
           switch (this.ProjectController.SelectTagDefinitionsSetting)
           {
-            case NFTagDefinitionsSetting.FromResources:
+            case NFTagDefinitionsSetting.None:
               // The default tag definition file from settings is used only for EFiles projects and
               // only if that file exists; otherwise no source is set.
               if (NFProjectType.EFiles == (unchecked((NFProjectType)(project.LogicalType))))
@@ -835,10 +835,10 @@ namespace Elvobex.Presentation.WPF.Module.Projects
             case NFTagDefinitionsSetting.FromSettings:
               project.TagDefinitionsSource = "$FROMSETTINGS";
               break;
-            case NFTagDefinitionsSetting.FromInternalProject:
+            case NFTagDefinitionsSetting.FromRepository:
               project.TagDefinitionsSource = this.ProjectController.SelectTagDefinitionsStructureItem.Project.Id.ToString();
               break;
-            case NFTagDefinitionsSetting.FromProjectFile:
+            case NFTagDefinitionsSetting.FromFilesystem:
               if (!string.IsNullOrWhiteSpace(this.ProjectController.SelectTagDefinitionsProjectFilename))
               {
                 project.TagDefinitionsSource = this.ProjectController.SelectTagDefinitionsProjectFilename;
@@ -846,7 +846,7 @@ namespace Elvobex.Presentation.WPF.Module.Projects
               break;
           }
 
-          NFRelationColumn standardRC = NFRelationColumn.GetInstance(project.Id, NFRelationColumnType.StandardRelationColumn);
+          NFRelationColumn standardRC = NFRelationColumn.GetInstance(project.Id, NFRelationColumnType.Standard);
           standardRC.Title = "Standard";
           standardRC.Category = "RelationColumn_Standard";
           project.AddRelationColumn(standardRC);
@@ -858,7 +858,7 @@ namespace Elvobex.Presentation.WPF.Module.Projects
           engine = this.InfrastructureClientService.AccessibleEngines.First(e => e.EndpointNamePostfix == repo.EnginePostfix);
           // The created event is published only on a successful save, but the dialog closes in
           // either case.
-          if (this.RepositoryService.SaveProject(engine.EndpointNamePostfix, repo.Id, project, false, true, true) == NFSaveResult.Success)
+          if (this.RepositoryService.SaveProject(engine.EndpointNamePostfix, repo.Id, project, false, true, true) == NFSaveResult.Ok)
           {
             NFStructureItemViewModel structureItem = new NFStructureItemViewModel();
             structureItem.Engine = engine;
@@ -965,7 +965,7 @@ namespace Elvobex.Presentation.WPF.Module.Projects
           }
           else
           {
-            importDefinition.ImportSource = NFImportSource.File;
+            importDefinition.ImportSource = NFImportSource.Nfx;
             importDefinition.SourceUri = this.TemplateProjectFilename;
           }
 
@@ -1014,12 +1014,12 @@ namespace Elvobex.Presentation.WPF.Module.Projects
             project.LogicalType = SelectedProjectType.Number;
             switch ((NFProjectType)project.LogicalType)
             {
-              case NFProjectType.ProjectStandard: project.Category = "Project_Standard"; break;
+              case NFProjectType.Standard: project.Category = "Project_Standard"; break;
               case NFProjectType.EFiles: project.Category = "Project_EFiles"; break;
               case NFProjectType.Tags: project.Category = "Project_Tags"; break;
               case NFProjectType.Queries: project.Category = "Project_Queries"; break;
               case NFProjectType.Template:
-                project.LogicalType = (int)NFProjectType.ProjectStandard;
+                project.LogicalType = (int)NFProjectType.Standard;
                 project.Category = "Project_Template";
                 break;
               case NFProjectType.TextTemplates: project.Category = "Project_TextTemplates"; break;
@@ -1031,10 +1031,10 @@ namespace Elvobex.Presentation.WPF.Module.Projects
               case NFTagDefinitionsSetting.FromSettings:
                 project.TagDefinitionsSource = "$FROMSETTINGS";
                 break;
-              case NFTagDefinitionsSetting.FromInternalProject:
+              case NFTagDefinitionsSetting.FromRepository:
                 project.TagDefinitionsSource = this.ProjectController.SelectTagDefinitionsStructureItem.Project.Id.ToString();
                 break;
-              case NFTagDefinitionsSetting.FromProjectFile:
+              case NFTagDefinitionsSetting.FromFilesystem:
                 if (!string.IsNullOrWhiteSpace(this.ProjectController.SelectTagDefinitionsProjectFilename))
                 {
                   project.TagDefinitionsSource = this.ProjectController.SelectTagDefinitionsProjectFilename;
@@ -1042,12 +1042,12 @@ namespace Elvobex.Presentation.WPF.Module.Projects
                 break;
             }
 
-            NFRelationColumn standardRC = NFRelationColumn.GetInstance(project.Id, NFRelationColumnType.StandardRelationColumn);
+            NFRelationColumn standardRC = NFRelationColumn.GetInstance(project.Id, NFRelationColumnType.Standard);
             standardRC.Title = "Standard";
             standardRC.Category = "RelationColumn_Standard";
             project.AddRelationColumn(standardRC);
 
-            if (this.RepositoryService.SaveProject(engine.EndpointNamePostfix, repo.Id, project, false, true, true) == NFSaveResult.Success)
+            if (this.RepositoryService.SaveProject(engine.EndpointNamePostfix, repo.Id, project, false, true, true) == NFSaveResult.Ok)
             {
               NFStructureItemViewModel structureItem = new NFStructureItemViewModel();
               structureItem.Engine = engine;
@@ -1207,7 +1207,7 @@ namespace Elvobex.Presentation.WPF.Module.Projects
         // Tag definition source is applied only after a successful import, because the import
         // itself does not carry the tag definition choice; each branch saves the project again
         // after marking it modified.
-        if (ImportResult.ResultCode == NFImportResultCode.Success && ImportResult.ImportDefinition != null)
+        if (ImportResult.ResultCode == NFImportResultCode.Ok && ImportResult.ImportDefinition != null)
         {
           ProjectManager manager = this._ProjectTreeManager.GetProject(ImportResult.ImportRootGuid, ImportResult.ImportDefinition.RepositoryGuid, ImportResult.ImportDefinition.EnginePostfix, new LoadConfiguration(), new CancellationToken());
           if (manager != null)
@@ -1219,12 +1219,12 @@ namespace Elvobex.Presentation.WPF.Module.Projects
                 manager.ProjectModel.Modified(true);
                 manager.SaveProject(new SaveConfiguration(), new CancellationToken());
                 break;
-              case NFTagDefinitionsSetting.FromInternalProject:
+              case NFTagDefinitionsSetting.FromRepository:
                 manager.ProjectModel.TagDefinitionsSource = this.ProjectController.SelectTagDefinitionsStructureItem.Project.Id.ToString();
                 manager.ProjectModel.Modified(true);
                 manager.SaveProject(new SaveConfiguration(), new CancellationToken());
                 break;
-              case NFTagDefinitionsSetting.FromProjectFile:
+              case NFTagDefinitionsSetting.FromFilesystem:
                 if (!string.IsNullOrWhiteSpace(this.ProjectController.SelectTagDefinitionsProjectFilename))
                 {
                   manager.ProjectModel.TagDefinitionsSource = this.ProjectController.SelectTagDefinitionsProjectFilename;
@@ -1267,10 +1267,10 @@ namespace Elvobex.Presentation.WPF.Module.Projects
         }));
         switch (ImportResult.ResultCode)
         {
-          case NFImportResultCode.Success:
+          case NFImportResultCode.Ok:
             this.InfrastructureClientService.GetUiDispatcher().BeginInvoke(new Action(() => { this.InfrastructureClientService.ShowMessageBox(string.Format(Strings.NFNewProjectViewModel_OnImportCompleted_, ImportResult.ImportDefinition.ProjectTitle), Strings.NFNewProjectViewModel_OnImportCompleted_Hinweis, NFMessageBoxButton.OK, NFMessageBoxImage.Information); }));
             break;
-          case NFImportResultCode.Canceled:
+          case NFImportResultCode.Aborted:
             this.InfrastructureClientService.GetUiDispatcher().BeginInvoke(new Action(() => { this.InfrastructureClientService.ShowMessageBox(string.Format(Strings.NFNewProjectViewModel_OnImportCompleted_Die_Anlage_von_Projekt___0___wurde_vorzeitig_abgebrochen_, ImportResult.ImportDefinition.ProjectTitle), Strings.NFNewProjectViewModel_OnImportCompleted_Hinweis, NFMessageBoxButton.OK, NFMessageBoxImage.Warning); }));
             break;
           default:
@@ -1309,7 +1309,7 @@ namespace Elvobex.Presentation.WPF.Module.Projects
       this.ProjectFilename = "";
       this.FilesBasePath = "";
       this.ProjectController.SelectTagDefinitionsOk = false;
-      this.ProjectController.SelectTagDefinitionsSetting = NFTagDefinitionsSetting.FromResources;
+      this.ProjectController.SelectTagDefinitionsSetting = NFTagDefinitionsSetting.None;
       this.ProjectController.SelectTagDefinitionsStructureItem = null;
       this.ProjectController.SelectTagDefinitionsProjectFilename = string.Empty;
       this.TagDefinitionsProjectName = Strings._83d033e1_2716_483f_bb64_d63db0535d8b;

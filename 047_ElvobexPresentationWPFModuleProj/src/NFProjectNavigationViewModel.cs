@@ -442,7 +442,7 @@ namespace Elvobex.Presentation.WPF.Module.Projects
                                         try
                                         {
                                             bool read = false; bool write = false;
-                                            RepositoryService.GetAccessRights(engine.EndpointNamePostfix, repository.Id, ref read, ref write);
+                                            RepositoryService.GetAccessRights(engine.EndpointNamePostfix, repository.Id, out read, out write);
 
                                             repository.ReadAccess = read;
                                             repository.WriteAccess = write;
@@ -774,7 +774,7 @@ namespace Elvobex.Presentation.WPF.Module.Projects
                     // instead. Cancel falls through to the delete prompt below.
                     if (SelectedItem.LoginRequired && !SelectedItem.LoggedIn)
                     {
-                        if (InfrastructureClientService.ShowMessageBox(Strings.NFProjectNavigationViewModel_OpenAndSelectProject_, Strings.NFProjectNavigationViewModel_OpenAndSelectProject_Projekt_öffnen, NFMessageBoxButton.OKCancel, NFMessageBoxImage.Error, NFMessageBoxResult.Cancel) == NFMessageBoxResult.OK)
+                        if (InfrastructureClientService.ShowMessageBox(Strings.NFProjectNavigationViewModel_OpenAndSelectProject_, Strings.NFProjectNavigationViewModel_OpenAndSelectProject_Projekt_öffnen, NFMessageBoxButton.OKCancel, NFMessageBoxImage.Error, NFMessageBoxResult.Cancel) == NFMessageBoxResult.Ok)
                         {
                             // Falls es Recently-Used-Project-Lists über mehrere Projektspeicher geben sollte, dann muss hier nach den Projektspeichern unterschieden werden.
                             EventAggregator.GetEvent<NFClearRecentProjectsListSelectionEvent>().Publish(null);
@@ -787,7 +787,7 @@ namespace Elvobex.Presentation.WPF.Module.Projects
 
                 // Reached when the store or the project is missing, or the login was declined.
                 // Confirming publishes the pair as deleted.
-                if (InfrastructureClientService.ShowMessageBox(Strings.NFProjectNavigationViewModel_OpenAndSelectProject_2, Strings.NFProjectNavigationViewModel_OpenAndSelectProject_Projekt_öffnen, NFMessageBoxButton.OKCancel, NFMessageBoxImage.Question, NFMessageBoxResult.OK) == NFMessageBoxResult.OK)
+                if (InfrastructureClientService.ShowMessageBox(Strings.NFProjectNavigationViewModel_OpenAndSelectProject_2, Strings.NFProjectNavigationViewModel_OpenAndSelectProject_Projekt_öffnen, NFMessageBoxButton.OKCancel, NFMessageBoxImage.Question, NFMessageBoxResult.Ok) == NFMessageBoxResult.Ok)
                 {
                     EventAggregator.GetEvent<NFProjectDeletedEvent>().Publish(RepositoryAndProjectGuid);
                 }

@@ -382,7 +382,7 @@ namespace Elvobex.Presentation.WPF.Module.Projects
 				EnginePostfix = Engine.EndpointNamePostfix,
 				RepositoryGuid = Repository.Id,
 				ProjectGuid = SelectedItem.Project.Id,
-				ExportTarget = NFExportTarget.ElvobexXfi,
+				ExportTarget = NFExportTarget.Nfx,
 				SourceRootType = NFDomainObjectType.Project,
 				SourceRootGuidList = new List<Guid> { SelectedItem.Project.Id },
 				SourceRootTitle = SelectedItem.Project.Title,
@@ -413,7 +413,7 @@ namespace Elvobex.Presentation.WPF.Module.Projects
 			var importParams = new NFImportDefinition
 			{
 				EnginePostfix = Engine.EndpointNamePostfix,
-				ImportSource = NFImportSource.Filesystem,
+				ImportSource = NFImportSource.FileSystem,
 				CreateNewProject = true
 			};
 			EventAggregator.GetEvent<NFShowImportWizardEvent>().Publish(importParams);
@@ -688,7 +688,7 @@ namespace Elvobex.Presentation.WPF.Module.Projects
 					EnginePostfix = Engine.EndpointNamePostfix,
 					RepositoryGuid = Repository.Id,
 					ProjectGuid = SelectedItem.Project.Id,
-					ExportTarget = NFExportTarget.ElvobexOnlineOffline,
+					ExportTarget = NFExportTarget.Repository,
 					SourceRootType = NFDomainObjectType.Project,
 					SourceRootGuidList = new List<Guid> { SelectedItem.Project.Id },
 					SourceRootTitle = SelectedItem.Project.Title,
@@ -780,7 +780,7 @@ namespace Elvobex.Presentation.WPF.Module.Projects
 					_OfflineStructureItemNavigationItem.Project.SyncPartnerRepositoryId = syncResult.RemoteRepositoryGuid;
 					_OfflineStructureItemNavigationItem.Project.CheckedOut = false;
 					_OfflineStructureItemNavigationItem.Project.CheckedOutBy = "";
-					_OfflineStructureItemNavigationItem.Project.State = NFEntityState.Update;
+					_OfflineStructureItemNavigationItem.Project.State = NFEntityState.Modified;
 					RepositoryService.SaveProject(Engine.EndpointNamePostfix, _ProjectNavigationViewModel.OfflineRepositoryItem.Repository.Id, _OfflineStructureItemNavigationItem.Project, false, false, false, false);
 				}
 				EventAggregator.GetEvent<NFProgressEvent>().Publish(95);
@@ -794,7 +794,7 @@ namespace Elvobex.Presentation.WPF.Module.Projects
 				_SyncRemoteItem.Project.CheckedOut = true;
 				_SyncRemoteItem.Project.CheckedOutBy = NFSystemTools.GetExecutingUsername();
 				_SyncRemoteItem.Project.CheckedOutOn = DateTime.Now;
-				_SyncRemoteItem.Project.State = NFEntityState.Update;
+				_SyncRemoteItem.Project.State = NFEntityState.Modified;
 				RepositoryService.SaveProject(Engine.EndpointNamePostfix, _SyncRemoteItem.Repository.Id, _SyncRemoteItem.Project, false, false, false, false);
 
 				// Öffnende Editoren schließen
@@ -975,7 +975,7 @@ namespace Elvobex.Presentation.WPF.Module.Projects
 				_SyncLocalItem.Project.CheckedOut = true;
 				_SyncLocalItem.Project.CheckedOutBy = NFSystemTools.GetExecutingUsername();
 				_SyncLocalItem.Project.CheckedOutOn = DateTime.Now;
-				_SyncLocalItem.Project.State = NFEntityState.Update;
+				_SyncLocalItem.Project.State = NFEntityState.Modified;
 				RepositoryService.SaveProject(Engine.EndpointNamePostfix, _SyncLocalItem.Repository.Id, _SyncLocalItem.Project, false, false, false, false);
 				EventAggregator.GetEvent<NFProgressEvent>().Publish(95);
 
@@ -985,7 +985,7 @@ namespace Elvobex.Presentation.WPF.Module.Projects
 				_RemoteStructureItemNavigationItem.Project.LastSyncOn = DateTime.Now;
 				_RemoteStructureItemNavigationItem.Project.CheckedOut = false;
 				_RemoteStructureItemNavigationItem.Project.CheckedOutBy = "";
-				_RemoteStructureItemNavigationItem.Project.State = NFEntityState.Update;
+				_RemoteStructureItemNavigationItem.Project.State = NFEntityState.Modified;
 				RepositoryService.SaveProject(Engine.EndpointNamePostfix, _RemoteStructureItemNavigationItem.Repository.Id, _RemoteStructureItemNavigationItem.Project, false, false, false, false);
 
 				// Öffnende Editoren schließen
@@ -1096,7 +1096,7 @@ namespace Elvobex.Presentation.WPF.Module.Projects
 			// the wait cursor set.
 			Mouse.OverrideCursor = Cursors.Wait;
 			SelectedItem.Project.CheckedOut = false;
-			SelectedItem.Project.State = NFEntityState.Update;
+			SelectedItem.Project.State = NFEntityState.Modified;
 			// Saves only the cleared CheckedOut flag; the flag arguments differ from the other
 			// SaveProject calls in this class.
 			RepositoryService.SaveProject(Engine.EndpointNamePostfix, SelectedItem.Repository.Id, SelectedItem.Project, false, true, true, false);

@@ -25,7 +25,7 @@ namespace Elvobex.Presentation.WPF.Module.Projects
 		/// EngineRepository is the default and the fallback when no usable repository project
 		/// exists.
 		/// </summary>
-		NFTagDefinitionsSetting _TagDefinitionsSource = NFTagDefinitionsSetting.EngineRepository;
+		NFTagDefinitionsSetting _TagDefinitionsSource = NFTagDefinitionsSetting.FromSettings;
 		Guid _SelectedTagsProjectId = Guid.Empty;
 		string _TagsProjectFilename = "";
 		#endregion Variablen
@@ -181,12 +181,12 @@ namespace Elvobex.Presentation.WPF.Module.Projects
 
 			ProjectController.SelectTagDefinitionsOk = true;
 			ProjectController.SelectTagDefinitionsSetting = TagDefinitionsSource;
-			if (TagDefinitionsSource == NFTagDefinitionsSetting.KnownRepository)
+			if (TagDefinitionsSource == NFTagDefinitionsSetting.FromRepository)
 			{
 				// FirstOrDefault yields null when the selected id is not in the list.
 				ProjectController.SelectTagDefinitionsStructureItem = TagsProjectViewModels.FirstOrDefault(n => n.Project.Id == SelectedTagsProjectId);
 			}
-			if (TagDefinitionsSource == NFTagDefinitionsSetting.File)
+			if (TagDefinitionsSource == NFTagDefinitionsSetting.FromFilesystem)
 			{
 				ProjectController.SelectTagDefinitionsProjectFilename = TagsProjectFilename;
 			}
@@ -198,14 +198,14 @@ namespace Elvobex.Presentation.WPF.Module.Projects
 		{
 			switch (TagDefinitionsSource)
 			{
-				case NFTagDefinitionsSetting.Disabled:
+				case NFTagDefinitionsSetting.None:
 					return true;
-				case NFTagDefinitionsSetting.EngineRepository:
+				case NFTagDefinitionsSetting.FromSettings:
 					return true;
-				case NFTagDefinitionsSetting.KnownRepository:
+				case NFTagDefinitionsSetting.FromRepository:
 					// Requires a list and a selection; Empty means nothing is selected.
 					return TagsProjectViewModels.Any() && SelectedTagsProjectId != Guid.Empty;
-				case NFTagDefinitionsSetting.File:
+				case NFTagDefinitionsSetting.FromFilesystem:
 					// The file must exist at the time Ok is evaluated, not just have a name.
 					return !string.IsNullOrWhiteSpace(TagsProjectFilename) && ZlpIOHelper.FileExists(TagsProjectFilename);
 				default:
@@ -218,7 +218,7 @@ namespace Elvobex.Presentation.WPF.Module.Projects
 			// Results are reset first so closing the dialog without Ok leaves
 			// SelectTagDefinitionsOk false.
 			ProjectController.SelectTagDefinitionsOk = false;
-			ProjectController.SelectTagDefinitionsSetting = NFTagDefinitionsSetting.EngineRepository;
+			ProjectController.SelectTagDefinitionsSetting = NFTagDefinitionsSetting.FromSettings;
 			ProjectController.SelectTagDefinitionsStructureItem = null;
 			ProjectController.SelectTagDefinitionsProjectFilename = String.Empty;
 			GetSettings();
@@ -268,12 +268,12 @@ namespace Elvobex.Presentation.WPF.Module.Projects
 
 			// Source is read last, after the list is built, so the KnownRepository check below
 			// sees the real list.
-			TagDefinitionsSource = (NFTagDefinitionsSetting)SystemService.GetIntSetting("TagDefinitionsSource", (int)NFTagDefinitionsSetting.EngineRepository);
+			TagDefinitionsSource = (NFTagDefinitionsSetting)SystemService.GetIntSetting("TagDefinitionsSource", (int)NFTagDefinitionsSetting.FromSettings);
 			// A stored KnownRepository choice with no repository projects falls back to
 			// EngineRepository.
-			if (TagDefinitionsSource == NFTagDefinitionsSetting.KnownRepository && !TagsProjectViewModels.Any())
+			if (TagDefinitionsSource == NFTagDefinitionsSetting.FromRepository && !TagsProjectViewModels.Any())
 			{
-				TagDefinitionsSource = NFTagDefinitionsSetting.EngineRepository;
+				TagDefinitionsSource = NFTagDefinitionsSetting.FromSettings;
 			}
 		}
 
