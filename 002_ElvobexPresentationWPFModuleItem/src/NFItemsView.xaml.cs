@@ -8,6 +8,7 @@ using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.GridView;
 using Telerik.Windows.Persistence;
 using Telerik.Windows.Persistence.Services;
+using Elvobex.Presentation.WPF.Infrastructure;
 
 namespace Elvobex.Presentation.WPF.Module.Items
 {

@@ -138,7 +138,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
                     View.LoadTableQuery(new MemoryStream(QueryTag.ValueBlob));
                 }
 
-                if (Node.DomainObjectType == NFDomainObjectType.NFStructureNode)
+                if (Node.DomainObjectType == NFDomainObjectType.StructureNode)
                 {
                     // Collects every link target once, keyed by LinkedToId. Targets found locally
                     // are stored directly, and the rest get a null placeholder so all missing ones
@@ -340,7 +340,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
                 List<NFItemRowViewModel> FoundRows = Rows.Where(r => r.Node.Id == StructureNode.Id).ToList();
                 if (FoundRows.Count > 0)
                 {
-                    FoundRows[0].Category = SystemService.GetCategory(NFEnumerations.NFDomainObjectType.NFStructureNode,
+                    FoundRows[0].Category = SystemService.GetCategory(NFEnumerations.NFDomainObjectType.StructureNode,
                         (StructureNode).GetFullCategoryName());
                 }
             }
@@ -370,7 +370,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
             if (Node == null)
                 return;
 
-            if (Node.DomainObjectType == NFDomainObjectType.NFStructureNode)
+            if (Node.DomainObjectType == NFDomainObjectType.StructureNode)
             {
                 // A row matches either by its own node or by the target of a link. Only the first
                 // match is deleted, and the row's OnDelete takes care of removal.
@@ -517,7 +517,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
             }
 
             // The second argument is true when the item is not newly created.
-            NFItemRowViewModel AddedRow = AddNewListItem(Item, Item.State != NFEntityState.New, LinkedItem);
+            NFItemRowViewModel AddedRow = AddNewListItem(Item, Item.State != NFEntityState.Added, LinkedItem);
 
             if (AddedRow != null)
             {
@@ -563,7 +563,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
                     LinkedItem = ProjectController.FindNode(Item.LinkedToId) as NFListItem;
                 }
 
-                LastRow = AddNewListItem(Item, Item.State != NFEntityState.New, LinkedItem);
+                LastRow = AddNewListItem(Item, Item.State != NFEntityState.Added, LinkedItem);
                 AddedRows.Add(LastRow);
             }
 

@@ -477,7 +477,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
                 // The attachment is forced to New so the repository inserts it. On failure it is
                 // not added to the item, but the row is still refreshed and the item is still
                 // returned.
-                Attachment.State = NFEntityState.New;
+                Attachment.State = NFEntityState.Added;
                 var returnCode = RepositoryService.SaveAttachment(
                     MyStructureItemViewModel.Engine.EndpointNamePostfix, MyStructureItemViewModel.Repository.Id,
                     Attachment, true);

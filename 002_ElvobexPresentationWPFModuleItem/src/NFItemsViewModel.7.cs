@@ -142,7 +142,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
 			// A relation column still in the New state is saved whole, which brings the new item
 			// with it; otherwise only the list item is saved. The created event fires only when
 			// the save succeeds, but the row is added to the list in both cases.
-			if (nFListItem.RelationColumn.State == NFEntityState.New)
+			if (nFListItem.RelationColumn.State == NFEntityState.Added)
 			{
 				if (base.RepositoryService.SaveRelationColumn(base.MyStructureItemViewModel.Engine.EndpointNamePostfix, base.MyStructureItemViewModel.Repository.Id, nFListItem.RelationColumn) == NFSaveResult.Ok)
 				{

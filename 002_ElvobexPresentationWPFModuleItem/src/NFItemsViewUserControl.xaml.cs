@@ -560,8 +560,8 @@ namespace Elvobex.Presentation.WPF.Module.Items
                 if (this.ViewModel.SelectedRow != null)
                 {
                     // Only new or edited nodes are saved when the focus leaves the view.
-                    if (this.ViewModel.SelectedRow.Node.State == NFEntityState.Edited
-                        || this.ViewModel.SelectedRow.Node.State == NFEntityState.New)
+                    if (this.ViewModel.SelectedRow.Node.State == NFEntityState.Modified
+                        || this.ViewModel.SelectedRow.Node.State == NFEntityState.Added)
                     {
                         this.ViewModel.Save(this.ViewModel.SelectedRow.Node);
                     }

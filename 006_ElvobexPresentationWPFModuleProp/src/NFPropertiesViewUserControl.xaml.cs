@@ -814,7 +814,7 @@ namespace Elvobex.Presentation.WPF.Module.Properties
          // when the binding sets the value during initialization.
          if (!ViewModel.Initializing && ViewModel.InfrastructureClientService.RecentPaneWithFocus == this.Tag.ToString())
          {
-            ViewModel.InfrastructureClientService.ShowMessageBox(Elvobex.Tools.Strings._f2245706_24d6_4ae2_8f89_9a0cb2b4fa1b, Elvobex.Tools.Strings.ElvobexManagerDialogTitle, NFMessageBoxButton.Ok, NFMessageBoxImage.Information);
+            ViewModel.InfrastructureClientService.ShowMessageBox(Elvobex.Tools.Strings._f2245706_24d6_4ae2_8f89_9a0cb2b4fa1b, Elvobex.Tools.Strings.ElvobexManagerDialogTitle, NFMessageBoxButton.OK, NFMessageBoxImage.Information);
          }
       }
 

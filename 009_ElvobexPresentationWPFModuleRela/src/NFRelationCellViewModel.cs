@@ -306,7 +306,7 @@ namespace Elvobex.Presentation.WPF.Module.Relations
                                 this.RelationViewModel.RefreshRelationColumnListInOptions();
                             }
                         }
-                        if (this.RelationViewModel.SelectedRelationCell.Node.State == NFEntityState.Changed || this.RelationViewModel.SelectedRelationCell.Node.State == NFEntityState.New)
+                        if (this.RelationViewModel.SelectedRelationCell.Node.State == NFEntityState.Changed || this.RelationViewModel.SelectedRelationCell.Node.State == NFEntityState.Added)
                         {
                             this.RelationViewModel.Save(this.RelationViewModel.SelectedRelationCell.Node);
                         }

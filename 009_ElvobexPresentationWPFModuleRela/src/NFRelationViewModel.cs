@@ -1709,20 +1709,20 @@ namespace Elvobex.Presentation.WPF.Module.Relations
       // Other node types are not saved here.
       switch (Node.DomainObjectType)
       {
-        case NFDomainObjectType.NFProject:
+        case NFDomainObjectType.Project:
           if (RepositoryService.SaveProject(MyStructureItemViewModel.Engine.EndpointNamePostfix, MyStructureItemViewModel.Repository.Id, Node as NFProject) == NFSaveResult.Ok)
           {
             MyStructureItemViewModel.RaisePropertyChangedEvents();
             EventAggregator.GetEvent<NFProjectNodeSavedEvent>().Publish(Node as NFProject);
           }
           return;
-        case NFDomainObjectType.NFStructureNode:
+        case NFDomainObjectType.StructureNode:
           // For structure nodes and list items, the loaded sync copies are refreshed and passed
           // along with the save.
           var SyncCopies = ProjectController.RefreshLoadedSyncCopies(MyStructureItemViewModel, Node);
           RepositoryService.SaveStructureNode(MyStructureItemViewModel.Engine.EndpointNamePostfix, MyStructureItemViewModel.Repository.Id, Node as NFStructureNode, false, SyncCopies);
           return;
-        case NFDomainObjectType.NFListItem:
+        case NFDomainObjectType.ListItem:
           var SyncCopies2 = ProjectController.RefreshLoadedSyncCopies(MyStructureItemViewModel, Node);
           RepositoryService.SaveListItem(MyStructureItemViewModel.Engine.EndpointNamePostfix, MyStructureItemViewModel.Repository.Id, Node as NFListItem, false, SyncCopies2);
           return;

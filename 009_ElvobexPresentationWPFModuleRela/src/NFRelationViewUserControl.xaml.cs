@@ -699,6 +699,14 @@ namespace Elvobex.Presentation.WPF.Module.Relations
             GridBase.BindingGroup.CancelEdit();
         }
 
+        /// <summary>
+        /// Re-reads the relation rows and columns from the view model.
+        /// </summary>
+        public void Refresh()
+        {
+            RelationRowsItemsControl.Items.Refresh();
+        }
+
         private void RelationRowsItemsControl_OnRequestBringIntoView(object sender, RequestBringIntoViewEventArgs e)
         {
             // Die Scrolliste wird an ihr Ende gesetzt - das wollen wir hier nicht!

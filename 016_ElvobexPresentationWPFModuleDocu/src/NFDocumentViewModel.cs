@@ -268,7 +268,7 @@ namespace Elvobex.Presentation.WPF.Module.Documents
                         // detail area.
                         if (_SelectedFileRow != null)
                         {
-                            if ((_SelectedFileRow.File.State == NFEntityState.New) ||
+                            if ((_SelectedFileRow.File.State == NFEntityState.Added) ||
                                 (_SelectedFileRow.File.State == NFEntityState.Modified))
                             {
                                 Save(_SelectedFileRow.File);
@@ -2271,7 +2271,7 @@ namespace Elvobex.Presentation.WPF.Module.Documents
                 InfrastructureClientService.ActiveOpenStructureItemViewModel.Engine.
                     EndpointNamePostfix,
                 InfrastructureClientService.ActiveOpenStructureItemViewModel.Repository.Id, Document,
-                true, true) == NFSaveResult.Saved)
+                true, true) == NFSaveResult.Ok)
             {
                 if (IsNew)
                 {

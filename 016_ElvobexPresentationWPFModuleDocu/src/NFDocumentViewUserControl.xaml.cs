@@ -231,7 +231,7 @@ namespace Elvobex.Presentation.WPF.Module.Documents
         this._GotFocus = false;
         // Leaving the pane saves the selected file if it is new or edited, so pending changes are
         // not lost.
-        if (this.ViewModel.SelectedFileRow != null && (this.ViewModel.SelectedFileRow.File.State == NFEntityState.New || this.ViewModel.SelectedFileRow.File.State == NFEntityState.Edited))
+        if (this.ViewModel.SelectedFileRow != null && (this.ViewModel.SelectedFileRow.File.State == NFEntityState.Added || this.ViewModel.SelectedFileRow.File.State == NFEntityState.Modified))
         {
           this.ViewModel.Save(this.ViewModel.SelectedFileRow.File);
         }

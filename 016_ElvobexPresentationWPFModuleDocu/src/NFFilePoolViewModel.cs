@@ -358,7 +358,7 @@ namespace Elvobex.Presentation.WPF.Module.Documents
             }
             if (anyFileLocked == true)
             {
-                InfrastructureClientService.ShowMessageBox(Strings._56FF8B8E_0ABF_4ECA_B4D6_CC70CFF8AFBA, Strings.ElvobexManagerDialogTitle, NFMessageBoxButton.Ok, NFMessageBoxImage.Error);
+                InfrastructureClientService.ShowMessageBox(Strings._56FF8B8E_0ABF_4ECA_B4D6_CC70CFF8AFBA, Strings.ElvobexManagerDialogTitle, NFMessageBoxButton.OK, NFMessageBoxImage.Error);
                 return;
             }
             var attachmentController = ServiceLocator.Current.GetInstance<INFAttachmentController>();
@@ -516,7 +516,7 @@ namespace Elvobex.Presentation.WPF.Module.Documents
             }
             if (anyFileLocked == true)
             {
-                InfrastructureClientService.ShowMessageBox(Strings._56FF8B8E_0ABF_4ECA_B4D6_CC70CFF8AFBA, Strings.ElvobexManagerDialogTitle, NFMessageBoxButton.Ok, NFMessageBoxImage.Error);
+                InfrastructureClientService.ShowMessageBox(Strings._56FF8B8E_0ABF_4ECA_B4D6_CC70CFF8AFBA, Strings.ElvobexManagerDialogTitle, NFMessageBoxButton.OK, NFMessageBoxImage.Error);
                 return;
             }
             var attachmentController = ServiceLocator.Current.GetInstance<INFAttachmentController>();
@@ -703,7 +703,7 @@ namespace Elvobex.Presentation.WPF.Module.Documents
             }
             if (anyFileLocked == true)
             {
-                InfrastructureClientService.ShowMessageBox(Strings._56FF8B8E_0ABF_4ECA_B4D6_CC70CFF8AFBA, Strings.ElvobexManagerDialogTitle, NFMessageBoxButton.Ok, NFMessageBoxImage.Error);
+                InfrastructureClientService.ShowMessageBox(Strings._56FF8B8E_0ABF_4ECA_B4D6_CC70CFF8AFBA, Strings.ElvobexManagerDialogTitle, NFMessageBoxButton.OK, NFMessageBoxImage.Error);
                 return;
             }
             var attachmentController = ServiceLocator.Current.GetInstance<INFAttachmentController>();
@@ -802,10 +802,10 @@ namespace Elvobex.Presentation.WPF.Module.Documents
                 InfrastructureClientService.ActiveOpenStructureItemViewModel.IsEditable == true &&
                 InfrastructureClientService.ActiveOpenProjectStructureViewModel.SelectedNodeViewModel is NFStructureNodeNodeViewModel &&
                 SelectedRows.Count > 0 &&
-                (InfrastructureClientService.ActiveOpenProjectStructureViewModel.SelectedNodeViewModel.GetNode().LogicalType == ENFLogicalType.NFPositionGroup ||
-                 InfrastructureClientService.ActiveOpenProjectStructureViewModel.SelectedNodeViewModel.GetNode().LogicalType == ENFLogicalType.NFGuideline01  ||
-                 InfrastructureClientService.ActiveOpenProjectStructureViewModel.SelectedNodeViewModel.GetNode().LogicalType == ENFLogicalType.NFAufgabe ||
-                 InfrastructureClientService.ActiveOpenProjectStructureViewModel.SelectedNodeViewModel.GetNode().LogicalType == ENFLogicalType.NFSprechtag);
+                (InfrastructureClientService.ActiveOpenProjectStructureViewModel.SelectedNodeViewModel.GetNode().LogicalType == (int)NFLogicalType.NFPositionGroup ||
+                 InfrastructureClientService.ActiveOpenProjectStructureViewModel.SelectedNodeViewModel.GetNode().LogicalType == (int)NFLogicalType.NFGuideline01  ||
+                 InfrastructureClientService.ActiveOpenProjectStructureViewModel.SelectedNodeViewModel.GetNode().LogicalType == (int)NFLogicalType.NFAufgabe ||
+                 InfrastructureClientService.ActiveOpenProjectStructureViewModel.SelectedNodeViewModel.GetNode().LogicalType == (int)NFLogicalType.NFSprechtag);
         }
 
         void OnExportDocuments()
@@ -1032,7 +1032,7 @@ namespace Elvobex.Presentation.WPF.Module.Documents
                     errorList += Environment.NewLine;
                     errorList += string.Format(Strings.NFFilePoolViewModel_OnDelete_Fehlermeldung___0_, lastError);
                     EventAggregator.GetEvent<NFProtocolCompleteItemEvent>().Publish(errorList);
-                    InfrastructureClientService.ShowMessageBox(errorList, Strings.NFFilePoolViewModel_OnDelete_Fehler_beim_Löschen_von_Dateien, NFMessageBoxButton.Ok, NFMessageBoxImage.Error);
+                    InfrastructureClientService.ShowMessageBox(errorList, Strings.NFFilePoolViewModel_OnDelete_Fehler_beim_Löschen_von_Dateien, NFMessageBoxButton.OK, NFMessageBoxImage.Error);
                 }
             }
         }
@@ -1797,7 +1797,7 @@ namespace Elvobex.Presentation.WPF.Module.Documents
                 catch (Exception ex)
                 {
                     InfrastructureClientService.ShowMessageBox(string.Format(Strings.NFFilePoolViewModel_CopyFile_3,
-                        fInfo.Name, ex.Message), Strings.NFFilePoolViewModel_CopyFile_Fehler, NFMessageBoxButton.Ok, NFMessageBoxImage.Exclamation);
+                        fInfo.Name, ex.Message), Strings.NFFilePoolViewModel_CopyFile_Fehler, NFMessageBoxButton.OK, NFMessageBoxImage.Exclamation);
                 }
             }
             return true;
@@ -1839,7 +1839,7 @@ namespace Elvobex.Presentation.WPF.Module.Documents
                 catch (Exception ex)
                 {
                     InfrastructureClientService.ShowMessageBox(string.Format(Strings.NFFilePoolViewModel_CopyFolder_3,
-                        dInfo.Name, ex.Message), Strings.NFFilePoolViewModel_CopyFile_Fehler, NFMessageBoxButton.Ok, NFMessageBoxImage.Exclamation);
+                        dInfo.Name, ex.Message), Strings.NFFilePoolViewModel_CopyFile_Fehler, NFMessageBoxButton.OK, NFMessageBoxImage.Exclamation);
 
                 }
             }
@@ -1927,7 +1927,7 @@ namespace Elvobex.Presentation.WPF.Module.Documents
                 catch (Exception ex)
                 {
                     InfrastructureClientService.ShowMessageBox(string.Format(Strings.NFFilePoolViewModel_AddDroppedMailMessageOrAttachment_,
-                        fileName, ex.Message), Strings.NFFilePoolViewModel_CopyFile_Fehler, NFMessageBoxButton.Ok, NFMessageBoxImage.Exclamation);
+                        fileName, ex.Message), Strings.NFFilePoolViewModel_CopyFile_Fehler, NFMessageBoxButton.OK, NFMessageBoxImage.Exclamation);
                 }
             }
         }
@@ -1986,7 +1986,7 @@ namespace Elvobex.Presentation.WPF.Module.Documents
                 catch (Exception ex)
                 {
                     InfrastructureClientService.ShowMessageBox(string.Format(Strings.NFFilePoolViewModel_AddDroppedMailMessageOrAttachment_,
-                        fileName, ex.Message), Strings.NFFilePoolViewModel_CopyFile_Fehler, NFMessageBoxButton.Ok, NFMessageBoxImage.Exclamation);
+                        fileName, ex.Message), Strings.NFFilePoolViewModel_CopyFile_Fehler, NFMessageBoxButton.OK, NFMessageBoxImage.Exclamation);
                 }
             }
         }

@@ -280,7 +280,7 @@ namespace Elvobex.Presentation.WPF.Module.Structures
                 // categories, and any name starting with an underscore, are left out.
                 var list = (from n in SystemService.GetCategories(InfrastructureClientService.ActiveOpenProjectStructureViewModel.MyStructureItemViewModel.Engine.EndpointNamePostfix)
                             where
-                            n.NodeType == NFNode.NodeType.StructureNode &&
+                            n.NodeType == (int)NFDomainObjectType.StructureNode &&
                             !n.CategoryName.EndsWith("_SyncCopy") &&
                             !n.CategoryName.EndsWith("_Link") &&
                             !n.CategoryName.Equals("Unknown", StringComparison.InvariantCultureIgnoreCase) &&

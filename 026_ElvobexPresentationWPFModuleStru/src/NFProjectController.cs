@@ -6,6 +6,7 @@ using Elvobex.Presentation.WPF.Infrastructure;
 using Elvobex.Common;
 using Elvobex.Client.Core;
 using Elvobex.Client.Core.DomainManagers;
+using Elvobex.Client.Core.IoCContainer;
 using Telerik.Windows.Controls;
 using Microsoft.Practices.Prism.Events;
 using System.Windows.Threading;
@@ -56,7 +57,7 @@ namespace Elvobex.Presentation.WPF.Module.Structures
         {
             // Resolved from the SimpleInjector container rather than imported through MEF like the
             // other dependencies.
-            _ProjectTreeManager = IoCContainer.SimpleInjectorContainerHelper.Container.GetInstance<IRepositoryManager>();
+            _ProjectTreeManager = SimpleInjectorContainerHelper.Container.GetInstance<IRepositoryManager>();
 
             // Per open project, maps each sync group id to the ids of its member nodes. Entries
             // are added while a project opens and removed when its pane closes.
@@ -360,8 +361,6 @@ namespace Elvobex.Presentation.WPF.Module.Structures
                     EventAggregator.GetEvent<NFProtocolCompleteItemEvent>().Publish(NFDebugTools.GetExceptionMessage(ex, true, true, true, -1));
                 }
 
-                // Rückwärtsreferenz setzen
-                StructureItemViewModel.ProjectManager.ProjectModel.StructureItemViewModel = StructureItemViewModel;
 
                 // Updates the busy text before the UI-thread part of the open sequence starts in
                 // RunWorkerCompleted.
@@ -683,7 +682,7 @@ namespace Elvobex.Presentation.WPF.Module.Structures
         {
             // External creates the project here; InternalNew delegates to ProjectService.Import;
             // any other source only releases the wait handle.
-            if (ImportDefinition.ImportSource == NFImportSource.External)
+            if (ImportDefinition.ImportSource == NFImportSource.EmptyNew)
             {
                 if (ImportDefinition.FileStoreFilesystem)
                 {
@@ -741,7 +740,7 @@ namespace Elvobex.Presentation.WPF.Module.Structures
                     // With no column names given, one "Standard" root column is created. With
                     // names and categories of unequal count, no column is created at all.
                     // Otherwise the first column is the Root and the rest are Branches.
-                    NFRelationColumn RelationColumn1 = NFRelationColumn.GetInstance(NewProject.Id, NFRelationColumnType.Root);
+                    NFRelationColumn RelationColumn1 = NFRelationColumn.GetInstance(NewProject.Id, NFRelationColumnType.Default);
                     RelationColumn1.Title = "Standard";
                     RelationColumn1.Category = "RelationColumn_Standard";
                     NewProject.AddRelationColumn(RelationColumn1, -1);
@@ -750,7 +749,7 @@ namespace Elvobex.Presentation.WPF.Module.Structures
                 {
                     for (int i = 0; i < ImportDefinition.RelationColumnNames.Count; i++)
                     {
-                        NFRelationColumn RelationColumn1 = NFRelationColumn.GetInstance(NewProject.Id, i == 0 ? NFRelationColumnType.Root : NFRelationColumnType.Branch);
+                        NFRelationColumn RelationColumn1 = NFRelationColumn.GetInstance(NewProject.Id, i == 0 ? NFRelationColumnType.Default : NFRelationColumnType.Standard);
                         RelationColumn1.Title = ImportDefinition.RelationColumnNames[i];
                         RelationColumn1.Category = ImportDefinition.RelationColumnCategories[i];
                         NewProject.AddRelationColumn(RelationColumn1, -1);
@@ -771,7 +770,7 @@ namespace Elvobex.Presentation.WPF.Module.Structures
                     // The new root node gets the same relation column layout as the project.
                     if (ImportDefinition.RelationColumnNames.Count == 0)
                     {
-                        NFRelationColumn RelationColumn1 = NFRelationColumn.GetInstance(NewProject.Id, NFRelationColumnType.Root);
+                        NFRelationColumn RelationColumn1 = NFRelationColumn.GetInstance(NewProject.Id, NFRelationColumnType.Default);
                         RelationColumn1.Title = "Standard";
                         RelationColumn1.Category = "RelationColumn_Standard";
                         StructureNode.AddRelationColumn(RelationColumn1, -1);
@@ -780,7 +779,7 @@ namespace Elvobex.Presentation.WPF.Module.Structures
                     {
                         for (int i = 0; i < ImportDefinition.RelationColumnNames.Count; i++)
                         {
-                            NFRelationColumn RelationColumn2 = NFRelationColumn.GetInstance(NewProject.Id, i == 0 ? NFRelationColumnType.Root : NFRelationColumnType.Branch);
+                            NFRelationColumn RelationColumn2 = NFRelationColumn.GetInstance(NewProject.Id, i == 0 ? NFRelationColumnType.Default : NFRelationColumnType.Standard);
                             RelationColumn2.Title = ImportDefinition.RelationColumnNames[i];
                             RelationColumn2.Category = ImportDefinition.RelationColumnCategories[i];
                             StructureNode.AddRelationColumn(RelationColumn2, -1);
@@ -792,7 +791,7 @@ namespace Elvobex.Presentation.WPF.Module.Structures
 
                 // Only a saved project is opened and announced; on failure only the wait handle is
                 // released.
-                if (RepositoryService.SaveProject(ImportDefinition.EnginePostfix, ImportDefinition.RepositoryGuid, NewProject, true, true, true, false) == NFSaveResult.Saved)
+                if (RepositoryService.SaveProject(ImportDefinition.EnginePostfix, ImportDefinition.RepositoryGuid, NewProject, true, true, true, false) == NFSaveResult.Ok)
                 {
                     List<NFRepository> Repositories = SystemService.GetRepositories(ImportDefinition.EnginePostfix).ToList();
 
@@ -817,7 +816,7 @@ namespace Elvobex.Presentation.WPF.Module.Structures
                     InfrastructureClientService.ProjectNewOpenWaitHandle.Set();
                 }
             }
-            else if (ImportDefinition.ImportSource == NFImportSource.InternalNew)
+            else if (ImportDefinition.ImportSource == NFImportSource.Nfx)
             {
                 NFImportResult ImportResult = ProjectService.Import(ImportDefinition.EnginePostfix, ImportDefinition, ImportDefinition.FilesBasePath);
 
@@ -1016,13 +1015,13 @@ namespace Elvobex.Presentation.WPF.Module.Structures
                 }
 
 
-                if (RepositoryService.SaveStructureNodes(InfrastructureClientService.AccessibleEngines.First().EndpointNamePostfix, Repository.Id, NewProject.Id, StructureNodes, false, false) == NFSaveResult.Saved)
+                if (RepositoryService.SaveStructureNodes(InfrastructureClientService.AccessibleEngines.First().EndpointNamePostfix, Repository.Id, NewProject.Id, StructureNodes, false, false) == NFSaveResult.Ok)
                 {
                     foreach (NFStructureNode StructureNode in StructureNodes)
                     {
                         if (ImportDefinition.RelationColumnNames.Count == 0)
                         {
-                            NFRelationColumn RelationColumn = NFRelationColumn.GetInstance(NewProject.Id, NFRelationColumnType.Root);
+                            NFRelationColumn RelationColumn = NFRelationColumn.GetInstance(NewProject.Id, NFRelationColumnType.Default);
                             if (RandomGuids)
                             {
                                 RelationColumn.Id = Guid.NewGuid();
@@ -1037,7 +1036,7 @@ namespace Elvobex.Presentation.WPF.Module.Structures
                             {
                                 for (int i = 0; i < ImportDefinition.RelationColumnNames.Count; i++)
                                 {
-                                    NFRelationColumn RelationColumn = NFRelationColumn.GetInstance(NewProject.Id, i == 0 ? NFRelationColumnType.Root : NFRelationColumnType.Branch);
+                                    NFRelationColumn RelationColumn = NFRelationColumn.GetInstance(NewProject.Id, i == 0 ? NFRelationColumnType.Default : NFRelationColumnType.Standard);
                                     if (RandomGuids)
                                     {
                                         RelationColumn.Id = Guid.NewGuid();
@@ -1049,7 +1048,7 @@ namespace Elvobex.Presentation.WPF.Module.Structures
                             }
                         }
 
-                        if (RepositoryService.SaveRelationColumns(InfrastructureClientService.AccessibleEngines.First().EndpointNamePostfix, Repository.Id, StructureNode.RelationColumns, false, false) == NFSaveResult.Saved)
+                        if (RepositoryService.SaveRelationColumns(InfrastructureClientService.AccessibleEngines.First().EndpointNamePostfix, Repository.Id, StructureNode.RelationColumns, false, false) == NFSaveResult.Ok)
                         {
                             foreach (NFRelationColumn RelationColumn in StructureNode.RelationColumns)
                             {
@@ -1127,8 +1126,8 @@ namespace Elvobex.Presentation.WPF.Module.Structures
                                         {
                                             Attachment.Id = Guid.NewGuid();
                                         }
-                                        Attachment.AttachmentType = (int)NFAttachmentType.Text;
-                                        Attachment.TargetType = (int)NFAttachmentTarget.TargetPage;
+                                        Attachment.AttachmentType = (int)NFAttachmentType.Elvobex;
+                                        Attachment.TargetType = (int)NFAttachmentTargetType.Page;
                                         Attachment.TargetValue1 = "1";
                                         Attachment.TargetValue2 = "";
                                         Attachment.Page = 1;
@@ -1205,13 +1204,13 @@ namespace Elvobex.Presentation.WPF.Module.Structures
                     StructureNodes.Add(StructureNode);
                 }
 
-                if (RepositoryService.SaveStructureNodes(InfrastructureClientService.AccessibleEngines.First().EndpointNamePostfix, Repository.Id, NewProject.Id, StructureNodes, false, false) == NFSaveResult.Saved)
+                if (RepositoryService.SaveStructureNodes(InfrastructureClientService.AccessibleEngines.First().EndpointNamePostfix, Repository.Id, NewProject.Id, StructureNodes, false, false) == NFSaveResult.Ok)
                 {
                     foreach (NFStructureNode StructureNode in StructureNodes)
                     {
                         if (ImportDefinition.RelationColumnNames.Count == 0)
                         {
-                            NFRelationColumn RelationColumn = NFRelationColumn.GetInstance(NewProject.Id, NFRelationColumnType.Root);
+                            NFRelationColumn RelationColumn = NFRelationColumn.GetInstance(NewProject.Id, NFRelationColumnType.Default);
                             if (RandomGuids)
                             {
                                 RelationColumn.Id = Guid.NewGuid();
@@ -1226,7 +1225,7 @@ namespace Elvobex.Presentation.WPF.Module.Structures
                             {
                                 for (int i = 0; i < ImportDefinition.RelationColumnNames.Count; i++)
                                 {
-                                    NFRelationColumn RelationColumn = NFRelationColumn.GetInstance(NewProject.Id, i == 0 ? NFRelationColumnType.Root : NFRelationColumnType.Branch);
+                                    NFRelationColumn RelationColumn = NFRelationColumn.GetInstance(NewProject.Id, i == 0 ? NFRelationColumnType.Default : NFRelationColumnType.Standard);
                                     if (RandomGuids)
                                     {
                                         RelationColumn.Id = Guid.NewGuid();
@@ -1238,7 +1237,7 @@ namespace Elvobex.Presentation.WPF.Module.Structures
                             }
                         }
 
-                        if (RepositoryService.SaveRelationColumns(InfrastructureClientService.AccessibleEngines.First().EndpointNamePostfix, Repository.Id, StructureNode.RelationColumns, false, false) == NFSaveResult.Saved)
+                        if (RepositoryService.SaveRelationColumns(InfrastructureClientService.AccessibleEngines.First().EndpointNamePostfix, Repository.Id, StructureNode.RelationColumns, false, false) == NFSaveResult.Ok)
                         {
                             foreach (NFRelationColumn RelationColumn in StructureNode.RelationColumns)
                             {
@@ -1303,8 +1302,8 @@ namespace Elvobex.Presentation.WPF.Module.Structures
                                         {
                                             Attachment.Id = Guid.NewGuid();
                                         }
-                                        Attachment.AttachmentType = (int)NFAttachmentType.Text;
-                                        Attachment.TargetType = (int)NFAttachmentTarget.TargetPage;
+                                        Attachment.AttachmentType = (int)NFAttachmentType.Elvobex;
+                                        Attachment.TargetType = (int)NFAttachmentTargetType.Page;
                                         Attachment.TargetValue1 = "1";
                                         Attachment.TargetValue2 = "";
                                         Attachment.Page = 1;
@@ -1324,7 +1323,7 @@ namespace Elvobex.Presentation.WPF.Module.Structures
                 }
                 // The batch is saved a second time after its columns and list items exist, and the
                 // recursion runs only if that save succeeds.
-                if (RepositoryService.SaveStructureNodes(InfrastructureClientService.AccessibleEngines.First().EndpointNamePostfix, Repository.Id, NewProject.Id, StructureNodes, false, false) == NFSaveResult.Saved)
+                if (RepositoryService.SaveStructureNodes(InfrastructureClientService.AccessibleEngines.First().EndpointNamePostfix, Repository.Id, NewProject.Id, StructureNodes, false, false) == NFSaveResult.Ok)
                 {
                     foreach (NFStructureNode StructureNode in StructureNodes)
                     {
@@ -1961,7 +1960,7 @@ namespace Elvobex.Presentation.WPF.Module.Structures
                     // Verweisspalten für Projekt
                     if (ImportDefinition.RelationColumnNames.Count == 0)
                     {
-                        NFRelationColumn RelationColumn1 = NFRelationColumn.GetInstance(NewProject.Id, NFRelationColumnType.Root);
+                        NFRelationColumn RelationColumn1 = NFRelationColumn.GetInstance(NewProject.Id, NFRelationColumnType.Default);
                         RelationColumn1.Title = "Standard";
                         RelationColumn1.Category = "RelationColumn_Standard";
                         NewProject.AddRelationColumn(RelationColumn1, -1);
@@ -1972,7 +1971,7 @@ namespace Elvobex.Presentation.WPF.Module.Structures
                         {
                             for (int i = 0; i < ImportDefinition.RelationColumnNames.Count; i++)
                             {
-                                NFRelationColumn RelationColumn1 = NFRelationColumn.GetInstance(NewProject.Id, i == 0 ? NFRelationColumnType.Root : NFRelationColumnType.Branch);
+                                NFRelationColumn RelationColumn1 = NFRelationColumn.GetInstance(NewProject.Id, i == 0 ? NFRelationColumnType.Default : NFRelationColumnType.Standard);
                                 RelationColumn1.Title = ImportDefinition.RelationColumnNames[i];
                                 RelationColumn1.Category = ImportDefinition.RelationColumnCategories[i];
                                 NewProject.AddRelationColumn(RelationColumn1, -1);
@@ -2049,7 +2048,7 @@ namespace Elvobex.Presentation.WPF.Module.Structures
                                     }
                                 }
                             }
-                            bool FileUploadNeccessary = RepositoryService.FileUploadNeccessary(InfrastructureClientService.AccessibleEngines.First().EndpointNamePostfix, Repository.Id, FInfo, NewProject.Id, NewProject.FileWorkspacePath, out Document);
+                            bool FileUploadNeccessary = RepositoryService.FileUploadNeccessary(InfrastructureClientService.AccessibleEngines.First().EndpointNamePostfix, Repository.Id, FInfo, NewProject.Id, NewProject.FileWorkspacePath, ref Document);
 
                             // Even when no upload is reported, a document whose stored file is
                             // missing is uploaded again.
@@ -2099,7 +2098,7 @@ namespace Elvobex.Presentation.WPF.Module.Structures
                                     NFFile MainFile = Document.Files.FirstOrDefault(n => n.Extension == FInfo.Extension.ToLower());
                                     if (MainFile != null)
                                     {
-                                        MainFile.Refresh(FInfo, FileUploadNeccessary, NewProject.FilesInFilesystem, NewProject.FileWorkspacePath, false, false);
+                                        MainFile.Refresh(FInfo, FileUploadNeccessary, NewProject.FilesInFilesystem, NewProject.FileWorkspacePath, false);
                                         MainFile.PageCount = 1;
                                     }
 
@@ -2113,7 +2112,7 @@ namespace Elvobex.Presentation.WPF.Module.Structures
 
                             // Only saved documents are offered to the node generator as attachment
                             // targets.
-                            if ((Document != null) && (RepositoryService.SaveDocument(InfrastructureClientService.AccessibleEngines.First().EndpointNamePostfix, Repository.Id, Document, true, false) == NFSaveResult.Saved))
+                            if ((Document != null) && (RepositoryService.SaveDocument(InfrastructureClientService.AccessibleEngines.First().EndpointNamePostfix, Repository.Id, Document, true, false) == NFSaveResult.Ok))
                             {
                                 if (FileUploadNeccessary)
                                 {
@@ -2127,7 +2126,7 @@ namespace Elvobex.Presentation.WPF.Module.Structures
 
                     // Nodes are generated only after the project itself is saved, because the node
                     // saves refer to the project id.
-                    if (RepositoryService.SaveProject(InfrastructureClientService.AccessibleEngines.First().EndpointNamePostfix, Repository.Id, NewProject, false, false, false, false) == NFSaveResult.Saved)
+                    if (RepositoryService.SaveProject(InfrastructureClientService.AccessibleEngines.First().EndpointNamePostfix, Repository.Id, NewProject, false, false, false, false) == NFSaveResult.Ok)
                     {
                         AddTestStructureNodesRecursive(Repository,
                                                        NewProject,

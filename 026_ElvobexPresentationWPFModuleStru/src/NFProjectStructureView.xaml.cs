@@ -617,7 +617,7 @@ namespace Elvobex.Presentation.WPF.Module.Structures
                 {
                     // List items can only be dropped onto plain domain-object nodes. Any other
                     // logical type ends the drop without a move.
-                    if (TargetTreeNode.GetNode().LogicalType != NFDomainObjectType.NFDomainObject)
+                    if (TargetTreeNode.GetNode().LogicalType != (int)NFDomainObjectType.NFDomainObject)
                     {
                         Mouse.OverrideCursor = null;
                         return;
@@ -1220,7 +1220,7 @@ namespace Elvobex.Presentation.WPF.Module.Structures
                         return;
                     }
 
-                    foreach (var node in e.Options.Payload)
+                    foreach (var node in (System.Collections.IEnumerable)e.Options.Payload)
                     {
                         // Refused when any dragged structure node is an ancestor of the target.
                         if (TargetTreeNode.GetAncestors().Where(a => node is NFStructureNodeNodeViewModel && a.GetNode().Equals(((NFStructureNodeNodeViewModel)node).GetNode())).Any())
@@ -1240,12 +1240,12 @@ namespace Elvobex.Presentation.WPF.Module.Structures
 
                 // Projects on the clipboard: only domain-object, project, info and condition nodes
                 // can receive them, and no drop preview line is shown.
-                if (ViewModel.DomainObjectListInClipboard(NFDomainObjectType.NFProject))
+                if (ViewModel.DomainObjectListInClipboard(NFDomainObjectType.Project))
                 {
-                    if (TargetTreeNode.GetNode().LogicalType != NFDomainObjectType.NFDomainObject
-                            && TargetTreeNode.GetNode().LogicalType != NFDomainObjectType.NFProject
-                            && TargetTreeNode.GetNode().LogicalType != NFDomainObjectType.NFInfo
-                            && TargetTreeNode.GetNode().LogicalType != NFDomainObjectType.NFCondition)
+                    if (TargetTreeNode.GetNode().LogicalType != (int)NFDomainObjectType.NFDomainObject
+                            && TargetTreeNode.GetNode().LogicalType != (int)NFDomainObjectType.Project
+                            && TargetTreeNode.GetNode().LogicalType != (int)NFDomainObjectType.NFInfo
+                            && TargetTreeNode.GetNode().LogicalType != (int)NFDomainObjectType.NFCondition)
                     {
                         e.QueryResult = false;
                         return;
@@ -1271,7 +1271,7 @@ namespace Elvobex.Presentation.WPF.Module.Structures
                         }
 
                         //Ausgelöst durch CTRL + ZIEHEN
-                        if (ViewModel.DomainObjectListInClipboard(NFDomainObjectType.NFStructureNode))
+                        if (ViewModel.DomainObjectListInClipboard(NFDomainObjectType.StructureNode))
                         {
                             e.QueryResult = false;
                             return;
@@ -1297,12 +1297,12 @@ namespace Elvobex.Presentation.WPF.Module.Structures
 
                     // Structure nodes on the clipboard are limited to the same four target types,
                     // and the preview line is turned off for them.
-                    if (ViewModel.DomainObjectListInClipboard(NFDomainObjectType.NFStructureNode))
+                    if (ViewModel.DomainObjectListInClipboard(NFDomainObjectType.StructureNode))
                     {
-                        if (TargetTreeNode.GetNode().LogicalType != NFDomainObjectType.NFDomainObject
-                            && TargetTreeNode.GetNode().LogicalType != NFDomainObjectType.NFProject
-                            && TargetTreeNode.GetNode().LogicalType != NFDomainObjectType.NFInfo
-                            && TargetTreeNode.GetNode().LogicalType != NFDomainObjectType.NFCondition)
+                        if (TargetTreeNode.GetNode().LogicalType != (int)NFDomainObjectType.NFDomainObject
+                            && TargetTreeNode.GetNode().LogicalType != (int)NFDomainObjectType.Project
+                            && TargetTreeNode.GetNode().LogicalType != (int)NFDomainObjectType.NFInfo
+                            && TargetTreeNode.GetNode().LogicalType != (int)NFDomainObjectType.NFCondition)
                         {
                             e.QueryResult = false;
                             return;
@@ -1318,7 +1318,7 @@ namespace Elvobex.Presentation.WPF.Module.Structures
                             // Ctrl+Shift with structure nodes on the clipboard also needs list
                             // items for the project. With list items only, it needs structure
                             // nodes.
-                            if (ViewModel.DomainObjectListInClipboard(NFDomainObjectType.NFStructureNode))
+                            if (ViewModel.DomainObjectListInClipboard(NFDomainObjectType.StructureNode))
                             {
                                 if (!ViewModel.ListItemsForProjectInClipboard())
                                 {
@@ -1332,7 +1332,7 @@ namespace Elvobex.Presentation.WPF.Module.Structures
                             }
                             else
                             {
-                                if (ViewModel.DomainObjectListInClipboard(NFDomainObjectType.NFListItem))
+                                if (ViewModel.DomainObjectListInClipboard(NFDomainObjectType.ListItem))
                                 {
                                     if (!ViewModel.StructureNodesForProjectInClipboard())
                                     {
@@ -1367,7 +1367,7 @@ namespace Elvobex.Presentation.WPF.Module.Structures
                         }
                         else
                         {
-                            if (ViewModel.DomainObjectListInClipboard(NFDomainObjectType.NFStructureNode))
+                            if (ViewModel.DomainObjectListInClipboard(NFDomainObjectType.StructureNode))
                             {
                                 TreeView.TextDropIn = Elvobex.Tools.Strings.NFProjectStructureView_OnDropQuery_Kopie_erzeugen_unter__;
                                 TreeView.TextDropBefore = Elvobex.Tools.Strings.NFProjectStructureView_OnDropQuery_Kopie_erzeugen_unter__;
@@ -1400,7 +1400,7 @@ namespace Elvobex.Presentation.WPF.Module.Structures
                     }
                     else if ((Keyboard.Modifiers & ModifierKeys.Shift) > 0)
                     {
-                        if (ViewModel.DomainObjectListInClipboard(NFDomainObjectType.NFStructureNode))
+                        if (ViewModel.DomainObjectListInClipboard(NFDomainObjectType.StructureNode))
                         {
                             if (!ViewModel.ListItemsForProjectInClipboard())
                             {
@@ -1414,7 +1414,7 @@ namespace Elvobex.Presentation.WPF.Module.Structures
                         }
                         else
                         {
-                            if (ViewModel.DomainObjectListInClipboard(NFDomainObjectType.NFListItem))
+                            if (ViewModel.DomainObjectListInClipboard(NFDomainObjectType.ListItem))
                             {
                                 if (!ViewModel.StructureNodesForProjectInClipboard())
                                 {
@@ -1488,7 +1488,7 @@ namespace Elvobex.Presentation.WPF.Module.Structures
                         TreeView.TextDropBefore = Elvobex.Tools.Strings.NFProjectStructureView_OnDropQuery_Verschieben_vor__;
                         TreeView.TextDropAfter = Elvobex.Tools.Strings.NFProjectStructureView_OnDropQuery_Verschieben_nach__;
 
-                        if (ViewModel.DomainObjectListInClipboard(NFDomainObjectType.NFStructureNode))
+                        if (ViewModel.DomainObjectListInClipboard(NFDomainObjectType.StructureNode))
                         {
                             TreeView.TextDropIn = Elvobex.Tools.Strings.NFProjectStructureView_OnDropQuery_Verschieben_unter__;
                             TreeView.TextDropBefore = Elvobex.Tools.Strings.NFProjectStructureView_OnDropQuery_Verschieben_unter__;
@@ -1500,7 +1500,7 @@ namespace Elvobex.Presentation.WPF.Module.Structures
                     // nothing can be dropped before or after it.
                     if (TargetTreeNode is NFProjectNodeViewModel)
                     {
-                        if (ViewModel.DomainObjectListInClipboard(NFDomainObjectType.NFStructureNode))
+                        if (ViewModel.DomainObjectListInClipboard(NFDomainObjectType.StructureNode))
                         {
                             e.QueryResult = false;
                             return;

@@ -907,7 +907,7 @@ namespace Elvobex.Presentation.WPF.Module.Structures
               return;
             }
 
-            if (ViewModel.DomainObjectListInClipboard(NFDomainObjectType.NFStructureNode))
+            if (ViewModel.DomainObjectListInClipboard(NFDomainObjectType.StructureNode))
             {
               e.QueryResult = false;
               return;
@@ -933,7 +933,7 @@ namespace Elvobex.Presentation.WPF.Module.Structures
 
           // A structure-node clipboard is held to the same LogicalType set, and the preview line
           // is turned off for it.
-          if (ViewModel.DomainObjectListInClipboard(NFDomainObjectType.NFStructureNode))
+          if (ViewModel.DomainObjectListInClipboard(NFDomainObjectType.StructureNode))
           {
             if (TargetTreeNode.GetNode().LogicalType != 0 &&
               TargetTreeNode.GetNode().LogicalType != 11 &&
@@ -955,7 +955,7 @@ namespace Elvobex.Presentation.WPF.Module.Structures
             {
               // Structure nodes in the clipboard need list items for the project, and get only the
               // "under" hint for all three positions.
-              if (ViewModel.DomainObjectListInClipboard(NFDomainObjectType.NFStructureNode))
+              if (ViewModel.DomainObjectListInClipboard(NFDomainObjectType.StructureNode))
               {
                 if (!ViewModel.ListItemsForProjectInClipboard())
                 {
@@ -968,7 +968,7 @@ namespace Elvobex.Presentation.WPF.Module.Structures
               }
               else
               {
-                if (ViewModel.DomainObjectListInClipboard(NFDomainObjectType.NFProject))
+                if (ViewModel.DomainObjectListInClipboard(NFDomainObjectType.Project))
                 {
                   if (!ViewModel.StructureNodesForProjectInClipboard())
                   {
@@ -1002,7 +1002,7 @@ namespace Elvobex.Presentation.WPF.Module.Structures
             }
             else
             {
-              if (ViewModel.DomainObjectListInClipboard(NFDomainObjectType.NFStructureNode))
+              if (ViewModel.DomainObjectListInClipboard(NFDomainObjectType.StructureNode))
               {
                 TreeView.TextDropIn = Strings.NFProjectStructureView_OnDropQuery_Kopie_erzeugen_unter__;
                 TreeView.TextDropBefore = Strings.NFProjectStructureView_OnDropQuery_Kopie_erzeugen_unter__;
@@ -1037,7 +1037,7 @@ namespace Elvobex.Presentation.WPF.Module.Structures
           {
             if ((Keyboard.Modifiers & ModifierKeys.Shift) > 0)
             {
-              if (ViewModel.DomainObjectListInClipboard(NFDomainObjectType.NFStructureNode))
+              if (ViewModel.DomainObjectListInClipboard(NFDomainObjectType.StructureNode))
               {
                 if (!ViewModel.ListItemsForProjectInClipboard())
                 {
@@ -1050,7 +1050,7 @@ namespace Elvobex.Presentation.WPF.Module.Structures
               }
               else
               {
-                if (ViewModel.DomainObjectListInClipboard(NFDomainObjectType.NFProject))
+                if (ViewModel.DomainObjectListInClipboard(NFDomainObjectType.Project))
                 {
                   if (!ViewModel.StructureNodesForProjectInClipboard())
                   {
@@ -1134,7 +1134,7 @@ namespace Elvobex.Presentation.WPF.Module.Structures
                 TreeView.TextDropBefore = Strings.NFProjectStructureView_OnDropQuery_Verschieben_vor__;
                 TreeView.TextDropAfter = Strings.NFProjectStructureView_OnDropQuery_Verschieben_nach__;
 
-                if (ViewModel.DomainObjectListInClipboard(NFDomainObjectType.NFStructureNode))
+                if (ViewModel.DomainObjectListInClipboard(NFDomainObjectType.StructureNode))
                 {
                   TreeView.TextDropIn = Strings.NFProjectStructureView_OnDropQuery_Verschieben_unter__;
                   TreeView.TextDropBefore = Strings.NFProjectStructureView_OnDropQuery_Verschieben_unter__;
@@ -1148,7 +1148,7 @@ namespace Elvobex.Presentation.WPF.Module.Structures
           // leave that text in place.
           if (TargetTreeNode is NFProjectNodeViewModel)
           {
-            if (ViewModel.DomainObjectListInClipboard(NFDomainObjectType.NFStructureNode))
+            if (ViewModel.DomainObjectListInClipboard(NFDomainObjectType.StructureNode))
             {
               e.QueryResult = false;
               return;
@@ -1503,7 +1503,7 @@ namespace Elvobex.Presentation.WPF.Module.Structures
             return;
           }
 
-          if (ViewModel.DomainObjectListInClipboard(NFDomainObjectType.NFStructureNode))
+          if (ViewModel.DomainObjectListInClipboard(NFDomainObjectType.StructureNode))
           {
             e.Effects = DragDropEffects.None;
             e.Handled = true;
@@ -1530,7 +1530,7 @@ namespace Elvobex.Presentation.WPF.Module.Structures
       {
         ViewModel.IsDropPreviewLineEnabled = true;
 
-        if (ViewModel.DomainObjectListInClipboard(NFDomainObjectType.NFStructureNode))
+        if (ViewModel.DomainObjectListInClipboard(NFDomainObjectType.StructureNode))
         {
           if (TargetTreeNode.GetNode().LogicalType != 0 &&
             TargetTreeNode.GetNode().LogicalType != 11 &&
@@ -1552,7 +1552,7 @@ namespace Elvobex.Presentation.WPF.Module.Structures
         {
           if ((Keyboard.Modifiers & ModifierKeys.Shift) > 0)
           {
-            if (ViewModel.DomainObjectListInClipboard(NFDomainObjectType.NFStructureNode))
+            if (ViewModel.DomainObjectListInClipboard(NFDomainObjectType.StructureNode))
             {
               if (!ViewModel.ListItemsForProjectInClipboard())
               {
@@ -1567,7 +1567,7 @@ namespace Elvobex.Presentation.WPF.Module.Structures
             }
             else
             {
-              if (ViewModel.DomainObjectListInClipboard(NFDomainObjectType.NFProject))
+              if (ViewModel.DomainObjectListInClipboard(NFDomainObjectType.Project))
               {
                 if (!ViewModel.StructureNodesForProjectInClipboard())
                 {
@@ -1604,7 +1604,7 @@ namespace Elvobex.Presentation.WPF.Module.Structures
           }
           else
           {
-            if (ViewModel.DomainObjectListInClipboard(NFDomainObjectType.NFStructureNode))
+            if (ViewModel.DomainObjectListInClipboard(NFDomainObjectType.StructureNode))
             {
               TreeView.TextDropIn = Strings.NFProjectStructureView_OnDropQuery_Kopie_erzeugen_unter__;
               TreeView.TextDropBefore = Strings.NFProjectStructureView_OnDropQuery_Kopie_erzeugen_unter__;
@@ -1643,7 +1643,7 @@ namespace Elvobex.Presentation.WPF.Module.Structures
         {
           if ((Keyboard.Modifiers & ModifierKeys.Shift) > 0)
           {
-            if (ViewModel.DomainObjectListInClipboard(NFDomainObjectType.NFStructureNode))
+            if (ViewModel.DomainObjectListInClipboard(NFDomainObjectType.StructureNode))
             {
               if (!ViewModel.ListItemsForProjectInClipboard())
               {
@@ -1658,7 +1658,7 @@ namespace Elvobex.Presentation.WPF.Module.Structures
             }
             else
             {
-              if (ViewModel.DomainObjectListInClipboard(NFDomainObjectType.NFProject))
+              if (ViewModel.DomainObjectListInClipboard(NFDomainObjectType.Project))
               {
                 if (!ViewModel.StructureNodesForProjectInClipboard())
                 {
@@ -1748,7 +1748,7 @@ namespace Elvobex.Presentation.WPF.Module.Structures
               // A plain drag with no modifiers is the only case that moves.
               data.DropAction = DropAction.Move;
 
-              if (ViewModel.DomainObjectListInClipboard(NFDomainObjectType.NFStructureNode))
+              if (ViewModel.DomainObjectListInClipboard(NFDomainObjectType.StructureNode))
               {
                 TreeView.TextDropIn = Strings.NFProjectStructureView_OnDropQuery_Verschieben_unter__;
                 TreeView.TextDropBefore = Strings.NFProjectStructureView_OnDropQuery_Verschieben_unter__;
@@ -1763,7 +1763,7 @@ namespace Elvobex.Presentation.WPF.Module.Structures
         // refused.
         if (TargetTreeNode is NFProjectNodeViewModel)
         {
-          if (ViewModel.DomainObjectListInClipboard(NFDomainObjectType.NFStructureNode))
+          if (ViewModel.DomainObjectListInClipboard(NFDomainObjectType.StructureNode))
           {
             e.Effects = DragDropEffects.None;
             e.Handled = true;

@@ -372,7 +372,7 @@ namespace Elvobex.Presentation.WPF.Module.Structures
 			// expression only once all its children have one.
 			foreach (var FilterItem in FilterStructureNode.GetNodesPreOrder())
 			{
-				if (FilterItem.LogicalType == (int)NFStructureNodeTypeQueryFilter.NFStructureNodeTypeQueryFilterItem)
+				if (FilterItem.LogicalType == (int)NFStructureNodeType.QueryFilterItem)
 				{
 					ExpressionMap.Add(FilterItem.Id, GetFilterExpressionForListItems(FilterItem));
 				}
@@ -405,16 +405,16 @@ namespace Elvobex.Presentation.WPF.Module.Structures
 							// Expand inlines the nested predicates, so the result is one plain
 							// expression tree that a query provider can translate. The unexpanded
 							// Invoke calls from PredicateBuilder would not be.
-							var ExpandableExpression = LinqKit.Extensions.Expand(x);
+							var ExpandableExpression = LinqKit.ExtensionsCore.Expand(x);
 							return ExpandableExpression;
 						}
 						else
 						{							
 							// A node type other than And, Or or Not adds nothing to the map. Its
 							// parents then stay blocked.
-							switch ((NFStructureNodeTypeQueryFilter)Filter.LogicalType)
+							switch ((NFStructureNodeType)Filter.LogicalType)
 							{
-								case NFStructureNodeTypeQueryFilter.NFStructureNodeTypeQueryFilterAnd:
+								case NFStructureNodeType.BooleanAnd:
 									{
 										// And starts from True, so an And over its children is
 										// just their conjunction.
@@ -425,12 +425,12 @@ namespace Elvobex.Presentation.WPF.Module.Structures
 											combinedExpression = LinqKit.PredicateBuilder.And<NFListItem>(combinedExpression, ExpressionMap[childNode.Id]);
 										}
 
-										var ExpandableCombinedExpression = LinqKit.Extensions.Expand(combinedExpression);
+										var ExpandableCombinedExpression = LinqKit.ExtensionsCore.Expand(combinedExpression);
 										ExpressionMap.Add(Filter.Id, ExpandableCombinedExpression);
 										ExpressionMapChanged = true;
 									}
 									break;
-								case NFStructureNodeTypeQueryFilter.NFStructureNodeTypeQueryFilterOr:
+								case NFStructureNodeType.BooleanOr:
 									{
 										// Or starts from False, so only the children decide the
 										// result.
@@ -441,17 +441,17 @@ namespace Elvobex.Presentation.WPF.Module.Structures
 											combinedExpression = LinqKit.PredicateBuilder.Or<NFListItem>(combinedExpression, ExpressionMap[childNode.Id]);
 										}
 
-										var ExpandableCombinedExpression = LinqKit.Extensions.Expand(combinedExpression);
+										var ExpandableCombinedExpression = LinqKit.ExtensionsCore.Expand(combinedExpression);
 										ExpressionMap.Add(Filter.Id, ExpandableCombinedExpression);
 										ExpressionMapChanged = true;
 									}
 									break;
-								case NFStructureNodeTypeQueryFilter.NFStructureNodeTypeQueryFilterNot:
+								case NFStructureNodeType.BooleanNot:
 									{
 										// Not negates only its first child. Any further children
 										// are ignored.
 										var combinedExpression = LinqKit.PredicateBuilder.Not<NFListItem>(ExpressionMap[Filter.Children.First().Id]);
-										var ExpandableCombinedExpression = LinqKit.Extensions.Expand(combinedExpression);
+										var ExpandableCombinedExpression = LinqKit.ExtensionsCore.Expand(combinedExpression);
 										ExpressionMap.Add(Filter.Id, ExpandableCombinedExpression);
 										ExpressionMapChanged = true;
 									}
@@ -488,7 +488,7 @@ namespace Elvobex.Presentation.WPF.Module.Structures
 
 			foreach (var FilterItem in FilterStructureNode.GetNodesPreOrder())
 			{
-				if (FilterItem.LogicalType == (int)NFStructureNodeTypeQueryFilter.NFStructureNodeTypeQueryFilterItem)
+				if (FilterItem.LogicalType == (int)NFStructureNodeType.QueryFilterItem)
 				{
 					ExpressionMap.Add(FilterItem.Id, GetFilterExpressionForStructureNodes(FilterItem));
 				}
@@ -511,14 +511,14 @@ namespace Elvobex.Presentation.WPF.Module.Structures
 								x = LinqKit.PredicateBuilder.And<NFStructureNode>(x, ExpressionMap[childNode.Id]);
 							}
 
-							var ExpandableExpression = LinqKit.Extensions.Expand(x);
+							var ExpandableExpression = LinqKit.ExtensionsCore.Expand(x);
 							return ExpandableExpression;
 						}
 						else
 						{							
-							switch ((NFStructureNodeTypeQueryFilter)Filter.LogicalType)
+							switch ((NFStructureNodeType)Filter.LogicalType)
 							{
-								case NFStructureNodeTypeQueryFilter.NFStructureNodeTypeQueryFilterAnd:
+								case NFStructureNodeType.BooleanAnd:
 									{
 										var combinedExpression = LinqKit.PredicateBuilder.True<NFStructureNode>();
 
@@ -527,12 +527,12 @@ namespace Elvobex.Presentation.WPF.Module.Structures
 											combinedExpression = LinqKit.PredicateBuilder.And<NFStructureNode>(combinedExpression, ExpressionMap[childNode.Id]);
 										}
 
-										var ExpandableCombinedExpression = LinqKit.Extensions.Expand(combinedExpression);
+										var ExpandableCombinedExpression = LinqKit.ExtensionsCore.Expand(combinedExpression);
 										ExpressionMap.Add(Filter.Id, ExpandableCombinedExpression);
 										ExpressionMapChanged = true;
 									}
 									break;
-								case NFStructureNodeTypeQueryFilter.NFStructureNodeTypeQueryFilterOr:
+								case NFStructureNodeType.BooleanOr:
 									{
 										var combinedExpression = LinqKit.PredicateBuilder.False<NFStructureNode>();
 
@@ -541,15 +541,15 @@ namespace Elvobex.Presentation.WPF.Module.Structures
 											combinedExpression = LinqKit.PredicateBuilder.Or<NFStructureNode>(combinedExpression, ExpressionMap[childNode.Id]);
 										}
 
-										var ExpandableCombinedExpression = LinqKit.Extensions.Expand(combinedExpression);
+										var ExpandableCombinedExpression = LinqKit.ExtensionsCore.Expand(combinedExpression);
 										ExpressionMap.Add(Filter.Id, ExpandableCombinedExpression);
 										ExpressionMapChanged = true;
 									}
 									break;
-								case NFStructureNodeTypeQueryFilter.NFStructureNodeTypeQueryFilterNot:
+								case NFStructureNodeType.BooleanNot:
 									{
 										var combinedExpression = LinqKit.PredicateBuilder.Not<NFStructureNode>(ExpressionMap[Filter.Children.First().Id]);
-										var ExpandableCombinedExpression = LinqKit.Extensions.Expand(combinedExpression);
+										var ExpandableCombinedExpression = LinqKit.ExtensionsCore.Expand(combinedExpression);
 										ExpressionMap.Add(Filter.Id, ExpandableCombinedExpression);
 										ExpressionMapChanged = true;
 									}
@@ -578,7 +578,7 @@ namespace Elvobex.Presentation.WPF.Module.Structures
 
 			foreach (var ItemNode in ParentNode.Children)
 			{
-				if (ItemNode.LogicalType == (int)NFStructureNodeTypeQuerySort.NFStructureNodeTypeQuerySortItem)
+				if (ItemNode.LogicalType == (int)NFStructureNodeType.QuerySortItem)
 				{
 					var SortValue = ItemNode.ExternalId1.Split(new[] { "$$$" }, StringSplitOptions.None);
 					// Plain fields use "field$$$direction". Tag and sort-index keys use
@@ -678,7 +678,7 @@ namespace Elvobex.Presentation.WPF.Module.Structures
 				return false;
 			}
 
-			var FilterStructureNode = Node.Children.FirstOrDefault(Sn => Sn.LogicalType == (int)NFStructureNodeType.NFStructureNodeTypeQueryFilter);
+			var FilterStructureNode = Node.Children.FirstOrDefault(Sn => Sn.LogicalType == (int)NFStructureNodeType.QueryFilter);
 			if (FilterStructureNode == null)
 			{
 				// The wait cursor is cleared before any dialog so the user can interact with it.
@@ -691,7 +691,7 @@ namespace Elvobex.Presentation.WPF.Module.Structures
 				return false;
 			}
 
-			if (Node.LogicalType == (int)NFDomainObjectType.NFListItem)
+			if (Node.LogicalType == (int)NFDomainObjectType.ListItem)
 			{
 				System.Linq.Expressions.Expression<Func<NFListItem, bool>> QueryFilterExpression;
 
@@ -725,7 +725,7 @@ namespace Elvobex.Presentation.WPF.Module.Structures
 
 				// The sort node is optional. Without it the result is stored with an empty
 				// ordering map.
-				var ListStructureNode = Node.Children.FirstOrDefault(Sn => Sn.LogicalType == (int)NFStructureNodeTypeQuery.NFStructureNodeTypeQuerySort);
+				var ListStructureNode = Node.Children.FirstOrDefault(Sn => Sn.LogicalType == (int)NFStructureNodeType.QuerySort);
 				if (ListStructureNode != null)
 				{
 					OrderByDictionary = this.GetQueryOrderByExpression(ListStructureNode);
@@ -754,7 +754,7 @@ namespace Elvobex.Presentation.WPF.Module.Structures
 					}
 				}
 			}
-			else if (Node.LogicalType == (int)NFDomainObjectType.NFStructureElement)
+			else if (Node.LogicalType == (int)NFDomainObjectType.StructureNode)
 			{
 				System.Linq.Expressions.Expression<Func<NFStructureNode, bool>> QueryFilterExpression;
 
@@ -781,7 +781,7 @@ namespace Elvobex.Presentation.WPF.Module.Structures
 
 				Dictionary<string, bool> OrderByDictionary = new Dictionary<string, bool>();
 
-				var ListStructureNode = Node.Children.FirstOrDefault(Sn => Sn.LogicalType == (int)NFStructureNodeTypeQuery.NFStructureNodeTypeQuerySort);
+				var ListStructureNode = Node.Children.FirstOrDefault(Sn => Sn.LogicalType == (int)NFStructureNodeType.QuerySort);
 				if (ListStructureNode != null)
 				{
 					OrderByDictionary = this.GetQueryOrderByExpression(ListStructureNode);
@@ -811,7 +811,7 @@ namespace Elvobex.Presentation.WPF.Module.Structures
 				// Only structure-node queries do this. An Acheckdata child under the result node
 				// has its children reloaded from the repository and is refreshed, so its view
 				// matches the new result.
-				var ACheckDataViewModelStructureNode = QueryResultNode.Children.FirstOrDefault(Sn => Sn.GetNode().LogicalType == (int)NFStructureNodeType.NFStructureNodeTypeAcheckdata);
+				var ACheckDataViewModelStructureNode = QueryResultNode.Children.FirstOrDefault(Sn => Sn.GetNode().LogicalType == (int)NFStructureNodeType.Acheckdata);
 
 				if (ACheckDataViewModelStructureNode != null)
 				{

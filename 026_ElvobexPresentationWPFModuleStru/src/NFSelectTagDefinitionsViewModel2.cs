@@ -20,7 +20,7 @@ namespace Elvobex.Presentation.WPF.Module.Structures
     {
         // private members
         private bool _Disposed;
-        private NFTagDefinitionsSetting _TagDefinitionsSource = NFTagDefinitionsSetting.CurrentProject;
+        private NFTagDefinitionsSetting _TagDefinitionsSource = NFTagDefinitionsSetting.None;
         private string _TagsProjectFilename = "";
         private Guid _SelectedTagsProjectId;
 
@@ -164,13 +164,13 @@ namespace Elvobex.Presentation.WPF.Module.Structures
             base.ProjectController.SelectTagDefinitionsOk = true;
             base.ProjectController.SelectTagDefinitionsSetting = this.TagDefinitionsSource;
 
-            if (this.TagDefinitionsSource == NFTagDefinitionsSetting.ExternalElvobexProject)
+            if (this.TagDefinitionsSource == NFTagDefinitionsSetting.FromRepository)
             {
                 // Yields null when no loaded project has the selected id.
                 base.ProjectController.SelectTagDefinitionsStructureItem = this.TagsProjectViewModels.FirstOrDefault(n => n.Project.Id == this.SelectedTagsProjectId);
             }
 
-            if (this.TagDefinitionsSource == NFTagDefinitionsSetting.ElvobexProjectFromFile)
+            if (this.TagDefinitionsSource == NFTagDefinitionsSetting.FromFilesystem)
             {
                 base.ProjectController.SelectTagDefinitionsProjectFilename = this.TagsProjectFilename;
             }
@@ -184,15 +184,15 @@ namespace Elvobex.Presentation.WPF.Module.Structures
         {
             switch (this.TagDefinitionsSource)
             {
-                case NFTagDefinitionsSetting.CurrentProject:
+                case NFTagDefinitionsSetting.None:
                     return true;
-                case NFTagDefinitionsSetting.ExternalElvobexProjectTemplate:
+                case NFTagDefinitionsSetting.FromSettings:
                     return true;
-                case NFTagDefinitionsSetting.ExternalElvobexProject:
+                case NFTagDefinitionsSetting.FromRepository:
                     // Requires a loaded list and a real id; Guid.Empty is what GetSettings leaves
                     // when nothing is selected.
                     return this.TagsProjectViewModels.Any() && this.SelectedTagsProjectId != Guid.Empty;
-                case NFTagDefinitionsSetting.ElvobexProjectFromFile:
+                case NFTagDefinitionsSetting.FromFilesystem:
                     // OK is allowed only for a non-blank name of a file that currently exists.
                     return !(string.IsNullOrWhiteSpace(this.TagsProjectFilename) || !ZlpIOHelper.FileExists(this.TagsProjectFilename));
                 default:
@@ -236,7 +236,7 @@ namespace Elvobex.Presentation.WPF.Module.Structures
 
             // Start from the current project; the branches below override this only for a
             // remembered setting that is still usable.
-            this.TagDefinitionsSource = NFTagDefinitionsSetting.CurrentProject;
+            this.TagDefinitionsSource = NFTagDefinitionsSetting.None;
 
             if (this.TagsProjectViewModels.Any())
             {
@@ -246,7 +246,7 @@ namespace Elvobex.Presentation.WPF.Module.Structures
                 this.SelectedTagsProjectId = this.TagsProjectViewModels.First().Project.Id;
             }
 
-            if (base.ProjectController.SelectTagDefinitionsSetting == NFTagDefinitionsSetting.ExternalElvobexProject)
+            if (base.ProjectController.SelectTagDefinitionsSetting == NFTagDefinitionsSetting.FromRepository)
             {
                 if (base.ProjectController.SelectTagDefinitionsStructureItem != null)
                 {
@@ -259,7 +259,7 @@ namespace Elvobex.Presentation.WPF.Module.Structures
                         // project even if its id is already stored.
                         this.SelectedTagsProjectId = Guid.NewGuid();
                         this.SelectedTagsProjectId = itemViewModel.Project.Id;
-                        this.TagDefinitionsSource = NFTagDefinitionsSetting.ExternalElvobexProject;
+                        this.TagDefinitionsSource = NFTagDefinitionsSetting.FromRepository;
                         // Returns only when the remembered project is still accessible; otherwise
                         // the dialog stays on the current project with the first template project
                         // selected.
@@ -267,15 +267,15 @@ namespace Elvobex.Presentation.WPF.Module.Structures
                     }
                 }
             }
-            else if (base.ProjectController.SelectTagDefinitionsSetting == NFTagDefinitionsSetting.ElvobexProjectFromFile)
+            else if (base.ProjectController.SelectTagDefinitionsSetting == NFTagDefinitionsSetting.FromFilesystem)
             {
                this.TagsProjectFilename = base.ProjectController.SelectTagDefinitionsProjectFilename;
-               this.TagDefinitionsSource = NFTagDefinitionsSetting.ElvobexProjectFromFile;
+               this.TagDefinitionsSource = NFTagDefinitionsSetting.FromFilesystem;
                return;
             }
-            else if (base.ProjectController.SelectTagDefinitionsSetting == NFTagDefinitionsSetting.ExternalElvobexProjectTemplate)
+            else if (base.ProjectController.SelectTagDefinitionsSetting == NFTagDefinitionsSetting.FromSettings)
             {
-                this.TagDefinitionsSource = NFTagDefinitionsSetting.ExternalElvobexProjectTemplate;
+                this.TagDefinitionsSource = NFTagDefinitionsSetting.FromSettings;
             }            
         }
 

@@ -24,6 +24,13 @@ namespace Telerik.Windows.Controls
         public bool IsSelected { get; set; }
         public bool IsActive { get; set; }
         public bool IsFloating { get; set; }
+        public bool CanUserClose { get; set; }
+
+        /// <summary>The pane group that holds this pane, if any.</summary>
+        public RadPaneGroup PaneGroup
+        {
+            get { return Parent as RadPaneGroup ?? ItemsControl.ItemsControlFromItemContainer(this) as RadPaneGroup; }
+        }
     }
 
     public class RadDocumentPane : RadPane { }

@@ -40,7 +40,7 @@ namespace Telerik.Windows.Persistence.Services
     {
         private static readonly Dictionary<Type, IPersistenceProvider> _Providers = new Dictionary<Type, IPersistenceProvider>();
 
-        public static void RegisterPersistenceProvider<T>(Type type, T provider) where T : IPersistenceProvider
+        public static void RegisterPersistenceProvider<T>(Type type, IPersistenceProvider provider) where T : IPersistenceProvider
         {
             lock (_Providers)
                 _Providers[type] = provider;

@@ -1,6 +1,7 @@
 // Stand-in for Telerik UI for WPF (ribbon): RadRibbonWindow, RadRibbonView and its tabs and buttons as
 // plain WPF controls; only the members the parts use.
 using System.Collections.Generic;
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
@@ -81,6 +82,27 @@ namespace Telerik.Windows.Controls
     public class RadRibbonToggleButton : ToggleButton { }
 
     /// <summary>Visual-tree searches the parts call on any element.</summary>
+    public static class ParentOfTypeExtensions
+    {
+        /// <summary>The element's ancestors in the visual tree (the logical parent where there is no visual one), nearest first.</summary>
+        public static IEnumerable<DependencyObject> GetParents(this DependencyObject element)
+        {
+            for (DependencyObject current = GetParent(element); current != null; current = GetParent(current))
+                yield return current;
+        }
+
+        public static T ParentOfType<T>(this DependencyObject element) where T : DependencyObject
+        {
+            return GetParents(element).OfType<T>().FirstOrDefault();
+        }
+
+        private static DependencyObject GetParent(DependencyObject element)
+        {
+            DependencyObject parent = element is Visual ? VisualTreeHelper.GetParent(element) : null;
+            return parent ?? LogicalTreeHelper.GetParent(element);
+        }
+    }
+
     public static class ChildrenOfTypeExtensions
     {
         /// <summary>The elements of the type under the point (in the element's window coordinates), innermost first.</summary>

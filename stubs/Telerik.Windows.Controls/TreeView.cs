@@ -210,6 +210,12 @@ namespace Telerik.Windows.Controls
 
 namespace Telerik.Windows.Controls.TreeView
 {
+    /// <summary>The tree's items panel; its virtualization mode is WPF's own attached property.</summary>
+    public class TreeViewPanel : VirtualizingStackPanel
+    {
+        public static readonly DependencyProperty VirtualizationModeProperty = VirtualizingPanel.VirtualizationModeProperty;
+    }
+
     public enum DropAction
     {
         None,

@@ -2018,6 +2018,14 @@ namespace Elvobex.Common
         Extent = 40,
 
         /// <summary>
+        /// Kinds of tree nodes that the project structure's drop and paste rules name; no object of this version carries them.
+        /// </summary>
+        NFDomainObject = 50,
+        NFInfo = 51,
+        NFCondition = 52,
+        NFDrawing = 53,
+
+        /// <summary>
         /// License record
         /// </summary>
         LicenseRecord = 300

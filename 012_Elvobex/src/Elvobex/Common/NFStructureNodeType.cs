@@ -65,6 +65,11 @@ namespace Elvobex.Common
         Correspondence = 75,
         Task = 76,
         Milestone = 77,
-        Note = 78
+        Note = 78,
+
+        /// <summary>
+        /// The check data node under a structure query's result, which the query controller reloads.
+        /// </summary>
+        Acheckdata = 79
     }
 }
