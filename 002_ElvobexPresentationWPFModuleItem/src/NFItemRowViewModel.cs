@@ -106,7 +106,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
 
                 switch (Node.DomainObjectType)
                 {
-                    case NFDomainObjectType.Project:
+                    case (int)NFDomainObjectType.Project:
                         if (Node is NFProject Prj)
                         {
                             NFTag Tag = Prj.Tags.FirstOrDefault(T => T.Name == "$NF_Property1");
@@ -143,7 +143,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
                             }
                         }
                         break;
-                    case NFDomainObjectType.StructureNode:
+                    case (int)NFDomainObjectType.StructureNode:
                         if (Node is NFStructureNode Str)
                         {
                             NFTag Tag = Str.Tags.FirstOrDefault(T => T.Name == "$NF_Property1");
@@ -177,7 +177,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
                             }
                         }
                         break;
-                    case NFDomainObjectType.ListItem:
+                    case (int)NFDomainObjectType.ListItem:
                         if (Node is NFListItem LI)
                         {
                             // For list items, the flat TagClass/TagValue fields are copied from
@@ -274,7 +274,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
         {
             get
             {
-                if (Node.DomainObjectType == NFDomainObjectType.ListItem)
+                if (Node.DomainObjectType == (int)NFDomainObjectType.ListItem)
                 {
                     if (IsLink)
                     {
@@ -304,7 +304,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
         {
             get
             {
-                if (Node.DomainObjectType == NFDomainObjectType.ListItem)
+                if (Node.DomainObjectType == (int)NFDomainObjectType.ListItem)
                 {
                     if (IsLink)
                     {
@@ -347,7 +347,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
 
                     foreach (NFItemRowViewModel row in ParentViewModel.SelectedRows)
                     {
-                        if (row.Node.DomainObjectType == NFDomainObjectType.ListItem)
+                        if (row.Node.DomainObjectType == (int)NFDomainObjectType.ListItem)
                         {
                             NFListItem ListItem = null;
                             if (row.IsLink)
@@ -432,7 +432,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
         {
             get
             {
-                if (Node.DomainObjectType == NFDomainObjectType.ListItem)
+                if (Node.DomainObjectType == (int)NFDomainObjectType.ListItem)
                 {
                     if (IsLink)
                     {
@@ -463,7 +463,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
         {
             get
             {
-                if (Node.DomainObjectType == NFDomainObjectType.ListItem)
+                if (Node.DomainObjectType == (int)NFDomainObjectType.ListItem)
                 {
                     NFRelationColumn relationColumn = null;
                     if (IsLink)
@@ -651,7 +651,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
 
                             switch (Node.DomainObjectType)
                             {
-                                case NFDomainObjectType.Project:
+                                case (int)NFDomainObjectType.Project:
                                     if (Node is NFProject Prj)
                                     {
                                         NFTag Tag = Prj.Tags.FirstOrDefault(T => T.Name == "$NF_Property2");
@@ -668,7 +668,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
                                         }
                                     }
                                     break;
-                                case NFDomainObjectType.StructureNode:
+                                case (int)NFDomainObjectType.StructureNode:
                                     if (Node is NFStructureNode Str)
                                     {
                                         NFTag Tag = Str.Tags.FirstOrDefault(T => T.Name == "$NF_Property2");
@@ -682,7 +682,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
                                         }
                                     }
                                     break;
-                                case NFDomainObjectType.ListItem:
+                                case (int)NFDomainObjectType.ListItem:
                                     if (Node is NFListItem LI)
                                     {
                                         NFTag Tag = LI.Tags.FirstOrDefault(T => T.Name == "$NF_Property2");
@@ -824,7 +824,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
 
                             switch (Node.DomainObjectType)
                             {
-                                case NFDomainObjectType.Project:
+                                case (int)NFDomainObjectType.Project:
                                     if (Node is NFProject Prj)
                                     {
                                         NFTag Tag = Prj.Tags.FirstOrDefault(T => T.Name == "$NF_Property4");
@@ -838,7 +838,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
                                         }
                                     }
                                     break;
-                                case NFDomainObjectType.StructureNode:
+                                case (int)NFDomainObjectType.StructureNode:
                                     if (Node is NFStructureNode Str)
                                     {
                                         NFTag Tag = Str.Tags.FirstOrDefault(T => T.Name == "$NF_Property4");
@@ -852,7 +852,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
                                         }
                                     }
                                     break;
-                                case NFDomainObjectType.ListItem:
+                                case (int)NFDomainObjectType.ListItem:
                                     if (Node is NFListItem LI)
                                     {
                                         NFTag Tag = LI.Tags.FirstOrDefault(T => T.Name == "$NF_Property4");
@@ -983,7 +983,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
 
                             switch (Node.DomainObjectType)
                             {
-                                case NFDomainObjectType.Project:
+                                case (int)NFDomainObjectType.Project:
                                     if (Node is NFProject Prj)
                                     {
                                         NFTag Tag = Prj.Tags.FirstOrDefault(T => T.Name == "$NF_Property6");
@@ -997,7 +997,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
                                         }
                                     }
                                     break;
-                                case NFDomainObjectType.StructureNode:
+                                case (int)NFDomainObjectType.StructureNode:
                                     if (Node is NFStructureNode Str)
                                     {
                                         NFTag Tag = Str.Tags.FirstOrDefault(T => T.Name == "$NF_Property6");
@@ -1011,7 +1011,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
                                         }
                                     }
                                     break;
-                                case NFDomainObjectType.ListItem:
+                                case (int)NFDomainObjectType.ListItem:
                                     if (Node is NFListItem LI)
                                     {
                                         NFTag Tag = LI.Tags.FirstOrDefault(T => T.Name == "$NF_Property6");
@@ -1285,7 +1285,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
         /// </summary>
         public bool CanDelete()
         {
-            return Node.DomainObjectType == NFDomainObjectType.ListItem;
+            return Node.DomainObjectType == (int)NFDomainObjectType.ListItem;
         }
 
         public override string ToString()

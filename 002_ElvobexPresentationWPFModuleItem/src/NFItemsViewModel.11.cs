@@ -56,7 +56,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
         {
             switch (Node.DomainObjectType)
             {
-                case NFDomainObjectType.Project:
+                case (int)NFDomainObjectType.Project:
 
                     NFSaveResult saveResult = RepositoryService.SaveProject(MyStructureItemViewModel.Engine.EndpointNamePostfix,
                         MyStructureItemViewModel.Repository.Id,
@@ -87,7 +87,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
 
                     break;
 
-                case NFDomainObjectType.ListItem:
+                case (int)NFDomainObjectType.ListItem:
                     // Same ordering as for structure nodes: refresh the sync copies first, then
                     // pass the resulting nodes to dissolve into SaveListItem.
                     List<NFNode> nodesToDissolveLi = ProjectController.RefreshLoadedSyncCopies(MyStructureItemViewModel,

@@ -138,7 +138,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
                     View.LoadTableQuery(new MemoryStream(QueryTag.ValueBlob));
                 }
 
-                if (Node.DomainObjectType == NFDomainObjectType.StructureNode)
+                if (Node.DomainObjectType == (int)NFDomainObjectType.StructureNode)
                 {
                     // Collects every link target once, keyed by LinkedToId. Targets found locally
                     // are stored directly, and the rest get a null placeholder so all missing ones
@@ -370,7 +370,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
             if (Node == null)
                 return;
 
-            if (Node.DomainObjectType == NFDomainObjectType.StructureNode)
+            if (Node.DomainObjectType == (int)NFDomainObjectType.StructureNode)
             {
                 // A row matches either by its own node or by the target of a link. Only the first
                 // match is deleted, and the row's OnDelete takes care of removal.

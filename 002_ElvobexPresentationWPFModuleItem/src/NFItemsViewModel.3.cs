@@ -111,7 +111,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
             else
             {
                 var CreatedRelationColumns = 0;
-                if (Node.DomainObjectType == NFDomainObjectType.StructureNode)
+                if (Node.DomainObjectType == (int)NFDomainObjectType.StructureNode)
                 {
                     foreach (var RnColumn in (Node as NFStructureNode).RelationColumns)
                     {
@@ -458,7 +458,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
         {
             // Only list-item rows can hold attachments. For link rows the attachment is stored on
             // the link node.
-            if (Row.Node.DomainObjectType != NFDomainObjectType.ListItem)
+            if (Row.Node.DomainObjectType != (int)NFDomainObjectType.ListItem)
             {
                 return null;
             }
@@ -496,7 +496,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
 
         private NFListItem DeleteAttachment(NFItemRowViewModel Row, ICollection<Guid> RefreshAttachmentsDocumentGuids) // NORK-3122 Realisierung
         {
-            if (Row.Node.DomainObjectType != NFDomainObjectType.ListItem)
+            if (Row.Node.DomainObjectType != (int)NFDomainObjectType.ListItem)
             {
                 return null;
             }

@@ -118,7 +118,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
           sortIndex = this.SelectedRow.LinkNode.SortIndex + 1;
           // A selected row that is not a list item, such as a structure node, places the pasted
           // entries at the top, starting at 1.
-          if (this.SelectedRow.LinkNode.DomainObjectType != NFDomainObjectType.ListItem)
+          if (this.SelectedRow.LinkNode.DomainObjectType != (int)NFDomainObjectType.ListItem)
           {
             sortIndex = 1;
           }
@@ -172,7 +172,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
         else
         {
           sortIndex = this.SelectedRow.Node.SortIndex + 1;
-          if(this.SelectedRow.Node.DomainObjectType != NFDomainObjectType.ListItem)
+          if(this.SelectedRow.Node.DomainObjectType != (int)NFDomainObjectType.ListItem)
           {
             sortIndex = 1;
           }
@@ -235,7 +235,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
           // selected row at SortIndex 4, sortIndex is 5: rows 5 and 6 move to 6 and 7 and the
           // first entry takes 5. Then sortIndex becomes 6, so rows 6 and 7 move to 7 and 8 and the
           // second entry takes 6.
-          if (row.Node.DomainObjectType == NFDomainObjectType.ListItem && row.Node.SortIndex >= sortIndex)
+          if (row.Node.DomainObjectType == (int)NFDomainObjectType.ListItem && row.Node.SortIndex >= sortIndex)
           {
             row.Node.SortIndex ++;
             // A row can be shifted once per pasted entry, so it is added to the update list only
@@ -313,7 +313,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
           return false;
         if (!this.CutCopyPasteManager.DomainObjectListInClipboard(NFDomainObjectType.ListItem))
           return false;
-        if (this.Node is NFStructureNode && this.Node.LogicalType != NFLogicalType.ControlAndProtocol)
+        if (this.Node is NFStructureNode && this.Node.LogicalType != (int)NFLogicalType.ControlAndProtocol)
           return true;
       }
       return false;
@@ -378,7 +378,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
         if (this.SelectedRow.IsLink)
         {
           sortIndex = this.SelectedRow.LinkNode.SortIndex + 1;
-          if (this.SelectedRow.LinkNode.DomainObjectType != NFDomainObjectType.ListItem)
+          if (this.SelectedRow.LinkNode.DomainObjectType != (int)NFDomainObjectType.ListItem)
           {
             sortIndex = 1;
           }
@@ -429,7 +429,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
         {
           // A selected structure node row places the entries at the top, starting at 1.
           sortIndex = this.SelectedRow.Node.SortIndex + 1;
-          if (this.SelectedRow.Node.DomainObjectType != NFDomainObjectType.ListItem)
+          if (this.SelectedRow.Node.DomainObjectType != (int)NFDomainObjectType.ListItem)
           {
             sortIndex = 1;
           }
@@ -492,7 +492,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
         {
           // Each entry shifts every following list item down one place before it is inserted, and
           // each shifted item is saved only once at the end.
-          if (row.Node.DomainObjectType == NFDomainObjectType.ListItem && row.Node.SortIndex >= sortIndex)
+          if (row.Node.DomainObjectType == (int)NFDomainObjectType.ListItem && row.Node.SortIndex >= sortIndex)
           {
             row.Node.SortIndex++;
             if (!updateList.Contains(row.Node as NFListItem))

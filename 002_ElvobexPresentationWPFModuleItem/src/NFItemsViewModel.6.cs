@@ -114,7 +114,7 @@ namespace Elvobex.Presentation.WPF.Module.Items {
                     startIndex = this.SelectedRow.LinkNode.SortIndex + 1;
                     // A selected link that is not a list item, such as a structure node, has no
                     // place in the item order, so the paste starts again at position 1.
-                    if (this.SelectedRow.LinkNode.DomainObjectType != NFDomainObjectType.ListItem)
+                    if (this.SelectedRow.LinkNode.DomainObjectType != (int)NFDomainObjectType.ListItem)
                     {
                         startIndex = 1;
                     }
@@ -177,7 +177,7 @@ namespace Elvobex.Presentation.WPF.Module.Items {
                     startIndex = this.SelectedRow.Node.SortIndex + 1;
                     // Same rule as for links: when a structure node is selected, the paste starts
                     // at position 1 under its first relation column.
-                    if (this.SelectedRow.Node.DomainObjectType != NFDomainObjectType.ListItem)
+                    if (this.SelectedRow.Node.DomainObjectType != (int)NFDomainObjectType.ListItem)
                     {
                         startIndex = 1;
                     }
@@ -252,7 +252,7 @@ namespace Elvobex.Presentation.WPF.Module.Items {
                 //Sortierindex aller Nodes in der aktuellen View um 1 erhöhen, mit Sortindex>= startindex
                 foreach (NFItemRowViewModel item in this.Rows)
                 {
-                    if (item.Node.DomainObjectType == NFDomainObjectType.ListItem)
+                    if (item.Node.DomainObjectType == (int)NFDomainObjectType.ListItem)
                     {
                         if (item.Node.SortIndex >= startIndex)
                         {
@@ -399,7 +399,7 @@ namespace Elvobex.Presentation.WPF.Module.Items {
             else
             {
                 startIndex = this.SelectedRow.Node.SortIndex + 1;
-                if (this.SelectedRow.Node.DomainObjectType != NFDomainObjectType.ListItem)
+                if (this.SelectedRow.Node.DomainObjectType != (int)NFDomainObjectType.ListItem)
                 {
                     startIndex = 1;
                 }
@@ -437,7 +437,7 @@ namespace Elvobex.Presentation.WPF.Module.Items {
                 //Sortierindex aller Nodes in der aktuellen View um 1 erhöhen, mit Sortindex>= startindex
                 foreach (NFItemRowViewModel item in this.Rows)
                 {
-                    if (item.Node.DomainObjectType == NFDomainObjectType.ListItem)
+                    if (item.Node.DomainObjectType == (int)NFDomainObjectType.ListItem)
                     {
                         if (item.Node.SortIndex >= startIndex)
                         {
@@ -603,7 +603,7 @@ namespace Elvobex.Presentation.WPF.Module.Items {
             {
                 switch (this.SelectedRow.Node.DomainObjectType)
                 {
-                    case NFDomainObjectType.ListItem:
+                    case (int)NFDomainObjectType.ListItem:
                         NFListItem listItem = this.SelectedRow.Node as NFListItem;
                         if (listItem != null)
                         {
@@ -611,7 +611,7 @@ namespace Elvobex.Presentation.WPF.Module.Items {
                             this.EventAggregator.GetEvent<NFOpenAttachedDocumentEvent>().Publish(listItem);
                         }
                         break;
-                    case NFDomainObjectType.StructureNode:
+                    case (int)NFDomainObjectType.StructureNode:
                         NFStructureNode structureNode = this.SelectedRow.Node as NFStructureNode;
                         if (structureNode != null)
                         {

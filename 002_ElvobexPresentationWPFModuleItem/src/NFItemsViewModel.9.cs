@@ -27,7 +27,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
             // documents are created and their reload events published in the list's visual order.
             foreach (NFItemRowViewModel selectedRow in new SortedSet<NFItemRowViewModel>(SelectedRows, new NFItemRowViewModelSortIndexComparer()))
             {              
-                if (selectedRow.Node.DomainObjectType == NFDomainObjectType.ListItem)
+                if (selectedRow.Node.DomainObjectType == (int)NFDomainObjectType.ListItem)
                 {
                     Guid documentGuid = RepositoryService.ConvertListItemToStructureNode(MyStructureItemViewModel.Engine.EndpointNamePostfix,
                                                                                            MyStructureItemViewModel.Repository.Id,
@@ -148,12 +148,12 @@ namespace Elvobex.Presentation.WPF.Module.Items
                     if (selectedRow.IsLink) // Links müssen deaktiviert werden
                         return false;
 
-                    if (selectedRow.Node.DomainObjectType != NFDomainObjectType.ListItem) // StructureNodes können nicht nach StructureNodes konvertiert werden!
+                    if (selectedRow.Node.DomainObjectType != (int)NFDomainObjectType.ListItem) // StructureNodes können nicht nach StructureNodes konvertiert werden!
                         return false;
 
                     // This check relies on the database-link logical types lying in one contiguous
                     // range from DbTable to DbConnectionFilter in the enum.
-                    if (selectedRow.Node.LogicalType >= NFLogicalType.DbTable && selectedRow.Node.LogicalType <= NFLogicalType.DbConnectionFilter) // Datenbanklinks können nicht nach StructureNodes konvertiert werden!
+                    if (selectedRow.Node.LogicalType >= (int)NFLogicalType.DbTable && selectedRow.Node.LogicalType <= (int)NFLogicalType.DbConnectionFilter) // Datenbanklinks können nicht nach StructureNodes konvertiert werden!
                         return false;
 
                     if (selectedRow.Children.Any()) // Konvertierung nur, wenn nut Links

@@ -296,7 +296,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
                     {
                         switch (_SelectedRow.Node.DomainObjectType)
                         {
-                            case NFDomainObjectType.ListItem:
+                            case (int)NFDomainObjectType.ListItem:
                                 EventAggregator.GetEvent<NFListItemSelectedInListEvent>().Publish(_SelectedRow.Node as NFListItem);
                                 break;
                         }
@@ -312,7 +312,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
                     {
                         UpdateCommandStates();
 
-                        if (_SelectedRow.Node.DomainObjectType == NFDomainObjectType.ListItem)
+                        if (_SelectedRow.Node.DomainObjectType == (int)NFDomainObjectType.ListItem)
                         {
                             if (!_SelectedRow.Node.Category.StartsWith("$FILE:"))
                             {
@@ -419,7 +419,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
                         // choosing the current category records nothing.
                         foreach (NFItemRowViewModel row in SelectedRows)
                         {
-                            if (row.Node.DomainObjectType == NFDomainObjectType.ListItem && !row.Node.Category.StartsWith("$FILE:") && row.Category.CategoryName != _SelectedListItemCategory.CategoryName)
+                            if (row.Node.DomainObjectType == (int)NFDomainObjectType.ListItem && !row.Node.Category.StartsWith("$FILE:") && row.Category.CategoryName != _SelectedListItemCategory.CategoryName)
                             {
                                 // The undo group is opened lazily at the first real change, so a
                                 // pass with no qualifying rows leaves no empty group. For example,
@@ -473,7 +473,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
             {
                 // File-system folder nodes show rows in an order that cannot be re-sorted, so
                 // column sorting is switched off only for that logical type.
-                if (Node is NFStructureNode && (Node as NFStructureNode).LogicalType == NFLogicalType.FileSystemFolder)
+                if (Node is NFStructureNode && (Node as NFStructureNode).LogicalType == (int)NFLogicalType.FileSystemFolder)
                     return false;
                 return true;
             }

@@ -265,8 +265,8 @@ namespace Elvobex.Presentation.WPF.Module.Relations
                         {
                             _RelationCellViewModel.RelationViewModel.InfrastructureClientService.CurrentAnnotation.ContentText = EditRtfText;
                         }
-                        if (EditedAnnotation.State == NFEntityState.Clean)
-                            EditedAnnotation.State = NFEntityState.Dirty;
+                        if (EditedAnnotation.State == NFEntityState.Unchanged)
+                            EditedAnnotation.State = NFEntityState.Modified;
                         _RelationCellViewModel.RelationViewModel.InfrastructureClientService.SaveCurrentAnnotation(true, false, false);
                         // AnnotationTextChanged is reset to false each time OnEditCellRow loads an
                         // annotation. As a result only one undo action and one content-changed
@@ -392,7 +392,7 @@ namespace Elvobex.Presentation.WPF.Module.Relations
             {
                 if (Node != null)
                 {
-                    if (Node.DomainObjectType == NFDomainObjectType.RelationColumn || Node.DomainObjectType == NFDomainObjectType.StructureNode)
+                    if (Node.DomainObjectType == (int)NFDomainObjectType.RelationColumn || Node.DomainObjectType == (int)NFDomainObjectType.StructureNode)
                         return 0;
                     else
                         return 1;
@@ -441,7 +441,7 @@ namespace Elvobex.Presentation.WPF.Module.Relations
         {
             get
             {
-                return !(_Node.DomainObjectType == NFDomainObjectType.RelationColumn);
+                return !(_Node.DomainObjectType == (int)NFDomainObjectType.RelationColumn);
             }
             set
             {
@@ -570,7 +570,7 @@ namespace Elvobex.Presentation.WPF.Module.Relations
                 {
                     var attachment = Node.GetAttachmentAtIndex(0);
                     if (attachment != null)
-                        return attachment.AttachmentType == NFAttachmentType.InternalDocumentReference;
+                        return attachment.AttachmentType == (int)NFAttachmentType.Elvobex;
                 }
                 return false;
             }
@@ -588,8 +588,8 @@ namespace Elvobex.Presentation.WPF.Module.Relations
                 {
                     var attachment = Node.GetAttachmentAtIndex(0);
                     if (attachment != null)
-                        return attachment.AttachmentType == NFAttachmentType.DocumentReference ||
-                            attachment.AttachmentType == NFAttachmentType.DocumentFile;
+                        return attachment.AttachmentType == (int)NFAttachmentType.FileSystem ||
+                            attachment.AttachmentType == (int)NFAttachmentType.FileSystemAbsolute;
                 }
                 return false;
             }
@@ -908,7 +908,7 @@ namespace Elvobex.Presentation.WPF.Module.Relations
 
             switch (Node.DomainObjectType)
             {
-                case NFDomainObjectType.StructureNode:
+                case (int)NFDomainObjectType.StructureNode:
                     var structureNode = Node as NFStructureNode;
                     if (structureNode != null)
                     {
@@ -917,7 +917,7 @@ namespace Elvobex.Presentation.WPF.Module.Relations
                         _RelationCellViewModel.RelationViewModel.EventAggregator.GetEvent<NFOpenAttachedDocumentEvent>().Publish(structureNode);
                     }
                     break;
-                case NFDomainObjectType.ListItem:
+                case (int)NFDomainObjectType.ListItem:
                     var listItem = Node as NFListItem;
                     if (listItem != null)
                     {

@@ -256,11 +256,9 @@ namespace Elvobex.Presentation.WPF.Module.Relations
         }
 
         /// <summary>
-        /// CellRows is exposed as Object, and the setter hard-casts to NFCellRowList. Assigning any
-        /// other type throws InvalidCastException, and assigning null leaves the cell without rows.
-        /// CellRowsTyped returns the same list typed.
+        /// Assigning null leaves the cell without rows.
         /// </summary>
-        public Object CellRows
+        public NFCellRowList CellRows
         {
             get
             {
@@ -306,7 +304,7 @@ namespace Elvobex.Presentation.WPF.Module.Relations
                                 this.RelationViewModel.RefreshRelationColumnListInOptions();
                             }
                         }
-                        if (this.RelationViewModel.SelectedRelationCell.Node.State == NFEntityState.Changed || this.RelationViewModel.SelectedRelationCell.Node.State == NFEntityState.Added)
+                        if (this.RelationViewModel.SelectedRelationCell.Node.State == NFEntityState.Modified || this.RelationViewModel.SelectedRelationCell.Node.State == NFEntityState.Added)
                         {
                             this.RelationViewModel.Save(this.RelationViewModel.SelectedRelationCell.Node);
                         }
@@ -327,13 +325,13 @@ namespace Elvobex.Presentation.WPF.Module.Relations
                         // the runtime type of Node.
                         switch (this._SelectedCellRow.Node.DomainObjectType)
                         {
-                            case NFDomainObjectType.Structure:
+                            case (int)NFDomainObjectType.StructureNode:
                                 this.RelationViewModel.EventAggregator.GetEvent<NFStructureNodeSelectedInRelationEvent>().Publish((NFStructureNode)this._SelectedCellRow.Node);
                                 break;
-                            case NFDomainObjectType.RelationColumn:
+                            case (int)NFDomainObjectType.RelationColumn:
                                 this.RelationViewModel.EventAggregator.GetEvent<NFRelationColumnSelectedInRelationEvent>().Publish((NFRelationColumn)this._SelectedCellRow.Node);
                                 break;
-                            case NFDomainObjectType.ListItem:
+                            case (int)NFDomainObjectType.ListItem:
                                 this.RelationViewModel.EventAggregator.GetEvent<NFListItemSelectedInRelationEvent>().Publish((NFListItem)this._SelectedCellRow.Node);
                                 break;
                         }

@@ -35,7 +35,7 @@ namespace Elvobex.Presentation.WPF.Module.Relations
       // Kopfzelleinträge einrichten
       RelationCells = new List<NFRelationCellViewModel>();
 
-      if (_Type == NFRelationRowType.HeaderRow)
+      if (_Type == NFRelationRowType.ColumnTexts)
       {
         this.HeaderVisible = _RelationViewModel.RelationColumnRowHeaderVisible;
 
@@ -77,7 +77,7 @@ namespace Elvobex.Presentation.WPF.Module.Relations
 
       // Kopfzelleinträge einrichten
       RelationCells = new List<NFRelationCellViewModel>();
-      if (_Type == NFRelationRowType.HeaderRow)
+      if (_Type == NFRelationRowType.ColumnTexts)
       {
         this.HeaderVisible = _RelationViewModel.RelationColumnRowHeaderVisible;
         var Index = 0;
@@ -92,12 +92,12 @@ namespace Elvobex.Presentation.WPF.Module.Relations
           Index++;
         }
       }
-      else if (_Type == NFRelationRowType.StructureNodeType)
+      else if (_Type == NFRelationRowType.StructureNodeTextWithTitle)
       {
         this.HeaderVisible = _RelationViewModel.StructureNodeRowsHeaderVisible;
         RelationCells.Add(new NFRelationCellViewModel(this, StructureNode, 0)); // Verbung ohne Spalten
       }
-      else if (_Type == NFRelationRowType.ShallowStructureNodeType)
+      else if (_Type == NFRelationRowType.StructureNodeTextWithoutTitle)
       {
         this.HeaderVisible = _RelationViewModel.StructureNodeRowsHeaderVisible;
         RelationCells.Add(new NFRelationCellViewModel(this, StructureNode, 0)); // Verbung ohne Spalten
@@ -127,7 +127,7 @@ namespace Elvobex.Presentation.WPF.Module.Relations
 
       RelationCells = new List<NFRelationCellViewModel>();
       Index = RelationRowIndex;
-      if (_Type == NFRelationRowType.StructureNodeTypeList)
+      if (_Type == NFRelationRowType.ListItems)
       {
         // RowNames. Muss sicherheitshalber als Tag angelegt werden, da sonst die Reihenfolge nicht gesichert ist
         var tag = StructureNode.Tags.FirstOrDefault(n => n.Name.Equals("$NF_RelationRowTitle", StringComparison.InvariantCultureIgnoreCase) && n.SortIndex == RelationRowIndex);
@@ -176,12 +176,12 @@ namespace Elvobex.Presentation.WPF.Module.Relations
       {
         if (disposing)
         {
-          if (_Type == NFRelationRowType.ShallowStructureNodeType || _Type == NFRelationRowType.StructureNodeType)
+          if (_Type == NFRelationRowType.StructureNodeTextWithoutTitle || _Type == NFRelationRowType.StructureNodeTextWithTitle)
           {
             _RelationViewModel.EventAggregator.GetEvent<NFStructureNodeSelectedInListEvent>().Unsubscribe(StructureNodeSelected);
           }
 
-          if (_Type == NFRelationRowType.StructureNodeTypeList)
+          if (_Type == NFRelationRowType.ListItems)
           {
             _RelationViewModel.EventAggregator.GetEvent<NFListItemSelectedInListEvent>().Unsubscribe(ListItemSelected);
           }
@@ -247,7 +247,7 @@ namespace Elvobex.Presentation.WPF.Module.Relations
       private set;
     }
 
-    private NFRelationRowType _Type = NFRelationRowType.HeaderRow;
+    private NFRelationRowType _Type = NFRelationRowType.ColumnTexts;
     public NFRelationRowType RelationRowType
     {
       get { return _Type; }

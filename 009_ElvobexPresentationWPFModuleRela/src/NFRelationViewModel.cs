@@ -80,7 +80,7 @@ namespace Elvobex.Presentation.WPF.Module.Relations
       {
         // Only relation-column categories are offered; names ending in "_SyncCopy" or "_Link" are
         // left out.
-        if (Cat.NodeType == NFNodeType.NFRelationColumn && !Cat.CategoryName.EndsWith("_SyncCopy") && !Cat.CategoryName.EndsWith("_Link"))
+        if (Cat.NodeType == (int)NFDomainObjectType.RelationColumn && !Cat.CategoryName.EndsWith("_SyncCopy") && !Cat.CategoryName.EndsWith("_Link"))
         {
           RelationColumnCategories.Add(Cat);
         }
@@ -490,7 +490,7 @@ namespace Elvobex.Presentation.WPF.Module.Relations
 
             // The view model's category object is reloaded from the full category name after the
             // change.
-            SelectedRelationColumn.Category = SystemService.GetCategory(NFNodeType.NFRelationColumn, SelectedRelationColumn.RelationColumn.GetFullCategoryName(false));
+            SelectedRelationColumn.Category = SystemService.GetCategory((int)NFDomainObjectType.RelationColumn, SelectedRelationColumn.RelationColumn.GetFullCategoryName(false));
             SelectedRelationColumn.Save();
 
             EventAggregator.GetEvent<NFRelationColumnCategoryChangedEvent>().Publish(SelectedRelationColumn.RelationColumn);
@@ -708,7 +708,7 @@ namespace Elvobex.Presentation.WPF.Module.Relations
           {
             if (RelationCellRow.Node.Id == StructureNode.Id)
             {
-              RelationCellRow.Category = SystemService.GetCategory(NFNodeType.NFStructureNode, StructureNode.GetFullCategoryName(false));
+              RelationCellRow.Category = SystemService.GetCategory((int)NFDomainObjectType.StructureNode, StructureNode.GetFullCategoryName(false));
               return;
             }
           }
@@ -728,7 +728,7 @@ namespace Elvobex.Presentation.WPF.Module.Relations
           {
             if (RelationCellRow.Node.Id == ListItem.Id)
             {
-              RelationCellRow.Category = SystemService.GetCategory(NFNodeType.NFListItem, ListItem.GetFullCategoryName(false));
+              RelationCellRow.Category = SystemService.GetCategory((int)NFDomainObjectType.ListItem, ListItem.GetFullCategoryName(false));
               return;
             }
           }
@@ -837,11 +837,11 @@ namespace Elvobex.Presentation.WPF.Module.Relations
     {
       // Anhand der RelationRowIndex die betroffene Zeile ermitteln ...
       // Wenn nicht vorhanden, dann die Hauptzeile zum Einfügen wählen.
-      NFRelationRowViewModel Row = Rows.FirstOrDefault(n => n.RelationRowType == NFRelationRowType.ListItemRow && n.Index == ListItem.RelationRowIndex);
+      NFRelationRowViewModel Row = Rows.FirstOrDefault(n => n.RelationRowType == NFRelationRowType.ListItems && n.Index == ListItem.RelationRowIndex);
       // Falls back to row 0 when no row matches the item's row index.
       if (Row == null)
       {
-        Row = Rows.FirstOrDefault(n => n.RelationRowType == NFRelationRowType.ListItemRow && n.Index == 0);
+        Row = Rows.FirstOrDefault(n => n.RelationRowType == NFRelationRowType.ListItems && n.Index == 0);
       }
 
       if (Row != null)
@@ -898,10 +898,10 @@ namespace Elvobex.Presentation.WPF.Module.Relations
     {
       // Anhand der RelationRowIndex die betroffene Zeile ermitteln ...
       // Wenn nicht vorhanden, dann die Hauptzeile wählen.
-      NFRelationRowViewModel Row = Rows.FirstOrDefault(n => n.RelationRowType == NFRelationRowType.ListItemRow && n.Index == ListItem.RelationRowIndex);
+      NFRelationRowViewModel Row = Rows.FirstOrDefault(n => n.RelationRowType == NFRelationRowType.ListItems && n.Index == ListItem.RelationRowIndex);
       if (Row == null)
       {
-        Row = Rows.FirstOrDefault(n => n.RelationRowType == NFRelationRowType.ListItemRow && n.Index == 0);
+        Row = Rows.FirstOrDefault(n => n.RelationRowType == NFRelationRowType.ListItems && n.Index == 0);
       }
       if (Row != null)
       {
@@ -1308,7 +1308,7 @@ namespace Elvobex.Presentation.WPF.Module.Relations
       {
         // A project shows only the optional column-caption row. List-item rows are built only for
         // structure nodes.
-        Rows.Add(new NFRelationRowViewModel(this, Project, NFRelationRowType.RelationColumnRow));
+        Rows.Add(new NFRelationRowViewModel(this, Project, NFRelationRowType.ColumnTexts));
       }
 
       ExpandAll(_ShowAllCellsExpanded);
@@ -1455,13 +1455,13 @@ namespace Elvobex.Presentation.WPF.Module.Relations
       // Spaltenbezeichnungszeile ...
       if (RelationColumnRowVisible)
       {
-        Rows.Add(new NFRelationRowViewModel(this, _StructureNode, NFRelationRowType.RelationColumnRow));
+        Rows.Add(new NFRelationRowViewModel(this, _StructureNode, NFRelationRowType.ColumnTexts));
       }
 
       // Struktur-Titelzeile ...
       if (StructureNodeRowsVisible)
       {
-        Rows.Add(new NFRelationRowViewModel(this, _StructureNode, NFRelationRowType.StructureNodeRow));
+        Rows.Add(new NFRelationRowViewModel(this, _StructureNode, NFRelationRowType.StructureNodeTextWithTitle));
       }
 
       // TagIndex is the position of the row among this node's list-item rows (0, 1, 2 …), not the
@@ -1510,7 +1510,7 @@ namespace Elvobex.Presentation.WPF.Module.Relations
           ColumnIndex += 1;
         }
 
-        Rows.Add(new NFRelationRowViewModel(this, _StructureNode, CellRows, TagIndex, NFRelationRowType.ListItemRow));
+        Rows.Add(new NFRelationRowViewModel(this, _StructureNode, CellRows, TagIndex, NFRelationRowType.ListItems));
         // ActiveNode is not reset between rows. Once it is found, each row built after it also
         // calls SelectCell with it, and SelectCell decides whether that row holds the node.
         if (ActiveNode != null)
@@ -1544,7 +1544,7 @@ namespace Elvobex.Presentation.WPF.Module.Relations
             ColumnIndex += 1;
           }
 
-          Rows.Add(new NFRelationRowViewModel(this, _StructureNode, CellRows, TagIndex, NFRelationRowType.ListItemRow));
+          Rows.Add(new NFRelationRowViewModel(this, _StructureNode, CellRows, TagIndex, NFRelationRowType.ListItems));
           if (ActiveNode != null)
           {
             Rows.Last().SelectCell(ActiveNode);
@@ -1570,7 +1570,7 @@ namespace Elvobex.Presentation.WPF.Module.Relations
             // Struktur-Titelzeile ...
             if (StructureNodeRowsVisible)
             {
-              Rows.Add(new NFRelationRowViewModel(this, StructureNodeChild, NFRelationRowType.StructureNodeRow));
+              Rows.Add(new NFRelationRowViewModel(this, StructureNodeChild, NFRelationRowType.StructureNodeTextWithTitle));
             }
 
             // Row numbering restarts at 0 for each child node.
@@ -1612,7 +1612,7 @@ namespace Elvobex.Presentation.WPF.Module.Relations
                 ColumnIndex += 1;
               }
 
-              Rows.Add(new NFRelationRowViewModel(this, StructureNodeChild, CellRows, TagIndex, NFRelationRowType.ListItemRow));
+              Rows.Add(new NFRelationRowViewModel(this, StructureNodeChild, CellRows, TagIndex, NFRelationRowType.ListItems));
               if (ActiveNode != null)
               {
                 Rows.Last().SelectCell(ActiveNode);
@@ -1646,7 +1646,7 @@ namespace Elvobex.Presentation.WPF.Module.Relations
                   ColumnIndex += 1;
                 }
 
-                Rows.Add(new NFRelationRowViewModel(this, StructureNodeChild, CellRows, TagIndex, NFRelationRowType.ListItemRow));
+                Rows.Add(new NFRelationRowViewModel(this, StructureNodeChild, CellRows, TagIndex, NFRelationRowType.ListItems));
                 if (ActiveNode != null)
                 {
                   Rows.Last().SelectCell(ActiveNode);
@@ -1709,27 +1709,27 @@ namespace Elvobex.Presentation.WPF.Module.Relations
       // Other node types are not saved here.
       switch (Node.DomainObjectType)
       {
-        case NFDomainObjectType.Project:
+        case (int)NFDomainObjectType.Project:
           if (RepositoryService.SaveProject(MyStructureItemViewModel.Engine.EndpointNamePostfix, MyStructureItemViewModel.Repository.Id, Node as NFProject) == NFSaveResult.Ok)
           {
             MyStructureItemViewModel.RaisePropertyChangedEvents();
             EventAggregator.GetEvent<NFProjectNodeSavedEvent>().Publish(Node as NFProject);
           }
           return;
-        case NFDomainObjectType.StructureNode:
+        case (int)NFDomainObjectType.StructureNode:
           // For structure nodes and list items, the loaded sync copies are refreshed and passed
           // along with the save.
           var SyncCopies = ProjectController.RefreshLoadedSyncCopies(MyStructureItemViewModel, Node);
           RepositoryService.SaveStructureNode(MyStructureItemViewModel.Engine.EndpointNamePostfix, MyStructureItemViewModel.Repository.Id, Node as NFStructureNode, false, SyncCopies);
           return;
-        case NFDomainObjectType.ListItem:
+        case (int)NFDomainObjectType.ListItem:
           var SyncCopies2 = ProjectController.RefreshLoadedSyncCopies(MyStructureItemViewModel, Node);
           RepositoryService.SaveListItem(MyStructureItemViewModel.Engine.EndpointNamePostfix, MyStructureItemViewModel.Repository.Id, Node as NFListItem, false, SyncCopies2);
           return;
-        case NFDomainObjectType.NFRelationColumn:
+        case (int)NFDomainObjectType.RelationColumn:
           RepositoryService.SaveRelationColumn(MyStructureItemViewModel.Engine.EndpointNamePostfix, MyStructureItemViewModel.Repository.Id, Node as NFRelationColumn);
           return;
-        case NFDomainObjectType.NFTag:
+        case (int)NFDomainObjectType.Tag:
           RepositoryService.SaveTag(MyStructureItemViewModel.Engine.EndpointNamePostfix, MyStructureItemViewModel.Repository.Id, Node as NFTag, true, true);
           return;
         default:
@@ -1848,7 +1848,7 @@ namespace Elvobex.Presentation.WPF.Module.Relations
         // Looks for the last list-item row of the first block, that is, a list-item row followed
         // by a row of another type. The new row is inserted right after it. If there is no such
         // row, the new row is appended and based on the last row.
-        if (i < Rows.Count - 1 && Rows[i].RelationRowType == NFRelationRowType.ListItemRow && Rows[i+1].RelationRowType != NFRelationRowType.ListItemRow)
+        if (i < Rows.Count - 1 && Rows[i].RelationRowType == NFRelationRowType.ListItems && Rows[i+1].RelationRowType != NFRelationRowType.ListItems)
         {
           NewRow = Rows[i];
           Index = i + 1;
@@ -1871,7 +1871,7 @@ namespace Elvobex.Presentation.WPF.Module.Relations
 
       // The new row index is one higher than the row it follows; rows 0 and 1 lead to a new row 2.
       // The row is built for the current structure node even when NewRow belongs to a child.
-      Rows.Insert(Index, new NFRelationRowViewModel(this, _StructureNode, CellRows, NewRow.Index+1, NFRelationRowType.ListItemRow));
+      Rows.Insert(Index, new NFRelationRowViewModel(this, _StructureNode, CellRows, NewRow.Index+1, NFRelationRowType.ListItems));
 
       // Subscribers receive the value of the node's last tag.
       EventAggregator.GetEvent<NFRelationRowCreatedEvent>().Publish(_StructureNode.Tags.Last().ValueString);
@@ -1975,7 +1975,7 @@ namespace Elvobex.Presentation.WPF.Module.Relations
             NewListItem.SortIndex = RelationColumn.ListItems.Count;
 
             // Falls das ListItem ein Relationsakteneintrag ist, hier den Relationsspaltenindex aktualisieren.
-            if (NewListItem.Attachments.Count > 0 && NewListItem.Attachments[0].AttachmentType == NFAttachmentType.Akte)
+            if (NewListItem.Attachments.Count > 0 && NewListItem.Attachments[0].AttachmentType == (int)NFAttachmentType.ExternalFileOnline)
             {
               var Akter = new TabletAnwendung.NORSAVIKShared.AkteURI(NewListItem.Attachments[0].Uri);
               // The file reference stores the column 1-based: ToColumnIndex 0 becomes 1.
@@ -2021,6 +2021,7 @@ namespace Elvobex.Presentation.WPF.Module.Relations
           if (RelationColumn != null)
           {
             NFRelationColumn OldRelationColumn = ListItem.RelationColumn;
+            int OldSortIndex = ListItem.SortIndex;
             // The row index is set before the item is moved, so it is already in place when it is
             // added to its new column.
             ListItem.RelationRowIndex = ToRelationRow.Index;
@@ -2046,7 +2047,7 @@ namespace Elvobex.Presentation.WPF.Module.Relations
               }
               if (RepositoryService.SaveRelationColumn(MyStructureItemViewModel.Engine.EndpointNamePostfix, MyStructureItemViewModel.Repository.Id, OldRelationColumn, true) == NFSaveResult.Ok)
               {
-                CommandManager.AddMoveAction(ListItem, MyStructureItemViewModel, MyStructureItemViewModel, OldRelationColumn, RelationColumn);
+                CommandManager.AddMoveAction(ListItem, MyStructureItemViewModel, MyStructureItemViewModel, OldRelationColumn, RelationColumn, OldSortIndex, ListItem.SortIndex);
               }
             }
             else
@@ -2060,7 +2061,7 @@ namespace Elvobex.Presentation.WPF.Module.Relations
               ListItem.State = NFEntityState.Modified;
 
               // Falls das ListItem ein Relationsakteneintrag ist, hier den Relationsspaltenindex aktualisieren.
-              if (ListItem.Attachments.Count > 0 && ListItem.Attachments[0].AttachmentType == NFAttachmentType.Akte)
+              if (ListItem.Attachments.Count > 0 && ListItem.Attachments[0].AttachmentType == (int)NFAttachmentType.ExternalFileOnline)
               {
                 var Akter = new TabletAnwendung.NORSAVIKShared.AkteURI(ListItem.Attachments[0].Uri);
                 // As with copying, the column number in the file reference is 1-based.
@@ -2070,7 +2071,7 @@ namespace Elvobex.Presentation.WPF.Module.Relations
 
               if (RepositoryService.SaveListItem(MyStructureItemViewModel.Engine.EndpointNamePostfix, MyStructureItemViewModel.Repository.Id, ListItem, true) == NFSaveResult.Ok)
               {
-                CommandManager.AddMoveAction(ListItem, MyStructureItemViewModel, MyStructureItemViewModel, OldRelationColumn, RelationColumn);
+                CommandManager.AddMoveAction(ListItem, MyStructureItemViewModel, MyStructureItemViewModel, OldRelationColumn, RelationColumn, OldSortIndex, ListItem.SortIndex);
               }
             }
 

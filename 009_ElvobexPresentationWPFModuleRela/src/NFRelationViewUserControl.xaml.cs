@@ -376,7 +376,7 @@ namespace Elvobex.Presentation.WPF.Module.Relations
                     {
                         // List items may only be dropped into cells of rows of type ListItem.
                         if (draggedData.Node is NFListItem && cvm.RelationRowViewModel != null &&
-                            cvm.RelationRowViewModel.RelationRowType == NFRelationRowType.ListItem)
+                            cvm.RelationRowViewModel.RelationRowType == NFRelationRowType.ListItems)
                         {
                             // Move- or Copy-Mode
                             if ((Keyboard.Modifiers & ModifierKeys.Control) > 0 && !ViewModel.InfrastructureClientService.LicenseManager6)
