@@ -118,8 +118,8 @@ namespace Elvobex.Presentation.WPF.Module.Items
                                SourceUri = DocumentId,
                                SourceType = "",
                                Title = string.IsNullOrWhiteSpace(TitleText) ? "juris DOC-ID: " + DocumentId : TitleText,
-                               Type = Common.NFAttachmentType.Juris,
-                               TargetType = Common.NFAttachmentTargetType.Item,
+                               Type = Common.NFAttachmentType.JurisOnline,
+                               TargetType = Common.NFAttachmentTargetType.Document,
                                ReferenceDate = nowForAttachments,
                                AttachToDefaultRelationColumn = true,
                                ParentTreeNodes =

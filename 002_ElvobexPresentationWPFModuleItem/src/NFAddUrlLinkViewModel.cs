@@ -107,7 +107,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
                 nowForAttachments = null;
             }
 
-            NFAttachmentType attachType = Common.NFAttachmentType.URL;
+            NFAttachmentType attachType = Common.NFAttachmentType.Http;
 
             // Requires an active open structure item and a selected node in the project structure,
             // or this throws; only that node gets the link.
@@ -120,7 +120,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
                                SourceType = "",
                                Title = string.IsNullOrWhiteSpace(TitleText) ? Url : TitleText,
                                Type = attachType,
-                               TargetType = Common.NFAttachmentTargetType.Item,
+                               TargetType = Common.NFAttachmentTargetType.Document,
                                ReferenceDate = nowForAttachments,
                                AttachToDefaultRelationColumn = true,
                                ParentTreeNodes =

@@ -358,6 +358,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
                             if (ListItem != null)
                             {
                                 NFRelationColumn OldRelationColumn = row.RelationColumn;
+                                int OldSortIndex = ListItem.SortIndex;
                                 // If the id matches no column, no row is moved, but the refresh
                                 // events after the loop are still published.
                                 if (SelectedRelationColumn != null)
@@ -376,7 +377,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
 
                                     // Die Relationsspalte im Dokument-URI anpassen, damit sich der Dateiname aktualisiert.
                                     if (ListItem.Attachments.Count > 0
-                                        && ListItem.Attachments[0].AttachmentType == NFAttachmentType.Internal
+                                        && ListItem.Attachments[0].AttachmentType == (int)NFAttachmentType.Elvobex
                                        )
                                     {
                                         // The stored column number is the index plus one. For
@@ -401,7 +402,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
                                             MyStructureItemViewModel,
                                             MyStructureItemViewModel,
                                             OldRelationColumn,
-                                            NewRelationColumn);
+                                            NewRelationColumn, OldSortIndex, ListItem.SortIndex);
                                     }
 
                                     row.Refresh();
@@ -481,7 +482,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
                         if (!_RelationColumnCategories.ContainsKey(FullCategoryName))
                         {
                             _RelationColumnCategories.Add(FullCategoryName,
-                                ParentViewModel.SystemService.GetCategory(NFDomainObjectType.RelationColumn, FullCategoryName));
+                                ParentViewModel.SystemService.GetCategory((int)NFDomainObjectType.RelationColumn, FullCategoryName));
                         }
 
                         return _RelationColumnCategories[FullCategoryName];
@@ -553,7 +554,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
         /// </summary>
         public bool IsInternalReference =>
             Node.HasAttachments && Node.GetAttachmentAtIndex(0) is NFAttachment Att &&
-            Att.AttachmentType == NFAttachmentType.InternalReference;
+            Att.AttachmentType == (int)NFAttachmentType.Elvobex;
 
         /// <summary>
         /// Only the first attachment is checked, and either of the two external reference types
@@ -561,8 +562,8 @@ namespace Elvobex.Presentation.WPF.Module.Items
         /// </summary>
         public bool IsExternalReference =>
             Node.HasAttachments && Node.GetAttachmentAtIndex(0) is NFAttachment Att &&
-            (Att.AttachmentType == NFAttachmentType.ExternalReference ||
-             Att.AttachmentType == NFAttachmentType.VALVARIAReference);
+            (Att.AttachmentType == (int)NFAttachmentType.FileSystem ||
+             Att.AttachmentType == (int)NFAttachmentType.Valvaria);
 
         public bool IsListItem => Node != null && Node is NFListItem;
 
@@ -611,7 +612,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
                         ParentViewModel.InfrastructureClientService.CurrentTagConfiguration.Tag1Items.Any())
                     {
                         // Wird das Tag auf (Neu) gesetzt, wird kein Text eingefügt.
-                        if (!ParentViewModel.PopulatingTable && _Tag1Id != Guid.Empty && Node.LogicalType == NFFieldTypes.Paragraph)
+                        if (!ParentViewModel.PopulatingTable && _Tag1Id != Guid.Empty && Node.LogicalType == (int)NFLogicalType.ListItem)
                         {
                             NFTagItem tld1 = ParentViewModel.InfrastructureClientService.CurrentTagConfiguration.Tag1Items.FirstOrDefault(
                                 n => n.Id == _Tag1Id);
@@ -1271,7 +1272,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
                 // both flags allow it. The first such attachment's URI is sent.
                 if (NFIntegrationContext.E2A && !ParentViewModel.InfrastructureClientService.PreventValvariaDeleteAttachmentMessage)
                 {
-                    NFAttachment valvariaAttachment = ListItem.Attachments.FirstOrDefault(att => att.AttachmentType == NFAttachmentType.Internal);
+                    NFAttachment valvariaAttachment = ListItem.Attachments.FirstOrDefault(att => att.AttachmentType == (int)NFAttachmentType.Elvobex);
                     if (valvariaAttachment != null)
                         ParentViewModel.EventAggregator.GetEvent<NFDeleteValvariaAttachmentEvent>().Publish(valvariaAttachment.Uri);
                 }

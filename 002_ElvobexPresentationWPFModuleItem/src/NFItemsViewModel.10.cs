@@ -31,7 +31,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
 				// to one slot's rules has to be made in all three cases to keep them alike.
 				switch (Row.Node.DomainObjectType)
 				{
-					case NFDomainObjectType.PROJECT:
+					case (int)NFDomainObjectType.Project:
 						// A mismatch between the type code and the actual class gives null here.
 						// The slots are then skipped, but the item is still saved.
 						NFProject project = Row.Node as NFProject;
@@ -334,7 +334,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
 						break;
 						
 					// Same six-slot pass as for a project, applied to a structure node's labels.
-					case NFDomainObjectType.STRUCTURENODE:
+					case (int)NFDomainObjectType.StructureNode:
 						NFStructureNode node = Row.Node as NFStructureNode;
 						if (node != null)
 						{
@@ -614,7 +614,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
 						break;
 						
 					// Same six-slot pass as for a project, applied to a list entry's labels.
-					case NFDomainObjectType.LISTITEM:
+					case (int)NFDomainObjectType.ListItem:
 						NFListItem listItem = Row.Node as NFListItem;
 						if (listItem != null)
 						{

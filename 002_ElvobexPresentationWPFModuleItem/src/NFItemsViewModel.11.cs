@@ -30,9 +30,9 @@ namespace Elvobex.Presentation.WPF.Module.Items
                 // the node save.
                 NFAttachment projectAttachment = row.Node.GetAttachments().FirstOrDefault(
                     n =>
-                    n.State == NFEntityState.Created || n.State == NFEntityState.Modified);
+                    n.State == NFEntityState.Added || n.State == NFEntityState.Modified);
 
-                if (row.Node.State == NFEntityState.Created || row.Node.State == NFEntityState.Modified ||
+                if (row.Node.State == NFEntityState.Added || row.Node.State == NFEntityState.Modified ||
                     projectAttachment != null)
                 {
                     // The null check also covers the case where no structure item is open: then
@@ -72,7 +72,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
 
                     break;
 
-                case NFDomainObjectType.Node:
+                case (int)NFDomainObjectType.StructureNode:
                     // Loaded sync copies are refreshed before the save, and the nodes this returns
                     // are handed to the repository as the nodes to dissolve. Because of that, this
                     // call must stay ahead of SaveStructureNode.
@@ -278,7 +278,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
                         string tempMailFolder = ZlpPathHelper.Combine(ZlpPathHelper.GetTempDirectoryPath(), ZlpPathHelper.GetFileNameWithoutExtension(filenameCompat));
                         ZlpIOHelper.CreateDirectory(tempMailFolder);
 
-                        foreach (Attachment attachment in mailMessage.Attachments)
+                        foreach (MailBee.Mime.Attachment attachment in mailMessage.Attachments)
                         {
                             string attachmentFilename = "";
 

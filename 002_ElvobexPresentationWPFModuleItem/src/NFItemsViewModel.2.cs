@@ -340,7 +340,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
                 List<NFItemRowViewModel> FoundRows = Rows.Where(r => r.Node.Id == StructureNode.Id).ToList();
                 if (FoundRows.Count > 0)
                 {
-                    FoundRows[0].Category = SystemService.GetCategory(NFEnumerations.NFDomainObjectType.StructureNode,
+                    FoundRows[0].Category = SystemService.GetCategory((int)NFDomainObjectType.StructureNode,
                         (StructureNode).GetFullCategoryName());
                 }
             }
@@ -480,7 +480,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
                         }
                         else if (FoundSyncNode is NFStructureNode)
                         {
-                            NFTreeNodeViewModel FoundTreeNode = InfrastructureClientService.ActiveOpenProjectStructureViewModel.FindTreeNode(FoundSyncNode.Id, true);
+                            NFTreeNodeViewModel FoundTreeNode = InfrastructureClientService.ActiveOpenProjectStructureViewModel.FindTreeNode(FoundSyncNode.Id, true, false);
                             if(FoundTreeNode != null)
                             {
                                 InfrastructureClientService.GetUiDispatcher().BeginInvoke(new Action( () => FoundTreeNode.Refresh()));

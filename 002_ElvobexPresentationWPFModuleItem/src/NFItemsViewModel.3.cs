@@ -287,7 +287,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
                                 {
                                     var FoundTreeNode =
                                     InfrastructureClientService.ActiveOpenProjectStructureViewModel.FindTreeNode(
-                                        FoundSyncNode.Id);
+                                        FoundSyncNode.Id, false, false);
                                     if (FoundTreeNode != null)
                                     {
                                         InfrastructureClientService.GetUiDispatcher().BeginInvoke(new Action(() => { FoundTreeNode.Refresh(); }));
@@ -427,14 +427,14 @@ namespace Elvobex.Presentation.WPF.Module.Items
             switch ((NFAttachmentType)Attachment.AttachmentType)
             {
                 case NFAttachmentType.Http: return "Http";
-                case NFAttachmentType.JurisOnlineElectronicFile: return "JurisOnline";
-                case NFAttachmentType.JurisOfflineElectronicFile: return "JurisOffline";
-                case NFAttachmentType.File:
-                case NFAttachmentType.Email:
-                case NFAttachmentType.EmailAttachment:
-                case NFAttachmentType.Scan:
-                case NFAttachmentType.Template:
-                case NFAttachmentType.ExternalFile:
+                case NFAttachmentType.JurisOnline: return "JurisOnline";
+                case NFAttachmentType.JurisOffline: return "JurisOffline";
+                case NFAttachmentType.FileSystem:
+                case NFAttachmentType.Mapi:
+                case NFAttachmentType.Elvobex:
+                case NFAttachmentType.FileSystemAbsolute:
+                case NFAttachmentType.ExternalFileOffline:
+                case NFAttachmentType.ExternalFileOnline:
                     {
                         var doc = RepositoryService.GetDocument(
                                                 MyStructureItemViewModel.Engine.EndpointNamePostfix,
@@ -738,7 +738,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
 
         private void ChangeListItemCategory(String CategoryName)
         {
-			SelectedListItemCategory = SystemService.GetCategory(NFDomainObjectType.ListItem, CategoryName);
+			SelectedListItemCategory = SystemService.GetCategory((int)NFDomainObjectType.ListItem, CategoryName);
         }        
 
         #endregion

@@ -55,14 +55,14 @@ namespace Elvobex.Presentation.WPF.Module.Items
                             NFStructureNode newTagStructureNode = NFStructureNode.GetInstance(InfrastructureClientService.CurrentTagConfiguration.TagsProjectGuid);
                             newTagStructureNode.Category = "_StructureNode_Property";
                             newTagStructureNode.Title = NewTagText;
-                            newTagStructureNode.LogicalType = (int)NFNodeTypes.TypeContextTag;
+                            newTagStructureNode.LogicalType = (int)NFStructureNodeType.TagDefinition;
 
                             // The child is attached to the in-memory tree before saving, so
                             // SaveStructureNode persists it in place. The tag is registered only
                             // on a FullSuccess result.
                             tagParentNode.AddChild(newTagStructureNode);
 
-                            if (RepositoryService.SaveStructureNode(InfrastructureClientService.CurrentTagConfiguration.TagsEnginePrefix, InfrastructureClientService.CurrentTagConfiguration.TagsRepositoryGuid, newTagStructureNode, true) == NFSaveResult.FullSuccess)
+                            if (RepositoryService.SaveStructureNode(InfrastructureClientService.CurrentTagConfiguration.TagsEnginePrefix, InfrastructureClientService.CurrentTagConfiguration.TagsRepositoryGuid, newTagStructureNode, true) == NFSaveResult.Ok)
                             {
                                 NFTag newTag = NFTag.GetInstance(InfrastructureClientService.CurrentTagConfiguration.TagsProjectGuid);
                                 newTag.Type = "String";
@@ -113,11 +113,11 @@ namespace Elvobex.Presentation.WPF.Module.Items
                             NFStructureNode newTagStructureNode = NFStructureNode.GetInstance(InfrastructureClientService.CurrentTagConfiguration.TagsProjectGuid);
                             newTagStructureNode.Category = "_StructureNode_Property";
                             newTagStructureNode.Title = NewTagText;
-                            newTagStructureNode.LogicalType = (int)NFNodeTypes.TypeContextTag;
+                            newTagStructureNode.LogicalType = (int)NFStructureNodeType.TagDefinition;
 
                             tagParentNode.AddChild(newTagStructureNode);
 
-                            if (RepositoryService.SaveStructureNode(InfrastructureClientService.CurrentTagConfiguration.TagsEnginePrefix, InfrastructureClientService.CurrentTagConfiguration.TagsRepositoryGuid, newTagStructureNode, true) == NFSaveResult.FullSuccess)
+                            if (RepositoryService.SaveStructureNode(InfrastructureClientService.CurrentTagConfiguration.TagsEnginePrefix, InfrastructureClientService.CurrentTagConfiguration.TagsRepositoryGuid, newTagStructureNode, true) == NFSaveResult.Ok)
                             {
                                 NFTag newTag = NFTag.GetInstance(InfrastructureClientService.CurrentTagConfiguration.TagsProjectGuid);
                                 newTag.Type = "String";
@@ -162,11 +162,11 @@ namespace Elvobex.Presentation.WPF.Module.Items
                             NFStructureNode newTagStructureNode = NFStructureNode.GetInstance(InfrastructureClientService.CurrentTagConfiguration.TagsProjectGuid);
                             newTagStructureNode.Category = "_StructureNode_Property";
                             newTagStructureNode.Title = NewTagText;
-                            newTagStructureNode.LogicalType = (int)NFNodeTypes.TypeContextTag;
+                            newTagStructureNode.LogicalType = (int)NFStructureNodeType.TagDefinition;
 
                             tagParentNode.AddChild(newTagStructureNode);
 
-                            if (RepositoryService.SaveStructureNode(InfrastructureClientService.CurrentTagConfiguration.TagsEnginePrefix, InfrastructureClientService.CurrentTagConfiguration.TagsRepositoryGuid, newTagStructureNode, true) == NFSaveResult.FullSuccess)
+                            if (RepositoryService.SaveStructureNode(InfrastructureClientService.CurrentTagConfiguration.TagsEnginePrefix, InfrastructureClientService.CurrentTagConfiguration.TagsRepositoryGuid, newTagStructureNode, true) == NFSaveResult.Ok)
                             {
                                 NFTag newTag = NFTag.GetInstance(InfrastructureClientService.CurrentTagConfiguration.TagsProjectGuid);
                                 newTag.Type = "String";
@@ -261,7 +261,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
         {
             // The range check assumes every note type lies between TypeListItemFootNote and
             // TypeListItemEndNote in NFNodeTypes. Items outside that range are ignored.
-            if ((ListItem.LogicalType >= (int)NFNodeTypes.TypeListItemFootNote) && (ListItem.LogicalType <= (int)NFNodeTypes.TypeListItemEndNote))
+            if ((ListItem.LogicalType >= (int)NFLogicalType.Note) && (ListItem.LogicalType <= (int)NFLogicalType.Note))
             {
                 var richTextManager = ServiceLocator.Current.GetInstance<INFRichTextManager>();
 
@@ -269,7 +269,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
                 // is one. Otherwise they live in the annotation of the enclosing structure node.
                 if (ListItem.ListItemParent != null)
                 {
-                    var ItemAnnotation = ListItem.ListItemParent.Annotations.FirstOrDefault(n => n.LogicalType == (int)NFNodeTypes.TypeAnnotationComment);
+                    var ItemAnnotation = ListItem.ListItemParent.Annotations.FirstOrDefault(n => n.LogicalType == (int)NFLogicalType.Annotation);
 
                     if (ItemAnnotation != null)
                     {
@@ -288,7 +288,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
 
                     if (parentItem != null)
                     {
-                        var ItemAnnotation = parentItem.Annotations.FirstOrDefault(n => n.LogicalType == (int)NFNodeTypes.TypeAnnotationComment);
+                        var ItemAnnotation = parentItem.Annotations.FirstOrDefault(n => n.LogicalType == (int)NFLogicalType.Annotation);
 
                         if (ItemAnnotation != null)
                         {
@@ -313,7 +313,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
 
             foreach (var childItem in ListItem.Children)
             {
-                if ((childItem.LogicalType >= (int)NFNodeTypes.TypeListItemFootNote) && (childItem.LogicalType <= (int)NFNodeTypes.TypeListItemEndNote))
+                if ((childItem.LogicalType >= (int)NFLogicalType.Note) && (childItem.LogicalType <= (int)NFLogicalType.Note))
                 {
                     itemList.Add(childItem);
                 }
@@ -332,7 +332,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
                 }
 
                 var richTextManager = ServiceLocator.Current.GetInstance<INFRichTextManager>();
-                var ItemAnnotation = ListItem.Annotations.FirstOrDefault(n => n.LogicalType == (int)NFNodeTypes.TypeAnnotationComment);
+                var ItemAnnotation = ListItem.Annotations.FirstOrDefault(n => n.LogicalType == (int)NFLogicalType.Annotation);
 
                 if (ItemAnnotation != null)
                 {
@@ -419,12 +419,12 @@ namespace Elvobex.Presentation.WPF.Module.Items
 
                 foreach (var rowVM in SelectedRows)
                 {
-                    if (rowVM.Node.DomainObjectType != (int)NFDomainObjectTypes.TypeListItem)
+                    if (rowVM.Node.DomainObjectType != (int)NFDomainObjectType.ListItem)
                     {
                         return false;
                     }
 
-                    if ((rowVM.Node.LogicalType >= (int)NFNodeTypes.TypeListItemFootNote) && (rowVM.Node.LogicalType <= (int)NFNodeTypes.TypeListItemEndNote))
+                    if ((rowVM.Node.LogicalType >= (int)NFLogicalType.Note) && (rowVM.Node.LogicalType <= (int)NFLogicalType.Note))
                     {
                         return false;
                     }
@@ -499,7 +499,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
 
                 foreach (var rowVM in SelectedRows)
                 {
-                    if (rowVM.Node.DomainObjectType != (int)NFDomainObjectTypes.TypeListItem)
+                    if (rowVM.Node.DomainObjectType != (int)NFDomainObjectType.ListItem)
                     {
                         return false;
                     }
@@ -563,12 +563,12 @@ namespace Elvobex.Presentation.WPF.Module.Items
 
                 foreach (var rowVM in SelectedRows)
                 {
-                    if (rowVM.Node.DomainObjectType != (int)NFDomainObjectTypes.TypeListItem)
+                    if (rowVM.Node.DomainObjectType != (int)NFDomainObjectType.ListItem)
                     {
                         return false;
                     }
 
-                    if ((rowVM.Node.LogicalType >= (int)NFNodeTypes.TypeListItemFootNote) && (rowVM.Node.LogicalType <= (int)NFNodeTypes.TypeListItemEndNote))
+                    if ((rowVM.Node.LogicalType >= (int)NFLogicalType.Note) && (rowVM.Node.LogicalType <= (int)NFLogicalType.Note))
                     {
                         return false;
                     }

@@ -86,7 +86,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
             // List items hang under a relation column. A node without columns gets a text column
             // titled "Standard", which is saved at once so the target parent exists in the
             // repository before items are inserted under it.
-            NFRelationColumn relationColumn = NFRelationColumn.GetInstance(this.MyStructureItemViewModel.Project.Id, NFRelationColumnType.TEXT);
+            NFRelationColumn relationColumn = NFRelationColumn.GetInstance(this.MyStructureItemViewModel.Project.Id, NFRelationColumnType.Standard);
             relationColumn.Title = "Standard";
             (this.Node as NFStructureNode).AddRelationColumn(relationColumn, -1);
             this.RepositoryService.SaveStructureNode(this.MyStructureItemViewModel.Engine.EndpointNamePostfix, this.MyStructureItemViewModel.Repository.Id, this.Node as NFStructureNode, true, null, true, true);
@@ -126,7 +126,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
           {
             if ((this.SelectedRow.LinkNode as NFStructureNode).RelationColumns.Count == 0)
             {
-              NFRelationColumn relationColumn = NFRelationColumn.GetInstance(this.MyStructureItemViewModel.Project.Id, NFRelationColumnType.TEXT);
+              NFRelationColumn relationColumn = NFRelationColumn.GetInstance(this.MyStructureItemViewModel.Project.Id, NFRelationColumnType.Standard);
               relationColumn.Title = "Standard";
               (this.SelectedRow.LinkNode as NFStructureNode).AddRelationColumn(relationColumn, -1);
               this.RepositoryService.SaveStructureNode(this.MyStructureItemViewModel.Engine.EndpointNamePostfix, this.MyStructureItemViewModel.Repository.Id, this.Node as NFStructureNode, true, null, true, true);
@@ -142,7 +142,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
             // column at index 0 to use.
             if (this.Node is NFStructureNode && (this.Node as NFStructureNode).RelationColumns.Count == 0)
             {
-              NFRelationColumn relationColumn = NFRelationColumn.GetInstance(this.MyStructureItemViewModel.Project.Id, NFRelationColumnType.TEXT);
+              NFRelationColumn relationColumn = NFRelationColumn.GetInstance(this.MyStructureItemViewModel.Project.Id, NFRelationColumnType.Standard);
               relationColumn.Title = "Standard";
               (this.Node as NFStructureNode).AddRelationColumn(relationColumn, -1);
               this.RepositoryService.SaveStructureNode(this.MyStructureItemViewModel.Engine.EndpointNamePostfix, this.MyStructureItemViewModel.Repository.Id, this.Node as NFStructureNode, true, null, true, true);
@@ -180,7 +180,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
           {
             if ((this.SelectedRow.Node as NFStructureNode).RelationColumns.Count == 0)
             {
-              NFRelationColumn relationColumn = NFRelationColumn.GetInstance(this.MyStructureItemViewModel.Project.Id, NFRelationColumnType.TEXT);
+              NFRelationColumn relationColumn = NFRelationColumn.GetInstance(this.MyStructureItemViewModel.Project.Id, NFRelationColumnType.Standard);
               relationColumn.Title = "Standard";
               (this.SelectedRow.Node as NFStructureNode).AddRelationColumn(relationColumn, -1);
               this.RepositoryService.SaveStructureNode(this.MyStructureItemViewModel.Engine.EndpointNamePostfix, this.MyStructureItemViewModel.Repository.Id, this.Node as NFStructureNode, true, null, true, true);
@@ -194,7 +194,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
           {
             if (this.Node is NFStructureNode && (this.Node as NFStructureNode).RelationColumns.Count == 0)
             {
-              NFRelationColumn relationColumn = NFRelationColumn.GetInstance(this.MyStructureItemViewModel.Project.Id, NFRelationColumnType.TEXT);
+              NFRelationColumn relationColumn = NFRelationColumn.GetInstance(this.MyStructureItemViewModel.Project.Id, NFRelationColumnType.Standard);
               relationColumn.Title = "Standard";
               (this.Node as NFStructureNode).AddRelationColumn(relationColumn, -1);
               this.RepositoryService.SaveStructureNode(this.MyStructureItemViewModel.Engine.EndpointNamePostfix, this.MyStructureItemViewModel.Repository.Id, this.Node as NFStructureNode, true, null, true, true);
@@ -249,7 +249,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
 
         // Plain paste copies with sub-nodes. The filesystem flag is set if either the project read
         // at the start or the current project keeps files in the filesystem.
-        NFListItem newListItem = this.CutCopyPasteManager.InsertAsListItem(NFCutCopyPasteOperation.CopyWithSubNodes, listItemId, clipboardData.SourceRepositoryGuid, clipboardData.SourceProjectGuid, this.MyStructureItemViewModel.Repository.Id, this.MyStructureItemViewModel.Project.Id, targetParentNode, sortIndex, project.FilesInFilesystem || this.MyStructureItemViewModel.Project.FilesInFilesystem);
+        NFListItem newListItem = this.CutCopyPasteManager.InsertAsListItem(NFCutCopyPasteOperation.DeepCopy, listItemId, clipboardData.SourceRepositoryGuid, clipboardData.SourceProjectGuid, this.MyStructureItemViewModel.Repository.Id, this.MyStructureItemViewModel.Project.Id, targetParentNode, sortIndex, project.FilesInFilesystem || this.MyStructureItemViewModel.Project.FilesInFilesystem);
         if (newListItem != null)
         {
           // Adding the row would otherwise fire selection handling for each pasted entry. The
@@ -350,7 +350,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
         {
           if ((this.Node as NFStructureNode).RelationColumns.Count == 0)
           {
-            NFRelationColumn relationColumn = NFRelationColumn.GetInstance(this.MyStructureItemViewModel.Project.Id, NFRelationColumnType.TEXT);
+            NFRelationColumn relationColumn = NFRelationColumn.GetInstance(this.MyStructureItemViewModel.Project.Id, NFRelationColumnType.Standard);
             relationColumn.Title = "Standard";
             (this.Node as NFStructureNode).AddRelationColumn(relationColumn, -1);
             this.RepositoryService.SaveStructureNode(this.MyStructureItemViewModel.Engine.EndpointNamePostfix, this.MyStructureItemViewModel.Repository.Id, this.Node as NFStructureNode, true, null, true, true);
@@ -386,7 +386,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
           {
             if ((this.SelectedRow.LinkNode as NFStructureNode).RelationColumns.Count == 0)
             {
-              NFRelationColumn relationColumn = NFRelationColumn.GetInstance(this.MyStructureItemViewModel.Project.Id, NFRelationColumnType.TEXT);
+              NFRelationColumn relationColumn = NFRelationColumn.GetInstance(this.MyStructureItemViewModel.Project.Id, NFRelationColumnType.Standard);
               relationColumn.Title = "Standard";
               (this.SelectedRow.LinkNode as NFStructureNode).AddRelationColumn(relationColumn, -1);
               this.RepositoryService.SaveStructureNode(this.MyStructureItemViewModel.Engine.EndpointNamePostfix, this.MyStructureItemViewModel.Repository.Id, this.Node as NFStructureNode, true, null, true, true);
@@ -400,7 +400,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
           {
             if (this.Node is NFStructureNode && (this.Node as NFStructureNode).RelationColumns.Count == 0)
             {
-              NFRelationColumn relationColumn = NFRelationColumn.GetInstance(this.MyStructureItemViewModel.Project.Id, NFRelationColumnType.TEXT);
+              NFRelationColumn relationColumn = NFRelationColumn.GetInstance(this.MyStructureItemViewModel.Project.Id, NFRelationColumnType.Standard);
               relationColumn.Title = "Standard";
               (this.Node as NFStructureNode).AddRelationColumn(relationColumn, -1);
               this.RepositoryService.SaveStructureNode(this.MyStructureItemViewModel.Engine.EndpointNamePostfix, this.MyStructureItemViewModel.Repository.Id, this.Node as NFStructureNode, true, null, true, true);
@@ -437,7 +437,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
           {
             if ((this.SelectedRow.Node as NFStructureNode).RelationColumns.Count == 0)
             {
-              NFRelationColumn relationColumn = NFRelationColumn.GetInstance(this.MyStructureItemViewModel.Project.Id, NFRelationColumnType.TEXT);
+              NFRelationColumn relationColumn = NFRelationColumn.GetInstance(this.MyStructureItemViewModel.Project.Id, NFRelationColumnType.Standard);
               relationColumn.Title = "Standard";
               (this.SelectedRow.Node as NFStructureNode).AddRelationColumn(relationColumn, -1);
               this.RepositoryService.SaveStructureNode(this.MyStructureItemViewModel.Engine.EndpointNamePostfix, this.MyStructureItemViewModel.Repository.Id, this.Node as NFStructureNode, true, null, true, true);
@@ -451,7 +451,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
           {
             if (this.Node is NFStructureNode && (this.Node as NFStructureNode).RelationColumns.Count == 0)
             {
-              NFRelationColumn relationColumn = NFRelationColumn.GetInstance(this.MyStructureItemViewModel.Project.Id, NFRelationColumnType.TEXT);
+              NFRelationColumn relationColumn = NFRelationColumn.GetInstance(this.MyStructureItemViewModel.Project.Id, NFRelationColumnType.Standard);
               relationColumn.Title = "Standard";
               (this.Node as NFStructureNode).AddRelationColumn(relationColumn, -1);
               this.RepositoryService.SaveStructureNode(this.MyStructureItemViewModel.Engine.EndpointNamePostfix, this.MyStructureItemViewModel.Repository.Id, this.Node as NFStructureNode, true, null, true, true);
@@ -503,7 +503,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
         }
 
         // Synchronised copies always pass false for the filesystem flag.
-        NFListItem newListItem = this.CutCopyPasteManager.InsertAsListItem(NFCutCopyPasteOperation.Sync, sourceListItemGuid, clipboardData.SourceRepositoryGuid, clipboardData.SourceProjectGuid, this.MyStructureItemViewModel.Repository.Id, this.MyStructureItemViewModel.Project.Id, targetParentNode, sortIndex, false);
+        NFListItem newListItem = this.CutCopyPasteManager.InsertAsListItem(NFCutCopyPasteOperation.DeepSyncCopy, sourceListItemGuid, clipboardData.SourceRepositoryGuid, clipboardData.SourceProjectGuid, this.MyStructureItemViewModel.Repository.Id, this.MyStructureItemViewModel.Project.Id, targetParentNode, sortIndex, false);
         if (newListItem != null)
         {
           // The source item and the new copy are both registered under the copy's sync group, so

@@ -38,7 +38,7 @@ namespace Elvobex.Presentation.WPF.Module.Items {
                     if (this.CutCopyPasteManager.ListItemsDataForProject(this.MyStructureItemViewModel.Project.Id))
                     {
 
-                        if ((this.Node is NFStructureNode) && ((NFStructureNode)this.Node).LogicalType != NFStructureNodeType.NotValuated)
+                        if ((this.Node is NFStructureNode) && ((NFStructureNode)this.Node).LogicalType != (int)NFStructureNodeType.Standard)
                         {
                             return true;
                         }
@@ -270,7 +270,7 @@ namespace Elvobex.Presentation.WPF.Module.Items {
 
                 // The clipboard items go in as synchronised copies below targetParentNode,
                 // starting at the current startIndex.
-                NFListItem newNode = (NFListItem)this.CutCopyPasteManager.InsertAsListItem(NFCutCopyPasteOperation.InsertAsSyncCopy, nodeGuid, data.SourceRepositoryGuid, data.SourceProjectGuid, MyStructureItemViewModel.Repository.Id, MyStructureItemViewModel.Project.Id, targetParentNode, startIndex, false);
+                NFListItem newNode = (NFListItem)this.CutCopyPasteManager.InsertAsListItem(NFCutCopyPasteOperation.FlatSyncCopy, nodeGuid, data.SourceRepositoryGuid, data.SourceProjectGuid, MyStructureItemViewModel.Repository.Id, MyStructureItemViewModel.Project.Id, targetParentNode, startIndex, false);
                 if (newNode != null)
                 {
                     // The new row is only added when the source item can be found in the loaded
@@ -337,7 +337,7 @@ namespace Elvobex.Presentation.WPF.Module.Items {
 
                     if (this.CutCopyPasteManager.ListItemsDataForProject(this.MyStructureItemViewModel.Project.Id))
                     {
-                        if ((this.Node is NFStructureNode)  && ((NFStructureNode)this.Node).LogicalType != NFStructureNodeType.NotValuated)
+                        if ((this.Node is NFStructureNode)  && ((NFStructureNode)this.Node).LogicalType != (int)NFStructureNodeType.Standard)
                         {
                             return true;
                         }
@@ -451,7 +451,7 @@ namespace Elvobex.Presentation.WPF.Module.Items {
                     }
                 }
 
-                NFListItem newNode = (NFListItem)this.CutCopyPasteManager.InsertAsListItem(NFCutCopyPasteOperation.InsertAsHyperlink, nodeGuid, data.SourceRepositoryGuid, data.SourceProjectGuid, MyStructureItemViewModel.Repository.Id, MyStructureItemViewModel.Project.Id, targetParentNode, startIndex, false);
+                NFListItem newNode = (NFListItem)this.CutCopyPasteManager.InsertAsListItem(NFCutCopyPasteOperation.Hyperlink, nodeGuid, data.SourceRepositoryGuid, data.SourceProjectGuid, MyStructureItemViewModel.Repository.Id, MyStructureItemViewModel.Project.Id, targetParentNode, startIndex, false);
                 if (newNode != null)
                 {
                   
@@ -526,7 +526,7 @@ namespace Elvobex.Presentation.WPF.Module.Items {
 
                         // Pasting needs a structure node that is valuated; for any other node this
                         // returns false.
-                        if (((this.Node is NFStructureNode)&&((NFStructureNode)this.Node).LogicalType != NFStructureNodeType.NotValuated))
+                        if (((this.Node is NFStructureNode)&&((NFStructureNode)this.Node).LogicalType != (int)NFStructureNodeType.Standard))
                         {
                             return true;
                         }
@@ -781,7 +781,7 @@ namespace Elvobex.Presentation.WPF.Module.Items {
                     {
                         return true;
                     }
-                    else if ((this.SelectedRow != null) && this.SelectedRow.Node.LogicalType >= NFStructureNodeType.MaximalChosen)
+                    else if ((this.SelectedRow != null) && this.SelectedRow.Node.LogicalType >= (int)NFLogicalType.NFPositionGroup)
                     {
                         return false;
                     }

@@ -360,7 +360,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
 					}
 					else
 					{
-						base.InfrastructureClientService.ShowMessageBox($"Die Datei\n\n{text}\n\nexistiert nicht.", Strings.ElvobexManagerDialogTitle, NFMessageBoxButton.OK, NFMessageBoxImage.Hand);
+						base.InfrastructureClientService.ShowMessageBox($"Die Datei\n\n{text}\n\nexistiert nicht.", Strings.ElvobexManagerDialogTitle, NFMessageBoxButton.OK, NFMessageBoxImage.Stop);
 					}
 				}
 			}
@@ -431,7 +431,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
 				// The file watcher is switched off while files are written and is switched on
 				// again in finally, so these writes are not picked up as workspace changes, even
 				// when the export fails.
-				base.RepositoryService.EnableFileWatcher(base.InfrastructureClientService.ActiveOpenStructureItemViewModel.Engine.EndpointNamePostfix, base.InfrastructureClientService.ActiveOpenStructureItemViewModel.Repository.Id, active: false);
+				base.RepositoryService.EnableFileWatcher(base.InfrastructureClientService.ActiveOpenStructureItemViewModel.Engine.EndpointNamePostfix, base.InfrastructureClientService.ActiveOpenStructureItemViewModel.Repository.Id, Enable: false);
 				List<Guid> list = new List<Guid>();
 				foreach (NFItemRowViewModel selectedRow in SelectedRows)
 				{
@@ -456,7 +456,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
 						{
 							if (base.DocumentService.Exists(base.InfrastructureClientService.ActiveOpenStructureItemViewModel.Engine.EndpointNamePostfix, base.InfrastructureClientService.ActiveOpenStructureItemViewModel.Repository.Id, base.InfrastructureClientService.ActiveOpenStructureItemViewModel.Project.Id, item))
 							{
-								base.DocumentService.Download(base.InfrastructureClientService.ActiveOpenStructureItemViewModel.Engine.EndpointNamePostfix, base.InfrastructureClientService.ActiveOpenStructureItemViewModel.Repository.Id, base.InfrastructureClientService.ActiveOpenStructureItemViewModel.Project.Id, item, text, modifyFileAttributesAfterSave: true, ignoreSingleProjectFileSetting: true);
+								base.DocumentService.Download(base.InfrastructureClientService.ActiveOpenStructureItemViewModel.Engine.EndpointNamePostfix, base.InfrastructureClientService.ActiveOpenStructureItemViewModel.Repository.Id, base.InfrastructureClientService.ActiveOpenStructureItemViewModel.Project.Id, item, text);
 							}
 						}
 						try
@@ -487,7 +487,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
 			}
 			finally
 			{
-				base.RepositoryService.EnableFileWatcher(base.InfrastructureClientService.ActiveOpenStructureItemViewModel.Engine.EndpointNamePostfix, base.InfrastructureClientService.ActiveOpenStructureItemViewModel.Repository.Id, active: true);
+				base.RepositoryService.EnableFileWatcher(base.InfrastructureClientService.ActiveOpenStructureItemViewModel.Engine.EndpointNamePostfix, base.InfrastructureClientService.ActiveOpenStructureItemViewModel.Repository.Id, Enable: true);
 				Mouse.OverrideCursor = null;
 			}
 		}
@@ -535,7 +535,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
 			Mouse.OverrideCursor = Cursors.Wait;
 			try
 			{
-				base.RepositoryService.EnableFileWatcher(base.InfrastructureClientService.ActiveOpenStructureItemViewModel.Engine.EndpointNamePostfix, base.InfrastructureClientService.ActiveOpenStructureItemViewModel.Repository.Id, active: false);
+				base.RepositoryService.EnableFileWatcher(base.InfrastructureClientService.ActiveOpenStructureItemViewModel.Engine.EndpointNamePostfix, base.InfrastructureClientService.ActiveOpenStructureItemViewModel.Repository.Id, Enable: false);
 				List<Guid> list2 = new List<Guid>();
 				foreach (NFItemRowViewModel selectedRow in SelectedRows)
 				{
@@ -566,7 +566,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
 							zipFile.CodecBufferSize = 1000000;
 							foreach (NFDocument item in documentsById)
 							{
-								if (base.DocumentService.Exists(base.InfrastructureClientService.ActiveOpenStructureItemViewModel.Engine.EndpointNamePostfix, base.InfrastructureClientService.ActiveOpenStructureItemViewModel.Repository.Id, base.InfrastructureClientService.ActiveOpenStructureItemViewModel.Project.Id, item) && base.DocumentService.Download(base.InfrastructureClientService.ActiveOpenStructureItemViewModel.Engine.EndpointNamePostfix, base.InfrastructureClientService.ActiveOpenStructureItemViewModel.Repository.Id, base.InfrastructureClientService.ActiveOpenStructureItemViewModel.Project.Id, item, tempDirectoryPath, modifyFileAttributesAfterSave: true, ignoreSingleProjectFileSetting: true))
+								if (base.DocumentService.Exists(base.InfrastructureClientService.ActiveOpenStructureItemViewModel.Engine.EndpointNamePostfix, base.InfrastructureClientService.ActiveOpenStructureItemViewModel.Repository.Id, base.InfrastructureClientService.ActiveOpenStructureItemViewModel.Project.Id, item) && base.DocumentService.Download(base.InfrastructureClientService.ActiveOpenStructureItemViewModel.Engine.EndpointNamePostfix, base.InfrastructureClientService.ActiveOpenStructureItemViewModel.Repository.Id, base.InfrastructureClientService.ActiveOpenStructureItemViewModel.Project.Id, item, tempDirectoryPath))
 								{
 									// The first file that is not .xfdf is packed; documents that
 									// only have .xfdf files are left out.
@@ -607,7 +607,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
 			}
 			finally
 			{
-				base.RepositoryService.EnableFileWatcher(base.InfrastructureClientService.ActiveOpenStructureItemViewModel.Engine.EndpointNamePostfix, base.InfrastructureClientService.ActiveOpenStructureItemViewModel.Repository.Id, active: true);
+				base.RepositoryService.EnableFileWatcher(base.InfrastructureClientService.ActiveOpenStructureItemViewModel.Engine.EndpointNamePostfix, base.InfrastructureClientService.ActiveOpenStructureItemViewModel.Repository.Id, Enable: true);
 				Mouse.OverrideCursor = null;
 			}
 		}

@@ -306,7 +306,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
 
                 foreach (NFItemRowViewModel selectedRow in this.SelectedRows)
                 {
-                    if (selectedRow.Node.DomainObjectType == DomainObjectType.NFListItem)
+                    if (selectedRow.Node.DomainObjectType == (int)NFDomainObjectType.ListItem)
                     {
                         NFListItem listItem = null;
                         if (selectedRow.IsLink)
@@ -362,7 +362,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
                     // deleted in the same group.
                     foreach (NFItemRowViewModel selectedRow in listItemsSorted.Reverse().ToList())
                     {
-                        if (selectedRow.Node.DomainObjectType == DomainObjectType.NFListItem)
+                        if (selectedRow.Node.DomainObjectType == (int)NFDomainObjectType.ListItem)
                         {
                             NFListItem listItem = null;
                             if (selectedRow.IsLink)
@@ -413,7 +413,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
                     // The Contains check stops a list item that appears in two rows, once directly
                     // and once through a link, from being counted twice in its column's running
                     // number.
-                    if (listItem != null && !sortModifiedListItems.Contains(listItem) && listItem.DomainObjectType == DomainObjectType.NFListItem)
+                    if (listItem != null && !sortModifiedListItems.Contains(listItem) && listItem.DomainObjectType == (int)NFDomainObjectType.ListItem)
                     {
                         if (listItem.RelationColumnId.HasValue && listItem.RelationColumnId.Value != Guid.Empty)
                         {
@@ -474,7 +474,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
 
                 foreach (NFItemRowViewModel selectedRow in this.SelectedRows)
                 {
-                    if (selectedRow.Node.DomainObjectType != DomainObjectType.NFListItem)
+                    if (selectedRow.Node.DomainObjectType != (int)NFDomainObjectType.ListItem)
                     {
                         return false;
                     }
@@ -660,7 +660,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
                     return false;
                 }
 
-                if (this.SelectedRow.Node.DomainObjectType != DomainObjectType.NFListItem)
+                if (this.SelectedRow.Node.DomainObjectType != (int)NFDomainObjectType.ListItem)
                 {
                     return false;
                 }
@@ -668,7 +668,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
                 {
                     // List items whose logical type falls inside the dossier range cannot be
                     // reordered.
-                    if (this.SelectedRow.Node.LogicalType >= NFLogicalDomainObjectType.ListItemDossierStart && this.SelectedRow.Node.LogicalType <= NFLogicalDomainObjectType.ListItemDossierEnd)
+                    if (this.SelectedRow.Node.LogicalType >= (int)NFLogicalType.NFPositionGroup && this.SelectedRow.Node.LogicalType <= (int)NFLogicalType.NFSprechtag)
                     {
                         return false;
                     }
@@ -846,13 +846,13 @@ namespace Elvobex.Presentation.WPF.Module.Items
                     return false;
                 }
 
-                if (this.SelectedRow.Node.DomainObjectType != DomainObjectType.NFListItem)
+                if (this.SelectedRow.Node.DomainObjectType != (int)NFDomainObjectType.ListItem)
                 {
                     return false;
                 }
                 else
                 {
-                    if (this.SelectedRow.Node.LogicalType >= NFLogicalDomainObjectType.ListItemDossierStart && this.SelectedRow.Node.LogicalType <= NFLogicalDomainObjectType.ListItemDossierEnd)
+                    if (this.SelectedRow.Node.LogicalType >= (int)NFLogicalType.NFPositionGroup && this.SelectedRow.Node.LogicalType <= (int)NFLogicalType.NFSprechtag)
                     {
                         return false;
                     }

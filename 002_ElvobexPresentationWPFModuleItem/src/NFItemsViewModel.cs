@@ -49,14 +49,14 @@ namespace Elvobex.Presentation.WPF.Module.Items
             {
                 // Sync-copy and link categories are excluded, so the category selector lists only
                 // categories a user may assign directly.
-                if (cat.NodeType == NFCategory.NFNodeTypeEnum.ListItemCategory && !cat.CategoryName.EndsWith("_SyncCopy") && !cat.CategoryName.EndsWith("_Link"))
+                if (cat.NodeType == (int)NFDomainObjectType.ListItem && !cat.CategoryName.EndsWith("_SyncCopy") && !cat.CategoryName.EndsWith("_Link"))
                     ListItemCategories.Add(cat);
             }
       
             
             // The dummy relation column uses an empty Guid and its category is looked up once
             // here, so later code can compare against it without a new lookup.
-            RelationColumnDummy = NFRelationColumn.GetInstance(Guid.Empty, NFRelationColumnType.Partial);
+            RelationColumnDummy = NFRelationColumn.GetInstance(Guid.Empty, NFRelationColumnType.Default);
             RelationColumnDummyCategory = SystemService.GetCategory(RelationColumnDummy.DomainObjectType, RelationColumnDummy.GetFullCategoryName());
             NoRelationColumnCategory = NFCategory.GetInstance();
             IsEnabled = false; // will be enabled if a project is opened
@@ -434,7 +434,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
                                 // category is captured from row.Node.Category as it still stands.
                                 CommandManager.AddChangeCategoryAction(row.Node, InfrastructureClientService.ActiveOpenStructureItemViewModel, row.Node.Category, _SelectedListItemCategory.CategoryName, row);
                                 row.Node.Category = _SelectedListItemCategory.CategoryName;
-                                row.Category = SystemService.GetCategory(NFDomainObjectType.ListItem, row.Node.GetFullCategoryName());
+                                row.Category = SystemService.GetCategory((int)NFDomainObjectType.ListItem, row.Node.GetFullCategoryName());
                                 Save(row.Node);
                                 EventAggregator.GetEvent<NFListItemCategoryChangedEvent>().Publish(row.Node as NFListItem);
                             }

@@ -24,7 +24,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
 
             // The category is looked up once here, so later changes to the column's category name
             // are not picked up by this instance.
-            this.Category = _ItemsViewModel.SystemService.GetCategory(Elvobex.Common.ENFCategory.RelationColumn, RelationColumn.GetFullCategoryName(false));
+            this.Category = _ItemsViewModel.SystemService.GetCategory((int)NFDomainObjectType.RelationColumn, RelationColumn.GetFullCategoryName(false));
         }
         #endregion
 

@@ -329,6 +329,11 @@ namespace Elvobex.Common
         ExternalFileOffline = 21,
 
         /// <summary>
+        /// A link to a VALVARIA record, which the items and properties name; no attachment of this version carries it.
+        /// </summary>
+        Valvaria = 22,
+
+        /// <summary>
         /// Values 22 to 24 are not used.
         /// </summary>
         EFile = 25,
