@@ -762,6 +762,87 @@ namespace Elvobex.Tools {
         }
         
         /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die Informationen ähnelt.
+        /// </summary>
+        public static string NFPropertiesMetaData_RepositoryPropertiesMetaData_Informationen {
+            get {
+                return ResourceManager.GetString("NFPropertiesMetaData_RepositoryPropertiesMetaData_Informationen", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die Klassische Dateiverwaltung unter ähnelt.
+        /// </summary>
+        public static string NFPropertiesMetaData_RepositoryPropertiesMetaData_Klassische_Dateiverwaltung_unter {
+            get {
+                return ResourceManager.GetString("NFPropertiesMetaData_RepositoryPropertiesMetaData_Klassische_Dateiverwaltung_unter", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die Ort ähnelt.
+        /// </summary>
+        public static string NFPropertiesMetaData_RepositoryPropertiesMetaData_Ort {
+            get {
+                return ResourceManager.GetString("NFPropertiesMetaData_RepositoryPropertiesMetaData_Ort", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die Passwortgeschützt ähnelt.
+        /// </summary>
+        public static string NFPropertiesMetaData_RepositoryPropertiesMetaData_Passwortgeschützt {
+            get {
+                return ResourceManager.GetString("NFPropertiesMetaData_RepositoryPropertiesMetaData_Passwortgeschützt", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die Volltextindex ähnelt.
+        /// </summary>
+        public static string NFPropertiesMetaData_RepositoryPropertiesMetaData_Volltextindex {
+            get {
+                return ResourceManager.GetString("NFPropertiesMetaData_RepositoryPropertiesMetaData_Volltextindex", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die Bemerkungen ähnelt.
+        /// </summary>
+        public static string NFPropertiesMetaData_StructureNodePropertiesMetaData_Bemerkungen {
+            get {
+                return ResourceManager.GetString("NFPropertiesMetaData_StructureNodePropertiesMetaData_Bemerkungen", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die Datum ähnelt.
+        /// </summary>
+        public static string NFPropertiesMetaData_StructureNodePropertiesMetaData_Datum {
+            get {
+                return ResourceManager.GetString("NFPropertiesMetaData_StructureNodePropertiesMetaData_Datum", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die Titel ähnelt.
+        /// </summary>
+        public static string NFPropertiesMetaData_StructureNodePropertiesMetaData_Titel {
+            get {
+                return ResourceManager.GetString("NFPropertiesMetaData_StructureNodePropertiesMetaData_Titel", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die Typ ähnelt.
+        /// </summary>
+        public static string NFPropertiesMetaData_StructureNodePropertiesMetaData_Typ {
+            get {
+                return ResourceManager.GetString("NFPropertiesMetaData_StructureNodePropertiesMetaData_Typ", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Sucht eine lokalisierte Zeichenfolge, die Relationsspalte ähnelt.
         /// </summary>
         public static string NFPropertiesMetaData_ListItemPropertiesMetaData_Relationsspalte {
