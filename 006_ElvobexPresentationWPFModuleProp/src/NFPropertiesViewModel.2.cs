@@ -29,7 +29,7 @@ namespace Elvobex.Presentation.WPF.Module.Properties
 
             // The lookup uses the column's category name with the argument false; the result is
             // kept as the category for this column.
-            this.Category = this._PropertiesViewModel.SystemService.GetCategory(NFCategoryType.PROPERTIES, RelationColumn.GetFullCategoryName(false));
+            this.Category = this._PropertiesViewModel.SystemService.GetCategory((int)NFDomainObjectType.RelationColumn, RelationColumn.GetFullCategoryName(false));
         }
 
         protected override void Dispose(bool disposing)

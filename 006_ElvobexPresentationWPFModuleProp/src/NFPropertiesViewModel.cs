@@ -842,7 +842,7 @@ namespace Elvobex.Presentation.WPF.Module.Properties
         {
             if (ShowProjectProperties == true)
             {
-                if (ProjectList.Count == 1 && ProjectList.First().State != NFEntityState.Original)
+                if (ProjectList.Count == 1 && ProjectList.First().State != NFEntityState.Unchanged)
                 {
                     RepositoryService.SaveProject(MyStructureItemViewModel.Engine.EndpointNamePostfix, MyStructureItemViewModel.Repository.Id, ProjectList.First(), false, true, true, false);
                 }
@@ -874,7 +874,7 @@ namespace Elvobex.Presentation.WPF.Module.Properties
                     }
 
                     // The state is reset so that the next Clear does not save again.
-                    Repository.State = NFEntityState.Original;
+                    Repository.State = NFEntityState.Unchanged;
                 }
             }
 
@@ -1063,9 +1063,9 @@ namespace Elvobex.Presentation.WPF.Module.Properties
 
                     // The three counts are asked for on every display, with one repository call
                     // each. They are not cached on the project.
-                    Project.StructureNodeCount = RepositoryService.GetObjectCountForProject(ShowPropertiesBag.StructureItemViewModel.Engine.EndpointNamePostfix, ShowPropertiesBag.StructureItemViewModel.Repository.Id, Project.Id, NFDomainObjectType.StructureNodeVirtual);
-                    Project.ListItemCount = RepositoryService.GetObjectCountForProject(ShowPropertiesBag.StructureItemViewModel.Engine.EndpointNamePostfix, ShowPropertiesBag.StructureItemViewModel.Repository.Id, Project.Id, NFDomainObjectType.ListItemVirtual);
-                    Project.AttachmentCount = RepositoryService.GetObjectCountForProject(ShowPropertiesBag.StructureItemViewModel.Engine.EndpointNamePostfix, ShowPropertiesBag.StructureItemViewModel.Repository.Id, Project.Id, NFDomainObjectType.AttachmentVirtual);
+                    Project.StructureNodeCount = RepositoryService.GetObjectCountForProject(ShowPropertiesBag.StructureItemViewModel.Engine.EndpointNamePostfix, ShowPropertiesBag.StructureItemViewModel.Repository.Id, Project.Id, NFDomainObjectType.StructureNode);
+                    Project.ListItemCount = RepositoryService.GetObjectCountForProject(ShowPropertiesBag.StructureItemViewModel.Engine.EndpointNamePostfix, ShowPropertiesBag.StructureItemViewModel.Repository.Id, Project.Id, NFDomainObjectType.ListItem);
+                    Project.AttachmentCount = RepositoryService.GetObjectCountForProject(ShowPropertiesBag.StructureItemViewModel.Engine.EndpointNamePostfix, ShowPropertiesBag.StructureItemViewModel.Repository.Id, Project.Id, NFDomainObjectType.Attachment);
 
                     Header = string.Format(Strings.NFPropertiesViewModel_ShowProperties_Projekt);
 
@@ -1509,19 +1509,19 @@ namespace Elvobex.Presentation.WPF.Module.Properties
 
             switch (Attachment.AttachmentType)
             {
-                case NFAttachmentType.PlainText:
-                case NFAttachmentType.HtmlText:
-                case NFAttachmentType.ExternalDocument:
-                case NFAttachmentType.IssueImageDxf:
-                case NFAttachmentType.IssueImageDwg:
-                case NFAttachmentType.DependentFileName1:
-                case NFAttachmentType.DependentFileName2:
-                case NFAttachmentType.DependentFileName3:
-                case NFAttachmentType.DependentFileName4:
-                case NFAttachmentType.DependentFileNameList1:
-                case NFAttachmentType.DependentFileNameList2:
-                case NFAttachmentType.DependentFileNameList3:
-                case NFAttachmentType.DependentFileNameList4:
+                case (int)NFAttachmentType.PlainText:
+                case (int)NFAttachmentType.HtmlText:
+                case (int)NFAttachmentType.ExternalDocument:
+                case (int)NFAttachmentType.IssueImageDxf:
+                case (int)NFAttachmentType.IssueImageDwg:
+                case (int)NFAttachmentType.DependentFileName1:
+                case (int)NFAttachmentType.DependentFileName2:
+                case (int)NFAttachmentType.DependentFileName3:
+                case (int)NFAttachmentType.DependentFileName4:
+                case (int)NFAttachmentType.DependentFileNameList1:
+                case (int)NFAttachmentType.DependentFileNameList2:
+                case (int)NFAttachmentType.DependentFileNameList3:
+                case (int)NFAttachmentType.DependentFileNameList4:
                 {
                     var AttachmentDataSourceIsValid = InfrastructureClientService.GetSourceDataForAttachment(Attachment, out var SourceEngineNamePostfix, out var SourceRepositoryId, out var SourceDomainObjectName, out var SourceDomainObjectId, out var SourceDomainObjectType, out var SourceStructureNodeId);
                     if (AttachmentDataSourceIsValid == true)
@@ -1559,10 +1559,10 @@ namespace Elvobex.Presentation.WPF.Module.Properties
                                 // For dependent file types, the title of the source structure node
                                 // is shown instead of the file path. An empty title falls back to
                                 // a placeholder.
-                                if (Attachment.AttachmentType == NFAttachmentType.DependentFileName1 ||
-                                     Attachment.AttachmentType == NFAttachmentType.DependentFileName2 ||
-                                     Attachment.AttachmentType == NFAttachmentType.DependentFileName3 ||
-                                     Attachment.AttachmentType == NFAttachmentType.DependentFileName4)
+                                if (Attachment.AttachmentType == (int)NFAttachmentType.DependentFileName1 ||
+                                     Attachment.AttachmentType == (int)NFAttachmentType.DependentFileName2 ||
+                                     Attachment.AttachmentType == (int)NFAttachmentType.DependentFileName3 ||
+                                     Attachment.AttachmentType == (int)NFAttachmentType.DependentFileName4)
                                 {
                                     Attachment.FileSourceImageSmall = NFImageConverter.BitmapSourceToPngByteArray(NFInfrastructureImage.GetImageSource("Images/16x16/Akte-16x16.png") as BitmapSource);
 
@@ -1619,21 +1619,21 @@ namespace Elvobex.Presentation.WPF.Module.Properties
                 }
                 break;
 
-                case NFAttachmentType.HttpLink:
+                case (int)NFAttachmentType.Http:
                     Attachment.FileSourceImageSmall = NFImageConverter.BitmapSourceToPngByteArray(NFInfrastructureImage.GetImageSource("Images/16x16/Http-16x16.png") as BitmapSource);
                     // HTTP links get no location line at all, so UriDisplayValue stays empty.
                     Attachment.ShowUriDisplayValue = false;
                     break;
 
-                case NFAttachmentType.JurisOnlineLink:
+                case (int)NFAttachmentType.JurisOnline:
                     Attachment.FileSourceImageSmall = NFImageConverter.BitmapSourceToPngByteArray(NFInfrastructureImage.GetImageSource("Images/16x16/JurisOnline_16x16.png") as BitmapSource);
                     Attachment.UriDisplayValue = Attachment.Uri;
                     break;
-                case NFAttachmentType.ElektronischeAkte:
+                case (int)NFAttachmentType.EFile:
                     Attachment.FileSourceImageSmall = NFImageConverter.BitmapSourceToPngByteArray(NFInfrastructureImage.GetImageSource("Images/16x16/Akte-16x16.png") as BitmapSource);
                     Attachment.UriDisplayValue = Attachment.Uri;
                     break;
-                case NFAttachmentType.EIPLink:
+                case (int)NFAttachmentType.Eip:
                     Attachment.FileSourceImageSmall = NFImageConverter.BitmapSourceToPngByteArray(NFInfrastructureImage.GetImageSource("Images/16x16/eIP_logo_16x16.png") as BitmapSource);
                     Attachment.UriDisplayValue = Attachment.Uri;
                     break;

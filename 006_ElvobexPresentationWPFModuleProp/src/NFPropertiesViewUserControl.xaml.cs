@@ -508,12 +508,12 @@ namespace Elvobex.Presentation.WPF.Module.Properties
             {
                switch ((NFAttachmentType)ViewModel.Attachment.AttachmentType)
                {
-                  case NFAttachmentType.Null:
+                  case NFAttachmentType.None:
                   case NFAttachmentType.Text:
-                  case NFAttachmentType.File:
+                  case NFAttachmentType.FileSystem:
                   case NFAttachmentType.ExternalSidecarFile:
                   case NFAttachmentType.Melosolis:
-                  case NFAttachmentType.URL:
+                  case NFAttachmentType.Http:
                   case NFAttachmentType.Media:
                   case NFAttachmentType.Image:
                   case NFAttachmentType.Sound:
@@ -530,7 +530,7 @@ namespace Elvobex.Presentation.WPF.Module.Properties
                   case NFAttachmentType.NFeForm:
                      e.PropertyDefinition.DisplayName = Elvobex.Tools.Strings.NFPropertiesViewUserControl_PropertyGridAttachment_AutoGeneratingPropertyDefinition_JURIS_ID;
                      break;
-                  case NFAttachmentType.Juris:
+                  case NFAttachmentType.JurisOnline:
                      e.PropertyDefinition.DisplayName = Elvobex.Tools.Strings.NFPropertiesViewUserControl_PropertyGridAttachment_AutoGeneratingPropertyDefinition_e2A_ID;
                      break;
                   case NFAttachmentType.ECondition:

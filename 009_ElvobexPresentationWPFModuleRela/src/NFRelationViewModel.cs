@@ -1975,7 +1975,7 @@ namespace Elvobex.Presentation.WPF.Module.Relations
             NewListItem.SortIndex = RelationColumn.ListItems.Count;
 
             // Falls das ListItem ein Relationsakteneintrag ist, hier den Relationsspaltenindex aktualisieren.
-            if (NewListItem.Attachments.Count > 0 && NewListItem.Attachments[0].AttachmentType == (int)NFAttachmentType.ExternalFileOnline)
+            if (NewListItem.Attachments.Count > 0 && NewListItem.Attachments[0].AttachmentType == (int)NFAttachmentType.EFile)
             {
               var Akter = new TabletAnwendung.NORSAVIKShared.AkteURI(NewListItem.Attachments[0].Uri);
               // The file reference stores the column 1-based: ToColumnIndex 0 becomes 1.
@@ -2061,7 +2061,7 @@ namespace Elvobex.Presentation.WPF.Module.Relations
               ListItem.State = NFEntityState.Modified;
 
               // Falls das ListItem ein Relationsakteneintrag ist, hier den Relationsspaltenindex aktualisieren.
-              if (ListItem.Attachments.Count > 0 && ListItem.Attachments[0].AttachmentType == (int)NFAttachmentType.ExternalFileOnline)
+              if (ListItem.Attachments.Count > 0 && ListItem.Attachments[0].AttachmentType == (int)NFAttachmentType.EFile)
               {
                 var Akter = new TabletAnwendung.NORSAVIKShared.AkteURI(ListItem.Attachments[0].Uri);
                 // As with copying, the column number in the file reference is 1-based.

@@ -334,7 +334,7 @@ namespace Elvobex.Common
         Valvaria = 22,
 
         /// <summary>
-        /// Values 22 to 24 are not used.
+        /// Values 23 and 24 are not used.
         /// </summary>
         EFile = 25,
 
@@ -414,6 +414,36 @@ namespace Elvobex.Common
         /// NFDocumentType.MapiReport.
         /// </summary>
         MapiReport = 139,
+
+        /// <summary>
+        /// Content kinds that the properties pane names; no attachment of this version carries them.
+        /// </summary>
+        Text = 200,
+        ExternalSidecarFile = 201,
+        Melosolis = 202,
+        Media = 203,
+        Image = 204,
+        Sound = 205,
+        Office2010 = 206,
+        Office2010Xml = 207,
+        Office2010Picture = 208,
+        DialiogConfigurationDocument = 209,
+        NFeForm = 210,
+        ECondition = 211,
+        PlainText = 212,
+        HtmlText = 213,
+        ExternalDocument = 214,
+        IssueImageDxf = 215,
+        IssueImageDwg = 216,
+        DependentFileName1 = 217,
+        DependentFileName2 = 218,
+        DependentFileName3 = 219,
+        DependentFileName4 = 220,
+        DependentFileNameList1 = 221,
+        DependentFileNameList2 = 222,
+        DependentFileNameList3 = 223,
+        DependentFileNameList4 = 224,
+        HistoryItem = 225,
     }
 }
 
