@@ -10,11 +10,8 @@ using Microsoft.Practices.Prism.Events;
 using Telerik.Windows.Controls;
 using ZetaLongPaths;
 using Elvobex.Client.Core;
-using Elvobex.Client.Core.Arguments;
 using Elvobex.Common;
-using Elvobex.Infrastructure;
 using Elvobex.Presentation.WPF.Infrastructure;
-using Elvobex.Resource;
 using Elvobex.Tools;
 using Elvobex.Client.Core.DomainManagers;
 
@@ -83,7 +80,7 @@ namespace Elvobex.Presentation.WPF.Module.Attachment
         private readonly IList<NFAnnotation> allAnnotationsList;
 
         // ReSharper disable once NotAccessedField.Local
-        private readonly DomainManagers.IRepositoryManager repositoryManager;
+        private readonly IRepositoryManager repositoryManager;
         
         private bool isSubscribed;
         private bool isCandoItemChecked;
@@ -226,6 +223,8 @@ namespace Elvobex.Presentation.WPF.Module.Attachment
 
 
         #region public interface members
+        
+        public event Action<NFAttachment> CollectionChanged;
         
         public void Attach(IList<NFExtendedAttachmentInfo> AttachmentInfoList)
         {
