@@ -86,7 +86,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
             // List items hang under a relation column. A node without columns gets a text column
             // titled "Standard", which is saved at once so the target parent exists in the
             // repository before items are inserted under it.
-            NFRelationColumn relationColumn = NFRelationColumn.GetInstance(this.MyStructureItemViewModel.Project.Id, NFRelationColumnType.TEXT);
+            NFRelationColumn relationColumn = NFRelationColumn.GetInstance(this.MyStructureItemViewModel.Project.Id, NFRelationColumnType.Standard);
             relationColumn.Title = "Standard";
             (this.Node as NFStructureNode).AddRelationColumn(relationColumn, -1);
             this.RepositoryService.SaveStructureNode(this.MyStructureItemViewModel.Engine.EndpointNamePostfix, this.MyStructureItemViewModel.Repository.Id, this.Node as NFStructureNode, true, null, true, true);
@@ -118,7 +118,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
           sortIndex = this.SelectedRow.LinkNode.SortIndex + 1;
           // A selected row that is not a list item, such as a structure node, places the pasted
           // entries at the top, starting at 1.
-          if (this.SelectedRow.LinkNode.DomainObjectType != NFDomainObjectType.ListItem)
+          if (this.SelectedRow.LinkNode.DomainObjectType != (int)NFDomainObjectType.ListItem)
           {
             sortIndex = 1;
           }
@@ -126,7 +126,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
           {
             if ((this.SelectedRow.LinkNode as NFStructureNode).RelationColumns.Count == 0)
             {
-              NFRelationColumn relationColumn = NFRelationColumn.GetInstance(this.MyStructureItemViewModel.Project.Id, NFRelationColumnType.TEXT);
+              NFRelationColumn relationColumn = NFRelationColumn.GetInstance(this.MyStructureItemViewModel.Project.Id, NFRelationColumnType.Standard);
               relationColumn.Title = "Standard";
               (this.SelectedRow.LinkNode as NFStructureNode).AddRelationColumn(relationColumn, -1);
               this.RepositoryService.SaveStructureNode(this.MyStructureItemViewModel.Engine.EndpointNamePostfix, this.MyStructureItemViewModel.Repository.Id, this.Node as NFStructureNode, true, null, true, true);
@@ -142,7 +142,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
             // column at index 0 to use.
             if (this.Node is NFStructureNode && (this.Node as NFStructureNode).RelationColumns.Count == 0)
             {
-              NFRelationColumn relationColumn = NFRelationColumn.GetInstance(this.MyStructureItemViewModel.Project.Id, NFRelationColumnType.TEXT);
+              NFRelationColumn relationColumn = NFRelationColumn.GetInstance(this.MyStructureItemViewModel.Project.Id, NFRelationColumnType.Standard);
               relationColumn.Title = "Standard";
               (this.Node as NFStructureNode).AddRelationColumn(relationColumn, -1);
               this.RepositoryService.SaveStructureNode(this.MyStructureItemViewModel.Engine.EndpointNamePostfix, this.MyStructureItemViewModel.Repository.Id, this.Node as NFStructureNode, true, null, true, true);
@@ -172,7 +172,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
         else
         {
           sortIndex = this.SelectedRow.Node.SortIndex + 1;
-          if(this.SelectedRow.Node.DomainObjectType != NFDomainObjectType.ListItem)
+          if(this.SelectedRow.Node.DomainObjectType != (int)NFDomainObjectType.ListItem)
           {
             sortIndex = 1;
           }
@@ -180,7 +180,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
           {
             if ((this.SelectedRow.Node as NFStructureNode).RelationColumns.Count == 0)
             {
-              NFRelationColumn relationColumn = NFRelationColumn.GetInstance(this.MyStructureItemViewModel.Project.Id, NFRelationColumnType.TEXT);
+              NFRelationColumn relationColumn = NFRelationColumn.GetInstance(this.MyStructureItemViewModel.Project.Id, NFRelationColumnType.Standard);
               relationColumn.Title = "Standard";
               (this.SelectedRow.Node as NFStructureNode).AddRelationColumn(relationColumn, -1);
               this.RepositoryService.SaveStructureNode(this.MyStructureItemViewModel.Engine.EndpointNamePostfix, this.MyStructureItemViewModel.Repository.Id, this.Node as NFStructureNode, true, null, true, true);
@@ -194,7 +194,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
           {
             if (this.Node is NFStructureNode && (this.Node as NFStructureNode).RelationColumns.Count == 0)
             {
-              NFRelationColumn relationColumn = NFRelationColumn.GetInstance(this.MyStructureItemViewModel.Project.Id, NFRelationColumnType.TEXT);
+              NFRelationColumn relationColumn = NFRelationColumn.GetInstance(this.MyStructureItemViewModel.Project.Id, NFRelationColumnType.Standard);
               relationColumn.Title = "Standard";
               (this.Node as NFStructureNode).AddRelationColumn(relationColumn, -1);
               this.RepositoryService.SaveStructureNode(this.MyStructureItemViewModel.Engine.EndpointNamePostfix, this.MyStructureItemViewModel.Repository.Id, this.Node as NFStructureNode, true, null, true, true);
@@ -235,7 +235,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
           // selected row at SortIndex 4, sortIndex is 5: rows 5 and 6 move to 6 and 7 and the
           // first entry takes 5. Then sortIndex becomes 6, so rows 6 and 7 move to 7 and 8 and the
           // second entry takes 6.
-          if (row.Node.DomainObjectType == NFDomainObjectType.ListItem && row.Node.SortIndex >= sortIndex)
+          if (row.Node.DomainObjectType == (int)NFDomainObjectType.ListItem && row.Node.SortIndex >= sortIndex)
           {
             row.Node.SortIndex ++;
             // A row can be shifted once per pasted entry, so it is added to the update list only
@@ -249,7 +249,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
 
         // Plain paste copies with sub-nodes. The filesystem flag is set if either the project read
         // at the start or the current project keeps files in the filesystem.
-        NFListItem newListItem = this.CutCopyPasteManager.InsertAsListItem(NFCutCopyPasteOperation.CopyWithSubNodes, listItemId, clipboardData.SourceRepositoryGuid, clipboardData.SourceProjectGuid, this.MyStructureItemViewModel.Repository.Id, this.MyStructureItemViewModel.Project.Id, targetParentNode, sortIndex, project.FilesInFilesystem || this.MyStructureItemViewModel.Project.FilesInFilesystem);
+        NFListItem newListItem = this.CutCopyPasteManager.InsertAsListItem(NFCutCopyPasteOperation.DeepCopy, listItemId, clipboardData.SourceRepositoryGuid, clipboardData.SourceProjectGuid, this.MyStructureItemViewModel.Repository.Id, this.MyStructureItemViewModel.Project.Id, targetParentNode, sortIndex, project.FilesInFilesystem || this.MyStructureItemViewModel.Project.FilesInFilesystem);
         if (newListItem != null)
         {
           // Adding the row would otherwise fire selection handling for each pasted entry. The
@@ -313,7 +313,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
           return false;
         if (!this.CutCopyPasteManager.DomainObjectListInClipboard(NFDomainObjectType.ListItem))
           return false;
-        if (this.Node is NFStructureNode && this.Node.LogicalType != NFLogicalType.ControlAndProtocol)
+        if (this.Node is NFStructureNode && this.Node.LogicalType != (int)NFLogicalType.ControlAndProtocol)
           return true;
       }
       return false;
@@ -350,7 +350,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
         {
           if ((this.Node as NFStructureNode).RelationColumns.Count == 0)
           {
-            NFRelationColumn relationColumn = NFRelationColumn.GetInstance(this.MyStructureItemViewModel.Project.Id, NFRelationColumnType.TEXT);
+            NFRelationColumn relationColumn = NFRelationColumn.GetInstance(this.MyStructureItemViewModel.Project.Id, NFRelationColumnType.Standard);
             relationColumn.Title = "Standard";
             (this.Node as NFStructureNode).AddRelationColumn(relationColumn, -1);
             this.RepositoryService.SaveStructureNode(this.MyStructureItemViewModel.Engine.EndpointNamePostfix, this.MyStructureItemViewModel.Repository.Id, this.Node as NFStructureNode, true, null, true, true);
@@ -378,7 +378,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
         if (this.SelectedRow.IsLink)
         {
           sortIndex = this.SelectedRow.LinkNode.SortIndex + 1;
-          if (this.SelectedRow.LinkNode.DomainObjectType != NFDomainObjectType.ListItem)
+          if (this.SelectedRow.LinkNode.DomainObjectType != (int)NFDomainObjectType.ListItem)
           {
             sortIndex = 1;
           }
@@ -386,7 +386,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
           {
             if ((this.SelectedRow.LinkNode as NFStructureNode).RelationColumns.Count == 0)
             {
-              NFRelationColumn relationColumn = NFRelationColumn.GetInstance(this.MyStructureItemViewModel.Project.Id, NFRelationColumnType.TEXT);
+              NFRelationColumn relationColumn = NFRelationColumn.GetInstance(this.MyStructureItemViewModel.Project.Id, NFRelationColumnType.Standard);
               relationColumn.Title = "Standard";
               (this.SelectedRow.LinkNode as NFStructureNode).AddRelationColumn(relationColumn, -1);
               this.RepositoryService.SaveStructureNode(this.MyStructureItemViewModel.Engine.EndpointNamePostfix, this.MyStructureItemViewModel.Repository.Id, this.Node as NFStructureNode, true, null, true, true);
@@ -400,7 +400,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
           {
             if (this.Node is NFStructureNode && (this.Node as NFStructureNode).RelationColumns.Count == 0)
             {
-              NFRelationColumn relationColumn = NFRelationColumn.GetInstance(this.MyStructureItemViewModel.Project.Id, NFRelationColumnType.TEXT);
+              NFRelationColumn relationColumn = NFRelationColumn.GetInstance(this.MyStructureItemViewModel.Project.Id, NFRelationColumnType.Standard);
               relationColumn.Title = "Standard";
               (this.Node as NFStructureNode).AddRelationColumn(relationColumn, -1);
               this.RepositoryService.SaveStructureNode(this.MyStructureItemViewModel.Engine.EndpointNamePostfix, this.MyStructureItemViewModel.Repository.Id, this.Node as NFStructureNode, true, null, true, true);
@@ -429,7 +429,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
         {
           // A selected structure node row places the entries at the top, starting at 1.
           sortIndex = this.SelectedRow.Node.SortIndex + 1;
-          if (this.SelectedRow.Node.DomainObjectType != NFDomainObjectType.ListItem)
+          if (this.SelectedRow.Node.DomainObjectType != (int)NFDomainObjectType.ListItem)
           {
             sortIndex = 1;
           }
@@ -437,7 +437,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
           {
             if ((this.SelectedRow.Node as NFStructureNode).RelationColumns.Count == 0)
             {
-              NFRelationColumn relationColumn = NFRelationColumn.GetInstance(this.MyStructureItemViewModel.Project.Id, NFRelationColumnType.TEXT);
+              NFRelationColumn relationColumn = NFRelationColumn.GetInstance(this.MyStructureItemViewModel.Project.Id, NFRelationColumnType.Standard);
               relationColumn.Title = "Standard";
               (this.SelectedRow.Node as NFStructureNode).AddRelationColumn(relationColumn, -1);
               this.RepositoryService.SaveStructureNode(this.MyStructureItemViewModel.Engine.EndpointNamePostfix, this.MyStructureItemViewModel.Repository.Id, this.Node as NFStructureNode, true, null, true, true);
@@ -451,7 +451,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
           {
             if (this.Node is NFStructureNode && (this.Node as NFStructureNode).RelationColumns.Count == 0)
             {
-              NFRelationColumn relationColumn = NFRelationColumn.GetInstance(this.MyStructureItemViewModel.Project.Id, NFRelationColumnType.TEXT);
+              NFRelationColumn relationColumn = NFRelationColumn.GetInstance(this.MyStructureItemViewModel.Project.Id, NFRelationColumnType.Standard);
               relationColumn.Title = "Standard";
               (this.Node as NFStructureNode).AddRelationColumn(relationColumn, -1);
               this.RepositoryService.SaveStructureNode(this.MyStructureItemViewModel.Engine.EndpointNamePostfix, this.MyStructureItemViewModel.Repository.Id, this.Node as NFStructureNode, true, null, true, true);
@@ -492,7 +492,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
         {
           // Each entry shifts every following list item down one place before it is inserted, and
           // each shifted item is saved only once at the end.
-          if (row.Node.DomainObjectType == NFDomainObjectType.ListItem && row.Node.SortIndex >= sortIndex)
+          if (row.Node.DomainObjectType == (int)NFDomainObjectType.ListItem && row.Node.SortIndex >= sortIndex)
           {
             row.Node.SortIndex++;
             if (!updateList.Contains(row.Node as NFListItem))
@@ -503,7 +503,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
         }
 
         // Synchronised copies always pass false for the filesystem flag.
-        NFListItem newListItem = this.CutCopyPasteManager.InsertAsListItem(NFCutCopyPasteOperation.Sync, sourceListItemGuid, clipboardData.SourceRepositoryGuid, clipboardData.SourceProjectGuid, this.MyStructureItemViewModel.Repository.Id, this.MyStructureItemViewModel.Project.Id, targetParentNode, sortIndex, false);
+        NFListItem newListItem = this.CutCopyPasteManager.InsertAsListItem(NFCutCopyPasteOperation.DeepSyncCopy, sourceListItemGuid, clipboardData.SourceRepositoryGuid, clipboardData.SourceProjectGuid, this.MyStructureItemViewModel.Repository.Id, this.MyStructureItemViewModel.Project.Id, targetParentNode, sortIndex, false);
         if (newListItem != null)
         {
           // The source item and the new copy are both registered under the copy's sync group, so

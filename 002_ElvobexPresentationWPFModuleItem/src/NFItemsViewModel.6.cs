@@ -38,7 +38,7 @@ namespace Elvobex.Presentation.WPF.Module.Items {
                     if (this.CutCopyPasteManager.ListItemsDataForProject(this.MyStructureItemViewModel.Project.Id))
                     {
 
-                        if ((this.Node is NFStructureNode) && ((NFStructureNode)this.Node).LogicalType != NFStructureNodeType.NotValuated)
+                        if ((this.Node is NFStructureNode) && ((NFStructureNode)this.Node).LogicalType != (int)NFStructureNodeType.Standard)
                         {
                             return true;
                         }
@@ -114,7 +114,7 @@ namespace Elvobex.Presentation.WPF.Module.Items {
                     startIndex = this.SelectedRow.LinkNode.SortIndex + 1;
                     // A selected link that is not a list item, such as a structure node, has no
                     // place in the item order, so the paste starts again at position 1.
-                    if (this.SelectedRow.LinkNode.DomainObjectType != NFDomainObjectType.ListItem)
+                    if (this.SelectedRow.LinkNode.DomainObjectType != (int)NFDomainObjectType.ListItem)
                     {
                         startIndex = 1;
                     }
@@ -177,7 +177,7 @@ namespace Elvobex.Presentation.WPF.Module.Items {
                     startIndex = this.SelectedRow.Node.SortIndex + 1;
                     // Same rule as for links: when a structure node is selected, the paste starts
                     // at position 1 under its first relation column.
-                    if (this.SelectedRow.Node.DomainObjectType != NFDomainObjectType.ListItem)
+                    if (this.SelectedRow.Node.DomainObjectType != (int)NFDomainObjectType.ListItem)
                     {
                         startIndex = 1;
                     }
@@ -252,7 +252,7 @@ namespace Elvobex.Presentation.WPF.Module.Items {
                 //Sortierindex aller Nodes in der aktuellen View um 1 erhöhen, mit Sortindex>= startindex
                 foreach (NFItemRowViewModel item in this.Rows)
                 {
-                    if (item.Node.DomainObjectType == NFDomainObjectType.ListItem)
+                    if (item.Node.DomainObjectType == (int)NFDomainObjectType.ListItem)
                     {
                         if (item.Node.SortIndex >= startIndex)
                         {
@@ -270,7 +270,7 @@ namespace Elvobex.Presentation.WPF.Module.Items {
 
                 // The clipboard items go in as synchronised copies below targetParentNode,
                 // starting at the current startIndex.
-                NFListItem newNode = (NFListItem)this.CutCopyPasteManager.InsertAsListItem(NFCutCopyPasteOperation.InsertAsSyncCopy, nodeGuid, data.SourceRepositoryGuid, data.SourceProjectGuid, MyStructureItemViewModel.Repository.Id, MyStructureItemViewModel.Project.Id, targetParentNode, startIndex, false);
+                NFListItem newNode = (NFListItem)this.CutCopyPasteManager.InsertAsListItem(NFCutCopyPasteOperation.FlatSyncCopy, nodeGuid, data.SourceRepositoryGuid, data.SourceProjectGuid, MyStructureItemViewModel.Repository.Id, MyStructureItemViewModel.Project.Id, targetParentNode, startIndex, false);
                 if (newNode != null)
                 {
                     // The new row is only added when the source item can be found in the loaded
@@ -337,7 +337,7 @@ namespace Elvobex.Presentation.WPF.Module.Items {
 
                     if (this.CutCopyPasteManager.ListItemsDataForProject(this.MyStructureItemViewModel.Project.Id))
                     {
-                        if ((this.Node is NFStructureNode)  && ((NFStructureNode)this.Node).LogicalType != NFStructureNodeType.NotValuated)
+                        if ((this.Node is NFStructureNode)  && ((NFStructureNode)this.Node).LogicalType != (int)NFStructureNodeType.Standard)
                         {
                             return true;
                         }
@@ -399,7 +399,7 @@ namespace Elvobex.Presentation.WPF.Module.Items {
             else
             {
                 startIndex = this.SelectedRow.Node.SortIndex + 1;
-                if (this.SelectedRow.Node.DomainObjectType != NFDomainObjectType.ListItem)
+                if (this.SelectedRow.Node.DomainObjectType != (int)NFDomainObjectType.ListItem)
                 {
                     startIndex = 1;
                 }
@@ -437,7 +437,7 @@ namespace Elvobex.Presentation.WPF.Module.Items {
                 //Sortierindex aller Nodes in der aktuellen View um 1 erhöhen, mit Sortindex>= startindex
                 foreach (NFItemRowViewModel item in this.Rows)
                 {
-                    if (item.Node.DomainObjectType == NFDomainObjectType.ListItem)
+                    if (item.Node.DomainObjectType == (int)NFDomainObjectType.ListItem)
                     {
                         if (item.Node.SortIndex >= startIndex)
                         {
@@ -451,7 +451,7 @@ namespace Elvobex.Presentation.WPF.Module.Items {
                     }
                 }
 
-                NFListItem newNode = (NFListItem)this.CutCopyPasteManager.InsertAsListItem(NFCutCopyPasteOperation.InsertAsHyperlink, nodeGuid, data.SourceRepositoryGuid, data.SourceProjectGuid, MyStructureItemViewModel.Repository.Id, MyStructureItemViewModel.Project.Id, targetParentNode, startIndex, false);
+                NFListItem newNode = (NFListItem)this.CutCopyPasteManager.InsertAsListItem(NFCutCopyPasteOperation.Hyperlink, nodeGuid, data.SourceRepositoryGuid, data.SourceProjectGuid, MyStructureItemViewModel.Repository.Id, MyStructureItemViewModel.Project.Id, targetParentNode, startIndex, false);
                 if (newNode != null)
                 {
                   
@@ -526,7 +526,7 @@ namespace Elvobex.Presentation.WPF.Module.Items {
 
                         // Pasting needs a structure node that is valuated; for any other node this
                         // returns false.
-                        if (((this.Node is NFStructureNode)&&((NFStructureNode)this.Node).LogicalType != NFStructureNodeType.NotValuated))
+                        if (((this.Node is NFStructureNode)&&((NFStructureNode)this.Node).LogicalType != (int)NFStructureNodeType.Standard))
                         {
                             return true;
                         }
@@ -603,7 +603,7 @@ namespace Elvobex.Presentation.WPF.Module.Items {
             {
                 switch (this.SelectedRow.Node.DomainObjectType)
                 {
-                    case NFDomainObjectType.ListItem:
+                    case (int)NFDomainObjectType.ListItem:
                         NFListItem listItem = this.SelectedRow.Node as NFListItem;
                         if (listItem != null)
                         {
@@ -611,7 +611,7 @@ namespace Elvobex.Presentation.WPF.Module.Items {
                             this.EventAggregator.GetEvent<NFOpenAttachedDocumentEvent>().Publish(listItem);
                         }
                         break;
-                    case NFDomainObjectType.StructureNode:
+                    case (int)NFDomainObjectType.StructureNode:
                         NFStructureNode structureNode = this.SelectedRow.Node as NFStructureNode;
                         if (structureNode != null)
                         {
@@ -781,7 +781,7 @@ namespace Elvobex.Presentation.WPF.Module.Items {
                     {
                         return true;
                     }
-                    else if ((this.SelectedRow != null) && this.SelectedRow.Node.LogicalType >= NFStructureNodeType.MaximalChosen)
+                    else if ((this.SelectedRow != null) && this.SelectedRow.Node.LogicalType >= (int)NFLogicalType.NFPositionGroup)
                     {
                         return false;
                     }

@@ -49,14 +49,14 @@ namespace Elvobex.Presentation.WPF.Module.Items
             {
                 // Sync-copy and link categories are excluded, so the category selector lists only
                 // categories a user may assign directly.
-                if (cat.NodeType == NFCategory.NFNodeTypeEnum.ListItemCategory && !cat.CategoryName.EndsWith("_SyncCopy") && !cat.CategoryName.EndsWith("_Link"))
+                if (cat.NodeType == (int)NFDomainObjectType.ListItem && !cat.CategoryName.EndsWith("_SyncCopy") && !cat.CategoryName.EndsWith("_Link"))
                     ListItemCategories.Add(cat);
             }
       
             
             // The dummy relation column uses an empty Guid and its category is looked up once
             // here, so later code can compare against it without a new lookup.
-            RelationColumnDummy = NFRelationColumn.GetInstance(Guid.Empty, NFRelationColumnType.Partial);
+            RelationColumnDummy = NFRelationColumn.GetInstance(Guid.Empty, NFRelationColumnType.Default);
             RelationColumnDummyCategory = SystemService.GetCategory(RelationColumnDummy.DomainObjectType, RelationColumnDummy.GetFullCategoryName());
             NoRelationColumnCategory = NFCategory.GetInstance();
             IsEnabled = false; // will be enabled if a project is opened
@@ -296,7 +296,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
                     {
                         switch (_SelectedRow.Node.DomainObjectType)
                         {
-                            case NFDomainObjectType.ListItem:
+                            case (int)NFDomainObjectType.ListItem:
                                 EventAggregator.GetEvent<NFListItemSelectedInListEvent>().Publish(_SelectedRow.Node as NFListItem);
                                 break;
                         }
@@ -312,7 +312,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
                     {
                         UpdateCommandStates();
 
-                        if (_SelectedRow.Node.DomainObjectType == NFDomainObjectType.ListItem)
+                        if (_SelectedRow.Node.DomainObjectType == (int)NFDomainObjectType.ListItem)
                         {
                             if (!_SelectedRow.Node.Category.StartsWith("$FILE:"))
                             {
@@ -419,7 +419,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
                         // choosing the current category records nothing.
                         foreach (NFItemRowViewModel row in SelectedRows)
                         {
-                            if (row.Node.DomainObjectType == NFDomainObjectType.ListItem && !row.Node.Category.StartsWith("$FILE:") && row.Category.CategoryName != _SelectedListItemCategory.CategoryName)
+                            if (row.Node.DomainObjectType == (int)NFDomainObjectType.ListItem && !row.Node.Category.StartsWith("$FILE:") && row.Category.CategoryName != _SelectedListItemCategory.CategoryName)
                             {
                                 // The undo group is opened lazily at the first real change, so a
                                 // pass with no qualifying rows leaves no empty group. For example,
@@ -434,7 +434,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
                                 // category is captured from row.Node.Category as it still stands.
                                 CommandManager.AddChangeCategoryAction(row.Node, InfrastructureClientService.ActiveOpenStructureItemViewModel, row.Node.Category, _SelectedListItemCategory.CategoryName, row);
                                 row.Node.Category = _SelectedListItemCategory.CategoryName;
-                                row.Category = SystemService.GetCategory(NFDomainObjectType.ListItem, row.Node.GetFullCategoryName());
+                                row.Category = SystemService.GetCategory((int)NFDomainObjectType.ListItem, row.Node.GetFullCategoryName());
                                 Save(row.Node);
                                 EventAggregator.GetEvent<NFListItemCategoryChangedEvent>().Publish(row.Node as NFListItem);
                             }
@@ -473,7 +473,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
             {
                 // File-system folder nodes show rows in an order that cannot be re-sorted, so
                 // column sorting is switched off only for that logical type.
-                if (Node is NFStructureNode && (Node as NFStructureNode).LogicalType == NFLogicalType.FileSystemFolder)
+                if (Node is NFStructureNode && (Node as NFStructureNode).LogicalType == (int)NFLogicalType.FileSystemFolder)
                     return false;
                 return true;
             }
