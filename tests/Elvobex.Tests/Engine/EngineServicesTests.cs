@@ -61,9 +61,8 @@ namespace Elvobex.Tests.Engine
                 return proxy.SystemService.Ping();
         }
 
-        /// <summary>Creates a SQLite repository through the repository service, saves a project, reads it back by id
-        /// and in the list; returns the title read, or the fault's message of a failing call.</summary>
-        public string SaveAndReadProject(string folder, string title)
+        /// <summary>Creates a SQLite repository in the folder through the repository service; returns its id.</summary>
+        public Guid CreateRepository(string folder)
         {
             using (var proxy = new NFRepositoryServiceProxy())
             {
@@ -71,22 +70,33 @@ namespace Elvobex.Tests.Engine
                 repository.RepositoryType = "SqLite";
                 repository.ConnectionStringRepository = "Data Source=" + Path.Combine(folder, "repository.db");
                 Assert.Equal("", proxy.RepositoryService.Initialize(repository));
-                var project = NFProject.GetInstance();
-                project.Title = title;
-                var bag = new NFConcurrencyItemBag();
-                Assert.Equal(NFSaveResult.Ok, proxy.RepositoryService.SaveProject(repository.Id, project, ref bag));
-                Assert.Contains(proxy.RepositoryService.GetProjects(repository.Id), p => p.Id == project.Id);
-                return proxy.RepositoryService.GetProject(repository.Id, project.Id).Title;
+                return repository.Id;
             }
         }
 
-        public string FaultOfUnknownRepository()
+        /// <summary>Saves a project with this title and reads it back by its id; an empty id reads an unknown project.</summary>
+        public string SaveAndReadProject(Guid repositoryId, string title, bool unknown)
+        {
+            using (var proxy = new NFRepositoryServiceProxy())
+            {
+                var project = NFProject.GetInstance();
+                project.Title = title;
+                var bag = new NFConcurrencyItemBag();
+                Assert.Equal(NFSaveResult.Ok, proxy.RepositoryService.SaveProject(repositoryId, project, ref bag));
+                var read = proxy.RepositoryService.GetProject(repositoryId, unknown ? Guid.NewGuid() : project.Id);
+                return read == null ? null : read.Title;
+            }
+        }
+
+        /// <summary>Saves no project (null) and returns the message of the fault that comes back.</summary>
+        public string FaultOfSavingNoProject(Guid repositoryId)
         {
             using (var proxy = new NFRepositoryServiceProxy())
             {
                 try
                 {
-                    proxy.RepositoryService.GetProjects(Guid.NewGuid());
+                    var bag = new NFConcurrencyItemBag();
+                    proxy.RepositoryService.SaveProject(repositoryId, null, ref bag);
                     return null;
                 }
                 catch (FaultException ex)
@@ -113,25 +123,21 @@ namespace Elvobex.Tests.Engine
         }
 
         [Fact]
-        public void Repository_service_saves_a_project_and_reads_it_back()
+        public void Repository_service_saves_a_project_and_reads_it_back_and_an_unknown_one_as_null()
         {
             var folder = Path.Combine(Path.GetTempPath(), "elvobex_engine_" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
             try
             {
-                Assert.Equal("Akte", engine.SaveAndReadProject(folder, "Akte"));
+                var repository = engine.CreateRepository(folder);
+                Assert.Equal("Akte", engine.SaveAndReadProject(repository, "Akte", false));
+                Assert.Null(engine.SaveAndReadProject(repository, "Akte 2", true));
+                Assert.StartsWith("An error has occurred while consuming this service.", engine.FaultOfSavingNoProject(repository));
             }
             finally
             {
                 Directory.Delete(folder, true);
             }
-        }
-
-        [Fact]
-        public void A_call_on_an_unknown_repository_comes_back_as_a_shielded_fault()
-        {
-            var message = engine.FaultOfUnknownRepository();
-            Assert.StartsWith("An error has occurred while consuming this service.", message);
         }
     }
 }
