@@ -105,6 +105,38 @@ namespace Elvobex.Tests.Engine
                 }
             }
         }
+
+        /// <summary>Subscribes to every event, publishes a message and returns what the subscriber received.</summary>
+        public string PublishedMessage(string message)
+        {
+            var subscriber = new Subscriber();
+            using (var subscription = new NFSubscriptionServiceProxy(subscriber))
+            using (var publishing = new NFPublishingServiceProxy())
+            {
+                subscription.SubscriptionService.Subscribe("");
+                publishing.PublishingService.OnOutputMessage(message);
+                Assert.True(subscriber.Received.Wait(10000));
+                subscription.SubscriptionService.Unsubscribe("");
+                return subscriber.Message;
+            }
+        }
+
+        [CallbackBehavior(UseSynchronizationContext = false)]
+        private class Subscriber : INFPublishingService
+        {
+            public readonly System.Threading.ManualResetEventSlim Received = new System.Threading.ManualResetEventSlim();
+            public string Message;
+
+            public void OnOutputMessage(string Message)
+            {
+                this.Message = Message;
+                Received.Set();
+            }
+
+            public void OnProgress(string Message, bool Reset, int Percentage)
+            {
+            }
+        }
     }
 
     public class EngineServicesTests : IClassFixture<EngineFixture>
@@ -120,6 +152,12 @@ namespace Elvobex.Tests.Engine
         public void System_service_answers_its_ping()
         {
             Assert.True(engine.Ping());
+        }
+
+        [Fact]
+        public void A_published_message_reaches_the_subscriber()
+        {
+            Assert.Equal("Index fertig", engine.PublishedMessage("Index fertig"));
         }
 
         [Fact]
