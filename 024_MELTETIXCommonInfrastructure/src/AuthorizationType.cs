@@ -8,6 +8,7 @@ namespace MELTETIX.Common.Infrastructure
         None = 0,
         Owner = 1,
         User = 2,
-        Guest = 3
+        Guest = 3,
+        Undefined = 4
     }
 }

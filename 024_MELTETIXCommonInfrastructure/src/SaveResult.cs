@@ -13,6 +13,21 @@ namespace MELTETIX.Common.Infrastructure
         UnknownType = 5,
         NoSuccess = 6,
         RefreshedFromServer = 7,
-        NotAuthorized = 8
+        NotAuthorized = 8,
+        Unknown = 9,
+        Success = Ok,
+        SuccessfullySaved = Ok,
+        SavedOK = Ok,
+        SuccessfullyUnchanged = 10,
+        SavedRetry = 11,
+        Failed = NoSuccess,
+        SaveFail = 12,
+        Error = OtherException,
+        OtherError = 13,
+        ConcurrencyError = Concurrency,
+        ConcurrencyConflict = 14,
+        ConditionalConcurrencyFailed = 15,
+        ErrorConditionsOccurred = 16,
+        CommunicationFailed = 17
     }
 }
