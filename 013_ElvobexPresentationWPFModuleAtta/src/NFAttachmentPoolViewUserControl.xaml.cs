@@ -79,7 +79,7 @@ namespace Elvobex.Presentation.WPF.Module.Attachment
 
         }
 
-        private void ButtonContextMenu_ItemInTileview_DownloadAttachment_Click(object sender, Telerik.Windows.RadRoutedEventArgs e)
+        private void ButtonContextMenu_ItemInTileview_DownloadAttachment_Click(object sender, Telerik.Windows.Controls.RadRoutedEventArgs e)
         {
 
         }

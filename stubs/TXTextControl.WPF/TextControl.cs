@@ -1,0 +1,83 @@
+// Stand-in for TX Text Control's WPF text editor control (a renderer, not rebuilt): a plain WPF control that keeps its
+// document's text, so that load, save, find and the table, field and selection calls of the parts do simple real work.
+// Rich text is handed to the ServerTextControl stand-in, which keeps it and gives its plain text.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Text;
+using System.Windows.Controls;
+
+namespace TXTextControl
+{
+    public enum StreamType { RichTextFormat, HTMLFormat, XMLFormat, PlainText, CSSFormat, InternalFormat, InternalUnicodeFormat, MSWord, WordprocessingML, AdobePDF, AdobePDFA, SpreadsheetML, All }
+
+    [Flags]
+    public enum FindOptions { None = 0, MatchCase = 1, MatchWholeWord = 2, Reverse = 4, NoMessageBox = 8, NoHighlight = 16 }
+
+    public class Table
+    {
+        internal Table(int id, int rows, int columns) { ID = id; RowCount = rows; ColumnCount = columns; }
+        public int ID { get; }
+        internal int RowCount, ColumnCount;
+    }
+
+    public class TableCollection : IEnumerable
+    {
+        private readonly List<Table> _Tables = new List<Table>();
+        public int Count => _Tables.Count;
+        public bool Add(int rows, int columns) => Add(rows, columns, _Tables.Count + 1);
+        public bool Add(int rows, int columns, int id)
+        {
+            if (rows < 1 || columns < 1) return false;
+            _Tables.Add(new Table(id, rows, columns));
+            return true;
+        }
+        public IEnumerator GetEnumerator() => _Tables.GetEnumerator();
+    }
+}
+
+namespace TXTextControl.WPF
+{
+    public class TextControl : Control
+    {
+        private string _Text = string.Empty;
+
+        public TableCollection Tables { get; } = new TableCollection();
+        public Selection Selection { get; set; } = new Selection();
+
+        /// <summary>The document's plain text.</summary>
+        public string Text { get => _Text; set { _Text = value ?? string.Empty; Changed?.Invoke(this, EventArgs.Empty); } }
+
+        public event EventHandler Changed;
+
+        public void Load(string path, StreamType streamType) => Load(File.ReadAllText(path, Encoding.Default), (StringStreamType)ToStringType(streamType));
+
+        public void Load(string text, StringStreamType streamType)
+        {
+            using (var Server = new ServerTextControl())
+            {
+                Server.Load(text, streamType);
+                Server.Save(out string Plain, StringStreamType.PlainText);
+                Text = Plain;
+            }
+        }
+
+        /// <summary>Finds text from a position on (backwards with Reverse), selects it and gives its position, or -1.</summary>
+        public int Find(string text, int start, FindOptions options)
+        {
+            var Comparison = (options & FindOptions.MatchCase) != 0 ? StringComparison.Ordinal : StringComparison.OrdinalIgnoreCase;
+            int At = (options & FindOptions.Reverse) != 0
+                ? (start < 0 ? -1 : _Text.LastIndexOf(text, Math.Min(start, _Text.Length - 1), Comparison))
+                : (start > _Text.Length ? -1 : _Text.IndexOf(text, Math.Max(start, 0), Comparison));
+            if (At >= 0) { Selection.Start = At; Selection.Length = text.Length; }
+            return At;
+        }
+
+        private static int ToStringType(StreamType streamType) => (int)(streamType == StreamType.PlainText ? StringStreamType.PlainText : streamType == StreamType.HTMLFormat ? StringStreamType.HTMLFormat : StringStreamType.RichTextFormat);
+    }
+
+    public class RulerBar : Control { }
+
+    public class StatusBar : Control { }
+}
