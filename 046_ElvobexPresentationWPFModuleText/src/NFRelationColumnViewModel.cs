@@ -23,7 +23,7 @@ namespace Elvobex.Presentation.WPF.Module.TextEditor
         {
             TextEditorViewModel = TextEditorViewModel;
             this.RelationColumn = RelationColumn;
-            Category = SystemService.GetCategory(NFStandardCategoryType.RelationColumn,
+            Category = SystemService.GetCategory((int)NFDomainObjectType.RelationColumn,
                 RelationColumn.GetFullCategoryName(false));
         }
 

@@ -192,13 +192,13 @@ namespace Elvobex.Presentation.WPF.Module.TextEditor
                     // Den Knoten speichern.
                     if (_Node != null)
                     {
-                        if (_Node.State == NFEntityState.Modified || _Node.State == NFEntityState.New)
+                        if (_Node.State == NFEntityState.Modified || _Node.State == NFEntityState.Added)
                         {
                             SaveNode();
                         }
                         else if (this.Annotation != null)
                         {
-                            if (this.Annotation.State == NFEntityState.Modified || this.Annotation.State == NFEntityState.New)
+                            if (this.Annotation.State == NFEntityState.Modified || this.Annotation.State == NFEntityState.Added)
                             {
                                 SaveNode();
                             }
@@ -346,7 +346,7 @@ namespace Elvobex.Presentation.WPF.Module.TextEditor
                                 _Annotation.ContentTextMimeFormat = "application/nfrtf";
 
                                 // Annotation als geändert markieren.
-                                if (_Annotation.State == NFEntityState.Original)
+                                if (_Annotation.State == NFEntityState.Unchanged)
                                 {
                                     _Annotation.State = NFEntityState.Modified;
                                 }
@@ -1521,9 +1521,9 @@ namespace Elvobex.Presentation.WPF.Module.TextEditor
                 }
 
                 // Anlegen
-                if (RepositoryService.SaveListItem(this.MyStructureItemViewModel.Engine.EndpointNamePostfix, this.MyStructureItemViewModel.Repository.Id, li2, true, null, true, true) == NFSaveResult.OK)
+                if (RepositoryService.SaveListItem(this.MyStructureItemViewModel.Engine.EndpointNamePostfix, this.MyStructureItemViewModel.Repository.Id, li2, true, null, true, true) == NFSaveResult.Ok)
                 {
-                    var result = this.CutCopyPasteManager.InsertAsListItem(NFCutCopyPasteOperation.Copy, this.InfrastructureController.SelectedObjectsNodeInfos[0].Id, this.MyStructureItemViewModel.Repository.Id, this.MyStructureItemViewModel.Project.Id, this.MyStructureItemViewModel.Repository.Id, this.MyStructureItemViewModel.Project.Id, li2, -1, false);
+                    var result = this.CutCopyPasteManager.InsertAsListItem(NFCutCopyPasteOperation.DeepCopy, this.InfrastructureController.SelectedObjectsNodeInfos[0].Id, this.MyStructureItemViewModel.Repository.Id, this.MyStructureItemViewModel.Project.Id, this.MyStructureItemViewModel.Repository.Id, this.MyStructureItemViewModel.Project.Id, li2, -1, false);
                     if (result != null)
                     {
                         this.EventAggregator.GetEvent<NFAddListItemEvent>().Publish(li2);
@@ -1572,9 +1572,9 @@ namespace Elvobex.Presentation.WPF.Module.TextEditor
                 }
 
                 // Anlegen
-                if (RepositoryService.SaveListItem(this.MyStructureItemViewModel.Engine.EndpointNamePostfix, this.MyStructureItemViewModel.Repository.Id, li2, true, null, true, true) == NFSaveResult.OK)
+                if (RepositoryService.SaveListItem(this.MyStructureItemViewModel.Engine.EndpointNamePostfix, this.MyStructureItemViewModel.Repository.Id, li2, true, null, true, true) == NFSaveResult.Ok)
                 {
-                    var result = this.CutCopyPasteManager.InsertAsListItem(NFCutCopyPasteOperation.Copy, this.InfrastructureController.SelectedObjectsNodeInfos[0].Id, this.MyStructureItemViewModel.Repository.Id, this.MyStructureItemViewModel.Project.Id, this.MyStructureItemViewModel.Repository.Id, this.MyStructureItemViewModel.Project.Id, li2, -1, false);
+                    var result = this.CutCopyPasteManager.InsertAsListItem(NFCutCopyPasteOperation.DeepCopy, this.InfrastructureController.SelectedObjectsNodeInfos[0].Id, this.MyStructureItemViewModel.Repository.Id, this.MyStructureItemViewModel.Project.Id, this.MyStructureItemViewModel.Repository.Id, this.MyStructureItemViewModel.Project.Id, li2, -1, false);
                     if (result != null)
                     {
                         this.EventAggregator.GetEvent<NFAddListItemEvent>().Publish(li2);
@@ -1670,9 +1670,9 @@ namespace Elvobex.Presentation.WPF.Module.TextEditor
                 }
 
                 // Anlegen
-                if (RepositoryService.SaveListItem(this.MyStructureItemViewModel.Engine.EndpointNamePostfix, this.MyStructureItemViewModel.Repository.Id, li2, true, null, true, true) == NFSaveResult.OK)
+                if (RepositoryService.SaveListItem(this.MyStructureItemViewModel.Engine.EndpointNamePostfix, this.MyStructureItemViewModel.Repository.Id, li2, true, null, true, true) == NFSaveResult.Ok)
                 {
-                    var result = this.CutCopyPasteManager.InsertAsListItem(NFCutCopyPasteOperation.Copy, this.InfrastructureController.SelectedObjectsNodeInfos[0].Id, this.MyStructureItemViewModel.Repository.Id, this.MyStructureItemViewModel.Project.Id, this.MyStructureItemViewModel.Repository.Id, this.MyStructureItemViewModel.Project.Id, li2, -1, false);
+                    var result = this.CutCopyPasteManager.InsertAsListItem(NFCutCopyPasteOperation.DeepCopy, this.InfrastructureController.SelectedObjectsNodeInfos[0].Id, this.MyStructureItemViewModel.Repository.Id, this.MyStructureItemViewModel.Project.Id, this.MyStructureItemViewModel.Repository.Id, this.MyStructureItemViewModel.Project.Id, li2, -1, false);
                     if (result != null)
                     {
                         this.EventAggregator.GetEvent<NFAddListItemEvent>().Publish(li2);
@@ -1821,7 +1821,7 @@ namespace Elvobex.Presentation.WPF.Module.TextEditor
                         NFProject project;
                         project = Node as NFProject;
 
-                        if (this.RepositoryService.SaveProject(MyStructureItemViewModel.Engine.EndpointNamePostfix, MyStructureItemViewModel.Repository.Id, project, false, true, true, false) == NFSaveResult.OK)
+                        if (this.RepositoryService.SaveProject(MyStructureItemViewModel.Engine.EndpointNamePostfix, MyStructureItemViewModel.Repository.Id, project, false, true, true, false) == NFSaveResult.Ok)
                         {
                             MyStructureItemViewModel.RaisePropertyChangedEvents();
 

@@ -15,6 +15,8 @@ namespace TXTextControl
     [Flags]
     public enum FindOptions { None = 0, MatchCase = 1, MatchWholeWord = 2, Reverse = 4, NoMessageBox = 8, NoHighlight = 16 }
 
+    public enum ClipboardFormat { PlainText, RichTextFormat, HTMLFormat, Image, TXTextControlFormat, TXTextControlImage, TXTextControlTextframe }
+
     public class Table
     {
         internal Table(int id, int rows, int columns) { ID = id; RowCount = rows; ColumnCount = columns; }
@@ -74,6 +76,17 @@ namespace TXTextControl.WPF
             return At;
         }
 
+        /// <summary>The formats the clipboard holds that the control can paste, or null when it holds none.</summary>
+        public ClipboardFormat[] GetClipboardFormats()
+        {
+            var Formats = new List<ClipboardFormat>();
+            if (System.Windows.Clipboard.ContainsData(System.Windows.DataFormats.Html)) Formats.Add(ClipboardFormat.HTMLFormat);
+            if (System.Windows.Clipboard.ContainsData(System.Windows.DataFormats.Rtf)) Formats.Add(ClipboardFormat.RichTextFormat);
+            if (System.Windows.Clipboard.ContainsText()) Formats.Add(ClipboardFormat.PlainText);
+            if (System.Windows.Clipboard.ContainsImage()) Formats.Add(ClipboardFormat.Image);
+            return Formats.Count > 0 ? Formats.ToArray() : null;
+        }
+
         private static int ToStringType(StreamType streamType) => (int)(streamType == StreamType.PlainText ? StringStreamType.PlainText : streamType == StreamType.HTMLFormat ? StringStreamType.HTMLFormat : StringStreamType.RichTextFormat);
     }
 
@@ -81,3 +94,5 @@ namespace TXTextControl.WPF
 
     public class StatusBar : Control { }
 }
+
+namespace TXTextControl.DocumentServer { internal static class NamespaceMarker { } }
