@@ -508,12 +508,12 @@ namespace Elvobex.Presentation.WPF.Module.Properties
             {
                switch ((NFAttachmentType)ViewModel.Attachment.AttachmentType)
                {
-                  case NFAttachmentType.Null:
+                  case NFAttachmentType.None:
                   case NFAttachmentType.Text:
-                  case NFAttachmentType.File:
+                  case NFAttachmentType.FileSystem:
                   case NFAttachmentType.ExternalSidecarFile:
                   case NFAttachmentType.Melosolis:
-                  case NFAttachmentType.URL:
+                  case NFAttachmentType.Http:
                   case NFAttachmentType.Media:
                   case NFAttachmentType.Image:
                   case NFAttachmentType.Sound:
@@ -530,7 +530,7 @@ namespace Elvobex.Presentation.WPF.Module.Properties
                   case NFAttachmentType.NFeForm:
                      e.PropertyDefinition.DisplayName = Elvobex.Tools.Strings.NFPropertiesViewUserControl_PropertyGridAttachment_AutoGeneratingPropertyDefinition_JURIS_ID;
                      break;
-                  case NFAttachmentType.Juris:
+                  case NFAttachmentType.JurisOnline:
                      e.PropertyDefinition.DisplayName = Elvobex.Tools.Strings.NFPropertiesViewUserControl_PropertyGridAttachment_AutoGeneratingPropertyDefinition_e2A_ID;
                      break;
                   case NFAttachmentType.ECondition:
@@ -814,7 +814,7 @@ namespace Elvobex.Presentation.WPF.Module.Properties
          // when the binding sets the value during initialization.
          if (!ViewModel.Initializing && ViewModel.InfrastructureClientService.RecentPaneWithFocus == this.Tag.ToString())
          {
-            ViewModel.InfrastructureClientService.ShowMessageBox(Elvobex.Tools.Strings._f2245706_24d6_4ae2_8f89_9a0cb2b4fa1b, Elvobex.Tools.Strings.ElvobexManagerDialogTitle, NFMessageBoxButton.Ok, NFMessageBoxImage.Information);
+            ViewModel.InfrastructureClientService.ShowMessageBox(Elvobex.Tools.Strings._f2245706_24d6_4ae2_8f89_9a0cb2b4fa1b, Elvobex.Tools.Strings.ElvobexManagerDialogTitle, NFMessageBoxButton.OK, NFMessageBoxImage.Information);
          }
       }
 
