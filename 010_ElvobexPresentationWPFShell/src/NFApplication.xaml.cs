@@ -114,8 +114,8 @@ namespace Elvobex.Presentation.WPF.Shell
 
                 if(e.Exception.ReportUserData(out userData))
                 {
-                    string customExceptionMessage = e.Exception.BuildCustomExceptionMessage(SystemInfos.GetOsVersion(), Loc.NormManager, userData);
-                    string customExceptionMessage2 = e.Exception.BuildCustomExceptionMessage(SystemInfos.GetOsVersion(), CultureStringGui, userData);
+                    string customExceptionMessage = e.Exception.BuildCustomExceptionMessage(NFSystemTools.GetOsVersion(), Loc.NormManager, userData);
+                    string customExceptionMessage2 = e.Exception.BuildCustomExceptionMessage(NFSystemTools.GetOsVersion(), CultureStringGui, userData);
 
                     NFTrace.addTrace("Error: " + customExceptionMessage2, TraceCategory);
 
@@ -138,8 +138,8 @@ namespace Elvobex.Presentation.WPF.Shell
 
                 if(ex.ReportUserData(out userData))
                 {
-                    string customExceptionMessage = ex.BuildCustomExceptionMessage(SystemInfos.GetOsVersion(), Loc.NormManager, userData);
-                    string customExceptionMessage2 = ex.BuildCustomExceptionMessage(SystemInfos.GetOsVersion(), CultureStringGui, userData);
+                    string customExceptionMessage = ex.BuildCustomExceptionMessage(NFSystemTools.GetOsVersion(), Loc.NormManager, userData);
+                    string customExceptionMessage2 = ex.BuildCustomExceptionMessage(NFSystemTools.GetOsVersion(), CultureStringGui, userData);
 
                     NFTrace.addTrace("Error: " + customExceptionMessage2, TraceCategory);
 
@@ -340,7 +340,7 @@ namespace Elvobex.Presentation.WPF.Shell
         {
             get
             {
-                return _Bootstrapper.Container.GetExportedValue<IEventAggregator>();
+                return _Bootstrapper?.Container?.GetExportedValue<IEventAggregator>();
             }
         }
 
@@ -394,8 +394,6 @@ namespace Elvobex.Presentation.WPF.Shell
             batch.AddPart(this);
 
             _Container.Compose(batch);
-
-            _Container.ComposeExportedValue("Telerik.Windows.Controls.ScrollBar", Globals.generischeVirtualizationService.GetVirtualizationExport("Telerik.Windows.Controls.ScrollBar"));
         }
 
         private void StartHub()
@@ -403,15 +401,6 @@ namespace Elvobex.Presentation.WPF.Shell
             if(NFHub.Instance.StartHub() == false)
             {
                 Trace.WriteLine("Manager-Error: Fehler beim Registrieren des RechtsKlickMenuBuilder");
-            }
-        }
-
-        private void RegisterCOMServer()
-        {
-            { 
-                 var regstring = CommonInfrastructureService.ManagerRegisterAsInprocServer32();
-
-                Task.Run(() => MessageBox.Show(regstring));
             }
         }
 
@@ -465,17 +454,6 @@ namespace Elvobex.Presentation.WPF.Shell
                 switch(pt.Item1)
                 {
                     case "normInitParser":
-                        Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(delegate ()
-                        {
-                            var normDialogService = this._Bootstrapper.Container.GetExportedValue<INFNormDialogService>();
-
-                            normDialogService.IsOriginalInstallation = true;
-
-                            this.CommonInfrastructureService.NormInitParser = true;
-
-                            this.CommonInfrastructureService.PersistUserSettings();
-                        }));
-
                         break;
                     case "NF6_Test":
 
@@ -547,20 +525,13 @@ namespace Elvobex.Presentation.WPF.Shell
 
             Dispatcher.UnhandledException += OnDispatcherUnhandledException;
 
-            NFApplicationServiceLocator.NFProjectDataStoreService.HandleDataStoreServiceCallException += NFProjectDataStoreServiceOnHandleDataStoreServiceCallException;
+            DataStoreServiceBase.HandleDataStoreServiceCallException += NFProjectDataStoreServiceOnHandleDataStoreServiceCallException;
 
-            NFApplicationServiceLocator.NFProjectDataStoreService.HandleDataStoreMiscException += NFProjectDataStoreServiceOnHandleDataStoreMiscException;
-
-            EventManager.RegisterClassHandler(typeof(RadComboBox),
-                Keyboard.KeyDownEvent, new RoutedEventHandler(Common.MapFirstKeyDown), true);
+            DataStoreServiceBase.HandleDataStoreMiscException += NFProjectDataStoreServiceOnHandleDataStoreMiscException;
 
             _ManagerApp = this;
 
             GuiThreadId = Environment.CurrentManagedThreadId;
-
-            RemoteContext.IsClientAvailable = false;
-
-            ApplicationServices.CheckBackupStatusDelegate = BackupApplicationService.InBackupStatus;
 
             _AggCatalog = new AggregateCatalog();
             _AggCatalog.Catalogs.Add(new DirectoryCatalog("Modules"));
@@ -569,7 +540,7 @@ namespace Elvobex.Presentation.WPF.Shell
 #if DEMO
             {typeof(NFBootstrapper).Assembly, typeof(Accounting.NFProjectDataAccounting).Assembly, typeof(Elvobex.DataStore.Demo.NFContextFactory).Assembly}));
 #else
-            { typeof(NFBootstrapper).Assembly, typeof(Accounting.NFProjectDataAccounting).Assembly, typeof(Elvobex.DataStore.NFContextFactory).Assembly }));
+            { typeof(NFBootstrapper).Assembly }));
 #endif
 
             ComposeGlobalMefContainer();
@@ -587,13 +558,6 @@ namespace Elvobex.Presentation.WPF.Shell
                 Trace.WriteLine("Manager-Exception-beim-StartHub: " + ex);
                 return;
             }
-
-           NFApplicationServiceLocator.NFMediaService.CopyFilesFromXmlConfigs(new NFPathFactory(CommonInfrastructureService.GetLocalProjectUserFolderPath(), CommonInfrastructureService.GetNetworkBaseFolderPath(), CommonInfrastructureService.GetMediaFolderPath()));
-
-            NFApplicationServiceLocator.NFMediaReferenceService.ApplyNeverRead();
-
-            ManagerModeLibrary.SynchListe = new SynchList();
-            ManagerModeLibrary.SynchListe.ReadFile();
 
             base.OnStartup(e);
 
@@ -666,19 +630,19 @@ namespace Elvobex.Presentation.WPF.Shell
 
         private void NFProjectDataStoreServiceOnHandleDataStoreServiceCallException(object sender, DataStoreExceptionHandlerArgs args)
         {
-            Trace.WriteLine("Manager-Exception-NFProjectDataStoreServiceOnHandleDataStoreServiceCallException: " + args.ReThrowException);
-            if (args.ReThrowException != null)
+            Trace.WriteLine("Manager-Exception-NFProjectDataStoreServiceOnHandleDataStoreServiceCallException: " + args.Exception);
+            if (args.Exception != null)
             {
-                throw args.ReThrowException;
+                throw args.Exception;
             }
         }
 
         private void NFProjectDataStoreServiceOnHandleDataStoreMiscException(object sender, DataStoreExceptionHandlerArgs args)
         {
-            Trace.WriteLine("Manager-Exception-NFProjectDataStoreServiceOnHandleDataStoreMiscException: " + args.ReThrowException);
-            if (args.ReThrowException != null)
+            Trace.WriteLine("Manager-Exception-NFProjectDataStoreServiceOnHandleDataStoreMiscException: " + args.Exception);
+            if (args.Exception != null)
             {
-                throw args.ReThrowException;
+                throw args.Exception;
             }
         }
     }
