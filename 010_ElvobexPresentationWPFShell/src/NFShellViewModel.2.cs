@@ -18,8 +18,9 @@ namespace Elvobex.Presentation.WPF.Shell
 {
     /// <summary>
     /// Shared creation policy makes MEF hand every importer the same instance, so state set here is
-    /// seen app-wide and Dispose affects all users.
+    /// seen app-wide and Dispose affects all users. Exported for the shell window's import.
     /// </summary>
+    [Export]
     public sealed partial class NFShellViewModel : NFViewModel, IDisposable
     {
         

@@ -5,6 +5,7 @@ using System.ComponentModel.Composition;
 using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;
+using Microsoft.Practices.EnterpriseLibrary.Common.Configuration;
 using Microsoft.Practices.EnterpriseLibrary.ExceptionHandling;
 using Microsoft.Practices.EnterpriseLibrary.Logging;
 using Microsoft.Practices.Prism.Events;
@@ -54,10 +55,8 @@ namespace Elvobex.Presentation.WPF.Shell
             this.RadDocking.Unpin += RadDocking_Unpin;
             this.RadDocking.PreviewShowCompass += RadDocking_PreviewShowCompass;
 
-            _WindowState = new NFPersistWindowState();
-            // The mapping is keyed by the runtime type name, so a subclass of this window would
-            // save its position under its own name.
-            _WindowState.AddSerializationMapping(this.GetType().Name, typeof(NFWindowPositionSerializationInfo));
+            // The shell's bounds and state are kept under the ZendeRelShell settings.
+            _WindowState = new NFPersistWindowState(this, "ZendeRelShell");
         }
 
 
@@ -116,17 +115,17 @@ namespace Elvobex.Presentation.WPF.Shell
 
         public ExceptionManager ExceptionManager
         {
-            get { return NFExceptionHandlingManager.ExceptionManager(); }
+            get { return EnterpriseLibraryContainer.Current.GetInstance<ExceptionManager>(); }
         }
 
         public LogWriter LogWriter
         {
-            get { return NFLoggingManager.LogWriter(); }
+            get { return EnterpriseLibraryContainer.Current.GetInstance<LogWriter>(); }
         }
 
         public TraceManager TraceManager
         {
-            get { return NFLoggingManager.TraceManager(); }
+            get { return EnterpriseLibraryContainer.Current.GetInstance<TraceManager>(); }
         }
 
 
@@ -151,7 +150,7 @@ namespace Elvobex.Presentation.WPF.Shell
             // The timer fires on a thread-pool thread, and the busy indicator may only be changed
             // on the UI thread, so the change is marshalled through the dispatcher. The source
             // must be the busy indicator itself, or the cast throws.
-            App.Current.Dispatcher.Invoke((Action)(() =>
+            Application.Current.Dispatcher.Invoke((Action)(() =>
                busyIndicator.IsBusyIndicatorShowDelayExpired = true
             ));
         }
@@ -203,18 +202,12 @@ namespace Elvobex.Presentation.WPF.Shell
         private void Window_Closing(object sender, System.ComponentModel.CancelEventArgs e)
         {
             // This is set before the settings are touched, so the flag is already true even if
-            // reading the settings throws.
+            // saving the settings throws.
             _MainWindowClosing = true;
 
-            NFUiClientSettings _ClientSettings = (NFUiClientSettings)NFAppData.AppData[NFApplicationSettingNames.QNManUiClientSettings];
-            // Only the maximized flag is kept here; the normal position and size go through the
-            // window state mapping set up in the constructor.
-            _ClientSettings.WindowIsMaximized = this.WindowState == WindowState.Maximized;
-            // Round-tripping through the long date string drops the time of day, so a close at
-            // 14:35 is stored as midnight of that day. Both the format and the parse use the
-            // current culture, so the string must be read back under the same culture it was
-            // written in.
-            _ClientSettings._LastClose = DateTime.Parse(DateTime.Now.ToLongDateString());
+            // The maximized state, and the normal position and size, go through the window state
+            // set up in the constructor.
+            _WindowState.Save();
 		}
 
 		private void Window_Closed(object sender, EventArgs e)
