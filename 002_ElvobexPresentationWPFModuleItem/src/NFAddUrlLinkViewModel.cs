@@ -3,7 +3,6 @@ using System.ComponentModel.Composition;
 using System.Linq;
 using Elvobex.Presentation.WPF.Infrastructure;
 using Microsoft.Practices.Prism.Commands;
-using Elvobex.Presentation.WPF.Module.Items.Properties;
 using Elvobex.Tools;
 using Elvobex.Common;
 
@@ -108,7 +107,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
                 nowForAttachments = null;
             }
 
-            NFAttachmentType attachType = Common.NFAttachmentType.URL;
+            NFAttachmentType attachType = Common.NFAttachmentType.Http;
 
             // Requires an active open structure item and a selected node in the project structure,
             // or this throws; only that node gets the link.
@@ -121,7 +120,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
                                SourceType = "",
                                Title = string.IsNullOrWhiteSpace(TitleText) ? Url : TitleText,
                                Type = attachType,
-                               TargetType = Common.NFAttachmentTargetType.Item,
+                               TargetType = Common.NFAttachmentTargetType.Document,
                                ReferenceDate = nowForAttachments,
                                AttachToDefaultRelationColumn = true,
                                ParentTreeNodes =

@@ -376,7 +376,7 @@ namespace Elvobex.Presentation.WPF.Module.Relations
                     {
                         // List items may only be dropped into cells of rows of type ListItem.
                         if (draggedData.Node is NFListItem && cvm.RelationRowViewModel != null &&
-                            cvm.RelationRowViewModel.RelationRowType == NFRelationRowType.ListItem)
+                            cvm.RelationRowViewModel.RelationRowType == NFRelationRowType.ListItems)
                         {
                             // Move- or Copy-Mode
                             if ((Keyboard.Modifiers & ModifierKeys.Control) > 0 && !ViewModel.InfrastructureClientService.LicenseManager6)
@@ -697,6 +697,14 @@ namespace Elvobex.Presentation.WPF.Module.Relations
         public void CancelBindings()
         {
             GridBase.BindingGroup.CancelEdit();
+        }
+
+        /// <summary>
+        /// Re-reads the relation rows and columns from the view model.
+        /// </summary>
+        public void Refresh()
+        {
+            RelationRowsItemsControl.Items.Refresh();
         }
 
         private void RelationRowsItemsControl_OnRequestBringIntoView(object sender, RequestBringIntoViewEventArgs e)
