@@ -1,6 +1,7 @@
 using Elvobex.Common;
 using Elvobex.Presentation.WPF.Infrastructure;
 using Elvobex.Tools;
+using Microsoft.Practices.EnterpriseLibrary.Common.Configuration;
 using Microsoft.Practices.EnterpriseLibrary.ExceptionHandling;
 using Microsoft.Practices.EnterpriseLibrary.Logging;
 using Microsoft.Practices.Prism;
@@ -314,7 +315,7 @@ namespace Elvobex.Presentation.WPF.Shell
         {
             get
             {
-                return _Container.GetExportedValue<ExceptionManager>();
+                return EnterpriseLibraryContainer.Current.GetInstance<ExceptionManager>();
             }
         }
 
@@ -323,7 +324,7 @@ namespace Elvobex.Presentation.WPF.Shell
         {
             get
             {
-                return _Container.GetExportedValue<LogWriter>();
+                return EnterpriseLibraryContainer.Current.GetInstance<LogWriter>();
             }
         }
 
@@ -332,7 +333,7 @@ namespace Elvobex.Presentation.WPF.Shell
         {
             get
             {
-                return _Container.GetExportedValue<TraceManager>();
+                return EnterpriseLibraryContainer.Current.GetInstance<TraceManager>();
             }
         }
 

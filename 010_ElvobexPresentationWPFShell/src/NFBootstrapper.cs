@@ -1,4 +1,3 @@
-using Microsoft.Practices.EnterpriseLibrary.Common.Configuration;
 using Microsoft.Practices.EnterpriseLibrary.ExceptionHandling;
 using Microsoft.Practices.EnterpriseLibrary.Logging;
 using Microsoft.Practices.Prism.Logging;
@@ -192,11 +191,6 @@ namespace Elvobex.Presentation.WPF.Shell
                 // The result is discarded; the call only forces the DialogManager export to be
                 // created here, during container configuration.
                 Container.GetExportedValue<DialogManager>();
-
-                // The logging and exception services that the shell and the modules import.
-                Container.ComposeExportedValue(EnterpriseLibraryContainer.Current.GetInstance<LogWriter>());
-                Container.ComposeExportedValue(EnterpriseLibraryContainer.Current.GetInstance<ExceptionManager>());
-                Container.ComposeExportedValue(EnterpriseLibraryContainer.Current.GetInstance<TraceManager>());
             }
         }
 
