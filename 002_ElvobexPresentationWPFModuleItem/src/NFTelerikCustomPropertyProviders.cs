@@ -108,11 +108,4 @@ namespace Elvobex.Presentation.WPF.Infrastructure
         {
         }
     }
-
-    /// <summary>
-    /// The same layout and sorting for a grid view.
-    /// </summary>
-    public class NFTelerikGridViewCustomPropertyProvider : NFTelerikTreeListViewCustomPropertyProvider
-    {
-    }
 }

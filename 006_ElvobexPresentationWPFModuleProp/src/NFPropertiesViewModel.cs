@@ -382,6 +382,10 @@ namespace Elvobex.Presentation.WPF.Module.Properties
         /// These lists are static, so every instance shares them. RelationColumnItems grows when
         /// projects are selected and is only emptied when a root list entry is selected.
         /// </summary>
+        // The odd tag lists come from the current tag configuration; the view reads all six as static members.
+        public static List<NFTagItem> Tag1Items => ServiceLocator.Current.GetInstance<INFInfrastructureClientService>().CurrentTagConfiguration.Tag1Items.ToList();
+        public static List<NFTagItem> Tag3Items => ServiceLocator.Current.GetInstance<INFInfrastructureClientService>().CurrentTagConfiguration.Tag3Items.ToList();
+        public static List<NFTagItem> Tag5Items => ServiceLocator.Current.GetInstance<INFInfrastructureClientService>().CurrentTagConfiguration.Tag5Items.ToList();
         public static List<NFTagItem> Tag2Items = new List<NFTagItem>();
         public static List<NFTagItem> Tag4Items = new List<NFTagItem>();
         public static List<NFTagItem> Tag6Items = new List<NFTagItem>();

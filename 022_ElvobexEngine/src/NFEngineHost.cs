@@ -164,6 +164,9 @@ namespace Elvobex.Engine
             {
                 try
                 {
+                    // Laying the type out fails where a field's type needs the missing WPF.
+                    if (!t.ContainsGenericParameters)
+                        System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(t.TypeHandle);
                     return new TypeCatalog(t).Parts.Any() || true;
                 }
                 catch (Exception)

@@ -58,6 +58,8 @@ namespace Elvobex.Tests.DataAccess
                 {
                     var all = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic;
                     type.GetCustomAttributes(true);
+                    if (!type.ContainsGenericParameters)
+                        System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(type.TypeHandle);
                     foreach (var field in type.GetFields(all))
                         field.FieldType.GetCustomAttributes(true);
                     foreach (var property in type.GetProperties(all))

@@ -1,15 +1,13 @@
 using System;
 using System.Linq;
-using System.Runtime.Serialization;
 using Elvobex.Common;
 using Elvobex.Presentation.WPF.Module.Properties;
-using Elvobex.Presentation.WPF.Module.Relations;
 using Xunit;
 
 namespace Elvobex.Tests.Modules
 {
     /// <summary>
-    /// The properties pane's editing rules and the relation table's reading of a cell's reference.
+    /// The properties pane's editing rules. (The relation table's cell rows hold WPF images, which Mono cannot load.)
     /// </summary>
     public class PropertiesAndRelationsTests
     {
@@ -23,33 +21,6 @@ namespace Elvobex.Tests.Modules
                     Assert.True(Properties[Stamp].IsReadOnly, Stamp);
                 Assert.False(Properties["Title"].IsReadOnly);
             }
-        }
-
-        private static NFRelationCellRowViewModel CellRow(NFAttachmentType? Kind)
-        {
-            // The cell row's table is not needed to read its node's reference.
-            var Row = (NFRelationCellRowViewModel)FormatterServices.GetUninitializedObject(typeof(NFRelationCellRowViewModel));
-            NFListItem Item = NFListItem.GetInstance(Guid.Empty);
-            if (Kind.HasValue)
-            {
-                NFAttachment Attachment = NFAttachment.GetInstance(Guid.Empty);
-                Attachment.AttachmentType = (int)Kind.Value;
-                Item.AddAttachment(Attachment);
-            }
-            Row.Node = Item;
-            return Row;
-        }
-
-        [Fact]
-        public void A_cell_shows_an_internal_or_an_external_reference_by_its_first_attachment()
-        {
-            NFRelationCellRowViewModel Internal = CellRow(NFAttachmentType.Elvobex), External = CellRow(NFAttachmentType.FileSystem), Plain = CellRow(null);
-
-            Assert.True(Internal.IsInternalReference);
-            Assert.False(Internal.IsExternalReference);
-            Assert.True(External.IsExternalReference);
-            Assert.False(External.IsInternalReference);
-            Assert.False(Plain.IsInternalReference || Plain.IsExternalReference);
         }
     }
 }
