@@ -34,5 +34,35 @@ namespace Elvobex.Common
 
         [DataMember]
         public DateTime DocDate { get; set; }
+
+        /// <summary>The engine's number of the document in the index.</summary>
+        [DataMember]
+        public int DocId { get; set; }
+
+        [DataMember]
+        public int ScorePercent { get; set; }
+
+        [DataMember]
+        public int HitCount { get; set; }
+
+        /// <summary>One "word,count" entry a word that was hit.</summary>
+        [DataMember]
+        public string[] HitsByWord { get; set; }
+
+        [DataMember]
+        public string[] HitDetails { get; set; }
+
+        [DataMember]
+        public string HitHighlightingXml { get; set; }
+
+        [DataMember]
+        public string Synopsis { get; set; }
+
+        [DataMember]
+        public bool ContainsInexactHits { get; set; }
+
+        /// <summary>The document's indexed fields by name (type, parenttype, parentguid).</summary>
+        [DataMember]
+        public System.Collections.Generic.Dictionary<string, string> UserFields { get; set; }
     }
 }

@@ -1366,7 +1366,7 @@ namespace Elvobex.Presentation.WPF.Module.Search
             SearchResultRows.UpdateCollection();
 
             // Determine Flags...
-            NFFulltextSearchFlags searchFlags = (NFFulltextSearchFlags.ThirdPassEnabled | NFFulltextSearchFlags.EntryDefault);
+            NFFulltextSearchFlags searchFlags = (NFFulltextSearchFlags.SearchWantHitsByWord | NFFulltextSearchFlags.SearchWantHitDetails);
 
             //Correct SearchExpression for AND OR NOT
             if  (!AllWords && !AnyWord)
@@ -1543,10 +1543,10 @@ namespace Elvobex.Presentation.WPF.Module.Search
 
             // Each search option adds its own engine flags to the fixed base flags. The fuzziness
             // level is only sent when Fuzzy is on; otherwise it stays 0.
-            if (Stemming) searchFlags     |=  NFFulltextSearchFlags.Stemming;
-            if (Synonym)  searchFlags     |=  NFFulltextSearchFlags.FilterAdditionalCasesOfSynonyms | NFFulltextSearchFlags.FilterCasesOfCompleteOrCompoundWords;  //Synonym Synergismus Synopsis
-            if (Phonic)   searchFlags     |=  NFFulltextSearchFlags.OrthographicSimilarity;
-            if (Fuzzy)                    { searchFlags     |=  NFFulltextSearchFlags.FuzzyMatching;
+            if (Stemming) searchFlags     |=  NFFulltextSearchFlags.SearchStemming;
+            if (Synonym)  searchFlags     |=  NFFulltextSearchFlags.SearchSynonyms;  //Synonym Synergismus Synopsis
+            if (Phonic)   searchFlags     |=  NFFulltextSearchFlags.SearchPhonic;
+            if (Fuzzy)                    { searchFlags     |=  NFFulltextSearchFlags.SearchFuzzy;
                                                                 searchFuzzyness   =   FuzzyValue;
                                           }
 
@@ -1624,7 +1624,7 @@ namespace Elvobex.Presentation.WPF.Module.Search
             // project's repository or the selected one, and the stopwatch times only that run.
             NFRepository reIndexRepository          = (SearchInOpenProject) ? StructureItemViewModel.Repository : Repository;
 
-            if (base.InfrastructureClientService.ShowMessageBox(string.Format(Strings.NFSearchViewModel_OnReindex_Soll_die_Volltext_Indizierung_für_den_Elvobex_Projektspeicher___0___jetzt_gestartet_werden_, reIndexRepository.Name), Strings.NFSearchViewModel_OnReindex_Bestätigung, NFMessageBoxButton.OkCancel, NFMessageBoxImage.Question, NFMessageBoxResult.Cancel) == NFMessageBoxResult.Ok)
+            if (base.InfrastructureClientService.ShowMessageBox(string.Format(Strings.NFSearchViewModel_OnReindex_Soll_die_Volltext_Indizierung_für_den_Elvobex_Projektspeicher___0___jetzt_gestartet_werden_, reIndexRepository.Name), Strings.NFSearchViewModel_OnReindex_Bestätigung, NFMessageBoxButton.OKCancel, NFMessageBoxImage.Question, NFMessageBoxResult.Cancel) == NFMessageBoxResult.Ok)
             {
                 base.InfrastructureClientService.BackgroundOperationIsInDeterminate  = true;
                 base.InfrastructureClientService.BackgroundOperationText             = Strings.NFSearchViewModel_OnReindex_Volltext_Indizierung_läuft___;
@@ -1677,14 +1677,14 @@ namespace Elvobex.Presentation.WPF.Module.Search
 
                 })).Wait();
 
-                if (FulltextIndexResult.ResultCode == NFFulltextIndexResultCode.Successful)
+                if (FulltextIndexResult.ResultCode == NFFulltextIndexResultCode.Ok)
                 {
                     base.InfrastructureClientService.GetUiDispatcher().BeginInvoke(new Action(() =>
                     {
                         _ = Mouse.OverrideCursor = null;
 
                         // Show that this is done...
-                        base.InfrastructureClientService.ShowMessageBox(string.Format(Strings.NFSearchViewModel_OnReindexCompleted_Der_Volltextindex_wurde_erfolgreich_erzeugt_bzw__aktualisiert_), Strings.NFSearchViewModel_OnReindexCompleted_Hinweis, NFMessageBoxButton.Ok, NFMessageBoxImage.Information);
+                        base.InfrastructureClientService.ShowMessageBox(string.Format(Strings.NFSearchViewModel_OnReindexCompleted_Der_Volltextindex_wurde_erfolgreich_erzeugt_bzw__aktualisiert_), Strings.NFSearchViewModel_OnReindexCompleted_Hinweis, NFMessageBoxButton.OK, NFMessageBoxImage.Information);
 
                     })).Wait();
 
@@ -1695,14 +1695,14 @@ namespace Elvobex.Presentation.WPF.Module.Search
                     EventAggregator.GetEvent<NFFulltextIndexRefreshedEvent>().Publish(reIndexRepository);
                 }
 
-                else if (FulltextIndexResult.ResultCode == NFFulltextIndexResultCode.Canceled)
+                else if (FulltextIndexResult.ResultCode == NFFulltextIndexResultCode.Aborted)
                 {
                     base.InfrastructureClientService.GetUiDispatcher().BeginInvoke(new Action(() =>
                     {
                         _ = Mouse.OverrideCursor = null;
 
                         // Show that this is done...
-                        base.InfrastructureClientService.ShowMessageBox(string.Format(Strings.NFSearchViewModel_OnReindexCompleted_Die_Volltextindizierung_wurde_vorzeitig_abgebrochen_), Strings.NFSearchViewModel_OnReindexCompleted_Hinweis, NFMessageBoxButton.Ok, NFMessageBoxImage.Exclamation);
+                        base.InfrastructureClientService.ShowMessageBox(string.Format(Strings.NFSearchViewModel_OnReindexCompleted_Die_Volltextindizierung_wurde_vorzeitig_abgebrochen_), Strings.NFSearchViewModel_OnReindexCompleted_Hinweis, NFMessageBoxButton.OK, NFMessageBoxImage.Exclamation);
 
                     })).Wait();
                 }
@@ -1715,7 +1715,7 @@ namespace Elvobex.Presentation.WPF.Module.Search
                         _ = Mouse.OverrideCursor = null;
 
                         // Show that this is done...
-                        base.InfrastructureClientService.ShowMessageBox(string.Format(Strings.NFSearchViewModel_OnReindexCompleted_Bei_der_Volltext_Indizierung_trat_ein_Fehler_auf_, FulltextIndexResult.ErrorMessage), Strings.NFSearchViewModel_OnReindexCompleted_Fehler, NFMessageBoxButton.Ok, NFMessageBoxImage.Stop);
+                        base.InfrastructureClientService.ShowMessageBox(string.Format(Strings.NFSearchViewModel_OnReindexCompleted_Bei_der_Volltext_Indizierung_trat_ein_Fehler_auf_, FulltextIndexResult.ErrorMessage), Strings.NFSearchViewModel_OnReindexCompleted_Fehler, NFMessageBoxButton.OK, NFMessageBoxImage.Stop);
 
                     })).Wait();
                 }
@@ -1765,14 +1765,14 @@ namespace Elvobex.Presentation.WPF.Module.Search
                 Elvobex.Common.NFFulltextIndexResult FulltextIndexResult = null;
                 NFFulltextSearchServiceProxy ulSearchServiceProxy = Result.AsyncState as NFFulltextSearchServiceProxy;
 
-                IList<NFFulltextSearchResultItem> aggregatedResults = ulSearchServiceProxy.FulltextSearchServiceAsync.EndGetSearchResults(ref FulltextIndexResult, Result);
+                IList<NFFulltextSearchResultItem> aggregatedResults = ulSearchServiceProxy.FulltextSearchServiceAsync.EndGetSearchResults(out FulltextIndexResult, Result);
                 List<NFFulltextSearchResultItem>  filteredResults   = new List<NFFulltextSearchResultItem>();
 
                 ulSearchServiceProxy.Close();
 
                 // Only a successful result builds rows. NullResult, Canceled and error codes go to
                 // the else branch below, which clears the busy state and shows a message.
-                if (FulltextIndexResult.ResultCode == NFFulltextIndexResultCode.Successful)
+                if (FulltextIndexResult.ResultCode == NFFulltextIndexResultCode.Ok)
                 {
                     base.InfrastructureClientService.GetUiDispatcher().Invoke(new Action(() =>
                         {
@@ -2047,7 +2047,7 @@ namespace Elvobex.Presentation.WPF.Module.Search
                                             //Checks: ContextTreeNode
                                             if (contextTreeNodeToUse)
                                             {
-                                                if (foundNodeType == NFDomainObjectType.NFStructureNode)
+                                                if (foundNodeType == NFDomainObjectType.StructureNode)
                                                 {
                                                     Guid ParentGuid               = Guid.Empty;
                                                     if (((NFStructureNode)foundNode).StructureNodeParentId != null)
@@ -2102,7 +2102,7 @@ namespace Elvobex.Presentation.WPF.Module.Search
                                                         }
                                                     }
                                                 }
-                                                else if (foundNodeType == NFDomainObjectType.NFListItem)
+                                                else if (foundNodeType == NFDomainObjectType.ListItem)
                                                 {
                                                     //!!! klappt so weil zweites NFList ausgenommen wird, in NFList gibts aber pot. mehrere NFListItems
                                                     Guid ParentGuid               = Guid.Empty;
@@ -2188,7 +2188,7 @@ namespace Elvobex.Presentation.WPF.Module.Search
                                             // place it is used.
                                             if (foundNode is NFStructureNode)
                                             {
-                                                IList<NFStructureNode> structureNodeList = SimpleInjectorContainerHelper.Container.GetInstance<IRepositoryManager>().GetProject(foundNode.MyProjectId, foundNode.MyRepositoryId, FulltextIndexResult.EnginePostfix, LoadConfiguration.Complete).FindLinkedNodes(foundNode.Id);
+                                                IList<NFStructureNode> structureNodeList = SimpleInjectorContainerHelper.Container.GetInstance<IRepositoryManager>().GetProject(foundNode.MyProjectId, foundNode.MyRepositoryId, FulltextIndexResult.EnginePostfix, new LoadConfiguration { WithDepth = -1, WithAnnotations = true, WithAttachments = true, WithListItems = true, WithStructureNodes = true, WithTags = true }).FindLinkedNodes(foundNode.Id);
                                                 structureNodeList.Add((NFStructureNode) foundNode);
 
                                                 foreach (NFStructureNode structureNode in structureNodeList)
@@ -2274,7 +2274,7 @@ namespace Elvobex.Presentation.WPF.Module.Search
                                             //Checks: ContextTreeNode
                                             if (contextTreeNodeToUse)
                                             {
-                                                if ((NFDomainObjectType)parentNode.DomainObjectType == NFDomainObjectType.NFStructureNode)
+                                                if ((NFDomainObjectType)parentNode.DomainObjectType == NFDomainObjectType.StructureNode)
                                                 {
                                                     // parentGuid is used again here for the parent's own
                                                     // parent. The annotation's parent Guid is not needed
@@ -2323,7 +2323,7 @@ namespace Elvobex.Presentation.WPF.Module.Search
                                                         }
                                                     }
                                                 }
-                                                else if ((NFDomainObjectType)parentNode.DomainObjectType == NFDomainObjectType.NFListItem)
+                                                else if ((NFDomainObjectType)parentNode.DomainObjectType == NFDomainObjectType.ListItem)
                                                 {
                                                     //!!! klappt so weil zweites NFList ausgenommen wird, in NFList gibts aber pot. mehrere NFListItems
                                                     parentGuid              = Guid.Empty;
@@ -2465,7 +2465,7 @@ namespace Elvobex.Presentation.WPF.Module.Search
                                                                     //Checks: ContextTreeNode
                                                                     if (contextTreeNodeToUse)
                                                                     {
-                                                                        if ((NFDomainObjectType)foundNode.DomainObjectType == NFDomainObjectType.NFStructureNode)
+                                                                        if ((NFDomainObjectType)foundNode.DomainObjectType == NFDomainObjectType.StructureNode)
                                                                         {
                                                                             Guid ParentGuid = Guid.Empty;
                                                                             if (((NFStructureNode)foundNode).StructureNodeParentId != null)
@@ -2511,7 +2511,7 @@ namespace Elvobex.Presentation.WPF.Module.Search
                                                                                 }
                                                                             }
                                                                         }
-                                                                        else if ((NFDomainObjectType)foundNode.DomainObjectType == NFDomainObjectType.NFListItem)
+                                                                        else if ((NFDomainObjectType)foundNode.DomainObjectType == NFDomainObjectType.ListItem)
                                                                         {
                                                                             //!!! klappt so weil zweites NFList ausgenommen wird, in NFList gibts aber pot. mehrere NFListItems
                                                                             Guid ParentGuid = Guid.Empty;
@@ -2620,17 +2620,17 @@ namespace Elvobex.Presentation.WPF.Module.Search
 
                             if (resultRows.Count > 200)
                             {
-                                if (base.InfrastructureClientService.ShowMessageBox(string.Format(Strings.NFSearchViewModel_OnGetSearchResultsCompleted_, resultRows.Count), Strings.NFSearchViewModel_OnReindex_Bestätigung, NFMessageBoxButton.OkCancel, NFMessageBoxImage.Question, NFMessageBoxResult.Ok) == NFMessageBoxResult.Cancel)
+                                if (base.InfrastructureClientService.ShowMessageBox(string.Format(Strings.NFSearchViewModel_OnGetSearchResultsCompleted_, resultRows.Count), Strings.NFSearchViewModel_OnReindex_Bestätigung, NFMessageBoxButton.OKCancel, NFMessageBoxImage.Question, NFMessageBoxResult.Ok) == NFMessageBoxResult.Cancel)
                                     abort   = true;
                             }
                             else if (resultRows.Count > 100)
                             {
-                                if (base.InfrastructureClientService.ShowMessageBox(string.Format(Strings.NFSearchViewModel_OnGetSearchResultsCompleted_2, resultRows.Count), Strings.NFSearchViewModel_OnReindex_Bestätigung, NFMessageBoxButton.OkCancel, NFMessageBoxImage.Question, NFMessageBoxResult.Ok) == NFMessageBoxResult.Cancel)
+                                if (base.InfrastructureClientService.ShowMessageBox(string.Format(Strings.NFSearchViewModel_OnGetSearchResultsCompleted_2, resultRows.Count), Strings.NFSearchViewModel_OnReindex_Bestätigung, NFMessageBoxButton.OKCancel, NFMessageBoxImage.Question, NFMessageBoxResult.Ok) == NFMessageBoxResult.Cancel)
                                     abort   = true;
                             }
                             else
                             {
-                                if (base.InfrastructureClientService.ShowMessageBox(string.Format(Strings.NFSearchViewModel_OnGetSearchResultsCompleted_3, resultRows.Count), Strings.NFSearchViewModel_OnReindex_Bestätigung, NFMessageBoxButton.OkCancel, NFMessageBoxImage.Question, NFMessageBoxResult.Ok) == NFMessageBoxResult.Cancel)
+                                if (base.InfrastructureClientService.ShowMessageBox(string.Format(Strings.NFSearchViewModel_OnGetSearchResultsCompleted_3, resultRows.Count), Strings.NFSearchViewModel_OnReindex_Bestätigung, NFMessageBoxButton.OKCancel, NFMessageBoxImage.Question, NFMessageBoxResult.Ok) == NFMessageBoxResult.Cancel)
                                     abort   = true;
                             }
 
@@ -2714,7 +2714,7 @@ namespace Elvobex.Presentation.WPF.Module.Search
 
                                 _ = Mouse.OverrideCursor = null;
 
-                                base.InfrastructureClientService.ShowMessageBox(string.Format(Strings.NFSearchViewModel_OnGetSearchResultsCompleted_Der_Suchausdruck___0___führte_zu_keinem_Treffer_, SearchExpression), Strings.NFSearchViewModel_OnReindexCompleted_Hinweis, NFMessageBoxButton.Ok, NFMessageBoxImage.Information);
+                                base.InfrastructureClientService.ShowMessageBox(string.Format(Strings.NFSearchViewModel_OnGetSearchResultsCompleted_Der_Suchausdruck___0___führte_zu_keinem_Treffer_, SearchExpression), Strings.NFSearchViewModel_OnReindexCompleted_Hinweis, NFMessageBoxButton.OK, NFMessageBoxImage.Information);
                             }
                         })).Wait();
                 }
@@ -2731,17 +2731,17 @@ namespace Elvobex.Presentation.WPF.Module.Search
 
                             _ = Mouse.OverrideCursor = null;
 
-                            if (FulltextIndexResult.ResultCode == NFFulltextIndexResultCode.NullResult)
+                            if (FulltextIndexResult.ResultCode == NFFulltextIndexResultCode.NotFound)
                             {
-                                base.InfrastructureClientService.ShowMessageBox(string.Format(Strings.NFSearchViewModel_OnGetSearchResultsCompleted_Der_Suchausdruck___0___führte_zu_keinem_Treffer_, SearchExpression), Strings.NFSearchViewModel_OnReindexCompleted_Hinweis, NFMessageBoxButton.Ok, NFMessageBoxImage.Information);
+                                base.InfrastructureClientService.ShowMessageBox(string.Format(Strings.NFSearchViewModel_OnGetSearchResultsCompleted_Der_Suchausdruck___0___führte_zu_keinem_Treffer_, SearchExpression), Strings.NFSearchViewModel_OnReindexCompleted_Hinweis, NFMessageBoxButton.OK, NFMessageBoxImage.Information);
                             }
-                            else if (FulltextIndexResult.ResultCode == NFFulltextIndexResultCode.Canceled)
+                            else if (FulltextIndexResult.ResultCode == NFFulltextIndexResultCode.Aborted)
                             {
-                                base.InfrastructureClientService.ShowMessageBox(string.Format(Strings.NFSearchViewModel_OnGetSearchResultsCompleted_4), Strings.NFSearchViewModel_OnReindexCompleted_Hinweis, NFMessageBoxButton.Ok, NFMessageBoxImage.Exclamation);
+                                base.InfrastructureClientService.ShowMessageBox(string.Format(Strings.NFSearchViewModel_OnGetSearchResultsCompleted_4), Strings.NFSearchViewModel_OnReindexCompleted_Hinweis, NFMessageBoxButton.OK, NFMessageBoxImage.Exclamation);
                             }
                             else
                             {
-                                base.InfrastructureClientService.ShowMessageBox(string.Format(Strings.NFSearchViewModel_OnGetSearchResultsCompleted_6, FulltextIndexResult.ErrorMessage), Strings.NFSearchViewModel_OnReindexCompleted_Fehler, NFMessageBoxButton.Ok, NFMessageBoxImage.Error);
+                                base.InfrastructureClientService.ShowMessageBox(string.Format(Strings.NFSearchViewModel_OnGetSearchResultsCompleted_6, FulltextIndexResult.ErrorMessage), Strings.NFSearchViewModel_OnReindexCompleted_Fehler, NFMessageBoxButton.OK, NFMessageBoxImage.Error);
                             }
                         })).Wait();
                 }
@@ -2963,8 +2963,8 @@ namespace Elvobex.Presentation.WPF.Module.Search
                                                                       DocumentGuid              = (Guid) SelectedSearchResultRow.File.DocumentId,
                                                                       FileGuid                  = SelectedSearchResultRow.File.Id,
                                                                       SourceType                = SelectedSearchResultRow.File.Extension,
-                                                                      Type                      = NFAttachmentType.ExtendedHyperlink,
-                                                                      TargetType                = NFAttachmentTargetType.NFFileLine,
+                                                                      Type                      = NFAttachmentType.Elvobex,
+                                                                      TargetType                = NFAttachmentTargetType.Page,
                                                                       TargetValue1              = page.ToString(),
                                                                       Page                      = page,
                                                                       Title                     = "", };
@@ -3118,7 +3118,7 @@ namespace Elvobex.Presentation.WPF.Module.Search
                 // file-based project, opened through the "$Localhost" engine. Otherwise every
                 // reachable engine is tried, with the first Guid of the path used as the
                 // repository.
-                if (NFHyperlinkTools.ParseHyperlink(SelectedSearchResultRow.Node.Hyperlink, tDomainObjectTypes, guidPathnList, ref hyperlinkSearchtext, ref hyperlinkFilepath, ref hyperlinkTitle) && tDomainObjectTypes[0] == NFDomainObjectType.NFProject)
+                if (NFHyperlinkTools.ParseHyperlink(SelectedSearchResultRow.Node.Hyperlink, tDomainObjectTypes, guidPathnList, ref hyperlinkSearchtext, ref hyperlinkFilepath, ref hyperlinkTitle) && tDomainObjectTypes[0] == NFDomainObjectType.Project)
                 {
                     NFNode foundNode = null;
 
@@ -3131,7 +3131,7 @@ namespace Elvobex.Presentation.WPF.Module.Search
                         }
                         else
                         {
-                            base.InfrastructureClientService.ShowMessageBox(string.Format(Elvobex.Tools.Strings.NFSearchViewModel_OnOpenDocument_7, hyperlinkFilepath), Elvobex.Tools.Strings.NFSearchViewModel_OnOpenDocument_Ungültiger_Elvobex_Hyperlink, NFMessageBoxButton.Ok, NFMessageBoxImage.Information);
+                            base.InfrastructureClientService.ShowMessageBox(string.Format(Elvobex.Tools.Strings.NFSearchViewModel_OnOpenDocument_7, hyperlinkFilepath), Elvobex.Tools.Strings.NFSearchViewModel_OnOpenDocument_Ungültiger_Elvobex_Hyperlink, NFMessageBoxButton.OK, NFMessageBoxImage.Information);
                         }
                     }
                     else
@@ -3331,7 +3331,7 @@ namespace Elvobex.Presentation.WPF.Module.Search
 
                 switch ((NFDomainObjectType)SelectedSearchResultRow.Node.DomainObjectType)
                 {
-                    case NFDomainObjectType.NFStructureNode:
+                    case NFDomainObjectType.StructureNode:
                     {
                         if (SelectedSearchResultRow.Node is NFStructureNode)
                         {
@@ -3383,7 +3383,7 @@ namespace Elvobex.Presentation.WPF.Module.Search
                         break;
                     }
 
-                    case NFDomainObjectType.NFListItem:
+                    case NFDomainObjectType.ListItem:
                     {
                         NFListItem oNode = SelectedSearchResultRow.Node as NFListItem;
                         if (oNode != null)
