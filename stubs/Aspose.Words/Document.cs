@@ -7,7 +7,7 @@ namespace Aspose.Words
 {
     public enum SaveFormat { Rtf }
 
-    public class Document
+    public partial class Document
     {
         private readonly string[] _Lines;
 
