@@ -1165,7 +1165,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
                     // fire twice on a later run.
                     if (NFSystemTools.IsFileLocked(ExportDefinition.TargetUri))
                     {
-                        result.ResultCode = NFExportResultCode.Abort;
+                        result.ResultCode = NFExportResultCode.Aborted;
                         result.ErrorMessage = string.Format(Strings.NFDocxExportProvider_Execute_, ExportDefinition.TargetUri);
                         
                         // Removing a newly created delegate works because delegate equality

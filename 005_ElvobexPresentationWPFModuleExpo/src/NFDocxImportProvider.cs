@@ -123,7 +123,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
 
             var xResult = new NFImportResult
             {
-                ResultCode = NFImportResultCode.Success,
+                ResultCode = NFImportResultCode.Ok,
                 SourceUri = ImportDefinition.SourceUri
             };
 
@@ -153,7 +153,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
 
                     if (oMsWord == null)
                     {
-                        xResult.ResultCode = NFImportResultCode.ImportError;
+                        xResult.ResultCode = NFImportResultCode.Error;
                         xResult.ErrorMessage = Strings.NFDocxImportProvider_Execute_Failed_to_create_MS_Word_application__Check_whether_word_installation_is_correct_;
                         return xResult;
                     }
@@ -180,7 +180,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
                     else
                     {
                         objWord.Quit(0);
-                        xResult.ResultCode = NFImportResultCode.ImportError;
+                        xResult.ResultCode = NFImportResultCode.Error;
                         xResult.ErrorMessage = string.Format(Strings.NFDocxImportProvider_Execute_MS_Word_can_not_open_fhe_file___0___, ImportDefinition.SourceUri);
                         return xResult;
                     }
@@ -273,7 +273,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
                         }
                         else
                         {
-                            xResult.ResultCode = NFImportResultCode.ImportError;
+                            xResult.ResultCode = NFImportResultCode.Error;
                             xResult.ErrorCode = -1;
                             xResult.ErrorMessage = "Invalid parent node";
                             return xResult;
@@ -571,7 +571,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
                 // the result instead of being thrown.
                 if (objWord != null)
                     objWord.Quit(0);
-                xResult.ResultCode = NFImportResultCode.ImportError;
+                xResult.ResultCode = NFImportResultCode.Error;
                 xResult.ErrorMessage = e.Message;
             }
 

@@ -135,11 +135,11 @@ return Strings.NFExportFirstPageViewModel_DisplayName_Dateiformat__Auswahl__Ziel
         private void OnSelectUri()
         {
             // Exporting to loose files needs no target file, so the dialog is not shown.
-            if (this.ExportWizardViewModel.ExportDefinition.ExportTarget != NFExportTarget.ToFiles)
+            if (this.ExportWizardViewModel.ExportDefinition.ExportTarget != NFExportTarget.FileSystem)
             {
                 string _InitialDirectory = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal);
                 string _InitialFile = "";
-                if (this.ExportWizardViewModel.ExportDefinition.ExportTarget == NFExportTarget.ToExistingDocument)
+                if (this.ExportWizardViewModel.ExportDefinition.ExportTarget == NFExportTarget.TextDocument)
                 {
                     _InitialDirectory = this.SystemService.GetStringSetting("ExportExistingDocPath", System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal));
                     if (ZlpIOHelper.DirectoryExists(_InitialDirectory) == false)
@@ -148,11 +148,11 @@ return Strings.NFExportFirstPageViewModel_DisplayName_Dateiformat__Auswahl__Ziel
                     }
                     _InitialFile = Strings._05ECA569_23B1_4F1D_9AE8_FD93A322E4CA;
                 }
-                else if (this.ExportWizardViewModel.ExportDefinition.ExportTarget == NFExportTarget.ToNFX)
+                else if (this.ExportWizardViewModel.ExportDefinition.ExportTarget == NFExportTarget.Nfx)
                 {
                     _InitialFile = Strings.NFExportFirstPageViewModel_OnSelectUri_Elvobex_Export____nfx____nfx;
                 }
-                else if (this.ExportWizardViewModel.ExportDefinition.ExportTarget == NFExportTarget.ToHtmlDirectory)
+                else if (this.ExportWizardViewModel.ExportDefinition.ExportTarget == NFExportTarget.Html)
                 {
                     _InitialFile = Strings.NFExportFirstPageViewModel_OnSelectUri_HTML____html____html_HTML____htm____htm;
                 }
@@ -186,7 +186,7 @@ return Strings.NFExportFirstPageViewModel_DisplayName_Dateiformat__Auswahl__Ziel
                     else
                     {
                         this.ExportWizardViewModel.ExportDefinition.TargetUri = _OpenDialog.FileName;
-                        if (this.ExportWizardViewModel.ExportDefinition.ExportTarget == NFExportTarget.ToExistingDocument)
+                        if (this.ExportWizardViewModel.ExportDefinition.ExportTarget == NFExportTarget.TextDocument)
                         {
                             // Loading the document can take noticeable time, so a wait cursor is
                             // shown during it. If the load throws, the cursor is not reset.
@@ -223,7 +223,7 @@ return Strings.NFExportFirstPageViewModel_DisplayName_Dateiformat__Auswahl__Ziel
             {
                 if (this.InfrastructureClientService.ReaderMode)
                 {
-                    if (this.ExportWizardViewModel.ExportDefinition.ExportTarget == NFExportTarget.ToNFX)
+                    if (this.ExportWizardViewModel.ExportDefinition.ExportTarget == NFExportTarget.Nfx)
                     {
                         return true;
                     }
@@ -235,13 +235,13 @@ return Strings.NFExportFirstPageViewModel_DisplayName_Dateiformat__Auswahl__Ziel
 
                 return true;
             }
-            else if (this.ExportWizardViewModel.ExportDefinition.ExportTextDocumentTarget == NFExportTextDocumentTarget.File && !string.IsNullOrWhiteSpace(this.ExportWizardViewModel.ExportDefinition.TargetUri))
+            else if (this.ExportWizardViewModel.ExportDefinition.ExportTextDocumentTarget == NFExportTextDocumentTarget.NewFile && !string.IsNullOrWhiteSpace(this.ExportWizardViewModel.ExportDefinition.TargetUri))
             {
                 if (ZlpIOHelper.FileExists(this.ExportWizardViewModel.ExportDefinition.TargetUri) == true)
                 {
                     if (this.InfrastructureClientService.ReaderMode)
                     {
-                        if (this.ExportWizardViewModel.ExportDefinition.ExportTarget == NFExportTarget.ToNFX)
+                        if (this.ExportWizardViewModel.ExportDefinition.ExportTarget == NFExportTarget.Nfx)
                         {
                             return true;
                         }
@@ -257,7 +257,7 @@ return Strings.NFExportFirstPageViewModel_DisplayName_Dateiformat__Auswahl__Ziel
                 {
                     if (this.InfrastructureClientService.ReaderMode)
                     {
-                        if (this.ExportWizardViewModel.ExportDefinition.ExportTarget == NFExportTarget.ToNFX)
+                        if (this.ExportWizardViewModel.ExportDefinition.ExportTarget == NFExportTarget.Nfx)
                         {
                             return true;
                         }

@@ -105,7 +105,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
             {
                 string folderPath = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
                 string filter = "";
-                if (ExportWizardViewModel.ExportDefinition.ExportTarget == Common.NFExportTarget.ReaderDb)
+                if (ExportWizardViewModel.ExportDefinition.ExportTarget == Common.NFExportTarget.Repository)
                 {
                     // For ReaderDb the dialog opens in the folder last used, falling back to the
                     // Personal folder if that folder no longer exists.
@@ -120,7 +120,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
                 {
                     filter = Strings.NFExportFirstPageViewModel_OnSelectUri_Elvobex_Export____nfx____nfx;
                 }
-                else if (ExportWizardViewModel.ExportDefinition.ExportTarget == Common.NFExportTarget.FileSystemHtml)
+                else if (ExportWizardViewModel.ExportDefinition.ExportTarget == Common.NFExportTarget.Html)
                 {
                     filter = Strings.NFExportFirstPageViewModel_OnSelectUri_HTML____html____html_HTML____htm____htm;
                 }
@@ -143,7 +143,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
                     if (!NFSystemTools.IsFileLocked(openFileDialog.FileName))
                     {
                         ExportWizardViewModel.ExportDefinition.TargetUri = openFileDialog.FileName;
-                        if (ExportWizardViewModel.ExportDefinition.ExportTarget == Common.NFExportTarget.ReaderDb)
+                        if (ExportWizardViewModel.ExportDefinition.ExportTarget == Common.NFExportTarget.Repository)
                         {
                             // Loading a document for its bookmarks can take a while, so a wait
                             // cursor is shown; an exception while loading leaves it set.
@@ -177,7 +177,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
         /// </summary>
         public override bool IsValid()
         {
-            if (ExportWizardViewModel.ExportDefinition.ExportTextDocumentTarget == Common.NFExportTextDocumentTarget.NewFile || ExportWizardViewModel.ExportDefinition.ExportTextDocumentTarget == Common.NFExportTextDocumentTarget.NewDirectory)
+            if (ExportWizardViewModel.ExportDefinition.ExportTextDocumentTarget == Common.NFExportTextDocumentTarget.NewFile || ExportWizardViewModel.ExportDefinition.ExportTextDocumentTarget == Common.NFExportTextDocumentTarget.NewFile)
             {
                 if (InfrastructureClientService.ReaderMode)
                 {

@@ -38,7 +38,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
                      {
                        {NFExportTarget.Nfx, new NFNfxExportProvider(this)},
                        {NFExportTarget.TextDocument, new NFTextDocumentExportProvider(this)},
-                       {NFExportTarget.PDF, new NFPdfExportProvider(this)}
+                       {NFExportTarget.Pdf, new NFPdfExportProvider(this)}
                      };
       SystemService = ServiceLocator.Current.GetInstance<INFSystemClientService>();
     }
@@ -184,7 +184,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
         // shared token. It is reported as Cancelled, not as an error.
         if(ex is OperationCanceledException)
         {
-          _Result.ResultCode = NFExportResultCode.Cancelled;
+          _Result.ResultCode = NFExportResultCode.Aborted;
         }
         else
         {

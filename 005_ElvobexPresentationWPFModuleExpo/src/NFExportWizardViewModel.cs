@@ -682,9 +682,9 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
 			// Set only after the definition is prepared, so the first page sees final values.
 			CurrentPage = Pages[0];
 
-			if (!ExportTextDocumentIntoProjectPossible && ExportDefinition.ExportTextDocumentTarget == NFExportTextDocumentTarget.ExportIntoProjectRepository)
+			if (!ExportTextDocumentIntoProjectPossible && ExportDefinition.ExportTextDocumentTarget == NFExportTextDocumentTarget.Project)
 			{
-				ExportDefinition.ExportTextDocumentTarget = NFExportTextDocumentTarget.File;
+				ExportDefinition.ExportTextDocumentTarget = NFExportTextDocumentTarget.NewFile;
 			}
 
 			RaisePropertyChanged("ExportDefinition");

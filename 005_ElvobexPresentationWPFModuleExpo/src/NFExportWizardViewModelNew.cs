@@ -445,9 +445,9 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
             CurrentPage = Pages[0];
             // A project node target needs an open structure item; without one it falls back to a
             // file target so a remembered choice cannot point at nothing.
-            if (!ExportTextDocumentIntoProjectPossible && ExportDefinition.ExportTextDocumentTarget == NFExportTextDocumentTarget.ProjectNode)
+            if (!ExportTextDocumentIntoProjectPossible && ExportDefinition.ExportTextDocumentTarget == NFExportTextDocumentTarget.Project)
             {
-                ExportDefinition.ExportTextDocumentTarget = NFExportTextDocumentTarget.File;
+                ExportDefinition.ExportTextDocumentTarget = NFExportTextDocumentTarget.NewFile;
             }
             RaisePropertyChanged("ExportDefinition");
             RaisePropertyChanged("ExportTextDocumentIntoProjectPossible");

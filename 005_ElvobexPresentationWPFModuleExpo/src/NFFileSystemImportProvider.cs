@@ -406,7 +406,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
             _Project = null;
             NFImportResult oImportResult = new NFImportResult()
              {
-                 ResultCode = NFImportResultCode.Success,
+                 ResultCode = NFImportResultCode.Ok,
                  SourceUri = ImportDefinition.SourceUri
              };
 
@@ -607,7 +607,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
                         {
                             // Neither a new project nor a target was given, so the import stops
                             // before anything is built.
-                            oImportResult.ResultCode = NFImportResultCode.Fail;
+                            oImportResult.ResultCode = NFImportResultCode.Error;
                             oImportResult.ErrorCode = -1;
                             oImportResult.ErrorMessage = "Invalid parent node";
                             return oImportResult;
@@ -644,7 +644,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
             {
                 // Any error not caught lower down, including cancellation, ends the whole import
                 // with Fail. The out parameters then stay null.
-                oImportResult.ResultCode = NFImportResultCode.Fail;
+                oImportResult.ResultCode = NFImportResultCode.Error;
                 oImportResult.ErrorMessage = NFDebugTools.GetExceptionMessage(e, true, true, true);
             }
 

@@ -784,7 +784,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
                 _ExportDefinition = ExportDefinition;
                 // Everything is reset here because the instance may run several exports. The table
                 // state from a previous run would otherwise leak into this one.
-                NFExportResult result = new NFExportResult { ResultCode = NFExportResultCode.Success, TargetUri = ExportDefinition.TargetUri, ExportDefinition = ExportDefinition };
+                NFExportResult result = new NFExportResult { ResultCode = NFExportResultCode.Ok, TargetUri = ExportDefinition.TargetUri, ExportDefinition = ExportDefinition };
                 CancelToken.ThrowIfCancellationRequested();
                 _Parser.SortBySortIndex = ExportDefinition.SortBySortIndex;
                 _Parser.SortByTitle = ExportDefinition.SortByTitle;

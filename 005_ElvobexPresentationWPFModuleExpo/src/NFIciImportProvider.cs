@@ -150,7 +150,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
                 }
                 catch (Exception ex)
                 {
-                    Result.ResultCode = NFImportResultCode.ErrorInFile;
+                    Result.ResultCode = NFImportResultCode.Error;
                     Result.ErrorMessage += string.Format("Exception: {0}\n", ex.Message);
                     return;
                 }
@@ -316,7 +316,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
                     HtmlNode pathNode = documentNode.Descendants().FirstOrDefault(n => n.Name == "path");
                     if (pathNode == null)
                     {
-                        Result.ResultCode = NFImportResultCode.ErrorInFile;
+                        Result.ResultCode = NFImportResultCode.Error;
                         Result.ErrorMessage += "A <path>-node is missing in ICI-Importfile.\n";
                         continue;
                     }
@@ -348,7 +348,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
 
                     if (!ZlpIOHelper.FileExists(iciDocumentFilename))
                     {
-                        Result.ResultCode = NFImportResultCode.ErrorInFile;
+                        Result.ResultCode = NFImportResultCode.Error;
                         Result.ErrorMessage += string.Format("The file '{0}' does not exist.\n", iciDocumentFilename);
                         continue;
                     }
@@ -362,7 +362,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
                     }
                     catch (Exception ex)
                     {
-                        Result.ResultCode = NFImportResultCode.ErrorInFile;
+                        Result.ResultCode = NFImportResultCode.Error;
                         Result.ErrorMessage += string.Format("Exception: {0}\n", ex.Message);
                         continue;
                     }
@@ -493,7 +493,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
                     }
 
                     //NFDocument-Objekt immer speichern
-                    if (_ImportManager.RepositoryService.SaveDocument(_ImportDefinition.EnginePostfix, _ImportDefinition.RepositoryGuid, newNfDocument) == NFSaveResult.New)
+                    if (_ImportManager.RepositoryService.SaveDocument(_ImportDefinition.EnginePostfix, _ImportDefinition.RepositoryGuid, newNfDocument) == NFSaveResult.Ok)
                     {
                         //Add new Listitem to structurenodes in ICI-Structure
                         foreach (string categoryId in categoryIds)
@@ -511,7 +511,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
             }
             catch (Exception ex)
             {
-                Result.ResultCode = NFImportResultCode.Exception;
+                Result.ResultCode = NFImportResultCode.OtherException;
                 Result.ErrorMessage += ex.Message;
             }
         }
@@ -586,7 +586,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
             _ImportDefinition = ImportDefinition;
             NFImportResult returnResult = new NFImportResult()
             {
-                ResultCode = NFImportResultCode.Success,
+                ResultCode = NFImportResultCode.Ok,
                 SourceUri = ImportDefinition.SourceUri,
                 ErrorMessage = "\n"
             };

@@ -88,7 +88,7 @@ return Strings.NFImportFirstPageViewModel_DisplayName_Datenquelle;
         /// </summary>
         private void OnSelectUri()
         {
-            if (this.ImportWizardViewModel.ImportDefinition.ImportSource == NFImportSource.ImportFiles)
+            if (this.ImportWizardViewModel.ImportDefinition.ImportSource == NFImportSource.FileSystem)
             {
                 string _InitialDirectory = this.SystemService.GetStringSetting("ImportFolderPath", System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal));
 
@@ -172,7 +172,7 @@ return Strings.NFImportFirstPageViewModel_DisplayName_Datenquelle;
                 string _InitialDirectory = "";
                 string _File = "";
 
-                if (this.ImportWizardViewModel.ImportDefinition.ImportSource == NFImportSource.ImportDocx)
+                if (this.ImportWizardViewModel.ImportDefinition.ImportSource == NFImportSource.Docx)
                 {
                     _InitialDirectory = this.SystemService.GetStringSetting("ImportDocxPath", System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal));
                     if (ZlpIOHelper.DirectoryExists(_InitialDirectory) == false)
@@ -181,7 +181,7 @@ return Strings.NFImportFirstPageViewModel_DisplayName_Datenquelle;
                     }
                     _File = Strings.NFImportFirstPageViewModel_OnSelectUri_Microsoft_Word____docx____docx;
                 }
-                else if (this.ImportWizardViewModel.ImportDefinition.ImportSource == NFImportSource.ImportNFX)
+                else if (this.ImportWizardViewModel.ImportDefinition.ImportSource == NFImportSource.Nfx)
                 {
                     _InitialDirectory = this.SystemService.GetStringSetting("ImportNfxPath", System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal));
                     if (ZlpIOHelper.DirectoryExists(_InitialDirectory) == false)
@@ -191,7 +191,7 @@ return Strings.NFImportFirstPageViewModel_DisplayName_Datenquelle;
 
                     _File = Strings.NFImportFirstPageViewModel_OnSelectUri_Elvobex_Export____nfx____nfx;
                 }
-                else if (this.ImportWizardViewModel.ImportDefinition.ImportSource == NFImportSource.ImportHTML)
+                else if (this.ImportWizardViewModel.ImportDefinition.ImportSource == NFImportSource.Html)
                 {
                     _InitialDirectory = this.SystemService.GetStringSetting("ImportHtmlPath", System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal));
                     if (ZlpIOHelper.DirectoryExists(_InitialDirectory) == false)
@@ -201,7 +201,7 @@ return Strings.NFImportFirstPageViewModel_DisplayName_Datenquelle;
 
                     _File = Strings.NFImportFirstPageViewModel_OnSelectUri_HTML____html____html_HTML____htm____htm;
                 }
-                else if (this.ImportWizardViewModel.ImportDefinition.ImportSource == NFImportSource.ImportNF5)
+                else if (this.ImportWizardViewModel.ImportDefinition.ImportSource == NFImportSource.Nf5)
                 {
                     _InitialDirectory = this.SystemService.GetStringSetting("ImportNf5Path", System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal));
                     if (ZlpIOHelper.DirectoryExists(_InitialDirectory) == false)
@@ -211,7 +211,7 @@ return Strings.NFImportFirstPageViewModel_DisplayName_Datenquelle;
 
                     _File = Strings.NFImportFirstPageViewModel_OnSelectUri_Elvobex_5____nf5____nf5;
                 }
-                else if (this.ImportWizardViewModel.ImportDefinition.ImportSource == NFImportSource.ImportICI)
+                else if (this.ImportWizardViewModel.ImportDefinition.ImportSource == NFImportSource.Ici)
                 {
                     _InitialDirectory = this.SystemService.GetStringSetting("ImportIciPath", System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal));
                     if (ZlpIOHelper.DirectoryExists(_InitialDirectory) == false)
@@ -255,7 +255,7 @@ return Strings.NFImportFirstPageViewModel_DisplayName_Datenquelle;
             // SourceUri already holds, if that path still exists.
             switch (this.ImportWizardViewModel.ImportDefinition.ImportSource)
             {
-                case NFImportSource.ImportDocx:
+                case NFImportSource.Docx:
                     {
                         if (ZlpIOHelper.FileExists(this.ImportWizardViewModel.ImportDefinition.SourceUri))
                         {
@@ -263,7 +263,7 @@ return Strings.NFImportFirstPageViewModel_DisplayName_Datenquelle;
                         }
                         break;
                     }
-                case NFImportSource.ImportHTML:
+                case NFImportSource.Html:
                     {
                         if (ZlpIOHelper.FileExists(this.ImportWizardViewModel.ImportDefinition.SourceUri))
                         {
@@ -272,7 +272,7 @@ return Strings.NFImportFirstPageViewModel_DisplayName_Datenquelle;
                         break;
                     }
                 // For folder imports the folder itself is stored, not its parent.
-                case NFImportSource.ImportFiles:
+                case NFImportSource.FileSystem:
                     {
                         if (ZlpIOHelper.DirectoryExists(this.ImportWizardViewModel.ImportDefinition.SourceUri))
                         {
@@ -280,7 +280,7 @@ return Strings.NFImportFirstPageViewModel_DisplayName_Datenquelle;
                         }
                         break;
                     }
-                case NFImportSource.ImportNFX:
+                case NFImportSource.Nfx:
                     {
                         if (ZlpIOHelper.FileExists(this.ImportWizardViewModel.ImportDefinition.SourceUri))
                         {
@@ -288,7 +288,7 @@ return Strings.NFImportFirstPageViewModel_DisplayName_Datenquelle;
                         }
                         break;
                     }
-                case NFImportSource.ImportNF5:
+                case NFImportSource.Nf5:
                     {
                         if (ZlpIOHelper.FileExists(this.ImportWizardViewModel.ImportDefinition.SourceUri))
                         {
@@ -296,7 +296,7 @@ return Strings.NFImportFirstPageViewModel_DisplayName_Datenquelle;
                         }
                         break;
                     }
-                case NFImportSource.ImportICI:
+                case NFImportSource.Ici:
                     {
                         if (ZlpIOHelper.FileExists(this.ImportWizardViewModel.ImportDefinition.SourceUri))
                         {
@@ -326,7 +326,7 @@ return Strings.NFImportFirstPageViewModel_DisplayName_Datenquelle;
                     // In reader mode, only export archive imports are allowed.
                     if (this.InfrastructureClientService.ReaderMode)
                     {
-                        if (this.ImportWizardViewModel.ImportDefinition.ImportSource == NFImportSource.ImportNFX)
+                        if (this.ImportWizardViewModel.ImportDefinition.ImportSource == NFImportSource.Nfx)
                         {
                             return true;
                         }
@@ -342,7 +342,7 @@ return Strings.NFImportFirstPageViewModel_DisplayName_Datenquelle;
                 {
                     if (this.InfrastructureClientService.ReaderMode)
                     {
-                        if (this.ImportWizardViewModel.ImportDefinition.ImportSource == NFImportSource.ImportNFX)
+                        if (this.ImportWizardViewModel.ImportDefinition.ImportSource == NFImportSource.Nfx)
                         {
                             return true;
                         }

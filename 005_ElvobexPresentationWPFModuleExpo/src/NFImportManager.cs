@@ -51,8 +51,8 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport {
             // One provider per import source; a source without an entry leaves the result created
             // in ImportDoWork unchanged, with no ResultCode set there.
             this._Providers = new Dictionary<NFImportSource, INFImportProvider> {
-                { NFImportSource.SelneraNormbaseNormx, new NFNfxImportProvider(this) },
-                { NFImportSource.Word2007Document, new NFDocxImportProvider(this) },
+                { NFImportSource.Nfx, new NFNfxImportProvider(this) },
+                { NFImportSource.Docx, new NFDocxImportProvider(this) },
                 { NFImportSource.FileSystem, new NFFileSystemImportProvider(this) },
                 { NFImportSource.Ici, new NFIciImportProvider(this) },
             };
@@ -130,7 +130,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport {
                     // Only a provider result of Success or SuccessWithWarnings leads to saving;
                     // any other code from the provider is returned unchanged, and the later
                     // placement branches overwrite SuccessWithWarnings with Success or Failed.
-                    if ((this._Result.ResultCode == NFImportResultCode.Success) || (this._Result.ResultCode == NFImportResultCode.SuccessWithWarnings)) {
+                    if (this._Result.ResultCode == NFImportResultCode.Ok) {
 
                         if ((_ImportedProject != null) || (_ImportedStructureNode != null)) {
                             this.EventAggregator.GetEvent<NFProtocolLineWithDateTimeStampEvent>().Publish(Elvobex.Tools.Strings._E7CB88F4_53D8_446A_8DEE_000000000046);
@@ -148,7 +148,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport {
                             // a structure node with neither AsChild, AsSibbling nor
                             // ReplaceTargetParent set, or no target) ends as Failed instead of
                             // keeping the provider's Success.
-                            this._Result.ResultCode = NFImportResultCode.Failed;
+                            this._Result.ResultCode = NFImportResultCode.Error;
 
                             // Stays Guid.Empty when no branch matches; that value is then passed
                             // to the full-text index update.
@@ -164,10 +164,10 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport {
                                 }
 
                                 if (base.DocumentService.SaveProjectByUploadFile(ImportDefinition.EnginePostfix, ImportDefinition.RepositoryGuid, _ImportedProject)) {
-                                    this._Result.ResultCode = NFImportResultCode.Success;
+                                    this._Result.ResultCode = NFImportResultCode.Ok;
                                 }
                                 else {
-                                    this._Result.ResultCode = NFImportResultCode.Failed;
+                                    this._Result.ResultCode = NFImportResultCode.Error;
                                 }
                             }
 
@@ -202,10 +202,10 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport {
                                                     // own token.
                                                     _DomainManager.GetProject(_ProjectId, _RepositoryId, _EnginePostfix, _Configuration, _CancellationToken).EnsureNode(_RootNode);
                                                 }
-                                                this._Result.ResultCode = NFImportResultCode.Success;
+                                                this._Result.ResultCode = NFImportResultCode.Ok;
                                             }
                                             else {
-                                                this._Result.ResultCode = NFImportResultCode.Failed;
+                                                this._Result.ResultCode = NFImportResultCode.Error;
                                             }
                                         }
                                     }
@@ -228,10 +228,10 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport {
                                                     var _CancellationToken = default(CancellationToken);
                                                     _DomainManager.GetProject(_ProjectId, _RepositoryId, _EnginePostfix, _Configuration, _CancellationToken).EnsureNode(_RootNode);
                                                 }
-                                                this._Result.ResultCode = NFImportResultCode.Success;
+                                                this._Result.ResultCode = NFImportResultCode.Ok;
                                             }
                                             else {
-                                                this._Result.ResultCode = NFImportResultCode.Failed;
+                                                this._Result.ResultCode = NFImportResultCode.Error;
                                             }
                                         }
                                     }
@@ -257,10 +257,10 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport {
                                                     var _CancellationToken = default(CancellationToken);
                                                     _DomainManager.GetProject(_ProjectId, _RepositoryId, _EnginePostfix, _Configuration, _CancellationToken).EnsureNode(_ImportedStructureNode);
                                                 }
-                                                this._Result.ResultCode = NFImportResultCode.Success;
+                                                this._Result.ResultCode = NFImportResultCode.Ok;
                                             }
                                             else {
-                                                this._Result.ResultCode = NFImportResultCode.Failed;
+                                                this._Result.ResultCode = NFImportResultCode.Error;
                                             }
                                         }
                                         else if (ImportDefinition.TargetStructureNode != null) {
@@ -278,10 +278,10 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport {
                                                     var _CancellationToken = default(CancellationToken);
                                                     _DomainManager.GetProject(_ProjectId, _RepositoryId, _EnginePostfix, _Configuration, _CancellationToken).EnsureNode(_ImportedStructureNode);
                                                 }
-                                                this._Result.ResultCode = NFImportResultCode.Success;
+                                                this._Result.ResultCode = NFImportResultCode.Ok;
                                             }
                                             else {
-                                                this._Result.ResultCode = NFImportResultCode.Failed;
+                                                this._Result.ResultCode = NFImportResultCode.Error;
                                             }
                                         }
                                     }
@@ -310,10 +310,10 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport {
                                                         var _CancellationToken = default(CancellationToken);
                                                         _DomainManager.GetProject(_ProjectId, _RepositoryId, _EnginePostfix, _Configuration, _CancellationToken).EnsureNode(_ImportedStructureNode);
                                                     }
-                                                    this._Result.ResultCode = NFImportResultCode.Success;
+                                                    this._Result.ResultCode = NFImportResultCode.Ok;
                                                 }
                                                 else {
-                                                    this._Result.ResultCode = NFImportResultCode.Failed;
+                                                    this._Result.ResultCode = NFImportResultCode.Error;
                                                 }
                                             }
                                             else if (ImportDefinition.TargetStructureNode.StructureNodeParent != null) {
@@ -331,10 +331,10 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport {
                                                         var _CancellationToken = default(CancellationToken);
                                                         _DomainManager.GetProject(_ProjectId, _RepositoryId, _EnginePostfix, _Configuration, _CancellationToken).EnsureNode(_ImportedStructureNode);
                                                     }
-                                                    this._Result.ResultCode = NFImportResultCode.Success;
+                                                    this._Result.ResultCode = NFImportResultCode.Ok;
                                                 }
                                                 else {
-                                                    this._Result.ResultCode = NFImportResultCode.Failed;
+                                                    this._Result.ResultCode = NFImportResultCode.Error;
                                                 }
                                             }
                                         }
@@ -364,10 +364,10 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport {
                                                         var _CancellationToken = default(CancellationToken);
                                                         _DomainManager.GetProject(_ProjectId, _RepositoryId, _EnginePostfix, _Configuration, _CancellationToken).EnsureNode(_ImportedStructureNode);
                                                     }
-                                                    this._Result.ResultCode = NFImportResultCode.Success;
+                                                    this._Result.ResultCode = NFImportResultCode.Ok;
                                                 }
                                                 else {
-                                                    this._Result.ResultCode = NFImportResultCode.Failed;
+                                                    this._Result.ResultCode = NFImportResultCode.Error;
                                                 }
                                             }
                                         }
@@ -387,10 +387,10 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport {
                                                         var _CancellationToken = default(CancellationToken);
                                                         _DomainManager.GetProject(_ProjectId, _RepositoryId, _EnginePostfix, _Configuration, _CancellationToken).EnsureNode(_ImportedStructureNode);
                                                     }
-                                                    this._Result.ResultCode = NFImportResultCode.Success;
+                                                    this._Result.ResultCode = NFImportResultCode.Ok;
                                                 }
                                                 else {
-                                                    this._Result.ResultCode = NFImportResultCode.Failed;
+                                                    this._Result.ResultCode = NFImportResultCode.Error;
                                                 }
                                             }
                                         }
@@ -425,7 +425,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport {
                 // Cancellation is reported as Canceled without an error message; every other
                 // exception becomes Error with a message built from the exception.
                 if (_Exception is OperationCanceledException) {
-                    this._Result.ResultCode = NFImportResultCode.Canceled;
+                    this._Result.ResultCode = NFImportResultCode.Aborted;
                 }
                 else {
                     this._Result.ResultCode = NFImportResultCode.Error;

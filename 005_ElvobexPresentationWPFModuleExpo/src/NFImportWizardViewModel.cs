@@ -250,7 +250,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
 				this.ImportDefinition.OutOfBandMode = false;
 			}
 			// Wenn Projekt aus Exportdatei:
-			if(ImportDefinition.ImportSource == NFImportSource.NfxFile && !ImportDefinition.SaveInFilesystem)
+			if(ImportDefinition.ImportSource == NFImportSource.Nfx && !ImportDefinition.SaveInFilesystem)
             {
 				// Projektguid im System vorhanden?
 				var projectOriginal = GetProjectInfoObject();
@@ -373,7 +373,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
 			{
 				var projectsEdit = false;
 				var repoManage = false;
-				RepositoryService.GetAccessRights(repository.EnginePostfix, repository.Id, ref projectsEdit, ref repoManage);
+				RepositoryService.GetAccessRights(repository.EnginePostfix, repository.Id, out projectsEdit, out repoManage);
 				if(repoManage && projectsEdit) Repositories.Add(repository);
 			}
 			this.RaisePropertyChanged(nameof(Repositories));
@@ -412,7 +412,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
 				ImportDefinition.RepositoryGuid = Guid.Empty;
 			}
 			// Reader mode always starts with the export-file source, overriding the saved source.
-			if (this.InfrastructureClientService.ReaderMode) ImportDefinition.ImportSource = NFImportSource.NfxFile;
+			if (this.InfrastructureClientService.ReaderMode) ImportDefinition.ImportSource = NFImportSource.Nfx;
 			// Setting page 0 here also resets a wizard reopened on a later page.
 			this.CurrentPage = Pages[0];
 			this.UpdateCommandStates();
@@ -484,10 +484,10 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
 			// falls back to the export file when the current selection does not allow ICI import.
 			if(string.IsNullOrWhiteSpace(ImportDefinition.SourceUri))
             {
-				ImportDefinition.ImportSource = (NFImportSource)SystemService.GetIntSetting(nameof(ImportDefinition.ImportSource), (int)NFImportSource.NfxFile);
-				if(ImportDefinition.ImportSource == NFImportSource.ICI && !this.IciImportPossible)
+				ImportDefinition.ImportSource = (NFImportSource)SystemService.GetIntSetting(nameof(ImportDefinition.ImportSource), (int)NFImportSource.Nfx);
+				if(ImportDefinition.ImportSource == NFImportSource.Ici && !this.IciImportPossible)
                 {
-					ImportDefinition.ImportSource = NFImportSource.NfxFile;
+					ImportDefinition.ImportSource = NFImportSource.Nfx;
 				}
 			}
 			ImportDefinition.ProjectBasePath = SystemService.GetStringSetting(nameof(ImportDefinition.ProjectBasePath), ZlpPathHelper.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "Elvobex", "Projekte"));
@@ -530,25 +530,25 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
 			// exists, so a failed or mistyped path does not replace a good default.
 			switch(ImportDefinition.ImportSource)
             {
-				case NFImportSource.DocxFile:
+				case NFImportSource.Docx:
 					if (ZlpIOHelper.FileExists(ImportDefinition.SourceUri))
 					{
 						SystemService.SaveSetting("ImportDocxPath", (new ZlpFileInfo(ImportDefinition.SourceUri)).DirectoryName);
 					}
 					break;
-				case NFImportSource.HtmlFile:
+				case NFImportSource.Html:
 					if (ZlpIOHelper.FileExists(ImportDefinition.SourceUri))
 					{
 						SystemService.SaveSetting("ImportHtmlPath", (new ZlpFileInfo(ImportDefinition.SourceUri)).DirectoryName);
 					}
 					break;
-				case NFImportSource.Folder:
+				case NFImportSource.FileSystem:
 					if (ZlpIOHelper.DirectoryExists(ImportDefinition.SourceUri))
 					{
 						SystemService.SaveSetting("ImportFolderPath", ImportDefinition.SourceUri);
 					}
 					break;
-				case NFImportSource.NfxFile:
+				case NFImportSource.Nfx:
 					if (ZlpIOHelper.FileExists(ImportDefinition.SourceUri))
 					{
 						SystemService.SaveSetting("ImportNfxPath", (new ZlpFileInfo(ImportDefinition.SourceUri)).DirectoryName);

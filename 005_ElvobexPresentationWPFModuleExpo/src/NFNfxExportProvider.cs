@@ -79,7 +79,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
         public NFExportResult Execute(IList<NFNode> RootNodes, NFExportDefinition ExportDefinition)
         {
             NFExportResult Result = new NFExportResult();
-            Result.ResultCode = NFExportResultCode.Success;
+            Result.ResultCode = NFExportResultCode.Ok;
             Result.TargetUri = ExportDefinition.TargetUri;
             Result.ExportDefinition = ExportDefinition;
 
@@ -186,7 +186,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
                     // error message is appended only once.
                     if (Args.CurrentObject == Args.ErrorContext.OriginalObject) // nur für Root-Datensatz
                     {
-                        Result.ResultCode = NFExportResultCode.Failure;
+                        Result.ResultCode = NFExportResultCode.Error;
                         Result.ErrorCode = 100;
                         Result.ErrorMessage += Args.ErrorContext.Error.Message;
                         Result.ErrorMessage += Environment.NewLine;
@@ -513,7 +513,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
                         }
                         catch (Exception Exc)
                         {
-                            Result.ResultCode = NFExportResultCode.CompletedWithErrors;
+                            Result.ResultCode = NFExportResultCode.Error;
                             Result.ErrorMessage += Exc.Message;
                         }
 
@@ -746,7 +746,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
                         }
                         catch (Exception Exc)
                         {
-                            Result.ResultCode = NFExportResultCode.CompletedWithErrors;
+                            Result.ResultCode = NFExportResultCode.Error;
                             Result.ErrorMessage += Exc.Message;
                         }
 
@@ -776,7 +776,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
                 // the full message, and it is written to the protocol instead of being thrown.
                 // Temp files written before the failure are left in place and are cleared at the
                 // start of the next run.
-                Result.ResultCode = NFExportResultCode.CompletedWithErrors;
+                Result.ResultCode = NFExportResultCode.Error;
                 Result.ErrorMessage += NFDebugTools.GetExceptionMessage(Ex, true, true, true, -1);
 
                 _ExportManager.EventAggregator.GetEvent<NFProtocolLineWithDateTimeStampEvent>()

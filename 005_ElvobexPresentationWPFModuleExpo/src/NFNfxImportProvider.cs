@@ -82,7 +82,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
             // Lets a cancellation stop a long parse between objects.
             CancelToken.ThrowIfCancellationRequested();
 
-            switch (e.DomainObject.DomainObjectType)
+            switch ((NFDomainObjectType)e.DomainObject.DomainObjectType)
             {
                 case NFDomainObjectType.Annotation:
 
@@ -165,7 +165,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
 
             res = new NFImportResult();
 
-            res.ResultCode = NFImportResultCode.None;
+            res.ResultCode = NFImportResultCode.UnknownType;
             res.SourceUri = ImportDefinition.SourceUri;
 
             try
@@ -237,7 +237,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
                     }
                     else
                     {
-                        res.ResultCode = NFImportResultCode.Failure;
+                        res.ResultCode = NFImportResultCode.Error;
                         return res;
                     }
 
@@ -299,7 +299,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
                     // appended once per nesting level.
                     if (Args.CurrentObject == Args.ErrorContext.OriginalObject)
                     {
-                        res.ResultCode = NFImportResultCode.Failure;
+                        res.ResultCode = NFImportResultCode.Error;
                         res.ErrorCode = 100;
                         res.ErrorMessage += Args.ErrorContext.Error.Message;
                         res.ErrorMessage += Environment.NewLine;
@@ -770,7 +770,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
                                         if (!this._ImportManager.DocumentService.Upload(ImportDefinition.EnginePostfix, ImportDefinition.RepositoryGuid, targetId,
                                                                                         document, true, false, uploadProject.FileWorkspacePath))
                                         {
-                                            res.ResultCode = NFImportResultCode.Failure;
+                                            res.ResultCode = NFImportResultCode.Error;
                                         }
                                     }
                                 }
@@ -821,7 +821,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
             }
             catch (Exception ex)
             {
-                res.ResultCode = NFImportResultCode.Failure;
+                res.ResultCode = NFImportResultCode.Error;
                 res.ErrorMessage = NFDebugTools.GetExceptionMessage(ex, true, true, true, -1);
             }
 

@@ -106,7 +106,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
       Guid DocumentGuid = Guid.Empty;
       NFDomainObjectType StructureNodeType = default(NFDomainObjectType);
       Guid StructureNodeGuid = Guid.Empty;
-      if (!this._ExportManager.InfrastructureClientService.GetSourceDataForAttachment(Attachment, ref FactoryId, ref WorkBasketGuid, ref LogicalName, ref DocumentGuid, ref StructureNodeType, ref StructureNodeGuid))
+      if (!this._ExportManager.InfrastructureClientService.GetSourceDataForAttachment(Attachment, out FactoryId, out WorkBasketGuid, out LogicalName, out DocumentGuid, out StructureNodeType, out StructureNodeGuid))
         return;
       NFDocument document = (NFDocument) null;
       bool firstUsage = true;
@@ -726,7 +726,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
       // Cancellation surfaces as an exception raised from inside the parser callback, which aborts
       // the whole parse.
       this.CancelToken.ThrowIfCancellationRequested();
-      switch (e.DomainObject.DomainObjectType)
+      switch ((NFDomainObjectType)e.DomainObject.DomainObjectType)
       {
         case NFDomainObjectType.Project:
           this._PreviousNodeObject = (NFNode) e.DomainObject;
@@ -781,7 +781,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
         this.ObjectGraphParser.DomainObjectParsed += new EventHandler<NFDomainObjectParsedEventArgs>(this.Parser_DomainObjectParsed);
         NFExportResult result = new NFExportResult()
         {
-          ResultCode = NFExportResultCode.Success,
+          ResultCode = NFExportResultCode.Ok,
           TargetUri = ExportDefinition.TargetUri,
           ExportDefinition = ExportDefinition
         };

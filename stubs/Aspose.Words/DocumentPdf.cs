@@ -1,5 +1,5 @@
 // Stand-in for Aspose.Words' load options, sections and PDF saving: a plain stand-in for the document engine.
-// It reads a file's text (DOCX paragraphs from word/document.xml, HTML and RTF without their markup, other
+// It reads a file's text (DOCX paragraphs from word/document.xml, HTML, MHTML and RTF without their markup, other
 // formats as plain text) and saves it as a PDF of plain text lines on pages of the sections' paper size.
 using System;
 using System.Collections;
@@ -14,7 +14,7 @@ using Aspose.Words.Saving;
 
 namespace Aspose.Words
 {
-    public enum LoadFormat { Auto, Doc, Docx, Html, Rtf, Text }
+    public enum LoadFormat { Auto, Doc, Docx, Html, Mhtml, Rtf, Text }
 
     public enum PaperSize { A4, Letter }
 
@@ -48,29 +48,38 @@ namespace Aspose.Words
             LoadFormat Format = loadOptions?.LoadFormat ?? LoadFormat.Auto;
             string Extension = Path.GetExtension(fileName).ToLowerInvariant();
             if (Format == LoadFormat.Auto)
-                Format = Extension == ".docx" ? LoadFormat.Docx : Extension == ".rtf" ? LoadFormat.Rtf : Extension == ".htm" || Extension == ".html" ? LoadFormat.Html : LoadFormat.Text;
+                Format = Extension == ".docx" ? LoadFormat.Docx : Extension == ".rtf" ? LoadFormat.Rtf : Extension == ".htm" || Extension == ".html" ? LoadFormat.Html : Extension == ".mht" || Extension == ".mhtml" ? LoadFormat.Mhtml : LoadFormat.Text;
+            using (Stream Input = File.OpenRead(fileName))
+                _Lines = ReadLines(Input, Format);
+        }
+
+        public Document(Stream stream, LoadOptions loadOptions)
+        {
+            if (stream.CanSeek) stream.Position = 0;
+            _Lines = ReadLines(stream, loadOptions?.LoadFormat ?? LoadFormat.Text);
+        }
+
+        private static string[] ReadLines(Stream input, LoadFormat format)
+        {
             string Text;
-            switch (Format)
+            if (format == LoadFormat.Docx)
             {
-                case LoadFormat.Docx:
-                    using (ZipArchive Zip = ZipFile.OpenRead(fileName))
-                    using (Stream Part = Zip.GetEntry("word/document.xml").Open())
-                    {
-                        XNamespace W = "http://schemas.openxmlformats.org/wordprocessingml/2006/main";
-                        Text = string.Join("\n", XDocument.Load(Part).Descendants(W + "p").Select(p => string.Concat(p.Descendants(W + "t").Select(t => t.Value))));
-                    }
-                    break;
-                case LoadFormat.Html:
-                    Text = System.Net.WebUtility.HtmlDecode(Regex.Replace(Regex.Replace(File.ReadAllText(fileName), @"<(br|/p|/div|/h\d|/li)[^>]*>", "\n", RegexOptions.IgnoreCase), "<[^>]*>", string.Empty));
-                    break;
-                case LoadFormat.Rtf:
-                    Text = Regex.Replace(Regex.Replace(File.ReadAllText(fileName), @"\\par[d]?\b ?", "\n"), @"\\[a-z]+-?\d* ?|[{}]", string.Empty);
-                    break;
-                default:
-                    Text = File.ReadAllText(fileName, Encoding.Default);
-                    break;
+                using (var Zip = new ZipArchive(input, ZipArchiveMode.Read, true))
+                using (Stream Part = Zip.GetEntry("word/document.xml").Open())
+                {
+                    XNamespace W = "http://schemas.openxmlformats.org/wordprocessingml/2006/main";
+                    Text = string.Join("\n", XDocument.Load(Part).Descendants(W + "p").Select(p => string.Concat(p.Descendants(W + "t").Select(t => t.Value))));
+                }
             }
-            _Lines = Text.Replace("\r\n", "\n").Split('\n');
+            else
+            {
+                Text = new StreamReader(input, Encoding.Default, true).ReadToEnd();
+                if (format == LoadFormat.Html || format == LoadFormat.Mhtml)
+                    Text = System.Net.WebUtility.HtmlDecode(Regex.Replace(Regex.Replace(Text, @"<(br|/p|/div|/h\d|/li)[^>]*>", "\n", RegexOptions.IgnoreCase), "<[^>]*>", string.Empty));
+                else if (format == LoadFormat.Rtf)
+                    Text = Regex.Replace(Regex.Replace(Text, @"\\par[d]?\b ?", "\n"), @"\\[a-z]+-?\d* ?|[{}]", string.Empty);
+            }
+            return Text.Replace("\r\n", "\n").Split('\n');
         }
 
         public SectionCollection Sections { get; } = new SectionCollection();

@@ -85,7 +85,7 @@ namespace TXTextControl
         public IEnumerator GetEnumerator() => Items.GetEnumerator();
     }
 
-    public class ServerTextControl : IDisposable
+    public partial class ServerTextControl : IDisposable
     {
         private static readonly Regex FieldStart = new Regex(@"\{\\field\b");
         private static readonly Regex HyperlinkInstruction = new Regex(@"\{\\\*\\fldinst\b[^""]*HYPERLINK\s+""(?<target>[^""]*)""");
