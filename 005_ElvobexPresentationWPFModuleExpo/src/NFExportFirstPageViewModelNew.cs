@@ -116,7 +116,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
                     }
                     filter = Strings._05ECA569_23B1_4F1D_9AE8_FD93A322E4CA;
                 }
-                else if (ExportWizardViewModel.ExportDefinition.ExportTarget == Common.NFExportTarget.Elvobex)
+                else if (ExportWizardViewModel.ExportDefinition.ExportTarget == Common.NFExportTarget.Nfx)
                 {
                     filter = Strings.NFExportFirstPageViewModel_OnSelectUri_Elvobex_Export____nfx____nfx;
                 }
@@ -177,11 +177,11 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
         /// </summary>
         public override bool IsValid()
         {
-            if (ExportWizardViewModel.ExportDefinition.ExportTextDocumentTarget == Common.NFExportTextDocumentTarget.NewFile || ExportWizardViewModel.ExportDefinition.ExportTextDocumentTarget == Common.NFExportTextDocumentTarget.NewFile)
+            if (ExportWizardViewModel.ExportDefinition.ExportTextDocumentTarget == Common.NFExportTextDocumentTarget.NewFile)
             {
                 if (InfrastructureClientService.ReaderMode)
                 {
-                    return ExportWizardViewModel.ExportDefinition.ExportTarget == Common.NFExportTarget.Elvobex;
+                    return ExportWizardViewModel.ExportDefinition.ExportTarget == Common.NFExportTarget.Nfx;
                 }
                 return true;
             }
@@ -189,7 +189,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
             {
                 if (InfrastructureClientService.ReaderMode)
                 {
-                    return ExportWizardViewModel.ExportDefinition.ExportTarget == Common.NFExportTarget.Elvobex;
+                    return ExportWizardViewModel.ExportDefinition.ExportTarget == Common.NFExportTarget.Nfx;
                 }
                 return true;
             }

@@ -590,7 +590,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
 			}
 
 			IList<NFRelationColumn> aRelationColumns;
-			if (ExportDefinition.SourceRootType == NFDomainObjectType.ProjectItem)
+			if (ExportDefinition.SourceRootType == NFDomainObjectType.Project)
 			{
 				// Assumes SourceRootGuidList has at least one entry for project and structure node
 				// roots; only the first root determines the columns.
@@ -598,7 +598,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
 				                                                               ExportDefinition.SourceRootGuidList[0]);
 				ExportDefinition.ExportProject = true;
 			}
-			else if (ExportDefinition.SourceRootType == NFDomainObjectType.StructureNodeItem)
+			else if (ExportDefinition.SourceRootType == NFDomainObjectType.StructureNode)
 			{
 				aRelationColumns = RepositoryService.GetStructureNodeRelationColumns(ExportDefinition.EnginePostfix, ExportDefinition.RepositoryGuid,
 				                                                                     ExportDefinition.SourceRootGuidList[0]);
@@ -656,7 +656,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
 			// Reader mode forces file export whatever setting was stored.
 			if (InfrastructureClientService.ReaderMode)
 			{
-				ExportDefinition.ExportTarget = NFExportTarget.File;
+				ExportDefinition.ExportTarget = NFExportTarget.Nfx;
 			}
 
 			// Index 1 is taken as the default template set, so a list with a single entry never

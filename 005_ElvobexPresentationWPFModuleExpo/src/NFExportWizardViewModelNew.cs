@@ -426,7 +426,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
             }
             // Reader mode forces a spreadsheet target, overriding the stored setting loaded above.
             if (InfrastructureClientService.ReaderMode)
-                ExportDefinition.ExportTarget = NFExportTarget.ExcelFile;
+                ExportDefinition.ExportTarget = NFExportTarget.Xlsi;
             // With no stored template set, the second node is preferred when present; index 0 is
             // never chosen here.
             if (ExportDefinition.SelectedTextExportTemplateSetNodeId == Guid.Empty && InfrastructureClientService.TextExportTemplateSetNodes.Count > 1)

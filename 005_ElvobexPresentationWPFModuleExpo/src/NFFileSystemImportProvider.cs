@@ -346,17 +346,17 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
 
                         //Dokument oListItem als Anhang hinzufügen (auch, wenn in FS)
                         NFAttachment oAttachment = NFAttachment.GetInstance(_ProjectGuid, oDocument.Id);
-                        oAttachment.AttachmentType = NFAttachmentType.ImportFromFilesystem;
-                        oAttachment.TargetType = NFAttachmentTargetType.OpenFile;
+                        oAttachment.AttachmentType = (int)NFAttachmentType.FileSystem;
+                        oAttachment.TargetType = (int)NFAttachmentTargetType.FileDocument;
                         oListItem.AddAttachment(oAttachment);
 
                         // The id is recorded before the upload, so it stays in the list even if
                         // the upload throws.
                         _ImportDefinition.NewDocumentGuids.Add(oDocument.Id);
                         ((INFController)this._ImportManager).DocumentService.Upload(_ImportDefinition.EnginePostfix, _ImportDefinition.RepositoryGuid, projectId, oDocument,
-                            bOverwrite: true, bSetCheckOut: false, destFolder: fwPath);
+                            OverWrite: true, FilesytemBasePath: fwPath);
 
-                        ((INFController)this._ImportManager).RepositoryService.SaveDocument(_ImportDefinition.EnginePostfix, _ImportDefinition.RepositoryGuid, oDocument, bCheckIn: false, false);
+                        ((INFController)this._ImportManager).RepositoryService.SaveDocument(_ImportDefinition.EnginePostfix, _ImportDefinition.RepositoryGuid, oDocument, false, false);
 
 
                     }

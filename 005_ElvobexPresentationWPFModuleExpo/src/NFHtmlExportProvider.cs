@@ -753,7 +753,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
                     break;
                 case NFDomainObjectType.BusinessObjectRoot:
                 case NFDomainObjectType.BusinessObject:
-                case NFDomainObjectType.Undefined:
+                case NFDomainObjectType.Unknown:
                 default:
                     break;
             }

@@ -103,7 +103,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
                             {
                                 _ImportManager.EventAggregator.GetEvent<NFProtocolLineWithDateTimeStampEvent>().Publish(string.Format("Create category node for '{0}'...", currentId));
                                 NFStructureNode newIciCategoryStructureNode = NFStructureNode.GetInstance(_ProjectGuid);
-                                newIciCategoryStructureNode.LogicalType = (int)NFCommon.StructureNodeType.Category;
+                                newIciCategoryStructureNode.LogicalType = (int)NFStructureNodeType.IciCategory;
                                 if (i == (ids.Length - 1) && !string.IsNullOrWhiteSpace(CategoryNames[iCategory]))
                                     newIciCategoryStructureNode.Title = CategoryNames[iCategory];
                                 else
@@ -156,7 +156,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
                 }
 
                 NFStructureNode newStructureNode = NFStructureNode.GetInstance(_ProjectGuid);
-                newStructureNode.LogicalType = (int)NFCommon.StructureNodeType.Import;
+                newStructureNode.LogicalType = (int)NFStructureNodeType.IciImportRoot;
                 newStructureNode.Title = ZlpPathHelper.GetFileNameWithoutExtension(importFileInfo.Name);
                 foreach (NFRelationColumn relationColumn in _RootStructureNode.RelationColumns)
                 {
@@ -165,7 +165,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
                 _RootStructureNode.AddChild(newStructureNode);
 
                 NFStructureNode liStructureNode = NFStructureNode.GetInstance(_ProjectGuid);
-                liStructureNode.LogicalType = (int)NFCommon.StructureNodeType.Import;
+                liStructureNode.LogicalType = (int)NFStructureNodeType.IciImportRoot;
                 liStructureNode.Title = "Analyseergebnis";
                 foreach (NFRelationColumn relationColumn in newStructureNode.RelationColumns)
                 {
@@ -174,7 +174,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
                 newStructureNode.AddChild(liStructureNode);
 
                 NFStructureNode originalsStructureNode = NFStructureNode.GetInstance(_ProjectGuid);
-                originalsStructureNode.LogicalType = (int)NFCommon.StructureNodeType.Attachments;
+                originalsStructureNode.LogicalType = (int)NFStructureNodeType.IciImportOriginals;
                 originalsStructureNode.Title = "Originale";
                 foreach (NFRelationColumn relationColumn in newStructureNode.RelationColumns)
                 {
@@ -270,8 +270,8 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
 
                 //Attach-File an ICI-File anhängen
                 NFAttachment newNfAttachment = NFAttachment.GetInstance(_ProjectGuid, newNfDocument.Id);
-                newNfAttachment.AttachmentType = (int)NFCommon.AttachmentType.Original;
-                newNfAttachment.TargetType = (int)NFCommon.AttachmentTargetType.ExternalFile;
+                newNfAttachment.AttachmentType = (int)NFAttachmentType.Elvobex;
+                newNfAttachment.TargetType = (int)NFAttachmentTargetType.FileDocument;
                 iciNode.AddAttachment(newNfAttachment);
 
                 _ImportDefinition.NewDocumentGuids.Add(newNfDocument.Id);
@@ -469,8 +469,8 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
 
                     //Original-File an Body-Listitem anhängen
                     NFAttachment orgNfAttachment = NFAttachment.GetInstance(_ProjectGuid, newNfDocument.Id);
-                    orgNfAttachment.AttachmentType = (int)NFCommon.AttachmentType.Original;
-                    orgNfAttachment.TargetType = (int)NFCommon.AttachmentTargetType.ExternalFile;
+                    orgNfAttachment.AttachmentType = (int)NFAttachmentType.Elvobex;
+                    orgNfAttachment.TargetType = (int)NFAttachmentTargetType.FileDocument;
                     nfListItem.AddAttachment(orgNfAttachment);
 
                     _ImportDefinition.NewDocumentGuids.Add(newNfDocument.Id);
@@ -597,11 +597,11 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
                 {
                     if ((!ImportDefinition.CreateNewProject) && (ImportDefinition.TargetProject != null))
                     {
-                        NFStructureNode icimportNode = ImportDefinition.TargetProject.RootNodes.FirstOrDefault(n => n.LogicalType == (int)NFCommon.StructureNodeType.Ici);
+                        NFStructureNode icimportNode = ImportDefinition.TargetProject.RootNodes.FirstOrDefault(n => n.LogicalType == (int)NFStructureNodeType.IciRoot);
                         if (icimportNode == null)
                         {
                             _RootStructureNode = NFStructureNode.GetInstance(ImportDefinition.TargetProject.Id);
-                            _RootStructureNode.LogicalType = (int)NFCommon.StructureNodeType.Ici;
+                            _RootStructureNode.LogicalType = (int)NFStructureNodeType.IciRoot;
                             _RootStructureNode.Title = "ICI";
                             _RootStructureNode.Category = "_StructureNode_Ici";
 
@@ -615,11 +615,11 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
                             _RootStructureNode = icimportNode;
                         }
 
-                        _IciStructureNode = _RootStructureNode.Children.FirstOrDefault(n => n.LogicalType == (int)NFCommon.StructureNodeType.IciStructure);
+                        _IciStructureNode = _RootStructureNode.Children.FirstOrDefault(n => n.LogicalType == (int)NFStructureNodeType.IciStructure);
                         if (_IciStructureNode == null)
                         {
                             _IciStructureNode = NFStructureNode.GetInstance(ImportDefinition.TargetProject.Id);
-                            _IciStructureNode.LogicalType = (int)NFCommon.StructureNodeType.IciStructure;
+                            _IciStructureNode.LogicalType = (int)NFStructureNodeType.IciStructure;
                             _IciStructureNode.Title = "ICI-Struktur";
 
                             foreach (NFRelationColumn relationColumn in ImportDefinition.TargetProject.RelationColumns)

@@ -214,8 +214,7 @@ return Strings.NFImportSecondPageViewModel_DisplayName_Ziel;
                         return (string.IsNullOrWhiteSpace(this.ImportWizardViewModel.ImportDefinition.ProjectTitle
                                         ) == false
                 && NFSystemTools.IsValidFilename(this.ImportWizardViewModel.ImportDefinition.FilesBasePath,
-                                            allowWhitespace: true,
-                                            allUnicodeCategories: true) == true
+                                            ForPath: true) == true
                                             && this.ImportWizardViewModel.ImportDefinition.RepositoryGuid != Guid.Empty);
                     }
                     else
@@ -233,8 +232,7 @@ return Strings.NFImportSecondPageViewModel_DisplayName_Ziel;
                     return (string.IsNullOrWhiteSpace(this.ImportWizardViewModel.ImportDefinition.ProjectTitle
                                 ) == false
                         && NFSystemTools.IsValidFilename(this.ImportWizardViewModel.ImportDefinition.ProjectFilename,
-                                            allowWhitespace: true,
-                                            allUnicodeCategories: true) == true
+                                            ForPath: true) == true
                         && !ZlpIOHelper.FileExists(this.ImportWizardViewModel.ImportDefinition.ProjectFilename)
                         );
                 }

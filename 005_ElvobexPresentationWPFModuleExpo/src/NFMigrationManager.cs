@@ -175,7 +175,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
 
                 if (!ZlpIOHelper.FileExists(ImportDefinition.SourceUri))
                 {
-                    _Result.ResultCode = NFMigrationResultCode.FilenameNotFound;
+                    _Result.ResultCode = NFMigrationResultCode.NotFound;
                     return;
                 }
 
@@ -293,12 +293,12 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
                 NFDebugTools.WriteExceptionToFile(ex, "NFMigration_MigrateFromVersion4Or5DoWork.txt");
                 if (ex is OperationCanceledException)
                 {
-                    _Result.ResultCode = NFMigrationResultCode.ProcessCanceled;
+                    _Result.ResultCode = NFMigrationResultCode.Aborted;
                     _Result.Filename = ImportDefinition.SourceUri;
                 }
                 else
                 {
-                    _Result.ResultCode = NFMigrationResultCode.ErrorOccured;
+                    _Result.ResultCode = NFMigrationResultCode.Error;
                     _Result.ErrorMessage = InfrastructureClientService.GetCompleteExceptionText(ex);
                     _Result.Filename = ImportDefinition.SourceUri;
                 }
@@ -549,7 +549,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
                                                 GetCompleteExceptionText(exception),
                                             "ExceptionInNF5Migration.txt");
                                         Result.ResultCode =
-                                            NFMigrationResultCode.ImportWithErrors;
+                                            NFMigrationResultCode.Error;
                                         Result.ErrorMessage = Result.ErrorMessage +
                                                               InfrastructureClientService
                                                                   .GetCompleteExceptionText(
@@ -720,7 +720,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
                                         InfrastructureClientService.
                                             GetCompleteExceptionText(exception),
                                         "ExceptionInNF5Migration.txt");
-                                    Result.ResultCode = NFMigrationResultCode.ImportWithErrors;
+                                    Result.ResultCode = NFMigrationResultCode.Error;
                                     Result.ErrorMessage = Result.ErrorMessage +
                                                           InfrastructureClientService.
                                                               GetCompleteExceptionText(
@@ -852,7 +852,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
                                 catch (Exception exception)
                                 {
                                     Result.ResultCode =
-                                        NFMigrationResultCode.ImportWithErrors;
+                                        NFMigrationResultCode.Error;
                                     Result.ErrorMessage = Result.ErrorMessage +
                                                           exception.Message +
                                                           Environment.NewLine;
@@ -943,7 +943,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
                                         InfrastructureClientService.
                                             GetCompleteExceptionText(exception),
                                         "ExceptionInNF5Migration.txt");
-                                    Result.ResultCode = NFMigrationResultCode.ImportWithErrors;
+                                    Result.ResultCode = NFMigrationResultCode.Error;
                                     Result.ErrorMessage = Result.ErrorMessage +
                                                           InfrastructureClientService.
                                                               GetCompleteExceptionText(
@@ -1004,7 +1004,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
                                         InfrastructureClientService.
                                             GetCompleteExceptionText(exception),
                                         "ExceptionInNF5Migration.txt");
-                                    Result.ResultCode = NFMigrationResultCode.ImportWithErrors;
+                                    Result.ResultCode = NFMigrationResultCode.Error;
                                     Result.ErrorMessage = Result.ErrorMessage +
                                                           InfrastructureClientService.
                                                               GetCompleteExceptionText(
@@ -1042,7 +1042,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
                             foreach (Guid internalHyperlinkGuid in _InternalHyperlinkGuids)
                             {
                                 NFDomainObject obj = null;
-                                if (project.FindDomainObject(internalHyperlinkGuid, ref obj))
+                                if (project.FindDomainObject(internalHyperlinkGuid, out obj))
                                 {
                                     if (obj is NFStructureNode)
                                     {
@@ -1054,7 +1054,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
                                             NFDomainObject hyperlinkToObject = null;
                                             if (project.FindDomainObject(
                                                 _IdToDomainObjectGuidMap[nf5Id],
-                                                ref hyperlinkToObject) && hyperlinkToObject != null)
+                                                out hyperlinkToObject) && hyperlinkToObject != null)
                                             {
                                                 structureNode.Hyperlink = NFHyperlinkTools.GetHyperlink
                                                     (_Repository, hyperlinkToObject, false);
@@ -1078,7 +1078,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
                                             NFDomainObject hyperlinkToObject = null;
                                             if (project.FindDomainObject(
                                                 _IdToDomainObjectGuidMap[nf5Id],
-                                                ref hyperlinkToObject) && hyperlinkToObject != null)
+                                                out hyperlinkToObject) && hyperlinkToObject != null)
                                             {
                                                 listItem.Hyperlink = NFHyperlinkTools.GetHyperlink
                                                 (_Repository, hyperlinkToObject, false);
@@ -1343,7 +1343,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
                                         }
                                         break;
                                     }
-                                case NFAttachmentType.ElvobexRepository:
+                                case NFAttachmentType.Elvobex:
                                     if (!DataRow.IsTargetTypeNull() &&
                                         DataRow.TargetType == 12)
                                     {
@@ -1559,7 +1559,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
                                                 GetCompleteExceptionText(exception),
                                             "ExceptionInNF5Migration.txt");
                                         Result.ResultCode =
-                                            NFMigrationResultCode.ImportWithErrors;
+                                            NFMigrationResultCode.Error;
                                         Result.ErrorMessage = Result.ErrorMessage +
                                                               InfrastructureClientService.
                                                                   GetCompleteExceptionText(
@@ -1688,7 +1688,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
                                         InfrastructureClientService.
                                             GetCompleteExceptionText(exception),
                                         "ExceptionInNF5Migration.txt");
-                                    Result.ResultCode = NFMigrationResultCode.ImportWithErrors;
+                                    Result.ResultCode = NFMigrationResultCode.Error;
                                     Result.ErrorMessage = Result.ErrorMessage +
                                                           InfrastructureClientService.
                                                               GetCompleteExceptionText(
@@ -1804,7 +1804,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
                                                 GetCompleteExceptionText(exception),
                                             "ExceptionInNF5Migration.txt");
                                         Result.ResultCode =
-                                            NFMigrationResultCode.ImportWithErrors;
+                                            NFMigrationResultCode.Error;
                                         Result.ErrorMessage = Result.ErrorMessage +
                                                               InfrastructureClientService.
                                                                   GetCompleteExceptionText(
@@ -1879,7 +1879,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
                                                     GetCompleteExceptionText(exception),
                                                 "ExceptionInNF5Migration.txt");
                                             Result.ResultCode =
-                                                NFMigrationResultCode.ImportWithErrors;
+                                                NFMigrationResultCode.Error;
                                             Result.ErrorMessage = Result.ErrorMessage +
                                                                   InfrastructureClientService.
                                                                       GetCompleteExceptionText(
@@ -2071,7 +2071,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
                                                 GetCompleteExceptionText(exception),
                                             "ExceptionInNF5Migration.txt");
                                         Result.ResultCode =
-                                            NFMigrationResultCode.ImportWithErrors;
+                                            NFMigrationResultCode.Error;
                                         Result.ErrorMessage = Result.ErrorMessage +
                                                               InfrastructureClientService.
                                                                   GetCompleteExceptionText
@@ -2158,7 +2158,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
                                                 GetCompleteExceptionText(exception),
                                             "ExceptionInNF5Migration.txt");
                                         Result.ResultCode =
-                                            NFMigrationResultCode.ImportWithErrors;
+                                            NFMigrationResultCode.Error;
                                         Result.ErrorMessage = Result.ErrorMessage +
                                                               InfrastructureClientService.
                                                                   GetCompleteExceptionText(
@@ -2314,7 +2314,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
                                         InfrastructureClientService.
                                             GetCompleteExceptionText(exception),
                                         "ExceptionInNF5Migration.txt");
-                                    Result.ResultCode = NFMigrationResultCode.ImportWithErrors;
+                                    Result.ResultCode = NFMigrationResultCode.Error;
                                     Result.ErrorMessage = Result.ErrorMessage +
                                                           InfrastructureClientService.
                                                               GetCompleteExceptionText(
@@ -2469,14 +2469,14 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
             var result = new NFMigrationResult
                              {
                                  Filename = ImportDefinition.SourceUri,
-                                 ResultCode = NFMigrationResultCode.ImportSuccessful
+                                 ResultCode = NFMigrationResultCode.Ok
                              };
 
             try
             {
                 if (!ZlpIOHelper.FileExists(ImportDefinition.SourceUri))
                 {
-                    result.ResultCode = NFMigrationResultCode.FilenameNotFound;
+                    result.ResultCode = NFMigrationResultCode.NotFound;
                     return result;
                 }
 
@@ -2517,12 +2517,12 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
                 NFDebugTools.WriteExceptionToFile(ex, "GetObjectCountFromPreNF.txt");
                 if (ex is OperationCanceledException)
                 {
-                    result.ResultCode = NFMigrationResultCode.ProcessCanceled;
+                    result.ResultCode = NFMigrationResultCode.Aborted;
                     result.Filename = ImportDefinition.SourceUri;
                 }
                 else
                 {
-                    result.ResultCode = NFMigrationResultCode.ErrorOccured;
+                    result.ResultCode = NFMigrationResultCode.Error;
                     result.ErrorMessage = NFDebugTools.GetExceptionMessage(ex, true, true, true, 4);
                     result.Filename = ImportDefinition.SourceUri;
                 }
@@ -2551,7 +2551,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
                 }
                 catch (Exception ex)
                 {
-                    _Result.ResultCode = NFMigrationResultCode.ErrorOccured;
+                    _Result.ResultCode = NFMigrationResultCode.Error;
                     _Result.ErrorMessage = NFDebugTools.GetExceptionMessage(ex, true, true, true, 4);
                     _Result.Filename = ImportDefinition.SourceUri;
                     return _Result;

@@ -364,6 +364,11 @@ namespace Elvobex.Common
         /// Export to another repository.
         /// </summary>
         Repository = 20,
+
+        /// <summary>
+        /// Export to a spreadsheet file.
+        /// </summary>
+        Xlsi = 30,
     }
 
     /// <summary>
@@ -387,6 +392,16 @@ namespace Elvobex.Common
         Project = 5,
 
         DocumentAndItemData = 10,
+
+        /// <summary>
+        /// Print the text document.
+        /// </summary>
+        Print = 20,
+
+        /// <summary>
+        /// Show the text document in a preview.
+        /// </summary>
+        Preview = 21,
     }
 
     /// <summary>
@@ -1019,6 +1034,31 @@ namespace Elvobex.Common
         /// Standard overview column.
         /// </summary>
         Standard = 1,
+
+        /// <summary>
+        /// Column of the rules that a DOCX import finds.
+        /// </summary>
+        Rule = 2,
+
+        /// <summary>
+        /// Column of the concept contents that an NFX import brings.
+        /// </summary>
+        ConceptContent = 3,
+
+        /// <summary>
+        /// Column open to every entry, which the viewer marks no text selections for.
+        /// </summary>
+        FreeAccess = 4,
+
+        /// <summary>
+        /// Column that the user defined, as a migration brings it.
+        /// </summary>
+        UserDefined = 5,
+
+        /// <summary>
+        /// Column that shows a visualization of the row.
+        /// </summary>
+        VisualizationColumn = 6,
     }
 
     /// <summary>

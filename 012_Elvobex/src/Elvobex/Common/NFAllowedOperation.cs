@@ -2032,7 +2032,32 @@ namespace Elvobex.Common
 
         ProjectRelations = 52,
 
-        NFStructureNodeLink = 53
+        NFStructureNodeLink = 53,
+
+        /// <summary>
+        /// The root above the parsed objects, which the export providers (005) start a document at.
+        /// </summary>
+        Root = 54,
+
+        /// <summary>
+        /// Category object
+        /// </summary>
+        Category = 55,
+
+        /// <summary>
+        /// Action step object
+        /// </summary>
+        ActionStep = 56,
+
+        /// <summary>
+        /// Business object
+        /// </summary>
+        BusinessObject = 57,
+
+        /// <summary>
+        /// Root of the business objects
+        /// </summary>
+        BusinessObjectRoot = 58
     }
 }
 
