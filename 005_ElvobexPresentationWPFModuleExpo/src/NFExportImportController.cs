@@ -234,7 +234,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
       var Result = new List<XElement>();
       foreach (var Anno in PdfFile.Annotations)
       {
-        if (Anno.LogicalType == NFAnnotationLogicalType.NF_ANNOTATION_PDF_PAGINATION_X)
+        if (Anno.LogicalType == (int)NFAnnotationType.SheetNumberPdfAnnotations)
         {
           try
           {
@@ -280,7 +280,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
     {
       this.ExportDefinition = ExportDef;
 
-      if (this.ExportDefinition.ExportTarget == NFExportTarget.DocxExport)
+      if (this.ExportDefinition.ExportTarget == NFExportTarget.TextDocument)
       {
         // The heading style prefix is read fresh from settings on every DOCX export, so a settings
         // change applies to the next run without a restart.
@@ -289,9 +289,9 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
 
       // With ExportProject set, a node-rooted export is widened to the whole project of the active
       // item. The root list is replaced by that single project id and the title follows it.
-      if (this.ExportDefinition.ExportProject && this.ExportDefinition.SourceRootType == NFDomainObjectType.NF_DOMAIN_OBJECT_STRUCTURE_NODE)
+      if (this.ExportDefinition.ExportProject && this.ExportDefinition.SourceRootType == NFDomainObjectType.StructureNode)
       {
-        this.ExportDefinition.SourceRootType = NFDomainObjectType.NF_DOMAIN_OBJECT_PROJECT;
+        this.ExportDefinition.SourceRootType = NFDomainObjectType.Project;
         this.ExportDefinition.SourceRootGuidList = new List<Guid>() { this.InfrastructureClientService.ActiveOpenStructureItemViewModel.Project.Id };
         this.ExportDefinition.SourceRootTitle = this.InfrastructureClientService.ActiveOpenStructureItemViewModel.Project.Title;
       }
@@ -299,7 +299,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
       // Appending into the selected node's memo replaces the existing text (see the Append branch
       // in the completion handler), so the user is asked first. The check is only made when the
       // memo has visible plain text after RTF conversion.
-      if (this.ExportDefinition.ExportTarget == NFExportTarget.DocxExport && this.ExportDefinition.ExportTextDocumentTarget == NFExportTextDocumentTarget.ProjectMemoAndIntoSelectedNode && this.ExportDefinition.ExportTextDocumentToProjectType == NFExportTextDocumentToProjectType.Append)
+      if (this.ExportDefinition.ExportTarget == NFExportTarget.TextDocument && this.ExportDefinition.ExportTextDocumentTarget == NFExportTextDocumentTarget.Project && this.ExportDefinition.ExportTextDocumentToProjectType == NFExportTextDocumentToProjectType.ContextStructureNode)
       {
         var Node = this.InfrastructureClientService.ActiveOpenProjectStructureViewModel.SelectedNodeViewModel.GetNode();
         if(Node is NFProject)
@@ -327,16 +327,16 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
         }
       }
 
-      if (this.ExportDefinition.ExportTextDocumentTarget == NFExportTextDocumentTarget.File)
+      if (this.ExportDefinition.ExportTextDocumentTarget == NFExportTextDocumentTarget.NewFile)
       {
         // A new-project target gets no file dialog; TargetUri becomes the base path of the chosen
         // repository. If no repository matches the id, TargetUri is left unchanged.
-        if (this.ExportDefinition.ExportTarget != NFExportTarget.ElvobexNewProject)
+        if (this.ExportDefinition.ExportTarget != NFExportTarget.Repository)
         {          
           string InitDir = "";
           string Filter = "";
 
-          if (this.ExportDefinition.ExportTarget == NFExportTarget.DocxExport)
+          if (this.ExportDefinition.ExportTarget == NFExportTarget.TextDocument)
           {
             // A remembered folder that no longer exists falls back to the Personal folder, so the
             // dialog never opens on a missing directory.
@@ -347,7 +347,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
             }
             Filter = Elvobex.Tools.Strings._06ECA569_23B1_4F1D_9AE8_FD93A322E4CA;
           }
-          else if (this.ExportDefinition.ExportTarget == NFExportTarget.XmlExport)
+          else if (this.ExportDefinition.ExportTarget == NFExportTarget.Nfx)
           {
             InitDir = this.SystemService.GetStringSetting("ExportNfxPath", Environment.GetFolderPath(Environment.SpecialFolder.Personal));
             if (!ZlpIOHelper.DirectoryExists(InitDir))
@@ -356,7 +356,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
             }
             Filter = Elvobex.Tools.Strings.NFExportImportController_Export_Elvobex_Export____nfx____nfx;
           }
-          else if (this.ExportDefinition.ExportTarget == NFExportTarget.HtmlExport)
+          else if (this.ExportDefinition.ExportTarget == NFExportTarget.Html)
           {
             InitDir = this.SystemService.GetStringSetting("ExportHtmlPath", Environment.GetFolderPath(Environment.SpecialFolder.Personal));
             if (!ZlpIOHelper.DirectoryExists(InitDir))
@@ -365,7 +365,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
             }
             Filter = Elvobex.Tools.Strings.NFExportImportController_Export_HTML____html____html_HTML____htm____htm;
           }
-          else if (this.ExportDefinition.ExportTarget == NFExportTarget.PdfExport)
+          else if (this.ExportDefinition.ExportTarget == NFExportTarget.Pdf)
           {
             InitDir = this.SystemService.GetStringSetting("ExportPdfPath", Environment.GetFolderPath(Environment.SpecialFolder.Personal));
             if (!ZlpIOHelper.DirectoryExists(InitDir))
@@ -400,16 +400,16 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
 
             switch (this.ExportDefinition.ExportTarget)
             {
-              case NFExportTarget.DocxExport:
+              case NFExportTarget.TextDocument:
                 this.SystemService.SaveSetting("ExportDocxPath", new ZlpFileInfo(this.ExportDefinition.TargetUri).DirectoryName);
                 break;
-              case NFExportTarget.HtmlExport:
+              case NFExportTarget.Html:
                 this.SystemService.SaveSetting("ExportHtmlPath", new ZlpFileInfo(this.ExportDefinition.TargetUri).DirectoryName);
                 break;
-              case NFExportTarget.XmlExport:
+              case NFExportTarget.Nfx:
                 this.SystemService.SaveSetting("ExportNfxPath", new ZlpFileInfo(this.ExportDefinition.TargetUri).DirectoryName);
                 break;
-              case NFExportTarget.PdfExport:
+              case NFExportTarget.Pdf:
                 this.SystemService.SaveSetting("ExportPdfPath", new ZlpFileInfo(this.ExportDefinition.TargetUri).DirectoryName);
                 break;
             }
@@ -446,14 +446,14 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
 
       // The protocol view is brought forward for NFX and PDF targets, because those write their
       // progress to it.
-      if(ExportDef.ExportTarget == NFExportTarget.XmlExport || ExportDef.ExportTarget == NFExportTarget.PdfExport)
+      if(ExportDef.ExportTarget == NFExportTarget.Nfx || ExportDef.ExportTarget == NFExportTarget.Pdf)
       {
         // Protokollausgabe nach vorn bringen
         EventAggregator.GetEvent<NFShowProtocolViewEvent>().Publish(true);        
       }      
 
       // A PDF target that is open in the viewer is closed first, so the export can overwrite it.
-      if(ExportDef.ExportTarget == NFExportTarget.PdfExport)
+      if(ExportDef.ExportTarget == NFExportTarget.Pdf)
       {
         // evtl. im Viewer offene Datei schließen
         EventAggregator.GetEvent<NFCloseFileInViewerEvent>().Publish(this.ExportDefinition.TargetUri);        
@@ -510,14 +510,14 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
 
       if (this.ImportDefinition.CreateNewProject)
       {
-        if (ImportDef.ImportSource == NFImportSource.ExternalNfFile)
+        if (ImportDef.ImportSource == NFImportSource.Nf5)
         {          
           Mouse.OverrideCursor = Cursors.Wait;
           // Counting runs on the UI thread with a wait cursor. In a successful count result,
           // ErrorCode carries the object count.
           var MigrationResult = MigrationManager.GetObjectCountFromOldNfProject(ImportDef);          
           Mouse.OverrideCursor = null;
-          if (MigrationResult.ResultCode == NFMigrationResultCode.Success)
+          if (MigrationResult.ResultCode == NFMigrationResultCode.Ok)
           {
             if (MigrationResult.ErrorCode >= 2500 && !ImportDefinition.Silent && !ImportDefinition.SuppressMsgDialogs)
             {
@@ -581,7 +581,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
           if (ZlpIOHelper.DirectoryExists(fileInfo.DirectoryName))
           {
             // Old-format sources skip this non-empty folder check.
-            if ((ZlpIOHelper.GetFiles(fileInfo.DirectoryName, "*.*").Length > 0 || ZlpIOHelper.GetDirectories(fileInfo.DirectoryName, "*").Length > 0) && ImportDef.ImportSource != NFImportSource.ExternalNfFile && (!ImportDef.Silent && !ImportDef.SuppressYnDialogs && InfrastructureClientService.ShowMessageBox(Elvobex.Tools.Strings.NFExportImportController_Import_7, Elvobex.Tools.Strings.NFExportImportController_Import_Wichtiger_Hinweis, NFMessageBoxButton.OKCancel, NFMessageBoxImage.Exclamation, NFMessageBoxResult.Cancel) == NFMessageBoxResult.Cancel))
+            if ((ZlpIOHelper.GetFiles(fileInfo.DirectoryName, "*.*").Length > 0 || ZlpIOHelper.GetDirectories(fileInfo.DirectoryName, "*").Length > 0) && ImportDef.ImportSource != NFImportSource.Nf5 && (!ImportDef.Silent && !ImportDef.SuppressYnDialogs && InfrastructureClientService.ShowMessageBox(Elvobex.Tools.Strings.NFExportImportController_Import_7, Elvobex.Tools.Strings.NFExportImportController_Import_Wichtiger_Hinweis, NFMessageBoxButton.OKCancel, NFMessageBoxImage.Exclamation, NFMessageBoxResult.Cancel) == NFMessageBoxResult.Cancel))
             {
               return false;
             }
@@ -656,7 +656,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
 
       var ProtocolSource = ImportDef.SourceUri;
       // For file sources, only the file name is shown in the status text instead of the full path.
-      if (ImportDef.ImportSource == NFImportSource.ExternalNfFile || ImportDef.ImportSource == NFImportSource.ExternalWord97Doc || ImportDef.ImportSource == NFImportSource.ExternalWord2010Docx || ImportDef.ImportSource == NFImportSource.ExternalNfText || ImportDef.ImportSource == NFImportSource.ExternalNfxFile)
+      if (ImportDef.ImportSource == NFImportSource.Nf5 || ImportDef.ImportSource == NFImportSource.Doc || ImportDef.ImportSource == NFImportSource.Docx || ImportDef.ImportSource == NFImportSource.NfText || ImportDef.ImportSource == NFImportSource.Nfx)
       {
         ProtocolSource = new ZlpFileInfo(ImportDef.SourceUri).Name;
       }
@@ -674,7 +674,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
 
       // Old-format project files go to the migration worker, everything else to the import worker.
       // The migration result is handled separately in MigrationWorker_RunWorkerCompleted.
-      if (ImportDef.ImportSource == NFImportSource.ExternalNfFile)
+      if (ImportDef.ImportSource == NFImportSource.Nf5)
       {
         this.MigrationWorker.RunWorkerAsync(ImportDef);
       }
@@ -698,7 +698,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
 
       List<NFListItem> ListItems = new List<NFListItem>();
 
-      if (UseExportDefinition.SourceRootType == NFDomainObjectType.NF_DOMAIN_OBJECT_STRUCTURE_NODE)
+      if (UseExportDefinition.SourceRootType == NFDomainObjectType.StructureNode)
       {
         // Only the first root id is used. The call throws if SourceRootGuidList is empty.
         var Node = this.RepositoryService.GetStructureNode(UseExportDefinition.EnginePostfix, UseExportDefinition.RepositoryGuid, UseExportDefinition.SourceRootGuidList.First(), true, false, true, true, false, false, true, false, false);
@@ -707,7 +707,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
           Node.GetListItems(ListItems, true);
         }
       }
-      else if (UseExportDefinition.SourceRootType == NFDomainObjectType.NF_DOMAIN_OBJECT_PROJECT)
+      else if (UseExportDefinition.SourceRootType == NFDomainObjectType.Project)
       {
         var Project = this.RepositoryService.GetProjectQuick(UseExportDefinition.EnginePostfix, UseExportDefinition.RepositoryGuid, UseExportDefinition.SourceRootGuidList.First(), true, true, false, false, true, false);
         if (Project != null)
@@ -722,7 +722,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
 
       // Only the first attachment of each item decides whether the item is kept. Once kept, all of
       // its attachments are processed below.
-      ListItems = ListItems.Where(n => n.Attachments.Any() && (n.Attachments.First().TargetType == NFAttachmentType.Document || n.Attachments.First().TargetType == NFAttachmentType.ExtDocPath || n.Attachments.First().TargetType == NFAttachmentType.StructWithDocPath || n.Attachments.First().TargetType == NFAttachmentType.StructWithDocPathCombo)).ToList();
+      ListItems = ListItems.Where(n => n.Attachments.Any() && (n.Attachments.First().TargetType == (int)NFAttachmentTargetType.Document || n.Attachments.First().TargetType == (int)NFAttachmentTargetType.ExtDocPath || n.Attachments.First().TargetType == (int)NFAttachmentType.StructWithDocPath || n.Attachments.First().TargetType == (int)NFAttachmentType.StructWithDocPathCombo)).ToList();
       if (!ListItems.Any())
       {
         this.EventAggregator.GetEvent<NFProtocolCompleteItemEvent>().Publish(Elvobex.Tools.Strings.NFExportImportController_CreateMergedPdf_Es_existieren_keine_Verweise_mit_geeigneten_PDF_Anbindungen_);
@@ -743,10 +743,10 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
           Guid DocumentRepo = Guid.Empty;
           String DocEntifierType = "";
           Guid DocumentGuid = Guid.Empty;
-          NFDomainObjectType StructEntifierType = NFDomainObjectType.NF_DOMAIN_OBJECT_NODE;
+          NFDomainObjectType StructEntifierType = NFDomainObjectType.StructureNode;
           Guid StructGuid = Guid.Empty;
-          if (this.InfrastructureClientService.GetSourceDataForAttachment(Attachment, ref DocumentName, ref DocumentRepo, ref DocEntifierType,
-            ref DocumentGuid, ref StructEntifierType, ref StructGuid) == true)
+          if (this.InfrastructureClientService.GetSourceDataForAttachment(Attachment, out DocumentName, out DocumentRepo, out DocEntifierType,
+            out DocumentGuid, out StructEntifierType, out StructGuid) == true)
           {
             // Each document is loaded once, even when several attachments point to it. A document
             // that fails to load leaves its attachments without effect.
@@ -765,11 +765,11 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
               // AttachmentText is a format string whose {0} is filled with the page number when
               // the source annotations are built. It is set on the shared primary file, so the
               // last attachment processed for a document wins.
-              var File = Documents.First(n => n.Id == DocumentGuid).Files.FirstOrDefault(n => n.IsPrimary);
-              if (Attachment.AttachmentType == NFAttachmentType.StructWithDocPath ||
-                  Attachment.AttachmentType == NFAttachmentType.StructWithDocPathCombo ||
-                  Attachment.AttachmentType == NFAttachmentType.StructPath ||
-                  Attachment.AttachmentType == NFAttachmentType.StructPathCombo)
+              var File = Documents.First(n => n.Id == DocumentGuid).Files.FirstOrDefault();
+              if (Attachment.AttachmentType == (int)NFAttachmentType.StructWithDocPath ||
+                  Attachment.AttachmentType == (int)NFAttachmentType.StructWithDocPathCombo ||
+                  Attachment.AttachmentType == (int)NFAttachmentType.StructPath ||
+                  Attachment.AttachmentType == (int)NFAttachmentType.StructPathCombo)
               {
                 var AttachmentNode = this.RepositoryService.GetStructureNode(DocumentName, DocumentRepo, StructGuid, false, false, false, false, false, false, false, false, true);
                 if (File != null)
@@ -799,15 +799,15 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
               // to "1".
               if (!TargetPatterns.Keys.Contains(DocumentGuid))
               {
-                if (Attachment.TargetType == NFAttachmentType.ExtDocPath)
+                if (Attachment.TargetType == (int)NFAttachmentTargetType.ExtDocPath)
                 {
                   TargetPatterns.Add(DocumentGuid, new List<String>(new String[] { Attachment.TargetValue1 }));
                 }
-                else if (Attachment.TargetType == NFAttachmentType.ExtDocPageRange)
+                else if (Attachment.TargetType == (int)NFAttachmentTargetType.ExtDocPageRange)
                 {
                   TargetPatterns.Add(DocumentGuid, new List<String>(new String[] { string.Format("{0}-{1}", Attachment.RangeStart, Attachment.RangeEnd) }));
                 }
-                else if (Attachment.Page > 0 || Attachment.AttachmentType == NFAttachmentType.StructPath || Attachment.AttachmentType == NFAttachmentType.StructPathCombo || Attachment.AttachmentType == NFAttachmentType.StructWithDocPath || Attachment.AttachmentType == NFAttachmentType.StructWithDocPathCombo)
+                else if (Attachment.Page > 0 || Attachment.AttachmentType == (int)NFAttachmentType.StructPath || Attachment.AttachmentType == (int)NFAttachmentType.StructPathCombo || Attachment.AttachmentType == (int)NFAttachmentType.StructWithDocPath || Attachment.AttachmentType == (int)NFAttachmentType.StructWithDocPathCombo)
                 {
                   if (Attachment.Page > 0)
                   {
@@ -829,15 +829,15 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
               }
               else
               {
-                if (Attachment.TargetType == NFAttachmentType.ExtDocPath)
+                if (Attachment.TargetType == (int)NFAttachmentTargetType.ExtDocPath)
                 {
                   TargetPatterns[DocumentGuid].Add(Attachment.TargetValue1);
                 }
-                else if (Attachment.TargetType == NFAttachmentType.ExtDocPageRange)
+                else if (Attachment.TargetType == (int)NFAttachmentTargetType.ExtDocPageRange)
                 {
                   TargetPatterns[DocumentGuid].Add(string.Format("{0}-{1}", Attachment.RangeStart, Attachment.RangeEnd));
                 }
-                else if (Attachment.Page > 0 || Attachment.AttachmentType == NFAttachmentType.StructPath || Attachment.AttachmentType == NFAttachmentType.StructPathCombo || Attachment.AttachmentType == NFAttachmentType.StructWithDocPath || Attachment.AttachmentType == NFAttachmentType.StructWithDocPathCombo)
+                else if (Attachment.Page > 0 || Attachment.AttachmentType == (int)NFAttachmentType.StructPath || Attachment.AttachmentType == (int)NFAttachmentType.StructPathCombo || Attachment.AttachmentType == (int)NFAttachmentType.StructWithDocPath || Attachment.AttachmentType == (int)NFAttachmentType.StructWithDocPathCombo)
                 {
                   if (Attachment.Page > 0)
                   {
@@ -1142,7 +1142,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
         string TmpDir = "";
         bool NfxFallBackUsed = false;
         String TargetBeforeExportAsNewProject = "";
-        if (MyExportDefinition.ExportTarget == NFExportTarget.ElvobexNewProject)
+        if (MyExportDefinition.ExportTarget == NFExportTarget.Repository)
         {
           // Temp file named with a fresh GUID plus ".nfx". The original TargetUri (the repository
           // base path) is kept for building the file folder below.
@@ -1150,13 +1150,13 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
           TargetBeforeExportAsNewProject = MyExportDefinition.TargetUri;
 
           // We need a temp file for the target
-          MyExportDefinition.ExportTarget = NFExportTarget.XmlExport;
+          MyExportDefinition.ExportTarget = NFExportTarget.Nfx;
           MyExportDefinition.TargetUri = TmpDir;
 
           NfxFallBackUsed = true;
         }
 
-        if (MyExportDefinition.ExportTarget == NFExportTarget.DocxExport)
+        if (MyExportDefinition.ExportTarget == NFExportTarget.TextDocument)
         {
           MyExportDefinition.FootNotesPerChildNode = this.SystemService.GetBoolSetting("ExportChildrenAsFootnoteContext", false);
 
@@ -1181,7 +1181,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
 
         // The import step only runs after a successful temp export; otherwise the export result is
         // returned unchanged.
-        if (NfxFallBackUsed && ExportResult.ResultCode == NFExportResultCode.Success)
+        if (NfxFallBackUsed && ExportResult.ResultCode == NFExportResultCode.Ok)
         {
           // The title match is exact and case-sensitive. It decides whether the copy's title gets
           // a prefix.
@@ -1196,11 +1196,11 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
             EnginePostfix = MyExportDefinition.TargetEnginePostfix,
             RepositoryGuid = MyExportDefinition.TargetRepositoryGuid,
             Secret = MyExportDefinition.TargetSecret,
-            ImportSource = NFImportSource.ExternalNfxFile,
+            ImportSource = NFImportSource.Nfx,
             SourceUri = TmpDir,
             CreateNewGuids = MyExportDefinition.AsTemplate || MyExportDefinition.TargetRepositoryGuid == MyExportDefinition.RepositoryGuid,
             AsTemplate = MyExportDefinition.AsTemplate,
-            ProjectLogicalType = MyExportDefinition.AsTemplate ? NFProjectType.Template : NFProjectType.Undefined,
+            ProjectLogicalType = (int)(MyExportDefinition.AsTemplate ? NFProjectType.Template : NFProjectType.Standard),
             CreateNewProject = true,
             WithFiles = MyExportDefinition.WithFiles,
             ProjectTitle = MyExportDefinition.AsTemplate && !MyExportDefinition.SourceRootTitle.StartsWith(Elvobex.Tools.Strings.NFExportImportController_ExportWorker_DoWork__VORLAGE__) && TargetProjectExists ? Elvobex.Tools.Strings.NFExportImportController_ExportWorker_DoWork__VORLAGE__ + MyExportDefinition.SourceRootTitle : !MyExportDefinition.SourceRootTitle.StartsWith(Elvobex.Tools.Strings.NFExportImportController_ExportWorker_DoWork__KOPIE__) && TargetProjectExists ? Elvobex.Tools.Strings.NFExportImportController_ExportWorker_DoWork__KOPIE__ + MyExportDefinition.SourceRootTitle : MyExportDefinition.SourceRootTitle,
@@ -1239,7 +1239,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
 
           // The import outcome replaces the export outcome, so a failed import reports the whole
           // export as failed. ImportRootGuid lets the completion handler find the new project.
-          ExportResult.ResultCode = ImportResult.ResultCode;
+          ExportResult.ResultCode = (NFExportResultCode)ImportResult.ResultCode;
           ExportResult.ErrorCode = ImportResult.ErrorCode;
           ExportResult.ErrorMessage = ImportResult.ErrorMessage;
           ExportResult.ImportRootGuid = ImportResult.ImportRootGuid;
@@ -1263,7 +1263,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
 
         if (NfxFallBackUsed)
         {
-          MyExportDefinition.ExportTarget = NFExportTarget.ElvobexNewProject;
+          MyExportDefinition.ExportTarget = NFExportTarget.Repository;
         }
 
         e.Result = ExportResult;
@@ -1292,9 +1292,9 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
         NFExportResult ExportResult = e.Result as NFExportResult;
         // The branch is picked by this.ExportDefinition, not by the definition in the result. The
         // two are the same object when the export came through Export().
-        if (ExportResult.ResultCode == NFExportResultCode.Success && ExportResult.ExportDefinition != null)
+        if (ExportResult.ResultCode == NFExportResultCode.Ok && ExportResult.ExportDefinition != null)
         {
-          if (ExportDefinition.ExportTarget == NFExportTarget.ElvobexNewProject)
+          if (ExportDefinition.ExportTarget == NFExportTarget.Repository)
           {
             var TargetProject = this.ProjectTreeManager.GetProject(ExportResult.ImportRootGuid, this.ExportDefinition.RepositoryGuid, this.ExportDefinition.TargetEnginePostfix);
             if (TargetProject != null)
@@ -1310,7 +1310,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
                 TargetProject.ProjectModel.SyncPartnerRepositoryId = this.ExportDefinition.RepositoryGuid;
                 TargetProject.ProjectModel.CheckedOut = false;
                 TargetProject.ProjectModel.CheckedOutBy = "";
-                TargetProject.ProjectModel.State = NFEntityState.Dirty;                
+                TargetProject.ProjectModel.State = NFEntityState.Modified;                
                 TargetProject.SaveProject();
 
                 // Synchronisationsflag bzw. Daten im Quellprojekt setzen
@@ -1322,7 +1322,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
                   SourceProject.ProjectModel.CheckedOut = true;
                   SourceProject.ProjectModel.CheckedOutBy = NFSystemTools.GetExecutingUsername();
                   SourceProject.ProjectModel.CheckedOutOn = DateTime.Now;  
-                  SourceProject.ProjectModel.State = NFEntityState.Dirty;
+                  SourceProject.ProjectModel.State = NFEntityState.Modified;
                   SourceProject.SaveProject();
                   
                   EventAggregator.GetEvent<NFReloadProjectEvent>().Publish(ExportDefinition.ProjectGuid);
@@ -1353,23 +1353,23 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
               }
             }
           }
-          else if (ExportResult.ExportDefinition.ExportTarget == NFExportTarget.DocxExport && ExportResult.ExportDefinition.ExportTextDocumentTarget == NFExportTextDocumentTarget.ProjectMemoAndIntoSelectedNode)
+          else if (ExportResult.ExportDefinition.ExportTarget == NFExportTarget.TextDocument && ExportResult.ExportDefinition.ExportTextDocumentTarget == NFExportTextDocumentTarget.Project)
           {
             NFNode TargetNode = this.InfrastructureClientService.ActiveOpenProjectStructureViewModel.SelectedNodeViewModel.GetNode();
 
             if(TargetNode is NFProject)
             {
-              if(ExportResult.ExportDefinition.ExportTextDocumentToProjectType == NFExportTextDocumentToProjectType.AsSibling || ExportResult.ExportDefinition.ExportTextDocumentToProjectType == NFExportTextDocumentToProjectType.MentionInProjectNote)
+              if(ExportResult.ExportDefinition.ExportTextDocumentToProjectType == NFExportTextDocumentToProjectType.NewStructureNodeSibbling || ExportResult.ExportDefinition.ExportTextDocumentToProjectType == NFExportTextDocumentToProjectType.NewListItem)
               {
                 // Sibling and mention placement make no sense under a project root, so the text is
                 // added as a child instead.
-                ExportResult.ExportDefinition.ExportTextDocumentToProjectType = NFExportTextDocumentToProjectType.AsChild; // falsche Option gewählt, besser:
+                ExportResult.ExportDefinition.ExportTextDocumentToProjectType = NFExportTextDocumentToProjectType.NewStructureNodeChild; // falsche Option gewählt, besser:
               }
             }
 
             switch (ExportResult.ExportDefinition.ExportTextDocumentToProjectType)
             {
-              case NFExportTextDocumentToProjectType.Append:
+              case NFExportTextDocumentToProjectType.ContextStructureNode:
                 // Append overwrites the first NF-format memo with the exported text and makes it
                 // the main annotation. It does not concatenate. Without such a memo, a new one is
                 // created.
@@ -1386,7 +1386,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
                 if (ExistingAnnotation != null)
                 {
                   ExistingAnnotation.ContentText = ExportResult.TextPayload;
-                  ExistingAnnotation.LogicalType = NFAnnotationLogicalType.MainAnnotation;
+                  ExistingAnnotation.LogicalType = (int)NFAnnotationType.NodeCommentRtf;
                   ExistingAnnotation.Modified(true);
                   // Aktuelles RTF muss dann auch sichtbar werden (nur bei internem Export innerhalb des vorgesehenen Projekts verfügbar)
                   EventAggregator.GetEvent<NFRefreshTextEditorViewEvent>().Publish(null);
@@ -1397,7 +1397,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
                   if (TargetNode is NFProject)
                   {
                     NewAnnotation = NFAnnotation.GetInstance(this.InfrastructureClientService.ActiveOpenStructureItemViewModel.Project.Id);
-                    NewAnnotation.LogicalType = NFAnnotationLogicalType.MainAnnotation;
+                    NewAnnotation.LogicalType = (int)NFAnnotationType.NodeCommentRtf;
                     NewAnnotation.ContentText = ExportResult.TextPayload;
                     NewAnnotation.ContentTextMimeFormat = "application/nfrtf";
 
@@ -1409,7 +1409,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
                   else if (TargetNode is NFStructureNode)
                   {
                     NewAnnotation = NFAnnotation.GetInstance(this.InfrastructureClientService.ActiveOpenStructureItemViewModel.Project.Id);
-                    NewAnnotation.LogicalType = NFAnnotationLogicalType.MainAnnotation;
+                    NewAnnotation.LogicalType = (int)NFAnnotationType.NodeCommentRtf;
                     NewAnnotation.ContentText = ExportResult.TextPayload;
                     NewAnnotation.ContentTextMimeFormat = "application/nfrtf";
 
@@ -1421,13 +1421,13 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
                 }
                 break;
 
-              case NFExportTextDocumentToProjectType.AsChild:
+              case NFExportTextDocumentToProjectType.NewStructureNodeChild:
                 var ProjectManager = ProjectTreeManager.GetProject(ExportDefinition.ProjectGuid, this.ExportDefinition.RepositoryGuid, this.ExportDefinition.TargetEnginePostfix);
                 // The new node takes the target's relation columns when the controller says so;
                 // otherwise it gets one "Standard" visualisation column.
                 var NewNode = ProjectManager.AddNewStructureNodeAsync(TargetNode, "DocumentExport", false, true, false);
                 NewNode.Title = String.IsNullOrWhiteSpace(ExportResult.ExportDefinition.TextDocumentToProjectTitle) ? Elvobex.Tools.Strings._D5ECA569_23B1_4F1D_9AE8_FD93A322E4C6 : ExportResult.ExportDefinition.TextDocumentToProjectTitle;
-                NewNode.LogicalType = NFStructureNodeLogicalType.DocumentExport;
+                NewNode.LogicalType = (int)NFStructureNodeType.TextDocumentExport;
                 if (!this.SystemService.GetBoolSetting("AutoDateTimeForStructureNodes", true))
                 {
                   NewNode.ReferencedOn = null;
@@ -1461,7 +1461,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
 
                 // Create and add the text as memo to the newly created node
                 var NewChildMemo = NFAnnotation.GetInstance(this.InfrastructureClientService.ActiveOpenStructureItemViewModel.Project.Id);
-                NewChildMemo.LogicalType = NFAnnotationLogicalType.MainAnnotation;
+                NewChildMemo.LogicalType = (int)NFAnnotationType.NodeCommentRtf;
                 NewChildMemo.ContentText = ExportResult.TextPayload;
                 NewChildMemo.ContentTextMimeFormat = "application/nfrtf";
                 NewNode.AddAnnotation(NewChildMemo);
@@ -1481,7 +1481,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
                 EventAggregator.GetEvent<NFAddStructureNodeEvent>().Publish(NewNode);
                 break;
 
-              case NFExportTextDocumentToProjectType.AsSibling:
+              case NFExportTextDocumentToProjectType.NewStructureNodeSibbling:
                 // A root-level selection has no parent, so no sibling is created and nothing is
                 // reported.
                 if (this.InfrastructureClientService.ActiveOpenProjectStructureViewModel.SelectedNodeViewModel.Parent == null)
@@ -1495,7 +1495,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
                 NewNode = ProjectManager.AddNewStructureNodeAsync(ParentNode, "DocumentExport", false, true, false);
 
                 NewNode.Title = String.IsNullOrWhiteSpace(ExportResult.ExportDefinition.TextDocumentToProjectTitle) ? Elvobex.Tools.Strings._D5ECA569_23B1_4F1D_9AE8_FD93A322E4C6 : ExportResult.ExportDefinition.TextDocumentToProjectTitle;
-                NewNode.LogicalType = NFStructureNodeLogicalType.DocumentExport;
+                NewNode.LogicalType = (int)NFStructureNodeType.TextDocumentExport;
                 if (!this.SystemService.GetBoolSetting("AutoDateTimeForStructureNodes", true))
                 {
                   NewNode.ReferencedOn = null;
@@ -1528,7 +1528,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
 
                 // Create and add the memo text to the newly created node
                 var NewMemo = NFAnnotation.GetInstance(this.InfrastructureClientService.ActiveOpenStructureItemViewModel.Project.Id);
-                NewMemo.LogicalType = NFAnnotationLogicalType.MainAnnotation;
+                NewMemo.LogicalType = (int)NFAnnotationType.NodeCommentRtf;
                 NewMemo.ContentText = ExportResult.TextPayload;
                 NewMemo.ContentTextMimeFormat = "application/nfrtf";
                 NewNode.AddAnnotation(NewMemo);
@@ -1546,7 +1546,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
                 EventAggregator.GetEvent<NFAddStructureNodeEvent>().Publish(NewNode);
                 break;
 
-              case NFExportTextDocumentToProjectType.MentionInProjectNote:
+              case NFExportTextDocumentToProjectType.NewListItem:
                 // Mentions can only be added to structure nodes; a project target creates nothing.
                 if (!(TargetNode is NFStructureNode))
                 {
@@ -1557,14 +1557,14 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
                 var NewListItem = NFListItem.GetInstance(this.InfrastructureClientService.ActiveOpenStructureItemViewModel.Project.Id);
                 NewListItem.Title = String.IsNullOrWhiteSpace(ExportResult.ExportDefinition.TextDocumentToProjectTitle) ? Elvobex.Tools.Strings._D5ECA569_23B1_4F1D_9AE8_FD93A322E4C6 : ExportResult.ExportDefinition.TextDocumentToProjectTitle;
                 NewListItem.Category = "DocumentExport";
-                NewListItem.LogicalType = NFStructureNodeLogicalType.DocumentExport;
+                NewListItem.LogicalType = (int)NFListItemType.TextDocumentExport;
                 if (!this.SystemService.GetBoolSetting("AutoDateTimeForCommentItems", true))
                 {
                   NewListItem.ReferencedOn = null;
                 }
 
                 var NewListMemo = NFAnnotation.GetInstance(this.InfrastructureClientService.ActiveOpenStructureItemViewModel.Project.Id);
-                NewListMemo.LogicalType = NFAnnotationLogicalType.MainAnnotation;
+                NewListMemo.LogicalType = (int)NFAnnotationType.NodeCommentRtf;
                 NewListMemo.ContentText = ExportResult.TextPayload;
                 NewListMemo.ContentTextMimeFormat = "application/nfrtf";
                 NewListItem.AddAnnotation(NewListMemo);
@@ -1594,10 +1594,10 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
             // event; other formats open with the shell's default handler.
             if (ExportResult.ExportDefinition.OpenTarget &&                
                 ZlpIOHelper.FileExists(ExportResult.ExportDefinition.TargetUri) &&
-                ExportResult.ExportDefinition.ExportTarget != NFExportTarget.XmlExport &&
+                ExportResult.ExportDefinition.ExportTarget != NFExportTarget.Nfx &&
                 ExportResult.ExportDefinition.OpenTargetPossible)
             {
-              if(ExportResult.ExportDefinition.ExportTarget == NFExportTarget.PdfExport)
+              if(ExportResult.ExportDefinition.ExportTarget == NFExportTarget.Pdf)
               {                
                 // Folgendes muss auf dem UI-Thread ausgeführt werden, weil sonst WPF für den ViewFile-Aufruf einen Abbruch macht                
                 this.EventAggregator.GetEvent<NFViewFileEvent>().Publish(ExportDefinition.TargetUri);
@@ -1629,11 +1629,11 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
 
         // On success, exactly one information dialog is shown, except after a PDF export or when
         // the target was opened.
-        if (ExportResult.ResultCode == NFExportResultCode.Success)
+        if (ExportResult.ResultCode == NFExportResultCode.Ok)
         {
           if (ExportResult.ExportDefinition != null && !IsTargetAlreadyOpened)
           {
-            if(ExportDefinition.ExportTarget == NFExportTarget.ElvobexNewProject)
+            if(ExportDefinition.ExportTarget == NFExportTarget.Repository)
             {
               var TargetRepository = this.InfrastructureClientService.AccessibleRepositorys.FirstOrDefault(r => r.Id == ExportDefinition.TargetRepositoryGuid);
 
@@ -1660,9 +1660,9 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
                 }), new object[0]).Wait();
               }              
             }
-            else if (ExportResult.ExportDefinition.ExportTarget != NFExportTarget.PdfExport)
+            else if (ExportResult.ExportDefinition.ExportTarget != NFExportTarget.Pdf)
             {
-              if (ExportResult.ExportDefinition.ExportTarget != NFExportTarget.DocxExport || ExportResult.ExportDefinition.ExportTextDocumentTarget != NFExportTextDocumentTarget.ProjectMemoAndIntoSelectedNode)
+              if (ExportResult.ExportDefinition.ExportTarget != NFExportTarget.TextDocument || ExportResult.ExportDefinition.ExportTextDocumentTarget != NFExportTextDocumentTarget.Project)
               {
                 this.InfrastructureClientService.GetUiDispatcher().BeginInvoke((Action)(() =>
                 {
@@ -1779,9 +1779,9 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
         
         // Success with a non-empty ErrorMessage is reported as an error, both for e-mail and other
         // sources.
-        if (ImportResult.ResultCode == NFImportResultCode.Success && ImportResult.ImportDefinition != null)
+        if (ImportResult.ResultCode == NFImportResultCode.Ok && ImportResult.ImportDefinition != null)
         {
-          if (ImportResult.ImportDefinition.ImportSource == NFImportSource.ExternalEMail)
+          if (ImportResult.ImportDefinition.ImportSource == NFImportSource.EMail)
           {
             if (String.IsNullOrWhiteSpace(ImportResult.ErrorMessage))
             {
@@ -1952,7 +1952,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
 
           // E-mail sources are never deleted. Other sources get up to 5000 for the delete call; a
           // failure only produces a warning.
-          if (this.ImportDefinition.DeleteSourceAfterImport && this.ImportDefinition.ImportSource != NFImportSource.ExternalEMail)
+          if (this.ImportDefinition.DeleteSourceAfterImport && this.ImportDefinition.ImportSource != NFImportSource.EMail)
           {
             if(!NFSystemTools.DeleteLockedFile(this.ImportDefinition.SourceUri, 5000))
             { 
@@ -2012,7 +2012,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
       // outcome, and even when the result was not an NFImportResult.
       if (ImportDefinition.ExitAfterImport)
       {
-        this.EventAggregator.GetEvent<NFShutDownEvent>().Publish(NFProcessExitCode.Success);
+        this.EventAggregator.GetEvent<NFShutDownEvent>().Publish(NFProcessExitCode.OK);
       }
     }
     
@@ -2062,7 +2062,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
           this.InfrastructureClientService.BackgroundOperationIsRunning = false;
         }), new object[0]);
 
-        if (MigrationResult.ResultCode == NFMigrationResultCode.Success)
+        if (MigrationResult.ResultCode == NFMigrationResultCode.Ok)
         {
           var SourceProject = this.ProjectTreeManager.GetProject(MigrationResult.ProjectGuid, MigrationResult.ImportDefinition.RepositoryGuid, MigrationResult.ImportDefinition.EnginePostfix);
 
@@ -2193,7 +2193,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
         // of its outcome.
         if (ImportDefinition.ExitAfterImport)
         {
-          this.EventAggregator.GetEvent<NFShutDownEvent>().Publish(NFProcessExitCode.Success);
+          this.EventAggregator.GetEvent<NFShutDownEvent>().Publish(NFProcessExitCode.OK);
         }
       }
     }

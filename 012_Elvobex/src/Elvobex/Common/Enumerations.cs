@@ -292,6 +292,21 @@ namespace Elvobex.Common
         FlatXml = 40,
 
         StrukFile = 64,
+
+        /// <summary>
+        /// Word 97 document, converted through Word like a DOCX file.
+        /// </summary>
+        Doc = 4,
+
+        /// <summary>
+        /// Text file of the older NF format.
+        /// </summary>
+        NfText = 65,
+
+        /// <summary>
+        /// E-mail message.
+        /// </summary>
+        EMail = 70,
     }
 
     /// <summary>

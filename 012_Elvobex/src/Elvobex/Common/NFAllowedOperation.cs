@@ -228,6 +228,16 @@ namespace Elvobex.Common
         /// attachment of type FileWithUri (external E-File)
         /// </summary>
         FileUri = 40,
+
+        /// <summary>
+        /// attachment points to pages of an external document, given as a pattern in TargetValue1
+        /// </summary>
+        ExtDocPath = 41,
+
+        /// <summary>
+        /// attachment points to a page range (RangeStart to RangeEnd) of an external document
+        /// </summary>
+        ExtDocPageRange = 42,
     }
 }
 
@@ -409,6 +419,26 @@ namespace Elvobex.Common
         /// NFDocumentType.MapiReport.
         /// </summary>
         MapiReport = 139,
+
+        /// <summary>
+        /// Attached to a structure node by its path.
+        /// </summary>
+        StructPath = 41,
+
+        /// <summary>
+        /// Attached to a structure node by its path, chosen in a combo box.
+        /// </summary>
+        StructPathCombo = 42,
+
+        /// <summary>
+        /// Attached to a structure node by its path, with a document path.
+        /// </summary>
+        StructWithDocPath = 43,
+
+        /// <summary>
+        /// Attached to a structure node by its path, with a document path, chosen in a combo box.
+        /// </summary>
+        StructWithDocPathCombo = 44,
     }
 }
 
