@@ -1029,7 +1029,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
               if(ListItemNote!=null)
               {
                 var AnnotationText = string.Empty;
-                var NFAnnotation = ListItemNote.Annotations.FirstOrDefault(n => n.LogicalType==(int)NFAnnotationType.Text);
+                var NFAnnotation = ListItemNote.Annotations.FirstOrDefault(n => n.LogicalType==(int)NFAnnotationType.NodeCommentRtf);
                 if(NFAnnotation!=null)
                 {
                   AnnotationText=_ExportManager.RichTextManager.ConvertTextFormatAsText("application/nfrtf"
@@ -1045,10 +1045,10 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
                 {
                   switch((NFListItemType)ListItemNote.LogicalType)
                   {
-                    case NFListItemType.Footnote:
+                    case NFListItemType.FootnoteTypeA:
                       AnnotationText = Strings._D7CB18F4_5318_4466_8DEE_B12386F3EE39;
                       break;
-                    case NFListItemType.Endnote:
+                    case NFListItemType.EndnoteTypeA:
                       AnnotationText = Strings._D7CB18F4_5318_4468_8DEE_B12386F3EE39;
                       break;
                     default:
@@ -1059,8 +1059,8 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
                 // With American quotation, notes from Footnote to Word are placed inline in
                 // parentheses, and the target is not rewritten.
                 if(_ExportDefinition.AmericanQuotation
-                  && ListItemNote.LogicalType>=(int)NFListItemType.Footnote
-                    && ListItemNote.LogicalType<=(int)NFListItemType.Word
+                  && ListItemNote.LogicalType>=(int)NFListItemType.FootnoteTypeA
+                    && ListItemNote.LogicalType<=(int)NFListItemType.FootnoteTypeF
                   )
                 {
                   Hyperlink.Text=string.Format(" ({0})", AnnotationText);
@@ -1070,14 +1070,14 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
                   Guid ChildLinkId=Guid.Empty;
                   if(_ExportDefinition.FootNotesPerChildNode)
                   {
-                    if(ListItemNote.LogicalType>=(int)NFListItemType.Footnote
-                      && ListItemNote.LogicalType<=(int)NFListItemType.Word)
+                    if(ListItemNote.LogicalType>=(int)NFListItemType.FootnoteTypeA
+                      && ListItemNote.LogicalType<=(int)NFListItemType.FootnoteTypeF)
                     {
                       int ListItemIndexPerChildNode=0;
                       foreach(List<NFListItem> ListItemList in _NoteListItemsPerChildNode)
                       {
-                        if(ListItemList.Contains(ListItemNote) && ListItemNote.LogicalType>=(int)NFListItemType.Footnote
-                          && ListItemNote.LogicalType<=(int)NFListItemType.Word)
+                        if(ListItemList.Contains(ListItemNote) && ListItemNote.LogicalType>=(int)NFListItemType.FootnoteTypeA
+                          && ListItemNote.LogicalType<=(int)NFListItemType.FootnoteTypeF)
                         {
                           // The ||index|| prefix holds the zero-based position of the top-level
                           // child node whose list contains the note, for numbering per child node.
@@ -1339,8 +1339,8 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
               {
                 // Footnotes through EndnoteWord are collected and not printed here. They are
                 // resolved later in PrepareTxTextControlNotes.
-                if(ListItem.LogicalType>=(int)NFListItemType.Footnote
-                    && ListItem.LogicalType<=(int)NFListItemType.EndnoteWord)
+                if(ListItem.LogicalType>=(int)NFListItemType.FootnoteTypeA
+                    && ListItem.LogicalType<=(int)NFListItemType.EndnoteTypeF)
                 {
                   _NoteListItems.Add(ListItem);
                   if(_NoteListItemsPerChildNode.Any())
@@ -1521,8 +1521,8 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
       {
         if(_PreviousNodeObject is NFListItem)
         {
-          if((_PreviousNodeObject as NFListItem).LogicalType>=(int)NFListItemType.Footnote
-            && (_PreviousNodeObject as NFListItem).LogicalType<=(int)NFListItemType.EndnoteWord)
+          if((_PreviousNodeObject as NFListItem).LogicalType>=(int)NFListItemType.FootnoteTypeA
+            && (_PreviousNodeObject as NFListItem).LogicalType<=(int)NFListItemType.EndnoteTypeF)
           {
             // Annotations belonging to notes are not written into the body; the note text is used
             // when links are rewritten.
@@ -1585,6 +1585,106 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
           }
         }
       }
+    }
+
+    /// <summary>
+    /// Runs the export: the template's paragraph styles are taken over, the root nodes are parsed
+    /// into the document as the DOCX export parses them, the notes and the bibliography are
+    /// prepared, the recorded heading styles applied, and the document is written to the target
+    /// file, or handed back as TextPayload when it goes into the project.
+    /// </summary>
+    public NFExportResult Execute(IList<NFNode> RootNodes, NFExportDefinition ExportDefinition)
+    {
+      _ExportDefinition = ExportDefinition;
+      _FirstMainChapter = true;
+      _FirstParagraph = true;
+      _FirstListItem = true;
+      _PreviousNodeObject = null;
+      _RelationTableAnalyzation = false;
+      _RelationSubTableAnalyzation = false;
+      _RelationTableAnalyzationStartAtLevel = -1;
+      _TableData.Clear();
+      _NoteListItems.Clear();
+      _NoteListItemsPerChildNode.Clear();
+      _SelectionsForHyperlinkHeadings.Clear();
+      _StyleNames.Clear();
+      var Result = new NFExportResult { ResultCode = NFExportResultCode.Ok, TargetUri = ExportDefinition.TargetUri, ExportDefinition = ExportDefinition };
+
+      if(ExportDefinition.ExportTextDocumentTarget==NFExportTextDocumentTarget.ExistingFile && File.Exists(ExportDefinition.TargetUri))
+      {
+        _TextControlDocument.Load(ExportDefinition.TargetUri, StreamType.RichTextFormat);
+      }
+      if(!string.IsNullOrWhiteSpace(ExportDefinition.DocxTemplateFilename) && File.Exists(ExportDefinition.DocxTemplateFilename))
+      {
+        _TextControlDocumentTemplate.Load(ExportDefinition.DocxTemplateFilename, StreamType.WordprocessingML);
+        foreach(ParagraphStyle Style in _TextControlDocumentTemplate.ParagraphStyles)
+        {
+          _StyleNames.Add(Style.Name);
+          _TextControlDocument.ParagraphStyles.Add(new ParagraphStyle(Style));
+        }
+      }
+      CancelToken.ThrowIfCancellationRequested();
+
+      _Parser.SortBySortIndex = ExportDefinition.SortBySortIndex;
+      _Parser.SortByTitle = ExportDefinition.SortByTitle;
+      _Parser.SortByReferencedOn = ExportDefinition.SortByReferencedOn;
+      _Parser.SortAscending = !ExportDefinition.SortDescending;
+      _Parser.DomainObjectParsed += Parser_DomainObjectParsed;
+      try
+      {
+        if(ExportDefinition.SourceRootType==NFDomainObjectType.Project && ExportDefinition.WithContext)
+        {
+          _Parser.Parse(RootNodes[0] as NFProject);
+        }
+        else if(ExportDefinition.SourceRootType==NFDomainObjectType.StructureNode || !ExportDefinition.WithContext)
+        {
+          foreach(NFNode RootNode in RootNodes)
+          {
+            if(_RelationTableAnalyzation)
+            {
+              _RelationTableAnalyzation = false;
+              _RelationSubTableAnalyzation = false;
+              _RelationTableAnalyzationStartAtLevel = -1;
+              InsertRelationTable();
+              _TableData.Clear();
+            }
+            _Parser.Parse(RootNode as NFStructureNode);
+          }
+        }
+        if(_RelationTableAnalyzation)
+        {
+          _RelationTableAnalyzation = false;
+          InsertRelationTable();
+        }
+      }
+      finally
+      {
+        _Parser.DomainObjectParsed -= Parser_DomainObjectParsed;
+      }
+
+      PrepareTxTextControlNotes(_TextControlDocument);
+      AddBibliography(_TextControlDocument, _NoteListItems);
+      foreach(SelectionTupel Item in _SelectionsForHyperlinkHeadings)
+      {
+        _TextControlDocument.Selection = new Selection(Item.Start, Item.Length)
+        {
+          FormattingStyle = Item.Stylename, Italic = Item.Italic
+          , Underline = Item.Underline ? FontUnderlineStyle.Single : FontUnderlineStyle.None
+        };
+      }
+
+      string Payload;
+      _TextControlDocument.Save(out Payload, ExportDefinition.TargetUri!=null && ExportDefinition.TargetUri.EndsWith(".txt", StringComparison.OrdinalIgnoreCase)
+        ? StringStreamType.PlainText : StringStreamType.RichTextFormat);
+      if(ExportDefinition.ExportTextDocumentTarget==NFExportTextDocumentTarget.Project)
+      {
+        Result.TextPayload = Payload;
+      }
+      else
+      {
+        File.WriteAllText(ExportDefinition.TargetUri, Payload);
+      }
+      return Result;
     }
   }
 }

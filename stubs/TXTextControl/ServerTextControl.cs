@@ -30,7 +30,7 @@ namespace TXTextControl
         public bool EmbeddableFontsOnly { get; set; }
     }
 
-    public class Selection
+    public partial class Selection
     {
         public CultureInfo Culture { get; set; }
         public int Start { get; set; }
@@ -53,19 +53,19 @@ namespace TXTextControl
         public IEnumerator GetEnumerator() => _Styles.GetEnumerator();
     }
 
-    public class Paragraph
+    public partial class Paragraph
     {
         public string FormattingStyle { get; set; }
     }
 
-    public class ParagraphCollection : IEnumerable
+    public partial class ParagraphCollection : IEnumerable
     {
         internal readonly List<Paragraph> Items = new List<Paragraph>();
         public IEnumerator GetEnumerator() => Items.GetEnumerator();
     }
 
     /// <summary>A HYPERLINK field: its shown text and its target.</summary>
-    public class HypertextLink
+    public partial class HypertextLink
     {
         public HypertextLink(string text, string target) { Text = text; Target = target; }
         public string Text { get; set; }
@@ -80,7 +80,9 @@ namespace TXTextControl
         internal readonly List<HypertextLink> Items = new List<HypertextLink>();
         internal readonly List<HypertextLink> Removed = new List<HypertextLink>();
         public int Count => Items.Count;
-        public bool Add(HypertextLink link) { link.Start = -1; Items.Add(link); return true; }
+        /// <summary>The control that a link added to the collection is inserted into, at its input position.</summary>
+        internal ServerTextControl Owner;
+        public bool Add(HypertextLink link) { link.Start = -1; Items.Add(link); Owner?.InsertLink(link); return true; }
         public void Remove(HypertextLink link) { if (Items.Remove(link) && link.Start >= 0) Removed.Add(link); }
         public IEnumerator GetEnumerator() => Items.GetEnumerator();
     }
@@ -100,7 +102,8 @@ namespace TXTextControl
         public ParagraphCollection Paragraphs { get; } = new ParagraphCollection();
         public HypertextLinkCollection HypertextLinks { get; private set; } = new HypertextLinkCollection();
 
-        public void Create() { }
+        /// <summary>Creates an empty document.</summary>
+        public void Create() => Clear();
 
         public void Load(string text, StringStreamType type)
         {
@@ -139,7 +142,7 @@ namespace TXTextControl
 
         private void ReadLinks()
         {
-            HypertextLinks = new HypertextLinkCollection();
+            HypertextLinks = new HypertextLinkCollection { Owner = this };
             foreach (Match Field in FieldStart.Matches(_Text))
             {
                 int End = GroupEnd(_Text, Field.Index);

@@ -187,6 +187,11 @@ namespace Elvobex.Common
         /// Endnote definition (superscript *).
         /// </summary>
         EndnoteTypeF = 25,
+
+        /// <summary>
+        /// Entry of a file listing.
+        /// </summary>
+        PsdFileEntry = 90,
     }
 
     /// <summary>
@@ -384,6 +389,11 @@ namespace Elvobex.Common
         /// Export to a spreadsheet file.
         /// </summary>
         Xlsi = 30,
+
+        /// <summary>
+        /// Export to a library database, which leaves out file entries and pre-elements.
+        /// </summary>
+        AwLibraryDatabase = 40,
     }
 
     /// <summary>

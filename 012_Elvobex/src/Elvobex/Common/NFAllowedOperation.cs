@@ -68,6 +68,11 @@ namespace Elvobex.Common
         /// Node annotations (PDF attachment) for attachment of type Marking
         /// </summary>
         AttachmentMarkingPdfAnnotations = 111,
+
+        /// <summary>
+        /// Annotation that marks its node as a pre-element, which the text export leaves out.
+        /// </summary>
+        PreElement = 120,
     }
 }
 

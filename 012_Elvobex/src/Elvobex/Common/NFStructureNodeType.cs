@@ -65,6 +65,11 @@ namespace Elvobex.Common
         Correspondence = 75,
         Task = 76,
         Milestone = 77,
-        Note = 78
+        Note = 78,
+
+        /// <summary>
+        /// Entry of a file listing.
+        /// </summary>
+        PsdFileEntry = 90,
     }
 }
