@@ -1662,8 +1662,12 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
         _Parser.DomainObjectParsed -= Parser_DomainObjectParsed;
       }
 
-      PrepareTxTextControlNotes(_TextControlDocument);
-      AddBibliography(_TextControlDocument, _NoteListItems);
+      if(_NoteListItems.Any())
+      {
+        // The bibliography is built from the literature links among the collected notes.
+        PrepareTxTextControlNotes(_TextControlDocument);
+        AddBibliography(_TextControlDocument, _NoteListItems);
+      }
       foreach(SelectionTupel Item in _SelectionsForHyperlinkHeadings)
       {
         _TextControlDocument.Selection = new Selection(Item.Start, Item.Length)

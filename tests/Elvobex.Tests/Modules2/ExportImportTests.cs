@@ -1,0 +1,117 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using DocumentFormat.OpenXml.Packaging;
+using DocumentFormat.OpenXml.Wordprocessing;
+using Elvobex.Common;
+using Elvobex.Presentation.WPF.Infrastructure;
+using Elvobex.Presentation.WPF.Module.ExportImport;
+using Microsoft.Practices.EnterpriseLibrary.Common.Configuration;
+using Microsoft.Practices.EnterpriseLibrary.Logging;
+using Xunit;
+
+namespace Elvobex.Tests.Modules2
+{
+    public class ExportImportTests : IDisposable
+    {
+        private readonly string _Folder = Path.Combine(Path.GetTempPath(), "mod2-" + Guid.NewGuid().ToString("N"));
+        private readonly ModuleServices _Services = new ModuleServices();
+        private readonly NFProject _Project = NFProject.GetInstance();
+
+        public ExportImportTests()
+        {
+            Directory.CreateDirectory(_Folder);
+            _Project.Title = "Akte Müller";
+            foreach (string Chapter in new[] { "Sachverhalt", "Rechtslage" })
+            {
+                NFStructureNode Node = NFStructureNode.GetInstance(_Project.Id);
+                Node.Title = Chapter;
+                _Project.AddRootNode(Node);
+            }
+            NFStructureNode Sub = NFStructureNode.GetInstance(_Project.Id);
+            Sub.Title = "Gewährleistung";
+            _Project.RootNodes[1].AddChild(Sub);
+            foreach (Type Service in new[] { typeof(INFDocumentClientService), typeof(INFSystemClientService), typeof(INFRepositoryClientService), typeof(INFRichTextManager), typeof(INFClientObjectGraphParser) })
+                typeof(ModuleServices).GetMethod("Stand").MakeGenericMethod(Service).Invoke(_Services, null);
+            // The manager downloads the project that the definition names, as the Engine hands it out.
+            _Services.Answers["GetAllProjectDataByDownloadFile"] = args => (Guid)args[2] == _Project.Id ? _Project : null;
+        }
+
+        public void Dispose() => Directory.Delete(_Folder, true);
+
+        private NFExportDefinition Definition(NFExportTarget target, string file) => new NFExportDefinition
+        {
+            ExportTarget = target,
+            ExportTextDocumentTarget = NFExportTextDocumentTarget.NewFile,
+            TargetUri = Path.Combine(_Folder, file),
+            SourceRootType = NFDomainObjectType.Project,
+            SourceRootGuidList = new List<Guid> { _Project.Id },
+            WithContext = true,
+        };
+
+        /// <summary>The export manager with its MEF imports as the bootstrapper's composition fills them.</summary>
+        private NFExportManager Manager()
+        {
+            var Manager = new NFExportManager();
+            Manager.TraceManager = EnterpriseLibraryContainer.Current.GetInstance<TraceManager>();
+            Manager.CommonInfrastructureService = _Services.Stand<INFCommonInfrastructureService>();
+            return Manager;
+        }
+
+        private static List<string> Lines(string text) => text.Split('\n').Select(l => l.Trim()).Where(l => l.Length > 0).ToList();
+
+        [Fact]
+        public void TextDocumentExportWritesTheProjectAndItsNodesInTreeOrder()
+        {
+            var Manager = this.Manager();
+            NFExportDefinition Definition = this.Definition(NFExportTarget.TextDocument, "akte.rtf");
+            Manager.Initialize(new NFRepository(), Definition, null);
+
+            NFExportResult Result = Manager.Export(Definition);
+
+            Assert.True(Result.ResultCode == NFExportResultCode.Ok, Result.ErrorMessage);
+            string Rtf = File.ReadAllText(Definition.TargetUri);
+            Assert.StartsWith("{\\rtf", Rtf);
+            // Each heading links back to its node in the repository.
+            Assert.Equal(4, Regex.Matches(Rtf, @"HYPERLINK ""elvobex://localhost/").Count);
+            string Plain = Regex.Replace(Rtf, @"\{\\\*\\fldinst\{[^}]*\}\}", string.Empty);
+            Plain = Regex.Replace(Regex.Replace(Plain, @"\\par\b ?", "\n"), @"\\u(\d+)\?", m => ((char)int.Parse(m.Groups[1].Value)).ToString());
+            Plain = Regex.Replace(Plain, @"\\[a-z]+-?\d* ?|[{}]", string.Empty);
+            Assert.Equal(new[] { "Akte Müller", "Sachverhalt", "Rechtslage", "Gewährleistung" }, Lines(Plain));
+        }
+
+        [Fact]
+        public void TextDocumentExportOfAProjectWithoutADownloadFails()
+        {
+            var Manager = this.Manager();
+            NFExportDefinition Definition = this.Definition(NFExportTarget.TextDocument, "leer.rtf");
+            Definition.SourceRootGuidList = new List<Guid> { Guid.NewGuid() };
+            Manager.Initialize(new NFRepository(), Definition, null);
+
+            NFExportResult Result = Manager.Export(Definition);
+
+            Assert.Equal(NFExportResultCode.Error, Result.ResultCode);
+            Assert.False(File.Exists(Definition.TargetUri));
+        }
+
+        [Fact]
+        public void DocxExportWritesHeadingsOfTheTreeThatReadBack()
+        {
+            var Manager = this.Manager();
+            NFExportDefinition Definition = this.Definition(NFExportTarget.TextDocument, "akte.docx");
+            Manager.Initialize(new NFRepository(), Definition, null);
+            var Provider = new NFDocxExportProvider(Manager);
+
+            NFExportResult Result = Provider.Execute(new List<NFNode> { _Project }, Definition);
+
+            Assert.Equal(NFExportResultCode.Ok, Result.ResultCode);
+            using (WordprocessingDocument Document = WordprocessingDocument.Open(Definition.TargetUri, false))
+            {
+                List<string> Texts = Document.MainDocumentPart.Document.Body.Elements<Paragraph>().Select(p => p.InnerText.Trim()).Where(t => t.Length > 0).ToList();
+                Assert.Equal(new[] { "Akte Müller", "Sachverhalt", "Rechtslage", "Gewährleistung" }, Texts);
+            }
+        }
+    }
+}
