@@ -109,7 +109,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
                 {
                     // The folder name is the last path token. RemoveEmptyEntries keeps a trailing
                     // backslash from giving an empty last token.
-                    string[] aFolderTokens = di.FullName.Split(new char[] { '\\' }, StringSplitOptions.RemoveEmptyEntries);
+                    string[] aFolderTokens = di.FullName.Split(new char[] { ZlpPathHelper.DirectorySeparatorChar, ZlpPathHelper.AltDirectorySeparatorChar }, StringSplitOptions.RemoveEmptyEntries);
                     // Folders with these names are skipped, case-insensitive, together with
                     // everything under them. An empty token list never matches a name, so such a
                     // folder is always kept.

@@ -33,7 +33,7 @@ namespace Elvobex.Tests.Modules2
             NFStructureNode Sub = NFStructureNode.GetInstance(_Project.Id);
             Sub.Title = "Gewährleistung";
             _Project.RootNodes[1].AddChild(Sub);
-            foreach (Type Service in new[] { typeof(INFDocumentClientService), typeof(INFSystemClientService), typeof(INFRepositoryClientService), typeof(INFRichTextManager), typeof(INFClientObjectGraphParser) })
+            foreach (Type Service in new[] { typeof(INFDocumentClientService), typeof(INFSystemClientService), typeof(INFRepositoryClientService), typeof(INFRichTextManager), typeof(INFClientObjectGraphParser), typeof(INFFulltextSearchClientService) })
                 typeof(ModuleServices).GetMethod("Stand").MakeGenericMethod(Service).Invoke(_Services, null);
             // The manager downloads the project that the definition names, as the Engine hands it out.
             _Services.Answers["GetAllProjectDataByDownloadFile"] = args => (Guid)args[2] == _Project.Id ? _Project : null;
@@ -58,6 +58,13 @@ namespace Elvobex.Tests.Modules2
             Manager.TraceManager = EnterpriseLibraryContainer.Current.GetInstance<TraceManager>();
             Manager.CommonInfrastructureService = _Services.Stand<INFCommonInfrastructureService>();
             return Manager;
+        }
+
+        private static List<NFListItem> Items(NFStructureNode node)
+        {
+            var Items = new List<NFListItem>();
+            node.GetListItems(Items, true, false);
+            return Items;
         }
 
         private static List<string> Lines(string text) => text.Split('\n').Select(l => l.Trim()).Where(l => l.Length > 0).ToList();
@@ -112,6 +119,44 @@ namespace Elvobex.Tests.Modules2
                 List<string> Texts = Document.MainDocumentPart.Document.Body.Elements<Paragraph>().Select(p => p.InnerText.Trim()).Where(t => t.Length > 0).ToList();
                 Assert.Equal(new[] { "Akte Müller", "Sachverhalt", "Rechtslage", "Gewährleistung" }, Texts);
             }
+        }
+        [Fact]
+        public void FileSystemImportMakesAProjectOfTheFolderTreeAndItsFiles()
+        {
+            string Source = Path.Combine(_Folder, "Mandant");
+            Directory.CreateDirectory(Path.Combine(Source, "Briefe"));
+            Directory.CreateDirectory(Path.Combine(Source, "_Auto"));
+            File.WriteAllText(Path.Combine(Source, "Vertrag.pdf"), "%PDF");
+            File.WriteAllText(Path.Combine(Source, "Briefe", "Antwort.docx"), "x");
+            File.WriteAllText(Path.Combine(Source, "_Auto", "Kopie.pdf"), "x");
+            NFProject Saved = null;
+            _Services.Answers["SaveProjectByUploadFile"] = args => { Saved = (NFProject)args[2]; return true; };
+            var Manager = new NFImportManager
+            {
+                TraceManager = EnterpriseLibraryContainer.Current.GetInstance<TraceManager>(),
+                CommonInfrastructureService = _Services.Stand<INFCommonInfrastructureService>(),
+            };
+            Manager.Initialize(new NFRepository(), null);
+
+            NFImportResult Result = Manager.Import(new NFImportDefinition
+            {
+                ImportSource = NFImportSource.FileSystem, SourceUri = Source, CreateNewProject = true,
+                ProjectTitle = "Import Müller", FilesystemFilesAsListItems = true,
+            });
+
+            Assert.True(Result.ResultCode == NFImportResultCode.Ok, Result.ErrorMessage);
+            Assert.Equal(NFDomainObjectType.Project, Result.ImportRootType);
+            Assert.Equal(Saved.Id, Result.ImportRootGuid);
+            Assert.Equal("Import Müller", Saved.Title);
+            NFStructureNode Root = Assert.Single(Saved.RootNodes);
+            Assert.Equal("Mandant", Root.Title);
+            NFListItem File1 = Assert.Single(Items(Root));
+            Assert.Equal("Vertrag.pdf", File1.Title);
+            Assert.Equal("$FILE:.pdf", File1.Category);
+            // The generated folders (_Auto and the like) stay out with everything under them.
+            NFStructureNode Letters = Assert.Single(Root.Children);
+            Assert.Equal("Briefe", Letters.Title);
+            Assert.Equal("Antwort.docx", Assert.Single(Items(Letters)).Title);
         }
     }
 }
