@@ -363,15 +363,15 @@ namespace Elvobex.Presentation.WPF.Module.Viewer
 
       foreach (NFAnnotation Annotation in PdfFile.Annotations)
       {
-        if (Annotation.LogicalType == (Int32)NFObjectLogicalType.PdfFreePublicAnnotation ||
-           Annotation.LogicalType == (Int32)NFObjectLogicalType.PdfFreePrivateAnnotation ||
-           Annotation.LogicalType == (Int32)NFObjectLogicalType.AttachmentMarkingAnnotation ||
-           Annotation.LogicalType == (Int32)NFObjectLogicalType.SheetNumberAnnotation)
+        if (Annotation.LogicalType == (Int32)NFAnnotationType.FreePublicPdfAnnotations ||
+           Annotation.LogicalType == (Int32)NFAnnotationType.FreePrivatePdfAnnotations ||
+           Annotation.LogicalType == (Int32)NFAnnotationType.AttachmentMarkingPdfAnnotations ||
+           Annotation.LogicalType == (Int32)NFAnnotationType.SheetNumberPdfAnnotations)
         {
           // A private annotation from another user is skipped, unless annotations are being
           // deleted. When deleting, it is exported too, so its id is in the map and it is not lost
           // without a copy.
-          if (Annotation.LogicalType == (Int32)NFObjectLogicalType.PdfFreePrivateAnnotation) //Falls die Annotation PivateFree ist, ist sie bei Falschen Login eine Sicht
+          if (Annotation.LogicalType == (Int32)NFAnnotationType.FreePrivatePdfAnnotations) //Falls die Annotation PivateFree ist, ist sie bei Falschen Login eine Sicht
           {
             if (!Annotation.Name.Equals(LoginName, StringComparison.CurrentCultureIgnoreCase) && !DeleteAnnotations)
               continue;
@@ -486,7 +486,7 @@ namespace Elvobex.Presentation.WPF.Module.Viewer
       // else.
       foreach (NFAnnotation Annotation in PdfFile.Annotations.ToList())
       {
-        if (Annotation.LogicalType == (Int32)NFObjectLogicalType.PdfFreePrivateAnnotation)
+        if (Annotation.LogicalType == (Int32)NFAnnotationType.FreePrivatePdfAnnotations)
         {
           if (Annotation.Name.Equals(LoginName, StringComparison.InvariantCultureIgnoreCase))
           {
@@ -597,7 +597,7 @@ namespace Elvobex.Presentation.WPF.Module.Viewer
       {
         var attachmentMarkingsElement = new XElement("annots", sheetNumberAnnotationMap.Select(a => a));
         var SheetNumberAnnotation = NFAnnotation.GetInstance(Guid.Empty);
-        SheetNumberAnnotation.LogicalType = (Int32)NFObjectLogicalType.SheetNumberAnnotation; //Type
+        SheetNumberAnnotation.LogicalType = (Int32)NFAnnotationType.SheetNumberPdfAnnotations; //Type
         SheetNumberAnnotation.ContentText = attachmentMarkingsElement.ToString(SaveOptions.DisableFormatting | SaveOptions.OmitDuplicateNamespaces);
         SheetNumberAnnotation.ContentTextMimeFormat = "text/xml";
         SheetNumberAnnotation.SourceMimeFormat = "text/xml";
@@ -611,7 +611,7 @@ namespace Elvobex.Presentation.WPF.Module.Viewer
       {
         var attachmentMarkingsElement = new XElement("annots", attachmentMarkingAnnotationMap.Select(a => a));
         var AttachmentMarkingsAnnotation = NFAnnotation.GetInstance(Guid.Empty);
-        AttachmentMarkingsAnnotation.LogicalType = (Int32)NFObjectLogicalType.AttachmentMarkingAnnotation; //Type
+        AttachmentMarkingsAnnotation.LogicalType = (Int32)NFAnnotationType.AttachmentMarkingPdfAnnotations; //Type
         AttachmentMarkingsAnnotation.ContentText = attachmentMarkingsElement.ToString(SaveOptions.DisableFormatting | SaveOptions.OmitDuplicateNamespaces);
         AttachmentMarkingsAnnotation.ContentTextMimeFormat = "text/xml";
         AttachmentMarkingsAnnotation.SourceMimeFormat = "text/xml";
@@ -625,7 +625,7 @@ namespace Elvobex.Presentation.WPF.Module.Viewer
       {
         var freePublicAnnotationElement = new XElement("annots", freePublicAnnotationMap.Select(a => a));
         var FreePublicAnnotation = NFAnnotation.GetInstance(Guid.Empty);
-        FreePublicAnnotation.LogicalType = (Int32)NFObjectLogicalType.PdfFreePublicAnnotation;
+        FreePublicAnnotation.LogicalType = (Int32)NFAnnotationType.FreePublicPdfAnnotations;
         FreePublicAnnotation.ContentText = freePublicAnnotationElement.ToString(SaveOptions.DisableFormatting | SaveOptions.OmitDuplicateNamespaces);
         FreePublicAnnotation.ContentTextMimeFormat = "text/xml";
         FreePublicAnnotation.SourceMimeFormat = "text/xml";
@@ -639,7 +639,7 @@ namespace Elvobex.Presentation.WPF.Module.Viewer
       {
         var freePrivateAnnotationElement = new XElement("annots", freePrivateAnnotationMap.Select(a => a));
         var FreePrivateAnnotation = NFAnnotation.GetInstance(Guid.Empty);
-        FreePrivateAnnotation.LogicalType = (Int32)NFObjectLogicalType.PdfFreePrivateAnnotation;
+        FreePrivateAnnotation.LogicalType = (Int32)NFAnnotationType.FreePrivatePdfAnnotations;
         FreePrivateAnnotation.ContentText = freePrivateAnnotationElement.ToString(SaveOptions.DisableFormatting | SaveOptions.OmitDuplicateNamespaces);
         FreePrivateAnnotation.ContentTextMimeFormat = "text/xml";
         FreePrivateAnnotation.SourceMimeFormat = "text/xml";
@@ -656,7 +656,7 @@ namespace Elvobex.Presentation.WPF.Module.Viewer
       if (!AnnotationFound)
         return false;
 
-      var OperationReturn = NFSaveResult.OK;
+      var OperationReturn = NFSaveResult.Ok;
 
       // PdfFile.Annotations, including any kept private ones from other users, is sent to the
       // repository as a whole.
@@ -688,7 +688,7 @@ namespace Elvobex.Presentation.WPF.Module.Viewer
           break;
         }
       }
-      return (OperationReturn == NFSaveResult.OK);
+      return (OperationReturn == NFSaveResult.Ok);
     }
 
     public bool AddSourceAnnotations(String Filename, Dictionary<int, Tuple<string, string, int>> OriginFilenamePageMap)

@@ -202,7 +202,7 @@ namespace Elvobex.Presentation.WPF.Module.Viewer
                     // A relation column other than FreeAccess gives the highlight its category
                     // color and its title as target column; otherwise the color comes from
                     // settings, yellow by default, and the column name is empty.
-                    if (((this.ViewerViewModel.SelectedRelationColumn != null) && (this.ViewerViewModel.SelectedRelationColumn.RelationColumn.RelationColumnType != NFRelationColumnType.FreeAccess)))
+                    if (((this.ViewerViewModel.SelectedRelationColumn != null) && (this.ViewerViewModel.SelectedRelationColumn.RelationColumn.RelationColumnType != (int)NFRelationColumnType.FreeAccess)))
                     {
                         if (SystemService.GetBoolSetting("PdfEditorMarkTextSelections", true) && !string.IsNullOrWhiteSpace(AllSelectedText) && !ViewerViewModel.InfrastructureClientService.ReaderMode)
                         {
@@ -322,11 +322,11 @@ namespace Elvobex.Presentation.WPF.Module.Viewer
               {
                   if (ViewerViewModel.InfrastructureClientService.ActiveListItem != null)
                   {
-                      hyperlink = ViewModel.InfrastructureClientService.ActiveOpenStructureItemViewModel.Repository.GetHyperlink(ViewModel.InfrastructureClientService.ActiveListItem, false);
+                      hyperlink = NFHyperlinkTools.GetHyperlink(ViewModel.InfrastructureClientService.ActiveOpenStructureItemViewModel.Repository, ViewModel.InfrastructureClientService.ActiveListItem, false);
                   }
                   else
                   {
-                      hyperlink = ViewModel.InfrastructureClientService.ActiveOpenStructureItemViewModel.Repository.GetHyperlink(ViewModel.InfrastructureClientService.ActiveOpenProjectStructureViewModel.SelectedNodeViewModel.GetNode(), false);
+                      hyperlink = NFHyperlinkTools.GetHyperlink(ViewModel.InfrastructureClientService.ActiveOpenStructureItemViewModel.Repository, ViewModel.InfrastructureClientService.ActiveOpenProjectStructureViewModel.SelectedNodeViewModel.GetNode(), false);
                   }
               }
 
@@ -847,7 +847,7 @@ namespace Elvobex.Presentation.WPF.Module.Viewer
         {
             // The older settings file is deleted on each load so only the newer options file is
             // used.
-            string SettingsPath = ZetaLongPaths.ZlpPathHelper.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), @"Elvobex\Shell", "Nf7PdfViewerSettings.dat", Array.Empty<string>());
+            string SettingsPath = ZetaLongPaths.ZlpPathHelper.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), @"Elvobex\Shell", "Nf7PdfViewerSettings.dat");
 
             if (ZetaLongPaths.ZlpIOHelper.FileExists(SettingsPath))
             {
@@ -856,7 +856,7 @@ namespace Elvobex.Presentation.WPF.Module.Viewer
             }
 
             //Seit V6.0a liegt die Konfiguration nach Version ausgegliedert im Ordner in ApplicationData\Elvobex\Shell
-            SettingsPath = ZetaLongPaths.ZlpPathHelper.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), @"Elvobex\Shell", "Nf7PdfViewerOptions.dat", Array.Empty<string>());
+            SettingsPath = ZetaLongPaths.ZlpPathHelper.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), @"Elvobex\Shell", "Nf7PdfViewerOptions.dat");
 
             if (ZetaLongPaths.ZlpIOHelper.FileExists(SettingsPath))
             {
@@ -893,7 +893,7 @@ namespace Elvobex.Presentation.WPF.Module.Viewer
         public void SavePDFXChangeSettings()
         {
             var FolderPath = ZetaLongPaths.ZlpPathHelper.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), @"Elvobex\Shell");
-            var FilePath = ZetaLongPaths.ZlpPathHelper.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), @"Elvobex\Shell", "Nf7PdfViewerOptions.dat", Array.Empty<string>());
+            var FilePath = ZetaLongPaths.ZlpPathHelper.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), @"Elvobex\Shell", "Nf7PdfViewerOptions.dat");
 
             if (!ZetaLongPaths.ZlpIOHelper.DirectoryExists(FolderPath))
             {
@@ -1079,7 +1079,7 @@ namespace Elvobex.Presentation.WPF.Module.Viewer
             }
             else // Test MR2013-03-10: kein Hyperlink, wenn nur ein Titel angegeben wird
             {
-                AttachmentInfo.TargetType = NFAttachmentTargetType.NotSet;
+                AttachmentInfo.TargetType = NFAttachmentTargetType.Document;
                 AttachmentInfo.TargetValue1 = string.Empty;
                 AttachmentInfo.TargetValue2 = string.Empty;
                 AttachmentInfo.Page = 0;
@@ -1098,7 +1098,7 @@ namespace Elvobex.Presentation.WPF.Module.Viewer
             // Only a selected column other than FreeAccess, with selection enabled, sets the
             // column and row; otherwise the first column is used, or "Standard" when there is
             // none, and the row stays 0.
-            if (ViewerViewModel.RelationColumnSelectionEnabled && (this.ViewerViewModel.SelectedRelationColumn != null) && (this.ViewerViewModel.SelectedRelationColumn.RelationColumn.RelationColumnType != NFRelationColumnType.FreeAccess))
+            if (ViewerViewModel.RelationColumnSelectionEnabled && (this.ViewerViewModel.SelectedRelationColumn != null) && (this.ViewerViewModel.SelectedRelationColumn.RelationColumn.RelationColumnType != (int)NFRelationColumnType.FreeAccess))
             {
                 AttachmentInfo.RelationColumnName = this.ViewerViewModel.SelectedRelationColumn.RelationColumn.Title;
                 // The UseImplicitRelationRow setting takes the row from the client service;
@@ -1151,7 +1151,7 @@ namespace Elvobex.Presentation.WPF.Module.Viewer
         /// </summary>
         /// <param name="AttachmentInfo">Attachment information data object with at least name and path of the PDF file to open.</param>
         /// <param name="OutOfBandMode">Used to load annoatations from out of band source, normal use is "false"</param>
-        public void OpenPdfFile(NFExtendedAttachmentInfo AttachmentInfo, bool OutOfBandMode)
+        public void OpenPdfFile(NFExtendedAttachmentInfo AttachmentInfo, bool OutOfBandMode = false)
         {
             try
             {

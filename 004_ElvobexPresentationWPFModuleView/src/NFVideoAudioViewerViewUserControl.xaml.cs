@@ -100,7 +100,7 @@ namespace Elvobex.Presentation.WPF.Module.Viewer
                 try
                 {
                     this._MediaPlayer.URL = AttachmentInfo.SourceUri;
-                    if (AttachmentInfo.TargetType == NFAttachmentTargetType.Video)
+                    if (AttachmentInfo.TargetType == NFAttachmentTargetType.StartTimeAndDuration)
                     {
                         // Reads every run of digits in order. Three groups give the start and six
                         // give start and end, so "01:02:03 01:02:33" means 3723 s to 3753 s. With
@@ -177,7 +177,7 @@ namespace Elvobex.Presentation.WPF.Module.Viewer
                 try
                 {                    
                     this._MediaPlayer.URL = AttachmentInfo.SourceUri;
-                    if (AttachmentInfo.TargetType == NFAttachmentTargetType.Video)
+                    if (AttachmentInfo.TargetType == NFAttachmentTargetType.StartTimeAndDuration)
                     {
                         // Same range parsing as PlayVideo. It only applies when the attachment's
                         // target type is Video.
@@ -240,8 +240,8 @@ namespace Elvobex.Presentation.WPF.Module.Viewer
         {
             // A time range is written only when the viewer targets a place in the document.
             // Otherwise the target type becomes None and the range fields are left as they were.
-            AttachmentInfo.TargetType = (this.ViewerViewModel.TargetInDocument == true ? NFAttachmentTargetType.Video : NFAttachmentTargetType.None);
-            if (AttachmentInfo.TargetType == NFAttachmentTargetType.Video)
+            AttachmentInfo.TargetType = (this.ViewerViewModel.TargetInDocument == true ? NFAttachmentTargetType.StartTimeAndDuration : NFAttachmentTargetType.Document);
+            if (AttachmentInfo.TargetType == NFAttachmentTargetType.StartTimeAndDuration)
             {
                 // Hours come from TotalHours, so spans of a day or more keep their full hour
                 // count, for example 26:05:09. Minutes and seconds are always padded to two

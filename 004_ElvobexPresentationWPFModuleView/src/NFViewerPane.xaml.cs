@@ -303,7 +303,7 @@ namespace Elvobex.Presentation.WPF.Module.Viewer
             // Target pages arrive 1-based and ShowPage takes a 0-based index, so each branch
             // passes n - 1; values of 0 or less, or text that does not parse, leave the page
             // unchanged.
-            if (AttachmentInfo.TargetType == NFAttachmentTargetType.EFileStructureItem)
+            if (AttachmentInfo.TargetType == NFAttachmentTargetType.Structure)
             {
                 var n = 0;
                 try
@@ -371,7 +371,7 @@ namespace Elvobex.Presentation.WPF.Module.Viewer
                     }
                 }
             }
-            else if (AttachmentInfo.TargetType == NFAttachmentTargetType.Uri)
+            else if (AttachmentInfo.TargetType == NFAttachmentTargetType.FileUri)
             {
                 var n = 0;
                 try
@@ -400,7 +400,7 @@ namespace Elvobex.Presentation.WPF.Module.Viewer
                     }
                 }
             }
-            else if (AttachmentInfo.TargetType == NFAttachmentTargetType.PdfNamedDestination)
+            else if (AttachmentInfo.TargetType == NFAttachmentTargetType.NameDest)
             {
                 this.PdfViewerViewUserControl.GotoNamedDestination(AttachmentInfo.TargetValue1);
             }

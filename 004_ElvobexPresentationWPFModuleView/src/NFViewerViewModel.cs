@@ -641,13 +641,13 @@ namespace Elvobex.Presentation.WPF.Module.Viewer
 
             var relationColumn = NFRelationColumn.GetInstance(Guid.Empty, NFRelationColumnType.Standard);
             relationColumn.Title = Strings.NFViewerViewModel_StructureNodeSelectedInTree_EINZELN;
-            relationColumn.RelationColumnType = NFRelationColumn.NFRelationColumnType.Empty;
+            relationColumn.RelationColumnType = (int)NFRelationColumnType.Empty;
 
             var relationColumnViewModel = new NFRelationColumnViewModel(this, relationColumn);
 
             // The category is cloned before being painted white so the shared default category
             // keeps its colour.
-            relationColumnViewModel.Category = relationColumnViewModel.Category.DeepClone();
+            relationColumnViewModel.Category = MELTETIX.Common.Infrastructure.ExtensionMethods.DeepClone(relationColumnViewModel.Category);
             relationColumnViewModel.Category.ColorR = 255;
             relationColumnViewModel.Category.ColorG = 255;
             relationColumnViewModel.Category.ColorB = 255;
@@ -727,7 +727,7 @@ namespace Elvobex.Presentation.WPF.Module.Viewer
 
             if (relationColumn != null)
             {
-                relationColumn.Category = SystemService.GetCategory(NFCategoryContext.RelationColumn, RelationColumn.GetFullCategoryName());
+                relationColumn.Category = SystemService.GetCategory((int)NFDomainObjectType.RelationColumn, RelationColumn.GetFullCategoryName());
             }
         }
 
@@ -923,7 +923,7 @@ namespace Elvobex.Presentation.WPF.Module.Viewer
 
                     // The e-file node is remembered only for e-file nodes or e-file attachment
                     // types; CreateAttachmentInfo needs it to build the node hyperlink.
-                    if (ShownAttachmentInfo.StructureNodeLogicalType == NFStructureNodeLogicalType.EFile || ShownAttachmentInfo.Type == NFAttachmentType.EFileBaseFile || ShownAttachmentInfo.Type == NFAttachmentType.EFileReferenceFile || ShownAttachmentInfo.Type == NFAttachmentType.EFileVersionFile)
+                    if (ShownAttachmentInfo.StructureNodeLogicalType == (int)NFStructureNodeType.EFile || ShownAttachmentInfo.Type == NFAttachmentType.EFileBaseFile || ShownAttachmentInfo.Type == NFAttachmentType.EFileReferenceFile || ShownAttachmentInfo.Type == NFAttachmentType.EFileVersionFile)
                     {
                         ShownEFileStructureNode = InfrastructureClientService.ActiveOpenProjectStructureViewModel.SelectedNodeViewModel.GetNode() as NFStructureNode;
                         Message1 += Strings.NFViewerViewModel_ViewPdfByAttachmentInfo__AKTEN_Anzeige;
@@ -1137,7 +1137,7 @@ namespace Elvobex.Presentation.WPF.Module.Viewer
                 // repository (base file) or another one (reference file), and the document and
                 // file ids are cleared so the attach creates a new reference rather than moving
                 // the stored file.
-                if (repository != null && ShownAttachmentInfo.StructureNodeLogicalType == NFStructureNodeLogicalType.EFile)
+                if (repository != null && ShownAttachmentInfo.StructureNodeLogicalType == (int)NFStructureNodeType.EFile)
                 {
                     if (ShownAttachmentInfo.RepositoryGuid == InfrastructureClientService.ActiveOpenStructureItemViewModel.Repository.Id)
                     {
@@ -1474,7 +1474,7 @@ namespace Elvobex.Presentation.WPF.Module.Viewer
         private void OnNotImplemented()
         {
             InfrastructureClientService.ShowMessageBox(Strings.NFViewerViewModel_OnNotImplemented_Diese_Funktion_ist_noch_nicht_implementiert_, Strings.NFViewerViewModel_OnNotImplemented_Hinweis,
-                NFMessageBoxButton.OK, NFMessageBoxImage.Asterisk);
+                NFMessageBoxButton.OK, NFMessageBoxImage.Information);
         }
 
         private bool CanNotImplemented()
@@ -1669,7 +1669,7 @@ namespace Elvobex.Presentation.WPF.Module.Viewer
                             if (newAttachmentInfo.SourceProjectGuid != Guid.Empty && InfrastructureClientService.ActiveOpenStructureItemViewModel.Project.Id != newAttachmentInfo.SourceProjectGuid)
                             {
                                 InfrastructureClientService.ShowMessageBox(string.Format(Strings.NFViewerViewModel_OnAttachViaDialog__0__verwendet_ein_anderes_Projekt_, InfrastructureClientService.ActiveOpenStructureItemViewModel.Project.Title),
-                                    Strings.ElvobexManagerDialogTitle, NFMessageBoxButton.OK, NFMessageBoxImage.Asterisk);
+                                    Strings.ElvobexManagerDialogTitle, NFMessageBoxButton.OK, NFMessageBoxImage.Information);
                                 return;
                             }
                         }
@@ -1678,7 +1678,7 @@ namespace Elvobex.Presentation.WPF.Module.Viewer
                             if (newAttachmentInfo.SourceRepositoryGuid != Guid.Empty && InfrastructureClientService.ActiveOpenStructureItemViewModel.Repository.Id != newAttachmentInfo.SourceRepositoryGuid)
                             {
                                 InfrastructureClientService.ShowMessageBox(string.Format(Strings.NFViewerViewModel_OnAttachViaDialog__0__verwendet_einen_anderen_Dokumentenspeicher__1__, InfrastructureClientService.ActiveOpenStructureItemViewModel.Project.Title, InfrastructureClientService.ActiveOpenStructureItemViewModel.Repository.Name),
-                                    Strings.ElvobexManagerDialogTitle, NFMessageBoxButton.OK, NFMessageBoxImage.Asterisk);
+                                    Strings.ElvobexManagerDialogTitle, NFMessageBoxButton.OK, NFMessageBoxImage.Information);
                                 return;
                             }
                         }
@@ -1701,7 +1701,7 @@ namespace Elvobex.Presentation.WPF.Module.Viewer
                         // StructureNodeSelectedInTree) falls back to the configured highlight
                         // colour, yellow by default; any other column marks in its category
                         // colour.
-                        if (SelectedRelationColumn != null && SelectedRelationColumn.RelationColumn.RelationColumnType != NFRelationColumn.NFRelationColumnType.Empty)
+                        if (SelectedRelationColumn != null && SelectedRelationColumn.RelationColumn.RelationColumnType != (int)NFRelationColumnType.Empty)
                         {
                             if (SystemService.GetBoolSetting("PdfEditorMarkTextSelections", true) &&
                                 !string.IsNullOrWhiteSpace(newAttachmentInfo.AnnotationText) &&
@@ -1767,7 +1767,7 @@ namespace Elvobex.Presentation.WPF.Module.Viewer
                         }
 
                         InfrastructureClientService.ShowMessageBox(Strings.NFViewerViewModel_OnAttachViaDialog_,
-                                    Strings.NFViewerViewModel_OnAttachViaDialog_Elvobex_Manager, NFMessageBoxButton.OK, NFMessageBoxImage.Asterisk);
+                                    Strings.NFViewerViewModel_OnAttachViaDialog_Elvobex_Manager, NFMessageBoxButton.OK, NFMessageBoxImage.Information);
 
                         if (ZetaLongPaths.ZlpIOHelper.FileExists(ShownAttachmentInfo.SourceUri))
                         {
@@ -1809,7 +1809,7 @@ namespace Elvobex.Presentation.WPF.Module.Viewer
                             if (InfrastructureClientService.ActiveOpenStructureItemViewModel.Project.Id != newAttachmentInfo.SourceProjectGuid)
                             {
                                 InfrastructureClientService.ShowMessageBox(string.Format(Strings.NFViewerViewModel_OnAttachViaDialog__0__verwendet_ein_anderes_Projekt_, InfrastructureClientService.ActiveOpenStructureItemViewModel.Project.Title),
-                                    Strings.ElvobexManagerDialogTitle, NFMessageBoxButton.OK, NFMessageBoxImage.Asterisk);
+                                    Strings.ElvobexManagerDialogTitle, NFMessageBoxButton.OK, NFMessageBoxImage.Information);
                                 return;
                             }
                         }
@@ -1818,7 +1818,7 @@ namespace Elvobex.Presentation.WPF.Module.Viewer
                             if (InfrastructureClientService.ActiveOpenStructureItemViewModel.Repository.Id != newAttachmentInfo.SourceRepositoryGuid)
                             {
                                 InfrastructureClientService.ShowMessageBox(string.Format(Strings.NFViewerViewModel_OnAttachViaDialog__0__verwendet_einen_anderen_Dokumentenspeicher__1__, InfrastructureClientService.ActiveOpenStructureItemViewModel.Project.Title, InfrastructureClientService.ActiveOpenStructureItemViewModel.Repository.Name),
-                                    Strings.ElvobexManagerDialogTitle, NFMessageBoxButton.OK, NFMessageBoxImage.Asterisk);
+                                    Strings.ElvobexManagerDialogTitle, NFMessageBoxButton.OK, NFMessageBoxImage.Information);
                                 return;
                             }
                         }
@@ -1875,7 +1875,7 @@ namespace Elvobex.Presentation.WPF.Module.Viewer
                         }
 
                         InfrastructureClientService.ShowMessageBox(Strings.NFViewerViewModel_OnAttachToStructure_,
-                                    Strings.NFViewerViewModel_OnAttachViaDialog_Elvobex_Manager, NFMessageBoxButton.OK, NFMessageBoxImage.Asterisk);
+                                    Strings.NFViewerViewModel_OnAttachViaDialog_Elvobex_Manager, NFMessageBoxButton.OK, NFMessageBoxImage.Information);
 
                         if (ZetaLongPaths.ZlpIOHelper.FileExists(ShownAttachmentInfo.SourceUri))
                         {
@@ -1897,11 +1897,11 @@ namespace Elvobex.Presentation.WPF.Module.Viewer
             // attachments; e-file base files are never re-attached.
             return !string.IsNullOrWhiteSpace(Filename) && ShownAttachmentInfo != null &&
                 ShownAttachmentInfo.Type != NFAttachmentType.EFileBaseFile && InfrastructureClientService.ActiveOpenProjectStructureViewModel != null &&
-                InfrastructureClientService.ActiveOpenProjectStructureViewModel.SelectedNodes.Count == 1 && (InfrastructureClientService.ActiveOpenProjectStructureViewModel.SelectedNodeViewModel.GetNode().LogicalType == NFStructureNodeLogicalType.Result ||
-                                                                                                            InfrastructureClientService.ActiveOpenProjectStructureViewModel.SelectedNodeViewModel.GetNode().LogicalType == NFStructureNodeLogicalType.Result ||
-                                                                                                            InfrastructureClientService.ActiveOpenProjectStructureViewModel.SelectedNodeViewModel.GetNode().LogicalType == NFStructureNodeLogicalType.EFile ||
-                                                                                                            InfrastructureClientService.ActiveOpenProjectStructureViewModel.SelectedNodeViewModel.GetNode().LogicalType == NFStructureNodeLogicalType.SubProcess ||
-                                                                                                            InfrastructureClientService.ActiveOpenProjectStructureViewModel.SelectedNodeViewModel.GetNode().LogicalType == NFStructureNodeLogicalType.Decision);
+                InfrastructureClientService.ActiveOpenProjectStructureViewModel.SelectedNodes.Count == 1 && (InfrastructureClientService.ActiveOpenProjectStructureViewModel.SelectedNodeViewModel.GetNode().LogicalType == (int)NFStructureNodeType.Result ||
+                                                                                                            InfrastructureClientService.ActiveOpenProjectStructureViewModel.SelectedNodeViewModel.GetNode().LogicalType == (int)NFStructureNodeType.Result ||
+                                                                                                            InfrastructureClientService.ActiveOpenProjectStructureViewModel.SelectedNodeViewModel.GetNode().LogicalType == (int)NFStructureNodeType.EFile ||
+                                                                                                            InfrastructureClientService.ActiveOpenProjectStructureViewModel.SelectedNodeViewModel.GetNode().LogicalType == (int)NFStructureNodeType.SubProcess ||
+                                                                                                            InfrastructureClientService.ActiveOpenProjectStructureViewModel.SelectedNodeViewModel.GetNode().LogicalType == (int)NFStructureNodeType.Decision);
         }
 
         private void OnAttachToList()
@@ -1923,7 +1923,7 @@ namespace Elvobex.Presentation.WPF.Module.Viewer
                             if (InfrastructureClientService.ActiveOpenStructureItemViewModel.Project.Id != newAttachmentInfo.SourceProjectGuid)
                             {
                                 InfrastructureClientService.ShowMessageBox(string.Format(Strings.NFViewerViewModel_OnAttachViaDialog__0__verwendet_ein_anderes_Projekt_, InfrastructureClientService.ActiveOpenStructureItemViewModel.Project.Title),
-                                    Strings.ElvobexManagerDialogTitle, NFMessageBoxButton.OK, NFMessageBoxImage.Asterisk);
+                                    Strings.ElvobexManagerDialogTitle, NFMessageBoxButton.OK, NFMessageBoxImage.Information);
                                 return;
                             }
                         }
@@ -1932,7 +1932,7 @@ namespace Elvobex.Presentation.WPF.Module.Viewer
                             if (InfrastructureClientService.ActiveOpenStructureItemViewModel.Repository.Id != newAttachmentInfo.SourceRepositoryGuid)
                             {
                                 InfrastructureClientService.ShowMessageBox(string.Format(Strings.NFViewerViewModel_OnAttachViaDialog__0__verwendet_einen_anderen_Dokumentenspeicher__1__, InfrastructureClientService.ActiveOpenStructureItemViewModel.Project.Title, InfrastructureClientService.ActiveOpenStructureItemViewModel.Repository.Name),
-                                    Strings.ElvobexManagerDialogTitle, NFMessageBoxButton.OK, NFMessageBoxImage.Asterisk);
+                                    Strings.ElvobexManagerDialogTitle, NFMessageBoxButton.OK, NFMessageBoxImage.Information);
                                 return;
                             }
                         }
@@ -1951,7 +1951,7 @@ namespace Elvobex.Presentation.WPF.Module.Viewer
                             newAttachmentInfo.AnnotationText = PdfViewModel.SelectedText;
                         }
 
-                        if (SelectedRelationColumn != null && SelectedRelationColumn.RelationColumn.RelationColumnType != NFRelationColumn.NFRelationColumnType.Empty)
+                        if (SelectedRelationColumn != null && SelectedRelationColumn.RelationColumn.RelationColumnType != (int)NFRelationColumnType.Empty)
                         {
                             if (SystemService.GetBoolSetting("PdfEditorMarkTextSelections", true) && 
                                 !string.IsNullOrWhiteSpace(newAttachmentInfo.AnnotationText) &&
@@ -2008,7 +2008,7 @@ namespace Elvobex.Presentation.WPF.Module.Viewer
                         }
 
                         InfrastructureClientService.ShowMessageBox(Strings.NFViewerViewModel_OnAttachToStructure_,
-                                    Strings.NFViewerViewModel_OnAttachViaDialog_Elvobex_Manager, NFMessageBoxButton.OK, NFMessageBoxImage.Asterisk);
+                                    Strings.NFViewerViewModel_OnAttachViaDialog_Elvobex_Manager, NFMessageBoxButton.OK, NFMessageBoxImage.Information);
 
                         if (ZetaLongPaths.ZlpIOHelper.FileExists(ShownAttachmentInfo.SourceUri))
                         {
@@ -2031,11 +2031,11 @@ namespace Elvobex.Presentation.WPF.Module.Viewer
         private bool CanAttachToList()
         {
             return !string.IsNullOrWhiteSpace(Filename) && ShownAttachmentInfo != null && ShownAttachmentInfo.Type != NFAttachmentType.EFileBaseFile &&
-                InfrastructureClientService.ActiveOpenProjectStructureViewModel != null && InfrastructureClientService.ActiveOpenProjectStructureViewModel.SelectedNodes.Count == 1 && InfrastructureClientService.ActiveOpenProjectStructureViewModel.SelectedNodeViewModel.GetNode().DomainObjectType == NFDomainObjectType.Structure &&
-                (InfrastructureClientService.ActiveOpenProjectStructureViewModel.SelectedNodeViewModel.GetNode().LogicalType == NFStructureNodeLogicalType.Result ||
-                InfrastructureClientService.ActiveOpenProjectStructureViewModel.SelectedNodeViewModel.GetNode().LogicalType == NFStructureNodeLogicalType.EFile ||
-                InfrastructureClientService.ActiveOpenProjectStructureViewModel.SelectedNodeViewModel.GetNode().LogicalType == NFStructureNodeLogicalType.SubProcess ||
-                InfrastructureClientService.ActiveOpenProjectStructureViewModel.SelectedNodeViewModel.GetNode().LogicalType == NFStructureNodeLogicalType.Decision);
+                InfrastructureClientService.ActiveOpenProjectStructureViewModel != null && InfrastructureClientService.ActiveOpenProjectStructureViewModel.SelectedNodes.Count == 1 && InfrastructureClientService.ActiveOpenProjectStructureViewModel.SelectedNodeViewModel.GetNode().DomainObjectType == (int)NFDomainObjectType.StructureNode &&
+                (InfrastructureClientService.ActiveOpenProjectStructureViewModel.SelectedNodeViewModel.GetNode().LogicalType == (int)NFStructureNodeType.Result ||
+                InfrastructureClientService.ActiveOpenProjectStructureViewModel.SelectedNodeViewModel.GetNode().LogicalType == (int)NFStructureNodeType.EFile ||
+                InfrastructureClientService.ActiveOpenProjectStructureViewModel.SelectedNodeViewModel.GetNode().LogicalType == (int)NFStructureNodeType.SubProcess ||
+                InfrastructureClientService.ActiveOpenProjectStructureViewModel.SelectedNodeViewModel.GetNode().LogicalType == (int)NFStructureNodeType.Decision);
         }
 
         private void OnAttachToPool()
@@ -2121,7 +2121,7 @@ namespace Elvobex.Presentation.WPF.Module.Viewer
                                 newAttachmentInfo.AnnotationText = PdfViewModel.SelectedText;
                             }
 
-                            if (SelectedRelationColumn != null && SelectedRelationColumn.RelationColumn.RelationColumnType != NFRelationColumn.NFRelationColumnType.Empty)
+                            if (SelectedRelationColumn != null && SelectedRelationColumn.RelationColumn.RelationColumnType != (int)NFRelationColumnType.Empty)
                             {
                                 if (SystemService.GetBoolSetting("PdfEditorMarkTextSelections", true) &&
                                     !string.IsNullOrWhiteSpace(newAttachmentInfo.AnnotationText) &&
@@ -2226,7 +2226,7 @@ namespace Elvobex.Presentation.WPF.Module.Viewer
                             // highlight colour always applies.
                             if (CollectAndAttachMarkings)
                             {
-                                if (SelectedRelationColumn != null && SelectedRelationColumn.RelationColumn.RelationColumnType != NFRelationColumn.NFRelationColumnType.Empty &&
+                                if (SelectedRelationColumn != null && SelectedRelationColumn.RelationColumn.RelationColumnType != (int)NFRelationColumnType.Empty &&
                                     SystemService.GetBoolSetting("PdfEditorMarkTextSelections", true) &&
                                     !string.IsNullOrWhiteSpace(newAttachmentInfo.AnnotationText) && 
                                     !InfrastructureClientService.ReaderMode)
@@ -2272,7 +2272,7 @@ namespace Elvobex.Presentation.WPF.Module.Viewer
 
                         if (CollectAndAttachMarkings)
                         {
-                            if (SelectedRelationColumn != null && SelectedRelationColumn.RelationColumn.RelationColumnType != NFRelationColumn.NFRelationColumnType.Empty &&
+                            if (SelectedRelationColumn != null && SelectedRelationColumn.RelationColumn.RelationColumnType != (int)NFRelationColumnType.Empty &&
                                 SystemService.GetBoolSetting("PdfEditorMarkTextSelections", true) && 
                                 !string.IsNullOrWhiteSpace(newAttachmentInfo.AnnotationText) &&
                                 !InfrastructureClientService.ReaderMode)

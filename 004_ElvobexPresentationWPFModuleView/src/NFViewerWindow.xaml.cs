@@ -387,7 +387,7 @@ namespace Elvobex.Presentation.WPF.Module.Viewer
             // Stored page numbers are 1-based, while ShowPage takes 0-based indexes, e.g.
             // TargetValue1 "12" shows index 11. A value that does not parse, or is zero or below,
             // falls back to AttachmentInfo.Page.
-            if (AttachmentInfo.TargetType == NFAttachmentTargetType.PdfPage)
+            if (AttachmentInfo.TargetType == NFAttachmentTargetType.Page)
             {
                 int showPage = 0;
                 try
@@ -405,7 +405,7 @@ namespace Elvobex.Presentation.WPF.Module.Viewer
                     PdfViewerViewUserControl.ShowPage(AttachmentInfo.Page - 1);
                 }
             }
-            else if (AttachmentInfo.TargetType == NFAttachmentTargetType.NfMarkingPdf)
+            else if (AttachmentInfo.TargetType == NFAttachmentTargetType.Annot)
             {
                 int showPage = 0;
                 try
@@ -436,7 +436,7 @@ namespace Elvobex.Presentation.WPF.Module.Viewer
                 }
 
             }
-            else if (AttachmentInfo.TargetType == NFAttachmentTargetType.RangePdf )
+            else if (AttachmentInfo.TargetType == NFAttachmentTargetType.Pages )
             {
                 int showPage;
                 // An unparsable or non-positive RangeStart leaves the page unchanged.
@@ -449,7 +449,7 @@ namespace Elvobex.Presentation.WPF.Module.Viewer
                 }
 
             }
-            else if (AttachmentInfo.TargetType == NFAttachmentTargetType.PdfOutlineEntry)
+            else if (AttachmentInfo.TargetType == NFAttachmentTargetType.Bookmark)
             {
                 int showPage = 0;
                 try
@@ -472,7 +472,7 @@ namespace Elvobex.Presentation.WPF.Module.Viewer
                     PdfViewerViewUserControl.ShowPage(AttachmentInfo.Page - 1);
                 }
             }
-            else if (AttachmentInfo.TargetType == NFAttachmentTargetType.NamedDestination)
+            else if (AttachmentInfo.TargetType == NFAttachmentTargetType.NameDest)
             {
                  this.PdfViewerViewUserControl.GotoNamedDestination(AttachmentInfo.TargetValue1);
             }
@@ -605,7 +605,7 @@ namespace Elvobex.Presentation.WPF.Module.Viewer
             if (PdfViewerViewUserControl.PdfXChangeWrapper.Documents_Active >= 0)
             {
 
-                PdfViewerViewUserControl.PdfXChangeWrapper.Get_Documents_Pages_Current(PdfViewerViewUserControl.PdfXChangeWrapper.Documents_Active, out pagenr);
+                PdfViewerViewUserControl.PdfXChangeWrapper.Get_Documents_Pages_Current(PdfViewerViewUserControl.PdfXChangeWrapper.Documents_Active, ref pagenr);
             }
             return pagenr + 1;
         }

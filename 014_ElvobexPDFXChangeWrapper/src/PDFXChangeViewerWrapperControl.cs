@@ -973,7 +973,7 @@ namespace Elvobex.PDFXChangeWrapper {
         /// <param name="parmDataOut"></param>
         /// <param name="parmFlags"></param>
         /// <returns></returns>
-        public Boolean DoVerb(String parmObjectName, String parmOperationName, Object parmDataIn, ref Object parmDataOut, int parmFlags) {
+        public Boolean DoVerb(String parmObjectName, String parmOperationName, Object parmDataIn, ref Object parmDataOut, int parmFlags = 0) {
             try {
                 AxCoPDFXCview1.DoVerb(parmObjectName, parmOperationName, parmDataIn, out parmDataOut, parmFlags);
             } catch (Exception) {

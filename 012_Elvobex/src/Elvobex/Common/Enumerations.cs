@@ -1084,6 +1084,11 @@ namespace Elvobex.Common
         /// Column that shows a visualization of the row.
         /// </summary>
         VisualizationColumn = 6,
+
+        /// <summary>
+        /// Column without entries, which the viewer attaches nothing to.
+        /// </summary>
+        Empty = 7,
     }
 
     /// <summary>

@@ -243,6 +243,26 @@ namespace Elvobex.Common
         /// attachment points to a page range (RangeStart to RangeEnd) of an external document
         /// </summary>
         ExtDocPageRange = 42,
+
+        /// <summary>
+        /// attachment points to a part of a document management system
+        /// </summary>
+        DmsPart = 43,
+
+        /// <summary>
+        /// attachment points to a BIM definition
+        /// </summary>
+        BimDefinition = 44,
+
+        /// <summary>
+        /// attachment points into an e-file
+        /// </summary>
+        EFileInto = 45,
+
+        /// <summary>
+        /// attachment points to a PDF page, in the older format
+        /// </summary>
+        PdfPage_OldFormat = 46,
     }
 }
 
@@ -444,6 +464,26 @@ namespace Elvobex.Common
         /// Attached to a structure node by its path, with a document path, chosen in a combo box.
         /// </summary>
         StructWithDocPathCombo = 44,
+
+        /// <summary>
+        /// Base file of an e-file
+        /// </summary>
+        EFileBaseFile = 28,
+
+        /// <summary>
+        /// Reference file of an e-file
+        /// </summary>
+        EFileReferenceFile = 29,
+
+        /// <summary>
+        /// Version file of an e-file
+        /// </summary>
+        EFileVersionFile = 30,
+
+        /// <summary>
+        /// PDF document shown in the viewer
+        /// </summary>
+        Pdf = 31,
     }
 }
 

@@ -71,5 +71,20 @@ namespace Elvobex.Common
         /// Entry of a file listing.
         /// </summary>
         PsdFileEntry = 90,
+
+        /// <summary>
+        /// Decision of a process
+        /// </summary>
+        Decision = 79,
+
+        /// <summary>
+        /// Result of a process
+        /// </summary>
+        Result = 80,
+
+        /// <summary>
+        /// Sub-process of a process
+        /// </summary>
+        SubProcess = 81,
     }
 }
