@@ -9,7 +9,6 @@ using Microsoft.Practices.Prism.ViewModel;
 using Elvobex.Common;
 using Elvobex.Presentation.WPF.Infrastructure;
 using Elvobex.Tools;
-using Elvobex.Tools.Extensions;
 
 namespace Elvobex.Presentation.WPF.Module.Items
 {
@@ -107,7 +106,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
 
                 switch (Node.DomainObjectType)
                 {
-                    case NFDomainObjectType.Project:
+                    case (int)NFDomainObjectType.Project:
                         if (Node is NFProject Prj)
                         {
                             NFTag Tag = Prj.Tags.FirstOrDefault(T => T.Name == "$NF_Property1");
@@ -144,7 +143,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
                             }
                         }
                         break;
-                    case NFDomainObjectType.StructureNode:
+                    case (int)NFDomainObjectType.StructureNode:
                         if (Node is NFStructureNode Str)
                         {
                             NFTag Tag = Str.Tags.FirstOrDefault(T => T.Name == "$NF_Property1");
@@ -178,7 +177,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
                             }
                         }
                         break;
-                    case NFDomainObjectType.ListItem:
+                    case (int)NFDomainObjectType.ListItem:
                         if (Node is NFListItem LI)
                         {
                             // For list items, the flat TagClass/TagValue fields are copied from
@@ -275,7 +274,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
         {
             get
             {
-                if (Node.DomainObjectType == NFDomainObjectType.ListItem)
+                if (Node.DomainObjectType == (int)NFDomainObjectType.ListItem)
                 {
                     if (IsLink)
                     {
@@ -305,7 +304,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
         {
             get
             {
-                if (Node.DomainObjectType == NFDomainObjectType.ListItem)
+                if (Node.DomainObjectType == (int)NFDomainObjectType.ListItem)
                 {
                     if (IsLink)
                     {
@@ -348,7 +347,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
 
                     foreach (NFItemRowViewModel row in ParentViewModel.SelectedRows)
                     {
-                        if (row.Node.DomainObjectType == NFDomainObjectType.ListItem)
+                        if (row.Node.DomainObjectType == (int)NFDomainObjectType.ListItem)
                         {
                             NFListItem ListItem = null;
                             if (row.IsLink)
@@ -359,6 +358,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
                             if (ListItem != null)
                             {
                                 NFRelationColumn OldRelationColumn = row.RelationColumn;
+                                int OldSortIndex = ListItem.SortIndex;
                                 // If the id matches no column, no row is moved, but the refresh
                                 // events after the loop are still published.
                                 if (SelectedRelationColumn != null)
@@ -377,7 +377,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
 
                                     // Die Relationsspalte im Dokument-URI anpassen, damit sich der Dateiname aktualisiert.
                                     if (ListItem.Attachments.Count > 0
-                                        && ListItem.Attachments[0].AttachmentType == NFAttachmentType.Internal
+                                        && ListItem.Attachments[0].AttachmentType == (int)NFAttachmentType.Elvobex
                                        )
                                     {
                                         // The stored column number is the index plus one. For
@@ -395,14 +395,14 @@ namespace Elvobex.Presentation.WPF.Module.Items
                                             MyStructureItemViewModel.Engine.EndpointNamePostfix,
                                             MyStructureItemViewModel.Repository.Id,
                                             ListItem,
-                                            true) == NFSaveResult.Success)
+                                            true) == NFSaveResult.Ok)
                                     {
                                         ParentViewModel.CommandManager.AddMoveAction(
                                             ListItem,
                                             MyStructureItemViewModel,
                                             MyStructureItemViewModel,
                                             OldRelationColumn,
-                                            NewRelationColumn);
+                                            NewRelationColumn, OldSortIndex, ListItem.SortIndex);
                                     }
 
                                     row.Refresh();
@@ -433,7 +433,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
         {
             get
             {
-                if (Node.DomainObjectType == NFDomainObjectType.ListItem)
+                if (Node.DomainObjectType == (int)NFDomainObjectType.ListItem)
                 {
                     if (IsLink)
                     {
@@ -464,7 +464,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
         {
             get
             {
-                if (Node.DomainObjectType == NFDomainObjectType.ListItem)
+                if (Node.DomainObjectType == (int)NFDomainObjectType.ListItem)
                 {
                     NFRelationColumn relationColumn = null;
                     if (IsLink)
@@ -482,7 +482,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
                         if (!_RelationColumnCategories.ContainsKey(FullCategoryName))
                         {
                             _RelationColumnCategories.Add(FullCategoryName,
-                                ParentViewModel.SystemService.GetCategory(NFDomainObjectType.RelationColumn, FullCategoryName));
+                                ParentViewModel.SystemService.GetCategory((int)NFDomainObjectType.RelationColumn, FullCategoryName));
                         }
 
                         return _RelationColumnCategories[FullCategoryName];
@@ -554,7 +554,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
         /// </summary>
         public bool IsInternalReference =>
             Node.HasAttachments && Node.GetAttachmentAtIndex(0) is NFAttachment Att &&
-            Att.AttachmentType == NFAttachmentType.InternalReference;
+            Att.AttachmentType == (int)NFAttachmentType.Elvobex;
 
         /// <summary>
         /// Only the first attachment is checked, and either of the two external reference types
@@ -562,8 +562,8 @@ namespace Elvobex.Presentation.WPF.Module.Items
         /// </summary>
         public bool IsExternalReference =>
             Node.HasAttachments && Node.GetAttachmentAtIndex(0) is NFAttachment Att &&
-            (Att.AttachmentType == NFAttachmentType.ExternalReference ||
-             Att.AttachmentType == NFAttachmentType.VALVARIAReference);
+            (Att.AttachmentType == (int)NFAttachmentType.FileSystem ||
+             Att.AttachmentType == (int)NFAttachmentType.Valvaria);
 
         public bool IsListItem => Node != null && Node is NFListItem;
 
@@ -612,7 +612,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
                         ParentViewModel.InfrastructureClientService.CurrentTagConfiguration.Tag1Items.Any())
                     {
                         // Wird das Tag auf (Neu) gesetzt, wird kein Text eingefügt.
-                        if (!ParentViewModel.PopulatingTable && _Tag1Id != Guid.Empty && Node.LogicalType == NFFieldTypes.Paragraph)
+                        if (!ParentViewModel.PopulatingTable && _Tag1Id != Guid.Empty && Node.LogicalType == (int)NFLogicalType.ListItem)
                         {
                             NFTagItem tld1 = ParentViewModel.InfrastructureClientService.CurrentTagConfiguration.Tag1Items.FirstOrDefault(
                                 n => n.Id == _Tag1Id);
@@ -652,7 +652,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
 
                             switch (Node.DomainObjectType)
                             {
-                                case NFDomainObjectType.Project:
+                                case (int)NFDomainObjectType.Project:
                                     if (Node is NFProject Prj)
                                     {
                                         NFTag Tag = Prj.Tags.FirstOrDefault(T => T.Name == "$NF_Property2");
@@ -669,7 +669,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
                                         }
                                     }
                                     break;
-                                case NFDomainObjectType.StructureNode:
+                                case (int)NFDomainObjectType.StructureNode:
                                     if (Node is NFStructureNode Str)
                                     {
                                         NFTag Tag = Str.Tags.FirstOrDefault(T => T.Name == "$NF_Property2");
@@ -683,7 +683,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
                                         }
                                     }
                                     break;
-                                case NFDomainObjectType.ListItem:
+                                case (int)NFDomainObjectType.ListItem:
                                     if (Node is NFListItem LI)
                                     {
                                         NFTag Tag = LI.Tags.FirstOrDefault(T => T.Name == "$NF_Property2");
@@ -825,7 +825,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
 
                             switch (Node.DomainObjectType)
                             {
-                                case NFDomainObjectType.Project:
+                                case (int)NFDomainObjectType.Project:
                                     if (Node is NFProject Prj)
                                     {
                                         NFTag Tag = Prj.Tags.FirstOrDefault(T => T.Name == "$NF_Property4");
@@ -839,7 +839,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
                                         }
                                     }
                                     break;
-                                case NFDomainObjectType.StructureNode:
+                                case (int)NFDomainObjectType.StructureNode:
                                     if (Node is NFStructureNode Str)
                                     {
                                         NFTag Tag = Str.Tags.FirstOrDefault(T => T.Name == "$NF_Property4");
@@ -853,7 +853,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
                                         }
                                     }
                                     break;
-                                case NFDomainObjectType.ListItem:
+                                case (int)NFDomainObjectType.ListItem:
                                     if (Node is NFListItem LI)
                                     {
                                         NFTag Tag = LI.Tags.FirstOrDefault(T => T.Name == "$NF_Property4");
@@ -984,7 +984,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
 
                             switch (Node.DomainObjectType)
                             {
-                                case NFDomainObjectType.Project:
+                                case (int)NFDomainObjectType.Project:
                                     if (Node is NFProject Prj)
                                     {
                                         NFTag Tag = Prj.Tags.FirstOrDefault(T => T.Name == "$NF_Property6");
@@ -998,7 +998,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
                                         }
                                     }
                                     break;
-                                case NFDomainObjectType.StructureNode:
+                                case (int)NFDomainObjectType.StructureNode:
                                     if (Node is NFStructureNode Str)
                                     {
                                         NFTag Tag = Str.Tags.FirstOrDefault(T => T.Name == "$NF_Property6");
@@ -1012,7 +1012,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
                                         }
                                     }
                                     break;
-                                case NFDomainObjectType.ListItem:
+                                case (int)NFDomainObjectType.ListItem:
                                     if (Node is NFListItem LI)
                                     {
                                         NFTag Tag = LI.Tags.FirstOrDefault(T => T.Name == "$NF_Property6");
@@ -1272,7 +1272,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
                 // both flags allow it. The first such attachment's URI is sent.
                 if (NFIntegrationContext.E2A && !ParentViewModel.InfrastructureClientService.PreventValvariaDeleteAttachmentMessage)
                 {
-                    NFAttachment valvariaAttachment = ListItem.Attachments.FirstOrDefault(att => att.AttachmentType == NFAttachmentType.Internal);
+                    NFAttachment valvariaAttachment = ListItem.Attachments.FirstOrDefault(att => att.AttachmentType == (int)NFAttachmentType.Elvobex);
                     if (valvariaAttachment != null)
                         ParentViewModel.EventAggregator.GetEvent<NFDeleteValvariaAttachmentEvent>().Publish(valvariaAttachment.Uri);
                 }
@@ -1286,7 +1286,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
         /// </summary>
         public bool CanDelete()
         {
-            return Node.DomainObjectType == NFDomainObjectType.ListItem;
+            return Node.DomainObjectType == (int)NFDomainObjectType.ListItem;
         }
 
         public override string ToString()

@@ -10,25 +10,9 @@ using System.Windows.Forms;
 using System.Windows.Input;
 using Elvobex.Client.Core;
 using Elvobex.Client.Core.DomainManagers;
-using Elvobex.Client.Core.Extensions;
 using Elvobex.Common;
-using Elvobex.Common.Http;
-using Elvobex.Common.Http.DataTransferObjects;
-using Elvobex.Domain;
-using Elvobex.Domain.CommandStack;
-using Elvobex.Domain.RepositoryManagement;
-using Elvobex.Domain.Tags;
-using Elvobex.Presentation.WPF.Dialogs;
-using Elvobex.Presentation.WPF.General.Exports;
 using Elvobex.Presentation.WPF.Infrastructure;
-using Elvobex.Presentation.WPF.Module.Items.StructureBar;
-using Elvobex.Resources;
 using Elvobex.Tools;
-using Elvobex.Tools.Interfaces;
-using Elvobex.Tools.Logging;
-using Elvobex.Tools.Service;
-using Elvobex.Tools.Service.Http;
-using Elvobex.Tools.Service.Proxy;
 using Microsoft.Practices.ServiceLocation;
 using Microsoft.WindowsAPICodePack.Dialogs;
 using Telerik.Windows;
@@ -61,7 +45,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
 
             var OpenWindow = true;
             NFItemRowViewModel VMItem = null;
-            var ReturnCode = NFSaveResult.Success;
+            var ReturnCode = NFSaveResult.Ok;
             var RelationColumnFound = false;
             NFRelationColumn Column = null;
             if (Item.ListItemParentId != null && Item.ListItemParentId != Guid.Empty)
@@ -85,7 +69,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
                                                                         ParentListItem, true);
                     }
 
-                    if (ReturnCode == NFSaveResult.Success)
+                    if (ReturnCode == NFSaveResult.Ok)
                     {
                         // For a link, the row shows the master item's content and keeps the link
                         // item as its own node. Child rows are therefore built from the master as
@@ -127,7 +111,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
             else
             {
                 var CreatedRelationColumns = 0;
-                if (Node.DomainObjectType == NFDomainObjectType.StructureNode)
+                if (Node.DomainObjectType == (int)NFDomainObjectType.StructureNode)
                 {
                     foreach (var RnColumn in (Node as NFStructureNode).RelationColumns)
                     {
@@ -192,7 +176,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
                             Column, true, true, true);
                 }
 
-                if (ReturnCode == NFSaveResult.Success)
+                if (ReturnCode == NFSaveResult.Ok)
                 {
                     if (OpenWindow)
                     {
@@ -303,7 +287,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
                                 {
                                     var FoundTreeNode =
                                     InfrastructureClientService.ActiveOpenProjectStructureViewModel.FindTreeNode(
-                                        FoundSyncNode.Id);
+                                        FoundSyncNode.Id, false, false);
                                     if (FoundTreeNode != null)
                                     {
                                         InfrastructureClientService.GetUiDispatcher().BeginInvoke(new Action(() => { FoundTreeNode.Refresh(); }));
@@ -443,14 +427,14 @@ namespace Elvobex.Presentation.WPF.Module.Items
             switch ((NFAttachmentType)Attachment.AttachmentType)
             {
                 case NFAttachmentType.Http: return "Http";
-                case NFAttachmentType.JurisOnlineElectronicFile: return "JurisOnline";
-                case NFAttachmentType.JurisOfflineElectronicFile: return "JurisOffline";
-                case NFAttachmentType.File:
-                case NFAttachmentType.Email:
-                case NFAttachmentType.EmailAttachment:
-                case NFAttachmentType.Scan:
-                case NFAttachmentType.Template:
-                case NFAttachmentType.ExternalFile:
+                case NFAttachmentType.JurisOnline: return "JurisOnline";
+                case NFAttachmentType.JurisOffline: return "JurisOffline";
+                case NFAttachmentType.FileSystem:
+                case NFAttachmentType.Mapi:
+                case NFAttachmentType.Elvobex:
+                case NFAttachmentType.FileSystemAbsolute:
+                case NFAttachmentType.ExternalFileOffline:
+                case NFAttachmentType.ExternalFileOnline:
                     {
                         var doc = RepositoryService.GetDocument(
                                                 MyStructureItemViewModel.Engine.EndpointNamePostfix,
@@ -474,7 +458,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
         {
             // Only list-item rows can hold attachments. For link rows the attachment is stored on
             // the link node.
-            if (Row.Node.DomainObjectType != NFDomainObjectType.ListItem)
+            if (Row.Node.DomainObjectType != (int)NFDomainObjectType.ListItem)
             {
                 return null;
             }
@@ -493,11 +477,11 @@ namespace Elvobex.Presentation.WPF.Module.Items
                 // The attachment is forced to New so the repository inserts it. On failure it is
                 // not added to the item, but the row is still refreshed and the item is still
                 // returned.
-                Attachment.State = NFEntityState.New;
+                Attachment.State = NFEntityState.Added;
                 var returnCode = RepositoryService.SaveAttachment(
                     MyStructureItemViewModel.Engine.EndpointNamePostfix, MyStructureItemViewModel.Repository.Id,
                     Attachment, true);
-                if (returnCode == NFSaveResult.Success)
+                if (returnCode == NFSaveResult.Ok)
                 {
                     item.AddAttachment(Attachment);
                     CommandManager.AddCreateAction(
@@ -512,7 +496,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
 
         private NFListItem DeleteAttachment(NFItemRowViewModel Row, ICollection<Guid> RefreshAttachmentsDocumentGuids) // NORK-3122 Realisierung
         {
-            if (Row.Node.DomainObjectType != NFDomainObjectType.ListItem)
+            if (Row.Node.DomainObjectType != (int)NFDomainObjectType.ListItem)
             {
                 return null;
             }
@@ -754,7 +738,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
 
         private void ChangeListItemCategory(String CategoryName)
         {
-			SelectedListItemCategory = SystemService.GetCategory(NFDomainObjectType.ListItem, CategoryName);
+			SelectedListItemCategory = SystemService.GetCategory((int)NFDomainObjectType.ListItem, CategoryName);
         }        
 
         #endregion

@@ -68,6 +68,11 @@ namespace Elvobex.Common
         Note = 78,
 
         /// <summary>
+        /// The check data node under a structure query's result, which the query controller reloads.
+        /// </summary>
+        Acheckdata = 79,
+
+        /// <summary>
         /// Entry of a file listing.
         /// </summary>
         PsdFileEntry = 90,
@@ -75,16 +80,16 @@ namespace Elvobex.Common
         /// <summary>
         /// Decision of a process
         /// </summary>
-        Decision = 79,
+        Decision = 82,
 
         /// <summary>
         /// Result of a process
         /// </summary>
-        Result = 80,
+        Result = 83,
 
         /// <summary>
         /// Sub-process of a process
         /// </summary>
-        SubProcess = 81,
+        SubProcess = 84,
     }
 }
