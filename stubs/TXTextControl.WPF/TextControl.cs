@@ -10,33 +10,10 @@ using System.Windows.Controls;
 
 namespace TXTextControl
 {
-    public enum StreamType { RichTextFormat, HTMLFormat, XMLFormat, PlainText, CSSFormat, InternalFormat, InternalUnicodeFormat, MSWord, WordprocessingML, AdobePDF, AdobePDFA, SpreadsheetML, All }
-
     [Flags]
     public enum FindOptions { None = 0, MatchCase = 1, MatchWholeWord = 2, Reverse = 4, NoMessageBox = 8, NoHighlight = 16 }
 
     public enum ClipboardFormat { PlainText, RichTextFormat, HTMLFormat, Image, TXTextControlFormat, TXTextControlImage, TXTextControlTextframe }
-
-    public class Table
-    {
-        internal Table(int id, int rows, int columns) { ID = id; RowCount = rows; ColumnCount = columns; }
-        public int ID { get; }
-        internal int RowCount, ColumnCount;
-    }
-
-    public class TableCollection : IEnumerable
-    {
-        private readonly List<Table> _Tables = new List<Table>();
-        public int Count => _Tables.Count;
-        public bool Add(int rows, int columns) => Add(rows, columns, _Tables.Count + 1);
-        public bool Add(int rows, int columns, int id)
-        {
-            if (rows < 1 || columns < 1) return false;
-            _Tables.Add(new Table(id, rows, columns));
-            return true;
-        }
-        public IEnumerator GetEnumerator() => _Tables.GetEnumerator();
-    }
 }
 
 namespace TXTextControl.WPF

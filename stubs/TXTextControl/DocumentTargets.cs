@@ -11,7 +11,7 @@ using System.Xml.Linq;
 
 namespace TXTextControl
 {
-    public enum StreamType { RichTextFormat, HTMLFormat, PlainText, MSWord, WordprocessingML, InternalFormat, AdobePDF }
+    public enum StreamType { RichTextFormat, HTMLFormat, XMLFormat, PlainText, CSSFormat, InternalFormat, InternalUnicodeFormat, MSWord, WordprocessingML, AdobePDF, AdobePDFA, SpreadsheetML, All }
 
     /// <summary>A bookmark of the document.</summary>
     public class DocumentTarget

@@ -129,6 +129,9 @@ namespace TXTextControl
     {
         private readonly ServerTextControl _Owner;
         private readonly TableCell[,] _Cells;
+        /// <summary>A table of the WPF control, which keeps no document of its own.</summary>
+        internal Table(int id, int rows, int columns) : this(null, columns, rows, id) { }
+
         internal Table(ServerTextControl owner, int columns, int rows, int id)
         {
             _Owner = owner;
@@ -152,6 +155,7 @@ namespace TXTextControl
         /// <summary>Rewrites the table's RTF between its markers in the document.</summary>
         internal void Write()
         {
+            if (_Owner == null) return;
             var Rtf = new StringBuilder(Marker);
             for (int r = 0; r < Rows.Count; r++)
             {
@@ -195,6 +199,21 @@ namespace TXTextControl
             return true;
         }
         public Table GetItem(int id) => _Tables.Find(t => t.ID == id);
+        public IEnumerator GetEnumerator() => _Tables.GetEnumerator();
+    }
+
+    /// <summary>The tables of the WPF control (TXTextControl.WPF), its row count first.</summary>
+    public class TableCollection : IEnumerable
+    {
+        private readonly List<Table> _Tables = new List<Table>();
+        public int Count => _Tables.Count;
+        public bool Add(int rows, int columns) => Add(rows, columns, _Tables.Count + 1);
+        public bool Add(int rows, int columns, int id)
+        {
+            if (rows < 1 || columns < 1) return false;
+            _Tables.Add(new Table(id, rows, columns));
+            return true;
+        }
         public IEnumerator GetEnumerator() => _Tables.GetEnumerator();
     }
 
