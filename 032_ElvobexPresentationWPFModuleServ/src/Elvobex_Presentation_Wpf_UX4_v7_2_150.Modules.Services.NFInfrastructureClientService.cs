@@ -563,7 +563,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
                                                     DEX.Message),
                                                     Strings.NFInfrastructureClientService_InstallLicenseFile_Elvobex_Manager,
                                                     NFMessageBoxButton.OK,
-                                                    NFMessageBoxImage.Critical);
+                                                    NFMessageBoxImage.Error);
 
                                 return false;
                             }
@@ -575,7 +575,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
                                                     DEX.Message),
                                                     Strings.NFInfrastructureClientService_InstallLicenseFile_Elvobex_Manager,
                                                     NFMessageBoxButton.OK,
-                                                    NFMessageBoxImage.Critical);
+                                                    NFMessageBoxImage.Error);
 
                                 return false;
                             }
@@ -595,7 +595,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
                                                     ex.Message),
                                                     Strings.NFInfrastructureClientService_InstallLicenseFile_Elvobex_Manager,
                                                     NFMessageBoxButton.OK,
-                                                    NFMessageBoxImage.Critical);
+                                                    NFMessageBoxImage.Error);
 
                                 return false;
                             }
@@ -607,7 +607,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
                                                 EX.Message),
                                                 Strings.NFInfrastructureClientService_InstallLicenseFile_Elvobex_Manager,
                                                 NFMessageBoxButton.OK,
-                                                NFMessageBoxImage.Critical);
+                                                NFMessageBoxImage.Error);
 
                         return false;
                     }
@@ -642,7 +642,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
                                                 E.Message),
                                                 Strings.NFInfrastructureClientService_InstallLicenseFile_Elvobex_Manager,
                                                 NFMessageBoxButton.OK,
-                                                NFMessageBoxImage.Critical);
+                                                NFMessageBoxImage.Error);
 
                 return false;
             }

@@ -64,7 +64,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
             // not listed leaves the icon null.
             switch (icon)
             {
-                case NFMessageBoxImage.Critical:
+                case NFMessageBoxImage.Error:
 
                     MainIcon = System.Drawing.Icon.FromHandle(Properties.Resources.error.Handle);
                     break;
@@ -113,10 +113,10 @@ namespace Elvobex.Presentation.WPF.Module.Services
                     case NFMessageBoxButton.None:
                         return NFMessageBoxResult.None;
                     case NFMessageBoxButton.OK:
-                        return NFMessageBoxResult.OK;
+                        return NFMessageBoxResult.Ok;
                     case NFMessageBoxButton.OKCancel:
                         if (tmpRetval == 0)
-                            return NFMessageBoxResult.OK;
+                            return NFMessageBoxResult.Ok;
                         else
                             return NFMessageBoxResult.Cancel;
                     case NFMessageBoxButton.RetryCancel:
@@ -182,7 +182,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
             {
                 case NFMessageBoxResult.None:
                     break;
-                case NFMessageBoxResult.OK:
+                case NFMessageBoxResult.Ok:
                     break;
                 // For button sets without Cancel the index stays 0.
                 case NFMessageBoxResult.Cancel:
@@ -212,7 +212,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
             System.Drawing.Icon MainIcon = null;
             switch (icon)
             {
-                case NFMessageBoxImage.Critical:
+                case NFMessageBoxImage.Error:
                     MainIcon = System.Drawing.Icon.FromHandle(Properties.Resources.error.Handle);
                     break;
                 case NFMessageBoxImage.Attention:
@@ -259,10 +259,10 @@ namespace Elvobex.Presentation.WPF.Module.Services
                     case NFMessageBoxButton.None:
                         return NFMessageBoxResult.None;
                     case NFMessageBoxButton.OK:
-                        return NFMessageBoxResult.OK;
+                        return NFMessageBoxResult.Ok;
                     case NFMessageBoxButton.OKCancel:
                         if (tmpRetval == 0)
-                            return NFMessageBoxResult.OK;
+                            return NFMessageBoxResult.Ok;
                         else
                             return NFMessageBoxResult.Cancel;
                     case NFMessageBoxButton.RetryCancel:

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel.Composition;
 using System.Security;
 using System.Threading;
 using Elvobex.Common;
@@ -15,6 +16,46 @@ namespace Elvobex.Presentation.WPF.Module.Services
     /// </summary>
     public partial class NFInfrastructureClientService
     {
+        private readonly object _LockObject = new object();
+        private readonly object _LockCurrentAnnotationObject = new object();
+        private NFAnnotation _CurrentAnnotation;
+        private bool _SelectListItemAndShowView;
+        private Guid _FoundWordsAndIndicesForGuid;
+        private List<string> _WordsAndIndices = new List<string>();
+        private List<string> _WordsAndIndicesDetails = new List<string>();
+        private Guid _ShowNoteHyperlinkForGuid;
+        private Guid _ShowNoteHyperlinkGuid;
+        private bool _OpenTagsProjectPossible;
+        private bool _BackgroundOperationIsRunning;
+        private bool _BackgroundOperationIsInDeterminate;
+        private bool _BackgroundOperationAbortButtonIsEnabled;
+        private string _BackgroundOperationText;
+        private double _BackgroundOperationProgress;
+        private System.Windows.Threading.Dispatcher _Dispatcher;
+        private INFTextEditorViewModel _DetailViewModel;
+        private HashSet<NFListItem> _NFListItems = new HashSet<NFListItem>();
+        private readonly Dictionary<string, System.Windows.Media.ImageSource> _FileTypeIcons = new Dictionary<string, System.Windows.Media.ImageSource>();
+        private readonly Dictionary<string, string> _FileTypeStrings = new Dictionary<string, string>();
+        private Elvobex.Client.Core.DomainManagers.IRepositoryManager _ProjectTreeManager = Elvobex.Client.Core.IoCContainer.SimpleInjectorContainerHelper.Container.GetInstance<Elvobex.Client.Core.DomainManagers.IRepositoryManager>();
+
+        [Import]
+        public Microsoft.Practices.Prism.Events.IEventAggregator EventAggregator { get; set; }
+
+        [Import]
+        public INFCommonInfrastructureService CommonInfrastructureService { get; set; }
+
+        [Import]
+        public INFSystemClientService SystemService { get; set; }
+
+        [Import]
+        public INFRepositoryClientService RepositoryService { get; set; }
+
+        public bool CommandImportToEngine { get; set; }
+
+        public string CommandImportEnginePostfix { get; set; }
+
+        /// <summary>The asynchronous handlers started and not yet finished.</summary>
+        public int AsyncActionCount { get; set; }
         public NFObservableCollection<NFEngine> AccessibleEngines { get; set; } = new NFObservableCollection<NFEngine>();
         public NFObservableCollection<NFRepository> AccessibleRepositorys { get; set; } = new NFObservableCollection<NFRepository>();
         public NFObservableCollection<NFStructureItemViewModel> AccessibleStructureItems { get; set; } = new NFObservableCollection<NFStructureItemViewModel>();
@@ -41,7 +82,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
         public bool CommandSuppressMsgDialogs { get; set; }
         public bool CommandSuppressOpenProject { get; set; }
         public bool CommandSuppressYnDialogs { get; set; }
-        public NFAnnotation CurrentAnnotation { get; set; }
+        public NFAnnotation CurrentAnnotation { get => _CurrentAnnotation; set => _CurrentAnnotation = value; }
         public bool E2AMode { get; set; }
         public bool EIPMode { get; set; }
         public bool ESTALightMode { get; set; }

@@ -68,13 +68,13 @@ namespace Elvobex.Presentation.WPF.Module.Services
                         {
                             concurrencyItemBag.UpdateRowVersion(authorizationContext);
                         }
-                        Tag.State = NFEntityState.SavedEntity;
+                        Tag.State = NFEntityState.Unchanged;
                         foreach (var authorizationContext in Tag.AuthorizationContexts.ToList())
                         {
-                            authorizationContext.State = NFEntityState.SavedEntity;
+                            authorizationContext.State = NFEntityState.Unchanged;
                         }
                     }
-                    else if (saveResult == NFSaveResult.ConcurrencyAccess)
+                    else if (saveResult == NFSaveResult.Concurrency)
                     {
                         // If the handler returns true, the conflict counts as resolved and the
                         // loop ends with success. If it returns false, saveResult stays
@@ -85,7 +85,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
                             saveResult = NFSaveResult.SuccessOperation;
                         }
                     }
-                } while (saveResult == NFSaveResult.ConcurrencyAccess);
+                } while (saveResult == NFSaveResult.Concurrency);
 
                 // Close runs only after a normal finish. Any exception goes to Abort instead,
                 // because closing a faulted channel can itself throw.
@@ -169,10 +169,10 @@ namespace Elvobex.Presentation.WPF.Module.Services
                 {
                     // Objects from the service arrive as loaded, so they are marked SavedEntity.
                     // This stops them looking new or changed to later save logic.
-                    tag.State = NFEntityState.SavedEntity;
+                    tag.State = NFEntityState.Unchanged;
                     foreach (var authorizationContext in tag.AuthorizationContexts)
                     {
-                        authorizationContext.State = NFEntityState.SavedEntity;
+                        authorizationContext.State = NFEntityState.Unchanged;
                     }
                     Node.AddTag(tag);
                 }
@@ -203,10 +203,10 @@ namespace Elvobex.Presentation.WPF.Module.Services
 
                 if (tag != null)
                 {
-                    tag.State = NFEntityState.SavedEntity;
+                    tag.State = NFEntityState.Unchanged;
                     foreach (var authorizationContext in tag.AuthorizationContexts)
                     {
-                        authorizationContext.State = NFEntityState.SavedEntity;
+                        authorizationContext.State = NFEntityState.Unchanged;
                     }
                 }
 
@@ -239,10 +239,10 @@ namespace Elvobex.Presentation.WPF.Module.Services
                 {
                     foreach (var tag in kvp)
                     {
-                        tag.State = NFEntityState.SavedEntity;
+                        tag.State = NFEntityState.Unchanged;
                         foreach (var authorizationContext in tag.AuthorizationContexts)
                         {
-                            authorizationContext.State = NFEntityState.SavedEntity;
+                            authorizationContext.State = NFEntityState.Unchanged;
                         }
                     }
                 }
@@ -251,10 +251,10 @@ namespace Elvobex.Presentation.WPF.Module.Services
                 {
                     foreach (var tag in kvp)
                     {
-                        tag.State = NFEntityState.SavedEntity;
+                        tag.State = NFEntityState.Unchanged;
                         foreach (var authorizationContext in tag.AuthorizationContexts)
                         {
-                            authorizationContext.State = NFEntityState.SavedEntity;
+                            authorizationContext.State = NFEntityState.Unchanged;
                         }
                     }
                 }
@@ -294,7 +294,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
                 // as pending changes.
                 foreach (var nffulltextIndexInfo in result)
                 {
-                    nffulltextIndexInfo.State = NFEntityState.SavedEntity;
+                    nffulltextIndexInfo.State = NFEntityState.Unchanged;
                 }
 
                 return result;

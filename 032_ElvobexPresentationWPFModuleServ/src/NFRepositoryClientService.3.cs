@@ -98,7 +98,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
                             {
                                 _InfrastructureClientService.ShowMessageBox(Strings._84FDB569_23B1_4F1D_9AE8_FD93A322E4C6,
                                     Strings.NFConcurrencyConflictsDialogViewUserControl_Title_Konflikte_aufgrund_von_Mehrbenutzer_Zugriff,
-                                    NFMessageBoxButton.Ok, NFMessageBoxImage.Warning);
+                                    NFMessageBoxButton.OK, NFMessageBoxImage.Warning);
                             }
                             else
                             {
@@ -108,7 +108,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
                                 _InfrastructureClientService.GetUiDispatcher().BeginInvoke(new Action(() => _InfrastructureClientService.ShowMessageBox(
                                     Strings._84FDB569_23B1_4F1D_9AE8_FD93A322E4C6,
                                     Strings.NFConcurrencyConflictsDialogViewUserControl_Title_Konflikte_aufgrund_von_Mehrbenutzer_Zugriff,
-                                    NFMessageBoxButton.Ok, NFMessageBoxImage.Warning))).Wait();
+                                    NFMessageBoxButton.OK, NFMessageBoxImage.Warning))).Wait();
                             }
 
                         }
@@ -134,14 +134,14 @@ namespace Elvobex.Presentation.WPF.Module.Services
                             {
                                 _InfrastructureClientService.ShowMessageBox(Strings._84FDB569_23B1_4F1D_9AE8_FD93A322E4C6,
                                     Strings.NFConcurrencyConflictsDialogViewUserControl_Title_Konflikte_aufgrund_von_Mehrbenutzer_Zugriff,
-                                    NFMessageBoxButton.Ok, NFMessageBoxImage.Warning);
+                                    NFMessageBoxButton.OK, NFMessageBoxImage.Warning);
                             }
                             else
                             {
                                 _InfrastructureClientService.GetUiDispatcher().BeginInvoke(new Action(() => _InfrastructureClientService.ShowMessageBox(
                                     Strings._84FDB569_23B1_4F1D_9AE8_FD93A322E4C6,
                                     Strings.NFConcurrencyConflictsDialogViewUserControl_Title_Konflikte_aufgrund_von_Mehrbenutzer_Zugriff,
-                                    NFMessageBoxButton.Ok, NFMessageBoxImage.Warning))).Wait();
+                                    NFMessageBoxButton.OK, NFMessageBoxImage.Warning))).Wait();
                             }
 
                         }

@@ -77,31 +77,31 @@ namespace Elvobex.Presentation.WPF.Module.Services
                     {
                         // Freshly loaded data matches the server, so every item is marked
                         // Unmodified. Otherwise a later save would send it back as changed.
-                        result.State = NFEntityState.Unmodified;
+                        result.State = NFEntityState.Unchanged;
 
                         foreach (NFRelationColumn relationColumn in result.RelationColumns)
                         {
-                            relationColumn.State = NFEntityState.Unmodified;
+                            relationColumn.State = NFEntityState.Unchanged;
                         }
 
                         foreach (NFAnnotation annotation in result.Annotations)
                         {
-                            annotation.State = NFEntityState.Unmodified;
+                            annotation.State = NFEntityState.Unchanged;
                         }
 
                         foreach (NFAuthorizationContext authorizationContext in result.AuthorizationContexts)
                         {
-                            authorizationContext.State = NFEntityState.Unmodified;
+                            authorizationContext.State = NFEntityState.Unchanged;
                         }
 
                         foreach (NFTag tag in result.Tags)
                         {
-                            tag.State = NFEntityState.Unmodified;
+                            tag.State = NFEntityState.Unchanged;
                             // ToList takes a snapshot of the tag's contexts before they are
                             // walked.
                             foreach (NFAuthorizationContext authorizationContext in tag.AuthorizationContexts.ToList())
                             {
-                                authorizationContext.State = NFEntityState.Unmodified;
+                                authorizationContext.State = NFEntityState.Unchanged;
                             }
                         }
 
@@ -111,11 +111,11 @@ namespace Elvobex.Presentation.WPF.Module.Services
                         {
                             foreach (NFStructureNode rootNode in result.RootNodes)
                             {
-                                rootNode.State = NFEntityState.Unmodified;
+                                rootNode.State = NFEntityState.Unchanged;
                                 // The root's own state is set here. SetNodeStateRecursive is also
                                 // called with the root, so the states of everything below it come
                                 // from that call.
-                                this.SetNodeStateRecursive(rootNode, NFEntityState.Unmodified);
+                                this.SetNodeStateRecursive(rootNode, NFEntityState.Unchanged);
                             }
                         }
                     }
@@ -145,29 +145,29 @@ namespace Elvobex.Presentation.WPF.Module.Services
 
                     if (result != null)
                     {
-                        result.State = NFEntityState.Unmodified;
+                        result.State = NFEntityState.Unchanged;
 
                         foreach (NFRelationColumn relationColumn in result.RelationColumns)
                         {
-                            relationColumn.State = NFEntityState.Unmodified;
+                            relationColumn.State = NFEntityState.Unchanged;
                         }
 
                         foreach (NFAnnotation annotation in result.Annotations)
                         {
-                            annotation.State = NFEntityState.Unmodified;
+                            annotation.State = NFEntityState.Unchanged;
                         }
 
                         foreach (NFAuthorizationContext authorizationContext in result.AuthorizationContexts)
                         {
-                            authorizationContext.State = NFEntityState.Unmodified;
+                            authorizationContext.State = NFEntityState.Unchanged;
                         }
 
                         foreach (NFTag tag in result.Tags)
                         {
-                            tag.State = NFEntityState.Unmodified;
+                            tag.State = NFEntityState.Unchanged;
                             foreach (NFAuthorizationContext authorizationContext in tag.AuthorizationContexts.ToList())
                             {
-                                authorizationContext.State = NFEntityState.Unmodified;
+                                authorizationContext.State = NFEntityState.Unchanged;
                             }
                         }
 
@@ -175,8 +175,8 @@ namespace Elvobex.Presentation.WPF.Module.Services
                         // root nodes and their subtrees.
                         foreach (NFStructureNode rootNode in result.RootNodes)
                         {
-                            rootNode.State = NFEntityState.Unmodified;
-                            this.SetNodeStateRecursive(rootNode, NFEntityState.Unmodified);
+                            rootNode.State = NFEntityState.Unchanged;
+                            this.SetNodeStateRecursive(rootNode, NFEntityState.Unchanged);
                         }
                     }
 
@@ -202,36 +202,36 @@ namespace Elvobex.Presentation.WPF.Module.Services
 
                     if (result != null)
                     {
-                        result.State = NFEntityState.Unmodified;
+                        result.State = NFEntityState.Unchanged;
 
                         foreach (NFRelationColumn relationColumn in result.RelationColumns)
                         {
-                            relationColumn.State = NFEntityState.Unmodified;
+                            relationColumn.State = NFEntityState.Unchanged;
                         }
 
                         foreach (NFAnnotation annotation in result.Annotations)
                         {
-                            annotation.State = NFEntityState.Unmodified;
+                            annotation.State = NFEntityState.Unchanged;
                         }
 
                         foreach (NFAuthorizationContext authorizationContext in result.AuthorizationContexts)
                         {
-                            authorizationContext.State = NFEntityState.Unmodified;
+                            authorizationContext.State = NFEntityState.Unchanged;
                         }
 
                         foreach (NFTag tag in result.Tags)
                         {
-                            tag.State = NFEntityState.Unmodified;
+                            tag.State = NFEntityState.Unchanged;
                             foreach (NFAuthorizationContext authorizationContext in tag.AuthorizationContexts.ToList())
                             {
-                                authorizationContext.State = NFEntityState.Unmodified;
+                                authorizationContext.State = NFEntityState.Unchanged;
                             }
                         }
 
                         foreach (NFStructureNode rootNode in result.RootNodes)
                         {
-                            rootNode.State = NFEntityState.Unmodified;
-                            this.SetNodeStateRecursive(rootNode, NFEntityState.Unmodified);
+                            rootNode.State = NFEntityState.Unchanged;
+                            this.SetNodeStateRecursive(rootNode, NFEntityState.Unchanged);
                         }
                     }
 
@@ -261,29 +261,29 @@ namespace Elvobex.Presentation.WPF.Module.Services
                     // root nodes are not touched.
                     foreach (NFProject project in resultList)
                     {
-                        project.State = NFEntityState.Unmodified;
+                        project.State = NFEntityState.Unchanged;
 
                         foreach (NFRelationColumn relationColumn in project.RelationColumns)
                         {
-                            relationColumn.State = NFEntityState.Unmodified;
+                            relationColumn.State = NFEntityState.Unchanged;
                         }
 
                         foreach (NFAnnotation annotation in project.Annotations)
                         {
-                            annotation.State = NFEntityState.Unmodified;
+                            annotation.State = NFEntityState.Unchanged;
                         }
 
                         foreach (NFAuthorizationContext authorizationContext in project.AuthorizationContexts)
                         {
-                            authorizationContext.State = NFEntityState.Unmodified;
+                            authorizationContext.State = NFEntityState.Unchanged;
                         }
 
                         foreach (NFTag tag in project.Tags)
                         {
-                            tag.State = NFEntityState.Unmodified;
+                            tag.State = NFEntityState.Unchanged;
                             foreach (NFAuthorizationContext authorizationContext in tag.AuthorizationContexts)
                             {
-                                authorizationContext.State = NFEntityState.Unmodified;
+                                authorizationContext.State = NFEntityState.Unchanged;
                             }
                         }
                     }
@@ -444,7 +444,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
 
             try
             {
-                NFSaveResult result = NFSaveResult.Successful;
+                NFSaveResult result = NFSaveResult.Ok;
                 // The loop repeats only while the server reports ConcurrencyAccess. Any other
                 // result, or a resolved conflict that is turned into Successful below, ends it.
                 // Each retry reuses the same proxy.
@@ -461,7 +461,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
                     // wrote. These are copied back below, so the next save of the same objects is
                     // not taken as a concurrent edit.
                     result = currentProxy.RepositoryService.SaveStructureNode(RepositoryGuid, Node, ref concurrencyInfo, DeepSave, UpdateFulltextIndex);
-                    if (result == NFSaveResult.Successful)
+                    if (result == NFSaveResult.Ok)
                     {
                         //Updateing the faked fulltext update flags to reflect the semantic truth (no necessary update) before issuing the updates to other (sync) copies on our own...
                         if (UpdateFulltextIndex)
@@ -573,47 +573,47 @@ namespace Elvobex.Presentation.WPF.Module.Services
                         // States are reset only after all row versions are applied. An exception
                         // part-way leaves the items marked as changed, so they are sent again on
                         // the next save.
-                        Node.State = NFEntityState.Unmodified;
+                        Node.State = NFEntityState.Unchanged;
 
                         foreach (NFAnnotation annotation in Node.Annotations.ToList())
                         {
-                            annotation.State = NFEntityState.Unmodified;
+                            annotation.State = NFEntityState.Unchanged;
                         }
 
                         foreach (NFAuthorizationContext authorizationContext in Node.AuthorizationContexts.ToList())
                         {
-                            authorizationContext.State = NFEntityState.Unmodified;
+                            authorizationContext.State = NFEntityState.Unchanged;
                         }
 
                         foreach (NFAttachment attachment in Node.Attachments.ToList())
                         {
-                            attachment.State = NFEntityState.Unmodified;
+                            attachment.State = NFEntityState.Unchanged;
                         }
 
                         foreach (NFTag tag in Node.Tags.ToList())
                         {
-                            tag.State = NFEntityState.Unmodified;
+                            tag.State = NFEntityState.Unchanged;
                         }
 
                         // Descendants are only marked Unmodified on a deep save, because only then
                         // were they written.
                         if (DeepSave)
                         {
-                            this.SetNodeStateRecursive(Node, NFEntityState.Unmodified);
+                            this.SetNodeStateRecursive(Node, NFEntityState.Unchanged);
                         }
                     }
-                    else if(result == NFSaveResult.ConcurrencyAccess)
+                    else if(result == NFSaveResult.Concurrency)
                     {
                         // When HandleConcurrencyAccess returns true, the result becomes Successful
                         // and the loop ends without saving again. When it returns anything else,
                         // the result stays ConcurrencyAccess and the save is retried.
                         if (this.HandleConcurrencyAccess(EnginePostfix, RepositoryGuid, Node, ShowConcurrencyAccessDialog, true) == true)
                         {
-                            result = NFSaveResult.Successful;
+                            result = NFSaveResult.Ok;
                         }
                     }
                 }
-                while (result == NFSaveResult.ConcurrencyAccess);
+                while (result == NFSaveResult.Concurrency);
                 // The channel is closed once, after the last attempt, and only on a normal exit
                 // from the loop.
                 currentProxy.Close();

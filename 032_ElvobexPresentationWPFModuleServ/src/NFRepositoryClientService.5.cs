@@ -126,25 +126,25 @@ namespace Elvobex.Presentation.WPF.Module.Services
                             // States are reset only after all row versions have been taken from
                             // the bag. From here on, the node and its children count as unchanged
                             // against the server.
-                            node.State = NFEntityState.NotSpecified;
+                            node.State = NFEntityState.Unchanged;
                             foreach (var annotation in node.Annotations.ToList())
                             {
-                                annotation.State = NFEntityState.NotSpecified;
+                                annotation.State = NFEntityState.Unchanged;
                             }
 
                             foreach (var authorizationContext in node.AuthorizationContexts.ToList())
                             {
-                                authorizationContext.State = NFEntityState.NotSpecified;
+                                authorizationContext.State = NFEntityState.Unchanged;
                             }
 
                             foreach (var attachment in node.Attachments.ToList())
                             {
-                                attachment.State = NFEntityState.NotSpecified;
+                                attachment.State = NFEntityState.Unchanged;
                             }
 
                             foreach (var tag in node.Tags.ToList())
                             {
-                                tag.State = NFEntityState.NotSpecified;
+                                tag.State = NFEntityState.Unchanged;
                             }
 
                         }
@@ -230,35 +230,35 @@ namespace Elvobex.Presentation.WPF.Module.Services
                     // The node, its relation columns, annotations, authorization contexts,
                     // attachments and tags are all reset. Each tag's own authorization contexts
                     // are reset as well.
-                    structureNode.State = NFEntityState.NotSpecified;
+                    structureNode.State = NFEntityState.Unchanged;
 
                     foreach (var relationColumn in structureNode.RelationColumns)
                     {
-                        relationColumn.State = NFEntityState.NotSpecified;
+                        relationColumn.State = NFEntityState.Unchanged;
                     }
 
                     foreach (var annotation in structureNode.Annotations)
                     {
-                        annotation.State = NFEntityState.NotSpecified;
+                        annotation.State = NFEntityState.Unchanged;
                     }
 
                     foreach (var authorizationContext in structureNode.AuthorizationContexts)
                     {
-                        authorizationContext.State = NFEntityState.NotSpecified;
+                        authorizationContext.State = NFEntityState.Unchanged;
                     }
 
                     foreach (var attachment in structureNode.Attachments)
                     {
-                        attachment.State = NFEntityState.NotSpecified;
+                        attachment.State = NFEntityState.Unchanged;
                     }
 
                     foreach (var tag in structureNode.Tags)
                     {
-                        tag.State = NFEntityState.NotSpecified;
+                        tag.State = NFEntityState.Unchanged;
 
                         foreach (var authorizationContext in tag.AuthorizationContexts)
                         {
-                            authorizationContext.State = NFEntityState.NotSpecified;
+                            authorizationContext.State = NFEntityState.Unchanged;
                         }
                     }
                 }
@@ -285,35 +285,35 @@ namespace Elvobex.Presentation.WPF.Module.Services
 
                 foreach (var structureNode in result)
                 {
-                    structureNode.State = NFEntityState.NotSpecified;
+                    structureNode.State = NFEntityState.Unchanged;
 
                     foreach (var relationColumn in structureNode.RelationColumns)
                     {
-                        relationColumn.State = NFEntityState.NotSpecified;
+                        relationColumn.State = NFEntityState.Unchanged;
                     }
 
                     foreach (var annotation in structureNode.Annotations)
                     {
-                        annotation.State = NFEntityState.NotSpecified;
+                        annotation.State = NFEntityState.Unchanged;
                     }
 
                     foreach (var authorizationContext in structureNode.AuthorizationContexts)
                     {
-                        authorizationContext.State = NFEntityState.NotSpecified;
+                        authorizationContext.State = NFEntityState.Unchanged;
                     }
 
                     foreach (var attachment in structureNode.Attachments)
                     {
-                        attachment.State = NFEntityState.NotSpecified;
+                        attachment.State = NFEntityState.Unchanged;
                     }
 
                     foreach (var tag in structureNode.Tags)
                     {
-                        tag.State = NFEntityState.NotSpecified;
+                        tag.State = NFEntityState.Unchanged;
 
                         foreach (var authorizationContext in tag.AuthorizationContexts)
                         {
-                            authorizationContext.State = NFEntityState.NotSpecified;
+                            authorizationContext.State = NFEntityState.Unchanged;
                         }
                     }
                 }
@@ -358,35 +358,35 @@ namespace Elvobex.Presentation.WPF.Module.Services
                 // any state changes.
                 if (result != null)
                 {
-                    result.State = NFEntityState.NotSpecified;
+                    result.State = NFEntityState.Unchanged;
 
                     foreach (var relationColumn in result.RelationColumns)
                     {
-                        relationColumn.State = NFEntityState.NotSpecified;
+                        relationColumn.State = NFEntityState.Unchanged;
                     }
 
                     foreach (var annotation in result.Annotations)
                     {
-                        annotation.State = NFEntityState.NotSpecified;
+                        annotation.State = NFEntityState.Unchanged;
                     }
 
                     foreach (var authorizationContext in result.AuthorizationContexts)
                     {
-                        authorizationContext.State = NFEntityState.NotSpecified;
+                        authorizationContext.State = NFEntityState.Unchanged;
                     }
 
                     foreach (var attachment in result.Attachments)
                     {
-                        attachment.State = NFEntityState.NotSpecified;
+                        attachment.State = NFEntityState.Unchanged;
                     }
 
                     foreach (var tag in result.Tags)
                     {
-                        tag.State = NFEntityState.NotSpecified;
+                        tag.State = NFEntityState.Unchanged;
 
                         foreach (var authorizationContext in tag.AuthorizationContexts.ToList())
                         {
-                            authorizationContext.State = NFEntityState.NotSpecified;
+                            authorizationContext.State = NFEntityState.Unchanged;
                         }
                     }
 
@@ -394,7 +394,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
                     // through SetNodeStateRecursive.
                     if (Recursive)
                     {
-                        SetNodeStateRecursive(result, NFEntityState.NotSpecified);
+                        SetNodeStateRecursive(result, NFEntityState.Unchanged);
                     }
                 }
 
@@ -421,35 +421,35 @@ namespace Elvobex.Presentation.WPF.Module.Services
 
                 foreach (var structureNode in result)
                 {
-                    structureNode.State = NFEntityState.NotSpecified;
+                    structureNode.State = NFEntityState.Unchanged;
 
                     foreach (var relationColumn in structureNode.RelationColumns)
                     {
-                        relationColumn.State = NFEntityState.NotSpecified;
+                        relationColumn.State = NFEntityState.Unchanged;
                     }
 
                     foreach (var annotation in structureNode.Annotations)
                     {
-                        annotation.State = NFEntityState.NotSpecified;
+                        annotation.State = NFEntityState.Unchanged;
                     }
 
                     foreach (var authorizationContext in structureNode.AuthorizationContexts)
                     {
-                        authorizationContext.State = NFEntityState.NotSpecified;
+                        authorizationContext.State = NFEntityState.Unchanged;
                     }
 
                     foreach (var attachment in structureNode.Attachments)
                     {
-                        attachment.State = NFEntityState.NotSpecified;
+                        attachment.State = NFEntityState.Unchanged;
                     }
 
                     foreach (var tag in structureNode.Tags)
                     {
-                        tag.State = NFEntityState.NotSpecified;
+                        tag.State = NFEntityState.Unchanged;
 
                         foreach (var authorizationContext in tag.AuthorizationContexts.ToList())
                         {
-                            authorizationContext.State = NFEntityState.NotSpecified;
+                            authorizationContext.State = NFEntityState.Unchanged;
                         }
                     }
 
@@ -457,7 +457,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
                     // WithChildren is set.
                     if (Recursive || WithChildren)
                     {
-                        SetNodeStateRecursive(structureNode, NFEntityState.NotSpecified);
+                        SetNodeStateRecursive(structureNode, NFEntityState.Unchanged);
                     }
                 }
 
@@ -492,7 +492,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
                 {
                     concurrencyItemBag.UpdateRowVersion(TargetParentObject);
 
-                    TargetParentObject.State = NFEntityState.NotSpecified;
+                    TargetParentObject.State = NFEntityState.Unchanged;
                 }
 
                 return result;
@@ -531,12 +531,12 @@ namespace Elvobex.Presentation.WPF.Module.Services
                 {
                     concurrencyItemBag.UpdateRowVersion(ParentStructureNode);
 
-                    ParentStructureNode.State = NFEntityState.NotSpecified;
+                    ParentStructureNode.State = NFEntityState.Unchanged;
 
                     if (ParentStructureNode.RelationColumns.Count > 0)
                     {
                         concurrencyItemBag.UpdateRowVersion(ParentStructureNode.RelationColumns[0]);
-                        ParentStructureNode.RelationColumns[0].State = NFEntityState.NotSpecified;
+                        ParentStructureNode.RelationColumns[0].State = NFEntityState.Unchanged;
                     }
                 }
 
@@ -563,35 +563,35 @@ namespace Elvobex.Presentation.WPF.Module.Services
 
                 foreach (var structureNode in result)
                 {
-                    structureNode.State = NFEntityState.NotSpecified;
+                    structureNode.State = NFEntityState.Unchanged;
 
                     foreach (var relationColumn in structureNode.RelationColumns)
                     {
-                        relationColumn.State = NFEntityState.NotSpecified;
+                        relationColumn.State = NFEntityState.Unchanged;
                     }
 
                     foreach (var annotation in structureNode.Annotations)
                     {
-                        annotation.State = NFEntityState.NotSpecified;
+                        annotation.State = NFEntityState.Unchanged;
                     }
 
                     foreach (var authorizationContext in structureNode.AuthorizationContexts)
                     {
-                        authorizationContext.State = NFEntityState.NotSpecified;
+                        authorizationContext.State = NFEntityState.Unchanged;
                     }
 
                     foreach (var attachment in structureNode.Attachments)
                     {
-                        attachment.State = NFEntityState.NotSpecified;
+                        attachment.State = NFEntityState.Unchanged;
                     }
 
                     foreach (var tag in structureNode.Tags)
                     {
-                        tag.State = NFEntityState.NotSpecified;
+                        tag.State = NFEntityState.Unchanged;
 
                         foreach (var authorizationContext in tag.AuthorizationContexts)
                         {
-                            authorizationContext.State = NFEntityState.NotSpecified;
+                            authorizationContext.State = NFEntityState.Unchanged;
                         }
                     }
                 }
@@ -637,35 +637,35 @@ namespace Elvobex.Presentation.WPF.Module.Services
 
                 foreach (var structureNode in result)
                 {
-                    structureNode.State = NFEntityState.NotSpecified;
+                    structureNode.State = NFEntityState.Unchanged;
 
                     foreach (var relationColumn in structureNode.RelationColumns)
                     {
-                        relationColumn.State = NFEntityState.NotSpecified;
+                        relationColumn.State = NFEntityState.Unchanged;
                     }
 
                     foreach (var annotation in structureNode.Annotations)
                     {
-                        annotation.State = NFEntityState.NotSpecified;
+                        annotation.State = NFEntityState.Unchanged;
                     }
 
                     foreach (var authorizationContext in structureNode.AuthorizationContexts)
                     {
-                        authorizationContext.State = NFEntityState.NotSpecified;
+                        authorizationContext.State = NFEntityState.Unchanged;
                     }
 
                     foreach (var attachment in structureNode.Attachments)
                     {
-                        attachment.State = NFEntityState.NotSpecified;
+                        attachment.State = NFEntityState.Unchanged;
                     }
 
                     foreach (var tag in structureNode.Tags)
                     {
-                        tag.State = NFEntityState.NotSpecified;
+                        tag.State = NFEntityState.Unchanged;
 
                         foreach (var authorizationContext in tag.AuthorizationContexts)
                         {
-                            authorizationContext.State = NFEntityState.NotSpecified;
+                            authorizationContext.State = NFEntityState.Unchanged;
                         }
                     }
                 }

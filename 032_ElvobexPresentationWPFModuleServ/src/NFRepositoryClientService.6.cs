@@ -43,7 +43,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
             }
             try
             {
-                NFSaveResult result = NFSaveResult.OK;
+                NFSaveResult result = NFSaveResult.Ok;
                 // The loop exits on OK or on any result other than RowRemoved. If
                 // HandleConcurrencyAccess returns true, the result becomes OK without a second
                 // server call. If it returns false, the same column is sent again.
@@ -58,7 +58,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
                     // The server fills the bag through the ref parameter. The local row versions
                     // below are updated only from that bag, and only on OK.
                     result = _wcf.RepositoryService.SaveRelationColumn(RepositoryGuid, Column, ref bag, DeepSave, UpdateFulltextIndex);
-                    if (result == NFSaveResult.OK)
+                    if (result == NFSaveResult.Ok)
                     {
                         // The index flag is cleared only when the index was asked to be updated.
                         // Otherwise it stays set for a later save.
@@ -111,41 +111,41 @@ namespace Elvobex.Presentation.WPF.Module.Services
                         }
                         // Entities are marked Active only after all row versions are applied, so
                         // an exception in that part leaves the states unchanged.
-                        Column.State = NFEntityState.Active;
+                        Column.State = NFEntityState.Unchanged;
                         foreach (NFAnnotation annotation in Column.Annotations.ToList())
                         {
-                            annotation.State = NFEntityState.Active;
+                            annotation.State = NFEntityState.Unchanged;
                         }
                         foreach (NFAuthorizationContext authorizationcontext in Column.AuthorizationContexts.ToList())
                         {
-                            authorizationcontext.State = NFEntityState.Active;
+                            authorizationcontext.State = NFEntityState.Unchanged;
                         }
                         foreach (NFTag tag in Column.Tags.ToList())
                         {
-                            tag.State = NFEntityState.Active;
+                            tag.State = NFEntityState.Unchanged;
                         }
                         if (DeepSave)
                         {
                             foreach (NFListItem listitem in Column.ListItems.ToList())
                             {
-                                listitem.State = NFEntityState.Active;
+                                listitem.State = NFEntityState.Unchanged;
                                 foreach (NFAnnotation annotation in listitem.Annotations.ToList())
                                 {
-                                    annotation.State = NFEntityState.Active;
+                                    annotation.State = NFEntityState.Unchanged;
                                 }
                                 foreach (NFAuthorizationContext authorizationcontext in listitem.AuthorizationContexts.ToList())
                                 {
-                                    authorizationcontext.State = NFEntityState.Active;
+                                    authorizationcontext.State = NFEntityState.Unchanged;
                                 }
                                 foreach (NFAttachment attachment in listitem.Attachments.ToList())
                                 {
-                                    attachment.State = NFEntityState.Active;
+                                    attachment.State = NFEntityState.Unchanged;
                                 }
                                 foreach (NFTag tag in listitem.Tags.ToList())
                                 {
-                                    tag.State = NFEntityState.Active;
+                                    tag.State = NFEntityState.Unchanged;
                                 }
-                                SetItemStateRecursive(listitem, NFEntityState.Active);
+                                SetItemStateRecursive(listitem, NFEntityState.Unchanged);
                             }
                         }
                     }
@@ -153,7 +153,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
                     {
                         if (HandleConcurrencyAccess(EnginePostfix, RepositoryGuid, Column, ShowConcurrencyAccessDialog))
                         {
-                            result = NFSaveResult.OK;
+                            result = NFSaveResult.Ok;
                         }
                     }
                 } while (result == NFSaveResult.RowRemoved);
@@ -214,7 +214,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
             }
             try
             {
-                NFSaveResult result = NFSaveResult.OK;
+                NFSaveResult result = NFSaveResult.Ok;
                 do
                 {
                     NFConcurrencyItemBag bag = new NFConcurrencyItemBag();
@@ -225,7 +225,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
                     // One call saves all the columns. A RowRemoved result therefore retries the
                     // whole batch, not a single column.
                     result = _wcf.RepositoryService.SaveRelationColumns(RepositoryGuid, RelationColumns, ref bag, UpdateFulltextIndex);
-                    if (result == NFSaveResult.OK)
+                    if (result == NFSaveResult.Ok)
                     {
                         foreach (NFRelationColumn column in RelationColumns)
                         {
@@ -244,18 +244,18 @@ namespace Elvobex.Presentation.WPF.Module.Services
                             {
                                 bag.UpdateRowVersion(tag);
                             }
-                            column.State = NFEntityState.Active;
+                            column.State = NFEntityState.Unchanged;
                             foreach (NFAnnotation annotation in column.Annotations.ToList())
                             {
-                                annotation.State = NFEntityState.Active;
+                                annotation.State = NFEntityState.Unchanged;
                             }
                             foreach (NFAuthorizationContext authorizationcontext in column.AuthorizationContexts.ToList())
                             {
-                                authorizationcontext.State = NFEntityState.Active;
+                                authorizationcontext.State = NFEntityState.Unchanged;
                             }
                             foreach (NFTag tag in column.Tags.ToList())
                             {
-                                tag.State = NFEntityState.Active;
+                                tag.State = NFEntityState.Unchanged;
                             }
                         }
                     }
@@ -263,7 +263,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
                     {
                         if (HandleConcurrencyAccess(EnginePostfix, RepositoryGuid, RelationColumns, ShowConcurrencyAccessDialog))
                         {
-                            result = NFSaveResult.OK;
+                            result = NFSaveResult.Ok;
                         }
                     }
                 } while (result == NFSaveResult.RowRemoved);
@@ -328,21 +328,21 @@ namespace Elvobex.Presentation.WPF.Module.Services
                 // marked here.
                 foreach (var column in result)
                 {
-                    column.State = NFEntityState.Active;
+                    column.State = NFEntityState.Unchanged;
                     foreach (var annotation in column.Annotations)
                     {
-                        annotation.State = NFEntityState.Active;
+                        annotation.State = NFEntityState.Unchanged;
                     }
                     foreach (var authorizationcontext in column.AuthorizationContexts)
                     {
-                        authorizationcontext.State = NFEntityState.Active;
+                        authorizationcontext.State = NFEntityState.Unchanged;
                     }
                     foreach (var tag in column.Tags)
                     {
-                        tag.State = NFEntityState.Active;
+                        tag.State = NFEntityState.Unchanged;
                         foreach (var authorizationcontext in tag.AuthorizationContexts)
                         {
-                            authorizationcontext.State = NFEntityState.Active;
+                            authorizationcontext.State = NFEntityState.Unchanged;
                         }
                     }
                 }
@@ -364,21 +364,21 @@ namespace Elvobex.Presentation.WPF.Module.Services
                 _wcf.Close();
                 foreach (var column in result)
                 {
-                    column.State = NFEntityState.Active;
+                    column.State = NFEntityState.Unchanged;
                     foreach (var annotation in column.Annotations)
                     {
-                        annotation.State = NFEntityState.Active;
+                        annotation.State = NFEntityState.Unchanged;
                     }
                     foreach (var authorizationcontext in column.AuthorizationContexts)
                     {
-                        authorizationcontext.State = NFEntityState.Active;
+                        authorizationcontext.State = NFEntityState.Unchanged;
                     }
                     foreach (var tag in column.Tags)
                     {
-                        tag.State = NFEntityState.Active;
+                        tag.State = NFEntityState.Unchanged;
                         foreach (var authorizationcontext in tag.AuthorizationContexts)
                         {
-                            authorizationcontext.State = NFEntityState.Active;
+                            authorizationcontext.State = NFEntityState.Unchanged;
                         }
                     }
                 }
@@ -401,21 +401,21 @@ namespace Elvobex.Presentation.WPF.Module.Services
                 _wcf.Close();
                 if (result != null)
                 {
-                    result.State = NFEntityState.Active;
+                    result.State = NFEntityState.Unchanged;
                     foreach (var annotation in result.Annotations)
                     {
-                        annotation.State = NFEntityState.Active;
+                        annotation.State = NFEntityState.Unchanged;
                     }
                     foreach (var authorizationcontext in result.AuthorizationContexts)
                     {
-                        authorizationcontext.State = NFEntityState.Active;
+                        authorizationcontext.State = NFEntityState.Unchanged;
                     }
                     foreach (var tag in result.Tags)
                     {
-                        tag.State = NFEntityState.Active;
+                        tag.State = NFEntityState.Unchanged;
                         foreach (var authorizationcontext in tag.AuthorizationContexts)
                         {
-                            authorizationcontext.State = NFEntityState.Active;
+                            authorizationcontext.State = NFEntityState.Unchanged;
                         }
                     }
                 }
@@ -452,13 +452,13 @@ namespace Elvobex.Presentation.WPF.Module.Services
             }
             try
             {
-                NFSaveResult result = NFSaveResult.OK;
+                NFSaveResult result = NFSaveResult.Ok;
                 do
                 {
                     NFConcurrencyItemBag bag = new NFConcurrencyItemBag();
                     ListItem.SetUpdateInfo();
                     result = _wcf.RepositoryService.SaveListItem(RepositoryGuid, ListItem, ref bag, DeepSave, UpdateFulltextIndex);
-                    if (result == NFSaveResult.OK)
+                    if (result == NFSaveResult.Ok)
                     {
                         if (UpdateFulltextIndex) ListItem.NeedsFulltextIndexUpdate = false;
                         bag.UpdateRowVersion(ListItem);
@@ -539,35 +539,35 @@ namespace Elvobex.Presentation.WPF.Module.Services
                                 }
                             }
                         }
-                        ListItem.State = NFEntityState.Active;
+                        ListItem.State = NFEntityState.Unchanged;
                         foreach (NFAnnotation annotation in ListItem.Annotations.ToList())
                         {
-                            annotation.State = NFEntityState.Active;
+                            annotation.State = NFEntityState.Unchanged;
                         }
                         foreach (NFAuthorizationContext authorizationcontext in ListItem.AuthorizationContexts.ToList())
                         {
-                            authorizationcontext.State = NFEntityState.Active;
+                            authorizationcontext.State = NFEntityState.Unchanged;
                         }
                         foreach (NFAttachment attachment in ListItem.Attachments.ToList())
                         {
-                            attachment.State = NFEntityState.Active;
+                            attachment.State = NFEntityState.Unchanged;
                         }
                         foreach (NFTag tag in ListItem.Tags.ToList())
                         {
-                            tag.State = NFEntityState.Active;
+                            tag.State = NFEntityState.Unchanged;
                         }
                         // Descendant states are set only for a deep save, matching the row version
                         // update above.
                         if (DeepSave)
                         {
-                            SetItemStateRecursive(ListItem, NFEntityState.Active);
+                            SetItemStateRecursive(ListItem, NFEntityState.Unchanged);
                         }
                     }
                     else if (result == NFSaveResult.RowRemoved)
                     {
                         if (HandleConcurrencyAccess(EnginePostfix, RepositoryGuid, ListItem, ShowConcurrencyAccessDialog))
                         {
-                            result = NFSaveResult.OK;
+                            result = NFSaveResult.Ok;
                         }
                     }
                 } while (result == NFSaveResult.RowRemoved);

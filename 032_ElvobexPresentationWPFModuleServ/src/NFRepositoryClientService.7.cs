@@ -126,25 +126,25 @@ namespace Elvobex.Presentation.WPF.Module.Services
 
                             // State changes come after all row versions are updated, so an item is
                             // marked UnchangedPersistent only once its versions match the server.
-                            item.State = NFEntityState.UnchangedPersistent;
+                            item.State = NFEntityState.Unchanged;
 
                             foreach (var anno in item.Annotations.ToList())
                             {
-                                anno.State = NFEntityState.UnchangedPersistent;
+                                anno.State = NFEntityState.Unchanged;
                             }
 
                             foreach (var authorizationRule in item.AuthorizationContexts.ToList())
                             {
-                                authorizationRule.State = NFEntityState.UnchangedPersistent;
+                                authorizationRule.State = NFEntityState.Unchanged;
                             }
 
                             foreach (var tag in item.Tags.ToList())
                             {
-                                tag.State = NFEntityState.UnchangedPersistent;
+                                tag.State = NFEntityState.Unchanged;
                             }
                         }
                     }
-                    else if (nFSaveResult == NFSaveResult.ConcurrencyException)
+                    else if (nFSaveResult == NFSaveResult.Concurrency)
                     {
                         // With the last argument true, a successful resolution turns the result
                         // into Success and ends the loop without another save call here; a failed
@@ -152,9 +152,9 @@ namespace Elvobex.Presentation.WPF.Module.Services
                         if (HandleConcurrencyAccess(EnginePostfix, RepositoryGuid, ListItems, ShowConcurrencyAccessDialog, true))
                             nFSaveResult = NFSaveResult.Success;
                         else
-                            nFSaveResult = NFSaveResult.ConcurrencyException;
+                            nFSaveResult = NFSaveResult.Concurrency;
                     }
-                } while (nFSaveResult == NFSaveResult.ConcurrencyException);
+                } while (nFSaveResult == NFSaveResult.Concurrency);
 
                 // The proxy is closed only after the loop ends, so all retries share one
                 // connection.
@@ -233,29 +233,29 @@ namespace Elvobex.Presentation.WPF.Module.Services
                 {
                     // Items coming from the server count as persistent, so without this step a
                     // later save would treat them as new.
-                    item.State = NFEntityState.UnchangedPersistent;
+                    item.State = NFEntityState.Unchanged;
                     foreach (var anno in item.Annotations)
                     {
-                        anno.State = NFEntityState.UnchangedPersistent;
+                        anno.State = NFEntityState.Unchanged;
                     }
                     foreach (var authorizationRule in item.AuthorizationContexts)
                     {
-                        authorizationRule.State = NFEntityState.UnchangedPersistent;
+                        authorizationRule.State = NFEntityState.Unchanged;
                     }
 
                     foreach (var attachment in item.Attachments)
                     {
-                        attachment.State = NFEntityState.UnchangedPersistent;
+                        attachment.State = NFEntityState.Unchanged;
                     }
 
                     foreach (var tag in item.Tags)
                     {
-                        tag.State = NFEntityState.UnchangedPersistent;
+                        tag.State = NFEntityState.Unchanged;
                         // Tags carry their own permissions, which also have to be marked, or they
                         // would be sent again on the next save.
                         foreach (var authorizationRule in tag.AuthorizationContexts)
                         {
-                            authorizationRule.State = NFEntityState.UnchangedPersistent;
+                            authorizationRule.State = NFEntityState.Unchanged;
                         }
                     }
                 }
@@ -286,27 +286,27 @@ namespace Elvobex.Presentation.WPF.Module.Services
                 //Alle Items auf persistent stellen
                 foreach (var item in items)
                 {
-                    item.State = NFEntityState.UnchangedPersistent;
+                    item.State = NFEntityState.Unchanged;
                     foreach (var anno in item.Annotations)
                     {
-                        anno.State = NFEntityState.UnchangedPersistent;
+                        anno.State = NFEntityState.Unchanged;
                     }
                     foreach (var authorizationRule in item.AuthorizationContexts)
                     {
-                        authorizationRule.State = NFEntityState.UnchangedPersistent;
+                        authorizationRule.State = NFEntityState.Unchanged;
                     }
 
                     foreach (var attachment in item.Attachments)
                     {
-                        attachment.State = NFEntityState.UnchangedPersistent;
+                        attachment.State = NFEntityState.Unchanged;
                     }
 
                     foreach (var tag in item.Tags)
                     {
-                        tag.State = NFEntityState.UnchangedPersistent;
+                        tag.State = NFEntityState.Unchanged;
                         foreach (var authorizationRule in tag.AuthorizationContexts)
                         {
-                            authorizationRule.State = NFEntityState.UnchangedPersistent;
+                            authorizationRule.State = NFEntityState.Unchanged;
                         }
                     }
                 }
@@ -337,34 +337,34 @@ namespace Elvobex.Presentation.WPF.Module.Services
                 if (item != null)
                 {
                     //Alle Items auf persistent stellen
-                    item.State = NFEntityState.UnchangedPersistent;
+                    item.State = NFEntityState.Unchanged;
                     foreach (var anno in item.Annotations)
                     {
-                        anno.State = NFEntityState.UnchangedPersistent;
+                        anno.State = NFEntityState.Unchanged;
                     }
                     foreach (var authorizationRule in item.AuthorizationContexts)
                     {
-                        authorizationRule.State = NFEntityState.UnchangedPersistent;
+                        authorizationRule.State = NFEntityState.Unchanged;
                     }
 
                     foreach (var attachment in item.Attachments)
                     {
-                        attachment.State = NFEntityState.UnchangedPersistent;
+                        attachment.State = NFEntityState.Unchanged;
                     }
 
                     foreach (var tag in item.Tags)
                     {
-                        tag.State = NFEntityState.UnchangedPersistent;
+                        tag.State = NFEntityState.Unchanged;
                         foreach (var authorizationRule in tag.AuthorizationContexts)
                         {
-                            authorizationRule.State = NFEntityState.UnchangedPersistent;
+                            authorizationRule.State = NFEntityState.Unchanged;
                         }
                     }
 
                     // Deeper levels are marked only when they were loaded recursively; the loops
                     // above handle the top item alone.
                     if(Recursive)
-                        SetItemStateRecursive(item, NFEntityState.UnchangedPersistent);
+                        SetItemStateRecursive(item, NFEntityState.Unchanged);
 
                 }
 
@@ -395,32 +395,32 @@ namespace Elvobex.Presentation.WPF.Module.Services
 
                 foreach (var item in items)
                 {
-                    item.State = NFEntityState.UnchangedPersistent;
+                    item.State = NFEntityState.Unchanged;
                     foreach (var anno in item.Annotations)
                     {
-                        anno.State = NFEntityState.UnchangedPersistent;
+                        anno.State = NFEntityState.Unchanged;
                     }
                     foreach (var authorizationRule in item.AuthorizationContexts)
                     {
-                        authorizationRule.State = NFEntityState.UnchangedPersistent;
+                        authorizationRule.State = NFEntityState.Unchanged;
                     }
 
                     foreach (var attachment in item.Attachments)
                     {
-                        attachment.State = NFEntityState.UnchangedPersistent;
+                        attachment.State = NFEntityState.Unchanged;
                     }
 
                     foreach (var tag in item.Tags)
                     {
-                        tag.State = NFEntityState.UnchangedPersistent;
+                        tag.State = NFEntityState.Unchanged;
                         foreach (var authorizationRule in tag.AuthorizationContexts)
                         {
-                            authorizationRule.State = NFEntityState.UnchangedPersistent;
+                            authorizationRule.State = NFEntityState.Unchanged;
                         }
                     }
 
                     if(Recursive)
-                        SetItemStateRecursive(item, NFEntityState.UnchangedPersistent);
+                        SetItemStateRecursive(item, NFEntityState.Unchanged);
 
                 }
 
@@ -451,32 +451,32 @@ namespace Elvobex.Presentation.WPF.Module.Services
 
                 foreach (var item in items)
                 {
-                    item.State = NFEntityState.UnchangedPersistent;
+                    item.State = NFEntityState.Unchanged;
                     foreach (var anno in item.Annotations)
                     {
-                        anno.State = NFEntityState.UnchangedPersistent;
+                        anno.State = NFEntityState.Unchanged;
                     }
                     foreach (var authorizationRule in item.AuthorizationContexts)
                     {
-                        authorizationRule.State = NFEntityState.UnchangedPersistent;
+                        authorizationRule.State = NFEntityState.Unchanged;
                     }
 
                     foreach (var attachment in item.Attachments)
                     {
-                        attachment.State = NFEntityState.UnchangedPersistent;
+                        attachment.State = NFEntityState.Unchanged;
                     }
 
                     foreach (var tag in item.Tags)
                     {
-                        tag.State = NFEntityState.UnchangedPersistent;
+                        tag.State = NFEntityState.Unchanged;
                         foreach (var authorizationRule in tag.AuthorizationContexts)
                         {
-                            authorizationRule.State = NFEntityState.UnchangedPersistent;
+                            authorizationRule.State = NFEntityState.Unchanged;
                         }
                     }
 
                     if (WithChildren)
-                        SetItemStateRecursive(item, NFEntityState.UnchangedPersistent);
+                        SetItemStateRecursive(item, NFEntityState.Unchanged);
                 }
 
                 return items;
@@ -511,7 +511,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
                 if (result != Guid.Empty)
                 {
                     concurrencyBag.UpdateRowVersion(TargetParentObject);
-                    TargetParentObject.State = NFEntityState.UnchangedPersistent;
+                    TargetParentObject.State = NFEntityState.Unchanged;
                 }
 
 
@@ -544,7 +544,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
                 if (result != Guid.Empty)
                 {
                     concurrencyBag.UpdateRowVersion(ParentStructureNode);
-                    ParentStructureNode.State = NFEntityState.UnchangedPersistent;
+                    ParentStructureNode.State = NFEntityState.Unchanged;
                 }
 
 
@@ -611,27 +611,27 @@ namespace Elvobex.Presentation.WPF.Module.Services
                 //Alle Items auf persistent stellen
                 foreach (var item in items)
                 {
-                    item.State = NFEntityState.UnchangedPersistent;
+                    item.State = NFEntityState.Unchanged;
                     foreach (var anno in item.Annotations)
                     {
-                        anno.State = NFEntityState.UnchangedPersistent;
+                        anno.State = NFEntityState.Unchanged;
                     }
                     foreach (var authorizationRule in item.AuthorizationContexts)
                     {
-                        authorizationRule.State = NFEntityState.UnchangedPersistent;
+                        authorizationRule.State = NFEntityState.Unchanged;
                     }
 
                     foreach (var attachment in item.Attachments)
                     {
-                        attachment.State = NFEntityState.UnchangedPersistent;
+                        attachment.State = NFEntityState.Unchanged;
                     }
 
                     foreach (var tag in item.Tags)
                     {
-                        tag.State = NFEntityState.UnchangedPersistent;
+                        tag.State = NFEntityState.Unchanged;
                         foreach (var authorizationRule in tag.AuthorizationContexts)
                         {
-                            authorizationRule.State = NFEntityState.UnchangedPersistent;
+                            authorizationRule.State = NFEntityState.Unchanged;
                         }
                     }
                 }
@@ -661,27 +661,27 @@ namespace Elvobex.Presentation.WPF.Module.Services
                 //Alle Items auf persistent stellen
                 foreach (var item in items)
                 {
-                    item.State = NFEntityState.UnchangedPersistent;
+                    item.State = NFEntityState.Unchanged;
                     foreach (var anno in item.Annotations)
                     {
-                        anno.State = NFEntityState.UnchangedPersistent;
+                        anno.State = NFEntityState.Unchanged;
                     }
                     foreach (var authorizationRule in item.AuthorizationContexts)
                     {
-                        authorizationRule.State = NFEntityState.UnchangedPersistent;
+                        authorizationRule.State = NFEntityState.Unchanged;
                     }
 
                     foreach (var attachment in item.Attachments)
                     {
-                        attachment.State = NFEntityState.UnchangedPersistent;
+                        attachment.State = NFEntityState.Unchanged;
                     }
 
                     foreach (var tag in item.Tags)
                     {
-                        tag.State = NFEntityState.UnchangedPersistent;
+                        tag.State = NFEntityState.Unchanged;
                         foreach (var authorizationRule in tag.AuthorizationContexts)
                         {
-                            authorizationRule.State = NFEntityState.UnchangedPersistent;
+                            authorizationRule.State = NFEntityState.Unchanged;
                         }
                     }
                 }

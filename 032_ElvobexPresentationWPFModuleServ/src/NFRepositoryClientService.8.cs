@@ -68,12 +68,12 @@ namespace Elvobex.Presentation.WPF.Module.Services
                         // applied before State is set to Actual, so the entity carries the
                         // server's row version for the next concurrency check.
                         ConcurrencyItemBag.UpdateRowVersion( Annotation);
-                        Annotation.State = NFEntityState.Actual;
+                        Annotation.State = NFEntityState.Unchanged;
                     }
                     else
                     {
                         // Concurrency-Access oder anderer Fehler
-                        if( Result == NFSaveResult.ConcurrencyAccess)
+                        if( Result == NFSaveResult.Concurrency)
                         {
                             // Wenn die Concurrency-Situation aufgrund der Last-Update-Info aufgelöst werden kann, dann
                             // versuchen wir die Operation erneut auszuführen.
@@ -83,7 +83,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
                                 Result = NFSaveResult.Success;
                         }
                     }
-                } while( Result == NFSaveResult.ConcurrencyAccess);                    
+                } while( Result == NFSaveResult.Concurrency);                    
 
                 // Close runs only on the normal path. Every exception path goes through Abort
                 // instead, so the proxy is never closed after a fault.
@@ -156,13 +156,13 @@ namespace Elvobex.Presentation.WPF.Module.Services
                             ConcurrencyItemBag.UpdateRowVersion( Annotation.File);
                             // State is set per annotation only after its row versions are updated.
                             // This keeps the same order as the single-item save.
-                            Annotation.State = NFEntityState.Actual;
+                            Annotation.State = NFEntityState.Unchanged;
                         }
                     }
                     else
                     {
                         // Concurrency-Access oder anderer Fehler
-                        if( Result == NFSaveResult.ConcurrencyAccess)
+                        if( Result == NFSaveResult.Concurrency)
                         {
                             // Wenn die Concurrency-Situation aufgrund der Last-Update-Info aufgelöst werden kann, dann
                             // versuchen wir die Operation erneut auszuführen.
@@ -172,7 +172,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
                                 Result = NFSaveResult.Success;
                         }
                     }
-                } while( Result == NFSaveResult.ConcurrencyAccess);
+                } while( Result == NFSaveResult.Concurrency);
 
                 RepositoryServiceProxy.Close();
                 return Result;
@@ -241,7 +241,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
                 // Loaded annotations are marked Actual, so they count as unchanged relative to the
                 // server.
                 foreach( var Annotation in Result)
-                    Annotation.State = NFEntityState.Actual;
+                    Annotation.State = NFEntityState.Unchanged;
                 return Result;
             }
             catch( Exception)
@@ -263,7 +263,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
                 RepositoryServiceProxy.Close();
                 // A missing annotation is returned as null, not marked.
                 if( Result != null)
-                    Result.State = NFEntityState.Actual;
+                    Result.State = NFEntityState.Unchanged;
                 return Result;
             }
             catch( Exception)
@@ -286,7 +286,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
                 // Guids without a matching annotation simply produce no entry, so the returned
                 // list can be shorter than the input list.
                 foreach( var Annotation in Result)
-                    Annotation.State = NFEntityState.Actual;
+                    Annotation.State = NFEntityState.Unchanged;
                 return Result;
             }
             catch( Exception)
@@ -359,28 +359,28 @@ namespace Elvobex.Presentation.WPF.Module.Services
 
                         // The document itself is marked Actual before its children, so after this
                         // block every entity that was sent is in the Actual state.
-                        Document.State = NFEntityState.Actual;
+                        Document.State = NFEntityState.Unchanged;
                         foreach( var File in Document.Files.ToList())
                         {
-                            File.State = NFEntityState.Actual;
+                            File.State = NFEntityState.Unchanged;
                             foreach( var FilesAnnotation in File.Annotations.ToList())
-                                FilesAnnotation.State = NFEntityState.Actual;
+                                FilesAnnotation.State = NFEntityState.Unchanged;
                             foreach( var FilesAuthorizationContext in File.AuthorizationContexts.ToList())
-                                FilesAuthorizationContext.State = NFEntityState.Actual;
+                                FilesAuthorizationContext.State = NFEntityState.Unchanged;
                             foreach( var FilesTag in File.Tags.ToList())
-                                FilesTag.State = NFEntityState.Actual;
+                                FilesTag.State = NFEntityState.Unchanged;
                         }
                         foreach( var DocumentsAnnotation in Document.Annotations.ToList())
-                            DocumentsAnnotation.State = NFEntityState.Actual;
+                            DocumentsAnnotation.State = NFEntityState.Unchanged;
                         foreach( var DocumentsAuthorizationContext in Document.AuthorizationContexts.ToList())
-                            DocumentsAuthorizationContext.State = NFEntityState.Actual;
+                            DocumentsAuthorizationContext.State = NFEntityState.Unchanged;
                         foreach( var DocumentsTag in Document.Tags.ToList())
-                            DocumentsTag.State = NFEntityState.Actual;
+                            DocumentsTag.State = NFEntityState.Unchanged;
                     }
                     else
                     {
                         // Concurrency-Access oder anderer Fehler
-                        if( Result == NFSaveResult.ConcurrencyAccess)
+                        if( Result == NFSaveResult.Concurrency)
                         {
                             // Wenn die Concurrency-Situation aufgrund der Last-Update-Info aufgelöst werden kann, dann
                             // versuchen wir die Operation erneut auszuführen.
@@ -390,7 +390,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
                                 Result = NFSaveResult.Success;
                         }
                     }
-                } while( Result == NFSaveResult.ConcurrencyAccess);
+                } while( Result == NFSaveResult.Concurrency);
 
                 RepositoryServiceProxy.Close();
                 return Result;
@@ -460,18 +460,18 @@ namespace Elvobex.Presentation.WPF.Module.Services
                 var ResultList = Result as IList<NFDocument> ?? Result.ToList();
                 foreach( var Document in ResultList.ToList())
                 {
-                    Document.State = NFEntityState.Actual;
+                    Document.State = NFEntityState.Unchanged;
                     foreach( var DocumentsAnnotation in Document.Annotations)
-                        DocumentsAnnotation.State = NFEntityState.Actual;
+                        DocumentsAnnotation.State = NFEntityState.Unchanged;
                     foreach( var DocumentsFilesAuthorizationContext in Document.AuthorizationContexts)
-                        DocumentsFilesAuthorizationContext.State = NFEntityState.Actual;
+                        DocumentsFilesAuthorizationContext.State = NFEntityState.Unchanged;
                     foreach( var DocumentsTag in Document.Tags)
                     {
-                        DocumentsTag.State = NFEntityState.Actual;
+                        DocumentsTag.State = NFEntityState.Unchanged;
                         // Tags carry their own authorization contexts, which are marked Actual as
                         // well. The save path does not touch these nested contexts.
                         foreach( var DocumentsTagAuthorizationContext in DocumentsTag.AuthorizationContexts)
-                            DocumentsTagAuthorizationContext.State = NFEntityState.Actual;
+                            DocumentsTagAuthorizationContext.State = NFEntityState.Unchanged;
                     }
 
                     foreach( var File in Document.Files)
@@ -479,16 +479,16 @@ namespace Elvobex.Presentation.WPF.Module.Services
                         // Ohne die Source zu setzen lassen sich die Files nicht öffnen
                         _SystemClientService.SetFileSource( File);
 
-                        File.State = NFEntityState.Actual;
+                        File.State = NFEntityState.Unchanged;
                         foreach( var FilesAnnotation in File.Annotations)
-                            FilesAnnotation.State = NFEntityState.Actual;
+                            FilesAnnotation.State = NFEntityState.Unchanged;
                         foreach( var FilesAuthorizationContext in File.AuthorizationContexts)
-                            FilesAuthorizationContext.State = NFEntityState.Actual;
+                            FilesAuthorizationContext.State = NFEntityState.Unchanged;
                         foreach( var FilesTag in File.Tags)
                         {
-                            FilesTag.State = NFEntityState.Actual;
+                            FilesTag.State = NFEntityState.Unchanged;
                             foreach( var FilesTagAuthorizationContext in FilesTag.AuthorizationContexts)
-                                FilesTagAuthorizationContext.State = NFEntityState.Actual;
+                                FilesTagAuthorizationContext.State = NFEntityState.Unchanged;
                         }
                     }
                 }
@@ -520,16 +520,16 @@ namespace Elvobex.Presentation.WPF.Module.Services
                 // post-processing.
                 if( Result != null)
                 {
-                    Result.State = NFEntityState.Actual;
+                    Result.State = NFEntityState.Unchanged;
                     foreach( var DocumentsAnnotation in Result.Annotations)
-                        DocumentsAnnotation.State = NFEntityState.Actual;
+                        DocumentsAnnotation.State = NFEntityState.Unchanged;
                     foreach( var DocumentsFilesAuthorizationContext in Result.AuthorizationContexts)
-                        DocumentsFilesAuthorizationContext.State = NFEntityState.Actual;
+                        DocumentsFilesAuthorizationContext.State = NFEntityState.Unchanged;
                     foreach( var DocumentsTag in Result.Tags)
                     {
-                        DocumentsTag.State = NFEntityState.Actual;
+                        DocumentsTag.State = NFEntityState.Unchanged;
                         foreach( var DocumentsTagAuthorizationContext in DocumentsTag.AuthorizationContexts)
-                            DocumentsTagAuthorizationContext.State = NFEntityState.Actual;
+                            DocumentsTagAuthorizationContext.State = NFEntityState.Unchanged;
                     }
 
                     // The same rule applies here: every file needs its source set before it can be
@@ -539,16 +539,16 @@ namespace Elvobex.Presentation.WPF.Module.Services
                         // Ohne die Source zu setzen lassen sich die Files nicht öffnen
                         _SystemClientService.SetFileSource( File);
                         
-                        File.State = NFEntityState.Actual;
+                        File.State = NFEntityState.Unchanged;
                         foreach( var FilesAnnotation in File.Annotations)
-                            FilesAnnotation.State = NFEntityState.Actual;
+                            FilesAnnotation.State = NFEntityState.Unchanged;
                         foreach( var FilesAuthorizationContext in File.AuthorizationContexts)
-                            FilesAuthorizationContext.State = NFEntityState.Actual;
+                            FilesAuthorizationContext.State = NFEntityState.Unchanged;
                         foreach( var FilesTag in File.Tags)
                         {
-                            FilesTag.State = NFEntityState.Actual;
+                            FilesTag.State = NFEntityState.Unchanged;
                             foreach( var FilesTagAuthorizationContext in FilesTag.AuthorizationContexts)
-                                FilesTagAuthorizationContext.State = NFEntityState.Actual;
+                                FilesTagAuthorizationContext.State = NFEntityState.Unchanged;
                         }
                     }
                 }
@@ -574,16 +574,16 @@ namespace Elvobex.Presentation.WPF.Module.Services
                 // As in GetDocument, a null result is passed through untouched.
                 if( Result != null)
                 {
-                    Result.State = NFEntityState.Actual;
+                    Result.State = NFEntityState.Unchanged;
                     foreach( var DocumentsAnnotation in Result.Annotations)
-                        DocumentsAnnotation.State = NFEntityState.Actual;
+                        DocumentsAnnotation.State = NFEntityState.Unchanged;
                     foreach( var DocumentsFilesAuthorizationContext in Result.AuthorizationContexts)
-                        DocumentsFilesAuthorizationContext.State = NFEntityState.Actual;
+                        DocumentsFilesAuthorizationContext.State = NFEntityState.Unchanged;
                     foreach( var DocumentsTag in Result.Tags)
                     {
-                        DocumentsTag.State = NFEntityState.Actual;
+                        DocumentsTag.State = NFEntityState.Unchanged;
                         foreach( var DocumentsTagAuthorizationContext in DocumentsTag.AuthorizationContexts)
-                            DocumentsTagAuthorizationContext.State = NFEntityState.Actual;
+                            DocumentsTagAuthorizationContext.State = NFEntityState.Unchanged;
                     }
 
                     // Files reached through the file lookup also need their source set before they
@@ -593,16 +593,16 @@ namespace Elvobex.Presentation.WPF.Module.Services
                         // Ohne die Source zu setzen lassen sich die Files nicht öffnen
                         _SystemClientService.SetFileSource( File);
                         
-                        File.State = NFEntityState.Actual;
+                        File.State = NFEntityState.Unchanged;
                         foreach( var FilesAnnotation in File.Annotations)
-                            FilesAnnotation.State = NFEntityState.Actual;
+                            FilesAnnotation.State = NFEntityState.Unchanged;
                         foreach( var FilesAuthorizationContext in File.AuthorizationContexts)
-                            FilesAuthorizationContext.State = NFEntityState.Actual;
+                            FilesAuthorizationContext.State = NFEntityState.Unchanged;
                         foreach( var FilesTag in File.Tags)
                         {
-                            FilesTag.State = NFEntityState.Actual;
+                            FilesTag.State = NFEntityState.Unchanged;
                             foreach( var FilesTagAuthorizationContext in FilesTag.AuthorizationContexts)
-                                FilesTagAuthorizationContext.State = NFEntityState.Actual;
+                                FilesTagAuthorizationContext.State = NFEntityState.Unchanged;
                         }
                     }
                 }
@@ -630,16 +630,16 @@ namespace Elvobex.Presentation.WPF.Module.Services
                 RepositoryServiceProxy.Close();
                 foreach( var Document in Result)
                 {
-                    Document.State = NFEntityState.Actual;
+                    Document.State = NFEntityState.Unchanged;
                     foreach( var DocumentsAnnotation in Document.Annotations)
-                        DocumentsAnnotation.State = NFEntityState.Actual;
+                        DocumentsAnnotation.State = NFEntityState.Unchanged;
                     foreach( var DocumentsFilesAuthorizationContext in Document.AuthorizationContexts)
-                        DocumentsFilesAuthorizationContext.State = NFEntityState.Actual;
+                        DocumentsFilesAuthorizationContext.State = NFEntityState.Unchanged;
                     foreach( var DocumentsTag in Document.Tags)
                     {
-                        DocumentsTag.State = NFEntityState.Actual;
+                        DocumentsTag.State = NFEntityState.Unchanged;
                         foreach( var DocumentsTagAuthorizationContext in DocumentsTag.AuthorizationContexts)
-                            DocumentsTagAuthorizationContext.State = NFEntityState.Actual;
+                            DocumentsTagAuthorizationContext.State = NFEntityState.Unchanged;
                     }
 
                     // Each file's source is set here so it can be opened later.
@@ -648,16 +648,16 @@ namespace Elvobex.Presentation.WPF.Module.Services
                         // Ohne die Source zu setzen lassen sich die Files nicht öffnen
                         _SystemClientService.SetFileSource( File);
 
-                        File.State = NFEntityState.Actual;
+                        File.State = NFEntityState.Unchanged;
                         foreach( var FilesAnnotation in File.Annotations)
-                            FilesAnnotation.State = NFEntityState.Actual;
+                            FilesAnnotation.State = NFEntityState.Unchanged;
                         foreach( var FilesAuthorizationContext in File.AuthorizationContexts)
-                            FilesAuthorizationContext.State = NFEntityState.Actual;
+                            FilesAuthorizationContext.State = NFEntityState.Unchanged;
                         foreach( var FilesTag in File.Tags)
                         {
-                            FilesTag.State = NFEntityState.Actual;
+                            FilesTag.State = NFEntityState.Unchanged;
                             foreach( var FilesTagAuthorizationContext in FilesTag.AuthorizationContexts)
-                                FilesTagAuthorizationContext.State = NFEntityState.Actual;
+                                FilesTagAuthorizationContext.State = NFEntityState.Unchanged;
                         }
                     }
                 }

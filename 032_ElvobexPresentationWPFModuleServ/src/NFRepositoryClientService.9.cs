@@ -36,32 +36,32 @@ namespace Elvobex.Presentation.WPF.Module.Services
                     // whole graph Persisted (the document, its annotations, authorization
                     // contexts, tags and files, and those of each file) keeps later saves from
                     // treating them as new.
-                    document.State = NFEntityState.Persisted;
+                    document.State = NFEntityState.Unchanged;
                     foreach (var annotation in document.Annotations)
-                        annotation.State = NFEntityState.Persisted;
+                        annotation.State = NFEntityState.Unchanged;
                     foreach (var authorizationContext in document.AuthorizationContexts)
-                        authorizationContext.State = NFEntityState.Persisted;
+                        authorizationContext.State = NFEntityState.Unchanged;
                     foreach (var tag in document.Tags)
                     {
-                        tag.State = NFEntityState.Persisted;
+                        tag.State = NFEntityState.Unchanged;
                         foreach (var authorizationContext in tag.AuthorizationContexts)
-                            authorizationContext.State = NFEntityState.Persisted;
+                            authorizationContext.State = NFEntityState.Unchanged;
                     }
                     foreach (var file in document.Files)
                     {
                         // SetFileSource is called for every file before its state is set. The
                         // returned files depend on that call for their source information.
                         _SystemClientService.SetFileSource(file);
-                        file.State = NFEntityState.Persisted;
+                        file.State = NFEntityState.Unchanged;
                         foreach (var annotation in file.Annotations)
-                            annotation.State = NFEntityState.Persisted;
+                            annotation.State = NFEntityState.Unchanged;
                         foreach (var authorizationContext in file.AuthorizationContexts)
-                            authorizationContext.State = NFEntityState.Persisted;
+                            authorizationContext.State = NFEntityState.Unchanged;
                         foreach (var tag in file.Tags)
                         {
-                            tag.State = NFEntityState.Persisted;
+                            tag.State = NFEntityState.Unchanged;
                             foreach (var authorizationContext in tag.AuthorizationContexts)
-                                authorizationContext.State = NFEntityState.Persisted;
+                                authorizationContext.State = NFEntityState.Unchanged;
                         }
                     }
                 }
@@ -106,9 +106,9 @@ namespace Elvobex.Presentation.WPF.Module.Services
                             // are copied back so the next save of this object does not itself
                             // raise a concurrency error.
                             concurrencyInformationBag.UpdateRowVersion(Attachment);
-                            Attachment.State = NFEntityState.Persisted;
+                            Attachment.State = NFEntityState.Unchanged;
                             break;
-                        case NFSaveResult.ConcurrencyError:
+                        case NFSaveResult.Concurrency:
                             // A true return means the conflict was resolved elsewhere, so the save
                             // counts as successful. In that case the entity state and the
                             // full-text flag are not touched here.
@@ -116,7 +116,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
                                 saveResult = NFSaveResult.Success;
                             break;
                     }
-                } while (saveResult == NFSaveResult.ConcurrencyError);
+                } while (saveResult == NFSaveResult.Concurrency);
 
                 repositoryServiceProxy.Close();
                 return saveResult;
@@ -172,17 +172,17 @@ namespace Elvobex.Presentation.WPF.Module.Services
                             {
                                 attachment.NeedsFulltextIndexUpdate = false;
                                 concurrencyInformationBag.UpdateRowVersion(attachment);
-                                attachment.State = NFEntityState.Persisted;
+                                attachment.State = NFEntityState.Unchanged;
                             }
                             break;
-                        case NFSaveResult.ConcurrencyError:
+                        case NFSaveResult.Concurrency:
                             // The conflict handler receives the whole list, not only the
                             // conflicting items.
                             if (HandleConcurrencyAccess(EnginePostfix, RepositoryGuid, Attachments, ShowConcurrencyAccessDialog, true))
                                 saveResult = NFSaveResult.Success;
                             break;
                     }
-                } while (saveResult == NFSaveResult.ConcurrencyError);
+                } while (saveResult == NFSaveResult.Concurrency);
 
                 repositoryServiceProxy.Close();
                 return saveResult;
@@ -239,7 +239,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
                 var attachments = repositoryServiceProxy.RepositoryService.GetAllAttachments(RepositoryGuid).ToList();
                 repositoryServiceProxy.Close();
                 foreach (var attachment in attachments)
-                    attachment.State = NFEntityState.Persisted;
+                    attachment.State = NFEntityState.Unchanged;
                 return attachments;
             }
             catch (Exception)
@@ -257,7 +257,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
                 var attachments = repositoryServiceProxy.RepositoryService.GetAttachments(RepositoryGuid, NodeGuid).ToList();
                 repositoryServiceProxy.Close();
                 foreach (var attachment in attachments)
-                    attachment.State = NFEntityState.Persisted;
+                    attachment.State = NFEntityState.Unchanged;
                 return attachments;
             }
             catch (Exception)
@@ -275,7 +275,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
                 var attachments = repositoryServiceProxy.RepositoryService.GetAttachmentsForDocument(RepositoryGuid, DocumentGuid).ToList();
                 repositoryServiceProxy.Close();
                 foreach (var attachment in attachments)
-                    attachment.State = NFEntityState.Persisted;
+                    attachment.State = NFEntityState.Unchanged;
                 return attachments;
             }
             catch (Exception)
@@ -293,7 +293,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
                 var attachments = repositoryServiceProxy.RepositoryService.GetAttachmentsForProject(RepositoryGuid, ProjectGuid).ToList();
                 repositoryServiceProxy.Close();
                 foreach (var attachment in attachments)
-                    attachment.State = NFEntityState.Persisted;
+                    attachment.State = NFEntityState.Unchanged;
                 return attachments;
             }
             catch (Exception)
@@ -311,7 +311,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
                 var attachments = repositoryServiceProxy.RepositoryService.GetAttachmentsForStructureNode(RepositoryGuid, StructureNodeGuid).ToList();
                 repositoryServiceProxy.Close();
                 foreach (var attachment in attachments)
-                    attachment.State = NFEntityState.Persisted;
+                    attachment.State = NFEntityState.Unchanged;
                 return attachments;
             }
             catch (Exception)
@@ -329,7 +329,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
                 var attachments = repositoryServiceProxy.RepositoryService.GetAttachmentsForStructureNodeRecursive(RepositoryGuid, StructureNodeGuid).ToList();
                 repositoryServiceProxy.Close();
                 foreach (var attachment in attachments)
-                    attachment.State = NFEntityState.Persisted;
+                    attachment.State = NFEntityState.Unchanged;
                 return attachments;
             }
             catch (Exception)
@@ -348,7 +348,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
                 var attachments = repositoryServiceProxy.RepositoryService.GetAttachmentsByTypeAndUri(RepositoryGuid, Type, Uri).ToList();
                 repositoryServiceProxy.Close();
                 foreach (var attachment in attachments)
-                    attachment.State = NFEntityState.Persisted;
+                    attachment.State = NFEntityState.Unchanged;
                 return attachments;
             }
             catch (Exception)
@@ -399,20 +399,20 @@ namespace Elvobex.Presentation.WPF.Module.Services
                                 concurrencyInformationBag.UpdateRowVersion(tag);
 
                             // States are set only after every row version has been applied.
-                            File.State = NFEntityState.Persisted;
+                            File.State = NFEntityState.Unchanged;
                             foreach (var annotation in File.Annotations.ToList())
-                                annotation.State = NFEntityState.Persisted;
+                                annotation.State = NFEntityState.Unchanged;
                             foreach (var authorizationContext in File.AuthorizationContexts.ToList())
-                                authorizationContext.State = NFEntityState.Persisted;
+                                authorizationContext.State = NFEntityState.Unchanged;
                             foreach (var tag in File.Tags.ToList())
-                                tag.State = NFEntityState.Persisted;
+                                tag.State = NFEntityState.Unchanged;
                             break;
-                        case NFSaveResult.ConcurrencyError:
+                        case NFSaveResult.Concurrency:
                             if (HandleConcurrencyAccess(EnginePostfix, RepositoryGuid, File, ShowConcurrencyAccessDialog, true))
                                 saveResult = NFSaveResult.Success;
                             break;
                     }
-                } while (saveResult == NFSaveResult.ConcurrencyError);
+                } while (saveResult == NFSaveResult.Concurrency);
                 repositoryServiceProxy.Close();
                 return saveResult;
             }
@@ -460,21 +460,21 @@ namespace Elvobex.Presentation.WPF.Module.Services
                                 foreach (var tag in file.Tags.ToList())
                                     concurrencyInformationBag.UpdateRowVersion(tag);
 
-                                file.State = NFEntityState.Persisted;
+                                file.State = NFEntityState.Unchanged;
                                 foreach (var annotation in file.Annotations.ToList())
-                                    annotation.State = NFEntityState.Persisted;
+                                    annotation.State = NFEntityState.Unchanged;
                                 foreach (var authorizationContext in file.AuthorizationContexts.ToList())
-                                    authorizationContext.State = NFEntityState.Persisted;
+                                    authorizationContext.State = NFEntityState.Unchanged;
                                 foreach (var tag in file.Tags.ToList())
-                                    tag.State = NFEntityState.Persisted;
+                                    tag.State = NFEntityState.Unchanged;
                             }
                             break;
-                        case NFSaveResult.ConcurrencyError:
+                        case NFSaveResult.Concurrency:
                             if (HandleConcurrencyAccess(EnginePostfix, RepositoryGuid, Files, ShowConcurrencyAccessDialog, true))
                                 saveResult = NFSaveResult.Success;
                             break;
                     }
-                } while (saveResult == NFSaveResult.ConcurrencyError);
+                } while (saveResult == NFSaveResult.Concurrency);
                 repositoryServiceProxy.Close();
                 return saveResult;
             }
@@ -518,19 +518,19 @@ namespace Elvobex.Presentation.WPF.Module.Services
                 // mark. Unlike GetDocumentsById, tags are not marked Persisted here.
                 if (FoundDocument != null)
                 {
-                    FoundDocument.State = NFEntityState.Persisted;
+                    FoundDocument.State = NFEntityState.Unchanged;
                     foreach (var annotation in FoundDocument.Annotations)
-                        annotation.State = NFEntityState.Persisted;
+                        annotation.State = NFEntityState.Unchanged;
                     foreach (var authorizationContext in FoundDocument.AuthorizationContexts)
-                        authorizationContext.State = NFEntityState.Persisted;
+                        authorizationContext.State = NFEntityState.Unchanged;
                     foreach (var file in FoundDocument.Files)
                     {
                         _SystemClientService.SetFileSource(file);
-                        file.State = NFEntityState.Persisted;
+                        file.State = NFEntityState.Unchanged;
                         foreach (var annotation in file.Annotations)
-                            annotation.State = NFEntityState.Persisted;
+                            annotation.State = NFEntityState.Unchanged;
                         foreach (var authorizationContext in file.AuthorizationContexts)
-                            authorizationContext.State = NFEntityState.Persisted;
+                            authorizationContext.State = NFEntityState.Unchanged;
                     }
                 }
                 return result;
@@ -567,16 +567,16 @@ namespace Elvobex.Presentation.WPF.Module.Services
                 // as is.
                 if (file != null)
                 {
-                    file.State = NFEntityState.Persisted;
+                    file.State = NFEntityState.Unchanged;
                     foreach (var annotation in file.Annotations)
-                        annotation.State = NFEntityState.Persisted;
+                        annotation.State = NFEntityState.Unchanged;
                     foreach (var authorizationContext in file.AuthorizationContexts)
-                        authorizationContext.State = NFEntityState.Persisted;
+                        authorizationContext.State = NFEntityState.Unchanged;
                     foreach (var tag in file.Tags)
                     { 
-                        tag.State = NFEntityState.Persisted;
+                        tag.State = NFEntityState.Unchanged;
                         foreach (var authorizationContext in tag.AuthorizationContexts)
-                            authorizationContext.State = NFEntityState.Persisted;
+                            authorizationContext.State = NFEntityState.Unchanged;
                     }
                 }
                 return file;

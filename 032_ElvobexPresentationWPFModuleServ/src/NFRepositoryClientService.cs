@@ -370,7 +370,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
                     Project.CopyAllFrom(conflictDomainObject as NFProject);
 
                 // Status ordentlich setzen
-                if (NewState == NFEntityState.New || Project.State == NFEntityState.New)
+                if (NewState == NFEntityState.Added || Project.State == NFEntityState.Added)
                     Project.State = NewState;
             }
 
@@ -411,7 +411,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
                     (StructureNode as NFNode).CopyAllFrom(conflictDomainObject as NFStructureNode);
 
                 // Status ordentlich setzen
-                if (NewState == NFEntityState.New || StructureNode.State == NFEntityState.New)
+                if (NewState == NFEntityState.Added || StructureNode.State == NFEntityState.Added)
                     StructureNode.State = NewState;
             }
 
