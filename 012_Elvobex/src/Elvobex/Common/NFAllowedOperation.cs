@@ -68,6 +68,11 @@ namespace Elvobex.Common
         /// Node annotations (PDF attachment) for attachment of type Marking
         /// </summary>
         AttachmentMarkingPdfAnnotations = 111,
+
+        /// <summary>
+        /// Annotation that marks its node as a pre-element, which the text export leaves out.
+        /// </summary>
+        PreElement = 120,
     }
 }
 
@@ -228,6 +233,36 @@ namespace Elvobex.Common
         /// attachment of type FileWithUri (external E-File)
         /// </summary>
         FileUri = 40,
+
+        /// <summary>
+        /// attachment points to pages of an external document, given as a pattern in TargetValue1
+        /// </summary>
+        ExtDocPath = 41,
+
+        /// <summary>
+        /// attachment points to a page range (RangeStart to RangeEnd) of an external document
+        /// </summary>
+        ExtDocPageRange = 42,
+
+        /// <summary>
+        /// attachment points to a part of a document management system
+        /// </summary>
+        DmsPart = 43,
+
+        /// <summary>
+        /// attachment points to a BIM definition
+        /// </summary>
+        BimDefinition = 44,
+
+        /// <summary>
+        /// attachment points into an e-file
+        /// </summary>
+        EFileInto = 45,
+
+        /// <summary>
+        /// attachment points to a PDF page, in the older format
+        /// </summary>
+        PdfPage_OldFormat = 46,
     }
 }
 
@@ -444,6 +479,46 @@ namespace Elvobex.Common
         DependentFileNameList3 = 223,
         DependentFileNameList4 = 224,
         HistoryItem = 225,
+
+        /// <summary>
+        /// Attached to a structure node by its path.
+        /// </summary>
+        StructPath = 41,
+
+        /// <summary>
+        /// Attached to a structure node by its path, chosen in a combo box.
+        /// </summary>
+        StructPathCombo = 42,
+
+        /// <summary>
+        /// Attached to a structure node by its path, with a document path.
+        /// </summary>
+        StructWithDocPath = 43,
+
+        /// <summary>
+        /// Attached to a structure node by its path, with a document path, chosen in a combo box.
+        /// </summary>
+        StructWithDocPathCombo = 44,
+
+        /// <summary>
+        /// Base file of an e-file
+        /// </summary>
+        EFileBaseFile = 28,
+
+        /// <summary>
+        /// Reference file of an e-file
+        /// </summary>
+        EFileReferenceFile = 29,
+
+        /// <summary>
+        /// Version file of an e-file
+        /// </summary>
+        EFileVersionFile = 30,
+
+        /// <summary>
+        /// PDF document shown in the viewer
+        /// </summary>
+        Pdf = 31,
     }
 }
 
@@ -2075,7 +2150,32 @@ namespace Elvobex.Common
 
         ProjectRelations = 52,
 
-        NFStructureNodeLink = 53
+        NFStructureNodeLink = 53,
+
+        /// <summary>
+        /// The root above the parsed objects, which the export providers (005) start a document at.
+        /// </summary>
+        Root = 54,
+
+        /// <summary>
+        /// Category object
+        /// </summary>
+        Category = 55,
+
+        /// <summary>
+        /// Action step object
+        /// </summary>
+        ActionStep = 56,
+
+        /// <summary>
+        /// Business object
+        /// </summary>
+        BusinessObject = 57,
+
+        /// <summary>
+        /// Root of the business objects
+        /// </summary>
+        BusinessObjectRoot = 58
     }
 }
 

@@ -70,6 +70,26 @@ namespace Elvobex.Common
         /// <summary>
         /// The check data node under a structure query's result, which the query controller reloads.
         /// </summary>
-        Acheckdata = 79
+        Acheckdata = 79,
+
+        /// <summary>
+        /// Entry of a file listing.
+        /// </summary>
+        PsdFileEntry = 90,
+
+        /// <summary>
+        /// Decision of a process
+        /// </summary>
+        Decision = 82,
+
+        /// <summary>
+        /// Result of a process
+        /// </summary>
+        Result = 83,
+
+        /// <summary>
+        /// Sub-process of a process
+        /// </summary>
+        SubProcess = 84,
     }
 }
