@@ -209,12 +209,12 @@ namespace Elvobex.Presentation.WPF.Shell
             {
                 // Modules are added in this order; since no dependencies are declared on the
                 // ModuleInfo entries, the list order is the load order the catalog sees.
-                // No part holds a resources module or a module class of the structures part (026).
-                catalog.AddModule(new ModuleInfo { ModuleType = typeof(Presentation.WPF.Module.Services.NFServiceModule) });
+                // No part holds a resources module; the services module (032) is not in this build.
                 catalog.AddModule(new ModuleInfo { ModuleType = typeof(Presentation.WPF.Module.Projects.NFProjectsModule) });
                 catalog.AddModule(new ModuleInfo { ModuleType = typeof(Presentation.WPF.Module.TextEditor.NFTextEditorModule) });
                 catalog.AddModule(new ModuleInfo { ModuleType = typeof(Presentation.WPF.Module.ExportImport.NFExportImportModule) });
                 catalog.AddModule(new ModuleInfo { ModuleType = typeof(Presentation.WPF.Module.Properties.NFPropertiesModule) });
+                catalog.AddModule(new ModuleInfo { ModuleType = typeof(Presentation.WPF.Module.Structures.NFStructuresModule) });
                 catalog.AddModule(new ModuleInfo { ModuleType = typeof(Presentation.WPF.Module.Items.NFItemsModule) });
                 catalog.AddModule(new ModuleInfo { ModuleType = typeof(Presentation.WPF.Module.Relations.NFRelationModule) });
                 catalog.AddModule(new ModuleInfo { ModuleType = typeof(Presentation.WPF.Module.Documents.NFDocumentModule) });
