@@ -11,6 +11,7 @@ using System.Windows;
 using ZetaLongPaths;
 using Elvobex.Tools;
 using System.Data.SqlClient;
+using LogicalTypeMapping = Elvobex.Common.NFLogicalType;
 
 namespace Elvobex.BusinessLayer.ApplicationServices
 {

@@ -16,7 +16,7 @@ namespace TXTextControl
 
     public enum BinaryStreamType { InternalFormat, InternalUnicodeFormat, MSWord, WordprocessingML, AdobePDF, AdobePDFA, PDFFormat = AdobePDF, PDFAFormat = AdobePDFA }
 
-    public enum ImageSaveMode { Auto, JpegCompression, Original }
+    public enum ImageSaveMode { Auto, JpegCompression, Original, SaveAsData }
 
     public class SaveSettings
     {

@@ -2075,7 +2075,14 @@ namespace Elvobex.Common
 
         ProjectRelations = 52,
 
-        NFStructureNodeLink = 53
+        NFStructureNodeLink = 53,
+
+        /// <summary>
+        /// Ordered list and sticky note objects (038's tag definitions read them as a node's or its parent's type)
+        /// </summary>
+        OrderedList = 400,
+
+        StickyNote = 401
     }
 }
 

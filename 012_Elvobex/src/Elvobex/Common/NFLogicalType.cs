@@ -22,6 +22,8 @@ namespace Elvobex.Common
         NFPositionGroup = 80,
         NFGuideline01 = 81,
         NFAufgabe = 82,
-        NFSprechtag = 83
+        NFSprechtag = 83,
+        FirstLevelTag = 90,
+        SecondLevelTag = 91
     }
 }
