@@ -61,8 +61,13 @@ namespace Elvobex.Tests.Engine
                 return proxy.SystemService.Ping();
         }
 
-        /// <summary>Creates a SQLite repository in the folder through the repository service; returns its id.</summary>
-        public Guid CreateRepository(string folder)
+        /// <summary>
+        /// Through one repository proxy (Mono's net.tcp listener at times leaves a second session on the same
+        /// service waiting for its preamble ack for good): creates a SQLite repository in the folder, saves a
+        /// project with this title, and returns the title read back by its id, the one read for an unknown id,
+        /// and the message of the fault that saving no project (null) brings back.
+        /// </summary>
+        public string[] RepositoryJobs(string folder, string title)
         {
             using (var proxy = new NFRepositoryServiceProxy())
             {
@@ -70,39 +75,22 @@ namespace Elvobex.Tests.Engine
                 repository.RepositoryType = "SqLite";
                 repository.ConnectionStringRepository = "Data Source=" + Path.Combine(folder, "repository.db");
                 Assert.Equal("", proxy.RepositoryService.Initialize(repository));
-                return repository.Id;
-            }
-        }
-
-        /// <summary>Saves a project with this title and reads it back by its id; an empty id reads an unknown project.</summary>
-        public string SaveAndReadProject(Guid repositoryId, string title, bool unknown)
-        {
-            using (var proxy = new NFRepositoryServiceProxy())
-            {
                 var project = NFProject.GetInstance();
                 project.Title = title;
                 var bag = new NFConcurrencyItemBag();
-                Assert.Equal(NFSaveResult.Ok, proxy.RepositoryService.SaveProject(repositoryId, project, ref bag));
-                var read = proxy.RepositoryService.GetProject(repositoryId, unknown ? Guid.NewGuid() : project.Id);
-                return read == null ? null : read.Title;
-            }
-        }
-
-        /// <summary>Saves no project (null) and returns the message of the fault that comes back.</summary>
-        public string FaultOfSavingNoProject(Guid repositoryId)
-        {
-            using (var proxy = new NFRepositoryServiceProxy())
-            {
+                Assert.Equal(NFSaveResult.Ok, proxy.RepositoryService.SaveProject(repository.Id, project, ref bag));
+                var read = proxy.RepositoryService.GetProject(repository.Id, project.Id);
+                var unknown = proxy.RepositoryService.GetProject(repository.Id, Guid.NewGuid());
+                string fault = null;
                 try
                 {
-                    var bag = new NFConcurrencyItemBag();
-                    proxy.RepositoryService.SaveProject(repositoryId, null, ref bag);
-                    return null;
+                    proxy.RepositoryService.SaveProject(repository.Id, null, ref bag);
                 }
                 catch (FaultException ex)
                 {
-                    return ex.Message;
+                    fault = ex.Message;
                 }
+                return new[] { read == null ? null : read.Title, unknown == null ? null : unknown.Title, fault };
             }
         }
 
@@ -167,10 +155,10 @@ namespace Elvobex.Tests.Engine
             Directory.CreateDirectory(folder);
             try
             {
-                var repository = engine.CreateRepository(folder);
-                Assert.Equal("Akte", engine.SaveAndReadProject(repository, "Akte", false));
-                Assert.Null(engine.SaveAndReadProject(repository, "Akte 2", true));
-                Assert.StartsWith("An error has occurred while consuming this service.", engine.FaultOfSavingNoProject(repository));
+                var results = engine.RepositoryJobs(folder, "Akte");
+                Assert.Equal("Akte", results[0]);
+                Assert.Null(results[1]);
+                Assert.StartsWith("An error has occurred while consuming this service.", results[2]);
             }
             finally
             {
