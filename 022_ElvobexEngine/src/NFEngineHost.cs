@@ -164,7 +164,7 @@ namespace Elvobex.Engine
             {
                 try
                 {
-                    return new TypeCatalog(t).Parts.Any() || true;
+                    return new TypeCatalog(t).Parts.All(p => p.ExportDefinitions.Any() | p.ImportDefinitions.Any() || true);
                 }
                 catch (Exception)
                 {
