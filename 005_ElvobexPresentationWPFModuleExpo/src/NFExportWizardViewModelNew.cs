@@ -426,7 +426,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
             }
             // Reader mode forces a spreadsheet target, overriding the stored setting loaded above.
             if (InfrastructureClientService.ReaderMode)
-                ExportDefinition.ExportTarget = NFExportTarget.ExcelFile;
+                ExportDefinition.ExportTarget = NFExportTarget.Xlsi;
             // With no stored template set, the second node is preferred when present; index 0 is
             // never chosen here.
             if (ExportDefinition.SelectedTextExportTemplateSetNodeId == Guid.Empty && InfrastructureClientService.TextExportTemplateSetNodes.Count > 1)
@@ -445,9 +445,9 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
             CurrentPage = Pages[0];
             // A project node target needs an open structure item; without one it falls back to a
             // file target so a remembered choice cannot point at nothing.
-            if (!ExportTextDocumentIntoProjectPossible && ExportDefinition.ExportTextDocumentTarget == NFExportTextDocumentTarget.ProjectNode)
+            if (!ExportTextDocumentIntoProjectPossible && ExportDefinition.ExportTextDocumentTarget == NFExportTextDocumentTarget.Project)
             {
-                ExportDefinition.ExportTextDocumentTarget = NFExportTextDocumentTarget.File;
+                ExportDefinition.ExportTextDocumentTarget = NFExportTextDocumentTarget.NewFile;
             }
             RaisePropertyChanged("ExportDefinition");
             RaisePropertyChanged("ExportTextDocumentIntoProjectPossible");

@@ -109,7 +109,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
                 {
                     // The folder name is the last path token. RemoveEmptyEntries keeps a trailing
                     // backslash from giving an empty last token.
-                    string[] aFolderTokens = di.FullName.Split(new char[] { '\\' }, StringSplitOptions.RemoveEmptyEntries);
+                    string[] aFolderTokens = di.FullName.Split(new char[] { ZlpPathHelper.DirectorySeparatorChar, ZlpPathHelper.AltDirectorySeparatorChar }, StringSplitOptions.RemoveEmptyEntries);
                     // Folders with these names are skipped, case-insensitive, together with
                     // everything under them. An empty token list never matches a name, so such a
                     // folder is always kept.
@@ -346,17 +346,17 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
 
                         //Dokument oListItem als Anhang hinzufügen (auch, wenn in FS)
                         NFAttachment oAttachment = NFAttachment.GetInstance(_ProjectGuid, oDocument.Id);
-                        oAttachment.AttachmentType = NFAttachmentType.ImportFromFilesystem;
-                        oAttachment.TargetType = NFAttachmentTargetType.OpenFile;
+                        oAttachment.AttachmentType = (int)NFAttachmentType.FileSystem;
+                        oAttachment.TargetType = (int)NFAttachmentTargetType.FileDocument;
                         oListItem.AddAttachment(oAttachment);
 
                         // The id is recorded before the upload, so it stays in the list even if
                         // the upload throws.
                         _ImportDefinition.NewDocumentGuids.Add(oDocument.Id);
                         ((INFController)this._ImportManager).DocumentService.Upload(_ImportDefinition.EnginePostfix, _ImportDefinition.RepositoryGuid, projectId, oDocument,
-                            bOverwrite: true, bSetCheckOut: false, destFolder: fwPath);
+                            OverWrite: true, FilesytemBasePath: fwPath);
 
-                        ((INFController)this._ImportManager).RepositoryService.SaveDocument(_ImportDefinition.EnginePostfix, _ImportDefinition.RepositoryGuid, oDocument, bCheckIn: false, false);
+                        ((INFController)this._ImportManager).RepositoryService.SaveDocument(_ImportDefinition.EnginePostfix, _ImportDefinition.RepositoryGuid, oDocument, false, false);
 
 
                     }
@@ -406,7 +406,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
             _Project = null;
             NFImportResult oImportResult = new NFImportResult()
              {
-                 ResultCode = NFImportResultCode.Success,
+                 ResultCode = NFImportResultCode.Ok,
                  SourceUri = ImportDefinition.SourceUri
              };
 
@@ -607,7 +607,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
                         {
                             // Neither a new project nor a target was given, so the import stops
                             // before anything is built.
-                            oImportResult.ResultCode = NFImportResultCode.Fail;
+                            oImportResult.ResultCode = NFImportResultCode.Error;
                             oImportResult.ErrorCode = -1;
                             oImportResult.ErrorMessage = "Invalid parent node";
                             return oImportResult;
@@ -644,7 +644,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
             {
                 // Any error not caught lower down, including cancellation, ends the whole import
                 // with Fail. The out parameters then stay null.
-                oImportResult.ResultCode = NFImportResultCode.Fail;
+                oImportResult.ResultCode = NFImportResultCode.Error;
                 oImportResult.ErrorMessage = NFDebugTools.GetExceptionMessage(e, true, true, true);
             }
 

@@ -164,7 +164,10 @@ namespace Elvobex.Engine
             {
                 try
                 {
-                    return new TypeCatalog(t).Parts.All(p => p.ExportDefinitions.Any() | p.ImportDefinitions.Any() || true);
+                    // Laying the type out fails where a field's type needs the missing WPF.
+                    if (!t.ContainsGenericParameters)
+                        System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(t.TypeHandle);
+                    return new TypeCatalog(t).Parts.Any() || true;
                 }
                 catch (Exception)
                 {

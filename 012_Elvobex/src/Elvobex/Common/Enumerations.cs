@@ -187,6 +187,11 @@ namespace Elvobex.Common
         /// Endnote definition (superscript *).
         /// </summary>
         EndnoteTypeF = 25,
+
+        /// <summary>
+        /// Entry of a file listing.
+        /// </summary>
+        PsdFileEntry = 90,
     }
 
     /// <summary>
@@ -292,6 +297,21 @@ namespace Elvobex.Common
         FlatXml = 40,
 
         StrukFile = 64,
+
+        /// <summary>
+        /// Word 97 document, converted through Word like a DOCX file.
+        /// </summary>
+        Doc = 4,
+
+        /// <summary>
+        /// Text file of the older NF format.
+        /// </summary>
+        NfText = 65,
+
+        /// <summary>
+        /// E-mail message.
+        /// </summary>
+        EMail = 70,
     }
 
     /// <summary>
@@ -364,6 +384,16 @@ namespace Elvobex.Common
         /// Export to another repository.
         /// </summary>
         Repository = 20,
+
+        /// <summary>
+        /// Export to a spreadsheet file.
+        /// </summary>
+        Xlsi = 30,
+
+        /// <summary>
+        /// Export to a library database, which leaves out file entries and pre-elements.
+        /// </summary>
+        AwLibraryDatabase = 40,
     }
 
     /// <summary>
@@ -387,6 +417,16 @@ namespace Elvobex.Common
         Project = 5,
 
         DocumentAndItemData = 10,
+
+        /// <summary>
+        /// Print the text document.
+        /// </summary>
+        Print = 20,
+
+        /// <summary>
+        /// Show the text document in a preview.
+        /// </summary>
+        Preview = 21,
     }
 
     /// <summary>
@@ -1019,6 +1059,36 @@ namespace Elvobex.Common
         /// Standard overview column.
         /// </summary>
         Standard = 1,
+
+        /// <summary>
+        /// Column of the rules that a DOCX import finds.
+        /// </summary>
+        Rule = 2,
+
+        /// <summary>
+        /// Column of the concept contents that an NFX import brings.
+        /// </summary>
+        ConceptContent = 3,
+
+        /// <summary>
+        /// Column open to every entry, which the viewer marks no text selections for.
+        /// </summary>
+        FreeAccess = 4,
+
+        /// <summary>
+        /// Column that the user defined, as a migration brings it.
+        /// </summary>
+        UserDefined = 5,
+
+        /// <summary>
+        /// Column that shows a visualization of the row.
+        /// </summary>
+        VisualizationColumn = 6,
+
+        /// <summary>
+        /// Column without entries, which the viewer attaches nothing to.
+        /// </summary>
+        Empty = 7,
     }
 
     /// <summary>
