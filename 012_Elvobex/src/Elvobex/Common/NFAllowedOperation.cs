@@ -2175,7 +2175,14 @@ namespace Elvobex.Common
         /// <summary>
         /// Root of the business objects
         /// </summary>
-        BusinessObjectRoot = 58
+        BusinessObjectRoot = 58,
+
+        /// <summary>
+        /// Ordered list and sticky note objects (038's tag definitions read them as a node's or its parent's type)
+        /// </summary>
+        OrderedList = 400,
+
+        StickyNote = 401
     }
 }
 
