@@ -209,7 +209,8 @@ namespace Elvobex.Presentation.WPF.Shell
             {
                 // Modules are added in this order; since no dependencies are declared on the
                 // ModuleInfo entries, the list order is the load order the catalog sees.
-                // No part holds a resources module; the services module (032) is not in this build.
+                // No part holds a resources module.
+                catalog.AddModule(new ModuleInfo { ModuleType = typeof(Presentation.WPF.Module.Services.NFServiceModule) });
                 catalog.AddModule(new ModuleInfo { ModuleType = typeof(Presentation.WPF.Module.Projects.NFProjectsModule) });
                 catalog.AddModule(new ModuleInfo { ModuleType = typeof(Presentation.WPF.Module.TextEditor.NFTextEditorModule) });
                 catalog.AddModule(new ModuleInfo { ModuleType = typeof(Presentation.WPF.Module.ExportImport.NFExportImportModule) });

@@ -46,7 +46,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
                     }), null).Wait();
                 // The shutdown is published only after Wait() returns, so the dialog has closed
                 // before the application is asked to exit with the regular exit code.
-                EventAggregator.GetEvent<NFShutDownEvent>().Publish(NFProcessExitCode.Regular);
+                EventAggregator.GetEvent<NFShutDownEvent>().Publish(NFProcessExitCode.OK);
                 // Nothing launched by file, folder or hyperlink is acted on once a shutdown has
                 // been requested.
                 return; // don't do anything else
@@ -439,7 +439,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
                                 FileStoreElvobex = !CommandImportToFile && !CommandImportFilesInFilesystem,
                                 FilesystemFilesAsListItems = true,
                                 FilesystemImportFiles = true,
-                                ImportSource = NFImportSource.FilesystemFolder,
+                                ImportSource = NFImportSource.FileSystem,
                                 ProjectFilename = TargetFilename,
                                 ProjectTitle = String.IsNullOrWhiteSpace(CommandImportProjectName) ? DI.Name : CommandImportProjectName,
                                 RepositoryGuid = (CommandImportToRepository ? new Guid(CommandImportTargetName) : Guid.Empty),
@@ -462,7 +462,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
                             {
                                 CreateNewGuids = true,
                                 CreateNewProject = true,
-                                ImportSource = NFImportSource.FilesystemFolder,
+                                ImportSource = NFImportSource.FileSystem,
                                 SourceUri = LaunchedByUri,
                                 ProjectTitle = String.IsNullOrWhiteSpace(CommandImportProjectName) ? ZlpPathHelper.GetFileNameWithoutExtension(LaunchedByUri) : CommandImportProjectName,
                                 EnginePostfix = CommandImportToEngine ? CommandImportEnginePostfix : "$Localhost"

@@ -268,7 +268,7 @@ namespace Elvobex.Presentation.WPF.Module.Services {
                 
                 // prevent contradictory definitions (if parent of tree is wrong, the list fetched will be empty)
                 // -> do not check on parent id
-                IList<NFListItem> _Items = RepositoryService.QueryListItems(_EngineNamePostfix, _RepositoryGuid, Guid.Empty, StructureNode.Id, NFDomainObjectType.NFTreeNode, _FilterPropertiesContainer.Expression, _SortPropertiesContainer, false, true, true, true, true);
+                IList<NFListItem> _Items = RepositoryService.QueryListItems(_EngineNamePostfix, _RepositoryGuid, Guid.Empty, StructureNode.Id, NFDomainObjectType.StructureNode, _FilterPropertiesContainer.Expression, _SortPropertiesContainer, false, true, true, true, true);
 
                 _LogicalDepth++;
                 // Relation columns are always ordered by sort index, whatever sort options the

@@ -36,28 +36,28 @@ namespace Elvobex.Presentation.WPF.Module.Services
          // Types without a case keep the "unknown" text set just above.
          switch ((NFDomainObjectType)DomainObject.DomainObjectType)
          {
-            case NFDomainObjectType.Comment:
+            case NFDomainObjectType.Annotation:
                ObjectType = Elvobex.Tools.Strings.NFConcurrencyConflictItemRowViewModel_NFConcurrencyConflictItemRowViewModel_Kommentar;
                break;
-            case NFDomainObjectType.Connection:
+            case NFDomainObjectType.Attachment:
                ObjectType = Elvobex.Tools.Strings.NFConcurrencyConflictItemRowViewModel_NFConcurrencyConflictItemRowViewModel_Anbindung;
                break;
-            case NFDomainObjectType.Auth:
+            case NFDomainObjectType.AuthContext:
                ObjectType = Elvobex.Tools.Strings.NFConcurrencyConflictItemRowViewModel_NFConcurrencyConflictItemRowViewModel_Zugriffsrechte;
                break;
             case NFDomainObjectType.Document:
                ObjectType = Elvobex.Tools.Strings.NFConcurrencyConflictItemRowViewModel_NFConcurrencyConflictItemRowViewModel_Dokument;
                break;
-            case NFDomainObjectType.FileObject:
+            case NFDomainObjectType.File:
                ObjectType = Elvobex.Tools.Strings.NFConcurrencyConflictItemRowViewModel_NFConcurrencyConflictItemRowViewModel_Datei_objekt_;
                break;
-            case NFDomainObjectType.Reference:
+            case NFDomainObjectType.NFStructureNodeLink:
                ObjectType = Elvobex.Tools.Strings.NFConcurrencyConflictItemRowViewModel_NFConcurrencyConflictItemRowViewModel_Verweis;
                break;
             case NFDomainObjectType.Project:
                ObjectType = Elvobex.Tools.Strings.NFConcurrencyConflictItemRowViewModel_NFConcurrencyConflictItemRowViewModel_Projekt;
                break;
-            case NFDomainObjectType.RelationshipColumn:
+            case NFDomainObjectType.RelationColumn:
                ObjectType = Elvobex.Tools.Strings.NFConcurrencyConflictItemRowViewModel_NFConcurrencyConflictItemRowViewModel_Relationsspalte;
                break;
             case NFDomainObjectType.Repository:
@@ -66,7 +66,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
             case NFDomainObjectType.SearchResult:
                ObjectType = Elvobex.Tools.Strings.NFConcurrencyConflictItemRowViewModel_NFConcurrencyConflictItemRowViewModel_Suchergebnis;
                break;
-            case NFDomainObjectType.StructureItem:
+            case NFDomainObjectType.StructureNode:
                ObjectType = Elvobex.Tools.Strings.NFConcurrencyConflictItemRowViewModel_NFConcurrencyConflictItemRowViewModel_Strukturpunkt;
                break;
             case NFDomainObjectType.Tag:

@@ -197,7 +197,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
 								// sits under the workspace path. TempFile then keeps the untrimmed
 								// NewFileName, and File.Name is left unchanged.
 								if (TempFileName.DirectoryName.StartsWith(Repository.FileWorkspacePath, StringComparison.CurrentCultureIgnoreCase) 
-									|| NFSystemTools.TryTrimNameOfFile(NewFileName, ref TempFile, !OverWrite, 259, true))
+									|| NFSystemTools.TryTrimNameOfFile(NewFileName, out TempFile, !OverWrite, 259, true))
 								{
 									// File.Name is rewritten only when trimming actually shortened
 									// the path. The protocol entry records both the old and the
@@ -297,7 +297,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
 										// In this branch only File.Name is adjusted, so a later
 										// download stays within the 259-character limit. The
 										// upload itself still streams from FilenameCheckedOut.
-										if (NFSystemTools.TryTrimNameOfFile(NewFileName, ref StrippedFilename, false, 259, true))
+										if (NFSystemTools.TryTrimNameOfFile(NewFileName, out StrippedFilename, false, 259, true))
 										{
 											if (!NewFileName.Equals(StrippedFilename, StringComparison.InvariantCultureIgnoreCase))
 											{
@@ -324,7 +324,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
 									{
 										var NewFileName = ZlpPathHelper.Combine(FilesytemBasePath, File.Name + File.Extension);
 										var TempFile = string.Empty;
-										if (NFSystemTools.TryTrimNameOfFile(NewFileName, ref TempFile, !OverWrite, 259, true))
+										if (NFSystemTools.TryTrimNameOfFile(NewFileName, out TempFile, !OverWrite, 259, true))
 										{
 											if (!NewFileName.Equals(TempFile, StringComparison.InvariantCultureIgnoreCase))
 											{
@@ -799,7 +799,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
 				{
 					// A plain ERROR code means the file does not exist and is not logged. Only
 					// other non-OK codes are logged.
-					if (TempFileInfo.ErrorCode != NFRemoteFileInfoResultCode.OK && TempFileInfo.ErrorCode != NFRemoteFileInfoResultCode.ERROR)
+					if (TempFileInfo.ErrorCode != NFRemoteFileInfoResultCode.OK && TempFileInfo.ErrorCode != NFRemoteFileInfoResultCode.Exception)
 					{
 						this._EventAggregator.GetEvent<NFProtocolCompleteItemEvent>().Publish(
 							string.Format("Error in NFDocumentClientService.Exists(): {0}\n{1}", TempFileInfo.ErrorCode, TempFileInfo.ErrorText));

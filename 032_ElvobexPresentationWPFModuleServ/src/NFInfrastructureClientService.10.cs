@@ -69,7 +69,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
                 else
                 {
                     // The missing id is inserted into the resource message through string.Format.
-                    NFLogManager.LogError(string.Format(Elvobex.Resource.Resources.NFResources.NFInfrastructureClientService_RemoveByGuid_SelectedFileWasNotFoundInCache, Guid1));
+                    Elvobex.Tools.NFLogManager.LogError(string.Format(Elvobex.Resource.Resources.NFResources.NFInfrastructureClientService_RemoveByGuid_SelectedFileWasNotFoundInCache, Guid1));
                 }
             }
 

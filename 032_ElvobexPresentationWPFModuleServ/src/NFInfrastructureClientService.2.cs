@@ -68,7 +68,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
 
                     MainIcon = System.Drawing.Icon.FromHandle(Properties.Resources.error.Handle);
                     break;
-                case NFMessageBoxImage.Attention:
+                case NFMessageBoxImage.Exclamation:
                 case NFMessageBoxImage.Warning:
                     MainIcon = System.Drawing.Icon.FromHandle(Properties.Resources.sign_warning.Handle);
                     break;
@@ -81,7 +81,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
                 case NFMessageBoxImage.None:
                     MainIcon = null;
                     break;
-                case NFMessageBoxImage.Error:
+                case NFMessageBoxImage.Stop:
                     MainIcon = System.Drawing.Icon.FromHandle(Properties.Resources.sign_stop.Handle);
                     break;
             }
@@ -215,7 +215,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
                 case NFMessageBoxImage.Error:
                     MainIcon = System.Drawing.Icon.FromHandle(Properties.Resources.error.Handle);
                     break;
-                case NFMessageBoxImage.Attention:
+                case NFMessageBoxImage.Exclamation:
                 case NFMessageBoxImage.Warning:
                     MainIcon = System.Drawing.Icon.FromHandle(Properties.Resources.sign_warning.Handle);
                     break;
@@ -228,7 +228,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
                 case NFMessageBoxImage.None:
                     MainIcon = null;
                     break;
-                case NFMessageBoxImage.Error:
+                case NFMessageBoxImage.Stop:
                     MainIcon = System.Drawing.Icon.FromHandle(Properties.Resources.sign_stop.Handle);
                     break;
             }

@@ -191,7 +191,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
             }
 
 
-            switch (Node.DomainObjectType)
+            switch ((NFDomainObjectType)Node.DomainObjectType)
             {
                 case NFDomainObjectType.Project:
 
@@ -207,7 +207,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
 
                     break;
 
-                case NFDomainObjectType.Structure:
+                case NFDomainObjectType.StructureNode:
 
                     ProjectController.OpenAndSelectProject(UseStructureItemViewModel, () =>
                     {

@@ -51,7 +51,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
 					// project check.
 					if ((ActiveOpenStructureItemViewModel is not null) &&
 					    (_CurrentAnnotation is not null) &&
-						 ((((_CurrentAnnotation.State == NFEntityState.AddedNew) || (_CurrentAnnotation.State == NFEntityState.ModifiedAlreadyPersisted)) &&
+						 ((((_CurrentAnnotation.State == NFEntityState.Added) || (_CurrentAnnotation.State == NFEntityState.Modified)) &&
 						   (_CurrentAnnotation.MyProjectId == ActiveOpenStructureItemViewModel.Project.Id)) ||
 						  ((ActiveOpenStructureItemViewModel is not null) && (_CurrentAnnotation is not null) && Force)))
 					{
@@ -139,11 +139,11 @@ namespace Elvobex.Presentation.WPF.Module.Services
 
 							// Only items whose text contains hyperlinks can be deleted. An item is
 							// deleted when no link in the annotation text points to its Id.
-							List<NFListItem> ListItemsWithHyperlinks = ListItems.Where(l => l.TextContainsHyperlinks).ToList();
+							List<NFListItem> ListItemsWithHyperlinks = ListItems.Where(l => l.IsHyperlink).ToList();
 
 							if (ListItemsWithHyperlinks.Any())
 							{
-								List<Guid> Guids = RtManager.GetGuidsOfNfHyperlinksOrdered(_CurrentAnnotation.ContentText);
+								List<Guid> Guids = RtManager.GetGuidsOfNfHyperlinksOrdered(_CurrentAnnotation.ContentText).ToList();
 
 								List<NFListItem> DeleteListItems = ListItemsWithHyperlinks.Where(l => !Guids.Any(g => g == l.Id)).ToList();
 
@@ -183,7 +183,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
 
 								// Taken from the reloaded list, so deleted items are neither
 								// renumbered nor saved.
-								ListItemsWithHyperlinks = ListItems.Where(l => l.TextContainsHyperlinks).ToList();
+								ListItemsWithHyperlinks = ListItems.Where(l => l.IsHyperlink).ToList();
 								if (ListItemsWithHyperlinks.Any())
 								{
 									foreach (Guid Guid in Guids)
@@ -212,10 +212,10 @@ namespace Elvobex.Presentation.WPF.Module.Services
 							NFListItem? ListItem = ParentOfAnnotation as NFListItem;
 							// Same steps as for a structure node, but applied to the list item's
 							// direct children.
-							List<NFListItem> Children = ListItem.Children.Where(l => l.TextContainsHyperlinks).ToList();
+							List<NFListItem> Children = ListItem.Children.Where(l => l.IsHyperlink).ToList();
 							if (Children.Any())
 							{
-								List<Guid> Guids = RtManager.GetGuidsOfNfHyperlinksOrdered(_CurrentAnnotation.ContentText);
+								List<Guid> Guids = RtManager.GetGuidsOfNfHyperlinksOrdered(_CurrentAnnotation.ContentText).ToList();
 
 								List<NFListItem> DeleteListItems = Children.Where(l => !Guids.Any(g => g == l.Id)).ToList();
 
@@ -247,7 +247,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
 								}
 
 								// Read again from the parent after the deletions.
-								Children = ListItem.Children.Where(l => l.TextContainsHyperlinks).ToList();
+								Children = ListItem.Children.Where(l => l.IsHyperlink).ToList();
 								if (Children.Any())
 								{
 									foreach (Guid Guid in Guids)
@@ -332,7 +332,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
 													// An existing annotation is only changed in memory
 													// here. It is marked as persisted with an incomplete
 													// hierarchy and gets no full-text update.
-													Annotation.State = NFEntityState.ModifiedAlreadyPersistedAndHierarchyNotComplete;
+													Annotation.State = NFEntityState.Modified;
 													Annotation.NeedsFulltextIndexUpdate = false;
 												}
 											}
@@ -354,7 +354,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
 												if (Annotation is not null)
 												{
 													Annotation.ContentText = _CurrentAnnotation.ContentText;
-													Annotation.State = NFEntityState.ModifiedAlreadyPersistedAndHierarchyNotComplete;
+													Annotation.State = NFEntityState.Modified;
 													Annotation.NeedsFulltextIndexUpdate = false;
 												}
 											}

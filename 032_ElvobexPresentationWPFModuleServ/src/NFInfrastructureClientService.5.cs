@@ -108,7 +108,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
           ZlpIOHelper.CreateDirectory(MailBasePath);
 
           // ... zuerst die Attachments ...
-          foreach (Attachment attachment in mailMessage.Attachments)
+          foreach (MailBee.Mime.Attachment attachment in mailMessage.Attachments)
           {
             string FilenameTemp = "";
             // A failure on one attachment is only logged, so the remaining attachments are still
@@ -134,7 +134,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
                 // The length passed for trimming leaves room for the appended "_" plus GUID: 248
                 // minus the 36 characters of a GUID string, so the trimmed name may use 212
                 // characters.
-                if (NFSystemTools.TryTrimNameOfFile(uncPathPrefix, ref result, isFolderPath, maxLengthWanted - (myNewGuid = Guid.Empty).ToString().Length, true))
+                if (NFSystemTools.TryTrimNameOfFile(uncPathPrefix, out result, isFolderPath, maxLengthWanted - (myNewGuid = Guid.Empty).ToString().Length, true))
                 {
                   FilenameTemp = ZlpPathHelper.Combine
                     (MailBasePath, ZlpPathHelper.GetFileNameWithoutExtension(result) + "_" + Guid.NewGuid().ToString() + fileInfo.Extension);
@@ -214,9 +214,9 @@ namespace Elvobex.Presentation.WPF.Module.Services
       {
         // Categories ending in "_SyncCopy" or "_Link" or starting with "_" are kept out of both
         // lists.
-        if (userCats.NodeType == NFStructureNode.NFStructureNodeNodeTypes.StructureNodeCategory && !userCats.CategoryName.EndsWith("_SyncCopy") && !userCats.CategoryName.EndsWith("_Link") && !userCats.CategoryName.StartsWith("_"))
+        if (userCats.NodeType == (int)NFDomainObjectType.StructureNode && !userCats.CategoryName.EndsWith("_SyncCopy") && !userCats.CategoryName.EndsWith("_Link") && !userCats.CategoryName.StartsWith("_"))
           StructureNodeCategories.Add(new NFNameCategoryItem(userCats.CategoryName, userCats));
-        if (userCats.NodeType == NFStructureNode.NFStructureNodeNodeTypes.ListItemCategory && !userCats.CategoryName.EndsWith("_SyncCopy") && !userCats.CategoryName.EndsWith("_Link") && !userCats.CategoryName.StartsWith("_"))
+        if (userCats.NodeType == (int)NFDomainObjectType.ListItem && !userCats.CategoryName.EndsWith("_SyncCopy") && !userCats.CategoryName.EndsWith("_Link") && !userCats.CategoryName.StartsWith("_"))
           ListItemCategories.Add(new NFNameCategoryItem(userCats.CategoryName, userCats));
       }
 

@@ -11,6 +11,7 @@ using Microsoft.Practices.ServiceLocation;
 using Elvobex.Common;
 using Elvobex.Presentation.WPF.Infrastructure;
 using Elvobex.Tools;
+using MELTETIX.Common.Infrastructure;
 using ZetaLongPaths;
 using Repository = Elvobex.Common.NFRepository;
 

@@ -348,11 +348,11 @@ namespace Elvobex.Presentation.WPF.Module.Services
                 // considered here, so only a user change counts as a real handover.
                 if (string.IsNullOrWhiteSpace(OldUserId) || string.IsNullOrWhiteSpace(NewUserId) || OldUserId.Equals(NewUserId, StringComparison.InvariantCultureIgnoreCase))
                 {
-                    return (int)NFComMethodResultCode.HandOverBadParam;
+                    return (int)NFComMethodResultCode.ErrorInvalidParameters;
                 }
                 INFProjectController ProjectController = ServiceLocator.Current.GetInstance<INFProjectController>();
                 INFDocumentClientService DocumentClientService = ServiceLocator.Current.GetInstance<INFDocumentClientService>();
-                NFComMethodResultCode r = NFComMethodResultCode.OK;
+                NFComMethodResultCode r = NFComMethodResultCode.Ok;
                 string OldGroupAndUserId = string.IsNullOrWhiteSpace(OldGroupId) ? OldUserId : OldGroupId + @"\" + OldUserId;
                 string NewGroupAndUserId = string.IsNullOrWhiteSpace(NewGroupId) ? NewUserId : NewGroupId + @"\" + NewUserId;
                 string NewSubject = string.IsNullOrWhiteSpace(NewGroupName) ? NewUserName : string.Format("{0} ({1})", NewUserName, NewGroupName);
@@ -379,10 +379,10 @@ namespace Elvobex.Presentation.WPF.Module.Services
                                 NFRepository FoundVirtualRepository = null;
                                 List<string> RepoOldPathParts = new List<string>() { RepositoryId, SafeContextPath };
                                 if (!string.IsNullOrWhiteSpace(SafeOldUserPath)) RepoOldPathParts.Add(SafeOldUserPath);
-                                string RepoOldPathName = ZlpPathHelper.Combine(RepoOldPathParts.FirstOrDefault(), RepoOldPathParts.Skip(1).FirstOrDefault(), RepoOldPathParts.Skip(2).FirstOrDefault(), RepoOldPathParts.Skip(3).ToArray());
+                                string RepoOldPathName = ZlpPathHelper.Combine(RepoOldPathParts.ToArray());
                                 List<string> RepoNewPathParts = new List<string>() { RepositoryId, SafeContextPath };
                                 if (!string.IsNullOrWhiteSpace(SafeNewUserPath)) RepoNewPathParts.Add(SafeNewUserPath);
-                                string RepoNewPathName = ZlpPathHelper.Combine(RepoNewPathParts.FirstOrDefault(), RepoNewPathParts.Skip(1).FirstOrDefault(), RepoNewPathParts.Skip(2).FirstOrDefault(), RepoNewPathParts.Skip(3).ToArray());
+                                string RepoNewPathName = ZlpPathHelper.Combine(RepoNewPathParts.ToArray());
                                 // An existing target folder stops the handover before anything is
                                 // moved, so another user's project is never overwritten.
                                 if (ZlpIOHelper.DirectoryExists(RepoNewPathName))

@@ -27,7 +27,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
             RepositoryGuid = Guid.Empty;
             ProjectFilename = "";
             DocumentGuid = Guid.Empty;
-            ParentNodeType = NFDomainObjectType.None;
+            ParentNodeType = NFDomainObjectType.Unknown;
             ParentNodeGuid = Guid.Empty;
 
             List<NFDomainObjectType> Types = new List<NFDomainObjectType>();
@@ -36,7 +36,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
 
             if (Attachment.Uri.ToLower().StartsWith("elvobex://"))
             {
-                if (Attachment.AttachmentType == NF.DB.ExternRefType_Link_ElvobexLinkList || Attachment.AttachmentType == NF.DB.ExternRefType_Link_ElvobexWindowStateLink)
+                if (Attachment.AttachmentType == (int)NFAttachmentType.ElvobexLinkList || Attachment.AttachmentType == (int)NFAttachmentType.ElvobexWindowStateLink)
                 {
                     // A link list or window-state link is expected as "target|$|parent". Any other
                     // part count leaves everything at the defaults.
@@ -119,7 +119,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
             // stays.
             if (!string.IsNullOrWhiteSpace(ProjectFilename))
             {
-                EnginePostfix = Constants.LocalhostPostfix;
+                EnginePostfix = NFStringConstant.LocalEnginePostfix;
                 string Filename = ProjectFilename;
                 // Open projects are matched on their connection string, compared with the file
                 // path ignoring case.

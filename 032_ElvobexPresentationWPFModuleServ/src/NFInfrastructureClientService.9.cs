@@ -299,7 +299,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
          body += Environment.NewLine;
          // The general exception text always comes first. The engine section with the fault
          // message and server stack trace is appended only for service faults.
-         body += NFDebugTools.GetExceptionMessage(ex, true, true, true, NFDebugTools.DETAIL_EXCEPTIONS.DEEP_UNCLASSIFIED_INNER);
+         body += NFDebugTools.GetExceptionMessage(ex, true, true, true, -1);
          body += Environment.NewLine;
          // Three shapes of the same service fault are recognised: wrapped in a
          // TargetInvocationException, thrown directly, or as the direct inner exception. Only one

@@ -36,6 +36,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
         private HashSet<NFListItem> _NFListItems = new HashSet<NFListItem>();
         private readonly Dictionary<string, System.Windows.Media.ImageSource> _FileTypeIcons = new Dictionary<string, System.Windows.Media.ImageSource>();
         private readonly Dictionary<string, string> _FileTypeStrings = new Dictionary<string, string>();
+        private System.Collections.Hashtable _IconsInfo;
         private Elvobex.Client.Core.DomainManagers.IRepositoryManager _ProjectTreeManager = Elvobex.Client.Core.IoCContainer.SimpleInjectorContainerHelper.Container.GetInstance<Elvobex.Client.Core.DomainManagers.IRepositoryManager>();
 
         [Import]
@@ -43,6 +44,9 @@ namespace Elvobex.Presentation.WPF.Module.Services
 
         [Import]
         public INFCommonInfrastructureService CommonInfrastructureService { get; set; }
+
+        [Import]
+        public Microsoft.Practices.EnterpriseLibrary.Logging.TraceManager TraceManager { get; set; }
 
         [Import]
         public INFSystemClientService SystemService { get; set; }
@@ -56,6 +60,8 @@ namespace Elvobex.Presentation.WPF.Module.Services
 
         /// <summary>The asynchronous handlers started and not yet finished.</summary>
         public int AsyncActionCount { get; set; }
+        /// <summary>Set while an asynchronous handler has been started.</summary>
+        public bool AsyncAction { get; set; }
         public NFObservableCollection<NFEngine> AccessibleEngines { get; set; } = new NFObservableCollection<NFEngine>();
         public NFObservableCollection<NFRepository> AccessibleRepositorys { get; set; } = new NFObservableCollection<NFRepository>();
         public NFObservableCollection<NFStructureItemViewModel> AccessibleStructureItems { get; set; } = new NFObservableCollection<NFStructureItemViewModel>();

@@ -490,7 +490,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
                     {
                         // The notice is shown only when the mode is turned on, not when it is
                         // turned off.
-                        this.InfrastructureClientService.ShowMessageBox(Tools.Strings._f2245706_24d6_4ae2_8f89_9a0cb2b4fa1b, Tools.Strings.ElvobexManagerDialogTitle, NFMessageBoxButton.OK, NFMessageBoxImage.Info);
+                        this.InfrastructureClientService.ShowMessageBox(Tools.Strings._f2245706_24d6_4ae2_8f89_9a0cb2b4fa1b, Tools.Strings.ElvobexManagerDialogTitle, NFMessageBoxButton.OK, NFMessageBoxImage.Information);
                     }
                 }
             }

@@ -50,7 +50,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
                     // carries a fresh stamp.
                     Tag.SetUpdateInfo();
                     saveResult = repositoryServiceProxy.RepositoryService.SaveTag(RepositoryGuid, Tag, ref concurrencyItemBag, UpdateFulltextIndex);
-                    if (saveResult == NFSaveResult.SuccessOperation)
+                    if (saveResult == NFSaveResult.Ok)
                     {
                         // The index flag is cleared only when the service was asked to update the
                         // full-text index. Otherwise the tag still needs indexing later.
@@ -82,7 +82,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
                         if (HandleConcurrencyAccess(EnginePostfix, RepositoryGuid, Tag,
                                                     ShowConcurrencyAccessDialog, true))
                         {
-                            saveResult = NFSaveResult.SuccessOperation;
+                            saveResult = NFSaveResult.Ok;
                         }
                     }
                 } while (saveResult == NFSaveResult.Concurrency);
@@ -158,7 +158,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
             try
             {
                 var tags = repositoryServiceProxy.RepositoryService.GetTags(RepositoryGuid,
-                                                                                           Node.DomainObjectType,
+                                                                                           (NFDomainObjectType)Node.DomainObjectType,
                                                                                            Node.Id).ToList();
 
                 // The proxy is closed before the tags are processed, because the rest of the work

@@ -246,7 +246,7 @@ namespace Elvobex.Presentation.WPF.Module.Services {
                 if (infrastructureClientService.ConcurrencyConflictingDomainObjects.Any())
                 {
                     // gucken wer schneller ist, Wenn Gui zeigt den Dialog, sonst geht der Dialog über die DispatcherQueue vom GUI
-                    if (NFWpfStaticTools.IsWpfGuiThread())
+                    if ((System.Windows.Application.Current?.Dispatcher.CheckAccess() == true))
                     {
                         _RegionManager.RequestNavigate("ModalSizableDialogRegion", new Uri("/NFConcurrencyConflictsDialogViewUserControl", UriKind.Relative));
                     }
@@ -272,7 +272,7 @@ namespace Elvobex.Presentation.WPF.Module.Services {
                         // Auf Client 'synchronisieren', hier haben von definition die Zeitstempel gewonnen, 
                         // der Client wurde ja auf den aktuellen Stand 'synchronisiert'
                         // so dass also der Client beim nächsten writen alle Daten schreibt.
-                        SyncRowVersionAndData(DomainObjectToSave, infrastructureClientService.ConcurrencyConflictingDomainObjects, true, false, NFEntityState.UnModified);
+                        SyncRowVersionAndData(DomainObjectToSave, infrastructureClientService.ConcurrencyConflictingDomainObjects, true, false, NFEntityState.Unchanged);
                         // Fewer server copies than failed updates means at least one item was
                         // deleted on the server. The root is then marked Added so that the next
                         // write re-inserts it instead of updating a missing row. For example, with
@@ -282,7 +282,7 @@ namespace Elvobex.Presentation.WPF.Module.Services {
                             // Falls ein Objekt geupddated wurde, welches nicht mehr da ist, dann soll ein Add gemacht werden
                             DomainObjectToSave.State = NFEntityState.Added;
                             // zusätzliche Info wenn der Client überschreibt
-                            if (NFWpfStaticTools.IsWpfGuiThread())
+                            if ((System.Windows.Application.Current?.Dispatcher.CheckAccess() == true))
                             {
                                 _InfrastructureClientService.ShowMessageBox(Strings._84FDB569_23B1_4F1D_9AE8_FD93A322E4C6, Strings.NFConcurrencyConflictsDialogViewUserControl_Title_Konflikte_aufgrund_von_Mehrbenutzer_Zugriff, NFMessageBoxButton.OK, NFMessageBoxImage.Information);
                             }
@@ -308,7 +308,7 @@ namespace Elvobex.Presentation.WPF.Module.Services {
                             // Falls ein Objekt geupddated wurde, welches nicht mehr da ist, dann soll ein Add gemacht werden
                             DomainObjectToSave.State = NFEntityState.Added;
                             // zusätzliche Info wenn der Server überschreibt
-                            if (NFWpfStaticTools.IsWpfGuiThread())
+                            if ((System.Windows.Application.Current?.Dispatcher.CheckAccess() == true))
                             {
                                 _InfrastructureClientService.ShowMessageBox(Strings._84FDB569_23B1_4F1D_9AE8_FD93A322E4C6, Strings.NFConcurrencyConflictsDialogViewUserControl_Title_Konflikte_aufgrund_von_Mehrbenutzer_Zugriff, NFMessageBoxButton.OK, NFMessageBoxImage.Information);
                             }
@@ -326,7 +326,7 @@ namespace Elvobex.Presentation.WPF.Module.Services {
                 {
                      // Falls ein Objekt geupddated wurde, welches nicht mehr da ist, dann soll ein Add gemacht werden
                     DomainObjectToSave.State = NFEntityState.Added;
-                    if (!NFWpfStaticTools.IsWpfGuiThread())
+                    if (!(System.Windows.Application.Current?.Dispatcher.CheckAccess() == true))
                     {
                         // The empty action is waited on so that this thread waits until the UI
                         // dispatcher has worked through the items queued before it.
@@ -345,7 +345,7 @@ namespace Elvobex.Presentation.WPF.Module.Services {
                         SyncRowVersionAndData(DomainObjectToSave, infrastructureClientService.ConcurrencyConflictingDomainObjects, true, true, NFEntityState.Added);
                         return true;
                     } else {
-                        SyncRowVersionAndData(DomainObjectToSave, infrastructureClientService.ConcurrencyConflictingDomainObjects, true, false, NFEntityState.UnModified);
+                        SyncRowVersionAndData(DomainObjectToSave, infrastructureClientService.ConcurrencyConflictingDomainObjects, true, false, NFEntityState.Unchanged);
                         return false;
                     }
                 } else {

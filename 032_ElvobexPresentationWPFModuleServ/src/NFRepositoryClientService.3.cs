@@ -51,7 +51,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
                 //Global Dialog is shown, only if there are failed or changed Nodes
                 if (infrastructureClientService.ConcurrencyConflictingDomainObjects.Any())
                 {
-                    if (NFWpfStaticTools.IsWpfGuiThread())
+                    if ((System.Windows.Application.Current?.Dispatcher.CheckAccess() == true))
                     {
                         _RegionManager.RequestNavigate("ModalSizableDialogRegion",
                             new Uri("/NFConcurrencyConflictsDialogViewUserControl", UriKind.Relative));
@@ -94,7 +94,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
                             {
                                 domainObject.State = NFEntityState.Unchanged;
                             }
-                            if (NFWpfStaticTools.IsWpfGuiThread())
+                            if ((System.Windows.Application.Current?.Dispatcher.CheckAccess() == true))
                             {
                                 _InfrastructureClientService.ShowMessageBox(Strings._84FDB569_23B1_4F1D_9AE8_FD93A322E4C6,
                                     Strings.NFConcurrencyConflictsDialogViewUserControl_Title_Konflikte_aufgrund_von_Mehrbenutzer_Zugriff,
@@ -130,7 +130,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
                             {
                                 domainObject.State = NFEntityState.Unchanged;
                             }
-                            if (NFWpfStaticTools.IsWpfGuiThread())
+                            if ((System.Windows.Application.Current?.Dispatcher.CheckAccess() == true))
                             {
                                 _InfrastructureClientService.ShowMessageBox(Strings._84FDB569_23B1_4F1D_9AE8_FD93A322E4C6,
                                     Strings.NFConcurrencyConflictsDialogViewUserControl_Title_Konflikte_aufgrund_von_Mehrbenutzer_Zugriff,
@@ -157,7 +157,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
                         domainObject.State = NFEntityState.Unchanged;
                     }
 
-                    if (!NFWpfStaticTools.IsWpfGuiThread())
+                    if (!(System.Windows.Application.Current?.Dispatcher.CheckAccess() == true))
                     {
                         // This empty dispatcher call only waits until the UI thread has processed
                         // the work queued before it, so the non-GUI caller stays in step with the
@@ -778,7 +778,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
                                 }
                             }
                         }
-                        else if (retVal == NFSaveResult.ConcurrencyConflict)
+                        else if (retVal == NFSaveResult.Concurrency)
                         {
                             // A true result turns the conflict into NoServerActionRequired and
                             // ends the loop. A false result keeps retVal at ConcurrencyConflict,
@@ -791,7 +791,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
                                 retVal = NFSaveResult.NoServerActionRequired;
                             }
                         }
-                    } while (retVal == NFSaveResult.ConcurrencyConflict);
+                    } while (retVal == NFSaveResult.Concurrency);
 
                     // The proxy is closed once the retry loop ends. Every retry goes over the same
                     // open channel.

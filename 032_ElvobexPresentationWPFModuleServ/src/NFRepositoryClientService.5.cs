@@ -72,7 +72,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
                     // On success, the bag holds the new row versions the server assigned. They
                     // must be copied back, or the next save of these entities would be rejected as
                     // a mismatch.
-                    result = clientProxy.RepositoryService.SaveStructureNodes(RepositoryGuid, Nodes, out concurrencyItemBag, UpdateFulltextIndex);
+                    result = clientProxy.RepositoryService.SaveStructureNodes(RepositoryGuid, Nodes, ref concurrencyItemBag, UpdateFulltextIndex);
                     if (result == NFSaveResult.Success)
                     {
                         // The project is looked up through the endpoint postfix of the first
@@ -149,7 +149,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
 
                         }
                     }
-                    else if (result == NFSaveResult.RowVersionMismatch)
+                    else if (result == NFSaveResult.Concurrency)
                     {
                         // HandleConcurrencyAccess gets the same nodes and the flag that controls
                         // whether a dialog is shown. If it returns true, the conflict counts as
@@ -160,7 +160,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
                         }
                     }
                 }
-                while (result == NFSaveResult.RowVersionMismatch);
+                while (result == NFSaveResult.Concurrency);
 
                 // The proxy is closed only on the normal path. The catch block aborts it instead,
                 // since a failed call can leave the channel unable to close cleanly.
@@ -483,7 +483,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
                 // The target parent's update info is stamped before the call, because the server
                 // writes the parent as part of the copy.
                 TargetParentObject.SetUpdateInfo();
-                Guid result = clientProxy.RepositoryService.CopyStructureNode(RepositoryGuid, StructureNodeGuid, TargetRepositoryGuid, TargetProjectGuid, TargetParentObject.Id, TargetParentObject.DomainObjectType, DeepCopy, out concurrencyItemBag, NewSortIndex, TitlePrefix, AsLink, AsHyperlink, CreateOwnDocumentCopy);
+                Guid result = clientProxy.RepositoryService.CopyStructureNode(RepositoryGuid, StructureNodeGuid, TargetRepositoryGuid, TargetProjectGuid, TargetParentObject.Id, (NFDomainObjectType)TargetParentObject.DomainObjectType, DeepCopy, ref concurrencyItemBag, NewSortIndex, TitlePrefix, AsLink, AsHyperlink, CreateOwnDocumentCopy);
                 clientProxy.Close();
 
                 // Guid.Empty means no copy was made. The parent's row version and state are then
@@ -522,7 +522,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
                     ParentStructureNode.RelationColumns[0].SetUpdateInfo();
                 }
 
-                Guid result = clientProxy.RepositoryService.ConvertStructureNodeToListItem(RepositoryGuid, StructureNodeGuid, Deep, out concurrencyItemBag);
+                Guid result = clientProxy.RepositoryService.ConvertStructureNodeToListItem(RepositoryGuid, StructureNodeGuid, Deep, ref concurrencyItemBag);
                 clientProxy.Close();
 
                 // As with copying, the row version and state are synced back only when the server

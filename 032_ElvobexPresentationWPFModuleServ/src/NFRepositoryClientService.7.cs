@@ -86,7 +86,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
                         item.SetUpdateInfo();
                     }
 
-                    nFSaveResult = proxy.RepositoryService.SaveListItems(RepositoryGuid, ListItems, out concurrencyBag, UpdateFulltextIndex);
+                    nFSaveResult = proxy.RepositoryService.SaveListItems(RepositoryGuid, ListItems, ref concurrencyBag, UpdateFulltextIndex);
                     if (nFSaveResult == NFSaveResult.Success)
                     {
                         foreach (var item in ListItems)
@@ -502,7 +502,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
 
                 TargetParentObject.SetUpdateInfo();
 
-                Guid result = proxy.RepositoryService.CopyListItem(RepositoryGuid, ListItemGuid, TargetRepositoryGuid, TargetProjectGuid, TargetParentObject.Id, TargetParentObject.DomainObjectType, DeepCopy, out concurrencyBag, NewSortIndex, TitlePrefix, AsLink, AsHyperlink, CreateOwnDocumentCopy);
+                Guid result = proxy.RepositoryService.CopyListItem(RepositoryGuid, ListItemGuid, TargetRepositoryGuid, TargetProjectGuid, TargetParentObject.Id, (NFDomainObjectType)TargetParentObject.DomainObjectType, DeepCopy, ref concurrencyBag, NewSortIndex, TitlePrefix, AsLink, AsHyperlink, CreateOwnDocumentCopy);
 
                 proxy.Close();
 
@@ -537,7 +537,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
 
                 ParentStructureNode.SetUpdateInfo();
 
-                Guid result = proxy.RepositoryService.ConvertListItemToStructureNode(RepositoryGuid, ListItemGuid, Deep, out concurrencyBag);
+                Guid result = proxy.RepositoryService.ConvertListItemToStructureNode(RepositoryGuid, ListItemGuid, Deep, ref concurrencyBag);
 
                 proxy.Close();
 

@@ -58,6 +58,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
         bool RemoveChildIsOkay { get; set; }
         bool IsDropPreviewLineEnabled { get; set; }
         bool HasFile { get; }
+        bool IsModifiedInEditorPanel { get; set; }
         string FileTitle { get; }
         NFTreeNodeViewModel FileNode { get; }
         IList<NFAttachment> EFileAttachments { get; }

@@ -97,6 +97,8 @@ namespace Elvobex.Presentation.WPF.Infrastructure
         public List<Guid> RemovedCheckedNodeGuids { get; set; }
         public Dictionary<Guid, List<NFTreeNodeViewModel>> StructureNodeViewModels { get; set; }
         public bool EditSyncGroupMode { get; set; }
+        /// <summary>Set by the services when the annotation of the open project was changed in the editor panel.</summary>
+        public bool IsModifiedInEditorPanel { get; set; }
         public NFTreeNodeViewModel SelectedNodeViewModel
         {
             get

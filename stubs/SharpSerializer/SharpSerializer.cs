@@ -14,6 +14,14 @@ namespace Polenter.Serialization
         public bool IncludeAssemblyVersionInTypeName { get; set; } = true;
         public bool IncludeCultureInTypeName { get; set; } = true;
         public bool IncludePublicKeyTokenInTypeName { get; set; } = true;
+        public AdvancedSharpSerializerXmlSettings AdvancedSettings { get; } = new AdvancedSharpSerializerXmlSettings();
+    }
+
+    /// <summary>The root element's name and the attributes whose properties are skipped.</summary>
+    public class AdvancedSharpSerializerXmlSettings
+    {
+        public string RootName { get; set; } = "Root";
+        public System.Collections.Generic.IList<Type> AttributesToIgnore { get; } = new System.Collections.Generic.List<Type>();
     }
 
     public class SharpSerializer

@@ -192,6 +192,12 @@ namespace Elvobex.Common
         /// Entry of a file listing.
         /// </summary>
         PsdFileEntry = 90,
+        Assertion = 100,
+        Argument = 101,
+        Counterclaim = 102,
+        Rebuttal = 103,
+        RankingFact = 104,
+        NumberFact = 105
     }
 
     /// <summary>
@@ -312,6 +318,10 @@ namespace Elvobex.Common
         /// E-mail message.
         /// </summary>
         EMail = 70,
+        HTTPNF6Project = 80,
+        HTTPElvobexFolder = 81,
+        Data = 82,
+        File = 83
     }
 
     /// <summary>
@@ -574,7 +584,10 @@ namespace Elvobex.Common
         Error = OtherException,
         Retry = 7,
         NeedsReload = 8,
-        Unset = 9
+        Unset = 9,
+        RowRemoved = 20,
+        NoChangesToSave = 21,
+        NoServerActionRequired = 22
     }
 
     /// <summary>

@@ -519,6 +519,8 @@ namespace Elvobex.Common
         /// PDF document shown in the viewer
         /// </summary>
         Pdf = 31,
+        ElvobexLinkList = 300,
+        ElvobexWindowStateLink = 301
     }
 }
 
@@ -907,6 +909,15 @@ namespace Elvobex.Common
         /// If the old owner in an owner transfer is no valid authuser
         /// </summary>
         ErrorChangeOwnerOldOwnerNotFound = -36,
+        HandOverTargetProjectAlreadyExists = -100,
+        HandOverSecurityException = -101,
+        HandOverIOException = -102,
+        HandOverUnexptectedException = -103,
+        HandOverCurrentUserNotProjectOwner = -104,
+        HandOverMovedTargetProjectMissing = -105,
+        HandOverLocalEngineMissing = -106,
+        ProjCtxNoMultiFileRepoOpen = -110,
+        ProjCtxTargetProjectNotFound = -111
     }
 }
 
@@ -2182,7 +2193,9 @@ namespace Elvobex.Common
         /// </summary>
         OrderedList = 400,
 
-        StickyNote = 401
+        StickyNote = 401,
+        RelationColumnValue = 500,
+        QueryColumn = 501
     }
 }
 
