@@ -148,7 +148,7 @@ namespace Elvobex.Engine
         /// The assembly's types; those that cannot load or be looked into in this process (the
         /// library's WPF screens where WPF is missing) stay out of the catalog.
         /// </summary>
-        private static Type[] LoadableTypes(Assembly CatalogAssembly)
+        public static Type[] LoadableTypes(Assembly CatalogAssembly)
         {
             Type[] Types;
             try

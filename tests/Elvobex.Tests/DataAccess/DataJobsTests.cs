@@ -33,46 +33,12 @@ namespace Elvobex.Tests.DataAccess
             Environment.SetEnvironmentVariable("NFENGINE_BASEPATH", folder);
             // As NFEngineHost: a catalog over the library, and the host's Enterprise Library exports.
             // Mono has no WPF, so the catalog holds the library's types that load without it.
-            container = new CompositionContainer(new AggregateCatalog(new TypeCatalog(LoadableTypes().ToList())));
+            container = new CompositionContainer(new AggregateCatalog(new TypeCatalog(Elvobex.Engine.NFEngineHost.LoadableTypes(typeof(NFRepositoryDataService).Assembly))));
             var batch = new CompositionBatch();
             batch.AddExportedValue(EnterpriseLibraryContainer.Current.GetInstance<ExceptionManager>());
             batch.AddExportedValue(EnterpriseLibraryContainer.Current.GetInstance<LogWriter>());
             batch.AddExportedValue(EnterpriseLibraryContainer.Current.GetInstance<TraceManager>());
             container.Compose(batch);
-        }
-
-        private static IEnumerable<Type> LoadableTypes()
-        {
-            Type[] types;
-            try
-            {
-                types = typeof(NFRepositoryDataService).Assembly.GetTypes();
-            }
-            catch (System.Reflection.ReflectionTypeLoadException exception)
-            {
-                types = exception.Types;
-            }
-            foreach (Type type in types.Where(t => t != null))
-            {
-                try
-                {
-                    var all = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic;
-                    type.GetCustomAttributes(true);
-                    if (!type.ContainsGenericParameters)
-                        System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(type.TypeHandle);
-                    foreach (var field in type.GetFields(all))
-                        field.FieldType.GetCustomAttributes(true);
-                    foreach (var property in type.GetProperties(all))
-                        property.PropertyType.GetCustomAttributes(true);
-                    foreach (var member in type.GetMembers(all))
-                        member.IsDefined(typeof(ExportAttribute), false);
-                }
-                catch (Exception)
-                {
-                    continue;
-                }
-                yield return type;
-            }
         }
 
         public void Dispose()
