@@ -43,6 +43,15 @@ namespace Elvobex.Presentation.WPF.Shell
 
 		public const string guidIUnknown = "00000000-0000-0000-C000-000000000046";
 
+		public const int DVASPECT_CONTENT = 1;
+
+		public const int DVASPECT_DOCPRINT = 8;
+
+		public const int SW_HIDE = 0;
+
+		[DllImport("user32.dll", EntryPoint = "ShowWindow")]
+		public static extern bool ShowWindow(IntPtr hWnd, int nCmdShow);
+
 		[DllImport("ole32.dll", EntryPoint = "CoInitialize")]
 		private static extern int CoInitialize(IntPtr pvReserved);
 
@@ -80,7 +89,7 @@ namespace Elvobex.Presentation.WPF.Shell
 		/// reserved must be zero.
 		/// </summary>
 		[DllImport("ole32.dll", EntryPoint = "GetRunningObjectTable")]
-		private static extern int GetRunningObjectTable([In] uint reserved, [Out] out System.Runtime.InteropServices.ComTypes.IRunningObjectTable pprot);
+		public static extern int GetRunningObjectTable([In] uint reserved, [Out] out System.Runtime.InteropServices.ComTypes.IRunningObjectTable pprot);
 
 		[DllImport("ole32.dll", EntryPoint = "CreateItemMoniker")]
 		private static extern int CreateItemMoniker([MarshalAs(UnmanagedType.LPWStr), In] string lpszDelim, [MarshalAs(UnmanagedType.LPWStr), In] string lpszItem, [Out] out System.Runtime.InteropServices.ComTypes.IMoniker ppmk);

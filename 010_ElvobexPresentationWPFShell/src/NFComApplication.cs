@@ -8,9 +8,12 @@ using System.Runtime.InteropServices.ComTypes;
 using System.Windows.Threading;
 using Elvobex.Common;
 using Elvobex.Presentation.WPF.Infrastructure;
+using Microsoft.Practices.ServiceLocation;
 using Telerik.Windows.Zip;
+using ZetaLongPaths;
 
 using SyneRen.Shared.NativeMessaging.Interfaces.NF7;
+using NF7 = SyneRen.Shared.NativeMessaging.Interfaces.NF7;
 using IOleClientSite = Microsoft.VisualStudio.OLE.Interop.IOleClientSite;
 using IStorage = Microsoft.VisualStudio.OLE.Interop.IStorage;
 using IEnumOLEVERB = Microsoft.VisualStudio.OLE.Interop.IEnumOLEVERB;
@@ -194,7 +197,7 @@ namespace Elvobex.Presentation.WPF.Shell
             // option as NUL-separated fields, formatted as a decimal number by {1:D}; the
             // environment variable in the path is kept unexpanded so the entry follows the
             // installation directory.
-            String LocalSrv = String.Format("LocalServer32\0\"{0}\"\0\0\0{1:D}", AppPath, EnumInfo.Setting.CommandLineHandling.OptCOM);
+            String LocalSrv = String.Format("LocalServer32\0\"{0}\"\0\0\0{1:D}", AppPath, "/Embedding");
 
             // Both a LocalServer32 subkey and a value of that name may exist from earlier
             // registrations; removing both first leaves exactly one fresh subkey whose default
@@ -214,56 +217,17 @@ namespace Elvobex.Presentation.WPF.Shell
 
         [ComVisible(false)]
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        public static void InitCom(INFComApplication ComApplication)
-        {
-            // The class object and the Running Object Table entry are registered only once per
-            // process; later calls just resume the suspended class objects.
-            if(!COMInitialized)
-            {
-                ThreadTicket Ticket = new InteropContextTicket();
-
-                COM.CoRegisterClassObject(
-                    SharedIds.CLSID_NFComApplication,
-                    Marshal.GetComInterfaceForObject(ComApplication, typeof(INFComApplication)),
-                    COM.CLSCTX_LOCAL_SERVER,
-                    COM.REGCLS_MULTIPLEUSE,
-                    out COMClassHandle);
-
-                // Instance beim Running Object Table registrieren
-                IBindCtx  pbind  = COM.CreateBindCtx();
-                IRunningObjectTable rot;
-                pbind.GetRunningObjectTable(out rot);
-                IMoniker monik = COM.CreateClassMoniker(SharedIds.CLSID_NFComApplication);
-                // ROTFLAGS_REGISTRATIONKEEPSALIVE makes the table hold a strong reference, so the
-                // object stays alive until FinishCom revokes the cookie stored here.
-                CookieRegisterActiveObject = rot.Register(COM.ROTFLAGS_REGISTRATIONKEEPSALIVE, ComApplication, monik);
-                Marshal.ReleaseComObject(pbind);
-
-                RegisterGuiThreadTicket(Ticket);
-
-                COMInitialized = true;
-            }
-            else
-                COM.CoResumeClassObjects();
-
-            // The zip helper is set on every call, on the first registration as well as on each
-            // resume.
-            RegisterHaendlerCom.ComInterface.GetShared().NfZipInterface = new ZipCOMObject();
-        }
-
-        [ComVisible(false)]
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static void FinishCom()
         {
             // Nothing was registered if InitCom never ran, so there is nothing to revoke.
             if(COMInitialized)
             {
-                COM.CoRevokeClassObject(COMClassHandle);
+                NFComApi.CoRevokeClassObject(COMClassHandle);
 
                 //Objekt von ROT entfernen
                 IRunningObjectTable  rot = null;
 
-                COM.GetRunningObjectTable(0, out rot);
+                NFComApi.GetRunningObjectTable(0, out rot);
 
                 if(rot != null)
                 {
@@ -284,20 +248,13 @@ namespace Elvobex.Presentation.WPF.Shell
         {
             SetDefaults("PacFrmSaxum");
             oleAdvises              = new List<IAdviseSink>();
-            IFHNfHubSubscriberClient = this;
-            _NfHub = NFHub7.HubClass.InitHub(NFHub7.AppType.ElvobexOffice,this);
+            InitNfHub7();
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void Dispose()
         {
-            // FileId above -1 means a project is open; it is closed before the application quits
-            // so the quit does not run with a project still open.
-            if((App.NormApplication != null) && (App.NormApplication.FileId > -1))
-                App.NormApplication.CloseProject(App.NormApplication.FileId);
-
-            if(App.NormApplication != null)
-                App.NormApplication.QuitApplication(false, true, false);
+            CloseProjectAndQuit();
 
             // The hub is disposed only once, guarded by _Disposed, so repeated Dispose calls stay
             // harmless for the hub.
@@ -312,7 +269,7 @@ namespace Elvobex.Presentation.WPF.Shell
             {
                 if(!_Disposed)
                 {
-                    _NfHub.Dispose();
+                    DisposeNfHub7();
 
                     _Disposed = true;
                 }
@@ -329,73 +286,26 @@ namespace Elvobex.Presentation.WPF.Shell
             return this;
         }
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        private void ProjectSelected(NFStructureItemViewModel StructureItemViewModel)
-        {
-            if((StructureItemViewModel != null) && (StructureItemViewModel.TreeRootNodeContext.StructureDefinition != null))
-                _NfHub.ChangeViewIndicies(null, StructureItemViewModel.TreeRootNodeContext.StructureDefinition.Guid, StructureItemViewModel.Guid, 0);
-        }
-
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        private void AllProjectsClosed(object Obj=null)
-        {
-            // Unsubscribing here stops project selection events from reaching the hub once nothing
-            // is open; the null indices then clear the hub's view.
-            App.NormApplication.AsyncEvent_ChangeProjectSelected -= ProjectSelected;
-            App.NormApplication.AllProjectsClosed -= AllProjectsClosed;
-            _NfHub.ChangeViewIndicies(null, null, null, 0);
-        }
-
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        private void InitNfHub()
-        {
-            _NfHub.Connect();
-        }
-
-        /// <summary>
-        /// Empfangen HubCommand Ereignis
-        /// </summary>
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        private void NfHub_CommandTriggered(int commandId)
-        {
-            if (App.Current != null && App.Current.Dispatcher != null)
-            {
-                // Hub commands may arrive on a non-UI thread, so the work is marshalled
-                // synchronously onto the WPF dispatcher; with no application or dispatcher the
-                // command is dropped.
-                App.Current.Dispatcher.Invoke(() =>
-                {
-                    if (NFApp.NormApplication != null)
-                    {
-                        NFApp.NormApplication.PublishEvent_ExecuteNfHubCommand(commandId);
-                        NFApp.NormApplication.UpdateState(EnumInfo.UpdateMode.Immediate);
-                        // The state is refreshed and changes saved right after each command, so
-                        // the command's effect persists without further user action.
-                        NFApp.NormApplication.SaveChanges(null);
-                    }
-                });
-            }
-        }
 
         #endregion
 
         #region Attachment / Folder handling
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        private NFAttachmentTargetType ConvertToTargetType(TargetTypeEnum Type)
+        private NFAttachmentTargetType ConvertToTargetType(NF7.TargetTypeEnum Type)
         {
             // Only None, Anchor and Case are supported; every other target type throws
             // NFException(-1).
             switch (Type)
             {
-                case TargetTypeEnum.TargetTypeNone:
-                    return NFAttachmentTargetType.None;
-                case TargetTypeEnum.TargetTypeAnchor:
+                case NF7.TargetTypeEnum.TargetTypeNone:
+                    return NFAttachmentTargetType.Document;
+                case NF7.TargetTypeEnum.TargetTypeAnchor:
                     return NFAttachmentTargetType.Anchor;
-                case TargetTypeEnum.TargetTypeCase:
+                case NF7.TargetTypeEnum.TargetTypeCase:
                     return NFAttachmentTargetType.Case;
                 default:
-                    throw (new NFException(-1));
+                    throw (new NFException("-1"));
             }
         }
 
@@ -415,7 +325,7 @@ namespace Elvobex.Presentation.WPF.Shell
                 case TextFormatEnum.HtmlExcerpt:
                     return "text/html";
                 default:
-                    throw (new NFException(-1));
+                    throw (new NFException("-1"));
             }
         }
         #endregion
@@ -424,17 +334,17 @@ namespace Elvobex.Presentation.WPF.Shell
 
         public string ProjectFolder
         {
-            get { return App.NormApplication.OptionContainer.ProjectFolder.GetExpandedFolderPath(); }
+            get { return InfrastructureClientService.ActiveRepositoryInNavigation.CompleteProjectFilesBasePath; }
         }
 
         public string AutoFolder
         {
-            get { return App.NormApplication.OptionContainer.AutoFolder.GetExpandedFolderPath(); }
+            get { return ZlpPathHelper.Combine(InfrastructureClientService.ActiveRepositoryInNavigation.ConnectionStringRepository, NFDirectory.AutoFolder); }
         }
 
         public string InboxFolder
         {
-            get { return App.NormApplication.OptionContainer.InboxFolder.GetExpandedFolderPath(); }
+            get { return ZlpPathHelper.Combine(InfrastructureClientService.ActiveRepositoryInNavigation.ConnectionStringRepository, NFDirectory.InboxFolder); }
         }
 
         public int WindowHandle
@@ -449,12 +359,12 @@ namespace Elvobex.Presentation.WPF.Shell
         /// </summary>
         public string Title  //Zustand z.B. "Projekt geöffnet"
         {
-            get { return App.NormApplication.CurrentProjectStructureDefinition != null ? "Projekt geöffnet" : ""; }
+            get { return InfrastructureClientService.ActiveOpenStructureItemViewModel != null ? "Projekt geöffnet" : ""; }
         }
 
         public string ProjectGuid
         {
-            get { return App.NormApplication.CurrentProjectStructureDefinition !=null ? App.NormApplication.CurrentProjectStructureDefinition.ProjectId : "";  }  
+            get { return InfrastructureClientService.ActiveOpenStructureItemViewModel !=null ? InfrastructureClientService.ActiveOpenStructureItemViewModel.Project.Id.ToString() : "";  }  
         }
 
         public bool Loaded
@@ -471,7 +381,7 @@ namespace Elvobex.Presentation.WPF.Shell
             Timer.Tick +=
                 delegate
                 {
-                    App.Current.MainWindow.Focus();
+                    System.Windows.Application.Current.MainWindow.Focus();
                     Timer.Stop();
                 };
             Timer.Interval = new TimeSpan(0, 0, 0, 0, 500);
@@ -481,15 +391,9 @@ namespace Elvobex.Presentation.WPF.Shell
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public INFComStructure GetCurrentStructure()
         {
-            // Without a locked node Guid there is no current structure, and callers get null.
-            if(App.NormApplication.InstanceSynchronization.Guidlock == null)
-                return null;
-
-            NFComStructure  Structure = new NFComStructure(App.NormApplication, App.NormApplication.InstanceSynchronization.Guidlock, NFOptions.MimeTypeForComAttachmentStructureLock, NFObjectTextOptions.SimpleText);
-
-            // The structure is handed out read-only, so COM clients can inspect it but not change
-            // it.
-            Structure.SetReadOnly(true);
+            // Without a locked node there is no current structure, and callers get null.
+            INFComStructure Structure = null;
+            GetLockedStructure(ref Structure);
             return Structure;
         }
 
@@ -519,29 +423,18 @@ namespace Elvobex.Presentation.WPF.Shell
             AccessStatus = null;
             OwnerId      = null;
 
-            bool done = CreateOpenProject(RepositoryId, ProjectId, ExternalContextId, ExternalContextString, Name, SingleProjectMode,
+            // The infrastructure client service answers an error code: 0 or more on success, below 0 on error.
+            return InfrastructureClientService.CreateOpenProject(RepositoryId, ProjectId, ExternalContextId, ExternalContextString, Name, SingleProjectMode,
                 ProjectTemplate, FilesInFilesystem, FilesBasePath, UserId, GroupId,
-                UserName, GroupName, ShowSharedProjects, ref NewProjectId,
-                ref AccessStatus, ref OwnerId);
-            // If an exception was thrown, we already should have been returned from the CreateOpenProject function.
-            // As a coding error or an unoticed exception could have ended up here, force at least to indicate an error.
-            Debug.Assert(done);
-            // The overload either returns true or throws; false maps to CheckProjectFailed so an
-            // unexpected path still reports an error.
-            if(done)
-                return (int) Elvobex.Common.NFProjectCheckMode.CheckProjectSucceeded;
-
-            return (int) Elvobex.Common.NFProjectCheckMode.CheckProjectFailed;
+                UserName, GroupName, ShowSharedProjects, out NewProjectId,
+                out AccessStatus, out OwnerId);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void CloseAllProjects()
         {
-            // Handlers are detached before closing so the close does not push selection changes to
-            // the hub.
-            App.NormApplication.AsyncEvent_ChangeProjectSelected -= ProjectSelected;
-            App.NormApplication.AllProjectsClosed -= AllProjectsClosed;
-            App.NormApplication.CloseAllProjects();
+            // The project controller closes them on the UI thread.
+            EventAggregator.GetEvent<NFCloseAllProjectsEvent>().Publish(null);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -557,37 +450,14 @@ namespace Elvobex.Presentation.WPF.Shell
             string NewUserName,
             string NewGroupName)
         {
-            // The new owner is authenticated first, so the ownership change below runs in the new
-            // user's context.
-            App.NormApplication.Authorization.AuthenticateUser(ProjectId,
-                RepositoryId,
-                ExternalContextId,
-                ExternalContextString,
-                NewUserId,
-                NewGroupId,
-                NewUserName,
-                NewGroupName );
-
-            ChangeOwnershipWorkflow ChangeOwnershipWorkflow = new ChangeOwnershipWorkflow(App.NormApplication);
-
-            string errorString = null;
             try
             {
-                App.NormApplication.AsyncEvent_ChangeProjectSelected -= ProjectSelected;
-                App.NormApplication.AllProjectsClosed -= AllProjectsClosed;
-                // All projects are closed before the ownership change, so no open copy of the
-                // project remains in the application while its owner changes.
-                App.NormApplication.CloseAllProjects();
-                ChangeOwnershipWorkflow.ChangeOwnershipOfRepositoryProject(RepositoryId, ProjectId, ExternalContextId, ExternalContextString, OldUserId, OldGroupId, NewUserId, NewGroupId, out errorString);
+                return InfrastructureClientService.ChangeProjectOwner(RepositoryId, ProjectId, ExternalContextId, ExternalContextString, OldUserId, OldGroupId, NewUserId, NewGroupId, NewUserName, NewGroupName);
             }
             catch(Exception Exception)
             {
-                throw new NFException(Exception);
+                throw new NFException(Exception.Message, Exception);
             }
-                
-            // The method returns 0 whenever no exception is thrown; errorString from the workflow
-            // is not passed back.
-            return 0;
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -598,26 +468,25 @@ namespace Elvobex.Presentation.WPF.Shell
             OwnerId = "";
             // Project data is only reported in single-project mode; otherwise -1 is returned with
             // empty outputs.
-            if(!App.NormApplication.SingleProjectMode)
+            if(!InfrastructureClientService.SingleProjectMode)
             {
                 return -1;
             }
             try
             {
-                NFProjectStructureDefinition structureDefinition = App.NormApplication.CurrentProjectStructureDefinition;
+                NFStructureItemViewModel structureDefinition = InfrastructureClientService.ActiveOpenStructureItemViewModel;
                 if(structureDefinition == null)
                 {
                     return 0;
                 }
-                ProjectId = structureDefinition.ProjectId;
-                // OwnerId joins user and group with a dot, e.g. user "u1" in group "g2" gives
-                // "u1.g2".
-                OwnerId = structureDefinition.UserId + "." + structureDefinition.GroupId;
-                // AccessStatus is "rw" with read and modify rights, "ro" with read only, and stays
-                // empty without read rights; all three cases return 0.
-                if(App.NormApplication.Authorization.IsAuthorized("Privileges", NFAuthorization.Privilege.ReadProject))
+                ProjectId = structureDefinition.Project.Id.ToString();
+                // OwnerId is the group credential the project was opened with, followed by its creator.
+                OwnerId = structureDefinition.GroupCredential + structureDefinition.Project.CreatedBy;
+                // AccessStatus is "rw" for an open project that may be edited, "ro" for a read-only
+                // one, and stays empty while it is not open; all three cases return 0.
+                if(structureDefinition.IsOpen)
                 {
-                    if(App.NormApplication.Authorization.IsAuthorized("Privileges", NFAuthorization.Privilege.ModifyProject))
+                    if(structureDefinition.IsEditable)
                     {
                         AccessStatus = "rw";
                         return 0;
@@ -628,20 +497,20 @@ namespace Elvobex.Presentation.WPF.Shell
             }
             catch(Exception Exception)
             {
-                throw new NFException(Exception);
+                throw new NFException(Exception.Message, Exception);
             }
             return 0;
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        public int AddNodeWithAttachment(AttachmentTypeEnum AttachmentType,
-            AttachActionEnum AttachAction,
+        public int AddNodeWithAttachment(NF7.AttachmentTypeEnum AttachmentType,
+            NF7.AttachActionEnum AttachAction,
             string SourceUri,       // ignored for json and string excerpts, required for path and file name excerpts
                                     // however empty string and NULL are acceptable for file name excerpts in order to handle file dragged from e-mail client 
             bool PostDeleteSource,
             string ReferenceDateTime,       // FUTURE just a placeholder now
             string TitleText,
-            TargetTypeEnum TargetType,
+            NF7.TargetTypeEnum TargetType,
             string TargetValue1,
             string TargetValue2,
             int Page,
@@ -660,45 +529,10 @@ namespace Elvobex.Presentation.WPF.Shell
                 // structure.
                 if(Path.GetExtension(SourceUri)==".tgv")
                 {
-                    string TempDir = NFInstanceHelper.GetProjectTempDirectory(App.NormApplication.Authorization.CurrentAuthenticationContext.ProjectId) + "\\";
-
-                    DirectoryInfo dirInfo = new DirectoryInfo(TempDir);
-                    if (!dirInfo.Exists)
-                    {
-                        dirInfo.Create();
-                    }
-
-                    ZipFileHelper.ExtractPackageTGV(SourceUri, TempDir);
-
-                    var files = Directory.EnumerateFiles(TempDir);
-                    foreach (var singlefile in files)
-                    {
-                        NFMigration.Common.MigrationFileContainerForXml Container = new NFMigration.Common.MigrationFileContainerForXml();
-                        string ImportObject = File.ReadAllText(singlefile);
-                        // A file holding just an empty JSON array carries nothing to import and is
-                        // skipped.
-                        if (ImportObject == "[]")
-                        {
-                            continue;
-                        }
-
-                        Newtonsoft.Json.JsonConvert.PopulateObject(ImportObject, Container);
-
-                        int DatabaseVersion = App.NormApplication.LocalRepository.GetDatabaseVersion();
-
-                        MigConvertToNFProject MigHelper = new MigConvertToNFProject(Container, DatabaseVersion);
-                        // dangerous first parameter: import always into the currently opened structure
-                        NFMigrationMessageList resultList = MigHelper.ConvertFolder2Nf(
-                            App.NormApplication,
-                            App.NormApplication.GetProjectStructureDefinition().StructureId,
-                            App.NormApplication.SelectedStructureItemId,
-                            EnumInfo.ConvertTypes.Entry,
-                            App.NormApplication.XmlMigrationLogList);
-                    }
-                    // The temp directory is removed recursively after the import, so later
-                    // packages start from an empty directory.
-                    Directory.Delete(TempDir, true);
-                    return 0;
+                    bool Imported = false;
+                    ImportPackageTgv(SourceUri, ref Imported);
+                    if(Imported)
+                        return 0;
                 }
 
 
@@ -709,9 +543,9 @@ namespace Elvobex.Presentation.WPF.Shell
 
                 // Only these three types have backslashes enforced; the other file types keep the
                 // separators they were given.
-                if(AttachmentType == AttachmentTypeEnum.FileSystem ||
-                    AttachmentType == AttachmentTypeEnum.FileSystemAbsolute ||
-                    AttachmentType == AttachmentTypeEnum.ExternalFileOnline)
+                if(AttachmentType == NF7.AttachmentTypeEnum.FileSystem ||
+                    AttachmentType == NF7.AttachmentTypeEnum.FileSystemAbsolute ||
+                    AttachmentType == NF7.AttachmentTypeEnum.ExternalFileOnline)
                 {
                     if(!string.IsNullOrEmpty(SourceUri))
                         SourceUri = SourceUri.Replace('/', '\\');
@@ -719,75 +553,55 @@ namespace Elvobex.Presentation.WPF.Shell
 
                 NFAttachmentType Type;
 
-                if(AttachmentType == AttachmentTypeEnum.FileSystem) //Storage=internal
+                if(AttachmentType == NF7.AttachmentTypeEnum.FileSystem) //Storage=internal
                 {
                     SourceUri = "file:///" + SourceUri;
                     Type = NFAttachmentType.FileSystem;
                 }
-                else if(AttachmentType == AttachmentTypeEnum.FileSystemAbsolute)    //Storage=persistant
+                else if(AttachmentType == NF7.AttachmentTypeEnum.FileSystemAbsolute)    //Storage=persistant
                 {
                     SourceUri = "file:///" + SourceUri;
                     Type = NFAttachmentType.FileSystemAbsolute;
                 }
-                else if(AttachmentType == AttachmentTypeEnum.ExternalFileOnline)    //Storage=online
+                else if(AttachmentType == NF7.AttachmentTypeEnum.ExternalFileOnline)    //Storage=online
                 {
                     SourceUri = "file:///" + SourceUri;
                     Type = NFAttachmentType.ExternalFileOnline;
                 }
-                else if(AttachmentType == AttachmentTypeEnum.ExternalFileOffline)   //Storage=offline
+                else if(AttachmentType == NF7.AttachmentTypeEnum.ExternalFileOffline)   //Storage=offline
                 {
                     SourceUri = "file:///" + SourceUri;
                     Type = NFAttachmentType.ExternalFileOffline;
                 }
-                else if(AttachmentType == AttachmentTypeEnum.EFile)
+                else if(AttachmentType == NF7.AttachmentTypeEnum.EFile)
                 {
                     Type = NFAttachmentType.EFile;
                 }
-                else if(AttachmentType == AttachmentTypeEnum.ExternalEFileOnline)
+                else if(AttachmentType == NF7.AttachmentTypeEnum.ExternalEFileOnline)
                 {
                     SourceUri = "file:///" + SourceUri;
                     Type = NFAttachmentType.ExternalEFileOnline;
                 }
-                else if(AttachmentType == AttachmentTypeEnum.ExternalEFileOffline)
+                else if(AttachmentType == NF7.AttachmentTypeEnum.ExternalEFileOffline)
                 {
                     SourceUri = "file:///" + SourceUri;
                     Type = NFAttachmentType.ExternalEFileOffline;
                 }
                 else
-                    throw (new NFException(-1));
+                    throw (new NFException("-1"));
 
                 NFAttachmentTargetType TargetTypeNew = ConvertToTargetType(TargetType);
-                NFAttachDefinition Definition = new NFAttachDefinition(Type,
-                    SourceUri,
-                    PostDeleteSource,
-                    TitleText,
-                    TargetTypeNew,
-                    TargetValue1,
-                    TargetValue2,
-                    Page,
-                    RelationColumnName,
-                    RelationColumnIndex,
-                    ExcerptPayload,
-                    ExcerptIsReadOnly,
-                    ExcerptMimeType);
-
-                // AttachBox returns the result of creating the attachment document directly; the
-                // list, structure and project flags are tested as a bit mask, so any of them
-                // creates one list entry.
-                if(AttachAction == AttachActionEnum.AttachBox)
-                    return ApplicationExtensions.CreateAttachmentDocument(App.NormApplication, Definition);
-
-                if((AttachAction & (AttachActionEnum.ToList | AttachActionEnum.ToStructure | AttachActionEnum.ToProject)) != 0)
-                    App.NormApplication.CreateAttachmentListDocument(new NFAttachDefinition[] { Definition }, TitleText,
-                                                                  ParentTreeNodeIds, SelectNewNode);
+                // The attachment documents are made by the older application's part (left out of the build):
+                // without it the result stays -1, nothing attached.
+                int Result = -1;
+                AttachToActiveProject(AttachAction, Type, SourceUri, PostDeleteSource, TitleText, TargetTypeNew, TargetValue1, TargetValue2, Page,
+                    RelationColumnName, RelationColumnIndex, ExcerptPayload, ExcerptIsReadOnly, ExcerptMimeType, ParentTreeNodeIds, SelectNewNode, ref Result);
+                return Result;
             }
             catch(Exception Exception)
             {
-                throw new NFException(Exception);
+                throw new NFException(Exception.Message, Exception);
             }
-            // When AttachAction is Unknown, or the mask matches none of the flags, nothing is
-            // created and 0 is still returned.
-            return 0;
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -795,18 +609,13 @@ namespace Elvobex.Presentation.WPF.Shell
         {
             try
             {
-                NFStructureItemViewModel structureItemViewModel = App.NormApplication.Channel.SelectedPlatformService.ActiveStructureItemViewModelInMainWindow;
-                // With no node active in the main window an empty string is returned instead of an
-                // error.
-                if(structureItemViewModel == null)
-                {
-                    return "";
-                }
-                return structureItemViewModel.RelationsSelectionInStructure.SerializedStringForDlgTooltip;
+                string Data = "";
+                GetRelationTableData(ref Data);
+                return Data;
             }
             catch(Exception Exception)
             {
-                throw new NFException(Exception);
+                throw new NFException(Exception.Message, Exception);
             }
         }
 
@@ -815,7 +624,7 @@ namespace Elvobex.Presentation.WPF.Shell
         {
             try
             {
-                NFStructureItemViewModel structureItemViewModel = App.NormApplication.Channel.SelectedPlatformService.ActiveStructureItemViewModel;
+                NFTreeNodeViewModel structureItemViewModel = InfrastructureClientService.ActiveOpenProjectStructureViewModel?.SelectedNodeViewModel;
                 // With no active node both outputs are empty strings.
                 if(structureItemViewModel == null)
                 {
@@ -824,13 +633,13 @@ namespace Elvobex.Presentation.WPF.Shell
                 }
                 else
                 {
-                    Guid = structureItemViewModel.Guid;
-                    Title = structureItemViewModel.Name;
+                    Guid = structureItemViewModel.GetNode().Id.ToString();
+                    Title = structureItemViewModel.NodeTitle;
                 }
             }
             catch(Exception Exception)
             {
-                throw new NFException(Exception);
+                throw new NFException(Exception.Message, Exception);
             }
         }
 
@@ -839,19 +648,14 @@ namespace Elvobex.Presentation.WPF.Shell
         {
             try
             {
-                NFStructureItemViewModel selected = App.NormApplication.Channel.SelectedPlatformService.ActiveStructureItemViewModel;
-                NFCommandLineInfo options = new NFCommandLineInfo();
-                options.ProjectGuid     = App.NormApplication.SelectedProjectId;
+                NFTreeNodeViewModel selected = InfrastructureClientService.ActiveOpenProjectStructureViewModel.SelectedNodeViewModel;
                 // An active node is required here; without one the access fails and surfaces as
                 // NFException.
-                options.SelectedNodeGuid = selected.Id;
-                options.CommandContext  = NFCommandLineInfo.NF_CLUI_Context_TrainerToBrowser2AF;
-
-                Hyperlink               = options.ToString();
+                Hyperlink               = NFHyperlinkTools.GetHyperlink(InfrastructureClientService.ActiveOpenStructureItemViewModel.Repository, selected.GetNode());
             }
             catch(Exception Exception)
             {
-                throw new NFException(Exception);
+                throw new NFException(Exception.Message, Exception);
             }
         }
 
@@ -860,25 +664,19 @@ namespace Elvobex.Presentation.WPF.Shell
         {
             try
             {
-                // The node is added to the search result list once, then selected and the search
-                // result tab made active, so the jump shows inside that tab.
-                App.NormApplication.SearchResultsViewModel.StructureList.AddItemUniquely(Guid);
-                App.NormApplication.Channel.SelectedPlatformService.ActiveStructureItemViewModelInMainWindow = App.NormApplication.GetStructureItemViewModelFromProject(Guid);
-
-                var searchStructTab = App.NormApplication.Channel.SelectedPlatformService.GetSearchResultStructureTabItem();
-
-                App.NormApplication.Channel.SelectedPlatformService.ActiveTabItemViewModelInMainWindow = searchStructTab;
+                // The node is looked up in all open projects, then selected.
+                InfrastructureClientService.FindAndSelectNode(ServiceLocator.Current.GetInstance<INFProjectController>().FindNode(new Guid(Guid), true));
             }
             catch(Exception Exception)
             {
-                throw new NFException(Exception);
+                throw new NFException(Exception.Message, Exception);
             }
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void SetExternalCommunicationPort(int Port)
         {         
-            _NfHub.SetExternalCommunicationPort(Port);
+            InfrastructureClientService.ExternalCommunicationPort = Port;
         }
         #endregion
 
@@ -887,10 +685,7 @@ namespace Elvobex.Presentation.WPF.Shell
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void NotifyMainWindowPositionAndSize(int Left, int Top, int Width, int Height)
         {
-            NFWpfUtilities.NfMainWindow.Left = Left;
-            NFWpfUtilities.NfMainWindow.Top  = Top;
-            NFWpfUtilities.NfMainWindow.Width  = Width;
-            NFWpfUtilities.NfMainWindow.Height = Height;
+            InfrastructureClientService.NotifyMainWindowPositionAndSize(Left, Top, Width, Height);
         }
 
         #endregion
@@ -1164,8 +959,6 @@ namespace Elvobex.Presentation.WPF.Shell
         // USER TYPE is displayed in the Insert Object dialog box
         public const String USER_TYPE      = "OLE box";
         public const String USER_TYPE_LONG = "Linked or embedded box";
-        // ReSharper disable once InconsistentNaming
-        private NFHub7.HubClass _NfHub ;
         private IntPtr hwndContainerWindow;
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1174,7 +967,7 @@ namespace Elvobex.Presentation.WPF.Shell
             int status = 0;
             switch (aspect)
             {
-                case COM.DVASPECT_CONTENT:
+                case NFComApi.DVASPECT_CONTENT:
                     // The content aspect reports these flags; the print aspect is invisible at
                     // runtime, and any other aspect reports no flags (0).
                     status = (int)OleMiscStatusFlags.Insideout         |
@@ -1182,7 +975,7 @@ namespace Elvobex.Presentation.WPF.Shell
                              (int)OleMiscStatusFlags.CantLinkInside    |
                              (int)OleMiscStatusFlags.Recomposeonresize;
                     break;
-                case COM.DVASPECT_DOCPRINT:
+                case NFComApi.DVASPECT_DOCPRINT:
                     status = (int)OleMiscStatusFlags.Invisibleatruntime;
                     break;
             }
@@ -1216,11 +1009,42 @@ namespace Elvobex.Presentation.WPF.Shell
 
             showCalculated = shown;
             if (hwndContainerWindow != IntPtr.Zero)
-                COM.ShowWindow(hwndContainerWindow, COM.SW_HIDE);
+                NFComApi.ShowWindow(hwndContainerWindow, NFComApi.SW_HIDE);
 
             if (AdvisesActive && showCalculated)
                 Send_OnViewChange();
         }
+
+        /// <summary>
+        ///     True while containers have advise sinks registered.
+        /// </summary>
+        private bool AdvisesActive
+        {
+            get { return oleAdvises != null && oleAdvises.Count > 0; }
+        }
+
+        /// <summary>
+        ///     Tells each advise sink that the content view changed.
+        /// </summary>
+        private void Send_OnViewChange()
+        {
+            if (!AdvisesActive)
+                return;
+            foreach (IAdviseSink Sink in oleAdvises.ToArray())
+                Sink.OnViewChange(NFComApi.DVASPECT_CONTENT, -1);
+        }
+
+        // The older application's parts, in NFComApplication.Older.cs (left out of the build): its hub (NFHub7), the
+        // structure lock, the migration's package import, its attachment documents and the relation selection.
+        partial void InitNfHub7();
+        partial void DisposeNfHub7();
+        partial void CloseProjectAndQuit();
+        partial void GetLockedStructure(ref INFComStructure Structure);
+        partial void ImportPackageTgv(string SourceUri, ref bool Imported);
+        partial void AttachToActiveProject(NF7.AttachActionEnum AttachAction, NFAttachmentType Type, string SourceUri, bool PostDeleteSource, string TitleText,
+            NFAttachmentTargetType TargetTypeNew, string TargetValue1, string TargetValue2, int Page, string RelationColumnName, int RelationColumnIndex,
+            string ExcerptPayload, bool ExcerptIsReadOnly, string ExcerptMimeType, string ParentTreeNodeIds, bool SelectNewNode, ref int Result);
+        partial void GetRelationTableData(ref string Data);
 
         // Returns human presentable representation of this structure
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
