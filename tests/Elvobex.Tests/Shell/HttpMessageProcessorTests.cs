@@ -12,6 +12,7 @@ namespace Elvobex.Tests.Shell
     /// The browser plug-ins' messages to the Manager, as they arrive over HTTP at the processor the bootstrapper
     /// starts, handed on to a recording COM API of the test's own.
     /// </summary>
+    [Collection(HttpPort.Name)]
     public class HttpMessageProcessorTests : IDisposable
     {
         private readonly Manager _Manager = new Manager();
