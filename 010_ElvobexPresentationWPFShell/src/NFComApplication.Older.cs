@@ -1,7 +1,7 @@
 // The older application's parts of NFComApplication, moved here unchanged but for the partial methods that take them in:
 // they are written against the older application object (App.NormApplication), its hub (NFHub7), the COM class
-// registration with its thread tickets, the structure lock (NFComStructure), the migration (NFMigration) and its
-// attachment documents (NFAttachDefinition), which no part of this version holds. Left out of the build (see the csproj).
+// registration with its thread tickets, the structure lock (NFComStructure) and the migration (NFMigration), which no
+// part of this version holds. Left out of the build (see the csproj).
 using System;
 using System.IO;
 using System.Runtime.InteropServices;
@@ -9,7 +9,6 @@ using System.Runtime.InteropServices.ComTypes;
 using Elvobex.Common;
 using Elvobex.Presentation.WPF.Infrastructure;
 using SyneRen.Shared.NativeMessaging.Interfaces.NF7;
-using NF7 = SyneRen.Shared.NativeMessaging.Interfaces.NF7;
 
 namespace Elvobex.Presentation.WPF.Shell
 {
@@ -182,42 +181,6 @@ namespace Elvobex.Presentation.WPF.Shell
                     // packages start from an empty directory.
                     Directory.Delete(TempDir, true);
                     Imported = true;
-        }
-
-        partial void AttachToActiveProject(NF7.AttachActionEnum AttachAction, NFAttachmentType Type, string SourceUri, bool PostDeleteSource, string TitleText,
-            NFAttachmentTargetType TargetTypeNew, string TargetValue1, string TargetValue2, int Page, string RelationColumnName, int RelationColumnIndex,
-            string ExcerptPayload, bool ExcerptIsReadOnly, string ExcerptMimeType, string ParentTreeNodeIds, bool SelectNewNode, ref int Result)
-        {
-                NFAttachDefinition Definition = new NFAttachDefinition(Type,
-                    SourceUri,
-                    PostDeleteSource,
-                    TitleText,
-                    TargetTypeNew,
-                    TargetValue1,
-                    TargetValue2,
-                    Page,
-                    RelationColumnName,
-                    RelationColumnIndex,
-                    ExcerptPayload,
-                    ExcerptIsReadOnly,
-                    ExcerptMimeType);
-
-                // AttachBox returns the result of creating the attachment document directly; the
-                // list, structure and project flags are tested as a bit mask, so any of them
-                // creates one list entry.
-                if(AttachAction == NF7.AttachActionEnum.AttachBox)
-                {
-                    Result = ApplicationExtensions.CreateAttachmentDocument(App.NormApplication, Definition);
-                    return;
-                }
-
-                if((AttachAction & (NF7.AttachActionEnum.ToList | NF7.AttachActionEnum.ToStructure | NF7.AttachActionEnum.ToProject)) != 0)
-                    App.NormApplication.CreateAttachmentListDocument(new NFAttachDefinition[] { Definition }, TitleText,
-                                                                  ParentTreeNodeIds, SelectNewNode);
-
-            // When AttachAction is Unknown, or the mask matches none of the flags, nothing is
-            // created and 0 is still returned.
-            Result = 0;
         }
 
         partial void GetRelationTableData(ref string Data)

@@ -591,17 +591,50 @@ namespace Elvobex.Presentation.WPF.Shell
                     throw (new NFException("-1"));
 
                 NFAttachmentTargetType TargetTypeNew = ConvertToTargetType(TargetType);
-                // The attachment documents are made by the older application's part (left out of the build):
-                // without it the result stays -1, nothing attached.
-                int Result = -1;
-                AttachToActiveProject(AttachAction, Type, SourceUri, PostDeleteSource, TitleText, TargetTypeNew, TargetValue1, TargetValue2, Page,
-                    RelationColumnName, RelationColumnIndex, ExcerptPayload, ExcerptIsReadOnly, ExcerptMimeType, ParentTreeNodeIds, SelectNewNode, ref Result);
-                return Result;
+                NFStructureItemViewModel Project = InfrastructureClientService.ActiveOpenStructureItemViewModel;
+                INFProjectStructureViewModel Structure = InfrastructureClientService.ActiveOpenProjectStructureViewModel;
+                NFExtendedAttachmentInfo Definition = new NFExtendedAttachmentInfo {
+                    RepositoryGuid = Project.Repository.Id,
+                    ProjectGuid = Project.Project.Id,
+                    Type = Type,
+                    SourceUri = SourceUri,
+                    DeleteSourceAfterAttach = PostDeleteSource,
+                    Title = TitleText,
+                    TargetType = TargetTypeNew,
+                    TargetValue1 = TargetValue1,
+                    TargetValue2 = TargetValue2,
+                    Page = Page,
+                    RelationColumnName = RelationColumnName,
+                    RelationColumnIndex = RelationColumnIndex,
+                    AnnotationText = ExcerptPayload,
+                    AnnotationIsReadOnly = ExcerptIsReadOnly,
+                    AnnotationSourceMimeType = ExcerptMimeType,
+                    AttachAsStructureNode = (AttachAction & NF7.AttachActionEnum.ToStructure) != 0 };
+                // The new node goes under the given tree nodes, else under the selected one.
+                if(string.IsNullOrWhiteSpace(ParentTreeNodeIds))
+                    Definition.ParentTreeNodes.Add(Structure.SelectedNodeViewModel);
+                else
+                    foreach(string Id in ParentTreeNodeIds.Split(new[] { ',', ';' }, StringSplitOptions.RemoveEmptyEntries))
+                        Definition.ParentTreeNodes.Add(Structure.FindTreeNode(new Guid(Id.Trim()), false, false));
+
+                // AttachBox hands the attachment on alone; the list, structure and project flags are
+                // tested as a bit mask, so any of them hands on one list entry.
+                if(AttachAction == NF7.AttachActionEnum.AttachBox)
+                {
+                    EventAggregator.GetEvent<NFAttachSilentEvent>().Publish(Definition);
+                    return 0;
+                }
+
+                if((AttachAction & (NF7.AttachActionEnum.ToList | NF7.AttachActionEnum.ToStructure | NF7.AttachActionEnum.ToProject)) != 0)
+                    EventAggregator.GetEvent<NFMultipleAttachSilentEvent>().Publish(new List<NFExtendedAttachmentInfo> { Definition });
             }
             catch(Exception Exception)
             {
                 throw new NFException(Exception.Message, Exception);
             }
+            // When AttachAction is Unknown, or the mask matches none of the flags, nothing is
+            // handed on and 0 is still returned.
+            return 0;
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1035,15 +1068,12 @@ namespace Elvobex.Presentation.WPF.Shell
         }
 
         // The older application's parts, in NFComApplication.Older.cs (left out of the build): its hub (NFHub7), the
-        // structure lock, the migration's package import, its attachment documents and the relation selection.
+        // structure lock, the migration's package import and the relation selection.
         partial void InitNfHub7();
         partial void DisposeNfHub7();
         partial void CloseProjectAndQuit();
         partial void GetLockedStructure(ref INFComStructure Structure);
         partial void ImportPackageTgv(string SourceUri, ref bool Imported);
-        partial void AttachToActiveProject(NF7.AttachActionEnum AttachAction, NFAttachmentType Type, string SourceUri, bool PostDeleteSource, string TitleText,
-            NFAttachmentTargetType TargetTypeNew, string TargetValue1, string TargetValue2, int Page, string RelationColumnName, int RelationColumnIndex,
-            string ExcerptPayload, bool ExcerptIsReadOnly, string ExcerptMimeType, string ParentTreeNodeIds, bool SelectNewNode, ref int Result);
         partial void GetRelationTableData(ref string Data);
 
         // Returns human presentable representation of this structure
