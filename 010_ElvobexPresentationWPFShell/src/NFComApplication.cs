@@ -376,8 +376,9 @@ namespace Elvobex.Presentation.WPF.Shell
         public void Activate()
         {
             // Focus is deferred by 500 ms through a one-shot timer, which stops itself after the
-            // first tick, so the window is focused after the COM call has returned.
-            DispatcherTimer Timer = new DispatcherTimer();
+            // first tick, so the window is focused after the COM call has returned. The timer runs on the
+            // window's dispatcher, since the plug-ins' HTTP messages arrive on the listener's threads.
+            DispatcherTimer Timer = new DispatcherTimer(DispatcherPriority.Normal, System.Windows.Application.Current.Dispatcher);
             Timer.Tick +=
                 delegate
                 {
