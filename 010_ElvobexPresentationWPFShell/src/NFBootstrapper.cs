@@ -237,6 +237,8 @@ namespace Elvobex.Presentation.WPF.Shell
                 RadWindow.AttachedPropertyChanged += NfModifierHelper.RadWindow_AttachedPropertyChanged;
                 Application.Current.MainWindow
                     = (Window)Shell;
+                // The client services hand work to the window's thread through this dispatcher (GetUiDispatcher).
+                Container.GetExportedValue<Elvobex.Presentation.WPF.Infrastructure.INFInfrastructureClientService>().SetUiDispatcher(Application.Current.Dispatcher);
 
                 // The main window must be set before the visual tree search and the ShellLoader
                 // run, since both work on the shell window.
