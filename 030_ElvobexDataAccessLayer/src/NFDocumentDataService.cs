@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.ComponentModel.Composition;
 using System.Data.SqlClient;
 using System.IO;
@@ -20,6 +21,7 @@ namespace Elvobex.DataAccessLayer
         private String _lastTouched = "";
         private bool _serviceFileWatchActive = false;
         private NFRepository _repository = null;
+        private NFProject _project = null;
         private ExceptionManager _exceptionManager = null;
         private TraceManager _traceManager = null;
         private LogWriter _logWriter = null;
@@ -57,29 +59,29 @@ namespace Elvobex.DataAccessLayer
         [Import]
         public ExceptionManager ExceptionManager
         {
-            get { return null; }
-            set { }
+            get { return _exceptionManager; }
+            set { _exceptionManager = value; }
         }
 
         [Import]
         public TraceManager TraceManager
         {
-            get { return null; }
-            set { }
+            get { return _traceManager; }
+            set { _traceManager = value; }
         }
 
         [Import]
         public LogWriter LogWriter
         {
-            get { return null; }
-            set { }
+            get { return _logWriter; }
+            set { _logWriter = value; }
         }
 
         [Import]
         public INFCommonInfrastructureService CommonInfrastructureService
         {
-            get { return null; }
-            set { }
+            get { return _commonService; }
+            set { _commonService = value; }
         }
 
         public SqlConnection GlobalConnection
@@ -101,6 +103,8 @@ namespace Elvobex.DataAccessLayer
 
         public void Initialize(NFRepository Repository, NFProject Project = null, string Secret = "")
         {
+            _repository = Repository;
+            _project = Project;
         }
 
         public void EnableFileWatcher(bool Enable)
@@ -117,34 +121,34 @@ namespace Elvobex.DataAccessLayer
                 {
                     NFLog.LogExceptionMessageAndReport("Keine Eingabedaten für Operation 'UploadFile' vorhanden; Das \"Request\"-Argument ist NULL");
                 }
-                if (NFStringHelper.IsNullOrEmpty(Request.RequestState.ToString()))
+                if (String.IsNullOrEmpty(Request.ErrorCode.ToString()))
                 {
                     NFLog.LogExceptionMessageAndReport("Keine ausreichenden Eingabedaten (RequestState) für Operation 'UploadFile' vorhanden");
                 }
-                if (NFStringHelper.IsNullOrEmpty(Request.LocalFolderName) || "Dokumentenspeicher".Equals(Request.LocalFolderName))
+                if (String.IsNullOrEmpty(Request.FilesytemBasePath) || "Dokumentenspeicher".Equals(Request.FilesytemBasePath))
                 {
-                    Request.LocalFolderName = _repository.FSOptions.DocStoragePath + "\\";
+                    Request.FilesytemBasePath = _project.FileWorkspacePath + "\\";
                 }
-                if (NFStringHelper.IsNullOrEmpty(Request.LocalFileName))
+                if (String.IsNullOrEmpty(Request.File.FilenameCheckedOut))
                 {
-                    Request.LocalFileName = _repository.FSOptions.DocStoragePath + "\\" + Request.RemoteFileName; // fallback
+                    Request.File.FilenameCheckedOut = Path.Combine(_project.FileWorkspacePath, Request.File.Name + Request.File.Extension); // fallback
                 }
-                if (NFStringHelper.IsNullOrEmpty(Request.RemoteFileName))
+                if (String.IsNullOrEmpty(Request.File.Name))
                 {
-                    Request.RemoteFileName = Path.GetFileName(Request.LocalFileName); // fallback
+                    Request.File.Name = Path.GetFileNameWithoutExtension(Request.File.FilenameCheckedOut); // fallback
                 }
-                string src = Request.LocalFileName;
-                if (Request.LocalFolderName != null)
+                string src = Request.File.FilenameCheckedOut;
+                if (Request.FilesytemBasePath != null)
                 {
-                    src = Request.LocalFolderName + "\\" + src;
+                    src = Request.FilesytemBasePath + "\\" + src;
                 }
                 string file = src; // lokale Datei
 
                 // dokument-serverdatei
-                file = Path.Combine(_repository.FSOptions.DocStoragePath, Request.RemoteFileName); // ziel-datei
-                if (!IsInsideFolder(_repository.FSOptions.DocStoragePath, file))
+                file = Path.Combine(_project.FileWorkspacePath, Request.File.Name + Request.File.Extension); // ziel-datei
+                if (!IsInsideFolder(_project.FileWorkspacePath, file))
                 {
-                    throw new UnauthorizedAccessException("Zieldatei liegt außerhalb des Dokumentenspeichers: " + Request.RemoteFileName);
+                    throw new UnauthorizedAccessException("Zieldatei liegt außerhalb des Dokumentenspeichers: " + Request.File.Name + Request.File.Extension);
                 }
                 
                 NFFilesystemDocumentHelper fp = new NFFilesystemDocumentHelper(); // prepare filesystem
@@ -152,8 +156,11 @@ namespace Elvobex.DataAccessLayer
                 fp.DirectoryExists(file); // remote-pfad existiert?
                 fp.CanWriteRemoteDirectory(file, false, LogWriter, TraceManager); // write ok?
 
-                // copy
-                File.Copy(src, file, true);
+                // copy (the file's content comes in the request's stream)
+                using (FileStream Target = File.Create(file))
+                {
+                    Request.FileByteStream.CopyTo(Target);
+                }
             }
             catch (Exception ex)
             {
@@ -195,59 +202,44 @@ namespace Elvobex.DataAccessLayer
                 NFLog.LogExceptionMessageAndReport("[NFFilesystemDocumentDataService.FileExists]: Keine Eingabedaten für Operation 'FileExists' vorhanden; das \"Request\"-Actual Argument ist NULL");
             }
 
-            if (NFStringHelper.IsNullOrEmpty(Request.InfoID) &&                NFStringHelper.IsNullOrEmpty(Request.CategoryID))
+            if (Request.File == null || Request.File.DocumentId == null)
             {
                 NFLog.LogExceptionMessageAndReport("[NFFilesystemDocumentDataService.FileExists]: Eingabedaten unvollständig für Operation 'FileExists': der \"Request\"-Parameter \"InfoID\" ist NULL und der Parameter \"CategoryID\" ist NULL 00247b");
             }
 
-            if (NFStringHelper.IsNullOrEmpty(Request.RemoteFileName) &&                NFStringHelper.IsNullOrEmpty(Request.LocalFileName))
+            if (String.IsNullOrEmpty(Request.File.Name) && String.IsNullOrEmpty(Request.File.FilenameCheckedOut))
             {
                 NFLog.LogExceptionMessageAndReport("[NFFilesystemDocumentDataService.FileExists]: Eingabedaten unvollständig für Operation 'FileExists': der \"Request\"-Parameter \"RemoteFileName\" ist NULL und der Parameter \"LocalFileName\" ist NULL 00247c");
             }
 
-            if ("Dokumentenspeicher".Equals(Request.InfoID)){
-                Request.InfoID = null;
-
-            }
-            if (NFStringHelper.IsNullOrEmpty(Request.LocalFolderName) || "Dokumentenspeicher".Equals(Request.LocalFolderName))
+            if (String.IsNullOrEmpty(Request.File.FilenameCheckedOut))
             {
-                Request.LocalFolderName = _repository.FSOptions.DocStoragePath + "\\";
+                Request.File.FilenameCheckedOut = Path.Combine(_project.FileWorkspacePath, Request.File.Name + Request.File.Extension); // fall-back
             }
-            if (NFStringHelper.IsNullOrEmpty(Request.LocalFileName))
+            if (String.IsNullOrEmpty(Request.File.Name))
             {
-                Request.LocalFileName = _repository.FSOptions.DocStoragePath + "\\" + Request.RemoteFileName; // fall-back
-            }
-            if (NFStringHelper.IsNullOrEmpty(Request.RemoteFileName))
-            {
-                Request.RemoteFileName = Path.GetFileName(Request.LocalFileName); // fall-back
+                Request.File.Name = Path.GetFileNameWithoutExtension(Request.File.FilenameCheckedOut); // fall-back
             }
 
-            NFDataAccessHelpers ssql = new NFDataAccessHelpers(_DataReaderConnection, null);
+            NFRemoteFileInfo FileFoundOnFileServer = ExecuteRemoteFileExists(Request);
 
-            NFRemoteFileInfo FileFoundOnFileServer = new NFRemoteFileInfo();
+            FileFoundOnFileServer.FilesytemBasePath = _project.FileWorkspacePath; // pass-trough
 
-            if (!NFStringHelper.IsNullOrEmpty(Request.CategoryID) && !"null".Equals(Request.CategoryID))
-                FileFoundOnFileServer = ssql.ExecuteRemoteFileExists(Request.CategoryID);
-            else
-                FileFoundOnFileServer = ssql.ExecuteRemoteFileExistsFromInfoID(Request.InfoID);
-
-            FileFoundOnFileServer.LocalFolderName = Request.LocalFolderName; // pass-trough
-
-            if (FileFoundOnFileServer.FileExists == false)
+            if (FileFoundOnFileServer.ErrorCode != NFRemoteFileInfoResultCode.OK)
             {
                 // exit
                 return FileFoundOnFileServer;
             }
 
             // check filesystem
-            var file1 = Request.LocalFileName;
+            var file1 = Request.File.FilenameCheckedOut;
 
             NFFilesystemDocumentHelper fp = new NFFilesystemDocumentHelper();
 
-            bool NFFile_exists = fp.FileExists(file1, Request.IsImportRequest); // file is local
+            bool NFFile_exists = fp.FileExists(file1); // file is local
 
-            FileFoundOnFileServer.FileExists = NFFile_exists;
-            FileFoundOnFileServer.Exception = null;
+            FileFoundOnFileServer.ErrorCode = NFFile_exists ? NFRemoteFileInfoResultCode.OK : NFRemoteFileInfoResultCode.FileNotFound;
+            FileFoundOnFileServer.ErrorText = null;
 
             return FileFoundOnFileServer;
         }
@@ -259,65 +251,70 @@ namespace Elvobex.DataAccessLayer
 
                 NFLog.LogExceptionMessageAndReport("Keine Eingabedaten für Operation 'GetFileContentHash' vorhanden; das \"Request\"-Actual Argument ist NULL");
             }
-            if (NFStringHelper.IsNullOrEmpty(Request.InfoID) && NFStringHelper.IsNullOrEmpty(Request.CategoryID))
+            if (Request.File == null || Request.File.DocumentId == null)
             {
 
                 NFLog.LogExceptionMessageAndReport("Eingabedaten unvollständig für Operation 'GetFileContentHash': der \"Request\"-Parameter \"InfoID\" ist NULL und der Parameter \"CategoryID\" ist NULL 00247b");
             }
-            if (NFStringHelper.IsNullOrEmpty(Request.RemoteFileName) && NFStringHelper.IsNullOrEmpty(Request.LocalFileName))
+            if (String.IsNullOrEmpty(Request.File.Name) && String.IsNullOrEmpty(Request.File.FilenameCheckedOut))
             {
 
                 NFLog.LogExceptionMessageAndReport("Eingabedaten unvollständig für Operation 'GetFileContentHash': der \"Request\"-Parameter \"RemoteFileName\" ist NULL und der Parameter \"LocalFileName\" ist NULL 00247c");
             }
 
-            if (NFStringHelper.IsNullOrEmpty(Request.LocalFolderName) || "Dokumentenspeicher".Equals(Request.LocalFolderName))
+            if (String.IsNullOrEmpty(Request.File.FilenameCheckedOut))
             {
-                Request.LocalFolderName = _repository.FSOptions.DocStoragePath + "\\";
+                Request.File.FilenameCheckedOut = Path.Combine(_project.FileWorkspacePath, Request.File.Name + Request.File.Extension); // fallback = config
             }
-            if (NFStringHelper.IsNullOrEmpty(Request.LocalFileName))
+            if (String.IsNullOrEmpty(Request.File.Name))
             {
-                Request.LocalFileName = _repository.FSOptions.DocStoragePath + "\\" + Request.RemoteFileName; // fallback = config
-            }
-            if (NFStringHelper.IsNullOrEmpty(Request.RemoteFileName))
-            {
-                Request.RemoteFileName = Path.GetFileName(Request.LocalFileName); // fallback
+                Request.File.Name = Path.GetFileNameWithoutExtension(Request.File.FilenameCheckedOut); // fallback
             }
 
-            NFDataAccessHelpers ssql = new NFDataAccessHelpers(GlobalConnection, null);
+            NFRemoteFileInfo FileFoundOnFileServer = ExecuteRemoteFileExists(Request);
 
-            NFRemoteFileInfo FileFoundOnFileServer = new NFRemoteFileInfo();
+            FileFoundOnFileServer.FilesytemBasePath = _project.FileWorkspacePath;
 
-            if (!NFStringHelper.IsNullOrEmpty(Request.CategoryID) && "null" != Request.CategoryID)
-                FileFoundOnFileServer = ssql.ExecuteRemoteFileExists(Request.CategoryID);
-            else
-                FileFoundOnFileServer = ssql.ExecuteRemoteFileExistsFromInfoID(Request.InfoID);
-
-            FileFoundOnFileServer.LocalFolderName = Request.LocalFolderName;
-
-            if (FileFoundOnFileServer.FileExists == false)
+            if (FileFoundOnFileServer.ErrorCode != NFRemoteFileInfoResultCode.OK)
             {
                 // exit
                 return FileFoundOnFileServer;
             }
 
-            DateTime tsFileServer = FileFoundOnFileServer.RemoteStorageNode.LastTouchedServerTime;
+            DateTime tsFileServer = FileFoundOnFileServer.File.FileLastWriteOn.GetValueOrDefault();
 
             DateTime tsLastTouchedServer = new DateTime();
             Int64? LastKnownFileServerPfadSize = new Int64();
-            Int64? LastKnownFileServerPfadSizePathsAndSubFoldersComplete = new Int64();
             String LastKnownFileServerMd5Fingerprint = String.Empty;
 
-            if (NFDateTimeHelper.IsDbDateTimeNull(tsFileServer) == false)
+            if (tsFileServer != new DateTime())
             {
                 tsLastTouchedServer = tsFileServer;
             }
 
-            FileFoundOnFileServer.RemoteStorageNode.LastTouchedServerTime = tsLastTouchedServer;
-            FileFoundOnFileServer.RemoteStorageNode.FileSize = LastKnownFileServerPfadSize;
-            FileFoundOnFileServer.RemoteStorageNode.FileSizePathsAndSubFoldersComplete = LastKnownFileServerPfadSizePathsAndSubFoldersComplete;
-            FileFoundOnFileServer.RemoteStorageNode.MD5FingerPrint = LastKnownFileServerMd5Fingerprint;
+            FileFoundOnFileServer.File.FileLastWriteOn = tsLastTouchedServer;
+            FileFoundOnFileServer.File.Size = LastKnownFileServerPfadSize.GetValueOrDefault();
+            FileFoundOnFileServer.Text = LastKnownFileServerMd5Fingerprint; // the hash comes back in Text
 
             return FileFoundOnFileServer;
+        }
+
+        /// <summary>
+        /// The file's entry in the repository database: the file is among its document's files there.
+        /// </summary>
+        private NFRemoteFileInfo ExecuteRemoteFileExists(NFDownloadRequest Request)
+        {
+            NFRemoteFileInfo Result = new NFRemoteFileInfo { RepositoryGuid = Request.RepositoryGuid, ProjectGuid = Request.ProjectGuid, File = Request.File, ErrorCode = NFRemoteFileInfoResultCode.FileNotFound };
+            NFRepositoryDataService Store = new NFRepositoryDataService();
+            Store.Initialize(_repository, false);
+            NFDocument Document = Store.GetDocument(Request.File.DocumentId.Value);
+            NFFile Entry = Document == null ? null : Document.Files.FirstOrDefault(f => f.Id == Request.File.Id);
+            if (Entry != null)
+            {
+                Result.File = Entry;
+                Result.ErrorCode = NFRemoteFileInfoResultCode.OK;
+            }
+            return Result;
         }
 
         public override string ToString()

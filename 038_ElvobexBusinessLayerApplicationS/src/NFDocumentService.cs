@@ -126,7 +126,6 @@ namespace Elvobex.BusinessLayer.ApplicationServices
         {
             switch (SourceType)
             {
-#if FILESYSTEM_CMIS_DOCUMENT_DATA_SERVICES // 030's NFFilesystemDocumentDataService and NFCmisDocumentDataService are out of the build (another version, see README): these sources answer null.
                 case "FileSystem":
                     INFDocumentDataService DocumentDataService = ServiceLocator.Current.GetInstance<NFFilesystemDocumentDataService>();
                     var repository = _RepositoryDictionary.GetRepository(RepositoryGuid);
@@ -151,7 +150,6 @@ namespace Elvobex.BusinessLayer.ApplicationServices
                         throw new ArgumentException(ErrorMessage);
                     }
                     return DocumentDataService;
-#endif
 
                 case "Elvobex":
                     // That doesn't work if multinstance application when an other application that attaches documents has not removed a previously sent repository
@@ -192,12 +190,10 @@ namespace Elvobex.BusinessLayer.ApplicationServices
                         }
                     }
 
-#if FILESYSTEM_CMIS_DOCUMENT_DATA_SERVICES
                  case "Cmis":
                     var CmisDocumentDataService = ServiceLocator.Current.GetInstance<NFCmisDocumentDataService>();//Dies kann kann nicht als Lokaler singelton gehalten werden, da jede Connect zu Cmis Fehler produzieren kann
                     CmisDocumentDataService.Initialize(_RepositoryDictionary.GetRepository(RepositoryGuid), null, "");
                     return CmisDocumentDataService;
-#endif
 
                 default:
                     return null;
