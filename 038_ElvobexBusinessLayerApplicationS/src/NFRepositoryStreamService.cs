@@ -261,9 +261,7 @@ namespace Elvobex.BusinessLayer.ApplicationServices
                   {              
                     var project = ds.GetProject(ProjectGuid, true, true, true, true, true, true, true);
                
-                    ProjectSerializer serializer = new ProjectSerializer(project);
-
-                    ObjectSerializerStream<ProjectSerializer> serial_stream = new ObjectSerializerStream<ProjectSerializer>(serializer);
+                    ObjectSerializerStream<NFProject> serial_stream = new ObjectSerializerStream<NFProject>(project);
 
                     // WCF disposes a returned Stream once the reply has been written, so this
                     // method must not dispose it.
