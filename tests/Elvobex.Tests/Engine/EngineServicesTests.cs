@@ -188,10 +188,9 @@ namespace Elvobex.Tests.Engine
         }
 
         /// <summary>
-        /// Through one repository proxy (Mono's net.tcp listener at times leaves a second session on the same
-        /// service waiting for its preamble ack for good): creates a SQLite repository in the folder, saves a
-        /// project with this title, and returns the title read back by its id, the one read for an unknown id,
-        /// and the message of the fault that saving no project (null) brings back.
+        /// Through one repository proxy: creates a SQLite repository in the folder, saves a project with this title,
+        /// and returns the title read back by its id, the one read for an unknown id, and the message of the fault
+        /// that saving no project (null) brings back.
         /// </summary>
         public string[] RepositoryJobs(string folder, string title)
         {
@@ -256,10 +255,12 @@ namespace Elvobex.Tests.Engine
     public class EngineServicesTests : IClassFixture<EngineFixture>
     {
         private readonly EngineClient engine;
+        private readonly string folder;
 
         public EngineServicesTests(EngineFixture fixture)
         {
             engine = fixture.Engine;
+            folder = fixture.Folder;
         }
 
         [Fact]
@@ -303,19 +304,10 @@ namespace Elvobex.Tests.Engine
         [Fact]
         public void Repository_service_saves_a_project_and_reads_it_back_and_an_unknown_one_as_null()
         {
-            var folder = Path.Combine(Path.GetTempPath(), "elvobex_engine_" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(folder);
-            try
-            {
-                var results = engine.RepositoryJobs(folder, "Akte");
-                Assert.Equal("Akte", results[0]);
-                Assert.Null(results[1]);
-                Assert.StartsWith("An error has occurred while consuming this service.", results[2]);
-            }
-            finally
-            {
-                Directory.Delete(folder, true);
-            }
+            var results = engine.RepositoryJobs(folder, "Akte");
+            Assert.Equal("Akte", results[0]);
+            Assert.Null(results[1]);
+            Assert.StartsWith("An error has occurred while consuming this service.", results[2]);
         }
     }
 }
