@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel.DataAnnotations;
+using System.Diagnostics;
 using Elvobex.Common;
 using Elvobex.Presentation.WPF.Infrastructure;
 
@@ -60,11 +61,11 @@ namespace Elvobex.Presentation.WPF.Shell {
             try {
                 // Allgemein
                 DocumentStoreType = EnumDocumentStoreType.FileSystem;
-                AutoDeleteDocuments = Elvobex.PresentationWpfContainer.Settings.AutomaticDeleteDocuments;
-                DocumentViewProjectFilter = Elvobex.PresentationWpfContainer.Settings.DocumentViewProjectFilter;
+                AutoDeleteDocuments = SystemService.GetBoolSetting(NFSettingName.AutoDeleteDocuments, false);
+                DocumentViewProjectFilter = SystemService.GetBoolSetting(NFSettingName.DocumentViewProjectFilter, true);
 
             } catch (Exception ex) {
-                NFStaticLog.Error(this, ex);
+                NFLogHelper.WriteTraceSource(TraceEventType.Error, ex.ToString());
             }
         }
 
@@ -73,15 +74,14 @@ namespace Elvobex.Presentation.WPF.Shell {
         public override void SaveSettings() {
             try {
                 // Allgemein
-                ApplicationSettings.DocumentStoreType = (int)DocumentStoreType;
-                Elvobex.PresentationWpfContainer.Settings.AutomaticDeleteDocuments = AutoDeleteDocuments;
-                Elvobex.PresentationWpfContainer.Settings.DocumentViewProjectFilter = DocumentViewProjectFilter;
+                SystemService.SaveSetting(NFSettingName.DocumentStoreType, DocumentStoreType.ToString());
+                SystemService.SaveSetting(NFSettingName.AutoDeleteDocuments, AutoDeleteDocuments);
+                SystemService.SaveSetting(NFSettingName.DocumentViewProjectFilter, DocumentViewProjectFilter);
 
-                // Only the two document flags go through the user settings object saved here. The
-                // store type goes to ApplicationSettings instead. Errors are logged and swallowed.
-                Elvobex.PresentationWpfContainer.Settings.Save();
+                // Each value is written to the settings file as it is saved. Errors are logged and
+                // swallowed.
             } catch (Exception ex) {
-                NFStaticLog.Error(this, ex);
+                NFLogHelper.WriteTraceSource(TraceEventType.Error, ex.ToString());
             }
         }
 

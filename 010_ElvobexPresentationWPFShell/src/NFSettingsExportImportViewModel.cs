@@ -1,8 +1,10 @@
 namespace Elvobex.Presentation.WPF.Shell
 {
+	using System;
 	using System.Windows.Input;
 	using Elvobex.Common;
 	using Elvobex.Presentation.WPF.Infrastructure;
+	using Microsoft.Practices.Prism.Commands;
 
 	public sealed class NFSettingsExportImportViewModel : NFViewModel, INFSettingsExportImportViewModel, INFSettingsGroupViewModel
 	{
@@ -41,16 +43,15 @@ namespace Elvobex.Presentation.WPF.Shell
 
 		private void OnSelectDocxExportTemplateFile()
 		{
-			using (NFOpenFileDialog openFileDialog = new NFOpenFileDialog())
+			using (System.Windows.Forms.OpenFileDialog openFileDialog = new System.Windows.Forms.OpenFileDialog())
 			{
 				openFileDialog.Title = "Dokumentenvorlage auswählen";
 				openFileDialog.RestoreDirectory = true;
 				openFileDialog.Filter = "Word Dokument (*.docx)|*.docx";
-				openFileDialog.DefaultExtension = "docx";
+				openFileDialog.DefaultExt = "docx";
 				// Only the file name is preset; RestoreDirectory returns the working directory to
 				// where it was after the dialog closes.
-				openFileDialog.FileName = NFPathService.GetFileName(this.DocxExportTemplateFilename);
-				openFileDialog.FileExtension = "docx";
+				openFileDialog.FileName = System.IO.Path.GetFileName(this.DocxExportTemplateFilename);
 				// The filter has a single entry, so index 0 and 1 select the same filter.
 				openFileDialog.FilterIndex = 0;
 
@@ -85,10 +86,9 @@ namespace Elvobex.Presentation.WPF.Shell
 		private void OnStandardTemplateWord()
 		{
 			// Standard-Vorlage in Word
-			var container = NFContainerProvider.Container;
 			// Resolves the Word default template shipped under the resource folder as a concrete
 			// path, so unlike the built-in choice a real filename is stored.
-			var defaultDocxPath = container.GetAssemblyDefaultResourcePath().CombinePath(@"Word\NFExportImportTemplate-WordDefault.docx");
+			var defaultDocxPath = NFPathUtility.AppCutPath() + @"\Word\NFExportImportTemplate-WordDefault.docx";
 
 			this.DocxExportTemplateFilename = defaultDocxPath; 
 		}
@@ -100,35 +100,35 @@ namespace Elvobex.Presentation.WPF.Shell
 
 		public override void GetSettings()
 		{
-			this.DocxExportTemplateFilename = NFSettingsProvider.Current.Get(NFSettingName.DocxExportTemplateFilename).With(NFSettingsPath.Global);
-			this.DocxExportHeadingStylePrefix = NFSettingsProvider.Current.Get(NFSettingName.DocxExportHeadingStylePrefix).With(NFSettingsPath.Global);
-			this.UsePdfA = NFSettingsProvider.Current.Get(NFSettingName.UsePdfA).With(NFSettingsPath.Global);
-			this.CreateOriginAnnotationsOnMergedPdf = NFSettingsProvider.Current.Get(NFSettingName.CreateOriginAnnotationsOnMergedPdf).With(NFSettingsPath.Global);
-			this.ChildrenAsFootnoteContext = NFSettingsProvider.Current.Get(NFSettingName.ChildrenAsFootnoteContext).With(NFSettingsPath.Global);
-			this.CreateBibliography = NFSettingsProvider.Current.Get(NFSettingName.CreateBibliography).With(NFSettingsPath.Global);
-			this.QuotationType = NFSettingsProvider.Current.Get(NFSettingName.QuotationType).With(NFSettingsPath.Global);
+			this.DocxExportTemplateFilename = this.SystemService.GetStringSetting(NFSettingName.DocxExportTemplateFilename);
+			this.DocxExportHeadingStylePrefix = this.SystemService.GetStringSetting(NFSettingName.DocxExportHeadingStylePrefix, Elvobex.Tools.Strings.NFExportImportController_Export_berschrift);
+			this.UsePdfA = this.SystemService.GetBoolSetting(NFSettingName.ExportUsePdfA, false);
+			this.CreateOriginAnnotationsOnMergedPdf = this.SystemService.GetBoolSetting(NFSettingName.CreateOriginAnnotationsOnMergedPdf, false);
+			this.ChildrenAsFootnoteContext = this.SystemService.GetBoolSetting(NFSettingName.ExportChildrenAsFootnoteContext, false);
+			this.CreateBibliography = this.SystemService.GetBoolSetting(NFSettingName.ExportCreateBibliography, false);
+			this.QuotationType = (NFQuotationType)Enum.Parse(typeof(NFQuotationType), this.SystemService.GetStringSetting(NFSettingName.ExportQuotationType, NFQuotationType.German.ToString()));
 		}
 
 		public override void SaveSettings()
 		{
-			// Saving writes every value with no validation; a null filename is stored as is and
-			// keeps the built-in template.
-			NFSettingsProvider.Current.Set(NFSettingName.DocxExportTemplateFilename).With(NFSettingsPath.Global, this.DocxExportTemplateFilename);
-			NFSettingsProvider.Current.Set(NFSettingName.DocxExportHeadingStylePrefix).With(NFSettingsPath.Global, this.DocxExportHeadingStylePrefix);
-			NFSettingsProvider.Current.Set(NFSettingName.UsePdfA).With(NFSettingsPath.Global, this.UsePdfA);
-			NFSettingsProvider.Current.Set(NFSettingName.CreateOriginAnnotationsOnMergedPdf).With(NFSettingsPath.Global, this.CreateOriginAnnotationsOnMergedPdf);
+			// Saving writes every value with no validation; a null filename is stored empty (the
+			// settings store holds no null) and keeps the built-in template.
+			this.SystemService.SaveSetting(NFSettingName.DocxExportTemplateFilename, this.DocxExportTemplateFilename ?? string.Empty);
+			this.SystemService.SaveSetting(NFSettingName.DocxExportHeadingStylePrefix, this.DocxExportHeadingStylePrefix);
+			this.SystemService.SaveSetting(NFSettingName.ExportUsePdfA, this.UsePdfA);
+			this.SystemService.SaveSetting(NFSettingName.CreateOriginAnnotationsOnMergedPdf, this.CreateOriginAnnotationsOnMergedPdf);
 			// ChildrenAsFootnoteContext is stored as set even while origin annotations are off, so
 			// an earlier choice comes back when they are switched on again.
-			NFSettingsProvider.Current.Set(NFSettingName.ChildrenAsFootnoteContext).With(NFSettingsPath.Global, this.ChildrenAsFootnoteContext);
-			NFSettingsProvider.Current.Set(NFSettingName.CreateBibliography).With(NFSettingsPath.Global, this.CreateBibliography);
-			NFSettingsProvider.Current.Set(NFSettingName.QuotationType).With(NFSettingsPath.Global, this.QuotationType);
+			this.SystemService.SaveSetting(NFSettingName.ExportChildrenAsFootnoteContext, this.ChildrenAsFootnoteContext);
+			this.SystemService.SaveSetting(NFSettingName.ExportCreateBibliography, this.CreateBibliography);
+			this.SystemService.SaveSetting(NFSettingName.ExportQuotationType, this.QuotationType.ToString());
 		}
 
 		public override void UpdateCommandStates()
 		{
 			// Only the file-picker command is refreshed; the two template commands always allow
 			// execution and are never re-queried here.
-			var selectDocxExportTemplateFileCommand = this.SelectDocxExportTemplateFileCommand as NFRelayCommand;
+			var selectDocxExportTemplateFileCommand = this.SelectDocxExportTemplateFileCommand as DelegateCommand;
 			if (selectDocxExportTemplateFileCommand != null)
 			{
 				selectDocxExportTemplateFileCommand.RaiseCanExecuteChanged();
@@ -146,9 +146,9 @@ namespace Elvobex.Presentation.WPF.Shell
 		{
 			// All three commands are created here; before Initialize they are null and the buttons
 			// bound to them have nothing to run.
-			this.SelectDocxExportTemplateFileCommand = new NFRelayCommand(this.OnSelectDocxExportTemplateFile, this.CanSelectDocxExportTemplateFile);
-			this.StandardTemplateElvobexCommand = new NFRelayCommand(this.OnStandardTemplateElvobex, this.CanStandardTemplateElvobex);
-			this.StandardTemplateWordCommand = new NFRelayCommand(this.OnStandardTemplateWord, this.CanStandardTemplateWord);
+			this.SelectDocxExportTemplateFileCommand = new DelegateCommand(this.OnSelectDocxExportTemplateFile, this.CanSelectDocxExportTemplateFile);
+			this.StandardTemplateElvobexCommand = new DelegateCommand(this.OnStandardTemplateElvobex, this.CanStandardTemplateElvobex);
+			this.StandardTemplateWordCommand = new DelegateCommand(this.OnStandardTemplateWord, this.CanStandardTemplateWord);
 		}
 
 		public void GotFocus()

@@ -1,5 +1,6 @@
 namespace Elvobex.Presentation.WPF.Shell
 {
+    using Elvobex.Common;
     using Elvobex.Presentation.WPF.Infrastructure;
     using System.ComponentModel.Composition;
     using System.Windows.Media;
@@ -78,30 +79,28 @@ namespace Elvobex.Presentation.WPF.Shell
 
         public override void GetSettings()
         {
-            // This one value comes from Services.SettingsManager while the others come from
-            // NFViewSettingsFactory, so both sources must be kept in step when options are added.
-            RefreshByListItemSelection = Services.SettingsManager.ViewerSettings.RefreshByListItemSelection;
-            OutOfBandMode = NFViewSettingsFactory.Instance.ViewerSettings.OutOfBandMode;
-            FreeAnnotationsPrivate = NFViewSettingsFactory.Instance.ViewerSettings.FreeAnnotationsPrivate;
-            MarkTextSelections = NFViewSettingsFactory.Instance.ViewerSettings.MarkTextSelections;
-            // Stored as a drawing colour and converted to a media colour for the WPF view;
-            // SaveSettings converts it back.
-            MarkTextSelectionsColor = NFViewSettingsFactory.Instance.ViewerSettings.MarkTextSelectionsColor.AsMediaColor();
+            // The defaults are those the viewer reads with.
+            RefreshByListItemSelection = SystemService.GetBoolSetting(NFSettingName.RefreshViewerByListItemSelection, false);
+            OutOfBandMode = SystemService.GetBoolSetting(NFSettingName.PdfEditorOutOfBandMode, true);
+            FreeAnnotationsPrivate = SystemService.GetBoolSetting(NFSettingName.PdfEditorFreeAnnotationsPrivate, true);
+            MarkTextSelections = SystemService.GetBoolSetting(NFSettingName.PdfEditorMarkTextSelections, true);
+            // Stored as its red, green and blue parts (yellow by default) and joined to a media
+            // colour for the WPF view; SaveSettings splits it again.
+            MarkTextSelectionsColor = Color.FromRgb((byte)SystemService.GetIntSetting(NFSettingName.PdfEditorMarkTextSelectionsColorR, 255), (byte)SystemService.GetIntSetting(NFSettingName.PdfEditorMarkTextSelectionsColorG, 255), (byte)SystemService.GetIntSetting(NFSettingName.PdfEditorMarkTextSelectionsColorB, 0));
         }
 
         public override void SaveSettings()
         {
             // Mirrors GetSettings field by field; an option added there but not here is shown and
             // never stored.
-            Services.SettingsManager.ViewerSettings.RefreshByListItemSelection = RefreshByListItemSelection;
-            NFViewSettingsFactory.Instance.ViewerSettings.OutOfBandMode = OutOfBandMode;
-            NFViewSettingsFactory.Instance.ViewerSettings.FreeAnnotationsPrivate = FreeAnnotationsPrivate;
-            NFViewSettingsFactory.Instance.ViewerSettings.MarkTextSelections = MarkTextSelections;
-            NFViewSettingsFactory.Instance.ViewerSettings.MarkTextSelectionsColor = MarkTextSelectionsColor.AsDrawingColor();
-            
-            // Runs after all assignments so the persisted view settings hold the new values
-            // together.
-            SettingsManager.Instance.SaveNFViewSettings();
+            // Each value is written to the settings file as it is saved.
+            SystemService.SaveSetting(NFSettingName.RefreshViewerByListItemSelection, RefreshByListItemSelection);
+            SystemService.SaveSetting(NFSettingName.PdfEditorOutOfBandMode, OutOfBandMode);
+            SystemService.SaveSetting(NFSettingName.PdfEditorFreeAnnotationsPrivate, FreeAnnotationsPrivate);
+            SystemService.SaveSetting(NFSettingName.PdfEditorMarkTextSelections, MarkTextSelections);
+            SystemService.SaveSetting(NFSettingName.PdfEditorMarkTextSelectionsColorR, (int)MarkTextSelectionsColor.R);
+            SystemService.SaveSetting(NFSettingName.PdfEditorMarkTextSelectionsColorG, (int)MarkTextSelectionsColor.G);
+            SystemService.SaveSetting(NFSettingName.PdfEditorMarkTextSelectionsColorB, (int)MarkTextSelectionsColor.B);
         }
 
         public override void UpdateCommandStates()

@@ -1,0 +1,81 @@
+using System.Collections.Generic;
+using Elvobex.Common;
+using Elvobex.Presentation.WPF.Infrastructure;
+using Elvobex.Presentation.WPF.Shell;
+using Elvobex.Tests.Modules2;
+using Xunit;
+
+namespace Elvobex.Tests.Shell
+{
+    /// <summary>
+    /// The settings pages store through the system client service, under the names and defaults the modules read.
+    /// </summary>
+    public class SettingsGroupsTests
+    {
+        private readonly Dictionary<string, object> _Stored = new Dictionary<string, object>();
+
+        public SettingsGroupsTests()
+        {
+            var Services = new ModuleServices();
+            Services.Stand<INFSystemClientService>();
+            // As the service does: a stored value, else the default the caller gives.
+            Services.Answers["SaveSetting"] = args => { _Stored[(string)args[0]] = args[1]; return null; };
+            Services.Answers["GetStringSetting"] = args => _Stored.TryGetValue((string)args[0], out object v) ? v : args[1];
+            Services.Answers["GetBoolSetting"] = args => _Stored.TryGetValue((string)args[0], out object v) ? v : args[1];
+        }
+
+        [Fact]
+        public void ExportImportPageStoresUnderTheNamesTheExportReads()
+        {
+            var Page = new NFSettingsExportImportViewModel();
+            Page.GetSettings();
+            Assert.Equal(NFQuotationType.German, Page.QuotationType);
+
+            Page.QuotationType = NFQuotationType.American;
+            Page.UsePdfA = true;
+            Page.ChildrenAsFootnoteContext = true;
+            Page.SaveSettings();
+
+            // NFExportImportController switches on the quotation type's name.
+            Assert.Equal("American", _Stored["ExportQuotationType"]);
+            Assert.Equal(true, _Stored["ExportUsePdfA"]);
+            Assert.Equal(true, _Stored["ExportChildrenAsFootnoteContext"]);
+
+            var Again = new NFSettingsExportImportViewModel();
+            Again.GetSettings();
+            Assert.Equal(NFQuotationType.American, Again.QuotationType);
+            Assert.True(Again.UsePdfA);
+        }
+
+        [Fact]
+        public void ElvobexStandardTemplateClearsTheStoredTemplateFile()
+        {
+            _Stored[NFSettingName.DocxExportTemplateFilename] = @"C:\Vorlagen\Kanzlei.docx";
+            var Page = new NFSettingsExportImportViewModel();
+            Page.Initialize();
+            Page.GetSettings();
+
+            Page.StandardTemplateElvobexCommand.Execute(null);
+            Page.SaveSettings();
+
+            Assert.Equal(string.Empty, _Stored[NFSettingName.DocxExportTemplateFilename]);
+        }
+
+        [Fact]
+        public void DocumentManagementPageShowsTheModulesDefaultsAndStoresTheFileSystemStore()
+        {
+            var Page = new NFSettingsDocumentManagementViewModel();
+            Page.GetSettings();
+            Assert.True(Page.DocumentViewProjectFilter);
+            Assert.False(Page.AutoDeleteDocuments);
+
+            Page.AutoDeleteDocuments = true;
+            Page.SaveSettings();
+
+            // The new-project and import wizards switch on "FileSystem".
+            Assert.Equal("FileSystem", _Stored["DocumentStoreType"]);
+            Assert.Equal(true, _Stored["AutoDeleteDocuments"]);
+            Assert.Equal(true, _Stored["DocumentViewProjectFilter"]);
+        }
+    }
+}
