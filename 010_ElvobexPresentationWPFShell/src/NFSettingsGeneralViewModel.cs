@@ -89,45 +89,42 @@ namespace Elvobex.Presentation.WPF.Shell
 
         public override void GetSettings()
         {
-            // Enum.Parse ignores case here, so "plain" and "Plain" both load; a missing key or an
-            // unknown name throws, and the page gets no values.
+            // The modules read these through the system client service, with the defaults given
+            // here. Enum.Parse ignores case, so "plain" and "Plain" both load; an unknown name
+            // throws, and the page gets no values.
             TextFormat = (EnumTextFormat)Enum.Parse(typeof(EnumTextFormat),
-                System.Configuration.ConfigurationManager.AppSettings.Get(ApplicationSettings.ConvertTextFormat), true);
+                SystemService.GetStringSetting(ApplicationSettings.ConvertTextFormat, default(EnumTextFormat).ToString()), true);
             DateForAttachedDocuments = (EnumDateForAttachedDocuments)Enum.Parse(typeof(EnumDateForAttachedDocuments),
-                System.Configuration.ConfigurationManager.AppSettings.Get(ApplicationSettings.DateForAttachedDocuments), true);
-            // ToType converts the stored text to a Boolean; values are written back with
-            // Boolean.ToString, so "True" and "False" must round-trip through it.
-            AutoDateTimeForDocuments = (Boolean)System.Configuration.ConfigurationManager.AppSettings.Get(ApplicationSettings.AutoDateTimeForDocuments).ToType(typeof(Boolean));
-            AutoDateTimeForCommentItems = (Boolean)System.Configuration.ConfigurationManager.AppSettings.Get(ApplicationSettings.AutoDateTimeForCommentItems).ToType(typeof(Boolean));
-            AutoDateTimeForStructureNodes = (Boolean)System.Configuration.ConfigurationManager.AppSettings.Get(ApplicationSettings.AutoDateTimeForStructureNodes).ToType(typeof(Boolean));
-            EditStructureNodeWithSecondMouseClick = (Boolean)System.Configuration.ConfigurationManager.AppSettings.Get(ApplicationSettings.EditStructureNodeWithSecondMouseClick).ToType(typeof(Boolean));
-            ShowLastProjectViewWhenOpened = (Boolean)System.Configuration.ConfigurationManager.AppSettings.Get(ApplicationSettings.ShowLastProjectViewWhenOpened).ToType(typeof(Boolean));
-            OpenWithPdfEditor = (Boolean)System.Configuration.ConfigurationManager.AppSettings.Get(ApplicationSettings.OpenWithPdfEditor).ToType(typeof(Boolean));
-            PdfEditorInOutOfBandMode = (Boolean)System.Configuration.ConfigurationManager.AppSettings.Get(ApplicationSettings.PdfEditorOutOfBandMode).ToType(typeof(Boolean));
-            // The path is kept as stored, including null when the key is absent; no folder check
-            // is made on loading.
-            ProjectBasePath = System.Configuration.ConfigurationManager.AppSettings.Get(ApplicationSettings.ProjectBasePath);
+                SystemService.GetStringSetting(ApplicationSettings.DateForAttachedDocuments, EnumDateForAttachedDocuments.LastAccess.ToString()), true);
+            AutoDateTimeForDocuments = SystemService.GetBoolSetting(ApplicationSettings.AutoDateTimeForDocuments, true);
+            AutoDateTimeForCommentItems = SystemService.GetBoolSetting(ApplicationSettings.AutoDateTimeForCommentItems, true);
+            AutoDateTimeForStructureNodes = SystemService.GetBoolSetting(ApplicationSettings.AutoDateTimeForStructureNodes, true);
+            EditStructureNodeWithSecondMouseClick = SystemService.GetBoolSetting(ApplicationSettings.EditStructureNodeWithSecondMouseClick, false);
+            ShowLastProjectViewWhenOpened = SystemService.GetBoolSetting(ApplicationSettings.ShowLastProjectViewWhenOpened, false);
+            OpenWithPdfEditor = SystemService.GetBoolSetting(ApplicationSettings.OpenWithPdfEditor, false);
+            PdfEditorInOutOfBandMode = SystemService.GetBoolSetting(ApplicationSettings.PdfEditorOutOfBandMode, true);
+            // No folder check is made on loading.
+            ProjectBasePath = SystemService.GetStringSetting(ApplicationSettings.ProjectBasePath, ZetaLongPaths.ZlpPathHelper.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "Elvobex", "Projekte"));
         }
 
         /// <summary>
-        /// Set changes only the in-memory AppSettings collection; nothing here writes the
-        /// configuration file, so the values last only for this run unless it is saved elsewhere.
+        /// Each value is written to the settings file as it is saved.
         /// </summary>
         public override void SaveSettings()
         {
             // Enums are stored by name, which GetSettings parses back; renaming an enum member
             // breaks loading of saved settings.
-            System.Configuration.ConfigurationManager.AppSettings.Set(ApplicationSettings.ConvertTextFormat, TextFormat.ToString());
-            System.Configuration.ConfigurationManager.AppSettings.Set(ApplicationSettings.DateForAttachedDocuments, DateForAttachedDocuments.ToString());
-            System.Configuration.ConfigurationManager.AppSettings.Set(ApplicationSettings.AutoDateTimeForDocuments, AutoDateTimeForDocuments.ToString());
-            System.Configuration.ConfigurationManager.AppSettings.Set(ApplicationSettings.AutoDateTimeForCommentItems, AutoDateTimeForCommentItems.ToString());
-            System.Configuration.ConfigurationManager.AppSettings.Set(ApplicationSettings.AutoDateTimeForStructureNodes, AutoDateTimeForStructureNodes.ToString());
-            System.Configuration.ConfigurationManager.AppSettings.Set(ApplicationSettings.EditStructureNodeWithSecondMouseClick, EditStructureNodeWithSecondMouseClick.ToString());
-            System.Configuration.ConfigurationManager.AppSettings.Set(ApplicationSettings.ShowLastProjectViewWhenOpened, ShowLastProjectViewWhenOpened.ToString());
-            System.Configuration.ConfigurationManager.AppSettings.Set(ApplicationSettings.OpenWithPdfEditor, OpenWithPdfEditor.ToString());
-            System.Configuration.ConfigurationManager.AppSettings.Set(ApplicationSettings.PdfEditorOutOfBandMode, PdfEditorInOutOfBandMode.ToString());
-            // A null path is stored as null, and GetSettings reads it back unchanged.
-            System.Configuration.ConfigurationManager.AppSettings.Set(ApplicationSettings.ProjectBasePath, ProjectBasePath);
+            SystemService.SaveSetting(ApplicationSettings.ConvertTextFormat, TextFormat.ToString());
+            SystemService.SaveSetting(ApplicationSettings.DateForAttachedDocuments, DateForAttachedDocuments.ToString());
+            SystemService.SaveSetting(ApplicationSettings.AutoDateTimeForDocuments, AutoDateTimeForDocuments);
+            SystemService.SaveSetting(ApplicationSettings.AutoDateTimeForCommentItems, AutoDateTimeForCommentItems);
+            SystemService.SaveSetting(ApplicationSettings.AutoDateTimeForStructureNodes, AutoDateTimeForStructureNodes);
+            SystemService.SaveSetting(ApplicationSettings.EditStructureNodeWithSecondMouseClick, EditStructureNodeWithSecondMouseClick);
+            SystemService.SaveSetting(ApplicationSettings.ShowLastProjectViewWhenOpened, ShowLastProjectViewWhenOpened);
+            SystemService.SaveSetting(ApplicationSettings.OpenWithPdfEditor, OpenWithPdfEditor);
+            SystemService.SaveSetting(ApplicationSettings.PdfEditorOutOfBandMode, PdfEditorInOutOfBandMode);
+            // A null path is not stored (the settings store holds no null): the one before stays.
+            SystemService.SaveSetting(ApplicationSettings.ProjectBasePath, ProjectBasePath);
         }
 
         public override void UpdateCommandStates()

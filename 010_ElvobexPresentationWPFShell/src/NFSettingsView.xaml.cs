@@ -29,6 +29,11 @@ namespace Elvobex.Presentation.WPF.Shell
 
         private void NFDialogUserControl_Loaded(object sender, RoutedEventArgs e)
         {
+            // Each showing loads the groups afresh from the stored settings; the pages and the OK
+            // button bind to them.
+            ViewModel.View = this;
+            ViewModel.Initialize();
+            DataContext = ViewModel;
         }
 
         private void NFDialogUserControl_Unloaded(object sender, RoutedEventArgs e)

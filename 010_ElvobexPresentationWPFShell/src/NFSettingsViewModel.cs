@@ -8,7 +8,9 @@ namespace Elvobex.Presentation.WPF.Shell
     using Elvobex.Presentation.WPF.Infrastructure;
     using Elvobex.Common;
     using Elvobex.Tools;
+    using Microsoft.Practices.Prism.Commands;
 
+    [Export]
     [PartCreationPolicy(CreationPolicy.Shared)]
     public sealed partial class NFSettingsViewModel : NFViewModel, INFSettingsViewModel
     {
@@ -64,7 +66,7 @@ namespace Elvobex.Presentation.WPF.Shell
             set;
         }
 
-        public NFSettingsTextEditorViewModel TextEditorViewModel {
+        public INFSettingsTextEditorViewModel TextEditorViewModel {
             get;
             set;
         }
@@ -74,7 +76,7 @@ namespace Elvobex.Presentation.WPF.Shell
             set;
         }
 
-        public NFSettingsGlobalShortcutsViewModel GlobalShortcutsViewModel
+        public INFSettingsGlobalShortcutsViewModel GlobalShortcutsViewModel
         {
             get; 
             set;
@@ -86,7 +88,7 @@ namespace Elvobex.Presentation.WPF.Shell
             set;
         }
         
-        public NFSettingsFilePoolViewModel FilePoolViewModel
+        public INFSettingsFilePoolViewModel FilePoolViewModel
         {
             get; 
             set;
@@ -110,7 +112,7 @@ namespace Elvobex.Presentation.WPF.Shell
             set;
         }
 
-        public NFSettingsAttachmentsViewModel AttachmentsViewModel
+        public INFSettingsAttachmentsViewModel AttachmentsViewModel
         {
             get; 
             set;
@@ -134,17 +136,11 @@ namespace Elvobex.Presentation.WPF.Shell
         #region Private Methods
 
         /// <summary>
-        /// Order matters: exceptions are undone and settings saved before Exit announces the close,
-        /// so listeners of the exit event see the stored state.
+        /// Order matters: settings are saved before Exit announces the close, so listeners of the
+        /// exit event see the stored state.
         /// </summary>
         private void OnOk()
         {
-            SavePakPaths();
-
-            // Also runs on cancel in Exit, so on confirm it runs once here and Exit is called with
-            // false to avoid a second run.
-            UndoExceptions();
-
             SaveSettings();
 
             Exit(false);
@@ -159,16 +155,21 @@ namespace Elvobex.Presentation.WPF.Shell
         #region INFSettingsViewModel
 
         /// <summary>
-        /// Shared by confirm and cancel; only a cancel undoes exceptions here, and both paths raise
-        /// the exit event.
+        /// Shared by confirm and cancel; both paths raise the exit event.
         /// </summary>
         public void Exit(bool Cancel = false)
         {
-            if (Cancel)
-                UndoExceptions();
+            // The modules that hang on the settings (the file pool) reload on this event.
+            EventAggregator.GetEvent<NFSettingsOkEvent>().Publish(null);
+        }
 
-            // Listeners react to this event name, so renaming it silently stops the close notice.
-            Services.EventDistributor.Value.Distribute("Settings_Exited");
+        /// <summary>
+        /// Saves every group's page.
+        /// </summary>
+        public override void SaveSettings()
+        {
+            foreach (var Group in SettingGroups)
+                Group.SaveSettings();
         }
 
         public override void UpdateCommandStates()
@@ -180,8 +181,28 @@ namespace Elvobex.Presentation.WPF.Shell
             return "";
         }
 
+        /// <summary>
+        /// Creates the groups of this version's pages, each loaded from the stored settings, and
+        /// the OK command.
+        /// </summary>
         public void Initialize()
         {
+            GeneralViewModel = new NFSettingsGeneralViewModel();
+            UserInterfaceViewModel = new NFSettingsUserInterfaceViewModel();
+            ViewerViewModel = new NFSettingsViewerViewModel();
+            DocumentManagementViewModel = new NFSettingsDocumentManagementViewModel();
+            ExportImportViewModel = new NFSettingsExportImportViewModel();
+            PluginsViewModel = new NFSettingsPluginsViewModel();
+            TagsViewModel = new NFSettingsTagsViewModel();
+            UpdatesViewModel = new NFSettingsUpdatesViewModel();
+            SettingGroups = new NFObservableCollection<INFSettingsGroupViewModel> { GeneralViewModel, UserInterfaceViewModel, ViewerViewModel, DocumentManagementViewModel, ExportImportViewModel, PluginsViewModel, TagsViewModel, UpdatesViewModel };
+            foreach (var Group in SettingGroups)
+            {
+                Group.Initialize();
+                Group.GetSettings();
+            }
+            SelectedSettingGroup = SettingGroups[0];
+            OkCommand = new DelegateCommand(OnOk, CanOk);
         }
 
         public void GotFocus()

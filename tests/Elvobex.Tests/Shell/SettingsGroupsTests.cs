@@ -62,6 +62,23 @@ namespace Elvobex.Tests.Shell
         }
 
         [Fact]
+        public void GeneralPageShowsAndStoresWhatTheModulesReadThroughTheService()
+        {
+            var Page = new NFSettingsGeneralViewModel();
+            Page.GetSettings();
+            Assert.True(Page.AutoDateTimeForDocuments);
+            Assert.Equal(EnumDateForAttachedDocuments.LastAccess, Page.DateForAttachedDocuments);
+
+            Page.DateForAttachedDocuments = EnumDateForAttachedDocuments.Now;
+            Page.AutoDateTimeForDocuments = false;
+            Page.SaveSettings();
+
+            // The items and attachments modules read "DateForAttachedDocuments" by name, "AutoDateTimeForDocuments" as a flag.
+            Assert.Equal("Now", _Stored["DateForAttachedDocuments"]);
+            Assert.Equal(false, _Stored["AutoDateTimeForDocuments"]);
+        }
+
+        [Fact]
         public void DocumentManagementPageShowsTheModulesDefaultsAndStoresTheFileSystemStore()
         {
             var Page = new NFSettingsDocumentManagementViewModel();
