@@ -33,6 +33,7 @@ namespace Elvobex.Presentation.WPF.Module.Attachment
 
     public void Initialize()
     {
+      Controller.Initialize();
     }
   }
 }
