@@ -6,9 +6,11 @@ using System.Linq;
 using Elvobex.Common;
 using Elvobex.Presentation.WPF.Infrastructure;
 using Elvobex.Presentation.WPF.Module.Attachment;
+using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.Prism.MefExtensions.Modularity;
 using Microsoft.Practices.Prism.Modularity;
 using Microsoft.Practices.Prism.Regions;
+using Microsoft.Practices.ServiceLocation;
 using Xunit;
 using ZetaLongPaths;
 
@@ -35,6 +37,48 @@ namespace Elvobex.Tests.Modules2
 
                 Assert.IsType<NFAttachmentController>(Module.Controller);
                 Assert.Same(Module.Controller, Container.GetExportedValue<INFAttachmentController>());
+            }
+        }
+
+        [Fact]
+        public void A_file_handed_on_silently_becomes_a_stored_document_that_the_node_references()
+        {
+            var Repository = _Services.Stand<INFRepositoryClientService>();
+            _Services.Stand<INFDocumentClientService>();
+            _Services.Stand<INFSystemClientService>();
+            NFDocument Saved = null;
+            _Services.Answers["FileUploadNeccessary"] = Args => true;
+            _Services.Answers["SaveDocument"] = Args => { Saved = (NFDocument)Args[2]; return NFSaveResult.Ok; };
+            var Controller = new NFAttachmentController();
+            Controller.Initialize();
+
+            // The tree's placeholder node stands for the selected node: the view models of real nodes need the WPF
+            // project structure view.
+            var Selected = NFTreeNodeViewModel.DummyChild;
+            Selected.MyStructureItemViewModel = new NFStructureItemViewModel { Engine = new NFEngine(), Repository = NFRepository.GetInstance(), Project = NFProject.GetInstance() };
+            var ListItem = NFListItem.GetInstance(Selected.MyStructureItemViewModel.Project.Id);
+            string File = Path.GetTempFileName();
+            try
+            {
+                // As the COM API hands on an attach request of the plug-ins.
+                ServiceLocator.Current.GetInstance<IEventAggregator>().GetEvent<NFAttachSilentEvent>().Publish(new NFExtendedAttachmentInfo
+                {
+                    SourceUri = "file:///" + File, Type = NFAttachmentType.FileSystem, TargetType = NFAttachmentTargetType.Page, Page = 3,
+                    AttachToNode = ListItem, ParentTreeNodes = { Selected }, DeleteSourceAfterAttach = true,
+                });
+
+                var Attachment = Assert.Single(ListItem.Attachments);
+                Assert.Equal(Saved.Id, Attachment.DocumentId);
+                Assert.Equal(3, Attachment.Page);
+                Assert.Equal(Path.GetFileName(File), Saved.Title);
+                Assert.Equal(new[] { "SaveDocument", "Upload", "SaveListItem" }, _Services.Calls.Where(n => n.StartsWith("Save") || n == "Upload").ToArray());
+                Assert.False(System.IO.File.Exists(File));
+            }
+            finally
+            {
+                Selected.MyStructureItemViewModel = null;
+                System.IO.File.Delete(File);
+                Controller.Dispose();
             }
         }
 
