@@ -446,60 +446,75 @@ namespace Elvobex.DataAccessLayer
         public NFSaveResult SaveAnnotation(NFAnnotation Annotation, ref NFConcurrencyItemBag ConcurrencyItemBag,
             bool UpdateFulltextIndex = true)
         {
-            return(default(NFSaveResult));
+            return SaveAnnotations(new[] { Annotation }, ref ConcurrencyItemBag, UpdateFulltextIndex);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public NFSaveResult SaveAnnotations(IEnumerable<NFAnnotation> Annotations,
             ref NFConcurrencyItemBag ConcurrencyItemBag, bool UpdateFulltextIndex = true)
         {
-            return(default(NFSaveResult));
+            return SaveInTransaction(System.Linq.Enumerable.FirstOrDefault(Annotations), (connection, transaction, saved) =>
+            {
+                foreach (NFAnnotation annotation in Annotations)
+                {
+                    WriteAnnotation(connection, transaction, annotation);
+                    saved.Add(annotation);
+                }
+            });
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public bool DeleteAnnotation(Guid AnnotationGuid)
         {
-            return(true);
+            return DeleteAnnotations(new[] { AnnotationGuid });
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public bool DeleteAnnotations(IList<Guid> AnnotationGuidList)
         {
-            return(true);
+            int deleted = 0;
+            using (System.Data.Common.DbConnection connection = OpenConnection())
+                foreach (Guid id in AnnotationGuidList)
+                    deleted += Execute(connection, null, "DELETE FROM NFAnnotation WHERE Id=@p0", id);
+            return(deleted > 0);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public IEnumerable<NFAnnotation> GetAnnotations(Guid NodeGuid)
         {
-            return(null);
+            using (System.Data.Common.DbConnection connection = OpenConnection())
+                return(QueryAnnotations(connection, anyParent, NodeGuid));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public IEnumerable<NFAnnotation> GetAllAnnotations(bool FilterByNeedsFulltextIndexUpdate = false,
             int PageNumber = 0, int PageSize = 0)
         {
-            // PageNumber and PageSize, including the default 0/0, have no effect. The result is
-            // null for every combination.
-            return(null);
+            return(QueryAnnotationPage(null, FilterByNeedsFulltextIndexUpdate, PageNumber, PageSize));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public IEnumerable<NFAnnotation> GetAllAnnotationsForProject(Guid ProjectGuid,
             bool FilterByNeedsFulltextIndexUpdate = false, int PageNumber = 0, int PageSize = 0)
         {
-            return(null);
+            return(QueryAnnotationPage(ProjectGuid, FilterByNeedsFulltextIndexUpdate, PageNumber, PageSize));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public NFAnnotation GetAnnotation(Guid AnnotationGuid)
         {
-            return(null);
+            using (System.Data.Common.DbConnection connection = OpenConnection())
+                return(System.Linq.Enumerable.FirstOrDefault(QueryAnnotations(connection, "Id=@p0", AnnotationGuid)));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public IEnumerable<NFAnnotation> GetAnnotationsById(IList<Guid> AnnotationGuidList)
         {
-            return(null);
+            var annotations = new List<NFAnnotation>();
+            using (System.Data.Common.DbConnection connection = OpenConnection())
+                foreach (Guid id in AnnotationGuidList)
+                    annotations.AddRange(QueryAnnotations(connection, "Id=@p0", id));
+            return(annotations);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -521,20 +536,42 @@ namespace Elvobex.DataAccessLayer
         [MethodImpl(MethodImplOptions.NoInlining)]
         public bool DeleteDocument(Guid DocumentGuid)
         {
-            return(true);
+            using (System.Data.Common.DbConnection connection = OpenConnection())
+            using (System.Data.Common.DbTransaction transaction = connection.BeginTransaction())
+            {
+                int deleted = RemoveDocuments(connection, transaction, "Id=@p0", DocumentGuid);
+                transaction.Commit();
+                return(deleted > 0);
+            }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public bool DeleteDocumentsForProject(Guid ProjectGuid)
         {
-            return(true);
+            using (System.Data.Common.DbConnection connection = OpenConnection())
+            using (System.Data.Common.DbTransaction transaction = connection.BeginTransaction())
+            {
+                RemoveDocuments(connection, transaction, "ProjectId=@p0", ProjectGuid);
+                transaction.Commit();
+                return(true);
+            }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public IEnumerable<NFDocument> GetAllDocuments(bool WithFiles = true, bool GetAnnotations = false,
             bool GetAuthorizationContexts = false, bool GetTags = false)
         {
-            return(null);
+            using (System.Data.Common.DbConnection connection = OpenConnection())
+            {
+                var documents = new List<NFDocument>();
+                foreach (object[] row in Query(connection, "SELECT Id, ProjectId, Title, Remarks FROM NFDocument"))
+                {
+                    NFDocument document = ReadDocument(connection, row);
+                    LoadAnnotationsAndTags(connection, document, GetAnnotations, GetTags);
+                    documents.Add(document);
+                }
+                return(documents);
+            }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -544,14 +581,22 @@ namespace Elvobex.DataAccessLayer
             using (System.Data.Common.DbConnection connection = OpenConnection())
             {
                 var rows = Query(connection, "SELECT Id, ProjectId, Title, Remarks FROM NFDocument WHERE Id=@p0", DocumentGuid);
-                return(rows.Count == 0 ? null : ReadDocument(connection, rows[0]));
+                if (rows.Count == 0)
+                    return(null);
+                NFDocument document = ReadDocument(connection, rows[0]);
+                LoadAnnotationsAndTags(connection, document, WithAnnotations, WithTags);
+                return(document);
             }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public NFDocument GetDocumentForFile(Guid FileGuid)
         {
-            return(null);
+            using (System.Data.Common.DbConnection connection = OpenConnection())
+            {
+                var rows = Query(connection, "SELECT d.Id, d.ProjectId, d.Title, d.Remarks FROM NFDocument d JOIN NFFile f ON f.DocumentId=d.Id WHERE f.Id=@p0", FileGuid);
+                return(rows.Count == 0 ? null : ReadDocument(connection, rows[0]));
+            }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -571,7 +616,12 @@ namespace Elvobex.DataAccessLayer
         [MethodImpl(MethodImplOptions.NoInlining)]
         public IEnumerable<NFDocument> GetDocumentsById(IList<Guid> DocumentGuidList)
         {
-            return(null);
+            var documents = new List<NFDocument>();
+            using (System.Data.Common.DbConnection connection = OpenConnection())
+                foreach (Guid id in DocumentGuidList)
+                    foreach (object[] row in Query(connection, "SELECT Id, ProjectId, Title, Remarks FROM NFDocument WHERE Id=@p0", id))
+                        documents.Add(ReadDocument(connection, row));
+            return(documents);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -592,77 +642,94 @@ namespace Elvobex.DataAccessLayer
         [MethodImpl(MethodImplOptions.NoInlining)]
         public NFSaveResult SaveAttachment(NFAttachment Attachment, ref NFConcurrencyItemBag ConcurrencyItemBag)
         {
-            return(default(NFSaveResult));
+            return(SaveAttachmentList(new[] { Attachment }));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public NFSaveResult SaveAttachments(IEnumerable<NFAttachment> Attachments,
             ref NFConcurrencyItemBag ConcurrencyItemBag)
         {
-            return(default(NFSaveResult));
+            return(SaveAttachmentList(Attachments));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public bool DeleteAttachment(Guid AttachmentGuid)
         {
-            return(true);
+            using (System.Data.Common.DbConnection connection = OpenConnection())
+                return(Execute(connection, null, "DELETE FROM NFAttachment WHERE Id=@p0", AttachmentGuid) > 0);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public IEnumerable<NFAttachment> GetAllAttachments()
         {
-            return(null);
+            return(QueryAttachments("1=1"));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public IEnumerable<NFAttachment> GetAttachments(Guid NodeGuid)
         {
-            return(null);
+            return(QueryAttachments("StructureNodeId=@p0 OR ListItemId=@p0", NodeGuid));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public IEnumerable<NFAttachment> GetAttachmentsForDocument(Guid DocumentGuid)
         {
-            return(null);
+            return(QueryAttachments("DocumentId=@p0", DocumentGuid));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public IEnumerable<NFAttachment> GetAttachmentsForProject(Guid ProjectGuid)
         {
-            return(null);
+            return(QueryAttachments("MyProjectId=@p0", ProjectGuid));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public IEnumerable<NFAttachment> GetAttachmentsForStructureNode(Guid StructureNodeGuid)
         {
-            return(null);
+            return(QueryAttachments("StructureNodeId=@p0", StructureNodeGuid));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public IEnumerable<NFAttachment> GetAttachmentsForStructureNodeRecursive(Guid StructureNodeGuid)
         {
-            return(null);
+            var attachments = new List<NFAttachment>();
+            var nodeGuids = new Queue<Guid>(new[] { StructureNodeGuid });
+            using (System.Data.Common.DbConnection connection = OpenConnection())
+                while (nodeGuids.Count > 0)
+                {
+                    Guid nodeGuid = nodeGuids.Dequeue();
+                    attachments.AddRange(QueryAttachments(connection, "StructureNodeId=@p0", nodeGuid));
+                    foreach (object[] row in Query(connection, "SELECT Id FROM NFStructureNode WHERE ParentId=@p0", nodeGuid))
+                        nodeGuids.Enqueue(Id(row[0]).Value);
+                }
+            return(attachments);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public IEnumerable<NFAttachment> GetAttachmentsByTypeAndUri(NFAttachmentType Type, string Uri)
         {
-            // Type and Uri are not matched. The result is null even for a null or empty Uri.
-            return(null);
+            return(QueryAttachments("AttachmentType=@p0 AND Uri=@p1", (int)Type, Uri));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public NFSaveResult SaveFile(NFFile File, ref NFConcurrencyItemBag ConcurrencyItemBag,
             bool UpdateFulltextIndex = true)
         {
-            return(default(NFSaveResult));
+            return(SaveFiles(new[] { File }, ref ConcurrencyItemBag, UpdateFulltextIndex));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public NFSaveResult SaveFiles(IEnumerable<NFFile> Files, ref NFConcurrencyItemBag ConcurrencyItemBag,
             bool UpdateFulltextIndex = true)
         {
-            return(default(NFSaveResult));
+            return SaveInTransaction(System.Linq.Enumerable.FirstOrDefault(Files), (connection, transaction, saved) =>
+            {
+                foreach (NFFile file in Files)
+                {
+                    Write(connection, transaction, file, "NFFile", "DocumentId,Name,Extension,Size,Hash,MimeType", file.DocumentId, file.Name, file.Extension, file.Size, file.Hash, file.MimeType);
+                    saved.Add(file);
+                }
+            });
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -675,17 +742,25 @@ namespace Elvobex.DataAccessLayer
         public bool FileUploadNeccessary(ZetaLongPaths.ZlpFileInfo FInfo, Guid ProjectGuid, String FilesBasePath,
             ref NFDocument FoundDocument)
         {
-            // This always reports that an upload is needed, and FoundDocument is passed back
-            // unchanged. A caller that reads it should expect the value it passed in.
-            return(true);
+            // The file is looked for by its name as stored, plain or relative to FilesBasePath, in the
+            // project's documents and the project-independent ones; an upload is needed unless the
+            // stored hash is the file's own.
+            NFFile probe = NFFile.GetInstance(FInfo, true, true, FilesBasePath);
+            using (System.Data.Common.DbConnection connection = OpenConnection())
+            {
+                var rows = Query(connection, "SELECT f.DocumentId, f.Hash FROM NFFile f JOIN NFDocument d ON f.DocumentId=d.Id WHERE (LOWER(f.Name)=LOWER(@p0) OR LOWER(f.Name)=LOWER(@p1)) AND LOWER(f.Extension)=LOWER(@p2) AND (d.ProjectId=@p3 OR d.ProjectId=@p4)",
+                    probe.Name, ZetaLongPaths.ZlpPathHelper.GetFileNameWithoutExtension(FInfo.FullName), probe.Extension, ProjectGuid, Guid.Empty);
+                if (rows.Count == 0)
+                    return(true);
+                FoundDocument = GetDocument(Id(rows[0][0]).Value);
+                return(!String.Equals(Text(rows[0][1]), probe.Hash, StringComparison.OrdinalIgnoreCase));
+            }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public bool FileExists(String Name, String Extension)
         {
-            // True is returned for any Name and Extension, so a caller that avoids collisions by
-            // this check will always think the name is taken.
-            return(true);
+            return(GetFileByFilename(Name, Extension) != null);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -698,9 +773,11 @@ namespace Elvobex.DataAccessLayer
         [MethodImpl(MethodImplOptions.NoInlining)]
         public NFFile GetFileByFilename(String Name, String Extension)
         {
-            // The result is null even when FileExists reports true for the same name, so callers
-            // must not pair the two calls without a null check.
-            return(null);
+            using (System.Data.Common.DbConnection connection = OpenConnection())
+            {
+                var rows = Query(connection, "SELECT Id, DocumentId, Name, Extension, Size, Hash, MimeType FROM NFFile WHERE " + byFilename, Name, Extension);
+                return(rows.Count == 0 ? null : ReadFile(rows[0]));
+            }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -713,31 +790,52 @@ namespace Elvobex.DataAccessLayer
         public NFSaveResult SaveTag(NFTag Tag, ref NFConcurrencyItemBag ConcurrencyItemBag,
             bool UpdateFulltextIndex = true)
         {
-            return(default(NFSaveResult));
+            return SaveInTransaction(Tag, (connection, transaction, saved) =>
+            {
+                WriteTag(connection, transaction, Tag);
+                saved.Add(Tag);
+            });
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public bool DeleteTag(Guid TagGuid)
         {
-            return(true);
+            return(DeleteTags(new[] { TagGuid }));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public bool DeleteTags(IList<Guid> TagGuidList)
         {
-            return(true);
+            int deleted = 0;
+            using (System.Data.Common.DbConnection connection = OpenConnection())
+                foreach (Guid id in TagGuidList)
+                    deleted += Execute(connection, null, "DELETE FROM NFTag WHERE Id=@p0", id);
+            return(deleted > 0);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public IEnumerable<NFTag> GetTags(NFDomainObjectType DomainObjectType, Guid NodeGuid)
         {
-            return(null);
+            string column;
+            switch (DomainObjectType)
+            {
+                case NFDomainObjectType.Project: column = "ProjectId"; break;
+                case NFDomainObjectType.StructureNode: column = "StructureNodeId"; break;
+                case NFDomainObjectType.RelationColumn: column = "RelationColumnId"; break;
+                case NFDomainObjectType.ListItem: column = "ListItemId"; break;
+                case NFDomainObjectType.Document: column = "DocumentId"; break;
+                case NFDomainObjectType.File: column = "FileId"; break;
+                default: return(new List<NFTag>());
+            }
+            using (System.Data.Common.DbConnection connection = OpenConnection())
+                return(QueryTags(connection, column + "=@p0", NodeGuid));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public NFTag GetTag(Guid TagGuid, bool WithAuthorizationContexts = false)
         {
-            return(null);
+            using (System.Data.Common.DbConnection connection = OpenConnection())
+                return(System.Linq.Enumerable.FirstOrDefault(QueryTags(connection, "Id=@p0", TagGuid)));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

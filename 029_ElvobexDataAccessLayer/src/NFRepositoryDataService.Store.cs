@@ -19,7 +19,10 @@ namespace Elvobex.DataAccessLayer
             "CREATE TABLE IF NOT EXISTS NFDocument (Id CHAR(36) NOT NULL PRIMARY KEY, ProjectId CHAR(36), Title VARCHAR(400), Remarks TEXT)",
             "CREATE TABLE IF NOT EXISTS NFFile (Id CHAR(36) NOT NULL PRIMARY KEY, DocumentId CHAR(36), Name VARCHAR(400), Extension VARCHAR(40), Size BIGINT, Hash VARCHAR(100), MimeType VARCHAR(100))",
             "CREATE TABLE IF NOT EXISTS NFFileContent (Id CHAR(36) NOT NULL PRIMARY KEY, Content LONGBLOB)",
-            "CREATE TABLE IF NOT EXISTS NFFulltextIndexInfo (Id CHAR(36) NOT NULL PRIMARY KEY, ProjectId CHAR(36), FulltextIndexIdFirst INT, FulltextIndexIdLast INT)"
+            "CREATE TABLE IF NOT EXISTS NFFulltextIndexInfo (Id CHAR(36) NOT NULL PRIMARY KEY, ProjectId CHAR(36), FulltextIndexIdFirst INT, FulltextIndexIdLast INT)",
+            "CREATE TABLE IF NOT EXISTS NFAnnotation (Id CHAR(36) NOT NULL PRIMARY KEY, " + links + "Name VARCHAR(400), Category VARCHAR(100), ContentText LONGTEXT, ContentBlob LONGBLOB, ContentTextMimeFormat VARCHAR(100), ContentBlobMimeFormat VARCHAR(100), SourceMimeFormat VARCHAR(100), ReadOnly INT, NeedsFulltextIndexUpdate INT)",
+            "CREATE TABLE IF NOT EXISTS NFAttachment (Id CHAR(36) NOT NULL PRIMARY KEY, MyProjectId CHAR(36), DocumentId CHAR(36), StructureNodeId CHAR(36), ListItemId CHAR(36), AttachmentType INT, Uri TEXT, TargetType INT, TargetValue1 TEXT, TargetValue2 TEXT, Page INT, Sheet INT, RangeStart VARCHAR(100), RangeEnd VARCHAR(100), ShowUriDisplayValue INT, UriDisplayValue TEXT, FileSourceImageSmall LONGBLOB, FileSourceImageLarge LONGBLOB, Category VARCHAR(100))",
+            "CREATE TABLE IF NOT EXISTS NFTag (Id CHAR(36) NOT NULL PRIMARY KEY, " + links + "Name VARCHAR(400), Category VARCHAR(100), Context VARCHAR(400), ContextValue TEXT, Type VARCHAR(100), ValueString TEXT, ValueGuid CHAR(36), ValueLong BIGINT, ValueDouble DOUBLE, ValueBool INT, ValueDateTime DATETIME, ValueBlob LONGBLOB)"
         };
 
         /// <summary>
@@ -33,7 +36,10 @@ namespace Elvobex.DataAccessLayer
             { "NFDocument", "ProjectId=@p0" },
             { "NFFile", "DocumentId IN (SELECT Id FROM NFDocument WHERE ProjectId=@p0)" },
             { "NFFileContent", "Id IN (SELECT f.Id FROM NFFile f JOIN NFDocument d ON f.DocumentId=d.Id WHERE d.ProjectId=@p0)" },
-            { "NFFulltextIndexInfo", "ProjectId=@p0" }
+            { "NFFulltextIndexInfo", "ProjectId=@p0" },
+            { "NFAnnotation", "MyProjectId=@p0" },
+            { "NFAttachment", "MyProjectId=@p0" },
+            { "NFTag", "MyProjectId=@p0" }
         };
 
         private DbConnection OpenConnection()
