@@ -18,7 +18,7 @@ namespace TXTextControl
 
 namespace TXTextControl.WPF
 {
-    public class TextControl : Control
+    public partial class TextControl : Control
     {
         private string _Text = string.Empty;
 

@@ -23,9 +23,9 @@ namespace TXTextControl
 
     public enum VerticalAlignment { Top, Center, Bottom }
 
-    public class InputPosition
+    public partial class InputPosition
     {
-        internal InputPosition(int textPosition) { TextPosition = textPosition; }
+        public InputPosition(int textPosition) { TextPosition = textPosition; }
         public int TextPosition { get; }
     }
 
@@ -88,7 +88,7 @@ namespace TXTextControl
         public VerticalAlignment VerticalAlignment { get; set; }
     }
 
-    public class TableCell
+    public partial class TableCell
     {
         private readonly Table _Table;
         private string _Text = string.Empty;
@@ -100,32 +100,32 @@ namespace TXTextControl
         public int Length => _Text.Length;
     }
 
-    public class TableColumn
+    public partial class TableColumn
     {
         public int Width { get; set; }
     }
 
-    public class TableCellCollection
+    public partial class TableCellCollection
     {
         private readonly TableCell[,] _Cells;
         internal TableCellCollection(TableCell[,] cells) { _Cells = cells; }
         public TableCell GetItem(int row, int column) => _Cells[row - 1, column - 1];
     }
 
-    public class TableColumnCollection
+    public partial class TableColumnCollection
     {
         internal readonly List<TableColumn> Items = new List<TableColumn>();
         public int Count => Items.Count;
         public TableColumn GetItem(int column) => Items[column - 1];
     }
 
-    public class TableRowCollection
+    public partial class TableRowCollection
     {
         internal TableRowCollection(int count) { Count = count; }
         public int Count { get; }
     }
 
-    public class Table
+    public partial class Table
     {
         private readonly ServerTextControl _Owner;
         private readonly TableCell[,] _Cells;
@@ -203,7 +203,7 @@ namespace TXTextControl
     }
 
     /// <summary>The tables of the WPF control (TXTextControl.WPF), its row count first.</summary>
-    public class TableCollection : IEnumerable
+    public partial class TableCollection : IEnumerable
     {
         private readonly List<Table> _Tables = new List<Table>();
         public int Count => _Tables.Count;
@@ -224,7 +224,7 @@ namespace TXTextControl
         public double Height { get; }
     }
 
-    public class PageMargins
+    public partial class PageMargins
     {
         internal PageMargins(double margin) { Left = Right = Top = Bottom = margin; }
         public double Left { get; }
@@ -233,7 +233,7 @@ namespace TXTextControl
         public double Bottom { get; }
     }
 
-    public class SectionFormat
+    public partial class SectionFormat
     {
         internal SectionFormat(ServerTextControl owner)
         {
@@ -246,13 +246,13 @@ namespace TXTextControl
         public PageMargins PageMargins { get; }
     }
 
-    public class Section
+    public partial class Section
     {
         internal Section(ServerTextControl owner) { Format = new SectionFormat(owner); }
         public SectionFormat Format { get; }
     }
 
-    public class SectionCollection
+    public partial class SectionCollection
     {
         private readonly ServerTextControl _Owner;
         internal SectionCollection(ServerTextControl owner) { _Owner = owner; }
@@ -266,7 +266,8 @@ namespace TXTextControl
 
         public MeasuringUnit PageUnit { get; set; }
         public TableBaseCollection Tables => _Tables ?? (_Tables = new TableBaseCollection(this));
-        public SectionCollection Sections => new SectionCollection(this);
+        private SectionCollection _Sections;
+        public SectionCollection Sections => _Sections ?? (_Sections = new SectionCollection(this));
         /// <summary>The input position is the end of the document.</summary>
         public InputPosition InputPosition => new InputPosition(PlainText.Length);
 

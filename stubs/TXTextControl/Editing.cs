@@ -1,0 +1,374 @@
+// Stand-in for TX Text Control's document members that the text editor module calls (sections, headers and footers, fields, frames,
+// images, lists, proofing dictionaries): a plain stand-in for the text engine that keeps their values so that the module's code runs.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace TXTextControl.Bookmarks { internal static class NamespaceMarker { } }
+
+namespace TXTextControl.Proofing
+{
+    public class UserDictionary
+    {
+        public UserDictionary(string fileName) { FileName = fileName; }
+        public string FileName { get; }
+        public string Name { get; set; }
+        public System.Globalization.CultureInfo Language { get; set; }
+        public bool IsEditable { get; set; }
+        public bool IsGetSuggestionsEnabled { get; set; }
+        public bool IsSpellCheckingEnabled { get; set; }
+        public void Save() { }
+    }
+}
+
+namespace TXTextControl
+{
+    public enum HeaderFooterType { Header = 1, Footer = 2, FirstPageHeader = 4, FirstPageFooter = 8, EvenPageHeader = 16, EvenPageFooter = 32, All = 63 }
+    public enum HorizontalAlignment { Left, Center, Right, Justify }
+    public enum ImageInsertionMode { AsCharacter, DisplaceText, AboveTheText, BelowTheText, DisplaceCompleteLines, MoveWithText, FixedOnPage }
+    public enum ListType { None, Bulleted, Numbered, Structured }
+    public enum ListFormatCharacter { None, Dot, Parenthesis, Bracket }
+    public enum PDFImportSettings { GenerateLines, GenerateParagraphs, GenerateTextFrames }
+
+    [Flags]
+    public enum DocumentAccessPermissions : uint
+    {
+        AllowLowLevelPrinting = 4, AllowGeneralEditing = 8, AllowExtractContents = 16, AllowAuthoring = 32, AllowAuthoringFields = 256,
+        AllowContentAccessibility = 512, AllowDocumentAssembly = 1024, AllowHighLevelPrinting = 2048, AllowAll = 0xFFFFFFFF
+    }
+
+    public class FrameBase
+    {
+        public int ID { get; set; }
+        public string Name { get; set; }
+        public ImageInsertionMode InsertionMode { get; set; }
+        public HorizontalAlignment Alignment { get; set; }
+        public System.Drawing.Point Location { get; set; }
+        public System.Drawing.Size Size { get; set; }
+    }
+
+    public class Image : FrameBase
+    {
+        public Image() { }
+        public Image(string fileName, int filterIndex) { FileName = fileName; }
+        public string FileName { get; set; }
+    }
+
+    public class TextFrame : FrameBase
+    {
+        public TextFrame() { }
+        public TextFrame(System.Drawing.Size size) { Size = size; }
+    }
+
+    public class ImageEventArgs : EventArgs
+    {
+        public ImageEventArgs(Image image) { Image = image; }
+        public Image Image { get; }
+    }
+
+    public class TextFrameEventArgs : EventArgs
+    {
+        public TextFrameEventArgs(TextFrame textFrame) { TextFrame = textFrame; }
+        public TextFrame TextFrame { get; }
+    }
+
+    public class HypertextLinkEventArgs : EventArgs
+    {
+        public HypertextLinkEventArgs(HypertextLink link) { HypertextLink = link; }
+        public HypertextLink HypertextLink { get; }
+    }
+
+    public class DocumentLinkEventArgs : EventArgs
+    {
+        public DocumentLinkEventArgs(DocumentLink link) { DocumentLink = link; }
+        public DocumentLink DocumentLink { get; }
+    }
+
+    public class DocumentLink
+    {
+        public DocumentLink(string text, DocumentTarget target) { Text = text; DocumentTarget = target; }
+        public string Text { get; set; }
+        public DocumentTarget DocumentTarget { get; set; }
+    }
+
+    public delegate void ImageEventHandler(object sender, ImageEventArgs e);
+    public delegate void TextFrameEventHandler(object sender, TextFrameEventArgs e);
+    public delegate void HypertextLinkEventHandler(object sender, HypertextLinkEventArgs e);
+    public delegate void DocumentLinkEventHandler(object sender, DocumentLinkEventArgs e);
+
+    public class ListFormat
+    {
+        public ListFormat() { }
+        public ListFormat(ListType type) { Type = type; }
+        public ListType Type { get; set; }
+        public ListFormatCharacter FormatCharacter { get; set; }
+        public int FirstNumber { get; set; }
+        public int LeftIndent { get; set; }
+        public int HangingIndent { get; set; }
+    }
+}
+
+namespace TXTextControl
+{
+    public enum EditMode { Edit, ReadAndSelect, ReadOnly, UsePassword }
+    public enum ViewMode { PageView, DraftView, Normal, SimpleControl }
+    public enum InsertionMode { Insert, Overwrite }
+    public enum TableAddPosition { Before, After }
+    public enum SectionBreakKind { BeginAtNewPage, BeginAtNewLine }
+    public enum TextFrameInsertionMode { AsCharacter, DisplaceText, DisplaceCompleteLines, AboveTheText, BelowTheText }
+    [Flags]
+    public enum ApplicationFieldFormat { MSWord = 1, Heiler = 2, MSWordTXFormFields = 4 }
+
+    public class LoadSettings
+    {
+        public string DocumentBasePath { get; set; }
+        public ApplicationFieldFormat ApplicationFieldFormat { get; set; }
+    }
+
+    public class PageRange
+    {
+        public PageRange(int from, int to) { From = from; To = to; }
+        public int From { get; }
+        public int To { get; }
+    }
+
+    /// <summary>A field of the document: its type, parameters and shown text.</summary>
+    public class ApplicationField
+    {
+        public ApplicationField(string typeName) { TypeName = typeName; }
+        public string TypeName { get; set; }
+        public string Name { get; set; }
+        public string Text { get; set; } = string.Empty;
+        public string[] Parameters { get; set; } = new string[0];
+        public bool Editable { get; set; }
+        public bool DoubledInputPosition { get; set; }
+        public bool ShowActivated { get; set; }
+        public int Start { get; set; }
+        public int Length => Text.Length;
+    }
+
+    public class ApplicationFieldCollection : IEnumerable
+    {
+        internal readonly List<ApplicationField> Items = new List<ApplicationField>();
+        public int Count => Items.Count;
+        public bool Add(ApplicationField field) { Items.Add(field); return true; }
+        public void Remove(ApplicationField field) => Items.Remove(field);
+        public void Remove(ApplicationField field, bool keepText) => Items.Remove(field);
+        /// <summary>The field at the input position: the last one added.</summary>
+        public ApplicationField GetItem() => Items.Count > 0 ? Items[Items.Count - 1] : null;
+        public IEnumerator GetEnumerator() => Items.GetEnumerator();
+    }
+
+    public interface IFormattedText
+    {
+        ApplicationFieldCollection ApplicationFields { get; }
+    }
+
+    public class PageNumberField
+    {
+        public int StartNumber { get; set; }
+        public bool Editable { get; set; }
+        public bool DoubledInputPosition { get; set; }
+        public bool ShowActivated { get; set; }
+    }
+
+    public class PageNumberFieldCollection
+    {
+        private readonly List<PageNumberField> _Items = new List<PageNumberField>();
+        public int Count => _Items.Count;
+        public bool Add(PageNumberField field) { _Items.Add(field); return true; }
+        public void Clear(bool keepText) => _Items.Clear();
+    }
+
+    public class HeaderFooter : IFormattedText
+    {
+        internal HeaderFooter(HeaderFooterType type) { Type = type; }
+        public HeaderFooterType Type { get; }
+        public PageNumberFieldCollection PageNumberFields { get; } = new PageNumberFieldCollection();
+        public ApplicationFieldCollection ApplicationFields { get; } = new ApplicationFieldCollection();
+        public bool Activate() => true;
+    }
+
+    public class HeaderFooterCollection : IEnumerable
+    {
+        private readonly List<HeaderFooter> _Items = new List<HeaderFooter>();
+        public bool Add(HeaderFooterType type) { if (GetItem(type) == null) _Items.Add(new HeaderFooter(type)); return true; }
+        public HeaderFooter GetItem(HeaderFooterType type) => _Items.Find(h => h.Type == type);
+        public void Remove(HeaderFooterType type) => _Items.RemoveAll(h => h.Type == type);
+        public IEnumerator GetEnumerator() => _Items.GetEnumerator();
+    }
+
+    public partial class Section
+    {
+        public int Number { get; internal set; } = 1;
+        public int Start { get; internal set; } = 1;
+        public HeaderFooterCollection HeadersAndFooters { get; } = new HeaderFooterCollection();
+    }
+
+    public partial class SectionFormat
+    {
+        public bool Landscape { get; set; }
+        public int Columns { get; set; } = 1;
+        public int ColumnDistance { get; set; }
+    }
+
+    public partial class SectionCollection : IEnumerable
+    {
+        private readonly List<Section> _Sections = new List<Section>();
+        private List<Section> Sections { get { if (_Sections.Count == 0) _Sections.Add(new Section(_Owner)); return _Sections; } }
+        public int Count => Sections.Count;
+        public Section this[int number] => Sections[number - 1];
+        public bool Add(SectionBreakKind kind) { Sections.Add(new Section(_Owner) { Number = Sections.Count + 1 }); return true; }
+        public IEnumerator GetEnumerator() => Sections.GetEnumerator();
+    }
+
+    public partial class InputPosition
+    {
+        public InputPosition(int page, int line, int column) { Page = page; Line = line; Column = column; }
+        public int Page { get; } = 1;
+        public int Line { get; } = 1;
+        public int Column { get; }
+        public System.Drawing.Point Location { get; } = System.Drawing.Point.Empty;
+    }
+
+    public class TextChar
+    {
+        public System.Drawing.Rectangle Bounds { get; } = System.Drawing.Rectangle.Empty;
+    }
+
+    public class TextCharCollection
+    {
+        private readonly Func<int> _Count;
+        public TextCharCollection(Func<int> count) { _Count = count; }
+        public int Count => _Count();
+        public TextChar this[int number] => new TextChar();
+    }
+
+    public class Line
+    {
+        public System.Drawing.Rectangle TextBounds { get; } = System.Drawing.Rectangle.Empty;
+    }
+
+    public class LineCollection
+    {
+        public int Count => 1;
+        public Line this[int number] => new Line();
+    }
+
+    public class Page
+    {
+        public int Number { get; internal set; } = 1;
+        public int Start { get; internal set; } = 1;
+        public System.Drawing.Rectangle Bounds { get; } = System.Drawing.Rectangle.Empty;
+        public System.Drawing.Rectangle TextBounds { get; } = new System.Drawing.Rectangle(0, 0, 11906, 16838);
+    }
+
+    public class PageCollection : IEnumerable
+    {
+        private readonly List<Page> _Pages = new List<Page> { new Page() };
+        public int Count => _Pages.Count;
+        public Page this[int number] => _Pages[number - 1];
+        public Page GetItem() => _Pages[0];
+        public IEnumerator GetEnumerator() => _Pages.GetEnumerator();
+    }
+
+    public class ParagraphFormat
+    {
+        public HorizontalAlignment Alignment { get; set; }
+        public int LeftIndent { get; set; }
+        public int RightIndent { get; set; }
+        public int SpaceBefore { get; set; }
+        public int SpaceAfter { get; set; }
+        public int LineSpacing { get; set; } = 100;
+        public int HangingIndent { get; set; }
+    }
+
+    public class InlineStyle
+    {
+        public InlineStyle(string name) { Name = name; }
+        public string Name { get; }
+        public System.Drawing.Color TextBackColor { get; set; }
+    }
+
+    public class InlineStyleCollection
+    {
+        private readonly List<InlineStyle> _Items = new List<InlineStyle>();
+        public bool Add(InlineStyle style) { _Items.Add(style); return true; }
+        public void Remove(string name) => _Items.RemoveAll(s => s.Name == name);
+        public InlineStyle GetItem(string name) => _Items.Find(s => s.Name == name);
+    }
+
+    public partial class Selection
+    {
+        public bool Bold { get; set; }
+        public int FontSize { get; set; }
+        public string FontName { get; set; }
+        public int Baseline { get; set; }
+        public System.Drawing.Color ForeColor { get; set; }
+        public System.Drawing.Color TextBackColor { get; set; }
+        public ParagraphFormat ParagraphFormat { get; set; } = new ParagraphFormat();
+        public ListFormat ListFormat { get; set; } = new ListFormat();
+        private SectionFormat _SectionFormat;
+        public SectionFormat SectionFormat { get => _SectionFormat ?? (_SectionFormat = new SectionFormat(new ServerTextControl())); set => _SectionFormat = value; }
+        public void GrowFont() => FontSize += 20;
+        public void ShrinkFont() => FontSize = Math.Max(20, FontSize - 20);
+        public void IncreaseIndent() => ParagraphFormat.LeftIndent += 567;
+        public void DecreaseIndent() => ParagraphFormat.LeftIndent = Math.Max(0, ParagraphFormat.LeftIndent - 567);
+    }
+
+    public partial class TableCell
+    {
+        public bool Select() => true;
+    }
+
+    public partial class TableCellCollection
+    {
+        /// <summary>The cell at the input position: the first.</summary>
+        public TableCell GetItem() => _Cells.Length > 0 ? _Cells[0, 0] : null;
+        public bool CanRemove => true;
+        public bool Remove() => true;
+        public bool CanMerge => _Cells.Length > 1;
+        public bool CanSplit => false;
+        public bool Merge() => true;
+        public bool Split() => true;
+    }
+
+    public partial class TableColumn
+    {
+        public bool Select() => true;
+    }
+
+    public partial class TableColumnCollection
+    {
+        public TableColumn GetItem() => Items.Count > 0 ? Items[0] : null;
+        public bool CanRemove => Items.Count > 1;
+        public bool Remove() { if (Items.Count > 1) Items.RemoveAt(Items.Count - 1); return true; }
+        public bool Add(TableAddPosition position) { Items.Add(new TableColumn { Width = 300 }); return true; }
+    }
+
+    public class TableRow
+    {
+        public bool Select() => true;
+    }
+
+    public partial class TableRowCollection
+    {
+        public TableRow GetItem() => new TableRow();
+        public bool CanRemove => Count > 1;
+        public bool Remove() => true;
+        public bool Add(TableAddPosition position, int count) => true;
+    }
+
+    public partial class Table
+    {
+        public bool Select() => true;
+        public bool CanSplit => Rows.Count > 1;
+        public bool Split(TableAddPosition position) => true;
+    }
+    public partial class TableCollection
+    {
+        public bool GridLines { get; set; }
+        public Table GetItem() { foreach (Table Table in this) return Table; return null; }
+        public bool Remove() { return _Tables.Count > 0 && _Tables.Remove(GetItem()); }
+    }
+}
