@@ -21,7 +21,6 @@ using TXTextControl.WPF;
 
 using NFDomainModel = Elvobex.Common;
 using NFInfrastructureClient = Elvobex.Presentation.WPF.Infrastructure;
-using NFTools = Elvobex.Tools.NFWordApplicationUtilities;
 using NFResourceLib = Elvobex.Tools;
 using System.Windows.Input;
 using System.Windows.Threading;
