@@ -20,9 +20,10 @@ namespace Elvobex.Presentation.WPF.Module.TextEditor
 
         public List<string> TableNames { get; }
         public List<string> ViewNames { get; }
-        public SelectedTable SelectedTable { get; set; }
+        public SelectedTable SelectedTable { get; private set; }
 
         public void SelectTable(string name) => SelectedTable = new SelectedTable(_Data.Tables[name]);
+
 
         /// <summary>A data set of copies of the named tables, for the merge blocks.</summary>
         public DataSet GetDataSet(List<string> tableNames)

@@ -15,6 +15,7 @@ using TXTextControl;
 using TXTextControl.DocumentServer;
 using TXTextControl.DocumentServer.Fields;
 using ZetaLongPaths;
+using Elvobex.Presentation.WPF.Module.Attachment;
 using Font = System.Drawing.Font;
 using Point = System.Windows.Point;
 

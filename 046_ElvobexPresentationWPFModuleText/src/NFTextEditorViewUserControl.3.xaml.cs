@@ -12,6 +12,7 @@ namespace Elvobex.Presentation.WPF.Module.TextEditor
     using TXTextControl;
     using TXSpell;
     using ZetaLongPaths;
+    using Elvobex.Presentation.WPF.Module.Attachment;
     using Image = TXTextControl.Image;
 
     using DialogResult = TXTextControl.WPF.DialogResult;
@@ -169,7 +170,7 @@ namespace Elvobex.Presentation.WPF.Module.TextEditor
             }
             else
             {
-                TxTextControl.Images.Add(img, HorizontalAlignment.Left, -1, ImageInsertionMode.AsCharacter | ImageInsertionMode.DisplaceCompleteLines);
+                TxTextControl.Images.Add(img, TXTextControl.HorizontalAlignment.Left, -1, ImageInsertionMode.AsCharacter | ImageInsertionMode.DisplaceCompleteLines);
             }
         }
 
@@ -851,63 +852,63 @@ namespace Elvobex.Presentation.WPF.Module.TextEditor
                 switch (strParVal)
                 {
                     case "TL":
-                        oTable.Cells.GetItem().CellFormat.VerticalAlignment = VerticalAlignment.Top;
-                        parFormat.Alignment = HorizontalAlignment.Left;
+                        oTable.Cells.GetItem().CellFormat.VerticalAlignment = TXTextControl.VerticalAlignment.Top;
+                        parFormat.Alignment = TXTextControl.HorizontalAlignment.Left;
                         break;
 
                     case "TC":
-                        oTable.Cells.GetItem().CellFormat.VerticalAlignment = VerticalAlignment.Top;
-                        parFormat.Alignment = HorizontalAlignment.Center;
+                        oTable.Cells.GetItem().CellFormat.VerticalAlignment = TXTextControl.VerticalAlignment.Top;
+                        parFormat.Alignment = TXTextControl.HorizontalAlignment.Center;
                         break;
 
                     case "TR":
-                        oTable.Cells.GetItem().CellFormat.VerticalAlignment = VerticalAlignment.Top;
-                        parFormat.Alignment = HorizontalAlignment.Right;
+                        oTable.Cells.GetItem().CellFormat.VerticalAlignment = TXTextControl.VerticalAlignment.Top;
+                        parFormat.Alignment = TXTextControl.HorizontalAlignment.Right;
                         break;
 
                     case "TJ":
-                        oTable.Cells.GetItem().CellFormat.VerticalAlignment = VerticalAlignment.Top;
-                        parFormat.Alignment = HorizontalAlignment.Justify;
+                        oTable.Cells.GetItem().CellFormat.VerticalAlignment = TXTextControl.VerticalAlignment.Top;
+                        parFormat.Alignment = TXTextControl.HorizontalAlignment.Justify;
                         break;
 
                     case "CL":
-                        oTable.Cells.GetItem().CellFormat.VerticalAlignment = VerticalAlignment.Center;
-                        parFormat.Alignment = HorizontalAlignment.Left;
+                        oTable.Cells.GetItem().CellFormat.VerticalAlignment = TXTextControl.VerticalAlignment.Center;
+                        parFormat.Alignment = TXTextControl.HorizontalAlignment.Left;
                         break;
 
                     case "CC":
-                        oTable.Cells.GetItem().CellFormat.VerticalAlignment = VerticalAlignment.Center;
-                        parFormat.Alignment = HorizontalAlignment.Center;
+                        oTable.Cells.GetItem().CellFormat.VerticalAlignment = TXTextControl.VerticalAlignment.Center;
+                        parFormat.Alignment = TXTextControl.HorizontalAlignment.Center;
                         break;
 
                     case "CR":
-                        oTable.Cells.GetItem().CellFormat.VerticalAlignment = VerticalAlignment.Center;
-                        parFormat.Alignment = HorizontalAlignment.Right;
+                        oTable.Cells.GetItem().CellFormat.VerticalAlignment = TXTextControl.VerticalAlignment.Center;
+                        parFormat.Alignment = TXTextControl.HorizontalAlignment.Right;
                         break;
 
                     case "CJ":
-                        oTable.Cells.GetItem().CellFormat.VerticalAlignment = VerticalAlignment.Center;
-                        parFormat.Alignment = HorizontalAlignment.Justify;
+                        oTable.Cells.GetItem().CellFormat.VerticalAlignment = TXTextControl.VerticalAlignment.Center;
+                        parFormat.Alignment = TXTextControl.HorizontalAlignment.Justify;
                         break;
 
                     case "BL":
-                        oTable.Cells.GetItem().CellFormat.VerticalAlignment = VerticalAlignment.Bottom;
-                        parFormat.Alignment = HorizontalAlignment.Left;
+                        oTable.Cells.GetItem().CellFormat.VerticalAlignment = TXTextControl.VerticalAlignment.Bottom;
+                        parFormat.Alignment = TXTextControl.HorizontalAlignment.Left;
                         break;
 
                     case "BC":
-                        oTable.Cells.GetItem().CellFormat.VerticalAlignment = VerticalAlignment.Bottom;
-                        parFormat.Alignment = HorizontalAlignment.Center;
+                        oTable.Cells.GetItem().CellFormat.VerticalAlignment = TXTextControl.VerticalAlignment.Bottom;
+                        parFormat.Alignment = TXTextControl.HorizontalAlignment.Center;
                         break;
 
                     case "BR":
-                        oTable.Cells.GetItem().CellFormat.VerticalAlignment = VerticalAlignment.Bottom;
-                        parFormat.Alignment = HorizontalAlignment.Right;
+                        oTable.Cells.GetItem().CellFormat.VerticalAlignment = TXTextControl.VerticalAlignment.Bottom;
+                        parFormat.Alignment = TXTextControl.HorizontalAlignment.Right;
                         break;
 
                     case "BJ":
-                        oTable.Cells.GetItem().CellFormat.VerticalAlignment = VerticalAlignment.Bottom;
-                        parFormat.Alignment = HorizontalAlignment.Justify;
+                        oTable.Cells.GetItem().CellFormat.VerticalAlignment = TXTextControl.VerticalAlignment.Bottom;
+                        parFormat.Alignment = TXTextControl.HorizontalAlignment.Justify;
                         break;
                 }
             }

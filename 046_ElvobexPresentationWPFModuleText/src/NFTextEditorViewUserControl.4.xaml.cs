@@ -177,7 +177,7 @@ namespace Elvobex.Presentation.WPF.Module.TextEditor
 
         private void About()
         {
-            NFInfrastructureClient.NFHelpProvider.ShowHelp();
+            NFInfrastructureClient.NFHelpProvider.ShowHelp(null);
         }
         #endregion
 
@@ -305,7 +305,7 @@ namespace Elvobex.Presentation.WPF.Module.TextEditor
                 Mouse.OverrideCursor = null;
                 infrastructureClientService.ShowMessageBox(NFResourceLib.Strings.NFTextEditorViewUserControl_TxTextControl_Drop_ + ex.Message
                     , NFResourceLib.Strings.NFTextEditorViewUserControl_TxTextControl_Drop_Fehler_beim_Öffnen
-                    , NFDomainModel.NFMessageBoxButton.Ok
+                    , NFDomainModel.NFMessageBoxButton.OK
                     , NFDomainModel.NFMessageBoxImage.Warning);
             }
         }

@@ -205,10 +205,10 @@ namespace Elvobex.Presentation.WPF.Module.TextEditor
                             if (!FNTargetTypeMap.ContainsKey(hyperTxt.ID))
                             {
                                 var enumval = 0;
-                                // An item type that does not parse falls back to Note, which adds
+                                // An item type that does not parse falls back to Standard, which adds
                                 // no cross-reference text.
                                 if (int.TryParse(parms[1], out enumval)) { FNTargetTypeMap.Add(hyperTxt.ID, (Elvobex.Common.NFListItemType)enumval); }
-                                else { FNTargetTypeMap.Add(hyperTxt.ID, Elvobex.Common.NFListItemType.Note); }
+                                else { FNTargetTypeMap.Add(hyperTxt.ID, Elvobex.Common.NFListItemType.Standard); }
                             }
                             if (!FNTargetGuidMap.ContainsKey(hyperTxt.ID))
                             {
@@ -291,35 +291,7 @@ namespace Elvobex.Presentation.WPF.Module.TextEditor
                                         var fntext = FNTargetRtfMap[CurField.ID];
                                         switch (FNTargetTypeMap[CurField.ID])
                                         {
-                                            case Elvobex.Common.NFListItemType.IconDescList:
-                                                //Determine linked Icon guid
-                                                if (NoteLinkedGuidMap[CurField.ID] != Guid.Empty)
-                                                {
-                                                    // The linked entry is found by matching its own guid
-                                                    // among all collected notes. A failed lookup returns
-                                                    // the default pair, which is tested for below, so
-                                                    // the text stays unchanged when nothing matches.
-                                                    var IconEntryLink = FNTargetGuidMap.FirstOrDefault(n => n.Value == NoteLinkedGuidMap[CurField.ID]);
-                                                    if (!IconEntryLink.Equals(default(KeyValuePair<int, Guid>)))
-                                                    {
-                                                        // The resource format gets the note text, the linked
-                                                        // entry's shown number and its page number as
-                                                        // arguments 0, 1 and 2.
-                                                        fntext = string.Format(Elvobex.Tools.Strings._E7CB88F4_53D8_446A_8DEE_000000000076, fntext, FNTargetTextMap[IconEntryLink.Key], FNTargetPageMap[IconEntryLink.Key]);
-                                                    }
-                                                }
-                                                break;
-                                            case Elvobex.Common.NFListItemType.IconEmergency:
-                                                if (NoteLinkedGuidMap[CurField.ID] != Guid.Empty)
-                                                {
-                                                    var IconEntryLink = FNTargetGuidMap.FirstOrDefault(n => n.Value == NoteLinkedGuidMap[CurField.ID]);
-                                                    if (!IconEntryLink.Equals(default(KeyValuePair<int, Guid>)))
-                                                    {
-                                                        fntext = string.Format(Elvobex.Tools.Strings._E7CB88F4_53D8_446A_8DEE_000000000077, fntext, FNTargetTextMap[IconEntryLink.Key], FNTargetPageMap[IconEntryLink.Key]);
-                                                    }
-                                                }
-                                                break;
-                                            case Elvobex.Common.NFListItemType.Note:
+                                            case Elvobex.Common.NFListItemType.Standard:
                                                 break;
                                             default:
                                                 break;
@@ -481,7 +453,7 @@ namespace Elvobex.Presentation.WPF.Module.TextEditor
         {
             // Read-only mode still allows selecting text, and a yellow page background marks it.
             TxTextControl.EditMode = ReadOnly ? EditMode.ReadAndSelect : EditMode.Edit;
-            TxTextControl.DisplayColors.PageBackColor = ReadOnly ? NFWpfStaticTools.ToMediaColor(System.Drawing.Color.LightYellow) : NFWpfStaticTools.ToMediaColor(System.Drawing.Color.White);
+            TxTextControl.DisplayColors.PageBackColor = ReadOnly ? System.Windows.Media.Colors.LightYellow : System.Windows.Media.Colors.White;
         }
 
         public void SetEnableSpellChecking(bool Enable)
@@ -538,7 +510,7 @@ namespace Elvobex.Presentation.WPF.Module.TextEditor
                         ParentView.ViewModel.Annotation.ContentText = newcontent;
                         // Only an unmodified annotation is marked modified. Other states, such as
                         // new, are left as they are.
-                        if (ParentView.ViewModel.Annotation.State == NFEntityState.Unmodified) ParentView.ViewModel.Annotation.State = NFEntityState.Modified;
+                        if (ParentView.ViewModel.Annotation.State == NFEntityState.Unchanged) ParentView.ViewModel.Annotation.State = NFEntityState.Modified;
                         ContentChanged();
                     }
                 }
@@ -600,7 +572,7 @@ namespace Elvobex.Presentation.WPF.Module.TextEditor
                     // item parsed so far.
                     if (hyperTxt.Target.StartsWith("elvobex://")
                         && Elvobex.Common.NFHyperlinkTools.ParseHyperlink(hyperTxt.Target, searchtypes, searchguids, ref searchhref, ref searchprotocol, ref searchopcode)
-                        && searchtypes.Any() && searchtypes.Last() == Elvobex.Common.NFDomainObjectType.NOTE && searchguids.Last() == NoteGuid)
+                        && searchtypes.Any() && searchtypes.Last() == Elvobex.Common.NFDomainObjectType.Annotation && searchguids.Last() == NoteGuid)
                     {
                         TxTextControl.Selection = new TXTextControl.Selection(hyperTxt.Start - 1, hyperTxt.Length);
                         TxTextControl.Selection.TextBackColor = System.Drawing.Color.DarkBlue;

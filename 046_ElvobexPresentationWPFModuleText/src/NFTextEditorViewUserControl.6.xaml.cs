@@ -34,7 +34,7 @@ namespace Elvobex.Presentation.WPF.Module.TextEditor
 				_FileHandler.InitRecentFiles();
 
 				rtgbtnHighlightMergeFields.IsChecked = _bHighlightFields;
-				IEnumerable<RibbonGallery> ribbonGalleries = NFWpfStaticTools.FindLogicalChildren<RibbonGallery>(_ribbon);
+				IEnumerable<RibbonGallery> ribbonGalleries = FindLogicalChildren<RibbonGallery>(_ribbon);
 				foreach(RibbonGallery ribbonGallery in ribbonGalleries)
 				{
 					ribbonGallery.Command = ApplicationCommands.Print;

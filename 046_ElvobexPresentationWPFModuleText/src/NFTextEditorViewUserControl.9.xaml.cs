@@ -1,4 +1,10 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
 using System.Windows;
+using System.Windows.Controls.Ribbon;
+using Elvobex.Tools;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
@@ -85,5 +91,122 @@ namespace Elvobex.Presentation.WPF.Module.TextEditor
         }
 
         private void InsertTblCellMnuItemContainer_MouseLeave(object sender, MouseEventArgs e) => ResetTableCellRectangles();
+
+        /// <summary>
+        /// Loads an annotation's text (RTF, or plain text) into the editor, or into the hidden one when WithGui is false, sets
+        /// its culture and numbers its notes; false when the text cannot be loaded.
+        /// </summary>
+        public bool LoadStringInTextEditor(string Text, string Culture, ref bool ContentModified, bool WithGui = true)
+        {
+            TXTextControl.WPF.TextControl txTextControl = WithGui ? TxTextControl : TxTextControlNonGui;
+            _FileHandler.SuspendChangeEvents = true;
+            try
+            {
+                bool rtf = (Text ?? string.Empty).StartsWith("{\\rtf", StringComparison.Ordinal);
+                txTextControl.Load(Text ?? string.Empty, rtf ? StringStreamType.RichTextFormat : StringStreamType.PlainText);
+                if (!string.IsNullOrEmpty(Culture))
+                {
+                    txTextControl.SelectAll();
+                    txTextControl.Selection.Culture = new CultureInfo(Culture);
+                    txTextControl.Select(0, 0);
+                }
+                SetDefaultFieldProperties();
+                CreateUpdateNotes(false, ref ContentModified, WithGui);
+                return true;
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(Strings.NFTextEditorViewUserControl_LoadStringInTextEditor_ + ex.Message, Strings.NFTextEditorViewUserControl_LoadStringInTextEditor_Elvobex_Manager, MessageBoxButton.OK, MessageBoxImage.Error);
+                return false;
+            }
+            finally
+            {
+                _FileHandler.SuspendChangeEvents = false;
+            }
+        }
+
+        public void Refresh() => InvalidateVisual();
+
+        private static IEnumerable<T> FindLogicalChildren<T>(DependencyObject parent) where T : DependencyObject
+        {
+            foreach (DependencyObject child in LogicalTreeHelper.GetChildren(parent).OfType<DependencyObject>())
+            {
+                if (child is T found) yield return found;
+                foreach (T descendant in FindLogicalChildren<T>(child)) yield return descendant;
+            }
+        }
+
+        private void GetSelectedObject() => _ObjSel = TxTextControl.Frames.GetItem();
+
+        private void UpdateContextualObjectTabGroup() => _rctgObjTools.Visibility = _ObjSel != null ? Visibility.Visible : Visibility.Collapsed;
+
+        private void EnableSplitAndMergeBtns(Table table)
+        {
+            rbtnMergeCells.IsEnabled = table.Cells.CanMerge;
+            rbtnSplitCells.IsEnabled = table.Cells.CanSplit;
+        }
+
+        /// <summary>
+        /// Checks the alignment button whose parameter (vertical T, C, B then horizontal L, C, R, J) is the cell's.
+        /// </summary>
+        private void CheckTblCellAlignBtns(TableCell cell)
+        {
+            if (cell == null) return;
+            string alignment = "TCB"[(int)cell.CellFormat.VerticalAlignment].ToString() + "LCRJ"[(int)TxTextControl.Selection.ParagraphFormat.Alignment];
+            foreach (RibbonRadioButton button in new[] { TableCellAlignRadioBtnTL, TableCellAlignRadioBtnTC, TableCellAlignRadioBtnTR, TableCellAlignRadioBtnTJ, TableCellAlignRadioBtnCL, TableCellAlignRadioBtnCC, TableCellAlignRadioBtnCR, TableCellAlignRadioBtnCJ, TableCellAlignRadioBtnBL, TableCellAlignRadioBtnBC, TableCellAlignRadioBtnBR, TableCellAlignRadioBtnBJ })
+                button.IsChecked = (string)button.CommandParameter == alignment;
+        }
+
+        private void EnableInsertBtns(Table table) => rbtnInsertAbove.IsEnabled = rbtnInsertBelow.IsEnabled = rbtnInsertLeft.IsEnabled = rbtnInsertRight.IsEnabled = table != null;
+
+        private void SelectTable_Click(object sender, RoutedEventArgs e)
+        {
+            _dbCon.SelectTable((string)((RibbonMenuItem)sender).Header);
+            UpdateFieldValues();
+        }
+
+        private void rgInsSpecFld_SelectionChanged(object sender, RoutedPropertyChangedEventArgs<object> e)
+        {
+            if (e.NewValue == rgcInsSpecFld_If) InsertIfField();
+            else if (e.NewValue == rgcInsSpecFld_IncludeText) InsertIncludeTextField();
+            else if (e.NewValue == rgcInsSpecFld_Date) InsertDateField();
+            rgInsSpecFld.SelectedItem = null;
+        }
+
+        private void rgObjectPosition_SelectionChanged(object sender, RoutedPropertyChangedEventArgs<object> e)
+        {
+            if (_ObjSel != null && e.NewValue != null)
+                _ObjSel.Alignment = e.NewValue == rgiObjLeftAlign ? TXTextControl.HorizontalAlignment.Left : e.NewValue == rgiObjCenterAlign ? TXTextControl.HorizontalAlignment.Center : TXTextControl.HorizontalAlignment.Right;
+            rgObjectPosition.SelectedItem = null;
+        }
+
+        private void rgObjSendToBack_SelectionChanged(object sender, RoutedPropertyChangedEventArgs<object> e)
+        {
+            if (_ObjSel != null && e.NewValue == rgiObjSendToBack) _ObjSel.ZOrder = 0;
+            else if (_ObjSel != null && e.NewValue == rgiObjSendBackwards) _ObjSel.ZOrder = Math.Max(0, _ObjSel.ZOrder - 1);
+            else if (_ObjSel != null && e.NewValue == rgiObjSendBehindText) _ObjSel.InsertionMode = ImageInsertionMode.BelowTheText;
+            rgObjSendToBack.SelectedItem = null;
+        }
+
+        private void rgObjBringToFront_SelectionChanged(object sender, RoutedPropertyChangedEventArgs<object> e)
+        {
+            if (_ObjSel != null && e.NewValue == rgiObjBringToFront) _ObjSel.ZOrder = int.MaxValue;
+            else if (_ObjSel != null && e.NewValue == rgiObjBringForward) _ObjSel.ZOrder++;
+            else if (_ObjSel != null && e.NewValue == rgiObjBringInFrontOfText) _ObjSel.InsertionMode = ImageInsertionMode.AboveTheText;
+            rgObjBringToFront.SelectedItem = null;
+        }
+
+        private void rgObjectTextWrap_SelectionChanged(object sender, RoutedPropertyChangedEventArgs<object> e)
+        {
+            if (_ObjSel != null && e.NewValue != null)
+                _ObjSel.InsertionMode = e.NewValue == rgiTextWrapInLine ? ImageInsertionMode.AsCharacter : e.NewValue == rgiTextWrapTopBot ? ImageInsertionMode.DisplaceCompleteLines
+                    : e.NewValue == rgiTextWrapSquare ? ImageInsertionMode.DisplaceText : e.NewValue == rgiTextWrapBehind ? ImageInsertionMode.BelowTheText : ImageInsertionMode.AboveTheText;
+            rgObjectTextWrap.SelectedItem = null;
+        }
+
+        private void TxTextControl_DocumentLinkClicked(object sender, DocumentLinkEventArgs e)
+        {
+            if (e.DocumentLink.DocumentTarget != null) TxTextControl.Select(e.DocumentLink.DocumentTarget.Start, 0);
+        }
     }
 }

@@ -122,7 +122,7 @@ namespace TXTextControl.WPF
 
     public class DisplayColors
     {
-        public System.Drawing.Color PageBackColor { get; set; } = System.Drawing.Color.White;
+        public System.Windows.Media.Color PageBackColor { get; set; } = System.Windows.Media.Colors.White;
     }
 
     public class FrameCollection
@@ -139,6 +139,7 @@ namespace TXTextControl.WPF
         public int Count => _Items.Count;
         public bool Add(TextFrame frame, TextFrameInsertionMode mode) { _Items.Add(frame); return true; }
         public bool Add(TextFrame frame, int textPosition, TextFrameInsertionMode mode) { _Items.Add(frame); return true; }
+        public bool Add(TextFrame frame, int page, System.Drawing.Point location, TextFrameInsertionMode mode) { frame.Location = location; _Items.Add(frame); return true; }
         public void Remove(TextFrame frame) => _Items.Remove(frame);
         public TextFrame GetItem() => _Items.Count > 0 ? _Items[_Items.Count - 1] : null;
         public IEnumerator GetEnumerator() => _Items.GetEnumerator();
@@ -149,6 +150,7 @@ namespace TXTextControl.WPF
         private readonly List<Image> _Items = new List<Image>();
         public bool Add(Image image, int textPosition) { _Items.Add(image); return true; }
         public bool Add(Image image, int textPosition, int filterIndex, ImageInsertionMode mode) { _Items.Add(image); return true; }
+        public bool Add(Image image, System.Drawing.Point location, int filterIndex, ImageInsertionMode mode) { image.Location = location; _Items.Add(image); return true; }
         public bool Add(Image image, HorizontalAlignment alignment, int filterIndex, ImageInsertionMode mode) { _Items.Add(image); return true; }
     }
 
@@ -243,7 +245,7 @@ namespace TXTextControl.WPF
         public void Redo() { }
 
         public void Print(string documentName, bool showDialog) { }
-        public void Print(string documentName, PageRange pages, int copies, System.Printing.Collation collation) { }
+        public void Print(string documentName, System.Windows.Controls.PageRange pages, int copies, System.Printing.Collation collation) { }
 
         public void Find() { }
         public void Replace() { }

@@ -23,7 +23,23 @@ namespace TXTextControl.WPF
         private string _Text = string.Empty;
 
         public TableCollection Tables { get; } = new TableCollection();
-        public Selection Selection { get; set; } = new Selection();
+        private Selection _Selection;
+        /// <summary>The selection; setting its text replaces the selected stretch of the document's text.</summary>
+        public Selection Selection
+        {
+            get => _Selection ?? (Selection = new Selection());
+            set
+            {
+                _Selection = value;
+                value.Replace = Replacement =>
+                {
+                    int From = Math.Max(0, Math.Min(value.Start, _Text.Length));
+                    Text = _Text.Remove(From, Math.Max(0, Math.Min(value.Length, _Text.Length - From))).Insert(From, Replacement ?? string.Empty);
+                    value.Start = From + (Replacement ?? string.Empty).Length;
+                    value.Length = 0;
+                };
+            }
+        }
 
         /// <summary>The document's plain text.</summary>
         public string Text { get => _Text; set { _Text = value ?? string.Empty; Changed?.Invoke(this, EventArgs.Empty); } }

@@ -11,13 +11,14 @@ using System.Xml.Linq;
 
 namespace TXTextControl
 {
-    public enum StreamType { RichTextFormat, HTMLFormat, XMLFormat, PlainText, CSSFormat, InternalFormat, InternalUnicodeFormat, MSWord, WordprocessingML, AdobePDF, AdobePDFA, SpreadsheetML, All }
+    public enum StreamType { RichTextFormat, HTMLFormat, XMLFormat, PlainText, CSSFormat, InternalFormat, InternalUnicodeFormat, MSWord, WordprocessingML, AdobePDF, AdobePDFA, SpreadsheetML, PlainAnsiText, CascadingStyleSheet, All }
 
     /// <summary>A bookmark of the document.</summary>
     public class DocumentTarget
     {
         public DocumentTarget(string targetName) { TargetName = targetName; }
-        public string TargetName { get; }
+        public string TargetName { get; set; }
+        public int Start { get; set; }
     }
 
     public class DocumentTargetCollection : IEnumerable

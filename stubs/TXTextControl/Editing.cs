@@ -3,6 +3,9 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+
+[assembly: InternalsVisibleTo("TXTextControl.WPF")]
 
 namespace TXTextControl.Bookmarks { internal static class NamespaceMarker { } }
 
@@ -10,14 +13,17 @@ namespace TXTextControl.Proofing
 {
     public class UserDictionary
     {
+        public UserDictionary() { }
         public UserDictionary(string fileName) { FileName = fileName; }
-        public string FileName { get; }
+        public string FileName { get; private set; }
         public string Name { get; set; }
         public System.Globalization.CultureInfo Language { get; set; }
         public bool IsEditable { get; set; }
         public bool IsGetSuggestionsEnabled { get; set; }
         public bool IsSpellCheckingEnabled { get; set; }
-        public void Save() { }
+        /// <summary>Writes the dictionary file (its words are kept by the proofing engine, which is not rebuilt).</summary>
+        public void Save() => Save(FileName);
+        public void Save(string fileName) { FileName = fileName; if (!System.IO.File.Exists(fileName)) System.IO.File.WriteAllText(fileName, string.Empty); }
     }
 }
 
@@ -25,6 +31,8 @@ namespace TXTextControl
 {
     public enum HeaderFooterType { Header = 1, Footer = 2, FirstPageHeader = 4, FirstPageFooter = 8, EvenPageHeader = 16, EvenPageFooter = 32, All = 63 }
     public enum HorizontalAlignment { Left, Center, Right, Justify }
+    [Flags]
+    public enum Frame { None = 0, LeftLine = 1, RightLine = 2, TopLine = 4, BottomLine = 8, BoxFrame = 15 }
     public enum ImageInsertionMode { AsCharacter, DisplaceText, AboveTheText, BelowTheText, DisplaceCompleteLines, MoveWithText, FixedOnPage }
     public enum ListType { None, Bulleted, Numbered, Structured }
     public enum ListFormatCharacter { None, Dot, Parenthesis, Bracket }
@@ -45,6 +53,7 @@ namespace TXTextControl
         public HorizontalAlignment Alignment { get; set; }
         public System.Drawing.Point Location { get; set; }
         public System.Drawing.Size Size { get; set; }
+        public int ZOrder { get; set; }
     }
 
     public class Image : FrameBase
@@ -52,12 +61,20 @@ namespace TXTextControl
         public Image() { }
         public Image(string fileName, int filterIndex) { FileName = fileName; }
         public string FileName { get; set; }
+        public int ExportCompressionQuality { get; set; }
+        public int ExportFilterIndex { get; set; }
+        public ImageSaveMode SaveMode { get; set; }
     }
 
     public class TextFrame : FrameBase
     {
         public TextFrame() { }
         public TextFrame(System.Drawing.Size size) { Size = size; }
+        public bool Sizeable { get; set; } = true;
+        public bool Moveable { get; set; } = true;
+        public int BorderWidth { get; set; }
+        public int[] InternalMargins { get; set; } = new int[4];
+        public Selection Selection { get; } = new Selection();
     }
 
     public class ImageEventArgs : EventArgs
@@ -111,7 +128,7 @@ namespace TXTextControl
 namespace TXTextControl
 {
     public enum EditMode { Edit, ReadAndSelect, ReadOnly, UsePassword }
-    public enum ViewMode { PageView, DraftView, Normal, SimpleControl }
+    public enum ViewMode { PageView, DraftView, Draft = DraftView, Normal, SimpleControl }
     public enum InsertionMode { Insert, Overwrite }
     public enum TableAddPosition { Before, After }
     public enum SectionBreakKind { BeginAtNewPage, BeginAtNewLine }
@@ -123,13 +140,6 @@ namespace TXTextControl
     {
         public string DocumentBasePath { get; set; }
         public ApplicationFieldFormat ApplicationFieldFormat { get; set; }
-    }
-
-    public class PageRange
-    {
-        public PageRange(int from, int to) { From = from; To = to; }
-        public int From { get; }
-        public int To { get; }
     }
 
     /// <summary>A field of the document: its type, parameters and shown text.</summary>
@@ -162,6 +172,7 @@ namespace TXTextControl
     public interface IFormattedText
     {
         ApplicationFieldCollection ApplicationFields { get; }
+        Selection Selection { get; set; }
     }
 
     public class PageNumberField
@@ -186,6 +197,7 @@ namespace TXTextControl
         public HeaderFooterType Type { get; }
         public PageNumberFieldCollection PageNumberFields { get; } = new PageNumberFieldCollection();
         public ApplicationFieldCollection ApplicationFields { get; } = new ApplicationFieldCollection();
+        public Selection Selection { get; set; } = new Selection();
         public bool Activate() => true;
     }
 
@@ -210,6 +222,7 @@ namespace TXTextControl
         public bool Landscape { get; set; }
         public int Columns { get; set; } = 1;
         public int ColumnDistance { get; set; }
+        public bool EqualColumnWidth { get; set; } = true;
     }
 
     public partial class SectionCollection : IEnumerable
@@ -249,15 +262,18 @@ namespace TXTextControl
         public System.Drawing.Rectangle TextBounds { get; } = System.Drawing.Rectangle.Empty;
     }
 
-    public class LineCollection
+    public class LineCollection : IEnumerable
     {
         public int Count => 1;
         public Line this[int number] => new Line();
+        public IEnumerator GetEnumerator() { yield return new Line(); }
     }
 
     public class Page
     {
         public int Number { get; internal set; } = 1;
+        public int Section { get; internal set; } = 1;
+        public int Length { get; internal set; }
         public int Start { get; internal set; } = 1;
         public System.Drawing.Rectangle Bounds { get; } = System.Drawing.Rectangle.Empty;
         public System.Drawing.Rectangle TextBounds { get; } = new System.Drawing.Rectangle(0, 0, 11906, 16838);
@@ -281,6 +297,7 @@ namespace TXTextControl
         public int SpaceAfter { get; set; }
         public int LineSpacing { get; set; } = 100;
         public int HangingIndent { get; set; }
+        public Frame Frame { get; set; }
     }
 
     public class InlineStyle
@@ -307,6 +324,20 @@ namespace TXTextControl
         public System.Drawing.Color ForeColor { get; set; }
         public System.Drawing.Color TextBackColor { get; set; }
         public ParagraphFormat ParagraphFormat { get; set; } = new ParagraphFormat();
+        /// <summary>Replaces the selected text (set by the control that owns the selection).</summary>
+        internal Action<string> Replace;
+        public void Load(string text, StringStreamType type) => Load(text, type, null);
+        public void Load(string text, StringStreamType type, LoadSettings settings)
+        {
+            using (var Converter = new ServerTextControl())
+            {
+                Converter.Load(text, type);
+                Converter.Save(out string Plain, StringStreamType.PlainText);
+                Text = Plain;
+            }
+        }
+        public void Load(string fileName, StreamType type) => Load(System.IO.File.ReadAllText(fileName), type == StreamType.PlainText ? StringStreamType.PlainText : type == StreamType.HTMLFormat ? StringStreamType.HTMLFormat : StringStreamType.RichTextFormat);
+        public void Load(byte[] data, BinaryStreamType type) => Text = System.Text.Encoding.UTF8.GetString(data);
         public ListFormat ListFormat { get; set; } = new ListFormat();
         private SectionFormat _SectionFormat;
         public SectionFormat SectionFormat { get => _SectionFormat ?? (_SectionFormat = new SectionFormat(new ServerTextControl())); set => _SectionFormat = value; }
@@ -362,6 +393,8 @@ namespace TXTextControl
     public partial class Table
     {
         public bool Select() => true;
+        public bool MergeCells() => Cells.Merge();
+        public bool SplitCells() => Cells.Split();
         public bool CanSplit => Rows.Count > 1;
         public bool Split(TableAddPosition position) => true;
     }
@@ -370,5 +403,39 @@ namespace TXTextControl
         public bool GridLines { get; set; }
         public Table GetItem() { foreach (Table Table in this) return Table; return null; }
         public bool Remove() { return _Tables.Count > 0 && _Tables.Remove(GetItem()); }
+    }
+
+    public partial class HypertextLink
+    {
+        public int ID { get; set; }
+        public bool DoubledInputPosition { get; set; }
+        public bool Deleteable { get; set; } = true;
+        public bool Editable { get; set; } = true;
+        public bool ShowActivated { get; set; }
+    }
+
+    public partial class HypertextLinkCollection
+    {
+        public HypertextLink GetItem() => Items.Count > 0 ? Items[Items.Count - 1] : null;
+    }
+
+    public partial class ServerTextControl
+    {
+        /// <summary>Text set on the selection is appended: the input position is the end of the document.</summary>
+        public ServerTextControl() { Selection.Replace = Text => Append(Text, StringStreamType.PlainText, AppendSettings.None); }
+        public System.Drawing.Font Font { get; set; }
+        public LineCollection Lines { get; } = new LineCollection();
+        public void Save(string fileName, StreamType type, SaveSettings settings)
+        {
+            Save(out string Text, type == StreamType.PlainText ? StringStreamType.PlainText : StringStreamType.RichTextFormat, settings);
+            System.IO.File.WriteAllText(fileName, Text);
+        }
+        public void Save(out byte[] data, BinaryStreamType type) => Save(out data, type, null);
+    }
+
+    public partial class ParagraphCollection
+    {
+        /// <summary>The paragraph holding a 1-based text position, or null.</summary>
+        public Paragraph GetItem(int textPosition) => Items.Find(p => p.Start < textPosition && textPosition <= p.Start + p.Length + 1);
     }
 }

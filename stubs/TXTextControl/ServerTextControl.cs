@@ -16,7 +16,7 @@ namespace TXTextControl
 
     public enum BinaryStreamType { InternalFormat, InternalUnicodeFormat, MSWord, WordprocessingML, AdobePDF, AdobePDFA, PDFFormat = AdobePDF, PDFAFormat = AdobePDFA }
 
-    public enum ImageSaveMode { Auto, JpegCompression, Original, SaveAsData }
+    public enum ImageSaveMode { Auto, JpegCompression, Original, SaveAsData, Link }
 
     public class SaveSettings
     {
@@ -75,7 +75,7 @@ namespace TXTextControl
         internal int FieldLength;
     }
 
-    public class HypertextLinkCollection : IEnumerable
+    public partial class HypertextLinkCollection : IEnumerable
     {
         internal readonly List<HypertextLink> Items = new List<HypertextLink>();
         internal readonly List<HypertextLink> Removed = new List<HypertextLink>();

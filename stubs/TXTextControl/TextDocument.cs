@@ -19,7 +19,7 @@ namespace TXTextControl
     public enum AppendSettings { None = 0, UseDestinationFormat = 1, InsertAsNewTextFrame = 2, StartWithNewSection = 4 }
 
     [Flags]
-    public enum FontUnderlineStyle { None = 0, Single = 1, Double = 2, Dotted = 4, DottedLineHeavy = 8, HeavyLineUnderline = 16 }
+    public enum FontUnderlineStyle { None = 0, Single = 1, SingleLine = Single, Double = 2, Dotted = 4, DottedLineHeavy = 8, HeavyLineUnderline = 16 }
 
     public enum VerticalAlignment { Top, Center, Bottom }
 
@@ -40,6 +40,7 @@ namespace TXTextControl
         /// <summary>The selected stretch of the document's plain text.</summary>
         public string Text
         {
+            set { Replace?.Invoke(value); }
             get
             {
                 string Plain = Owner?.PlainText ?? string.Empty;
@@ -52,7 +53,8 @@ namespace TXTextControl
     public partial class Paragraph
     {
         internal ServerTextControl Owner;
-        internal int Start, Length;
+        public int Start { get; internal set; }
+        internal int Length;
         /// <summary>Selects the paragraph's text.</summary>
         public void Select() { if (Owner != null) Owner.Selection = new Selection(Start, Length) { Owner = Owner }; }
     }
