@@ -73,8 +73,7 @@ namespace Elvobex.Presentation.WPF.Module.TextEditor
                 MessageBox.Show(Strings.FileHandler_FileSaveAs_Der_Export_in_eine_PDF_A_Datei_wird_von_der_aktuellen_Elvobex_Lizenz_nicht_unterstützt_, Strings.FileHandler_FileSaveAs_Hinweis);
                 return string.Empty;
             }
-            string extension = streamType == StreamType.AdobePDF ? "pdf" : streamType == StreamType.HTMLFormat ? "html" : streamType == StreamType.MSWord ? "doc" : streamType == StreamType.WordprocessingML ? "docx" : "rtf";
-            var dialog = new SaveFileDialog { DefaultExt = extension, Filter = "*." + extension + "|*." + extension };
+            var dialog = new SaveDocumentFileDialog { SelectedFileType = streamType };
             if (dialog.ShowDialog() != true) return string.Empty;
             _TextControl.Save(dialog.FileName, streamType);
             DocumentFileName = dialog.FileName;
