@@ -65,7 +65,7 @@ namespace Elvobex.Presentation.WPF.Module.Attachment
                 // and nothing is filled in when no file is set.
                 if (this.urlTextBox.Text == "")
                 {
-                    this.urlTextBox.Text = Session.Current.User.FullName;
+                    this.urlTextBox.Text = Elvobex.Presentation.WPF.Infrastructure.NFIntegrationContext.EipContextMyUserName ?? "";
                 }
             }
         }
