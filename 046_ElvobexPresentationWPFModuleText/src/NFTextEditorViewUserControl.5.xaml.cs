@@ -291,6 +291,34 @@ namespace Elvobex.Presentation.WPF.Module.TextEditor
                                         var fntext = FNTargetRtfMap[CurField.ID];
                                         switch (FNTargetTypeMap[CurField.ID])
                                         {
+                                            case Elvobex.Common.NFListItemType.IconDescList:
+                                                //Determine linked Icon guid
+                                                if (NoteLinkedGuidMap[CurField.ID] != Guid.Empty)
+                                                {
+                                                    // The linked entry is found by matching its own guid
+                                                    // among all collected notes. A failed lookup returns
+                                                    // the default pair, which is tested for below, so
+                                                    // the text stays unchanged when nothing matches.
+                                                    var IconEntryLink = FNTargetGuidMap.FirstOrDefault(n => n.Value == NoteLinkedGuidMap[CurField.ID]);
+                                                    if (!IconEntryLink.Equals(default(KeyValuePair<int, Guid>)))
+                                                    {
+                                                        // The resource format gets the note text, the linked
+                                                        // entry's shown number and its page number as
+                                                        // arguments 0, 1 and 2.
+                                                        fntext = string.Format(Elvobex.Tools.Strings._E7CB88F4_53D8_446A_8DEE_000000000076, fntext, FNTargetTextMap[IconEntryLink.Key], FNTargetPageMap[IconEntryLink.Key]);
+                                                    }
+                                                }
+                                                break;
+                                            case Elvobex.Common.NFListItemType.IconEmergency:
+                                                if (NoteLinkedGuidMap[CurField.ID] != Guid.Empty)
+                                                {
+                                                    var IconEntryLink = FNTargetGuidMap.FirstOrDefault(n => n.Value == NoteLinkedGuidMap[CurField.ID]);
+                                                    if (!IconEntryLink.Equals(default(KeyValuePair<int, Guid>)))
+                                                    {
+                                                        fntext = string.Format(Elvobex.Tools.Strings._E7CB88F4_53D8_446A_8DEE_000000000077, fntext, FNTargetTextMap[IconEntryLink.Key], FNTargetPageMap[IconEntryLink.Key]);
+                                                    }
+                                                }
+                                                break;
                                             case Elvobex.Common.NFListItemType.Standard:
                                                 break;
                                             default:

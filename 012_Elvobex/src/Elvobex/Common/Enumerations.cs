@@ -197,7 +197,13 @@ namespace Elvobex.Common
         Counterclaim = 102,
         Rebuttal = 103,
         RankingFact = 104,
-        NumberFact = 105
+        NumberFact = 105,
+
+        /// <summary>
+        /// Notes of the text editor linked to an icon entry of a description list or to an emergency icon.
+        /// </summary>
+        IconDescList = 110,
+        IconEmergency = 111
     }
 
     /// <summary>
