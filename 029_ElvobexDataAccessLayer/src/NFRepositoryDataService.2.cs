@@ -735,7 +735,15 @@ namespace Elvobex.DataAccessLayer
         [MethodImpl(MethodImplOptions.NoInlining)]
         public IDictionary<Guid, NFDomainObjectType> GetLinkedNodeGuids(Guid ProjectGuid, Guid FileGuid)
         {
-            return(null);
+            // The structure nodes and list items of the project that have the file's document attached.
+            var nodeGuids = new Dictionary<Guid, NFDomainObjectType>();
+            using (System.Data.Common.DbConnection connection = OpenConnection())
+                foreach (object[] row in Query(connection, "SELECT a.StructureNodeId, a.ListItemId FROM NFAttachment a JOIN NFFile f ON f.DocumentId=a.DocumentId WHERE f.Id=@p0 AND a.MyProjectId=@p1", FileGuid, ProjectGuid))
+                    if (Id(row[0]) != null)
+                        nodeGuids[Id(row[0]).Value] = NFDomainObjectType.StructureNode;
+                    else if (Id(row[1]) != null)
+                        nodeGuids[Id(row[1]).Value] = NFDomainObjectType.ListItem;
+            return(nodeGuids);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -92,6 +92,9 @@ namespace Elvobex.Tests.DataAccess
             Assert.Equal("Vertrag", read.Document.Title);
             Assert.Empty(service.GetAttachmentsForStructureNode(root.Id));
             Assert.Equal(attachment.Id, Assert.Single(service.GetAttachmentsForStructureNodeRecursive(root.Id)).Id);
+            Guid fileId = document.Files.Single().Id;
+            Assert.Equal(NFDomainObjectType.StructureNode, service.GetLinkedNodeGuids(project.Id, fileId)[section.Id]);
+            Assert.Empty(service.GetLinkedNodeGuids(Guid.NewGuid(), fileId));
 
             // The same file is known by name and content; changed content needs an upload again.
             Assert.True(service.FileExists("vertrag", ".PDF"));
