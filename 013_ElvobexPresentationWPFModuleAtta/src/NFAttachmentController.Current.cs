@@ -262,6 +262,9 @@ namespace Elvobex.Presentation.WPF.Module.Attachment
             return null;
         }
 
+        /// <summary>
+        /// An excerpt becomes the node's note, converted from its own format to the notes' one (application/nfrtf).
+        /// </summary>
         private void AddAnnotation(NFStructureItemViewModel Item, NFNode Node, NFExtendedAttachmentInfo AttachmentInfo)
         {
             if (!string.IsNullOrWhiteSpace(AttachmentInfo.AnnotationText))
@@ -269,9 +272,26 @@ namespace Elvobex.Presentation.WPF.Module.Attachment
                 NFAnnotation Annotation = NFAnnotation.GetInstance(Item.Project.Id);
                 Annotation.ReadOnly = AttachmentInfo.AnnotationIsReadOnly;
                 Annotation.SourceMimeFormat = AttachmentInfo.AnnotationSourceMimeType;
-                Annotation.ContentTextMimeFormat = AttachmentInfo.AnnotationSourceMimeType;
-                Annotation.ContentText = AttachmentInfo.AnnotationText;
+                Annotation.ContentTextMimeFormat = "application/nfrtf";
+                Annotation.ContentText = ConvertAnnotationTextToRtf(AttachmentInfo);
                 Node.AddAnnotation(Annotation);
+            }
+        }
+
+        private string ConvertAnnotationTextToRtf(NFExtendedAttachmentInfo AttachmentInfo)
+        {
+            if (AttachmentInfo.AnnotationSourceMimeType == "application/nfrtf")
+            {
+                return AttachmentInfo.AnnotationText;
+            }
+            try
+            {
+                return ServiceLocator.Current.GetInstance<INFRichTextManager>().ConvertTextFormatAsText(AttachmentInfo.AnnotationSourceMimeType, "application/nfrtf", AttachmentInfo.AnnotationText);
+            }
+            catch (Exception)
+            {
+                ShowNote(Strings.NFAttachmentController_ConvertAnnotationTextToRtf__Der_Text_Inhalt_des_HTML_Dokumentes_konnte_nicht_konvertiert_werden__);
+                return "";
             }
         }
 
