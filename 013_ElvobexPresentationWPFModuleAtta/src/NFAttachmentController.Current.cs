@@ -1,9 +1,11 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.ComponentModel.Composition;
 using System.Linq;
 using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.ServiceLocation;
+using Newtonsoft.Json;
 using Elvobex.Common;
 using Elvobex.Presentation.WPF.Infrastructure;
 using Elvobex.Tools;
@@ -50,12 +52,14 @@ namespace Elvobex.Presentation.WPF.Module.Attachment
         {
             EventAggregator.GetEvent<NFAttachSilentEvent>().Subscribe(AttachSilent, ThreadOption.UIThread);
             EventAggregator.GetEvent<NFMultipleAttachSilentEvent>().Subscribe(MultipleAttachSilent, ThreadOption.UIThread);
+            EventAggregator.GetEvent<NFAddToAttachmentPoolEvent>().Subscribe(AddToPool);
         }
 
         public override void UnsubscribeFromEvents()
         {
             EventAggregator.GetEvent<NFAttachSilentEvent>().Unsubscribe(AttachSilent);
             EventAggregator.GetEvent<NFMultipleAttachSilentEvent>().Unsubscribe(MultipleAttachSilent);
+            EventAggregator.GetEvent<NFAddToAttachmentPoolEvent>().Unsubscribe(AddToPool);
         }
 
         /// <summary>
@@ -369,6 +373,73 @@ namespace Elvobex.Presentation.WPF.Module.Attachment
                 DocumentService.Upload(Engine, Item.Repository.Id, Project.Id, Document);
             }
             return Document;
+        }
+
+        private readonly object _PoolLock = new object();
+        private List<NFAttachmentInfo> _PoolItems;
+
+        /// <summary>
+        /// The attachments kept in the pool file of the pool folder, read afresh on Reset or the first call; null
+        /// when that file can't be read (a note tells why when ShowMessages).
+        /// </summary>
+        public IList<NFAttachmentInfo> GetPoolItems(bool Reset, bool ShowMessages, BackgroundWorker Worker)
+        {
+            lock (_PoolLock)
+            {
+                if (Reset || _PoolItems == null)
+                {
+                    _PoolItems = ReadPool(ShowMessages);
+                }
+                return _PoolItems == null ? null : new List<NFAttachmentInfo>(_PoolItems);
+            }
+        }
+
+        /// <summary>
+        /// What the viewer hands to the pool is added to its pool file.
+        /// </summary>
+        private void AddToPool(IList<NFAttachmentInfo> AttachmentInfos)
+        {
+            lock (_PoolLock)
+            {
+                var Items = _PoolItems ?? ReadPool(true);
+                if (Items == null)
+                {
+                    return;
+                }
+                Items.AddRange(AttachmentInfos);
+                ZlpIOHelper.CreateDirectory(GetPoolFolder());
+                ZlpIOHelper.WriteAllText(ZlpPathHelper.Combine(GetPoolFolder(), NFFilename.AttachmentPoolFilename), JsonConvert.SerializeObject(Items));
+                _PoolItems = Items;
+            }
+        }
+
+        private List<NFAttachmentInfo> ReadPool(bool ShowMessages)
+        {
+            string PoolFile = ZlpPathHelper.Combine(GetPoolFolder(), NFFilename.AttachmentPoolFilename);
+            try
+            {
+                return (ZlpIOHelper.FileExists(PoolFile) ? JsonConvert.DeserializeObject<List<NFAttachmentInfo>>(ZlpIOHelper.ReadAllText(PoolFile)) : null) ?? new List<NFAttachmentInfo>();
+            }
+            catch (Exception e)
+            {
+                if (ShowMessages)
+                {
+                    ShowNote(PoolFile + ": " + e.Message);
+                }
+                return null;
+            }
+        }
+
+        /// <summary>
+        /// The private pool under the user's documents, else the shared one of the AttachmentPoolPath setting (the
+        /// common documents' one when blank), as the viewer copies files into it.
+        /// </summary>
+        private string GetPoolFolder()
+        {
+            string Folder = SystemService.GetBoolSetting("PrivateAttachmentPool", true)
+                ? ZlpPathHelper.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "Elvobex", "AttachmentPool")
+                : SystemService.GetStringSetting("AttachmentPoolPath", "");
+            return string.IsNullOrWhiteSpace(Folder) ? ZlpPathHelper.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonDocuments), "Elvobex", "AttachmentPool") : Folder;
         }
 
         private void ShowNote(string Text)

@@ -34,6 +34,11 @@ namespace Elvobex.Presentation.WPF.Module.Attachment
     public void Initialize()
     {
       Controller.Initialize();
+
+      // The attachment pool: its view button and ribbon tab (which import its view model).
+      RegionManager.RegisterViewWithRegion("ShellViewToggleButtonsRegion", () => Container.GetExportedValue<NFAttachmentPoolRibbonViewButton>());
+      RegionManager.RegisterViewWithRegion("ShellRibbonRegion", () => Container.GetExportedValue<NFAttachmentPoolRibbonTab>());
+      Container.GetExportedValue<NFAttachmentPoolViewModel>().Initialize();
     }
   }
 }

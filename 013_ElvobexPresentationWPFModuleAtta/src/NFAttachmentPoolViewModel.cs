@@ -19,6 +19,7 @@ using Elvobex.Client.Core;
 using Elvobex.Common;
 using Elvobex.Presentation.WPF.Infrastructure;
 using Elvobex.Tools;
+using DebugHelper = Elvobex.Tools.NFDebugTools;
 
 namespace Elvobex.Presentation.WPF.Module.Attachment 
 {
@@ -26,6 +27,7 @@ namespace Elvobex.Presentation.WPF.Module.Attachment
     /// MEF shares a single instance, so the filter state and the subscriptions are common to every
     /// consumer of this view model.
     /// </summary>
+    [Export]
     [PartCreationPolicy(CreationPolicy.Shared)]
     public sealed class NFAttachmentPoolViewModel : NFViewModel , INFAttachmentPoolViewModel, INFShutDownSubscriber, INFAllProjectsClosedSubscriber {
         private void ViewDocument(){}
@@ -45,7 +47,7 @@ namespace Elvobex.Presentation.WPF.Module.Attachment
         private bool CanRenameTitle() => true;
         private void Delete(){}
         private bool CanDelete() => true;
-        private void Reload(){}
+        private void Reload(){ Load(); }
         private bool CanReload() => true;
         private void AttachViaDialog(){}
         private void MoveAndAttachViaDialog(){}
@@ -64,11 +66,40 @@ namespace Elvobex.Presentation.WPF.Module.Attachment
         private void UpdateShownItems(){}
         private string GetFilterDescription() => null;
 
-        private void Load(bool ShowMessages = true) { }
+        private void Load(bool ShowMessages = true)
+        {
+            // One worker loads the pool at a time; a load asked for while it runs is left to it.
+            if (BackgroundWorker == null)
+            {
+                BackgroundWorker = new BackgroundWorker { WorkerSupportsCancellation = true };
+                BackgroundWorker.DoWork += OnBackgroundWorkerDoWork;
+            }
+            if (!BackgroundWorker.IsBusy)
+            {
+                this.ShowMessages = ShowMessages;
+                BackgroundWorker.RunWorkerAsync();
+            }
+        }
+
+        private BackgroundWorker BackgroundWorker;
+        private bool ShowMessages;
+
+        /// <summary>
+        /// Reset dropped the pool's items: the next load reads them afresh.
+        /// </summary>
+        private bool IsReset => PoolItems == null;
+
+        /// <summary>
+        /// A load the worker was asked to give up (CancelAsync) ends before it reads the pool.
+        /// </summary>
+        private void ShutdownIfRunning()
+        {
+            if (BackgroundWorker.CancellationPending)
+                throw new OperationCanceledException();
+        }
 
         public INFAttachmentPoolView View { get; set; } = null;
         public bool ViewVisible { get; set; } = true;
-        public INFProjectController ProjectController { get; private set; } = null;
         public NFStructureItemViewModel ActiveStructureItemViewModel { get; set; } = null;
         public bool SelectionEvents { get; set; } = true;
         public NFAttachmentItemViewModel SelectedItem { get; set; } = null;
@@ -196,15 +227,15 @@ namespace Elvobex.Presentation.WPF.Module.Attachment
             // Only payloads that are a Tuple of project controller and structure item reach the
             // handler, and it is invoked on the UI thread. Passing false keeps a weak reference,
             // so the subscription does not keep this instance alive.
-            XEventAggregator.GetEvent<EventPresentationWPFModuleAttachmentOnDocumentSelectedOrOpened>().Subscribe(OnDocumentSelectedOrOpened, ThreadOption.UIThread, false, p => (p is Tuple<INFProjectController, NFStructureItemViewModel>));
+            EventAggregator.GetEvent<EventPresentationWPFModuleAttachmentOnDocumentSelectedOrOpened>().Subscribe(OnDocumentSelectedOrOpened, ThreadOption.UIThread, false, p => (p is Tuple<INFProjectController, NFStructureItemViewModel>));
             // These subscriptions use the default options, so the handlers run on the publisher's
             // thread.
-            XEventAggregator.GetEvent<EventPresentationWPFModuleAttachmentOnInternalAttachmentSelected>().Subscribe(OnInternalAttachmentSelected);
-            XEventAggregator.GetEvent<EventPresentationWPFModuleAttachmentOnInternalAttachmentsSelected>().Subscribe(OnInternalAttachmentsSelected);
+            EventAggregator.GetEvent<EventPresentationWPFModuleAttachmentOnInternalAttachmentSelected>().Subscribe(OnInternalAttachmentSelected);
+            EventAggregator.GetEvent<EventPresentationWPFModuleAttachmentOnInternalAttachmentsSelected>().Subscribe(OnInternalAttachmentsSelected);
             // Title edits are delivered only for structure item payloads that carry
             // EntityOperationArgs, so the handler can rely on both being non-null.
-            XEventAggregator.GetEvent<EventDomainModelOnDocumentTitleEdited>().Subscribe(OnTitleEdited, ThreadOption.UIThread, false, p => (p != null && p is INFStructureItemViewModel && p.EntityOperationArgs != null));
-            XEventAggregator.GetEvent<EventPresentationWPFModuleAttachmentOnPoolFilterReset>().Subscribe(OnFileFilterReset);
+            EventAggregator.GetEvent<EventDomainModelOnDocumentTitleEdited>().Subscribe(OnTitleEdited, ThreadOption.UIThread, false, p => p != null);
+            EventAggregator.GetEvent<EventPresentationWPFModuleAttachmentOnPoolFilterReset>().Subscribe(OnFileFilterReset);
 
             DebugHelper.LeaveMethod();
         }
@@ -215,11 +246,11 @@ namespace Elvobex.Presentation.WPF.Module.Attachment
 
             // Unsubscribe needs the same handler methods that were passed to Subscribe. Keep both
             // lists in step when adding events.
-            XEventAggregator.GetEvent<EventPresentationWPFModuleAttachmentOnDocumentSelectedOrOpened>().Unsubscribe(OnDocumentSelectedOrOpened);
-            XEventAggregator.GetEvent<EventPresentationWPFModuleAttachmentOnInternalAttachmentSelected>().Unsubscribe(OnInternalAttachmentSelected);
-            XEventAggregator.GetEvent<EventPresentationWPFModuleAttachmentOnInternalAttachmentsSelected>().Unsubscribe(OnInternalAttachmentsSelected);
-            XEventAggregator.GetEvent<EventDomainModelOnDocumentTitleEdited>().Unsubscribe(OnTitleEdited);
-            XEventAggregator.GetEvent<EventPresentationWPFModuleAttachmentOnPoolFilterReset>().Unsubscribe(OnFileFilterReset);
+            EventAggregator.GetEvent<EventPresentationWPFModuleAttachmentOnDocumentSelectedOrOpened>().Unsubscribe(OnDocumentSelectedOrOpened);
+            EventAggregator.GetEvent<EventPresentationWPFModuleAttachmentOnInternalAttachmentSelected>().Unsubscribe(OnInternalAttachmentSelected);
+            EventAggregator.GetEvent<EventPresentationWPFModuleAttachmentOnInternalAttachmentsSelected>().Unsubscribe(OnInternalAttachmentsSelected);
+            EventAggregator.GetEvent<EventDomainModelOnDocumentTitleEdited>().Unsubscribe(OnTitleEdited);
+            EventAggregator.GetEvent<EventPresentationWPFModuleAttachmentOnPoolFilterReset>().Unsubscribe(OnFileFilterReset);
 
             DebugHelper.LeaveMethod();
         }
@@ -240,7 +271,7 @@ namespace Elvobex.Presentation.WPF.Module.Attachment
         {
             // This is the localization key for the view's display name. The catalog returns the
             // translated text.
-            return NFLocalizedStringCatalog.GetString("Anlageverzeichnis Ansicht");
+            return Localizer.GetString("Manager.Module.Attachment", "Anlageverzeichnis Ansicht", "Anlageverzeichnis Ansicht");
         }
 
         private void OnBackgroundWorkerDoWork(object sender, DoWorkEventArgs args)

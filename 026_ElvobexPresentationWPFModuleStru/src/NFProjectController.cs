@@ -130,6 +130,13 @@ namespace Elvobex.Presentation.WPF.Module.Structures
             get;
             set;
         }
+
+        [Import]
+        public INFAttachmentController AttachmentController
+        {
+            get;
+            set;
+        }
         #endregion
         //---------------------------------------------------------------
         #region Neuer Strukturpunkt

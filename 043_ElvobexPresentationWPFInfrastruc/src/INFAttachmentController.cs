@@ -1,3 +1,6 @@
+using System.Collections.Generic;
+using System.ComponentModel;
+using Elvobex.Common;
 using ZetaLongPaths;
 
 namespace Elvobex.Presentation.WPF.Infrastructure
@@ -12,5 +15,10 @@ namespace Elvobex.Presentation.WPF.Infrastructure
       /// Checks the file against the attachment info before an upload.
       /// </summary>
       bool CheckUploadPrerequisits(ZlpFileInfo UploadFileInfo, NFExtendedAttachmentInfo AttachmentInfo);
+
+      /// <summary>
+      /// The attachments kept in the attachment pool; Reset reads them afresh from the pool folder.
+      /// </summary>
+      IList<NFAttachmentInfo> GetPoolItems(bool Reset, bool ShowMessages, BackgroundWorker Worker);
    }
 }

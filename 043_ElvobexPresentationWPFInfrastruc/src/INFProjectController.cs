@@ -36,6 +36,8 @@ namespace Elvobex.Presentation.WPF.Infrastructure
         NFStructureItemViewModel SelectTagDefinitionsStructureItem { get; set; }
         string SelectTagDefinitionsProjectFilename { get; set; }
 
+        INFAttachmentController AttachmentController { get; }
+
         void Initialize();
 
         /// <summary>

@@ -469,4 +469,30 @@ namespace Elvobex.Presentation.WPF.Infrastructure
     {
 
     }
+
+    /// <summary>
+    /// Attachment pool: a document was selected or opened. Payload: a Tuple of the project controller and the
+    /// project's view model.
+    /// </summary>
+    public class EventPresentationWPFModuleAttachmentOnDocumentSelectedOrOpened : CompositePresentationEvent<object> { }
+
+    /// <summary>
+    /// Attachment pool: an attachment was selected. Payload: its file name.
+    /// </summary>
+    public class EventPresentationWPFModuleAttachmentOnInternalAttachmentSelected : CompositePresentationEvent<string> { }
+
+    /// <summary>
+    /// Attachment pool: several attachments were selected.
+    /// </summary>
+    public class EventPresentationWPFModuleAttachmentOnInternalAttachmentsSelected : CompositePresentationEvent<System.Collections.Generic.IList<NFAttachmentInfo>> { }
+
+    /// <summary>
+    /// A document's title was edited. Payload: the view model of its project.
+    /// </summary>
+    public class EventDomainModelOnDocumentTitleEdited : CompositePresentationEvent<NFStructureItemViewModel> { }
+
+    /// <summary>
+    /// Attachment pool: its file filter was reset. Payload: the file name.
+    /// </summary>
+    public class EventPresentationWPFModuleAttachmentOnPoolFilterReset : CompositePresentationEvent<string> { }
 }

@@ -9,6 +9,19 @@ namespace Elvobex.Tools
 {
     public class NFDebugTools
     {
+        /// <summary>
+        /// Debug output on entering and leaving a method (the view models' DebugHelper calls).
+        /// </summary>
+        public static void EnterMethod([System.Runtime.CompilerServices.CallerMemberName] string Method = "")
+        {
+            System.Diagnostics.Debug.WriteLine("Enter " + Method);
+        }
+
+        public static void LeaveMethod([System.Runtime.CompilerServices.CallerMemberName] string Method = "")
+        {
+            System.Diagnostics.Debug.WriteLine("Leave " + Method);
+        }
+
         #region XML-File Tools
         public static void WriteDataSetToXMLFile(DataSet DS, string Name)
         {

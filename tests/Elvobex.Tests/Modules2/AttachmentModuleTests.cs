@@ -3,6 +3,8 @@ using System.ComponentModel.Composition;
 using System.ComponentModel.Composition.Hosting;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Threading;
 using Elvobex.Common;
 using Elvobex.Presentation.WPF.Infrastructure;
 using Elvobex.Presentation.WPF.Module.Attachment;
@@ -31,12 +33,19 @@ namespace Elvobex.Tests.Modules2
             {
                 Container.ComposeExportedValue(Container);
                 Container.ComposeExportedValue<IRegionManager>(new RegionManager());
+                var Registry = new RegionViewRegistry();
+                var Regions = new System.Collections.Generic.List<string>();
+                Registry.ContentRegistered += (Sender, Args) => Regions.Add(Args.RegionName);
+                _Services.Register<IRegionViewRegistry>(Registry);
 
                 var Module = (NFAttachmentModule)Container.GetExports<IModule, IModuleExport>().Single(n => n.Metadata.ModuleType == typeof(NFAttachmentModule)).Value;
                 Module.Initialize();
 
                 Assert.IsType<NFAttachmentController>(Module.Controller);
                 Assert.Same(Module.Controller, Container.GetExportedValue<INFAttachmentController>());
+                // The pool's view button and ribbon tab are placed, and its shared view model is initialised.
+                Assert.Equal(new[] { "ShellViewToggleButtonsRegion", "ShellRibbonRegion" }, Regions.ToArray());
+                Assert.NotNull(Container.GetExportedValue<NFAttachmentPoolViewModel>().RefreshCommand);
             }
         }
 
@@ -79,6 +88,62 @@ namespace Elvobex.Tests.Modules2
                 Selected.MyStructureItemViewModel = null;
                 System.IO.File.Delete(File);
                 Controller.Dispose();
+            }
+        }
+
+        [Fact]
+        public void The_pool_view_loads_what_the_viewer_put_in_the_pool_through_the_controller()
+        {
+            string Folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            string File = Path.GetTempFileName();
+            _Services.Stand<INFSystemClientService>();
+            _Services.Answers["GetBoolSetting"] = Args => (string)Args[0] == "PrivateAttachmentPool" ? false : Args[1];
+            _Services.Answers["GetStringSetting"] = Args => (string)Args[0] == "AttachmentPoolPath" ? Folder : Args[1];
+            var Controller = new NFAttachmentController();
+            Controller.Initialize();
+            _Services.Answers["get_AttachmentController"] = Args => Controller;
+            _Services.Stand<INFProjectController>();
+            try
+            {
+                // As the viewer's attach-to-pool hands them on: a file that is there, one that is gone (of a stored document).
+                var Document = Guid.NewGuid();
+                ServiceLocator.Current.GetInstance<IEventAggregator>().GetEvent<NFAddToAttachmentPoolEvent>().Publish(new[]
+                {
+                    new NFAttachmentInfo { Title = "Report.pdf", SourceUri = File },
+                    new NFAttachmentInfo { Title = "PREP.docx", SourceUri = File + ".gone.docx", DocumentGuid = Document },
+                    new NFAttachmentInfo { Title = "Notes.txt", SourceUri = File + ".txt" },
+                });
+                Assert.True(System.IO.File.Exists(Path.Combine(Folder, NFFilename.AttachmentPoolFilename)));
+
+                var Pool = new NFAttachmentPoolViewModel();
+                Pool.Initialize();
+                Pool.FileFilterOn = true;
+                Pool.FileFilterFilename = "rep";
+                Pool.RefreshCommand.Execute(null);
+                var Worker = (System.ComponentModel.BackgroundWorker)typeof(NFAttachmentPoolViewModel).GetField("BackgroundWorker", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Pool);
+                Assert.True(SpinWait.SpinUntil(() => !Worker.IsBusy, 10000));
+
+                // The name filter keeps both titles holding "rep", the file that is there first.
+                Assert.Equal(3, Pool.PoolItems.Count);
+                Assert.Equal(new[] { "Report.pdf", "PREP.docx" }, Pool.ShownItems.Select(n => n.Title).ToArray());
+                Assert.Equal(new[] { true, false }, Pool.ShownItems.Select(n => n.IsValid).ToArray());
+
+                // Reset drops the filters; the document filter narrows to that document's attachments, as a new controller
+                // reads them from the same pool file.
+                Pool.Reset();
+                Pool.FileFilterDocumentGuid = Document;
+                _Services.Answers["get_AttachmentController"] = Args => new NFAttachmentController();
+                Pool.RefreshCommand.Execute(null);
+                Assert.True(SpinWait.SpinUntil(() => !Worker.IsBusy, 10000));
+                Assert.Equal("PREP.docx", Assert.Single(Pool.ShownItems).Title);
+                Assert.Equal(3, Pool.PoolItems.Count);
+            }
+            finally
+            {
+                Controller.Dispose();
+                System.IO.File.Delete(File);
+                if (Directory.Exists(Folder))
+                    Directory.Delete(Folder, true);
             }
         }
 
