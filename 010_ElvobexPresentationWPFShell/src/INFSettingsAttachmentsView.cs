@@ -8,5 +8,10 @@ namespace Elvobex.Presentation.WPF.Shell
     {
 
         INFSettingsAttachmentsViewModel ViewModel { get; }
+
+        /// <summary>
+        /// Whether the chosen pool path fits the checked pool radio button: null when it does.
+        /// </summary>
+        bool? TryAttachmentPoolPathMatchesWithRadioButton();
     }
 }

@@ -8,5 +8,10 @@ namespace Elvobex.Presentation.WPF.Shell
     {
 
         INFSettingsFilePoolViewModel ViewModel { get; }
+
+        /// <summary>
+        /// The pool path's text box, which the folder selection fills.
+        /// </summary>
+        System.Windows.Controls.TextBox tbFilePoolPath { get; }
     }
 }

@@ -1,6 +1,8 @@
 namespace Elvobex.Presentation.WPF.Shell
 {
+	using System;
 	using System.Windows.Input;
+	using Microsoft.Practices.Prism.Commands;
 	using Microsoft.WindowsAPICodePack.Dialogs;
 	using Elvobex.Common;
 	using Elvobex.Presentation.WPF.Infrastructure;
@@ -50,17 +52,18 @@ namespace Elvobex.Presentation.WPF.Shell
 		}
 
 		/// <summary>
-		/// All values are read from the global settings path; the properties raise no change
-		/// notification, so the view must rebind after this call.
+		/// All values are read through the system client service with the defaults the modules read
+		/// with; the properties raise no change notification, so the view must rebind after this call.
 		/// </summary>
 		public override void GetSettings()
 		{
-			this.RemoveAttachmentsFromMails = NFSettingsProvider.Current.Get(NFSettingName.RemoveAttachmentsFromMails).With(NFSettingsPath.Global);
-			this.AttachMailsWithAttachmentsAsChildren = NFSettingsProvider.Current.Get(NFSettingName.AttachMailsWithAttachmentsAsChildren).With(NFSettingsPath.Global);
-			this.PrivateAttachmentPool = NFSettingsProvider.Current.Get(NFSettingName.PrivateAttachmentPool).With(NFSettingsPath.Global);
-			this.SharedAttachmentPool = NFSettingsProvider.Current.Get(NFSettingName.SharedAttachmentPool).With(NFSettingsPath.Global);
-			this.AttachmentPoolPath = NFSettingsProvider.Current.Get(NFSettingName.AttachmentPoolPath).With(NFSettingsPath.Global);
-			this.UseImplicitRelationRow = NFSettingsProvider.Current.Get(NFSettingName.UseImplicitRelationRow).With(NFSettingsPath.Global);
+			this.RemoveAttachmentsFromMails = this.SystemService.GetBoolSetting(NFSettingName.RemoveAttachmentsFromMails, false);
+			this.AttachMailsWithAttachmentsAsChildren = this.SystemService.GetBoolSetting(NFSettingName.AttachMailsWithAttachmentsAsChildren, false);
+			this.PrivateAttachmentPool = this.SystemService.GetBoolSetting(NFSettingName.PrivateAttachmentPool, true);
+			this.SharedAttachmentPool = this.SystemService.GetBoolSetting(NFSettingName.SharedAttachmentPool, !this.PrivateAttachmentPool);
+			// A blank path is the viewer's shared pool in the common documents.
+			this.AttachmentPoolPath = this.SystemService.GetStringSetting(NFSettingName.AttachmentPoolPath, string.Empty);
+			this.UseImplicitRelationRow = this.SystemService.GetBoolSetting(NFSettingName.UseImplicitRelationRow, false);
 		}
 
 		public override void SaveSettings()
@@ -73,25 +76,20 @@ namespace Elvobex.Presentation.WPF.Shell
 				var result = this.View.TryAttachmentPoolPathMatchesWithRadioButton();
 				if (result.HasValue)
 				{
-					var message = string.Format("Sie haben als Pfad zum Abablage-Pool-Ordner \"{0}\" gewählt, aber \"{1}\"!", this.AttachmentPoolPath, result.Value ? NFLocalizedStrings.AttachmentPoolAsProject : NFLocalizedStrings.SharedAttachmentPool);
-					var dialog = new NFDialog(NFMessageBoxButton.Ok, NFMessageBoxImage.Error);
-					dialog.Title = NFLocalizedStrings.ApplicationName;
-					dialog.MainInstruction = message;
-
-					var taskDialog = dialog.ConvertToTaskDialog(NFSplashScreen.Instance.Window);
-					var dialogResult = taskDialog.ShowDialog();
+					var message = string.Format("Sie haben als Pfad zum Abablage-Pool-Ordner \"{0}\" gewählt, aber \"{1}\"!", this.AttachmentPoolPath, result.Value ? Elvobex.Tools.Strings.AttachmentPoolAsProject : Elvobex.Tools.Strings.SharedAttachmentPool);
+					var dialogResult = this.InfrastructureClientService.ShowMessageBox(message, Elvobex.Tools.Strings.ElvobexManagerDialogTitle, NFMessageBoxButton.OK, NFMessageBoxImage.Error);
 					// Returning here stores nothing at all, so the mail options changed on this
 					// page are lost too, not only the pool settings.
 					return;
 				}
 			}
 
-			NFSettingsProvider.Current.Set(NFSettingName.RemoveAttachmentsFromMails).With(NFSettingsPath.Global, this.RemoveAttachmentsFromMails);
-			NFSettingsProvider.Current.Set(NFSettingName.AttachMailsWithAttachmentsAsChildren).With(NFSettingsPath.Global, this.AttachMailsWithAttachmentsAsChildren);
-			NFSettingsProvider.Current.Set(NFSettingName.PrivateAttachmentPool).With(NFSettingsPath.Global, this.PrivateAttachmentPool);
-			NFSettingsProvider.Current.Set(NFSettingName.SharedAttachmentPool).With(NFSettingsPath.Global, this.SharedAttachmentPool);
-			NFSettingsProvider.Current.Set(NFSettingName.AttachmentPoolPath).With(NFSettingsPath.Global, this.AttachmentPoolPath);
-			NFSettingsProvider.Current.Set(NFSettingName.UseImplicitRelationRow).With(NFSettingsPath.Global, this.UseImplicitRelationRow);
+			this.SystemService.SaveSetting(NFSettingName.RemoveAttachmentsFromMails, this.RemoveAttachmentsFromMails);
+			this.SystemService.SaveSetting(NFSettingName.AttachMailsWithAttachmentsAsChildren, this.AttachMailsWithAttachmentsAsChildren);
+			this.SystemService.SaveSetting(NFSettingName.PrivateAttachmentPool, this.PrivateAttachmentPool);
+			this.SystemService.SaveSetting(NFSettingName.SharedAttachmentPool, this.SharedAttachmentPool);
+			this.SystemService.SaveSetting(NFSettingName.AttachmentPoolPath, this.AttachmentPoolPath ?? string.Empty);
+			this.SystemService.SaveSetting(NFSettingName.UseImplicitRelationRow, this.UseImplicitRelationRow);
 		}
 
 		/// <summary>
@@ -100,7 +98,7 @@ namespace Elvobex.Presentation.WPF.Shell
 		/// </summary>
 		public override void UpdateCommandStates()
 		{
-			var selectAttachmentPoolFolderCommand = this.SelectAttachmentPoolFolderCommand as NFRelayCommand;
+			var selectAttachmentPoolFolderCommand = this.SelectAttachmentPoolFolderCommand as DelegateCommand;
 			if (selectAttachmentPoolFolderCommand != null)
 			{
 				selectAttachmentPoolFolderCommand.RaiseCanExecuteChanged();
@@ -118,7 +116,7 @@ namespace Elvobex.Presentation.WPF.Shell
 		{
 			// Commands are created here, not in the constructor, so they stay null until
 			// Initialize runs and UpdateCommandStates skips them.
-			this.SelectAttachmentPoolFolderCommand = new NFRelayCommand(this.OnSelectAttachmentPoolFolder, this.CanSelectAttachmentPoolFolder);
+			this.SelectAttachmentPoolFolderCommand = new DelegateCommand(this.OnSelectAttachmentPoolFolder, this.CanSelectAttachmentPoolFolder);
 		}
 
 		public void GotFocus()

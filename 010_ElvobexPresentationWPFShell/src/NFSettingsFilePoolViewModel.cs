@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel.DataAnnotations;
+using System.Diagnostics;
 using System.Windows.Input;
 using Elvobex.Common;
 using Elvobex.Presentation.WPF.Infrastructure;
@@ -16,8 +17,7 @@ namespace Elvobex.Presentation.WPF.Shell {
         }
 
         /// <summary>
-        /// Both flags start as true for every new instance. Nothing in this class changes or reads
-        /// them.
+        /// The page's two choices: the pool of the open repository or project, or one global folder.
         /// </summary>
         public bool PerRepositoryOrProject { get; set; } = true;
         public bool Global { get; set; } = true;
@@ -41,12 +41,12 @@ namespace Elvobex.Presentation.WPF.Shell {
                 fbd.ShowNewFolderButton = true;
                 // When no pool path is stored yet, the dialog starts at My Documents. Otherwise it
                 // opens on the current pool path so the user can adjust it.
-                if (Elvobex.FilePool.FilePoolOperationEngine.CreateModeFilePoolOperationEngine().FilePoolPath == null) {
+                if (FilePoolPath == null) {
                     fbd.RootFolder = Environment.SpecialFolder.MyDocuments;
                 } else {
-                    fbd.SelectedPath = Elvobex.FilePool.FilePoolOperationEngine.CreateModeFilePoolOperationEngine().FilePoolPath;
+                    fbd.SelectedPath = FilePoolPath;
                 }
-                fbd.Description = Elvobex.Resources.Properties.Resources.NFSettingsFilePoolViewModel_txtBrowseDialogueDescription;
+                fbd.Description = Elvobex.Tools.Strings.NFSettingsFilePoolViewModel_txtBrowseDialogueDescription;
                 fbd.ShowNewFolderButton = true;
 
                 DialogResult result = fbd.ShowDialog();
@@ -55,8 +55,8 @@ namespace Elvobex.Presentation.WPF.Shell {
                 if (result == System.Windows.Forms.DialogResult.OK || result == DialogResult.Yes) {
 
                     var confirmationResult =
-                        NFMessageBoxOle.Show(Properties.Resources.
-                        NFSettingsFilePool_WWARNUNG_TEXT, Properties.Resources.
+                        InfrastructureClientService.ShowMessageBox(Elvobex.Tools.Strings.
+                        NFSettingsFilePool_WWARNUNG_TEXT, Elvobex.Tools.Strings.
                         NFSettingsFilePool_WARNUNG_TITLE, NFMessageBoxButton.YesNo, NFMessageBoxImage.Warning);
                     // The new folder is taken only after the user confirms the warning. Answering
                     // No discards the selection and keeps the old path.
@@ -81,33 +81,32 @@ namespace Elvobex.Presentation.WPF.Shell {
 
         #region Methoden
         /// <summary>
-        /// Loads the pool path from the user settings. If reading fails, the error is only logged
-        /// and FilePoolPath keeps whatever value it had before.
+        /// Loads the pool choice and path under the names and defaults the file pool (016) reads.
+        /// If reading fails, the error is only logged and the values stay as they were.
         /// </summary>
         public override void GetSettings() {
             try {
-                // User
-                FilePoolPath = Elvobex.PresentationWpfContainer.Settings.FilePoolPath;
+                PerRepositoryOrProject = SystemService.GetBoolSetting(NFSettingName.FilePoolPerRepositoryOrProject, true);
+                Global = SystemService.GetBoolSetting(NFSettingName.FilePoolGlobal, !PerRepositoryOrProject);
+                FilePoolPath = SystemService.GetStringSetting(NFSettingName.FilePoolGlobalPath, ZetaLongPaths.ZlpPathHelper.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), @"Elvobex\Eingang"));
 
             } catch (Exception ex) {
-                NFStaticLog.Error(this, ex);
+                NFLogHelper.WriteTraceSource(TraceEventType.Error, ex.ToString());
             }
         }
 
         /// <summary>Save settings.</summary>
         /// <datum>26.04.2017</datum>
         public override void SaveSettings() {
-            // The path is copied into the user settings and persisted in the same call. Any
-            // failure is logged and swallowed, so the caller never sees an exception and cannot
-            // tell whether the save worked.
+            // Each value is written to the settings file as it is saved. Any failure is logged and
+            // swallowed, so the caller never sees an exception and cannot tell whether the save
+            // worked.
             try {
-                // User
-                Elvobex.PresentationWpfContainer.Settings.FilePoolPath = FilePoolPath;
-
-                // User
-                Elvobex.PresentationWpfContainer.Settings.Save();
+                SystemService.SaveSetting(NFSettingName.FilePoolPerRepositoryOrProject, PerRepositoryOrProject);
+                SystemService.SaveSetting(NFSettingName.FilePoolGlobal, Global);
+                SystemService.SaveSetting(NFSettingName.FilePoolGlobalPath, FilePoolPath);
             } catch (Exception ex) {
-                NFStaticLog.Error(this, ex);
+                NFLogHelper.WriteTraceSource(TraceEventType.Error, ex.ToString());
             }
         }
 
@@ -124,6 +123,7 @@ namespace Elvobex.Presentation.WPF.Shell {
         #region INFSettingsFilePoolViewModel implementation
         public string Title { get; set; }
         public void Initialize() {
+            SelectFilePoolFolderCommand = new Microsoft.Practices.Prism.Commands.DelegateCommand(OnSelectFilePoolFolder, CanSelectFilePoolFolder);
         }
         public void GotFocus() {
         }

@@ -17,6 +17,11 @@ namespace Elvobex.Presentation.WPF.Shell
             get { return DataContext as INFSettingsFilePoolViewModel; }
         }
 
+        System.Windows.Controls.TextBox INFSettingsFilePoolView.tbFilePoolPath
+        {
+            get { return tbFilePoolPath; }
+        }
+
         public void Refresh()
         {
         }

@@ -36,9 +36,9 @@ namespace Elvobex.Presentation.WPF.Shell
 			// The stored key is an int cast to System.Windows.Input.Key, so the text shows the
 			// enum name (for example "F5"); an int with no named member prints as its number
 			// instead.
-			this.ShortcutAttachmentBox = this.GetShortcutText(Settings.Default.KeyboardAttachmentBoxAlt, Settings.Default.KeyboardAttachmentBoxControl, Settings.Default.KeyboardAttachmentBoxShift, ((Key)Settings.Default.KeyboardAttachmentBoxKey).ToString());
-			this.ShortcutToList = this.GetShortcutText(Settings.Default.KeyboardToListAlt, Settings.Default.KeyboardToListControl, Settings.Default.KeyboardToListShift, ((Key)Settings.Default.KeyboardToListKey).ToString());
-			this.ShortcutToStructure = this.GetShortcutText(Settings.Default.KeyboardToStructureAlt, Settings.Default.KeyboardToStructureControl, Settings.Default.KeyboardToStructureShift, ((Key)Settings.Default.KeyboardToStructureKey).ToString());
+			this.ShortcutAttachmentBox = this.GetShortcutText(SystemService.GetBoolSetting("KeyboardAttachmentBoxAlt", false), SystemService.GetBoolSetting("KeyboardAttachmentBoxControl", false), SystemService.GetBoolSetting("KeyboardAttachmentBoxShift", false), ((Key)SystemService.GetIntSetting("KeyboardAttachmentBoxKey", 0)).ToString());
+			this.ShortcutToList = this.GetShortcutText(SystemService.GetBoolSetting("KeyboardToListAlt", false), SystemService.GetBoolSetting("KeyboardToListControl", false), SystemService.GetBoolSetting("KeyboardToListShift", false), ((Key)SystemService.GetIntSetting("KeyboardToListKey", 0)).ToString());
+			this.ShortcutToStructure = this.GetShortcutText(SystemService.GetBoolSetting("KeyboardToStructureAlt", false), SystemService.GetBoolSetting("KeyboardToStructureControl", false), SystemService.GetBoolSetting("KeyboardToStructureShift", false), ((Key)SystemService.GetIntSetting("KeyboardToStructureKey", 0)).ToString());
 			// Watermarks wrap the built text in parentheses, for example "(CTRL + A)", and must
 			// follow the three shortcut assignments above so they pick up the freshly built
 			// strings.
@@ -47,18 +47,18 @@ namespace Elvobex.Presentation.WPF.Shell
 			this.WatermarkToStructure = "(" + this.ShortcutToStructure + ")";
 			// The raw modifier flags and key codes are loaded here separately from the display
 			// strings; SaveSettings writes only these raw values, not the display text.
-			this.AttachmentBoxControlKey = base.GetValue<bool>(Settings.Default, "KeyboardAttachmentBoxControl");
-			this.AttachmentBoxShiftKey = base.GetValue<bool>(Settings.Default, "KeyboardAttachmentBoxShift");
-			this.AttachmentBoxAltKey = base.GetValue<bool>(Settings.Default, "KeyboardAttachmentBoxAlt");
-			this.AttachmentBoxKey = base.GetValue<int>(Settings.Default, "KeyboardAttachmentBoxKey");
-			this.ToListControlKey = base.GetValue<bool>(Settings.Default, "KeyboardToListControl");
-			this.ToListShiftKey = base.GetValue<bool>(Settings.Default, "KeyboardToListShift");
-			this.ToListAltKey = base.GetValue<bool>(Settings.Default, "KeyboardToListAlt");
-			this.ToListKey = base.GetValue<int>(Settings.Default, "KeyboardToListKey");
-			this.ToStructureControlKey = base.GetValue<bool>(Settings.Default, "KeyboardToStructureControl");
-			this.ToStructureShiftKey = base.GetValue<bool>(Settings.Default, "KeyboardToStructureShift");
-			this.ToStructureAltKey = base.GetValue<bool>(Settings.Default, "KeyboardToStructureAlt");
-			this.ToStructureKey = base.GetValue<int>(Settings.Default, "KeyboardToStructureKey"); ;
+			this.AttachmentBoxControlKey = SystemService.GetBoolSetting("KeyboardAttachmentBoxControl", false);
+			this.AttachmentBoxShiftKey = SystemService.GetBoolSetting("KeyboardAttachmentBoxShift", false);
+			this.AttachmentBoxAltKey = SystemService.GetBoolSetting("KeyboardAttachmentBoxAlt", false);
+			this.AttachmentBoxKey = SystemService.GetIntSetting("KeyboardAttachmentBoxKey", 0);
+			this.ToListControlKey = SystemService.GetBoolSetting("KeyboardToListControl", false);
+			this.ToListShiftKey = SystemService.GetBoolSetting("KeyboardToListShift", false);
+			this.ToListAltKey = SystemService.GetBoolSetting("KeyboardToListAlt", false);
+			this.ToListKey = SystemService.GetIntSetting("KeyboardToListKey", 0);
+			this.ToStructureControlKey = SystemService.GetBoolSetting("KeyboardToStructureControl", false);
+			this.ToStructureShiftKey = SystemService.GetBoolSetting("KeyboardToStructureShift", false);
+			this.ToStructureAltKey = SystemService.GetBoolSetting("KeyboardToStructureAlt", false);
+			this.ToStructureKey = SystemService.GetIntSetting("KeyboardToStructureKey", 0); ;
 		}
 		public void GotFocus()
 		{
@@ -75,33 +75,30 @@ namespace Elvobex.Presentation.WPF.Shell
 		}
 
 		/// <summary>
-		/// Writes all twelve values before a single Save call, so the three shortcuts are persisted
-		/// together as one write.
+		/// Writes all twelve values to the settings file, each as it is saved, so the shortcuts
+		/// survive a restart.
 		/// </summary>
 		public override void SaveSettings()
 		{
-			Settings.Default.KeyboardAttachmentBoxControl = this.AttachmentBoxControlKey;
-			Settings.Default.KeyboardAttachmentBoxShift = this.AttachmentBoxShiftKey;
-			Settings.Default.KeyboardAttachmentBoxAlt = this.AttachmentBoxAltKey;
-			Settings.Default.KeyboardAttachmentBoxKey = this.AttachmentBoxKey;
-			Settings.Default.KeyboardToListControl = this.ToListControlKey;
-			Settings.Default.KeyboardToListShift = this.ToListShiftKey;
-			Settings.Default.KeyboardToListAlt = this.ToListAltKey;
-			Settings.Default.KeyboardToListKey = this.ToListKey;
-			Settings.Default.KeyboardToStructureControl = this.ToStructureControlKey;
-			Settings.Default.KeyboardToStructureShift = this.ToStructureShiftKey;
-			Settings.Default.KeyboardToStructureAlt = this.ToStructureAltKey;
-			Settings.Default.KeyboardToStructureKey =this.ToStructureKey;
-			// Save persists the user-scoped application settings, so the shortcuts survive a
-			// restart.
-			Settings.Default.Save();
+			SystemService.SaveSetting("KeyboardAttachmentBoxControl", this.AttachmentBoxControlKey);
+			SystemService.SaveSetting("KeyboardAttachmentBoxShift", this.AttachmentBoxShiftKey);
+			SystemService.SaveSetting("KeyboardAttachmentBoxAlt", this.AttachmentBoxAltKey);
+			SystemService.SaveSetting("KeyboardAttachmentBoxKey", this.AttachmentBoxKey);
+			SystemService.SaveSetting("KeyboardToListControl", this.ToListControlKey);
+			SystemService.SaveSetting("KeyboardToListShift", this.ToListShiftKey);
+			SystemService.SaveSetting("KeyboardToListAlt", this.ToListAltKey);
+			SystemService.SaveSetting("KeyboardToListKey", this.ToListKey);
+			SystemService.SaveSetting("KeyboardToStructureControl", this.ToStructureControlKey);
+			SystemService.SaveSetting("KeyboardToStructureShift", this.ToStructureShiftKey);
+			SystemService.SaveSetting("KeyboardToStructureAlt", this.ToStructureAltKey);
+			SystemService.SaveSetting("KeyboardToStructureKey", this.ToStructureKey);
 		}
 
 		public override string ToString()
 		{
 			// The page title is a resource lookup, so the list of settings groups shows localized
 			// text.
-			return this.GetText("GlobalShortcuts_Title_Text");
+			return Strings.NFSettingsGlobalShortcutsViewModel_Title_Globale_Tastenkürzel;
 		}
 
 		public override void UpdateCommandStates()
@@ -168,7 +165,7 @@ namespace Elvobex.Presentation.WPF.Shell
 			}
 			catch (Exception ex)
 			{
-				NFLog.LogException(ex);
+				NFLogHelper.WriteTraceSource(System.Diagnostics.TraceEventType.Error, ex.ToString());
 			}
 		}
 

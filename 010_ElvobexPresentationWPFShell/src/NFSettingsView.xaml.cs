@@ -33,6 +33,9 @@ namespace Elvobex.Presentation.WPF.Shell
             // button bind to them.
             ViewModel.View = this;
             ViewModel.Initialize();
+            // The pages whose groups reach into them: the pool path's text box and the pool check.
+            ViewModel.FilePoolViewModel.View = SettingsFilePoolViewUserControl;
+            ViewModel.AttachmentsViewModel.View = SettingsAttachmentsViewUserControl;
             DataContext = ViewModel;
         }
 

@@ -195,7 +195,10 @@ namespace Elvobex.Presentation.WPF.Shell
             PluginsViewModel = new NFSettingsPluginsViewModel();
             TagsViewModel = new NFSettingsTagsViewModel();
             UpdatesViewModel = new NFSettingsUpdatesViewModel();
-            SettingGroups = new NFObservableCollection<INFSettingsGroupViewModel> { GeneralViewModel, UserInterfaceViewModel, ViewerViewModel, DocumentManagementViewModel, ExportImportViewModel, PluginsViewModel, TagsViewModel, UpdatesViewModel };
+            AttachmentsViewModel = new NFSettingsAttachmentsViewModel();
+            FilePoolViewModel = new NFSettingsFilePoolViewModel();
+            GlobalShortcutsViewModel = new NFSettingsGlobalShortcutsViewModel();
+            SettingGroups = new NFObservableCollection<INFSettingsGroupViewModel> { GeneralViewModel, UserInterfaceViewModel, ViewerViewModel, AttachmentsViewModel, DocumentManagementViewModel, ExportImportViewModel, FilePoolViewModel, GlobalShortcutsViewModel, PluginsViewModel, TagsViewModel, UpdatesViewModel };
             foreach (var Group in SettingGroups)
             {
                 Group.Initialize();

@@ -890,5 +890,35 @@ namespace Elvobex.Tools {
                 return ResourceManager.GetString("spanda_userdictionary", resourceCulture);
             }
         }
+        
+        public static string AttachmentPoolAsProject {
+            get {
+                return ResourceManager.GetString("AttachmentPoolAsProject", resourceCulture);
+            }
+        }
+        
+        public static string SharedAttachmentPool {
+            get {
+                return ResourceManager.GetString("SharedAttachmentPool", resourceCulture);
+            }
+        }
+        
+        public static string NFSettingsFilePoolViewModel_txtBrowseDialogueDescription {
+            get {
+                return ResourceManager.GetString("NFSettingsFilePoolViewModel_txtBrowseDialogueDescription", resourceCulture);
+            }
+        }
+        
+        public static string NFSettingsFilePool_WWARNUNG_TEXT {
+            get {
+                return ResourceManager.GetString("NFSettingsFilePool_WWARNUNG_TEXT", resourceCulture);
+            }
+        }
+        
+        public static string NFSettingsFilePool_WARNUNG_TITLE {
+            get {
+                return ResourceManager.GetString("NFSettingsFilePool_WARNUNG_TITLE", resourceCulture);
+            }
+        }
     }
 }

@@ -22,6 +22,7 @@ namespace Elvobex.Tests.Shell
             Services.Answers["SaveSetting"] = args => { _Stored[(string)args[0]] = args[1]; return null; };
             Services.Answers["GetStringSetting"] = args => _Stored.TryGetValue((string)args[0], out object v) ? v : args[1];
             Services.Answers["GetBoolSetting"] = args => _Stored.TryGetValue((string)args[0], out object v) ? v : args[1];
+            Services.Answers["GetIntSetting"] = args => _Stored.TryGetValue((string)args[0], out object v) ? v : args[1];
         }
 
         [Fact]
@@ -93,6 +94,60 @@ namespace Elvobex.Tests.Shell
             Assert.Equal("FileSystem", _Stored["DocumentStoreType"]);
             Assert.Equal(true, _Stored["AutoDeleteDocuments"]);
             Assert.Equal(true, _Stored["DocumentViewProjectFilter"]);
+        }
+
+        [Fact]
+        public void FilePoolPageStoresTheGlobalPoolUnderTheNamesTheFilePoolReads()
+        {
+            var Page = new NFSettingsFilePoolViewModel();
+            Page.GetSettings();
+            Assert.True(Page.PerRepositoryOrProject);
+
+            Page.PerRepositoryOrProject = false;
+            Page.Global = true;
+            Page.FilePoolPath = "/tmp/Eingang";
+            Page.SaveSettings();
+
+            // The file pool (016) takes the global folder only when the per-repository flag is off.
+            Assert.Equal(false, _Stored["FilePoolPerRepositoryOrProject"]);
+            Assert.Equal("/tmp/Eingang", _Stored["FilePoolGlobalPath"]);
+        }
+
+        [Fact]
+        public void AttachmentsPageStoresTheSharedPoolUnderTheNamesTheViewerReads()
+        {
+            var Page = new NFSettingsAttachmentsViewModel();
+            Page.GetSettings();
+            Assert.True(Page.PrivateAttachmentPool);
+            Assert.False(Page.RemoveAttachmentsFromMails);
+
+            Page.PrivateAttachmentPool = false;
+            Page.SharedAttachmentPool = true;
+            Page.AttachmentPoolPath = "/srv/Pool";
+            Page.RemoveAttachmentsFromMails = true;
+            Page.SaveSettings();
+
+            // With no page attached the path check is skipped and all is stored.
+            Assert.Equal(false, _Stored["PrivateAttachmentPool"]);
+            Assert.Equal("/srv/Pool", _Stored["AttachmentPoolPath"]);
+            Assert.Equal(true, _Stored["RemoveAttachmentsFromMails"]);
+        }
+
+        [Fact]
+        public void GlobalShortcutsPageShowsAndStoresTheStoredKeys()
+        {
+            _Stored["KeyboardToListControl"] = true;
+            _Stored["KeyboardToListShift"] = true;
+            _Stored["KeyboardToListKey"] = 44;
+            var Page = new NFSettingsGlobalShortcutsViewModel();
+            Page.Initialize();
+            Assert.Equal("CTRL + SHIFT + A", Page.ShortcutToList);
+            Assert.Equal("(CTRL + SHIFT + A)", Page.WatermarkToList);
+
+            Page.ToListKey = 45;
+            Page.SaveSettings();
+            Assert.Equal(45, _Stored["KeyboardToListKey"]);
+            Assert.Equal(true, _Stored["KeyboardToListControl"]);
         }
     }
 }
