@@ -26,7 +26,7 @@ namespace Elvobex.Presentation.WPF.Shell
 
             // Localizer has a private setter, so it is fixed for the life of the control once the
             // constructor runs.
-            Localizer = NFResourceManager.GetLocalizer("NFControls");
+            Localizer = Microsoft.Practices.ServiceLocation.ServiceLocator.Current.GetInstance<INFStringLocalizer>();
         }
 
         #region Injection Points
@@ -109,30 +109,21 @@ namespace Elvobex.Presentation.WPF.Shell
         }
 
         /// <summary>
-        /// send an email with the menu action Help/SendMail
+        /// send an email with the exception report
         /// </summary>
         private void ButtonSendMail_Click(object sender, RoutedEventArgs e)
         {
             // this exception info will be sent
             var info = (string)DataContext;
 
-            // select this menu item thats sends an email with that info:
-            DataContext = ControlHelpers.ModalityResult.MailInfo.ToString();
+            // This shell window has no menu with the send-info command: the mail manager opens a new
+            // mail, already filled with the exception report, for the user to address and send.
+            using (var Mail = new NFEMailManager())
+            {
+                Mail.CreateNewMail(string.Empty, Title, info, new string[0]);
+            }
 
-            // display the menu to send the email with the exception report, we reach the command "NFSendInfo"
-            DummyMenu.ItemsSource = NFDialogService.Shell.Menu.Items;
-
-            // open the menu item prepared to send info by email
-            DummyMenu.ApplyTemplate();
-
-            // with DataContext being the MailInfoCommand we execute the command with this Click:
-            // the command executes and sends an email to the developers, already filled with the exception report.
-            DummyMenu.OnApplyTemplate();
-
-            // change from MailInfo hold in the Datacontext to the Info-String to reopen the dialog
-            DataContext = info;
-            // The text box is refilled with the report because DataContext was swapped out and
-            // restored in the steps above.
+            // The text box shows the report again.
             TextBox.Text = DataContext.ToString();
         }
 

@@ -64,9 +64,9 @@ namespace Elvobex.Presentation.WPF.Shell
 
         public override string ToString()
         {
-            // The current method name, "ToString", is passed as the lookup name for the display
-            // text.
-            return Translations.DisplayText(this, MethodInfo.GetCurrentMethod().Name, true);
+            // The current method name, "ToString", is the key of the display text in this class's
+            // texts of the string localizer.
+            return Microsoft.Practices.ServiceLocation.ServiceLocator.Current.GetInstance<Elvobex.Tools.INFStringLocalizer>().GetString(GetType().Name, MethodInfo.GetCurrentMethod().Name);
         }
 
 
