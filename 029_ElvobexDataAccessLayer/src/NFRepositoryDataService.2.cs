@@ -49,6 +49,12 @@ namespace Elvobex.DataAccessLayer
                         nodes[pair.Item2.Value].AddChild(pair.Item1);
                     pair.Item1.State = NFEntityState.Unchanged;
                 }
+                if (WithRelationColumns)
+                {
+                    LoadRelationColumns(connection, nodes.Values, WithItems);
+                    foreach (NFRelationColumn column in ReadRelationColumns(connection, "ProjectId=@p0 AND StructureNodeId IS NULL", ProjectGuid, WithItems, int.MaxValue))
+                        project.AddRelationColumn(column, -1);
+                }
                 project.State = NFEntityState.Unchanged;
                 return(project);
             }
@@ -285,7 +291,10 @@ namespace Elvobex.DataAccessLayer
             bool DeepSave = true,
             bool UpdateFulltextIndex = true)
         {
-            return(default(NFSaveResult));
+            if (Column.State == NFEntityState.Added && !ParentExists(Column.StructureNodeId, Column.ProjectId ?? Column.MyProjectId))
+                return(NFSaveResult.ParentMissing);
+            return SaveInTransaction(Column, (connection, transaction, saved) =>
+                WriteRelationColumn(connection, transaction, Column, Column.StructureNodeId, DeepSave, saved));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -293,25 +302,41 @@ namespace Elvobex.DataAccessLayer
             ref NFConcurrencyItemBag ConcurrencyItemBag,
             bool UpdateFulltextIndex = true)
         {
-            return(default(NFSaveResult));
+            foreach (NFRelationColumn column in RelationColumns)
+            {
+                NFSaveResult result = SaveRelationColumn(column, ref ConcurrencyItemBag, true, UpdateFulltextIndex);
+                if (result != NFSaveResult.Ok)
+                    return(result);
+            }
+            return(NFSaveResult.Ok);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public bool DeleteRelationColumn(Guid RelationColumnGuid)
         {
-            return(true);
+            using (System.Data.Common.DbConnection connection = OpenConnection())
+            using (System.Data.Common.DbTransaction transaction = connection.BeginTransaction())
+            {
+                foreach (object[] row in QueryInTransaction(connection, transaction, "SELECT Id FROM NFListItem WHERE RelationColumnId=@p0", RelationColumnGuid))
+                    DeleteListItemRows(connection, transaction, Id(row[0]).Value);
+                bool deleted = Execute(connection, transaction, "DELETE FROM NFRelationColumn WHERE Id=@p0", RelationColumnGuid) > 0;
+                transaction.Commit();
+                return(deleted);
+            }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public IEnumerable<NFRelationColumn> GetProjectRelationColumns(Guid ProjectGuid)
         {
-            return(null);
+            using (System.Data.Common.DbConnection connection = OpenConnection())
+                return(ReadRelationColumns(connection, "ProjectId=@p0 AND StructureNodeId IS NULL", ProjectGuid, false, 0));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public IEnumerable<NFRelationColumn> GetStructureNodeRelationColumns(Guid StructureNodeGuid)
         {
-            return(null);
+            using (System.Data.Common.DbConnection connection = OpenConnection())
+                return(ReadRelationColumns(connection, "StructureNodeId=@p0", StructureNodeGuid, false, 0));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -321,7 +346,11 @@ namespace Elvobex.DataAccessLayer
             bool WithAuthorizationContexts = false,
             bool WithTags = false)
         {
-            return(null);
+            using (System.Data.Common.DbConnection connection = OpenConnection())
+            {
+                var columns = ReadRelationColumns(connection, "Id=@p0", RelationColumnGuid, Recursive, int.MaxValue);
+                return(columns.Count == 0 ? null : columns[0]);
+            }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -330,7 +359,10 @@ namespace Elvobex.DataAccessLayer
             bool DeepSave = true,
             bool UpdateFulltextIndex = true)
         {
-            return(default(NFSaveResult));
+            if (ListItem.State == NFEntityState.Added && !ParentExists(ListItem.RelationColumnId, ListItem.ListItemParentId, "NFRelationColumn", "NFListItem"))
+                return(NFSaveResult.ParentMissing);
+            return SaveInTransaction(ListItem, (connection, transaction, saved) =>
+                WriteListItem(connection, transaction, ListItem, ListItem.RelationColumnId, ListItem.ListItemParentId, DeepSave, saved));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -338,13 +370,25 @@ namespace Elvobex.DataAccessLayer
             ref NFConcurrencyItemBag ConcurrencyItemBag,
             bool UpdateFulltextIndex = true)
         {
-            return(default(NFSaveResult));
+            foreach (NFListItem listItem in ListItems)
+            {
+                NFSaveResult result = SaveListItem(listItem, ref ConcurrencyItemBag, true, UpdateFulltextIndex);
+                if (result != NFSaveResult.Ok)
+                    return(result);
+            }
+            return(NFSaveResult.Ok);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public bool DeleteListItem(Guid ListItemGuid)
         {
-            return(true);
+            using (System.Data.Common.DbConnection connection = OpenConnection())
+            using (System.Data.Common.DbTransaction transaction = connection.BeginTransaction())
+            {
+                bool deleted = DeleteListItemRows(connection, transaction, ListItemGuid);
+                transaction.Commit();
+                return(deleted);
+            }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -354,13 +398,15 @@ namespace Elvobex.DataAccessLayer
             bool WithAttachments = true,
             bool WithTags = true)
         {
-            return(null);
+            using (System.Data.Common.DbConnection connection = OpenConnection())
+                return(ReadListItems(connection, WithChildren ? 1 : 0, "RelationColumnId=@p0", RelationColumnGuid));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public IEnumerable<NFListItem> GetListItemChildren(Guid ListItemGuid)
         {
-            return(null);
+            using (System.Data.Common.DbConnection connection = OpenConnection())
+                return(ReadListItems(connection, 0, "ListItemParentId=@p0", ListItemGuid));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -372,7 +418,11 @@ namespace Elvobex.DataAccessLayer
             bool WithAttachments = false,
             bool WithTags = false)
         {
-            return(null);
+            using (System.Data.Common.DbConnection connection = OpenConnection())
+            {
+                var items = ReadListItems(connection, Recursive ? int.MaxValue : WithChildren ? 1 : 0, "Id=@p0", ListItemGuid);
+                return(items.Count == 0 ? null : items[0]);
+            }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -383,7 +433,8 @@ namespace Elvobex.DataAccessLayer
             bool WithAttachments = false,
             bool WithTags = false)
         {
-            return(null);
+            using (System.Data.Common.DbConnection connection = OpenConnection())
+                return(ReadListItems(connection, Recursive ? int.MaxValue : 0, "RelationColumnId=@p0", ReleationColumnGuid));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -394,7 +445,11 @@ namespace Elvobex.DataAccessLayer
             bool WithAttachments = false,
             bool WithTags = false)
         {
-            return(null);
+            var items = new List<NFListItem>();
+            using (System.Data.Common.DbConnection connection = OpenConnection())
+                foreach (Guid id in ListItemGuidList)
+                    items.AddRange(ReadListItems(connection, WithChildren ? 1 : 0, "Id=@p0", id));
+            return(items);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -402,15 +457,23 @@ namespace Elvobex.DataAccessLayer
         {
             // Guid.Empty stands for "no parent found". Callers should compare against it rather
             // than expect an exception.
-            return(Guid.Empty);
+            using (System.Data.Common.DbConnection connection = OpenConnection())
+                return(GetParentStructureNodeId(connection, ListItemGuid));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public IDictionary<Guid, Guid> GetParentStructureNodeMap(IEnumerable<Guid> ListItemGuids)
         {
-            // The result is null, not a map with missing keys, so a TryGetValue call would throw
-            // before it could return false.
-            return(null);
+            // An item with no parent structure node has no key in the map.
+            var map = new Dictionary<Guid, Guid>();
+            using (System.Data.Common.DbConnection connection = OpenConnection())
+                foreach (Guid id in ListItemGuids)
+                {
+                    Guid parentGuid = GetParentStructureNodeId(connection, id);
+                    if (parentGuid != Guid.Empty)
+                        map[id] = parentGuid;
+                }
+            return(map);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -423,7 +486,8 @@ namespace Elvobex.DataAccessLayer
         [MethodImpl(MethodImplOptions.NoInlining)]
         public IEnumerable<NFListItem> GetSyncGroupListItems(Guid ProjectGuid, Guid SyncGroupGuid)
         {
-            return(null);
+            using (System.Data.Common.DbConnection connection = OpenConnection())
+                return(ReadListItems(connection, 0, "ProjectId=@p0 AND SyncGroup=@p1", ProjectGuid, SyncGroupGuid));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

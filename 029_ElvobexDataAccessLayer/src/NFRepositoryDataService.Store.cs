@@ -19,7 +19,9 @@ namespace Elvobex.DataAccessLayer
             "CREATE TABLE IF NOT EXISTS NFDocument (Id CHAR(36) NOT NULL PRIMARY KEY, ProjectId CHAR(36), Title VARCHAR(400), Remarks TEXT)",
             "CREATE TABLE IF NOT EXISTS NFFile (Id CHAR(36) NOT NULL PRIMARY KEY, DocumentId CHAR(36), Name VARCHAR(400), Extension VARCHAR(40), Size BIGINT, Hash VARCHAR(100), MimeType VARCHAR(100))",
             "CREATE TABLE IF NOT EXISTS NFFileContent (Id CHAR(36) NOT NULL PRIMARY KEY, Content LONGBLOB)",
-            "CREATE TABLE IF NOT EXISTS NFFulltextIndexInfo (Id CHAR(36) NOT NULL PRIMARY KEY, ProjectId CHAR(36), FulltextIndexIdFirst INT, FulltextIndexIdLast INT)"
+            "CREATE TABLE IF NOT EXISTS NFFulltextIndexInfo (Id CHAR(36) NOT NULL PRIMARY KEY, ProjectId CHAR(36), FulltextIndexIdFirst INT, FulltextIndexIdLast INT)",
+            "CREATE TABLE IF NOT EXISTS NFRelationColumn (Id CHAR(36) NOT NULL PRIMARY KEY, ProjectId CHAR(36) NOT NULL, StructureNodeId CHAR(36), Title VARCHAR(400), Remarks TEXT, SortIndex INT, RelationColumnType INT, Category VARCHAR(400))",
+            "CREATE TABLE IF NOT EXISTS NFListItem (Id CHAR(36) NOT NULL PRIMARY KEY, ProjectId CHAR(36) NOT NULL, RelationColumnId CHAR(36), ListItemParentId CHAR(36), Title VARCHAR(400), Remarks TEXT, SortIndex INT, Category VARCHAR(400), LogicalType INT, LinkedToId CHAR(36), Hyperlink TEXT, SyncGroup CHAR(36), RelationRowIndex INT, ReferencedOn DATETIME)"
         };
 
         /// <summary>
@@ -33,7 +35,9 @@ namespace Elvobex.DataAccessLayer
             { "NFDocument", "ProjectId=@p0" },
             { "NFFile", "DocumentId IN (SELECT Id FROM NFDocument WHERE ProjectId=@p0)" },
             { "NFFileContent", "Id IN (SELECT f.Id FROM NFFile f JOIN NFDocument d ON f.DocumentId=d.Id WHERE d.ProjectId=@p0)" },
-            { "NFFulltextIndexInfo", "ProjectId=@p0" }
+            { "NFFulltextIndexInfo", "ProjectId=@p0" },
+            { "NFRelationColumn", "ProjectId=@p0" },
+            { "NFListItem", "ProjectId=@p0" }
         };
 
         private DbConnection OpenConnection()
@@ -239,6 +243,9 @@ namespace Elvobex.DataAccessLayer
         {
             Write(connection, transaction, node, "NFStructureNode", "ProjectId,ParentId,Title,Remarks,SortIndex", projectGuid, parentGuid, node.Title, node.Remarks, node.SortIndex);
             saved.Add(node);
+            if (deep && node.RelationColumns != null)
+                foreach (NFRelationColumn column in node.RelationColumns)
+                    WriteRelationColumn(connection, transaction, column, node.Id, true, saved);
             if (deep && node.Children != null)
                 foreach (NFStructureNode child in node.Children)
                     WriteStructureNode(connection, transaction, child, projectGuid, node.Id, true, saved);

@@ -661,8 +661,12 @@ namespace Elvobex.DataAccessLayer
         Write(connection, transaction, Project, "NFProject", "Title,Remarks,SortIndex", Project.Title, Project.Remarks, Project.SortIndex);
         saved.Add(Project);
         if (DeepSave)
+        {
           foreach (NFStructureNode node in Project.RootNodes)
             WriteStructureNode(connection, transaction, node, Project.Id, null, true, saved);
+          foreach (NFRelationColumn column in Project.RelationColumns)
+            WriteRelationColumn(connection, transaction, column, null, true, saved);
+        }
       });
     }
 
@@ -678,6 +682,8 @@ namespace Elvobex.DataAccessLayer
     {
       using (DbConnection connection = OpenConnection())
       {
+        Execute(connection, null, "DELETE FROM NFListItem WHERE ProjectId=@p0", ProjectGuid);
+        Execute(connection, null, "DELETE FROM NFRelationColumn WHERE ProjectId=@p0", ProjectGuid);
         Execute(connection, null, "DELETE FROM NFStructureNode WHERE ProjectId=@p0", ProjectGuid);
         return Execute(connection, null, "DELETE FROM NFProject WHERE Id=@p0", ProjectGuid) > 0;
       }
