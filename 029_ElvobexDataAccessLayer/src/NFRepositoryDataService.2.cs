@@ -399,7 +399,7 @@ namespace Elvobex.DataAccessLayer
             bool WithTags = true)
         {
             using (System.Data.Common.DbConnection connection = OpenConnection())
-                return(ReadListItems(connection, WithChildren ? 1 : 0, "RelationColumnId=@p0", RelationColumnGuid));
+                return(WithDetails(ReadListItems(connection, WithChildren ? 1 : 0, "RelationColumnId=@p0", RelationColumnGuid), WithAnnotations, WithAttachments, WithTags));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -421,7 +421,7 @@ namespace Elvobex.DataAccessLayer
             using (System.Data.Common.DbConnection connection = OpenConnection())
             {
                 var items = ReadListItems(connection, Recursive ? int.MaxValue : WithChildren ? 1 : 0, "Id=@p0", ListItemGuid);
-                return(items.Count == 0 ? null : items[0]);
+                return(items.Count == 0 ? null : WithDetails(items, WithAnnotations, WithAttachments, WithTags)[0]);
             }
         }
 
@@ -434,7 +434,7 @@ namespace Elvobex.DataAccessLayer
             bool WithTags = false)
         {
             using (System.Data.Common.DbConnection connection = OpenConnection())
-                return(ReadListItems(connection, Recursive ? int.MaxValue : 0, "RelationColumnId=@p0", ReleationColumnGuid));
+                return(WithDetails(ReadListItems(connection, Recursive ? int.MaxValue : 0, "RelationColumnId=@p0", ReleationColumnGuid), WithAnnotations, WithAttachments, WithTags));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -449,7 +449,7 @@ namespace Elvobex.DataAccessLayer
             using (System.Data.Common.DbConnection connection = OpenConnection())
                 foreach (Guid id in ListItemGuidList)
                     items.AddRange(ReadListItems(connection, WithChildren ? 1 : 0, "Id=@p0", id));
-            return(items);
+            return(WithDetails(items, WithAnnotations, WithAttachments, WithTags));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -497,13 +497,37 @@ namespace Elvobex.DataAccessLayer
             bool WithAuthorizationContexts = false, bool WithAttachments = false, bool WithTags = false,
             bool ReduceSyncGroups = true)
         {
-            return(null);
+            using (System.Data.Common.DbConnection connection = OpenConnection())
+            {
+                Func<NFListItem, bool> predicate = Query == null ? (item => true) : Query.ToBooleanExpression<NFListItem>().Compile();
+                var syncGroups = new HashSet<Guid>();
+                var items = new List<NFListItem>();
+                foreach (NFListItem item in ReadContextListItems(connection, ProjectGuid, ContextDomainObjectGuid, ContextDomainObjectType, Recursive))
+                    if (predicate(item) && (!ReduceSyncGroups || item.SyncGroup == Guid.Empty || syncGroups.Add(item.SyncGroup)))
+                        items.Add(item);
+                return(WithDetails(items, WithAnnotations, WithAttachments, WithTags));
+            }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public IEnumerable<Tuple<int, Guid>> GetListItemPathBottomUp(Guid ListItemGuid)
         {
-            return(null);
+            var path = new List<Tuple<int, Guid>>();
+            using (System.Data.Common.DbConnection connection = OpenConnection())
+            {
+                Guid? id = ListItemGuid, columnGuid = null, nodeGuid = null;
+                for (List<object[]> rows; id != null && (rows = Query(connection, "SELECT RelationColumnId, ListItemParentId FROM NFListItem WHERE Id=@p0", id.Value)).Count > 0; id = Id(rows[0][1]))
+                {
+                    path.Add(Tuple.Create((int)NFDomainObjectType.ListItem, id.Value));
+                    columnGuid = Id(rows[0][0]);
+                }
+                if (columnGuid != null)
+                    foreach (object[] row in Query(connection, "SELECT StructureNodeId FROM NFRelationColumn WHERE Id=@p0", columnGuid.Value))
+                        nodeGuid = Id(row[0]);
+                for (List<object[]> rows; nodeGuid != null && (rows = Query(connection, "SELECT ParentId FROM NFStructureNode WHERE Id=@p0", nodeGuid.Value)).Count > 0; nodeGuid = Id(rows[0][0]))
+                    path.Add(Tuple.Create((int)NFDomainObjectType.StructureNode, nodeGuid.Value));
+            }
+            return(path);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

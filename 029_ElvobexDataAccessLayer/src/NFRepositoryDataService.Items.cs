@@ -164,6 +164,64 @@ namespace Elvobex.DataAccessLayer
         }
 
         /// <summary>
+        /// The list items in a query's context: a structure node's items (with recursive, also their
+        /// children and the items of its descendant nodes), a list item's children (with recursive,
+        /// all its descendants), else every item of the project.
+        /// </summary>
+        private static List<NFListItem> ReadContextListItems(DbConnection connection, Guid projectGuid, Guid contextGuid, NFDomainObjectType contextType, bool recursive)
+        {
+            var items = new List<NFListItem>();
+            int depth = recursive ? int.MaxValue : 0;
+            if (contextType == NFDomainObjectType.StructureNode)
+            {
+                var nodeGuids = new List<Guid> { contextGuid };
+                for (int i = 0; recursive && i < nodeGuids.Count; i++)
+                    foreach (object[] row in Query(connection, "SELECT Id FROM NFStructureNode WHERE ParentId=@p0", nodeGuids[i]))
+                        nodeGuids.Add(Id(row[0]).Value);
+                foreach (Guid nodeGuid in nodeGuids)
+                    foreach (NFRelationColumn column in ReadRelationColumns(connection, "StructureNodeId=@p0", nodeGuid, true, depth))
+                        foreach (NFListItem item in column.ListItems)
+                            AddWithDescendants(item, items);
+            }
+            else if (contextType == NFDomainObjectType.ListItem && contextGuid != projectGuid)
+                foreach (NFListItem item in ReadListItems(connection, depth, "ListItemParentId=@p0", contextGuid))
+                    AddWithDescendants(item, items);
+            else
+                items.AddRange(ReadListItems(connection, 0, "ProjectId=@p0", projectGuid));
+            return items;
+        }
+
+        private static void AddWithDescendants(NFListItem item, List<NFListItem> items)
+        {
+            items.Add(item);
+            foreach (NFListItem child in item.Children)
+                AddWithDescendants(child, items);
+        }
+
+        /// <summary>
+        /// Adds the annotations, attachments and tags that the flags ask for to items read from the
+        /// store and to their children.
+        /// </summary>
+        private List<NFListItem> WithDetails(List<NFListItem> items, bool withAnnotations, bool withAttachments, bool withTags)
+        {
+            foreach (NFListItem item in items)
+            {
+                if (withAnnotations)
+                    foreach (NFAnnotation annotation in GetAnnotations(item.Id) ?? new NFAnnotation[0])
+                        item.AddAnnotation(annotation);
+                if (withAttachments)
+                    foreach (NFAttachment attachment in GetAttachments(item.Id) ?? new NFAttachment[0])
+                        item.AddAttachment(attachment);
+                if (withTags)
+                    foreach (NFTag tag in GetTags(NFDomainObjectType.ListItem, item.Id) ?? new NFTag[0])
+                        item.AddTag(tag);
+                WithDetails(new List<NFListItem>(item.Children), withAnnotations, withAttachments, withTags);
+                item.State = NFEntityState.Unchanged;
+            }
+            return items;
+        }
+
+        /// <summary>
         /// The relation column of a list item or of its topmost parent item.
         /// </summary>
         private static Guid? GetListItemColumnId(DbConnection connection, Guid listItemGuid)

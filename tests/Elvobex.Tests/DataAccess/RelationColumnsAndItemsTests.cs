@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using Elvobex.Common;
 using Elvobex.DataAccessLayer;
+using Serialize.Linq.Extensions;
 using Xunit;
 
 namespace Elvobex.Tests.DataAccess
@@ -134,6 +135,44 @@ namespace Elvobex.Tests.DataAccess
             Assert.True(service.DeleteRelationColumn(column.Id));
             Assert.Null(service.GetListItem(second.Id));
             Assert.Empty(service.GetStructureNodeRelationColumns(node.Id));
+        }
+
+        [Theory]
+        [InlineData("MySql")]
+        [InlineData("SqLite")]
+        public void AQueryKeepsTheMatchingItemsOfItsContextOncePerSyncGroupAndAPathRunsUpToTheRoot(string type)
+        {
+            INFRepositoryDataService service = Created(type);
+            NFProject project = NFProject.GetInstance();
+            NFStructureNode root = NFStructureNode.GetInstance(project.Id);
+            NFStructureNode sub = NFStructureNode.GetInstance(project.Id);
+            root.AddChild(sub);
+            project.AddRootNode(root);
+            NFListItem letter = NFListItem.GetInstance(project.Id);
+            letter.Title = "Brief";
+            root.AddListItem(letter);
+            NFListItem enclosure = NFListItem.GetInstance(project.Id);
+            enclosure.Title = "Anlage";
+            letter.AddChild(enclosure);
+            Guid syncGroup = Guid.NewGuid();
+            foreach (string title in new[] { "Brief 2", "Brief 3", "Akte" })
+            {
+                NFListItem item = NFListItem.GetInstance(project.Id);
+                item.Title = title;
+                item.SyncGroup = title == "Akte" ? Guid.Empty : syncGroup;
+                sub.AddListItem(item);
+            }
+            Assert.Equal(NFSaveResult.Ok, service.SaveProject(project, ref bag));
+
+            var query = ((System.Linq.Expressions.Expression<Func<NFListItem, bool>>)(i => i.Title.StartsWith("Brief"))).ToExpressionNode();
+            Assert.Equal(new[] { "Brief", "Brief 2" }, service.QueryListItems(project.Id, query, root.Id, NFDomainObjectType.StructureNode).Select(i => i.Title).OrderBy(t => t));
+            Assert.Equal(new[] { "Brief" }, service.QueryListItems(project.Id, query, root.Id, NFDomainObjectType.StructureNode, Recursive: false).Select(i => i.Title));
+            Assert.Equal(2, service.QueryListItems(project.Id, query, root.Id, NFDomainObjectType.StructureNode, ReduceSyncGroups: false).Count(i => i.SyncGroup == syncGroup));
+
+            Assert.Equal(new[] { enclosure.Id, letter.Id, root.Id }, service.GetListItemPathBottomUp(enclosure.Id).Select(t => t.Item2));
+            Assert.Equal((int)NFDomainObjectType.StructureNode, service.GetListItemPathBottomUp(sub.RelationColumns[0].ListItems[0].Id).Last().Item1);
+            Assert.Equal(new[] { sub.Id, root.Id }, service.GetListItemPathBottomUp(sub.RelationColumns[0].ListItems[0].Id).Skip(1).Select(t => t.Item2));
+            Assert.Empty(service.GetListItemPathBottomUp(Guid.NewGuid()));
         }
 
         [Theory]
