@@ -22,9 +22,28 @@ namespace Elvobex.DataAccessLayer
             Write(connection, transaction, column, "NFRelationColumn", "ProjectId,StructureNodeId,Title,Remarks,SortIndex,RelationColumnType,Category",
                 column.MyProjectId, structureNodeGuid, column.Title, column.Remarks, column.SortIndex, column.RelationColumnType, column.Category);
             saved.Add(column);
-            if (deep && column.State != NFEntityState.Deleted)
+            if (column.State == NFEntityState.Deleted)
+                foreach (string table in new[] { "NFAnnotation", "NFTag" })
+                    Execute(connection, transaction, "DELETE FROM " + table + " WHERE RelationColumnId=@p0", column.Id);
+            else if (deep)
+            {
+                WriteDetails(connection, transaction, column.Annotations, column.Tags, new NFAttachment[0], saved);
                 foreach (NFListItem item in column.ListItems)
                     WriteListItem(connection, transaction, item, column.Id, null, true, saved);
+            }
+        }
+
+        private static void WriteDetails(DbConnection connection, DbTransaction transaction, IEnumerable<NFAnnotation> annotations, IEnumerable<NFTag> tags, IEnumerable<NFAttachment> attachments, List<NFDomainObject> saved)
+        {
+            foreach (NFAnnotation annotation in annotations)
+                WriteAnnotation(connection, transaction, annotation);
+            foreach (NFTag tag in tags)
+                WriteTag(connection, transaction, tag);
+            foreach (NFAttachment attachment in attachments)
+                WriteAttachment(connection, transaction, attachment);
+            saved.AddRange(annotations);
+            saved.AddRange(tags);
+            saved.AddRange(attachments);
         }
 
         private static void WriteListItem(DbConnection connection, DbTransaction transaction, NFListItem item, Guid? columnGuid, Guid? parentGuid, bool deep, List<NFDomainObject> saved)
@@ -36,8 +55,11 @@ namespace Elvobex.DataAccessLayer
                     item.MyProjectId, columnGuid, parentGuid, item.Title, item.Remarks, item.SortIndex, item.Category, item.LogicalType, item.LinkedToId, item.Hyperlink, item.SyncGroup, item.RelationRowIndex, item.ReferencedOn);
             saved.Add(item);
             if (deep && item.State != NFEntityState.Deleted)
+            {
+                WriteDetails(connection, transaction, item.Annotations, item.Tags, item.Attachments, saved);
                 foreach (NFListItem child in item.Children)
                     WriteListItem(connection, transaction, child, null, item.Id, true, saved);
+            }
         }
 
         /// <summary>
@@ -47,6 +69,8 @@ namespace Elvobex.DataAccessLayer
         {
             foreach (object[] row in QueryInTransaction(connection, transaction, "SELECT Id FROM NFListItem WHERE ListItemParentId=@p0", listItemGuid))
                 DeleteListItemRows(connection, transaction, Id(row[0]).Value);
+            foreach (string table in new[] { "NFAnnotation", "NFTag", "NFAttachment" })
+                Execute(connection, transaction, "DELETE FROM " + table + " WHERE ListItemId=@p0", listItemGuid);
             return Execute(connection, transaction, "DELETE FROM NFListItem WHERE Id=@p0", listItemGuid) > 0;
         }
 

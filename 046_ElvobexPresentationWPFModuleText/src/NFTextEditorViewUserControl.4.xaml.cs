@@ -21,7 +21,6 @@ using TXTextControl.WPF;
 
 using NFDomainModel = Elvobex.Common;
 using NFInfrastructureClient = Elvobex.Presentation.WPF.Infrastructure;
-using NFTools = Elvobex.Tools.NFWordApplicationUtilities;
 using NFResourceLib = Elvobex.Tools;
 using System.Windows.Input;
 using System.Windows.Threading;
@@ -178,7 +177,7 @@ namespace Elvobex.Presentation.WPF.Module.TextEditor
 
         private void About()
         {
-            NFInfrastructureClient.NFHelpProvider.ShowHelp();
+            NFInfrastructureClient.NFHelpProvider.ShowHelp(null);
         }
         #endregion
 
@@ -306,7 +305,7 @@ namespace Elvobex.Presentation.WPF.Module.TextEditor
                 Mouse.OverrideCursor = null;
                 infrastructureClientService.ShowMessageBox(NFResourceLib.Strings.NFTextEditorViewUserControl_TxTextControl_Drop_ + ex.Message
                     , NFResourceLib.Strings.NFTextEditorViewUserControl_TxTextControl_Drop_Fehler_beim_Öffnen
-                    , NFDomainModel.NFMessageBoxButton.Ok
+                    , NFDomainModel.NFMessageBoxButton.OK
                     , NFDomainModel.NFMessageBoxImage.Warning);
             }
         }

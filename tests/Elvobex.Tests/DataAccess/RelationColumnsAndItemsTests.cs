@@ -112,10 +112,14 @@ namespace Elvobex.Tests.DataAccess
             NFListItem child = NFListItem.GetInstance(node.MyProjectId);
             child.Title = "Anlage";
             first.AddChild(child);
+            NFAnnotation note = NFAnnotation.GetInstance(node.MyProjectId);
+            note.ContentText = "Notiz";
+            first.AddAnnotation(note);
             Assert.Equal(NFSaveResult.Ok, service.SaveListItem(first, ref bag));
             Assert.Equal(NFSaveResult.Ok, service.SaveListItems(new[] { second }, ref bag));
 
             Assert.Equal(new[] { "Brief", "Vertrag" }, service.GetRelationColumnItems(column.Id).Select(i => i.Title));
+            Assert.Equal("Notiz", Assert.Single(service.GetRelationColumnItems(column.Id).First().Annotations).ContentText);
             Assert.Equal("Anlage", Assert.Single(service.GetListItem(first.Id, WithChildren: true).Children).Title);
             Assert.Equal(node.Id, service.GetParentStructureNodeId(child.Id));
             Assert.Equal(node.Id, service.GetParentStructureNodeMap(new[] { child.Id, Guid.NewGuid() }).Single(p => p.Key == child.Id).Value);
@@ -129,6 +133,7 @@ namespace Elvobex.Tests.DataAccess
 
             Assert.True(service.DeleteListItem(first.Id));
             Assert.Null(service.GetListItem(child.Id));
+            Assert.Null(service.GetAnnotation(note.Id));
             Assert.Equal(Guid.Empty, service.GetParentStructureNodeId(child.Id));
             Assert.False(service.DeleteListItem(first.Id));
 
