@@ -482,7 +482,9 @@ namespace Elvobex.DataAccessLayer
         public bool CreateOwnDocumentCopiesForListItem(NFListItem ListItem, Guid SourceProjectGuid,
             INFRepositoryDataService SourceRepositoryDataService)
         {
-            return(true);
+            var attachments = new List<NFAttachment>();
+            ListItem.GetAttachmentsRecursive(attachments);
+            return(CreateOwnDocumentCopiesForNode(ListItem, attachments, SourceProjectGuid, SourceRepositoryDataService));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -526,8 +528,12 @@ namespace Elvobex.DataAccessLayer
                 if (columnGuid != null)
                     foreach (object[] row in Query(connection, "SELECT StructureNodeId FROM NFRelationColumn WHERE Id=@p0", columnGuid.Value))
                         nodeGuid = Id(row[0]);
-                for (List<object[]> rows; nodeGuid != null && (rows = Query(connection, "SELECT ParentId FROM NFStructureNode WHERE Id=@p0", nodeGuid.Value)).Count > 0; nodeGuid = Id(rows[0][0]))
+                for (List<object[]> rows; nodeGuid != null && (rows = Query(connection, "SELECT ParentId, ProjectId FROM NFStructureNode WHERE Id=@p0", nodeGuid.Value)).Count > 0; nodeGuid = Id(rows[0][0]))
+                {
                     path.Add(Tuple.Create((int)NFDomainObjectType.StructureNode, nodeGuid.Value));
+                    if (Id(rows[0][0]) == null)
+                        path.Add(Tuple.Create((int)NFDomainObjectType.Project, Id(rows[0][1]).Value));
+                }
             }
             return(path);
         }

@@ -52,7 +52,7 @@ namespace Elvobex.DataAccessLayer
                 DeleteListItemRows(connection, transaction, item.Id);
             else
                 Write(connection, transaction, item, "NFListItem", "ProjectId,RelationColumnId,ListItemParentId,Title,Remarks,SortIndex,Category,LogicalType,LinkedToId,Hyperlink,SyncGroup,RelationRowIndex,ReferencedOn",
-                    item.MyProjectId, columnGuid, parentGuid, item.Title, item.Remarks, item.SortIndex, item.Category, item.LogicalType, item.LinkedToId, item.Hyperlink, item.SyncGroup, item.RelationRowIndex, item.ReferencedOn);
+                    item.MyProjectId, columnGuid, parentGuid, item.Title, item.Remarks, item.SortIndex, item.Category, item.LogicalType, item.IsLink ? (object)item.LinkedToId : null, item.Hyperlink, item.IsSyncGroupMember ? (object)item.SyncGroup : null, item.RelationRowIndex, item.ReferencedOn);
             saved.Add(item);
             if (deep && item.State != NFEntityState.Deleted)
             {

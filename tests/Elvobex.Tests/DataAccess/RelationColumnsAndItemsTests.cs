@@ -174,9 +174,10 @@ namespace Elvobex.Tests.DataAccess
             Assert.Equal(new[] { "Brief" }, service.QueryListItems(project.Id, query, root.Id, NFDomainObjectType.StructureNode, Recursive: false).Select(i => i.Title));
             Assert.Equal(2, service.QueryListItems(project.Id, query, root.Id, NFDomainObjectType.StructureNode, ReduceSyncGroups: false).Count(i => i.SyncGroup == syncGroup));
 
-            Assert.Equal(new[] { enclosure.Id, letter.Id, root.Id }, service.GetListItemPathBottomUp(enclosure.Id).Select(t => t.Item2));
-            Assert.Equal((int)NFDomainObjectType.StructureNode, service.GetListItemPathBottomUp(sub.RelationColumns[0].ListItems[0].Id).Last().Item1);
-            Assert.Equal(new[] { sub.Id, root.Id }, service.GetListItemPathBottomUp(sub.RelationColumns[0].ListItems[0].Id).Skip(1).Select(t => t.Item2));
+            Assert.Equal(new[] { enclosure.Id, letter.Id, root.Id, project.Id }, service.GetListItemPathBottomUp(enclosure.Id).Select(t => t.Item2));
+            var path = service.GetListItemPathBottomUp(sub.RelationColumns[0].ListItems[0].Id).Skip(1).ToList();
+            Assert.Equal(new[] { sub.Id, root.Id, project.Id }, path.Select(t => t.Item2));
+            Assert.Equal(new[] { (int)NFDomainObjectType.StructureNode, (int)NFDomainObjectType.StructureNode, (int)NFDomainObjectType.Project }, path.Select(t => t.Item1));
             Assert.Empty(service.GetListItemPathBottomUp(Guid.NewGuid()));
         }
 
