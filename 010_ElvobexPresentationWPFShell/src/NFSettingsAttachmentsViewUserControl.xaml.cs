@@ -19,8 +19,7 @@ namespace Elvobex.Presentation.WPF.Shell
         }
 
         /// <summary>
-        /// Null when the path fits the checked pool; else which one is checked (true: the private
-        /// pool, for which a path goes unused; false: a shared pool in the user's own documents).
+        /// Null when the path fits the checked pool; true when a path is given while the private pool (the project's) is checked.
         /// </summary>
         public bool? TryAttachmentPoolPathMatchesWithRadioButton()
         {
@@ -29,8 +28,6 @@ namespace Elvobex.Presentation.WPF.Shell
                 return null;
             if (PrivateAttachmentPoolRadioButton.IsChecked == true)
                 return true;
-            if (SharedAttachmentPoolRadioButton.IsChecked == true && Path.StartsWith(Environment.GetFolderPath(Environment.SpecialFolder.Personal), StringComparison.OrdinalIgnoreCase))
-                return false;
             return null;
         }
 
