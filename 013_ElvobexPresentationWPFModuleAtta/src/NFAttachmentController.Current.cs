@@ -436,9 +436,9 @@ namespace Elvobex.Presentation.WPF.Module.Attachment
         /// </summary>
         private string GetPoolFolder()
         {
-            string Folder = SystemService.GetBoolSetting("PrivateAttachmentPool", true)
+            string Folder = SystemService.GetBoolSetting(NFSettingName.PrivateAttachmentPool, true)
                 ? ZlpPathHelper.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "Elvobex", "AttachmentPool")
-                : SystemService.GetStringSetting("AttachmentPoolPath", "");
+                : SystemService.GetStringSetting(NFSettingName.AttachmentPoolPath, "");
             return string.IsNullOrWhiteSpace(Folder) ? ZlpPathHelper.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonDocuments), "Elvobex", "AttachmentPool") : Folder;
         }
 
