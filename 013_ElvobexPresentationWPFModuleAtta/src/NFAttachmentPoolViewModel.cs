@@ -232,8 +232,8 @@ namespace Elvobex.Presentation.WPF.Module.Attachment
             // thread.
             EventAggregator.GetEvent<EventPresentationWPFModuleAttachmentOnInternalAttachmentSelected>().Subscribe(OnInternalAttachmentSelected);
             EventAggregator.GetEvent<EventPresentationWPFModuleAttachmentOnInternalAttachmentsSelected>().Subscribe(OnInternalAttachmentsSelected);
-            // Title edits are delivered only for structure item payloads that carry
-            // EntityOperationArgs, so the handler can rely on both being non-null.
+            // Title edits are delivered only for a structure item payload, so the handler can rely
+            // on it being non-null.
             EventAggregator.GetEvent<EventDomainModelOnDocumentTitleEdited>().Subscribe(OnTitleEdited, ThreadOption.UIThread, false, p => p != null);
             EventAggregator.GetEvent<EventPresentationWPFModuleAttachmentOnPoolFilterReset>().Subscribe(OnFileFilterReset);
 
