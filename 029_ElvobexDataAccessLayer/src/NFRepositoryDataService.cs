@@ -585,25 +585,69 @@ namespace Elvobex.DataAccessLayer
     [MethodImpl(MethodImplOptions.NoInlining)]
     public bool DomainObjectExists(Guid ObjectGuid, NFDomainObjectType DomainObjectType)
     {
-      return true;
+      string table = DomainObjectTable(DomainObjectType);
+      if (table == null)
+        return false;
+      using (DbConnection connection = OpenConnection())
+        return Query(connection, "SELECT Id FROM " + table + " WHERE Id=@p0", ObjectGuid).Count > 0;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public NFDomainObject GetDomainObject(Guid ObjectGuid, NFDomainObjectType DomainObjectType)
     {
-      return null;
+      // Nodes come with their next level, so that a node added to them takes the next sort index.
+      switch (DomainObjectType)
+      {
+        case NFDomainObjectType.Project: return GetProject(ObjectGuid);
+        case NFDomainObjectType.StructureNode: return GetStructureNode(ObjectGuid, false, true);
+        case NFDomainObjectType.RelationColumn: return GetRelationColumn(ObjectGuid, true);
+        case NFDomainObjectType.ListItem: return GetListItem(ObjectGuid, false, true);
+        case NFDomainObjectType.Annotation: return GetAnnotation(ObjectGuid);
+        case NFDomainObjectType.Document: return GetDocument(ObjectGuid);
+        case NFDomainObjectType.File:
+          NFDocument document = GetDocumentForFile(ObjectGuid);
+          return document == null ? null : System.Linq.Enumerable.FirstOrDefault(document.Files, file => file.Id == ObjectGuid);
+        case NFDomainObjectType.Attachment: return System.Linq.Enumerable.FirstOrDefault(QueryAttachments("Id=@p0", ObjectGuid));
+        case NFDomainObjectType.Tag: return GetTag(ObjectGuid);
+        default: return null;
+      }
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public NFSaveResult SaveDomainObject(NFDomainObject Object, bool UpdateFulltextIndex = true)
     {
-      return default(NFSaveResult);
+      // The object alone: nodes are saved without their children.
+      var bag = new NFConcurrencyItemBag();
+      switch ((NFDomainObjectType)Object.DomainObjectType)
+      {
+        case NFDomainObjectType.Project: return SaveProject((NFProject)Object, ref bag, false, UpdateFulltextIndex);
+        case NFDomainObjectType.StructureNode: return SaveStructureNode((NFStructureNode)Object, ref bag, false, UpdateFulltextIndex);
+        case NFDomainObjectType.RelationColumn: return SaveRelationColumn((NFRelationColumn)Object, ref bag, false, UpdateFulltextIndex);
+        case NFDomainObjectType.ListItem: return SaveListItem((NFListItem)Object, ref bag, false, UpdateFulltextIndex);
+        case NFDomainObjectType.Annotation: return SaveAnnotation((NFAnnotation)Object, ref bag, UpdateFulltextIndex);
+        case NFDomainObjectType.Document: return SaveDocument((NFDocument)Object, ref bag, UpdateFulltextIndex);
+        case NFDomainObjectType.File: return SaveFile((NFFile)Object, ref bag, UpdateFulltextIndex);
+        case NFDomainObjectType.Attachment: return SaveAttachment((NFAttachment)Object, ref bag);
+        case NFDomainObjectType.Tag: return SaveTag((NFTag)Object, ref bag, UpdateFulltextIndex);
+        default: return NFSaveResult.NoChangesToSave;
+      }
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public bool DeleteDomainObject(NFDomainObject Object)
     {
-      return true;
+      switch ((NFDomainObjectType)Object.DomainObjectType)
+      {
+        case NFDomainObjectType.Project: return DeleteProject(Object.Id);
+        case NFDomainObjectType.StructureNode: return DeleteStructureNode(Object.Id);
+        case NFDomainObjectType.RelationColumn: return DeleteRelationColumn(Object.Id);
+        case NFDomainObjectType.ListItem: return DeleteListItem(Object.Id);
+        case NFDomainObjectType.Annotation: return DeleteAnnotation(Object.Id);
+        case NFDomainObjectType.Document: return DeleteDocument(Object.Id);
+        case NFDomainObjectType.Attachment: return DeleteAttachment(Object.Id);
+        case NFDomainObjectType.Tag: return DeleteTag(Object.Id);
+        default: return false;
+      }
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -637,19 +681,60 @@ namespace Elvobex.DataAccessLayer
     public bool CreateOwnDocumentCopiesForNode(NFNode Node, IEnumerable<NFAttachment> Attachments, Guid SourceProjectGuid,
       INFRepositoryDataService SourceRepositoryDataService)
     {
-      return true;
+      // Each document attached (once per document) is stored again as the node's project's own, and
+      // its attachments point at the copy; the node itself is saved by the caller.
+      if (SourceRepositoryDataService.GetId() == GetId() && SourceProjectGuid == Node.MyProjectId)
+        return true;
+      bool copied = true;
+      var copies = new Dictionary<Guid, NFDocument>();
+      foreach (NFAttachment attachment in Attachments)
+      {
+        if (attachment.DocumentId == Guid.Empty)
+          continue;
+        NFDocument copy;
+        if (!copies.TryGetValue(attachment.DocumentId, out copy))
+        {
+          NFDocument document = SourceRepositoryDataService.GetDocument(attachment.DocumentId, false, false, false);
+          copy = document == null ? null : CopyDocument(document, Node.MyProjectId, SourceRepositoryDataService);
+          if (copy == null)
+          {
+            copied = false;
+            continue;
+          }
+          copies[attachment.DocumentId] = copy;
+        }
+        attachment.DocumentId = copy.Id;
+        attachment.Document = copy;
+      }
+      return copied;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public IEnumerable<NFNodeInfo> GetFailedUpdateNodeInfos()
     {
-      return null;
+      var nodeInfos = new List<NFNodeInfo>();
+      foreach (NFDomainObject domainObject in lastFailedUpdateDomainObjects ?? new List<NFDomainObject>())
+        if (domainObject != null)
+          nodeInfos.Add(new NFNodeInfo(domainObject));
+      return nodeInfos;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public NFSaveResult SaveCompleteProject(NFProject Project, bool UpdateFulltextIndex = true)
     {
-      return default(NFSaveResult);
+      // The stored project is removed and the whole given one written anew, in one transaction.
+      Project.SetState(NFEntityState.Added);
+      return SaveInTransaction(Project, (connection, transaction, saved) =>
+      {
+        RemoveProjectRows(connection, transaction, Project.Id);
+        Write(connection, transaction, Project, "NFProject", "Title,Remarks,SortIndex", Project.Title, Project.Remarks, Project.SortIndex);
+        saved.Add(Project);
+        WriteDetails(connection, transaction, Project.Annotations, Project.Tags, new NFAttachment[0], saved);
+        foreach (NFStructureNode node in Project.RootNodes)
+          WriteStructureNode(connection, transaction, node, Project.Id, null, true, saved);
+        foreach (NFRelationColumn column in Project.RelationColumns)
+          WriteRelationColumn(connection, transaction, column, null, true, saved);
+      });
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
