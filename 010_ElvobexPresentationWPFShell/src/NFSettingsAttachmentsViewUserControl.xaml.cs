@@ -1,3 +1,4 @@
+using System;
 using System.Windows.Controls;
 
 namespace Elvobex.Presentation.WPF.Shell
@@ -15,6 +16,19 @@ namespace Elvobex.Presentation.WPF.Shell
         public INFSettingsAttachmentsViewModel ViewModel
         {
             get { return DataContext as INFSettingsAttachmentsViewModel; }
+        }
+
+        /// <summary>
+        /// Null when the path fits the checked pool; true when a path is given while the private pool (the project's) is checked.
+        /// </summary>
+        public bool? TryAttachmentPoolPathMatchesWithRadioButton()
+        {
+            var Path = AttachmentPoolPathTextBox.Text;
+            if (string.IsNullOrWhiteSpace(Path))
+                return null;
+            if (PrivateAttachmentPoolRadioButton.IsChecked == true)
+                return true;
+            return null;
         }
 
         public void Refresh()
