@@ -173,6 +173,43 @@ namespace Elvobex.Tests.DataAccess
         [Theory]
         [InlineData("MySql")]
         [InlineData("SqLite")]
+        public void TheRepositoryServiceCopiesAnItemUnderAnItemOfAnotherProjectWithItsOwnDocument(string type)
+        {
+            Environment.SetEnvironmentVariable("NFENGINE_BASEPATH", folder);
+            try
+            {
+                INFRepositoryDataService service = Created(type);
+                NFListItem source = SavedItem(service);
+                NFDocument document = SavedDocument(service, source.MyProjectId, "Der Kaufpreis");
+                source.AddAttachment(NFAttachment.GetInstance(source.MyProjectId, document.Id));
+                Assert.Equal(NFSaveResult.Ok, service.SaveListItem(source, ref bag));
+                NFListItem target = SavedItem(service);
+                // The Engine's container as NFEngineHost composes it, its services not started.
+                using (var host = new Elvobex.Engine.NFEngineHost(new string[0]))
+                {
+                    var system = host.MefContainer.GetExportedValue<INFSystemDataService>();
+                    system.SaveRepositories(system.GetRepositories().Concat(new[] { repository }));
+                    var repositoryService = host.EngineServer.RepositoryService.Value;
+
+                    Guid copyGuid = repositoryService.CopyListItem(repository.Id, source.Id, repository.Id, target.MyProjectId, target.Id, NFDomainObjectType.ListItem, false, ref bag, CreateOwnDocumentCopy: true);
+                    NFListItem copy = service.GetListItem(copyGuid, WithAttachments: true);
+                    Assert.Equal(target.Id, copy.ListItemParentId);
+                    Assert.Equal("Brief", copy.Title);
+                    NFDocument own = service.GetDocument(copy.Attachments.Single().DocumentId);
+                    Assert.NotEqual(document.Id, own.Id);
+                    Assert.Equal(target.MyProjectId, own.MyProjectId);
+                    Assert.Equal(Guid.Empty, repositoryService.CopyListItem(repository.Id, source.Id, repository.Id, target.MyProjectId, Guid.NewGuid(), NFDomainObjectType.ListItem, false, ref bag));
+                }
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("NFENGINE_BASEPATH", null);
+            }
+        }
+
+        [Theory]
+        [InlineData("MySql")]
+        [InlineData("SqLite")]
         public void AnItemCopiedFromAnotherProjectGetsItsOwnDocumentCopies(string type)
         {
             INFRepositoryDataService service = Created(type);
