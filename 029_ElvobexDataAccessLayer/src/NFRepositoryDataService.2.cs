@@ -31,13 +31,11 @@ namespace Elvobex.DataAccessLayer
                 project.MyProjectId = ProjectGuid;
                 var nodes = new Dictionary<Guid, NFStructureNode>();
                 var parents = new List<Tuple<NFStructureNode, Guid?>>();
-                foreach (object[] row in Query(connection, "SELECT Id, ParentId, Title, Remarks, SortIndex FROM NFStructureNode WHERE ProjectId=@p0 ORDER BY SortIndex", ProjectGuid))
+                foreach (object[] row in Query(connection, "SELECT " + structureNodeColumns + " FROM NFStructureNode WHERE ProjectId=@p0 ORDER BY SortIndex", ProjectGuid))
                 {
                     if (!Recursive && Id(row[1]) != null)
                         continue;
-                    NFStructureNode node = Loaded(new NFStructureNode(), Id(row[0]).Value, Text(row[2]), Text(row[3]));
-                    node.SortIndex = Convert.ToInt32(row[4]);
-                    node.MyProjectId = ProjectGuid;
+                    NFStructureNode node = ReadStructureNode(row);
                     nodes[node.Id] = node;
                     parents.Add(Tuple.Create(node, Id(row[1])));
                 }
@@ -63,13 +61,15 @@ namespace Elvobex.DataAccessLayer
             bool WithAttachments = false,
             bool WithTags = false)
         {
-            return(null);
+
+            return(GetProject(ProjectGuid, false, WithRelationColumns, WithItems, WithAnnotations, WithAuthorizationContexts, WithAttachments, WithTags));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public NFProject GetProjectForOpen(Guid ProjectGuid)
         {
-            return(null);
+
+            return(GetProject(ProjectGuid));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -86,8 +86,8 @@ namespace Elvobex.DataAccessLayer
         public Dictionary<Guid, NFNodeInfo> GetAllNodeInfosDepthFirstTopDown(
             Guid ProjectGuid)
         {
-            // The result is null, not an empty dictionary, so key lookups need a prior null check.
-            return(null);
+
+            return(GetNodeInfosDepthFirstTopDown(ProjectGuid, true, true, true, true, true, true, true, true));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -102,30 +102,51 @@ namespace Elvobex.DataAccessLayer
             bool WithDocuments = false,
             bool WithFiles = false)
         {
-            return(null);
+
+            NFProject project = GetProject(ProjectGuid, true, WithRelationColumns, WithItems, WithAnnotations, WithAuthorizationContexts, WithAttachments, WithTags);
+            var nodeInfos = new Dictionary<Guid, NFNodeInfo>();
+            if (project == null)
+                return(nodeInfos);
+            nodeInfos[project.Id] = new NFNodeInfo(project, 0);
+            foreach (NFStructureNode node in project.RootNodes)
+                AddNodeInfos(node, 1, nodeInfos);
+            return(nodeInfos);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public Dictionary<Guid, List<Guid>> GetSyncCopyMap(Guid ProjectGuid)
         {
-            return(null);
+
+            var map = new Dictionary<Guid, List<Guid>>();
+            using (System.Data.Common.DbConnection connection = OpenConnection())
+                foreach (object[] row in Query(connection, "SELECT SyncGroup, Id FROM NFStructureNode WHERE ProjectId=@p0 AND SyncGroup IS NOT NULL ORDER BY SortIndex", ProjectGuid))
+                {
+                    Guid syncGroup = Id(row[0]).Value;
+                    if (!map.ContainsKey(syncGroup))
+                        map[syncGroup] = new List<Guid>();
+                    map[syncGroup].Add(Id(row[1]).Value);
+                }
+            return(map);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public IEnumerable<Guid> GetPathBottomUp(Guid StructureNodeGuid)
         {
-            // A null path is not an empty path. A caller that counts steps bottom-up must treat
-            // null as "no result" before enumerating.
-            return(null);
+
+            return(ReadPathBottomUp(StructureNodeGuid).ConvertAll(step => step.Item2));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public int GetObjectCountForProject(Guid ProjectGuid,
             NFDomainObjectType DomainObjectType)
         {
-            // Zero comes back for every project and every DomainObjectType, so a count of 0 does
-            // not show that the project is empty.
-            return(0);
+
+            string table = DomainObjectType == NFDomainObjectType.StructureNode ? "NFStructureNode"
+                : DomainObjectType == NFDomainObjectType.Document ? "NFDocument" : null;
+            if (table == null)
+                return(0);
+            using (System.Data.Common.DbConnection connection = OpenConnection())
+                return(Convert.ToInt32(Query(connection, "SELECT COUNT(*) FROM " + table + " WHERE ProjectId=@p0", ProjectGuid)[0][0]));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -136,8 +157,12 @@ namespace Elvobex.DataAccessLayer
         [MethodImpl(MethodImplOptions.NoInlining)]
         public bool CleanAndPurgeProject(Guid ProjectGuid)
         {
-            // This reports success without touching ProjectGuid. Callers that branch on false will
-            // never see the failure path.
+
+            // Purges the structure nodes whose parent node is gone, until none is left.
+            using (System.Data.Common.DbConnection connection = OpenConnection())
+                while (Execute(connection, null, "DELETE FROM NFStructureNode WHERE ProjectId=@p0 AND ParentId IS NOT NULL AND ParentId NOT IN (SELECT Id FROM (SELECT Id FROM NFStructureNode) AS n)", ProjectGuid) > 0)
+                {
+                }
             return(true);
         }
 
@@ -147,9 +172,9 @@ namespace Elvobex.DataAccessLayer
             bool DeepSave = true,
             bool UpdateFulltextIndex = true)
         {
-            // ConcurrencyItemBag is passed by ref but left unchanged. The caller's bag keeps
-            // whatever it held before the call.
-            return(default(NFSaveResult));
+
+            return SaveInTransaction(Node, (connection, transaction, saved) =>
+                WriteStructureNode(connection, transaction, Node, Node.MyProjectId != Guid.Empty ? Node.MyProjectId : Node.ProjectId ?? Guid.Empty, Node.StructureNodeParentId, DeepSave, saved));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -157,17 +182,37 @@ namespace Elvobex.DataAccessLayer
             ref NFConcurrencyItemBag ConcurrencyItemBag,
             bool UpdateFulltextIndex = true)
         {
-            // The result is null for any Nodes input, including an empty or null sequence, so
-            // callers must not dereference the result.
-            return(default(NFSaveResult));
+
+            var nodes = new List<NFStructureNode>(Nodes ?? new NFStructureNode[0]);
+            if (nodes.Count == 0)
+                return(NFSaveResult.Ok);
+            return SaveInTransaction(nodes[0], (connection, transaction, saved) =>
+            {
+                foreach (NFStructureNode node in nodes)
+                    WriteStructureNode(connection, transaction, node, node.MyProjectId != Guid.Empty ? node.MyProjectId : node.ProjectId ?? Guid.Empty, node.StructureNodeParentId, false, saved);
+            });
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public bool DeleteStructureNode(Guid StructureNodeGuid)
         {
-            // Deletes always report true, so a missing or unknown StructureNodeGuid cannot be told
-            // apart from a real removal.
-            return(true);
+
+            using (System.Data.Common.DbConnection connection = OpenConnection())
+            {
+                // The node goes with all its descendants.
+                var ids = new List<Guid> { StructureNodeGuid };
+                for (int i = 0; i < ids.Count; i++)
+                    foreach (object[] row in Query(connection, "SELECT Id FROM NFStructureNode WHERE ParentId=@p0", ids[i]))
+                        ids.Add(Id(row[0]).Value);
+                using (System.Data.Common.DbTransaction transaction = connection.BeginTransaction())
+                {
+                    for (int i = ids.Count - 1; i > 0; i--)
+                        Execute(connection, transaction, "DELETE FROM NFStructureNode WHERE Id=@p0", ids[i]);
+                    bool deleted = Execute(connection, transaction, "DELETE FROM NFStructureNode WHERE Id=@p0", StructureNodeGuid) > 0;
+                    transaction.Commit();
+                    return(deleted);
+                }
+            }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -178,7 +223,15 @@ namespace Elvobex.DataAccessLayer
             bool WithAttachments = false,
             bool WithTags = false)
         {
-            return(null);
+
+            using (System.Data.Common.DbConnection connection = OpenConnection())
+            {
+                List<NFStructureNode> nodes = ReadStructureNodes(connection, "ProjectId=@p0 AND ParentId IS NULL", ProjectGuid);
+                if (WithChildren)
+                    foreach (NFStructureNode node in nodes)
+                        LoadStructureNodeChildren(connection, node, false);
+                return(nodes);
+            }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -189,15 +242,23 @@ namespace Elvobex.DataAccessLayer
             bool WithAttachments = true,
             bool WithTags = true)
         {
-            return(null);
+
+            using (System.Data.Common.DbConnection connection = OpenConnection())
+            {
+                List<NFStructureNode> nodes = ReadStructureNodes(connection, "ParentId=@p0", StructureNodeGuid);
+                if (WithChildren)
+                    foreach (NFStructureNode node in nodes)
+                        LoadStructureNodeChildren(connection, node, false);
+                return(nodes);
+            }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public int GetStructureNodeChildrenCount(Guid StructureNodeGuid)
         {
-            // A count of 0 here may disagree with a later child enumeration only in that both give
-            // no children. The count is 0, the list is null.
-            return(0);
+
+            using (System.Data.Common.DbConnection connection = OpenConnection())
+                return(Convert.ToInt32(Query(connection, "SELECT COUNT(*) FROM NFStructureNode WHERE ParentId=@p0", StructureNodeGuid)[0][0]));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -212,7 +273,16 @@ namespace Elvobex.DataAccessLayer
             bool WithTags = false,
             bool WithLinkNodes = true)
         {
-            return(null);
+
+            using (System.Data.Common.DbConnection connection = OpenConnection())
+            {
+                List<NFStructureNode> nodes = ReadStructureNodes(connection, "Id=@p0", StructureNodeGuid);
+                if (nodes.Count == 0)
+                    return(null);
+                if (Recursive || WithChildren)
+                    LoadStructureNodeChildren(connection, nodes[0], Recursive, WithLinkNodes);
+                return(nodes[0]);
+            }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -226,22 +296,33 @@ namespace Elvobex.DataAccessLayer
             bool WithAttachments = false,
             bool WithTags = false)
         {
-            return(null);
+
+            var nodes = new List<NFStructureNode>();
+            foreach (Guid id in StructureNodeGuidList)
+            {
+                NFStructureNode node = GetStructureNode(id, Recursive, WithChildren, WithRelationColumns, WithItems, WithAnnotations, WithAuthorizationContexts, WithAttachments, WithTags);
+                if (node != null)
+                    nodes.Add(node);
+            }
+            return(nodes);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public bool CreateOwnDocumentCopiesForStructureNode(NFStructureNode StructureNode, Guid SourceProjectGuid,
             INFRepositoryDataService SourceRepositoryDataService)
         {
-            // True is returned without reading SourceRepositoryDataService, so a null source
-            // service still reports success.
-            return(true);
+
+            var attachments = new List<NFAttachment>();
+            StructureNode.GetAttachmentsRecursive(attachments);
+            return(CreateOwnDocumentCopiesForNode(StructureNode, attachments, SourceProjectGuid, SourceRepositoryDataService));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public IEnumerable<NFStructureNode> GetSyncGroupStructureNodes(Guid ProjectGuid, Guid SyncGroupGuid)
         {
-            return(null);
+
+            using (System.Data.Common.DbConnection connection = OpenConnection())
+                return(ReadStructureNodes(connection, "ProjectId=@p0 AND SyncGroup=@p1", ProjectGuid, SyncGroupGuid));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -254,9 +335,24 @@ namespace Elvobex.DataAccessLayer
         [MethodImpl(MethodImplOptions.NoInlining)]
         public bool HasAnyLinkDescendants(Guid StructureNodeGuid)
         {
-            // This always answers true. Code that skips work when no link descendants exist will
-            // never take that shortcut.
-            return(true);
+
+            using (System.Data.Common.DbConnection connection = OpenConnection())
+            {
+                var level = new List<Guid> { StructureNodeGuid };
+                while (level.Count > 0)
+                {
+                    var next = new List<Guid>();
+                    foreach (Guid id in level)
+                        foreach (object[] row in Query(connection, "SELECT Id, LinkedToId FROM NFStructureNode WHERE ParentId=@p0", id))
+                        {
+                            if (Id(row[1]) != null)
+                                return(true);
+                            next.Add(Id(row[0]).Value);
+                        }
+                    level = next;
+                }
+                return(false);
+            }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -266,17 +362,33 @@ namespace Elvobex.DataAccessLayer
             bool WithAuthorizationContexts = false, bool WithAttachments = false, bool WithTags = false,
             bool ReduceSyncGroups = true)
         {
-            // Query is not evaluated. The result is null for any expression, context object or
-            // ReduceSyncGroups setting.
-            return(null);
+
+            NFProject project = GetProject(ProjectGuid, true, WithRelationColumns, false, WithAnnotations, WithAuthorizationContexts, WithAttachments, WithTags);
+            var found = new List<NFStructureNode>();
+            if (project == null)
+                return(found);
+            var candidates = new List<NFStructureNode>();
+            foreach (NFStructureNode root in project.RootNodes)
+                candidates.AddRange(root.GetNodesPreOrder());
+            if (ContextDomainObjectType == NFDomainObjectType.StructureNode)
+            {
+                NFStructureNode context = candidates.Find(node => node.Id == ContextDomainObjectGuid);
+                candidates = context == null ? new List<NFStructureNode>() : new List<NFStructureNode>(context.GetNodesPreOrder());
+                candidates.Remove(context);
+            }
+            Func<NFStructureNode, bool> predicate = Query.ToBooleanExpression<NFStructureNode>().Compile();
+            var syncGroups = new HashSet<Guid>();
+            foreach (NFStructureNode node in candidates)
+                if (predicate(node) && (!ReduceSyncGroups || !node.IsSyncGroupMember || syncGroups.Add(node.SyncGroup)))
+                    found.Add(node);
+            return(found);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public IEnumerable<Tuple<int, Guid>> GetStructureNodePathBottomUp(Guid StructureNodeGuid)
         {
-            // Each tuple would pair an int with a node Guid, but the sequence is null here, so
-            // nothing can be read from it.
-            return(null);
+
+            return(ReadPathBottomUp(StructureNodeGuid));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -15,7 +15,7 @@ namespace Elvobex.DataAccessLayer
         private static readonly string[] schema =
         {
             "CREATE TABLE IF NOT EXISTS NFProject (Id CHAR(36) NOT NULL PRIMARY KEY, Title VARCHAR(400), Remarks TEXT, SortIndex INT)",
-            "CREATE TABLE IF NOT EXISTS NFStructureNode (Id CHAR(36) NOT NULL PRIMARY KEY, ProjectId CHAR(36) NOT NULL, ParentId CHAR(36), Title VARCHAR(400), Remarks TEXT, SortIndex INT)",
+            "CREATE TABLE IF NOT EXISTS NFStructureNode (Id CHAR(36) NOT NULL PRIMARY KEY, ProjectId CHAR(36) NOT NULL, ParentId CHAR(36), Title VARCHAR(400), Remarks TEXT, SortIndex INT, LogicalType INT, Category VARCHAR(200), LinkedToId CHAR(36), SyncGroup CHAR(36), Hyperlink TEXT)",
             "CREATE TABLE IF NOT EXISTS NFDocument (Id CHAR(36) NOT NULL PRIMARY KEY, ProjectId CHAR(36), Title VARCHAR(400), Remarks TEXT)",
             "CREATE TABLE IF NOT EXISTS NFFile (Id CHAR(36) NOT NULL PRIMARY KEY, DocumentId CHAR(36), Name VARCHAR(400), Extension VARCHAR(40), Size BIGINT, Hash VARCHAR(100), MimeType VARCHAR(100))",
             "CREATE TABLE IF NOT EXISTS NFFileContent (Id CHAR(36) NOT NULL PRIMARY KEY, Content LONGBLOB)",
@@ -237,7 +237,8 @@ namespace Elvobex.DataAccessLayer
 
         private static void WriteStructureNode(DbConnection connection, DbTransaction transaction, NFStructureNode node, Guid projectGuid, Guid? parentGuid, bool deep, List<NFDomainObject> saved)
         {
-            Write(connection, transaction, node, "NFStructureNode", "ProjectId,ParentId,Title,Remarks,SortIndex", projectGuid, parentGuid, node.Title, node.Remarks, node.SortIndex);
+            Write(connection, transaction, node, "NFStructureNode", "ProjectId,ParentId,Title,Remarks,SortIndex,LogicalType,Category,LinkedToId,SyncGroup,Hyperlink", projectGuid, parentGuid, node.Title, node.Remarks, node.SortIndex,
+                node.LogicalType, node.Category, node.IsLink ? (object)node.LinkedToId : null, node.IsSyncGroupMember ? (object)node.SyncGroup : null, node.Hyperlink);
             saved.Add(node);
             if (deep && node.Children != null)
                 foreach (NFStructureNode child in node.Children)

@@ -1,0 +1,181 @@
+using System;
+using System.Collections.Generic;
+using System.Data.Common;
+using System.IO;
+using System.Linq;
+using System.Linq.Expressions;
+using Elvobex.Common;
+using Elvobex.DataAccessLayer;
+using Serialize.Linq.Extensions;
+using Xunit;
+
+namespace Elvobex.Tests.DataAccess
+{
+    /// <summary>
+    /// The structure tree's jobs of the repository data service on MariaDB and SQLite: save a node
+    /// with its children, read roots, children, a subtree and a path, move and delete; links, sync
+    /// groups and queries; the depth-first node infos.
+    /// </summary>
+    public class StructureNodeTests : IDisposable
+    {
+        private readonly string database = "elvobex_sn_" + Guid.NewGuid().ToString("N").Substring(0, 8);
+        private readonly string folder = Path.Combine(Path.GetTempPath(), "elvobex_sn_" + Guid.NewGuid().ToString("N"));
+
+        private INFRepositoryDataService Created(string type)
+        {
+            Directory.CreateDirectory(folder);
+            var repository = NFRepository.GetInstance();
+            repository.RepositoryType = type;
+            repository.ConnectionStringRepository = type == "MySql"
+                ? ConnectionFactoryTests.MySqlServer + ";Database=" + database
+                : "Data Source=" + Path.Combine(folder, "repository.db");
+            var service = new NFRepositoryDataService();
+            Assert.Equal("", service.Initialize(repository));
+            return service;
+        }
+
+        public void Dispose()
+        {
+            using (DbConnection server = new MySqlConnectionFactory(null, null, ConnectionFactoryTests.MySqlServer).CreateConnection(null))
+            {
+                server.Open();
+                using (DbCommand command = server.CreateCommand())
+                {
+                    command.CommandText = "DROP DATABASE IF EXISTS " + database;
+                    command.ExecuteNonQuery();
+                }
+            }
+            if (Directory.Exists(folder))
+                Directory.Delete(folder, true);
+        }
+
+        private static NFStructureNode Node(NFProject project, string title)
+        {
+            NFStructureNode node = NFStructureNode.GetInstance(project.Id);
+            node.Title = title;
+            return node;
+        }
+
+        private static NFProject SavedProject(INFRepositoryDataService service)
+        {
+            NFProject project = NFProject.GetInstance();
+            project.Title = "Akte";
+            var bag = new NFConcurrencyItemBag();
+            Assert.Equal(NFSaveResult.Ok, service.SaveProject(project, ref bag));
+            return project;
+        }
+
+        [Theory]
+        [InlineData("MySql")]
+        [InlineData("SqLite")]
+        public void ANodeIsSavedWithItsChildrenReadMovedAndDeletedWithItsSubtree(string type)
+        {
+            INFRepositoryDataService service = Created(type);
+            NFProject project = SavedProject(service);
+            NFStructureNode root = Node(project, "Kapitel");
+            project.AddRootNode(root);
+            NFStructureNode child = Node(project, "Abschnitt");
+            NFStructureNode grandChild = Node(project, "Absatz");
+            root.AddChild(child);
+            child.AddChild(grandChild);
+            var bag = new NFConcurrencyItemBag();
+            Assert.Equal(NFSaveResult.Ok, service.SaveStructureNode(root, ref bag));
+            Assert.Equal(NFEntityState.Unchanged, grandChild.State);
+
+            Assert.Equal("Kapitel", Assert.Single(service.GetRootNodes(project.Id)).Title);
+            Assert.Equal(1, service.GetStructureNodeChildrenCount(root.Id));
+            Assert.Equal("Abschnitt", Assert.Single(service.GetStructureNodeChildren(root.Id)).Title);
+            NFStructureNode read = service.GetStructureNode(root.Id, Recursive: true);
+            Assert.Equal(project.Id, read.ProjectId);
+            Assert.Equal("Absatz", read.Children.Single().Children.Single().Title);
+            Assert.Empty(service.GetStructureNode(root.Id).Children);
+            Assert.Equal(new[] { grandChild.Id, child.Id, root.Id, project.Id }, service.GetPathBottomUp(grandChild.Id));
+            Assert.Equal((int)NFDomainObjectType.Project, service.GetStructureNodePathBottomUp(grandChild.Id).Last().Item1);
+
+            // The grandchild moves up under the root and is renamed; a save without DeepSave
+            // writes only that node.
+            NFStructureNode moved = service.GetStructureNode(grandChild.Id);
+            NFStructureNode readRoot = service.GetStructureNode(root.Id);
+            readRoot.AddChild(moved);
+            moved.Title = "Absatz neu";
+            moved.State = NFEntityState.Modified;
+            Assert.Equal(NFSaveResult.Ok, service.SaveStructureNode(moved, ref bag, DeepSave: false));
+            Assert.Equal(new[] { "Absatz neu", "Abschnitt" }, service.GetStructureNodeChildren(root.Id).Select(n => n.Title).OrderBy(t => t));
+            Assert.Equal(3, service.GetObjectCountForProject(project.Id, NFDomainObjectType.StructureNode));
+
+            Assert.True(service.DeleteStructureNode(root.Id));
+            Assert.Null(service.GetStructureNode(child.Id));
+            Assert.Equal(0, service.GetObjectCountForProject(project.Id, NFDomainObjectType.StructureNode));
+        }
+
+        [Theory]
+        [InlineData("MySql")]
+        [InlineData("SqLite")]
+        public void UnknownNodesAndTakenIdsAnswerAsTheServiceSays(string type)
+        {
+            INFRepositoryDataService service = Created(type);
+            NFProject project = SavedProject(service);
+            Guid unknown = Guid.NewGuid();
+            Assert.False(service.DeleteStructureNode(unknown));
+            Assert.Null(service.GetStructureNode(unknown));
+            Assert.Empty(service.GetPathBottomUp(unknown));
+            Assert.Empty(service.GetStructureNodesById(new List<Guid> { unknown }));
+
+            NFStructureNode node = Node(project, "Erster");
+            project.AddRootNode(node);
+            var bag = new NFConcurrencyItemBag();
+            Assert.Equal(NFSaveResult.Ok, service.SaveStructureNode(node, ref bag));
+            NFStructureNode twin = Node(project, "Zweiter");
+            twin.Id = node.Id;
+            project.AddRootNode(twin);
+            Assert.Equal(NFSaveResult.OtherException, service.SaveStructureNodes(new[] { twin }, ref bag));
+            Assert.Same(twin, service.LastFailedUpdateDomainObjects.Single());
+            Assert.Equal("Erster", service.GetStructureNode(node.Id).Title);
+        }
+
+        [Theory]
+        [InlineData("MySql")]
+        [InlineData("SqLite")]
+        public void LinksSyncGroupsQueriesAndNodeInfosFollowTheTree(string type)
+        {
+            INFRepositoryDataService service = Created(type);
+            NFProject project = SavedProject(service);
+            NFStructureNode master = Node(project, "Vorlage");
+            NFStructureNode folderNode = Node(project, "Ordner");
+            project.AddRootNode(master);
+            project.AddRootNode(folderNode);
+            NFStructureNode plain = Node(project, "Brief");
+            NFStructureNode link = Node(project, "Brief");
+            link.LinkedToId = master.Id;
+            NFStructureNode copy = Node(project, "Brief");
+            Guid syncGroup = Guid.NewGuid();
+            plain.SyncGroup = syncGroup;
+            copy.SyncGroup = syncGroup;
+            folderNode.AddChild(plain);
+            folderNode.AddChild(copy);
+            plain.AddChild(link);
+            var bag = new NFConcurrencyItemBag();
+            Assert.Equal(NFSaveResult.Ok, service.SaveProject(project, ref bag));
+
+            Assert.True(service.HasAnyLinkDescendants(folderNode.Id));
+            Assert.False(service.HasAnyLinkDescendants(master.Id));
+            Assert.Equal(new[] { plain.Id, copy.Id }.OrderBy(g => g), service.GetSyncCopyMap(project.Id)[syncGroup].OrderBy(g => g));
+            Assert.Equal(2, service.GetSyncGroupStructureNodes(project.Id, syncGroup).Count());
+            Assert.Empty(service.GetStructureNode(plain.Id, WithChildren: true, WithLinkNodes: false).Children);
+
+            // Nodes titled "Brief" below the folder: the sync group copies count once, and the
+            // link below them is found.
+            Expression<Func<NFStructureNode, bool>> query = n => n.Title == "Brief";
+            List<NFStructureNode> found = service.QueryStructureNodes(project.Id, query.ToExpressionNode(), folderNode.Id, NFDomainObjectType.StructureNode).ToList();
+            Assert.Equal(2, found.Count);
+            Assert.Contains(found, n => n.IsLink);
+            Assert.Equal(3, service.QueryStructureNodes(project.Id, query.ToExpressionNode(), project.Id, NFDomainObjectType.Project, ReduceSyncGroups: false).Count());
+
+            Dictionary<Guid, NFNodeInfo> infos = service.GetAllNodeInfosDepthFirstTopDown(project.Id);
+            NFNodeInfo linkInfo = infos[link.Id];
+            Assert.Equal(3, linkInfo.Level);
+            Assert.Equal(plain.Id, linkInfo.ParentId);
+            Assert.Equal(new[] { project.Id, master.Id, folderNode.Id, plain.Id, link.Id, copy.Id }, infos.Keys);
+        }
+    }
+}
