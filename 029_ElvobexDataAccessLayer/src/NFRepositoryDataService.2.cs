@@ -61,14 +61,12 @@ namespace Elvobex.DataAccessLayer
             bool WithAttachments = false,
             bool WithTags = false)
         {
-
             return(GetProject(ProjectGuid, false, WithRelationColumns, WithItems, WithAnnotations, WithAuthorizationContexts, WithAttachments, WithTags));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public NFProject GetProjectForOpen(Guid ProjectGuid)
         {
-
             return(GetProject(ProjectGuid));
         }
 
@@ -86,7 +84,6 @@ namespace Elvobex.DataAccessLayer
         public Dictionary<Guid, NFNodeInfo> GetAllNodeInfosDepthFirstTopDown(
             Guid ProjectGuid)
         {
-
             return(GetNodeInfosDepthFirstTopDown(ProjectGuid, true, true, true, true, true, true, true, true));
         }
 
@@ -102,7 +99,6 @@ namespace Elvobex.DataAccessLayer
             bool WithDocuments = false,
             bool WithFiles = false)
         {
-
             NFProject project = GetProject(ProjectGuid, true, WithRelationColumns, WithItems, WithAnnotations, WithAuthorizationContexts, WithAttachments, WithTags);
             var nodeInfos = new Dictionary<Guid, NFNodeInfo>();
             if (project == null)
@@ -116,7 +112,6 @@ namespace Elvobex.DataAccessLayer
         [MethodImpl(MethodImplOptions.NoInlining)]
         public Dictionary<Guid, List<Guid>> GetSyncCopyMap(Guid ProjectGuid)
         {
-
             var map = new Dictionary<Guid, List<Guid>>();
             using (System.Data.Common.DbConnection connection = OpenConnection())
                 foreach (object[] row in Query(connection, "SELECT SyncGroup, Id FROM NFStructureNode WHERE ProjectId=@p0 AND SyncGroup IS NOT NULL ORDER BY SortIndex", ProjectGuid))
@@ -132,7 +127,6 @@ namespace Elvobex.DataAccessLayer
         [MethodImpl(MethodImplOptions.NoInlining)]
         public IEnumerable<Guid> GetPathBottomUp(Guid StructureNodeGuid)
         {
-
             return(ReadPathBottomUp(StructureNodeGuid).ConvertAll(step => step.Item2));
         }
 
@@ -140,7 +134,6 @@ namespace Elvobex.DataAccessLayer
         public int GetObjectCountForProject(Guid ProjectGuid,
             NFDomainObjectType DomainObjectType)
         {
-
             string table = DomainObjectType == NFDomainObjectType.StructureNode ? "NFStructureNode"
                 : DomainObjectType == NFDomainObjectType.Document ? "NFDocument" : null;
             if (table == null)
@@ -157,7 +150,6 @@ namespace Elvobex.DataAccessLayer
         [MethodImpl(MethodImplOptions.NoInlining)]
         public bool CleanAndPurgeProject(Guid ProjectGuid)
         {
-
             // Purges the structure nodes whose parent node is gone, until none is left.
             using (System.Data.Common.DbConnection connection = OpenConnection())
                 while (Execute(connection, null, "DELETE FROM NFStructureNode WHERE ProjectId=@p0 AND ParentId IS NOT NULL AND ParentId NOT IN (SELECT Id FROM (SELECT Id FROM NFStructureNode) AS n)", ProjectGuid) > 0)
@@ -172,7 +164,6 @@ namespace Elvobex.DataAccessLayer
             bool DeepSave = true,
             bool UpdateFulltextIndex = true)
         {
-
             return SaveInTransaction(Node, (connection, transaction, saved) =>
                 WriteStructureNode(connection, transaction, Node, Node.MyProjectId != Guid.Empty ? Node.MyProjectId : Node.ProjectId ?? Guid.Empty, Node.StructureNodeParentId, DeepSave, saved));
         }
@@ -182,7 +173,6 @@ namespace Elvobex.DataAccessLayer
             ref NFConcurrencyItemBag ConcurrencyItemBag,
             bool UpdateFulltextIndex = true)
         {
-
             var nodes = new List<NFStructureNode>(Nodes ?? new NFStructureNode[0]);
             if (nodes.Count == 0)
                 return(NFSaveResult.Ok);
@@ -196,7 +186,6 @@ namespace Elvobex.DataAccessLayer
         [MethodImpl(MethodImplOptions.NoInlining)]
         public bool DeleteStructureNode(Guid StructureNodeGuid)
         {
-
             using (System.Data.Common.DbConnection connection = OpenConnection())
             {
                 // The node goes with all its descendants.
@@ -223,7 +212,6 @@ namespace Elvobex.DataAccessLayer
             bool WithAttachments = false,
             bool WithTags = false)
         {
-
             using (System.Data.Common.DbConnection connection = OpenConnection())
             {
                 List<NFStructureNode> nodes = ReadStructureNodes(connection, "ProjectId=@p0 AND ParentId IS NULL", ProjectGuid);
@@ -242,7 +230,6 @@ namespace Elvobex.DataAccessLayer
             bool WithAttachments = true,
             bool WithTags = true)
         {
-
             using (System.Data.Common.DbConnection connection = OpenConnection())
             {
                 List<NFStructureNode> nodes = ReadStructureNodes(connection, "ParentId=@p0", StructureNodeGuid);
@@ -256,7 +243,6 @@ namespace Elvobex.DataAccessLayer
         [MethodImpl(MethodImplOptions.NoInlining)]
         public int GetStructureNodeChildrenCount(Guid StructureNodeGuid)
         {
-
             using (System.Data.Common.DbConnection connection = OpenConnection())
                 return(Convert.ToInt32(Query(connection, "SELECT COUNT(*) FROM NFStructureNode WHERE ParentId=@p0", StructureNodeGuid)[0][0]));
         }
@@ -273,7 +259,6 @@ namespace Elvobex.DataAccessLayer
             bool WithTags = false,
             bool WithLinkNodes = true)
         {
-
             using (System.Data.Common.DbConnection connection = OpenConnection())
             {
                 List<NFStructureNode> nodes = ReadStructureNodes(connection, "Id=@p0", StructureNodeGuid);
@@ -296,7 +281,6 @@ namespace Elvobex.DataAccessLayer
             bool WithAttachments = false,
             bool WithTags = false)
         {
-
             var nodes = new List<NFStructureNode>();
             foreach (Guid id in StructureNodeGuidList)
             {
@@ -311,7 +295,6 @@ namespace Elvobex.DataAccessLayer
         public bool CreateOwnDocumentCopiesForStructureNode(NFStructureNode StructureNode, Guid SourceProjectGuid,
             INFRepositoryDataService SourceRepositoryDataService)
         {
-
             var attachments = new List<NFAttachment>();
             StructureNode.GetAttachmentsRecursive(attachments);
             return(CreateOwnDocumentCopiesForNode(StructureNode, attachments, SourceProjectGuid, SourceRepositoryDataService));
@@ -320,7 +303,6 @@ namespace Elvobex.DataAccessLayer
         [MethodImpl(MethodImplOptions.NoInlining)]
         public IEnumerable<NFStructureNode> GetSyncGroupStructureNodes(Guid ProjectGuid, Guid SyncGroupGuid)
         {
-
             using (System.Data.Common.DbConnection connection = OpenConnection())
                 return(ReadStructureNodes(connection, "ProjectId=@p0 AND SyncGroup=@p1", ProjectGuid, SyncGroupGuid));
         }
@@ -335,7 +317,6 @@ namespace Elvobex.DataAccessLayer
         [MethodImpl(MethodImplOptions.NoInlining)]
         public bool HasAnyLinkDescendants(Guid StructureNodeGuid)
         {
-
             using (System.Data.Common.DbConnection connection = OpenConnection())
             {
                 var level = new List<Guid> { StructureNodeGuid };
@@ -362,7 +343,6 @@ namespace Elvobex.DataAccessLayer
             bool WithAuthorizationContexts = false, bool WithAttachments = false, bool WithTags = false,
             bool ReduceSyncGroups = true)
         {
-
             NFProject project = GetProject(ProjectGuid, true, WithRelationColumns, false, WithAnnotations, WithAuthorizationContexts, WithAttachments, WithTags);
             var found = new List<NFStructureNode>();
             if (project == null)
@@ -387,7 +367,6 @@ namespace Elvobex.DataAccessLayer
         [MethodImpl(MethodImplOptions.NoInlining)]
         public IEnumerable<Tuple<int, Guid>> GetStructureNodePathBottomUp(Guid StructureNodeGuid)
         {
-
             return(ReadPathBottomUp(StructureNodeGuid));
         }
 
@@ -780,7 +759,12 @@ namespace Elvobex.DataAccessLayer
         [MethodImpl(MethodImplOptions.NoInlining)]
         public IDictionary<Guid, NFDomainObjectType> GetLinkedNodeGuids(Guid ProjectGuid, Guid FileGuid)
         {
-            return(null);
+            // The nodes that link to the given object, in any project.
+            var linkedNodes = new Dictionary<Guid, NFDomainObjectType>();
+            using (System.Data.Common.DbConnection connection = OpenConnection())
+                foreach (object[] row in Query(connection, "SELECT Id FROM NFStructureNode WHERE LinkedToId=@p0", FileGuid))
+                    linkedNodes[Id(row[0]).Value] = NFDomainObjectType.StructureNode;
+            return(linkedNodes);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

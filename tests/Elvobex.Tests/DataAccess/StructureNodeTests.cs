@@ -131,6 +131,14 @@ namespace Elvobex.Tests.DataAccess
             Assert.Equal(NFSaveResult.OtherException, service.SaveStructureNodes(new[] { twin }, ref bag));
             Assert.Same(twin, service.LastFailedUpdateDomainObjects.Single());
             Assert.Equal("Erster", service.GetStructureNode(node.Id).Title);
+
+            // A node whose parent was never saved is purged with the project's obsolete data.
+            NFStructureNode orphan = Node(project, "Waise");
+            Node(project, "Nie gespeichert").AddChild(orphan);
+            Assert.Equal(NFSaveResult.Ok, service.SaveStructureNodes(new[] { orphan }, ref bag));
+            Assert.True(service.CleanAndPurgeProject(project.Id));
+            Assert.Null(service.GetStructureNode(orphan.Id));
+            Assert.NotNull(service.GetStructureNode(node.Id));
         }
 
         [Theory]
@@ -158,6 +166,7 @@ namespace Elvobex.Tests.DataAccess
             Assert.Equal(NFSaveResult.Ok, service.SaveProject(project, ref bag));
 
             Assert.True(service.HasAnyLinkDescendants(folderNode.Id));
+            Assert.Equal(NFDomainObjectType.StructureNode, service.GetLinkedNodeGuids(project.Id, master.Id).Single(pair => pair.Key == link.Id).Value);
             Assert.False(service.HasAnyLinkDescendants(master.Id));
             Assert.Equal(new[] { plain.Id, copy.Id }.OrderBy(g => g), service.GetSyncCopyMap(project.Id)[syncGroup].OrderBy(g => g));
             Assert.Equal(2, service.GetSyncGroupStructureNodes(project.Id, syncGroup).Count());
