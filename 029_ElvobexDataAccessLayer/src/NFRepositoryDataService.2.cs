@@ -67,7 +67,8 @@ namespace Elvobex.DataAccessLayer
         [MethodImpl(MethodImplOptions.NoInlining)]
         public NFProject GetProjectForOpen(Guid ProjectGuid)
         {
-            return(GetProject(ProjectGuid));
+            // The tree opens on the project's root nodes and relation columns.
+            return(GetProject(ProjectGuid, false, true));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
