@@ -135,12 +135,13 @@ namespace Elvobex.DataAccessLayer
         public int GetObjectCountForProject(Guid ProjectGuid,
             NFDomainObjectType DomainObjectType)
         {
-            string table = DomainObjectType == NFDomainObjectType.StructureNode ? "NFStructureNode"
-                : DomainObjectType == NFDomainObjectType.Document ? "NFDocument" : null;
+            string table = DomainObjectType == NFDomainObjectType.StructureNode ? "NFStructureNode WHERE ProjectId=@p0"
+                : DomainObjectType == NFDomainObjectType.Document ? "NFDocument WHERE ProjectId=@p0"
+                : DomainObjectType == NFDomainObjectType.Attachment ? "NFAttachment WHERE MyProjectId=@p0" : null;
             if (table == null)
                 return(0);
             using (System.Data.Common.DbConnection connection = OpenConnection())
-                return(Convert.ToInt32(Query(connection, "SELECT COUNT(*) FROM " + table + " WHERE ProjectId=@p0", ProjectGuid)[0][0]));
+                return(Convert.ToInt32(Query(connection, "SELECT COUNT(*) FROM " + table, ProjectGuid)[0][0]));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -189,13 +190,16 @@ namespace Elvobex.DataAccessLayer
         {
             using (System.Data.Common.DbConnection connection = OpenConnection())
             {
-                // The node goes with all its descendants.
+                // The node goes with all its descendants and their annotations, attachments and tags.
                 var ids = new List<Guid> { StructureNodeGuid };
                 for (int i = 0; i < ids.Count; i++)
                     foreach (object[] row in Query(connection, "SELECT Id FROM NFStructureNode WHERE ParentId=@p0", ids[i]))
                         ids.Add(Id(row[0]).Value);
                 using (System.Data.Common.DbTransaction transaction = connection.BeginTransaction())
                 {
+                    for (int i = ids.Count - 1; i >= 0; i--)
+                        foreach (string table in new[] { "NFAnnotation", "NFAttachment", "NFTag" })
+                            Execute(connection, transaction, "DELETE FROM " + table + " WHERE StructureNodeId=@p0", ids[i]);
                     for (int i = ids.Count - 1; i > 0; i--)
                         Execute(connection, transaction, "DELETE FROM NFStructureNode WHERE Id=@p0", ids[i]);
                     bool deleted = Execute(connection, transaction, "DELETE FROM NFStructureNode WHERE Id=@p0", StructureNodeGuid) > 0;
@@ -214,13 +218,7 @@ namespace Elvobex.DataAccessLayer
             bool WithTags = false)
         {
             using (System.Data.Common.DbConnection connection = OpenConnection())
-            {
-                List<NFStructureNode> nodes = ReadStructureNodes(connection, "ProjectId=@p0 AND ParentId IS NULL", ProjectGuid);
-                if (WithChildren)
-                    foreach (NFStructureNode node in nodes)
-                        LoadStructureNodeChildren(connection, node, false);
-                return(nodes);
-            }
+                return(ReadStructureNodes(connection, WithChildren, WithAnnotations, WithAttachments, WithTags, "ProjectId=@p0 AND ParentId IS NULL", ProjectGuid));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -232,13 +230,7 @@ namespace Elvobex.DataAccessLayer
             bool WithTags = true)
         {
             using (System.Data.Common.DbConnection connection = OpenConnection())
-            {
-                List<NFStructureNode> nodes = ReadStructureNodes(connection, "ParentId=@p0", StructureNodeGuid);
-                if (WithChildren)
-                    foreach (NFStructureNode node in nodes)
-                        LoadStructureNodeChildren(connection, node, false);
-                return(nodes);
-            }
+                return(ReadStructureNodes(connection, WithChildren, WithAnnotations, WithAttachments, WithTags, "ParentId=@p0", StructureNodeGuid));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -262,11 +254,11 @@ namespace Elvobex.DataAccessLayer
         {
             using (System.Data.Common.DbConnection connection = OpenConnection())
             {
-                List<NFStructureNode> nodes = ReadStructureNodes(connection, "Id=@p0", StructureNodeGuid);
+                List<NFStructureNode> nodes = ReadStructureNodes(connection, false, WithAnnotations, WithAttachments, WithTags, "Id=@p0", StructureNodeGuid);
                 if (nodes.Count == 0)
                     return(null);
                 if (Recursive || WithChildren)
-                    LoadStructureNodeChildren(connection, nodes[0], Recursive, WithLinkNodes);
+                    LoadStructureNodeChildren(connection, nodes[0], Recursive, WithLinkNodes, node => LoadStructureNodeParts(connection, node, WithAnnotations, WithAttachments, WithTags));
                 return(nodes[0]);
             }
         }

@@ -35,21 +35,54 @@ namespace Elvobex.DataAccessLayer
         }
 
         /// <summary>
-        /// Hangs the node's children under it, and theirs when recursive; withLinkNodes false leaves
-        /// out the children that are links.
+        /// Hangs the node's children under it, and theirs when recursive, each with the parts that
+        /// loadParts hangs on; withLinkNodes false leaves out the children that are links.
         /// </summary>
-        private static void LoadStructureNodeChildren(DbConnection connection, NFStructureNode node, bool recursive, bool withLinkNodes = true)
+        private static void LoadStructureNodeChildren(DbConnection connection, NFStructureNode node, bool recursive, bool withLinkNodes, Action<NFStructureNode> loadParts)
         {
             foreach (NFStructureNode child in ReadStructureNodes(connection, "ParentId=@p0", node.Id))
             {
                 if (!withLinkNodes && child.IsLink)
                     continue;
                 node.AddChild(child);
+                loadParts(child);
                 if (recursive)
-                    LoadStructureNodeChildren(connection, child, true, withLinkNodes);
+                    LoadStructureNodeChildren(connection, child, true, withLinkNodes, loadParts);
                 child.State = NFEntityState.Unchanged;
             }
             node.State = NFEntityState.Unchanged;
+        }
+
+        /// <summary>
+        /// Hangs a node's annotations, attachments and tags on it, as the With... flags ask.
+        /// </summary>
+        private void LoadStructureNodeParts(DbConnection connection, NFStructureNode node, bool withAnnotations, bool withAttachments, bool withTags)
+        {
+            LoadAnnotationsAndTags(connection, node, withAnnotations, withTags);
+            if (withAttachments)
+                foreach (NFAttachment attachment in QueryAttachments(connection, "StructureNodeId=@p0", node.Id))
+                {
+                    node.AddAttachment(attachment);
+                    attachment.State = NFEntityState.Unchanged;
+                }
+            node.State = NFEntityState.Unchanged;
+        }
+
+        /// <summary>
+        /// The nodes that the where clause selects, each with its parts and, withChildren, its
+        /// children.
+        /// </summary>
+        private List<NFStructureNode> ReadStructureNodes(DbConnection connection, bool withChildren, bool withAnnotations, bool withAttachments, bool withTags, string where, params object[] values)
+        {
+            Action<NFStructureNode> loadParts = node => LoadStructureNodeParts(connection, node, withAnnotations, withAttachments, withTags);
+            List<NFStructureNode> nodes = ReadStructureNodes(connection, where, values);
+            foreach (NFStructureNode node in nodes)
+            {
+                loadParts(node);
+                if (withChildren)
+                    LoadStructureNodeChildren(connection, node, false, true, loadParts);
+            }
+            return nodes;
         }
 
         /// <summary>

@@ -89,6 +89,14 @@ namespace Elvobex.Tests.DataAccess
             Assert.Equal(project.Id, read.ProjectId);
             Assert.Equal("Absatz", read.Children.Single().Children.Single().Title);
             Assert.Empty(service.GetStructureNode(root.Id).Children);
+
+            // The With... flags hang the tags on each node read.
+            NFTag tag = NFTag.GetInstance(project.Id);
+            tag.Name = "Frist";
+            grandChild.AddTag(tag);
+            Assert.Equal(NFSaveResult.Ok, service.SaveTag(tag, ref bag));
+            Assert.Equal("Frist", service.GetStructureNode(root.Id, Recursive: true, WithTags: true).Children.Single().Children.Single().Tags.Single().Name);
+            Assert.Empty(Assert.Single(service.GetStructureNodeChildren(child.Id, WithTags: false)).Tags);
             Assert.Equal(new[] { grandChild.Id, child.Id, root.Id, project.Id }, service.GetPathBottomUp(grandChild.Id));
             Assert.Equal((int)NFDomainObjectType.Project, service.GetStructureNodePathBottomUp(grandChild.Id).Last().Item1);
 
@@ -105,6 +113,7 @@ namespace Elvobex.Tests.DataAccess
 
             Assert.True(service.DeleteStructureNode(root.Id));
             Assert.Null(service.GetStructureNode(child.Id));
+            Assert.Null(service.GetTag(tag.Id));
             Assert.Equal(0, service.GetObjectCountForProject(project.Id, NFDomainObjectType.StructureNode));
         }
 
