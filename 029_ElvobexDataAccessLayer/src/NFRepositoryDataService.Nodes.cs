@@ -109,6 +109,22 @@ namespace Elvobex.DataAccessLayer
             return path;
         }
 
+        /// <summary>
+        /// A deep save writes the node's annotations, attachments and tags with it.
+        /// </summary>
+        private static void WriteStructureNodeParts(DbConnection connection, DbTransaction transaction, NFStructureNode node, List<NFDomainObject> saved)
+        {
+            foreach (NFAnnotation annotation in node.Annotations)
+                WriteAnnotation(connection, transaction, annotation);
+            foreach (NFAttachment attachment in node.Attachments)
+                WriteAttachment(connection, transaction, attachment);
+            foreach (NFTag tag in node.Tags)
+                WriteTag(connection, transaction, tag);
+            saved.AddRange(node.Annotations);
+            saved.AddRange(node.Attachments);
+            saved.AddRange(node.Tags);
+        }
+
         private static void AddNodeInfos(NFStructureNode node, int level, Dictionary<Guid, NFNodeInfo> nodeInfos)
         {
             nodeInfos[node.Id] = new NFNodeInfo(node, level);

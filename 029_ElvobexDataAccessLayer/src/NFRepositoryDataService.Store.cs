@@ -246,6 +246,8 @@ namespace Elvobex.DataAccessLayer
             Write(connection, transaction, node, "NFStructureNode", "ProjectId,ParentId,Title,Remarks,SortIndex,LogicalType,Category,LinkedToId,SyncGroup,Hyperlink", projectGuid, parentGuid, node.Title, node.Remarks, node.SortIndex,
                 node.LogicalType, node.Category, node.IsLink ? (object)node.LinkedToId : null, node.IsSyncGroupMember ? (object)node.SyncGroup : null, node.Hyperlink);
             saved.Add(node);
+            if (deep)
+                WriteStructureNodeParts(connection, transaction, node, saved);
             if (deep && node.Children != null)
                 foreach (NFStructureNode child in node.Children)
                     WriteStructureNode(connection, transaction, child, projectGuid, node.Id, true, saved);

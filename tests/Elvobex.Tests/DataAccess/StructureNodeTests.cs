@@ -78,6 +78,9 @@ namespace Elvobex.Tests.DataAccess
             NFStructureNode grandChild = Node(project, "Absatz");
             root.AddChild(child);
             child.AddChild(grandChild);
+            NFTag tag = NFTag.GetInstance(project.Id);
+            tag.Name = "Frist";
+            grandChild.AddTag(tag);
             var bag = new NFConcurrencyItemBag();
             Assert.Equal(NFSaveResult.Ok, service.SaveStructureNode(root, ref bag));
             Assert.Equal(NFEntityState.Unchanged, grandChild.State);
@@ -90,11 +93,7 @@ namespace Elvobex.Tests.DataAccess
             Assert.Equal("Absatz", read.Children.Single().Children.Single().Title);
             Assert.Empty(service.GetStructureNode(root.Id).Children);
 
-            // The With... flags hang the tags on each node read.
-            NFTag tag = NFTag.GetInstance(project.Id);
-            tag.Name = "Frist";
-            grandChild.AddTag(tag);
-            Assert.Equal(NFSaveResult.Ok, service.SaveTag(tag, ref bag));
+            // The deep save wrote the tag; the With... flags hang it on the node read.
             Assert.Equal("Frist", service.GetStructureNode(root.Id, Recursive: true, WithTags: true).Children.Single().Children.Single().Tags.Single().Name);
             Assert.Empty(Assert.Single(service.GetStructureNodeChildren(child.Id, WithTags: false)).Tags);
             Assert.Equal(new[] { grandChild.Id, child.Id, root.Id, project.Id }, service.GetPathBottomUp(grandChild.Id));
