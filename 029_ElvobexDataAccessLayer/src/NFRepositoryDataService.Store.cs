@@ -20,6 +20,8 @@ namespace Elvobex.DataAccessLayer
             "CREATE TABLE IF NOT EXISTS NFFile (Id CHAR(36) NOT NULL PRIMARY KEY, DocumentId CHAR(36), Name VARCHAR(400), Extension VARCHAR(40), Size BIGINT, Hash VARCHAR(100), MimeType VARCHAR(100))",
             "CREATE TABLE IF NOT EXISTS NFFileContent (Id CHAR(36) NOT NULL PRIMARY KEY, Content LONGBLOB)",
             "CREATE TABLE IF NOT EXISTS NFFulltextIndexInfo (Id CHAR(36) NOT NULL PRIMARY KEY, ProjectId CHAR(36), FulltextIndexIdFirst INT, FulltextIndexIdLast INT)",
+            "CREATE TABLE IF NOT EXISTS NFRelationColumn (Id CHAR(36) NOT NULL PRIMARY KEY, ProjectId CHAR(36) NOT NULL, StructureNodeId CHAR(36), Title VARCHAR(400), Remarks TEXT, SortIndex INT, RelationColumnType INT, Category VARCHAR(400))",
+            "CREATE TABLE IF NOT EXISTS NFListItem (Id CHAR(36) NOT NULL PRIMARY KEY, ProjectId CHAR(36) NOT NULL, RelationColumnId CHAR(36), ListItemParentId CHAR(36), Title VARCHAR(400), Remarks TEXT, SortIndex INT, Category VARCHAR(400), LogicalType INT, LinkedToId CHAR(36), Hyperlink TEXT, SyncGroup CHAR(36), RelationRowIndex INT, ReferencedOn DATETIME)",
             "CREATE TABLE IF NOT EXISTS NFAnnotation (Id CHAR(36) NOT NULL PRIMARY KEY, " + links + "Name VARCHAR(400), Category VARCHAR(100), ContentText LONGTEXT, ContentBlob LONGBLOB, ContentTextMimeFormat VARCHAR(100), ContentBlobMimeFormat VARCHAR(100), SourceMimeFormat VARCHAR(100), ReadOnly INT, NeedsFulltextIndexUpdate INT)",
             "CREATE TABLE IF NOT EXISTS NFAttachment (Id CHAR(36) NOT NULL PRIMARY KEY, MyProjectId CHAR(36), DocumentId CHAR(36), StructureNodeId CHAR(36), ListItemId CHAR(36), AttachmentType INT, Uri TEXT, TargetType INT, TargetValue1 TEXT, TargetValue2 TEXT, Page INT, Sheet INT, RangeStart VARCHAR(100), RangeEnd VARCHAR(100), ShowUriDisplayValue INT, UriDisplayValue TEXT, FileSourceImageSmall LONGBLOB, FileSourceImageLarge LONGBLOB, Category VARCHAR(100))",
             "CREATE TABLE IF NOT EXISTS NFTag (Id CHAR(36) NOT NULL PRIMARY KEY, " + links + "Name VARCHAR(400), Category VARCHAR(100), Context VARCHAR(400), ContextValue TEXT, Type VARCHAR(100), ValueString TEXT, ValueGuid CHAR(36), ValueLong BIGINT, ValueDouble DOUBLE, ValueBool INT, ValueDateTime DATETIME, ValueBlob LONGBLOB)"
@@ -37,6 +39,8 @@ namespace Elvobex.DataAccessLayer
             { "NFFile", "DocumentId IN (SELECT Id FROM NFDocument WHERE ProjectId=@p0)" },
             { "NFFileContent", "Id IN (SELECT f.Id FROM NFFile f JOIN NFDocument d ON f.DocumentId=d.Id WHERE d.ProjectId=@p0)" },
             { "NFFulltextIndexInfo", "ProjectId=@p0" },
+            { "NFRelationColumn", "ProjectId=@p0" },
+            { "NFListItem", "ProjectId=@p0" },
             { "NFAnnotation", "MyProjectId=@p0" },
             { "NFAttachment", "MyProjectId=@p0" },
             { "NFTag", "MyProjectId=@p0" }
@@ -247,7 +251,10 @@ namespace Elvobex.DataAccessLayer
                 node.LogicalType, node.Category, node.IsLink ? (object)node.LinkedToId : null, node.IsSyncGroupMember ? (object)node.SyncGroup : null, node.Hyperlink);
             saved.Add(node);
             if (deep)
-                WriteStructureNodeParts(connection, transaction, node, saved);
+                WriteDetails(connection, transaction, node.Annotations, node.Tags, node.Attachments, saved);
+            if (deep && node.RelationColumns != null)
+                foreach (NFRelationColumn column in node.RelationColumns)
+                    WriteRelationColumn(connection, transaction, column, node.Id, true, saved);
             if (deep && node.Children != null)
                 foreach (NFStructureNode child in node.Children)
                     WriteStructureNode(connection, transaction, child, projectGuid, node.Id, true, saved);
