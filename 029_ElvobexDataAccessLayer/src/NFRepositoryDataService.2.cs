@@ -121,7 +121,7 @@ namespace Elvobex.DataAccessLayer
         {
             var map = new Dictionary<Guid, List<Guid>>();
             using (System.Data.Common.DbConnection connection = OpenConnection())
-                foreach (object[] row in Query(connection, "SELECT SyncGroup, Id FROM NFStructureNode WHERE ProjectId=@p0 AND SyncGroup IS NOT NULL ORDER BY SortIndex", ProjectGuid))
+                foreach (object[] row in Query(connection, "SELECT SyncGroup, Id FROM NFStructureNode WHERE ProjectId=@p0 AND SyncGroup IS NOT NULL UNION ALL SELECT SyncGroup, Id FROM NFListItem WHERE ProjectId=@p0 AND SyncGroup IS NOT NULL", ProjectGuid))
                 {
                     Guid syncGroup = Id(row[0]).Value;
                     if (!map.ContainsKey(syncGroup))
@@ -142,6 +142,7 @@ namespace Elvobex.DataAccessLayer
             NFDomainObjectType DomainObjectType)
         {
             string table = DomainObjectType == NFDomainObjectType.StructureNode ? "NFStructureNode WHERE ProjectId=@p0"
+                : DomainObjectType == NFDomainObjectType.ListItem ? "NFListItem WHERE ProjectId=@p0"
                 : DomainObjectType == NFDomainObjectType.Document ? "NFDocument WHERE ProjectId=@p0"
                 : DomainObjectType == NFDomainObjectType.Attachment ? "NFAttachment WHERE MyProjectId=@p0" : null;
             if (table == null)
@@ -196,7 +197,8 @@ namespace Elvobex.DataAccessLayer
         {
             using (System.Data.Common.DbConnection connection = OpenConnection())
             {
-                // The node goes with all its descendants and their annotations, attachments and tags.
+                // The node goes with all its descendants and their relation columns, annotations,
+                // attachments and tags.
                 var ids = new List<Guid> { StructureNodeGuid };
                 for (int i = 0; i < ids.Count; i++)
                     foreach (object[] row in Query(connection, "SELECT Id FROM NFStructureNode WHERE ParentId=@p0", ids[i]))
@@ -204,8 +206,12 @@ namespace Elvobex.DataAccessLayer
                 using (System.Data.Common.DbTransaction transaction = connection.BeginTransaction())
                 {
                     for (int i = ids.Count - 1; i >= 0; i--)
+                    {
+                        foreach (object[] column in QueryInTransaction(connection, transaction, "SELECT Id FROM NFRelationColumn WHERE StructureNodeId=@p0", ids[i]))
+                            WriteRelationColumn(connection, transaction, new NFRelationColumn { Id = Id(column[0]).Value, State = NFEntityState.Deleted }, ids[i], false, new List<NFDomainObject>());
                         foreach (string table in new[] { "NFAnnotation", "NFAttachment", "NFTag" })
                             Execute(connection, transaction, "DELETE FROM " + table + " WHERE StructureNodeId=@p0", ids[i]);
+                    }
                     for (int i = ids.Count - 1; i > 0; i--)
                         Execute(connection, transaction, "DELETE FROM NFStructureNode WHERE Id=@p0", ids[i]);
                     bool deleted = Execute(connection, transaction, "DELETE FROM NFStructureNode WHERE Id=@p0", StructureNodeGuid) > 0;
@@ -224,7 +230,7 @@ namespace Elvobex.DataAccessLayer
             bool WithTags = false)
         {
             using (System.Data.Common.DbConnection connection = OpenConnection())
-                return(ReadStructureNodes(connection, WithChildren, WithAnnotations, WithAttachments, WithTags, "ProjectId=@p0 AND ParentId IS NULL", ProjectGuid));
+                return(ReadStructureNodes(connection, WithChildren, WithRelationColumns, false, WithAnnotations, WithAttachments, WithTags, "ProjectId=@p0 AND ParentId IS NULL", ProjectGuid));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -236,7 +242,7 @@ namespace Elvobex.DataAccessLayer
             bool WithTags = true)
         {
             using (System.Data.Common.DbConnection connection = OpenConnection())
-                return(ReadStructureNodes(connection, WithChildren, WithAnnotations, WithAttachments, WithTags, "ParentId=@p0", StructureNodeGuid));
+                return(ReadStructureNodes(connection, WithChildren, WithRelationColumns, false, WithAnnotations, WithAttachments, WithTags, "ParentId=@p0", StructureNodeGuid));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -260,11 +266,11 @@ namespace Elvobex.DataAccessLayer
         {
             using (System.Data.Common.DbConnection connection = OpenConnection())
             {
-                List<NFStructureNode> nodes = ReadStructureNodes(connection, false, WithAnnotations, WithAttachments, WithTags, "Id=@p0", StructureNodeGuid);
+                List<NFStructureNode> nodes = ReadStructureNodes(connection, false, WithRelationColumns, WithItems, WithAnnotations, WithAttachments, WithTags, "Id=@p0", StructureNodeGuid);
                 if (nodes.Count == 0)
                     return(null);
                 if (Recursive || WithChildren)
-                    LoadStructureNodeChildren(connection, nodes[0], Recursive, WithLinkNodes, node => LoadStructureNodeParts(connection, node, WithAnnotations, WithAttachments, WithTags));
+                    LoadStructureNodeChildren(connection, nodes[0], Recursive, WithLinkNodes, node => LoadStructureNodeParts(connection, node, WithRelationColumns, WithItems, WithAnnotations, WithAttachments, WithTags));
                 return(nodes[0]);
             }
         }

@@ -54,10 +54,13 @@ namespace Elvobex.DataAccessLayer
         }
 
         /// <summary>
-        /// Hangs a node's annotations, attachments and tags on it, as the With... flags ask.
+        /// Hangs a node's relation columns (withItems, with their list items), annotations,
+        /// attachments and tags on it, as the With... flags ask.
         /// </summary>
-        private void LoadStructureNodeParts(DbConnection connection, NFStructureNode node, bool withAnnotations, bool withAttachments, bool withTags)
+        private void LoadStructureNodeParts(DbConnection connection, NFStructureNode node, bool withRelationColumns, bool withItems, bool withAnnotations, bool withAttachments, bool withTags)
         {
+            if (withRelationColumns)
+                LoadRelationColumns(connection, new[] { node }, withItems);
             LoadAnnotationsAndTags(connection, node, withAnnotations, withTags);
             if (withAttachments)
                 foreach (NFAttachment attachment in QueryAttachments(connection, "StructureNodeId=@p0", node.Id))
@@ -72,9 +75,9 @@ namespace Elvobex.DataAccessLayer
         /// The nodes that the where clause selects, each with its parts and, withChildren, its
         /// children.
         /// </summary>
-        private List<NFStructureNode> ReadStructureNodes(DbConnection connection, bool withChildren, bool withAnnotations, bool withAttachments, bool withTags, string where, params object[] values)
+        private List<NFStructureNode> ReadStructureNodes(DbConnection connection, bool withChildren, bool withRelationColumns, bool withItems, bool withAnnotations, bool withAttachments, bool withTags, string where, params object[] values)
         {
-            Action<NFStructureNode> loadParts = node => LoadStructureNodeParts(connection, node, withAnnotations, withAttachments, withTags);
+            Action<NFStructureNode> loadParts = node => LoadStructureNodeParts(connection, node, withRelationColumns, withItems, withAnnotations, withAttachments, withTags);
             List<NFStructureNode> nodes = ReadStructureNodes(connection, where, values);
             foreach (NFStructureNode node in nodes)
             {

@@ -81,6 +81,9 @@ namespace Elvobex.Tests.DataAccess
             NFTag tag = NFTag.GetInstance(project.Id);
             tag.Name = "Frist";
             grandChild.AddTag(tag);
+            NFListItem item = NFListItem.GetInstance(project.Id);
+            item.Title = "Brief";
+            child.AddListItem(item);
             var bag = new NFConcurrencyItemBag();
             Assert.Equal(NFSaveResult.Ok, service.SaveStructureNode(root, ref bag));
             Assert.Equal(NFEntityState.Unchanged, grandChild.State);
@@ -96,6 +99,9 @@ namespace Elvobex.Tests.DataAccess
             // The deep save wrote the tag; the With... flags hang it on the node read.
             Assert.Equal("Frist", service.GetStructureNode(root.Id, Recursive: true, WithTags: true).Children.Single().Children.Single().Tags.Single().Name);
             Assert.Empty(Assert.Single(service.GetStructureNodeChildren(child.Id, WithTags: false)).Tags);
+            Assert.Empty(service.GetStructureNode(child.Id).RelationColumns);
+            Assert.Equal("Brief", service.GetStructureNode(child.Id, WithRelationColumns: true, WithItems: true).RelationColumns.Single().ListItems.Single().Title);
+            Assert.Equal(1, service.GetObjectCountForProject(project.Id, NFDomainObjectType.ListItem));
             Assert.Equal(new[] { grandChild.Id, child.Id, root.Id, project.Id }, service.GetPathBottomUp(grandChild.Id));
             Assert.Equal((int)NFDomainObjectType.Project, service.GetStructureNodePathBottomUp(grandChild.Id).Last().Item1);
 
@@ -113,6 +119,7 @@ namespace Elvobex.Tests.DataAccess
             Assert.True(service.DeleteStructureNode(root.Id));
             Assert.Null(service.GetStructureNode(child.Id));
             Assert.Null(service.GetTag(tag.Id));
+            Assert.Null(service.GetListItem(item.Id));
             Assert.Equal(0, service.GetObjectCountForProject(project.Id, NFDomainObjectType.StructureNode));
         }
 
