@@ -112,10 +112,26 @@ namespace Elvobex.DataAccessLayer
             return path;
         }
 
+        /// <summary>
+        /// The node, its relation columns with their list items, then its children, as loaded.
+        /// </summary>
         private static void AddNodeInfos(NFStructureNode node, int level, Dictionary<Guid, NFNodeInfo> nodeInfos)
         {
             nodeInfos[node.Id] = new NFNodeInfo(node, level);
+            foreach (NFRelationColumn column in node.RelationColumns)
+            {
+                nodeInfos[column.Id] = new NFNodeInfo(column, level + 1);
+                foreach (NFListItem item in column.ListItems)
+                    AddNodeInfos(item, level + 2, nodeInfos);
+            }
             foreach (NFStructureNode child in node.Children)
+                AddNodeInfos(child, level + 1, nodeInfos);
+        }
+
+        private static void AddNodeInfos(NFListItem item, int level, Dictionary<Guid, NFNodeInfo> nodeInfos)
+        {
+            nodeInfos[item.Id] = new NFNodeInfo(item, level);
+            foreach (NFListItem child in item.Children)
                 AddNodeInfos(child, level + 1, nodeInfos);
         }
     }

@@ -174,6 +174,8 @@ namespace Elvobex.Tests.DataAccess
             Guid syncGroup = Guid.NewGuid();
             plain.SyncGroup = syncGroup;
             copy.SyncGroup = syncGroup;
+            NFListItem item = NFListItem.GetInstance(project.Id);
+            master.AddListItem(item);
             folderNode.AddChild(plain);
             folderNode.AddChild(copy);
             plain.AddChild(link);
@@ -199,7 +201,8 @@ namespace Elvobex.Tests.DataAccess
             NFNodeInfo linkInfo = infos[link.Id];
             Assert.Equal(3, linkInfo.Level);
             Assert.Equal(plain.Id, linkInfo.ParentId);
-            Assert.Equal(new[] { project.Id, master.Id, folderNode.Id, plain.Id, link.Id, copy.Id }, infos.Keys);
+            Assert.Equal(new[] { project.Id, master.Id, master.RelationColumns[0].Id, item.Id, folderNode.Id, plain.Id, link.Id, copy.Id }, infos.Keys);
+            Assert.Equal(3, infos[item.Id].Level);
         }
     }
 }
