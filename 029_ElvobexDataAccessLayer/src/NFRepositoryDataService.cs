@@ -591,6 +591,16 @@ namespace Elvobex.DataAccessLayer
     [MethodImpl(MethodImplOptions.NoInlining)]
     public NFDomainObject GetDomainObject(Guid ObjectGuid, NFDomainObjectType DomainObjectType)
     {
+      switch (DomainObjectType)
+      {
+        case NFDomainObjectType.Project: return GetProject(ObjectGuid);
+        case NFDomainObjectType.StructureNode: return GetStructureNode(ObjectGuid);
+        case NFDomainObjectType.RelationColumn: return GetRelationColumn(ObjectGuid);
+        case NFDomainObjectType.ListItem: return GetListItem(ObjectGuid);
+        case NFDomainObjectType.Document: return GetDocument(ObjectGuid);
+        case NFDomainObjectType.Annotation: return GetAnnotation(ObjectGuid);
+        case NFDomainObjectType.Tag: return GetTag(ObjectGuid);
+      }
       return null;
     }
 

@@ -116,10 +116,23 @@ namespace Elvobex.Tests.DataAccess
             Assert.Equal(new[] { "Absatz neu", "Abschnitt" }, service.GetStructureNodeChildren(root.Id).Select(n => n.Title).OrderBy(t => t));
             Assert.Equal(3, service.GetObjectCountForProject(project.Id, NFDomainObjectType.StructureNode));
 
+            // A copy as the repository service makes it: the subtree cloned with new ids under the
+            // target parent that GetDomainObject reads, saved deep with that parent.
+            var parent = (NFStructureNode)service.GetDomainObject(root.Id, NFDomainObjectType.StructureNode);
+            var clone = (NFStructureNode)service.GetStructureNode(child.Id, Recursive: true, WithRelationColumns: true, WithItems: true).CreateClone(true, true, true);
+            clone.CreateNewIds(project.Id, new Dictionary<Guid, Guid>());
+            parent.AddChild(clone);
+            parent.State = NFEntityState.Modified;
+            Assert.Equal(NFSaveResult.Ok, service.SaveStructureNode(parent, ref bag));
+            Assert.Equal(3, service.GetStructureNodeChildrenCount(root.Id));
+            Assert.Equal(4, service.GetObjectCountForProject(project.Id, NFDomainObjectType.StructureNode));
+            Assert.Equal(2, service.GetObjectCountForProject(project.Id, NFDomainObjectType.ListItem));
+            Assert.Null(service.GetDomainObject(Guid.NewGuid(), NFDomainObjectType.Project));
+
             Assert.True(service.DeleteStructureNode(root.Id));
             Assert.Null(service.GetStructureNode(child.Id));
             Assert.Null(service.GetTag(tag.Id));
-            Assert.Null(service.GetListItem(item.Id));
+            Assert.Equal(0, service.GetObjectCountForProject(project.Id, NFDomainObjectType.ListItem));
             Assert.Equal(0, service.GetObjectCountForProject(project.Id, NFDomainObjectType.StructureNode));
         }
 
