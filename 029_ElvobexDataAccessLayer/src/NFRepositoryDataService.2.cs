@@ -53,6 +53,9 @@ namespace Elvobex.DataAccessLayer
                     foreach (NFRelationColumn column in ReadRelationColumns(connection, "ProjectId=@p0 AND StructureNodeId IS NULL", ProjectGuid, WithItems, int.MaxValue))
                         project.AddRelationColumn(column, -1);
                 }
+                LoadAnnotationsAndTags(connection, project, WithAnnotations, WithTags);
+                foreach (NFStructureNode node in nodes.Values)
+                    LoadStructureNodeParts(connection, node, false, false, WithAnnotations, WithAttachments, WithTags);
                 project.State = NFEntityState.Unchanged;
                 return(project);
             }
