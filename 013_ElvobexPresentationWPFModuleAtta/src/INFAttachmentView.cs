@@ -17,6 +17,11 @@ namespace Elvobex.Presentation.WPF.Module.Attachment
 
         void Close();
 
+        /// <summary>
+        /// What the dialog's attach came to.
+        /// </summary>
+        NFSaveResult Result { get; set; }
+
         #region [ ---------- Strukturelemente ---------- ]
         /// <summary>
         /// Löst ein Update auf allen AnlagenReferenzen aus.

@@ -4,6 +4,7 @@ using System.ComponentModel;
 using System.ComponentModel.Composition;
 using System.Linq;
 using Microsoft.Practices.Prism.Events;
+using Microsoft.Practices.Prism.Regions;
 using Microsoft.Practices.ServiceLocation;
 using Newtonsoft.Json;
 using Elvobex.Common;
@@ -53,6 +54,7 @@ namespace Elvobex.Presentation.WPF.Module.Attachment
             EventAggregator.GetEvent<NFAttachSilentEvent>().Subscribe(AttachSilent, ThreadOption.UIThread);
             EventAggregator.GetEvent<NFMultipleAttachSilentEvent>().Subscribe(MultipleAttachSilent, ThreadOption.UIThread);
             EventAggregator.GetEvent<NFAddToAttachmentPoolEvent>().Subscribe(AddToPool);
+            EventAggregator.GetEvent<NFShowAttachmentDialogEvent>().Subscribe(ShowAttachmentDialog, ThreadOption.UIThread);
         }
 
         public override void UnsubscribeFromEvents()
@@ -60,6 +62,52 @@ namespace Elvobex.Presentation.WPF.Module.Attachment
             EventAggregator.GetEvent<NFAttachSilentEvent>().Unsubscribe(AttachSilent);
             EventAggregator.GetEvent<NFMultipleAttachSilentEvent>().Unsubscribe(MultipleAttachSilent);
             EventAggregator.GetEvent<NFAddToAttachmentPoolEvent>().Unsubscribe(AddToPool);
+            EventAggregator.GetEvent<NFShowAttachmentDialogEvent>().Unsubscribe(ShowAttachmentDialog);
+        }
+
+        /// <summary>
+        /// The attachment dialog opens on what the views hand on, where a project is open that may be written.
+        /// </summary>
+        private void ShowAttachmentDialog(NFExtendedAttachmentInfo AttachmentInfo)
+        {
+            NFStructureItemViewModel Item = InfrastructureClientService.ActiveOpenStructureItemViewModel;
+            if (Item == null || !Item.IsEditable)
+            {
+                ShowNote(Strings.NFAttachmentController_ShowAttachmentDialog_Sie_besitzen_keine_Schreibrechte_für_das_aktuelle_Projekt_oder_es_ist_kein_Projekt_geöffnet_);
+                return;
+            }
+            AttachmentInfoForDialog = AttachmentInfo;
+            RegionManager.RequestNavigate(NFRegionNames.ModalDialogRegion, new Uri("/NFAttachmentDialogViewUserControl", UriKind.Relative));
+        }
+
+        /// <summary>
+        /// What the dialog's OK hands on is attached to each node chosen as a silent attach is (the source is deleted,
+        /// where asked, after the last); false where it is refused.
+        /// </summary>
+        public bool AttachByDialog(NFExtendedAttachmentInfo AttachmentInfo)
+        {
+            EventAggregator.GetEvent<NFApplicationBusyMessageEvent>().Publish(Strings.NFAttachmentController_AttachByDialog_Anbindungen_werden_erzeugt___);
+            List<string> Refused = new List<string>();
+            if (!AttachmentInfo.ParentTreeNodes.Any())
+            {
+                return Attach(AttachmentInfo, Refused);
+            }
+            foreach (NFTreeNodeViewModel Node in AttachmentInfo.ParentTreeNodes)
+            {
+                NFExtendedAttachmentInfo Info = new NFExtendedAttachmentInfo(AttachmentInfo) { ParentTreeNodes = new List<NFTreeNodeViewModel> { Node } };
+                Info.AttachToNode = AttachmentInfo.AttachToNode;
+                Info.DeleteSourceAfterAttach = AttachmentInfo.DeleteSourceAfterAttach && Node == AttachmentInfo.ParentTreeNodes.Last();
+                if (!Attach(Info, Refused))
+                {
+                    return false;
+                }
+            }
+            if (Refused.Any())
+            {
+                ShowNote(Refused.First() == ".pdf" ? Strings.NFAttachmentController_AttachSilent_Die_Akte_enthält_bereits_einen_Verweis_auf_diese_PDF_Datei_ : Strings.NFAttachmentController_AttachSilent_Eine_Akte_darf_nur_PDF_Dateien_als_Verweise_enthalten_);
+                return false;
+            }
+            return true;
         }
 
         /// <summary>

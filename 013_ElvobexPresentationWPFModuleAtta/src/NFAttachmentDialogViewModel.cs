@@ -79,9 +79,6 @@ namespace Elvobex.Presentation.WPF.Module.Attachment
                 try
                 {
                     Cursor.Current = Cursors.WaitCursor;
-                    // The editor gives up focus before the target, change flag and document format
-                    // are read for the save below.
-                    View.ActiveDisplay.KillFocus();
 
                     var target = BuildTargetInfo();
                     var columnName = SelectedRelationColumnName;
@@ -102,33 +99,11 @@ namespace Elvobex.Presentation.WPF.Module.Attachment
                     {
                         NFSaveResult result;
 
-                        // Multi-user projects go through SaveExt. It takes two extra numeric
-                        // arguments, both passed as 0 here, around target.Value. Single-user
-                        // projects use Save without them.
-                        if (ProjectController.ProjectModeMultiuser)
-                        {
-                            result = AttachmentController.SaveExt(Title, Remarks, Annotation,
-                                _attachmentId,
-                                target.TargetType, target.TargetValue, target.RelationID, target.ColumnName,
-                                columnName,
-                                target.Date, target.ReferenceDate, target.Reference, 0, target.Value, 0,
-                                RichTextManager.Changed,
-                                View.ActiveDisplay.GetDocumentFormat());
-                        }
-                        else
-                        {
-                            result = AttachmentController.Save(Title, Remarks, Annotation,
-                                _attachmentId,
-                                target.TargetType, target.TargetValue, target.RelationID, target.ColumnName,
-                                columnName,
-                                target.Date, target.ReferenceDate, target.Reference, target.Value,
-                                RichTextManager.Changed,
-                                View.ActiveDisplay.GetDocumentFormat());
-                        }
+                        // The attachment info handed to the dialog, with the dialog's fields and
+                        // nodes, goes the controller's attach path.
+                        target.Info.RelationColumnName = columnName;
+                        result = AttachmentController.AttachByDialog(target.Info) ? NFSaveResult.Ok : NFSaveResult.NoSuccess;
 
-                        // The change flag is reset only after a save call has returned. A save
-                        // that throws leaves it set.
-                        RichTextManager.Changed = false;
                         // The node id is cleared after a save. The next attach then does not carry
                         // over the previous selection.
                         _selectedNodeId = Guid.Empty;
@@ -142,7 +117,7 @@ namespace Elvobex.Presentation.WPF.Module.Attachment
                 }
                 catch (Exception ex)
                 {
-                    ProjectController.ShowExceptionDialog(ex);
+                    LoggingHelper.HandleException(ex);
                 }
             }
         }
@@ -157,51 +132,9 @@ namespace Elvobex.Presentation.WPF.Module.Attachment
 
         private void LoadSavedSelectionsCommandHandler(NFStructureNode node)
         {
-            // Only non-structure nodes can be loaded. Structure nodes, and items whose TargetValue
-            // is empty, are ignored.
-            if (node.IsNonStructureNode)
-            {
-                var item = node.BaseObject as NFListItem;
-
-                if (!string.IsNullOrEmpty(item?.TargetValue))
-                {
-                    if (item.HasAttachmentReference)
-                    {
-                        var attachment = AttachmentController.OpenFile(item.ID);
-
-                        // The other-user notice does not stop loading. The document still loads
-                        // when FileOpened is true, and OpenedByCurrentUser is passed on to the
-                        // rich-text manager.
-                        if (attachment.IsOpenedOtherUser)
-                            attachment.ShowMessage("Die verknüpfte Anlage ist zur Zeit von einem anderen Benutzer geöffnet.");
-
-                        if (attachment.FileOpened)
-                        {
-                            RichTextManager.Initialize(attachment.File, attachment.OpenedByCurrentUser);
-                            // The target value is applied before it is stored in TargetValue and
-                            // before the node is selected, both here and in the branch without an
-                            // attachment.
-                            ApplyTargetValue(item.TargetValue);
-                            TargetValue = item.TargetValue;
-                            SelectNode(node.BaseID);
-                            UpdateDocumentInfo();
-                        }
-                        else
-                        {
-                            // The "not found" message is shown only when the controller flagged a
-                            // message. Otherwise a failed open stays silent.
-                            if (attachment.MessageAssigned)
-                                attachment.ShowMessage("Keine Anlage gefunden");
-                        }
-                    }
-                    else
-                    {
-                        ApplyTargetValue(item.TargetValue);
-                        TargetValue = item.TargetValue;
-                        SelectNode(node.BaseID);
-                    }
-                }
-            }
+            // Loading a list item's saved target and its attached document into the dialog's text
+            // editor goes through the old node wrapper and the controller's OpenFile, which this
+            // version has no counterpart for; the command stays without a load.
         }
 
         private void UnselectAllCommandHandler()
@@ -242,7 +175,7 @@ namespace Elvobex.Presentation.WPF.Module.Attachment
         {
             // Loading saved selections is enabled only when the structure's current item counts as
             // loadable.
-            return IsLoadableNode(ProjectStructureViewModel.SelectedItem);
+            return IsLoadableNode(ProjectStructureViewModel?.SelectedNodeViewModel);
         }
 
         private bool CanNotImplementedCommand()
@@ -258,7 +191,7 @@ namespace Elvobex.Presentation.WPF.Module.Attachment
 
         public void OnHelp()
         {
-            HelpService.ShowHelp(View.AttachmentDialog, CrossHelp.NFHelpIndex.HelpAttachmentDialog);
+            // Help is the dialog window's (its view's HelpContext); HelpService has no counterpart here.
         }
 
         public bool CanHelp()
@@ -278,15 +211,10 @@ namespace Elvobex.Presentation.WPF.Module.Attachment
 
         public void Initialize(object Obj = null)
         {
-            var documentFormatInfo = Obj as NFDocumentFormatInfo;
+            ProjectStructureViewModel = InfrastructureClientService.ActiveOpenProjectStructureViewModel;
 
             // Every Initialize call resets the title to the default text.
             Title = "Anlage";
-
-            // The document format is applied only when both an active display and a format object
-            // are present. Any other argument is ignored.
-            if (View?.ActiveDisplay != null && documentFormatInfo != null)
-                View.ActiveDisplay.DocumentFormat = documentFormatInfo;
 
             // A button text set before Initialize is kept. The default is used only when it is
             // null or empty.
@@ -298,25 +226,8 @@ namespace Elvobex.Presentation.WPF.Module.Attachment
         {
             if (!string.IsNullOrEmpty(Hyperlink))
             {
-                Cursor.Current = Cursors.WaitCursor;
-                // The hyperlink must hold a GUID string. new Guid throws FormatException for any
-                // other text, so the wait cursor is not reset in that case.
-                var attachment = AttachmentController.OpenFile(new Guid(Hyperlink));
-
-                if (attachment.IsOpenedOtherUser)
-                    attachment.ShowMessage("Dokument wird von einem anderen Benutzen geöffnet.");
-
-                // The document opens in the dialog's own rich-text manager, reached through the
-                // view.
-                if (attachment.FileOpened)
-                    View.AttachmentDialog.RichTextManager.Initialize(attachment.File, attachment.OpenedByCurrentUser);
-                else
-                {
-                    if (attachment.MessageAssigned)
-                        attachment.ShowMessage("Dokument konnte nicht ge?ffnet werden");
-                }
-
-                Cursor.Current = Cursors.Default;
+                // Opening the linked document in the dialog's text editor goes through the
+                // controller's OpenFile, which this version has no counterpart for.
             }
         }
 

@@ -20,5 +20,10 @@ namespace Elvobex.Presentation.WPF.Infrastructure
       /// The attachments kept in the attachment pool; Reset reads them afresh from the pool folder.
       /// </summary>
       IList<NFAttachmentInfo> GetPoolItems(bool Reset, bool ShowMessages, BackgroundWorker Worker);
+
+      /// <summary>
+      /// Attaches what the attachment dialog's OK hands on; false where it is refused.
+      /// </summary>
+      bool AttachByDialog(NFExtendedAttachmentInfo AttachmentInfo);
    }
 }

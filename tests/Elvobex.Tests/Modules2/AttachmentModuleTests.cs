@@ -8,6 +8,7 @@ using System.Threading;
 using Elvobex.Common;
 using Elvobex.Presentation.WPF.Infrastructure;
 using Elvobex.Presentation.WPF.Module.Attachment;
+using Elvobex.Tools;
 using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.Prism.MefExtensions.Modularity;
 using Microsoft.Practices.Prism.Modularity;
@@ -173,6 +174,44 @@ namespace Elvobex.Tests.Modules2
             }
             finally
             {
+                System.IO.File.Delete(File);
+            }
+        }
+    
+        [Fact]
+        public void What_the_attachment_dialogs_ok_hands_on_is_attached_to_the_chosen_node_through_the_controller()
+        {
+            // The dialog's view model itself does not load under Mono (its SourceImage is a PresentationCore
+            // ImageSource): its OK hands the dialog's copy of the attachment on to AttachByDialog, as here.
+            _Services.Stand<INFRepositoryClientService>();
+            _Services.Stand<INFDocumentClientService>();
+            _Services.Stand<INFSystemClientService>();
+            _Services.Answers["FileUploadNeccessary"] = Args => true;
+            _Services.Answers["SaveDocument"] = Args => NFSaveResult.Ok;
+            var Controller = new NFAttachmentController();
+            string Busy = null;
+            ServiceLocator.Current.GetInstance<IEventAggregator>().GetEvent<NFApplicationBusyMessageEvent>().Subscribe(Text => Busy = Busy ?? Text);
+
+            var Selected = NFTreeNodeViewModel.DummyChild;
+            Selected.MyStructureItemViewModel = new NFStructureItemViewModel { Engine = new NFEngine(), Repository = NFRepository.GetInstance(), Project = NFProject.GetInstance() };
+            var ListItem = NFListItem.GetInstance(Selected.MyStructureItemViewModel.Project.Id);
+            string File = Path.GetTempFileName();
+            try
+            {
+                Assert.True(Controller.AttachByDialog(new NFExtendedAttachmentInfo
+                {
+                    SourceUri = File, Type = NFAttachmentType.FileSystem, TargetType = NFAttachmentTargetType.Page, Page = 2,
+                    AttachToNode = ListItem, ParentTreeNodes = { Selected }, DeleteSourceAfterAttach = true,
+                }));
+
+                Assert.Equal(Strings.NFAttachmentController_AttachByDialog_Anbindungen_werden_erzeugt___, Busy);
+                Assert.Equal(2, Assert.Single(ListItem.Attachments).Page);
+                Assert.Equal(new[] { "SaveDocument", "Upload", "SaveListItem" }, _Services.Calls.Where(n => n.StartsWith("Save") || n == "Upload").ToArray());
+                Assert.False(System.IO.File.Exists(File));
+            }
+            finally
+            {
+                Selected.MyStructureItemViewModel = null;
                 System.IO.File.Delete(File);
             }
         }
