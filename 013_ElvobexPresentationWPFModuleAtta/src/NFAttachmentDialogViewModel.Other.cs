@@ -90,6 +90,16 @@ namespace Elvobex.Presentation.WPF.Module.Attachment
             return new NFTargetInfo { Info = Info };
         }
 
+        /// <summary>
+        /// The attachment handed to the dialog is shown by its source (as its publisher put it) and reference date.
+        /// </summary>
+        private void UpdateDocumentInfo()
+        {
+            NFExtendedAttachmentInfo Info = AttachmentController?.AttachmentInfoForDialog;
+            DocumentName = Info?.SourceUri;
+            ReferenceDate = Info?.ReferenceDate;
+        }
+
         private string DefaultRelationColumnName => RelationColumnNames.FirstOrDefault();
 
         private IList<NFTreeNodeViewModel> CheckedNodes => (IList<NFTreeNodeViewModel>)ProjectStructureViewModel?.CheckedNodes ?? new List<NFTreeNodeViewModel>();

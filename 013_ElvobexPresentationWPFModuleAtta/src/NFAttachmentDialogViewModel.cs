@@ -212,6 +212,7 @@ namespace Elvobex.Presentation.WPF.Module.Attachment
         public void Initialize(object Obj = null)
         {
             ProjectStructureViewModel = InfrastructureClientService.ActiveOpenProjectStructureViewModel;
+            UpdateDocumentInfo();
 
             // Every Initialize call resets the title to the default text.
             Title = "Anlage";

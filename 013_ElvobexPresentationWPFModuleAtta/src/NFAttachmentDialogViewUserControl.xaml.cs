@@ -4,6 +4,7 @@ using System.Text;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
+using System.Windows.Input;
 using System.Windows.Markup;
 using Elvobex.Common;
 using Elvobex.Presentation.WPF.Infrastructure;
@@ -46,8 +47,12 @@ namespace Elvobex.Presentation.WPF.Module.Attachment
 
         public NFSaveResult Result { get; set; }
 
+        /// <summary>
+        /// The wait cursor that the publishers of the dialog's event set ends once the dialog is there.
+        /// </summary>
         private void NFDialogUserControl_Loaded(object sender, RoutedEventArgs e)
         {
+            Mouse.OverrideCursor = null;
             ViewModel.Initialize();
             RefreshCheckedNodesList();
         }
