@@ -984,5 +984,65 @@ namespace Elvobex.Presentation.WPF.Infrastructure.Properties {
                 this["State"] = value;
             }
         }
+        
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("200")]
+        public double NFAttachmentDialogViewUserControlLeft {
+            get {
+                return ((double)(this["NFAttachmentDialogViewUserControlLeft"]));
+            }
+            set {
+                this["NFAttachmentDialogViewUserControlLeft"] = value;
+            }
+        }
+        
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("200")]
+        public double NFAttachmentDialogViewUserControlTop {
+            get {
+                return ((double)(this["NFAttachmentDialogViewUserControlTop"]));
+            }
+            set {
+                this["NFAttachmentDialogViewUserControlTop"] = value;
+            }
+        }
+        
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("400")]
+        public double NFAttachmentDialogViewUserControlWidth {
+            get {
+                return ((double)(this["NFAttachmentDialogViewUserControlWidth"]));
+            }
+            set {
+                this["NFAttachmentDialogViewUserControlWidth"] = value;
+            }
+        }
+        
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("400")]
+        public double NFAttachmentDialogViewUserControlHeight {
+            get {
+                return ((double)(this["NFAttachmentDialogViewUserControlHeight"]));
+            }
+            set {
+                this["NFAttachmentDialogViewUserControlHeight"] = value;
+            }
+        }
+        
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("Normal")]
+        public global::System.Windows.WindowState NFAttachmentDialogViewUserControlState {
+            get {
+                return ((global::System.Windows.WindowState)(this["NFAttachmentDialogViewUserControlState"]));
+            }
+            set {
+                this["NFAttachmentDialogViewUserControlState"] = value;
+            }
+        }
     }
 }
