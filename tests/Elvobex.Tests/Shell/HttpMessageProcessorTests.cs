@@ -1,4 +1,4 @@
-using System;
+﻿using System;
 using System.Collections.Generic;
 using System.Net;
 using Elvobex.Presentation.WPF.Shell.Http;
@@ -67,6 +67,20 @@ namespace Elvobex.Tests.Shell
             Assert.Equal("", (string)Post(PathsProvider.HttpMessageHandlerGetCurrentProjectInfo, "{}")["ProjectId"]);
         }
 
+        [Fact]
+        public void Office_plugin_queries_and_attach_are_answered_from_the_COM_API()
+        {
+            Assert.True((bool)Post(PathsProvider.HttpMessageHandlerPing, "{}")["Result"]);
+            Assert.Equal("/akten/projekt", (string)Post(PathsProvider.HttpMessageHandlerProjectFolder, "{}")["ProjectFolder"]);
+            Assert.Equal("/akten/eingang", (string)Post(PathsProvider.HttpMessageHandlerInboxFolder, "{}")["InboxFolder"]);
+
+            var reply = Post(PathsProvider.HttpMessageHandlerAttachToProject,
+                "{\"AttachmentType\":1,\"SourceUri\":\"/tmp/brief.docx\",\"TitleText\":\"Brief\",\"AttachmentTargetType\":2,\"RelationColumnIndex\":3}");
+
+            Assert.Equal(7, (int)reply["HResult"]);
+            Assert.Equal("AddNodeWithAttachment 1 /tmp/brief.docx False Brief 2 3 False", _Manager.Calls[0]);
+        }
+
         /// <summary>The Manager's COM API, as far as the browser plug-ins' messages reach it.</summary>
         private class Manager : INFComApplication
         {
@@ -100,16 +114,20 @@ namespace Elvobex.Tests.Shell
                 string NewUserId, string NewGroupId, string NewUserName, string NewGroupName) => throw new NotSupportedException();
             public int AddNodeWithAttachment(AttachmentTypeEnum AttachmentType, AttachActionEnum AttachAction, string SourceUri, bool PostDeleteSource, string ReferenceDateTime,
                 string TitleText, TargetTypeEnum TargetType, string TargetValue1, string TargetValue2, int Page, string RelationColumnName, int RelationColumnIndex,
-                string ExcerptPayload, bool ExcerptIsReadOnly, string ExcerptMimeType, string ParentTreeNodeIds, bool SelectNewNode) => throw new NotSupportedException();
+                string ExcerptPayload, bool ExcerptIsReadOnly, string ExcerptMimeType, string ParentTreeNodeIds, bool SelectNewNode)
+            {
+                Calls.Add($"AddNodeWithAttachment {(int)AttachmentType} {SourceUri} {PostDeleteSource} {TitleText} {(int)TargetType} {RelationColumnIndex} {SelectNewNode}");
+                return 7;
+            }
             public string GetCurrentNodeRelationTableData() => throw new NotSupportedException();
             public void GetCurrentNode(out string Guid, out string Title) => throw new NotSupportedException();
             public void GetCurrentNodeHyperlink(out string Hyperlink) => throw new NotSupportedException();
             public void GotoNode(string Guid) => throw new NotSupportedException();
             public void SetExternalCommunicationPort(int Port) => throw new NotSupportedException();
             public void NotifyMainWindowPositionAndSize(int Left, int Top, int Width, int Height) => throw new NotSupportedException();
-            public string ProjectFolder => throw new NotSupportedException();
+            public string ProjectFolder => "/akten/projekt";
             public string AutoFolder => throw new NotSupportedException();
-            public string InboxFolder => throw new NotSupportedException();
+            public string InboxFolder => "/akten/eingang";
             public int WindowHandle => throw new NotSupportedException();
             public string Title => throw new NotSupportedException();
             public string ProjectGuid => throw new NotSupportedException();
