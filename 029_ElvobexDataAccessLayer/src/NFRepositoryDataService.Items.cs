@@ -88,20 +88,6 @@ namespace Elvobex.DataAccessLayer
             }
         }
 
-        private static List<object[]> QueryInTransaction(DbConnection connection, DbTransaction transaction, string sql, params object[] values)
-        {
-            var rows = new List<object[]>();
-            using (DbCommand command = CreateCommand(connection, transaction, sql, values))
-            using (DbDataReader reader = command.ExecuteReader())
-                while (reader.Read())
-                {
-                    var row = new object[reader.FieldCount];
-                    reader.GetValues(row);
-                    rows.Add(row);
-                }
-            return rows;
-        }
-
         private static NFRelationColumn ReadRelationColumn(object[] row)
         {
             NFRelationColumn column = Loaded(new NFRelationColumn(), Id(row[0]).Value, Text(row[3]), Text(row[4]));

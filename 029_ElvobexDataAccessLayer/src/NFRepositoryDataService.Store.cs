@@ -76,8 +76,13 @@ namespace Elvobex.DataAccessLayer
 
         private static List<object[]> Query(DbConnection connection, string sql, params object[] values)
         {
+            return QueryInTransaction(connection, null, sql, values);
+        }
+
+        private static List<object[]> QueryInTransaction(DbConnection connection, DbTransaction transaction, string sql, params object[] values)
+        {
             var rows = new List<object[]>();
-            using (DbCommand command = CreateCommand(connection, null, sql, values))
+            using (DbCommand command = CreateCommand(connection, transaction, sql, values))
             using (DbDataReader reader = command.ExecuteReader())
                 while (reader.Read())
                 {
@@ -299,9 +304,9 @@ namespace Elvobex.DataAccessLayer
         {
             NFDocument document = Loaded(new NFDocument(), Id(row[0]).Value, Text(row[2]), Text(row[3]));
             document.MyProjectId = Id(row[1]) ?? Guid.Empty;
-            foreach (object[] file in Query(connection, "SELECT Id, Name, Extension, Size, Hash, MimeType FROM NFFile WHERE DocumentId=@p0", document.Id))
+            foreach (object[] file in Query(connection, "SELECT Id, DocumentId, Name, Extension, Size, Hash, MimeType FROM NFFile WHERE DocumentId=@p0", document.Id))
             {
-                NFFile nfFile = new NFFile { Id = Id(file[0]).Value, Name = Text(file[1]), Extension = Text(file[2]), Size = Convert.ToInt64(file[3]), Hash = Text(file[4]), MimeType = Text(file[5]), DocumentId = document.Id };
+                NFFile nfFile = ReadFile(file);
                 document.AddFile(nfFile);
                 nfFile.State = NFEntityState.Unchanged;
             }
