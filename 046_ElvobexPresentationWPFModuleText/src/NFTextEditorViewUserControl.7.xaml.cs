@@ -369,61 +369,61 @@ namespace Elvobex.Presentation.WPF.Module.TextEditor
                     this.AnnotationArea = ((System.Windows.Controls.Grid)(target));
                     break;
                 case 106:
-                    this._ribbon = ((System.Windows.Controls.Ribbon.Ribbon)(target));
+                    this._ribbon = ((Microsoft.Windows.Controls.Ribbon.Ribbon)(target));
                     ((System.Windows.Controls.Primitives.Selector)(this._ribbon)).SelectionChanged += new System.Windows.Controls.SelectionChangedEventHandler(this._ribbon_SelectionChanged);
                     break;
                 case 107:
-                    ((System.Windows.Controls.Ribbon.RibbonGallery)(target)).SelectionChanged += new System.Windows.RoutedPropertyChangedEventHandler<object>(this.RecentFiles_SelectionChanged);
+                    ((Microsoft.Windows.Controls.Ribbon.RibbonGallery)(target)).SelectionChanged += new System.Windows.RoutedPropertyChangedEventHandler<object>(this.RecentFiles_SelectionChanged);
                     break;
                 case 108:
-                    this.rgcRecentDocuments = ((System.Windows.Controls.Ribbon.RibbonGalleryCategory)(target));
+                    this.rgcRecentDocuments = ((Microsoft.Windows.Controls.Ribbon.RibbonGalleryCategory)(target));
                     break;
                 case 109:
-                    this.rcbFontNames = ((System.Windows.Controls.Ribbon.RibbonComboBox)(target));
-                    ((System.Windows.Controls.Ribbon.RibbonMenuButton)(this.rcbFontNames)).DropDownOpened += new System.EventHandler(this.rcbFontNames_DropDownOpened);
+                    this.rcbFontNames = ((Microsoft.Windows.Controls.Ribbon.RibbonComboBox)(target));
+                    ((Microsoft.Windows.Controls.Ribbon.RibbonMenuButton)(this.rcbFontNames)).DropDownOpened += new System.EventHandler(this.rcbFontNames_DropDownOpened);
                     break;
                 case 110:
-                    this.rgcFontNames = ((System.Windows.Controls.Ribbon.RibbonGalleryCategory)(target));
+                    this.rgcFontNames = ((Microsoft.Windows.Controls.Ribbon.RibbonGalleryCategory)(target));
                     break;
                 case 111:
-                    this.rcbFontSizes = ((System.Windows.Controls.Ribbon.RibbonComboBox)(target));
-                    ((System.Windows.Controls.Ribbon.RibbonMenuButton)(this.rcbFontSizes)).DropDownOpened += new System.EventHandler(this.rcbFontSizes_DropDownOpened);
+                    this.rcbFontSizes = ((Microsoft.Windows.Controls.Ribbon.RibbonComboBox)(target));
+                    ((Microsoft.Windows.Controls.Ribbon.RibbonMenuButton)(this.rcbFontSizes)).DropDownOpened += new System.EventHandler(this.rcbFontSizes_DropDownOpened);
                     break;
                 case 112:
-                    this.rgcFontSizes = ((System.Windows.Controls.Ribbon.RibbonGalleryCategory)(target));
+                    this.rgcFontSizes = ((Microsoft.Windows.Controls.Ribbon.RibbonGalleryCategory)(target));
                     break;
                 case 113:
-                    this.RibbonGalleryFontHighlight = ((System.Windows.Controls.Ribbon.RibbonGallery)(target));
+                    this.RibbonGalleryFontHighlight = ((Microsoft.Windows.Controls.Ribbon.RibbonGallery)(target));
                     break;
                 case 114:
-                    this.RibbonGalleryFontColor = ((System.Windows.Controls.Ribbon.RibbonGallery)(target));
+                    this.RibbonGalleryFontColor = ((Microsoft.Windows.Controls.Ribbon.RibbonGallery)(target));
                     break;
                 case 115:
-                    ((System.Windows.Controls.Ribbon.RibbonSplitButton)(target)).Click += new System.Windows.RoutedEventHandler(this.BulletedListRibbonSplitButton_Click);
+                    ((Microsoft.Windows.Controls.Ribbon.RibbonSplitButton)(target)).Click += new System.Windows.RoutedEventHandler(this.BulletedListRibbonSplitButton_Click);
                     break;
                 case 116:
-                    ((System.Windows.Controls.Ribbon.RibbonSplitButton)(target)).Click += new System.Windows.RoutedEventHandler(this.NumberedListRibbonSplitButton_Click);
+                    ((Microsoft.Windows.Controls.Ribbon.RibbonSplitButton)(target)).Click += new System.Windows.RoutedEventHandler(this.NumberedListRibbonSplitButton_Click);
                     break;
                 case 117:
-                    this.ButtonLineSpace1_0 = ((System.Windows.Controls.Ribbon.RibbonMenuItem)(target));
+                    this.ButtonLineSpace1_0 = ((Microsoft.Windows.Controls.Ribbon.RibbonMenuItem)(target));
                     break;
                 case 118:
-                    this.ButtonLineSpace1_15 = ((System.Windows.Controls.Ribbon.RibbonMenuItem)(target));
+                    this.ButtonLineSpace1_15 = ((Microsoft.Windows.Controls.Ribbon.RibbonMenuItem)(target));
                     break;
                 case 119:
-                    this.ButtonLineSpace1_5 = ((System.Windows.Controls.Ribbon.RibbonMenuItem)(target));
+                    this.ButtonLineSpace1_5 = ((Microsoft.Windows.Controls.Ribbon.RibbonMenuItem)(target));
                     break;
                 case 120:
-                    this.ButtonLineSpace2_0 = ((System.Windows.Controls.Ribbon.RibbonMenuItem)(target));
+                    this.ButtonLineSpace2_0 = ((Microsoft.Windows.Controls.Ribbon.RibbonMenuItem)(target));
                     break;
                 case 121:
-                    this.ButtonLineSpace2_5 = ((System.Windows.Controls.Ribbon.RibbonMenuItem)(target));
+                    this.ButtonLineSpace2_5 = ((Microsoft.Windows.Controls.Ribbon.RibbonMenuItem)(target));
                     break;
                 case 122:
-                    this.ButtonLineSpace3_0 = ((System.Windows.Controls.Ribbon.RibbonMenuItem)(target));
+                    this.ButtonLineSpace3_0 = ((Microsoft.Windows.Controls.Ribbon.RibbonMenuItem)(target));
                     break;
                 case 123:
-                    this.rgcInsertTable = ((System.Windows.Controls.Ribbon.RibbonGalleryCategory)(target));
+                    this.rgcInsertTable = ((Microsoft.Windows.Controls.Ribbon.RibbonGalleryCategory)(target));
                     break;
                 case 124:
                     this.InsertTblCellMnuItemContainer = ((System.Windows.Controls.Canvas)(target));
@@ -431,52 +431,52 @@ namespace Elvobex.Presentation.WPF.Module.TextEditor
                     this.InsertTblCellMnuItemContainer.MouseLeave += new System.Windows.Input.MouseEventHandler(this.InsertTblCellMnuItemContainer_MouseLeave);
                     break;
                 case 125:
-                    this.ButtonBookmarkMarkers = ((System.Windows.Controls.Ribbon.RibbonMenuItem)(target));
+                    this.ButtonBookmarkMarkers = ((Microsoft.Windows.Controls.Ribbon.RibbonMenuItem)(target));
                     break;
                 case 126:
-                    this._rgSymbols = ((System.Windows.Controls.Ribbon.RibbonGallery)(target));
+                    this._rgSymbols = ((Microsoft.Windows.Controls.Ribbon.RibbonGallery)(target));
                     break;
                 case 127:
-                    this.rgPageOrientation = ((System.Windows.Controls.Ribbon.RibbonGallery)(target));
+                    this.rgPageOrientation = ((Microsoft.Windows.Controls.Ribbon.RibbonGallery)(target));
                     this.rgPageOrientation.SelectionChanged += new System.Windows.RoutedPropertyChangedEventHandler<object>(this.PageOrientationGallery_SelectionChanged);
                     break;
                 case 128:
-                    this.orientationPortrait = ((System.Windows.Controls.Ribbon.RibbonGalleryItem)(target));
+                    this.orientationPortrait = ((Microsoft.Windows.Controls.Ribbon.RibbonGalleryItem)(target));
                     break;
                 case 129:
-                    this.orientationLandscape = ((System.Windows.Controls.Ribbon.RibbonGalleryItem)(target));
+                    this.orientationLandscape = ((Microsoft.Windows.Controls.Ribbon.RibbonGalleryItem)(target));
                     break;
                 case 130:
-                    this.rgColumns = ((System.Windows.Controls.Ribbon.RibbonGallery)(target));
+                    this.rgColumns = ((Microsoft.Windows.Controls.Ribbon.RibbonGallery)(target));
                     this.rgColumns.SelectionChanged += new System.Windows.RoutedPropertyChangedEventHandler<object>(this.ColumnsGallery_SelectionChanged);
                     break;
                 case 131:
-                    this.columnsOne = ((System.Windows.Controls.Ribbon.RibbonGalleryItem)(target));
+                    this.columnsOne = ((Microsoft.Windows.Controls.Ribbon.RibbonGalleryItem)(target));
                     break;
                 case 132:
-                    this.columnsTwo = ((System.Windows.Controls.Ribbon.RibbonGalleryItem)(target));
+                    this.columnsTwo = ((Microsoft.Windows.Controls.Ribbon.RibbonGalleryItem)(target));
                     break;
                 case 133:
-                    this.columnsThree = ((System.Windows.Controls.Ribbon.RibbonGalleryItem)(target));
+                    this.columnsThree = ((Microsoft.Windows.Controls.Ribbon.RibbonGalleryItem)(target));
                     break;
                 case 134:
-                    this.rgBreaks = ((System.Windows.Controls.Ribbon.RibbonGallery)(target));
+                    this.rgBreaks = ((Microsoft.Windows.Controls.Ribbon.RibbonGallery)(target));
                     this.rgBreaks.SelectionChanged += new System.Windows.RoutedPropertyChangedEventHandler<object>(this.BreaksGallery_SelectionChanged);
                     break;
                 case 135:
-                    this.breaksPage = ((System.Windows.Controls.Ribbon.RibbonGalleryItem)(target));
+                    this.breaksPage = ((Microsoft.Windows.Controls.Ribbon.RibbonGalleryItem)(target));
                     break;
                 case 136:
-                    this.breaksColumn = ((System.Windows.Controls.Ribbon.RibbonGalleryItem)(target));
+                    this.breaksColumn = ((Microsoft.Windows.Controls.Ribbon.RibbonGalleryItem)(target));
                     break;
                 case 137:
-                    this.breaksTextWrapping = ((System.Windows.Controls.Ribbon.RibbonGalleryItem)(target));
+                    this.breaksTextWrapping = ((Microsoft.Windows.Controls.Ribbon.RibbonGalleryItem)(target));
                     break;
                 case 138:
-                    this.breaksNextPage = ((System.Windows.Controls.Ribbon.RibbonGalleryItem)(target));
+                    this.breaksNextPage = ((Microsoft.Windows.Controls.Ribbon.RibbonGalleryItem)(target));
                     break;
                 case 139:
-                    this.breaksContinuous = ((System.Windows.Controls.Ribbon.RibbonGalleryItem)(target));
+                    this.breaksContinuous = ((Microsoft.Windows.Controls.Ribbon.RibbonGalleryItem)(target));
                     break;
                 case 140:
                     ((System.Windows.Controls.TextBox)(target)).KeyDown += new System.Windows.Input.KeyEventHandler(this.ParagraphIndentTextBox_KeyDown);
@@ -491,191 +491,191 @@ namespace Elvobex.Presentation.WPF.Module.TextEditor
                     ((System.Windows.Controls.TextBox)(target)).KeyDown += new System.Windows.Input.KeyEventHandler(this.ParagraphIndentTextBox_KeyDown);
                     break;
                 case 144:
-                    this.rmbSelectTable = ((System.Windows.Controls.Ribbon.RibbonMenuButton)(target));
+                    this.rmbSelectTable = ((Microsoft.Windows.Controls.Ribbon.RibbonMenuButton)(target));
                     break;
                 case 145:
-                    this.rgcSelTblTables = ((System.Windows.Controls.Ribbon.RibbonGalleryCategory)(target));
+                    this.rgcSelTblTables = ((Microsoft.Windows.Controls.Ribbon.RibbonGalleryCategory)(target));
                     break;
                 case 146:
-                    this.rgcSelTblViews = ((System.Windows.Controls.Ribbon.RibbonGalleryCategory)(target));
+                    this.rgcSelTblViews = ((Microsoft.Windows.Controls.Ribbon.RibbonGalleryCategory)(target));
                     break;
                 case 147:
-                    this.rsbInsertMergeField = ((System.Windows.Controls.Ribbon.RibbonSplitButton)(target));
+                    this.rsbInsertMergeField = ((Microsoft.Windows.Controls.Ribbon.RibbonSplitButton)(target));
                     break;
                 case 148:
-                    this.rgInsSpecFld = ((System.Windows.Controls.Ribbon.RibbonGallery)(target));
+                    this.rgInsSpecFld = ((Microsoft.Windows.Controls.Ribbon.RibbonGallery)(target));
                     this.rgInsSpecFld.SelectionChanged += new System.Windows.RoutedPropertyChangedEventHandler<object>(this.rgInsSpecFld_SelectionChanged);
                     break;
                 case 149:
-                    this.rgcInsSpecFld_If = ((System.Windows.Controls.Ribbon.RibbonGalleryItem)(target));
+                    this.rgcInsSpecFld_If = ((Microsoft.Windows.Controls.Ribbon.RibbonGalleryItem)(target));
                     break;
                 case 150:
-                    this.rgcInsSpecFld_IncludeText = ((System.Windows.Controls.Ribbon.RibbonGalleryItem)(target));
+                    this.rgcInsSpecFld_IncludeText = ((Microsoft.Windows.Controls.Ribbon.RibbonGalleryItem)(target));
                     break;
                 case 151:
-                    this.rgcInsSpecFld_Date = ((System.Windows.Controls.Ribbon.RibbonGalleryItem)(target));
+                    this.rgcInsSpecFld_Date = ((Microsoft.Windows.Controls.Ribbon.RibbonGalleryItem)(target));
                     break;
                 case 152:
-                    this.rsbInsertMergeBlock = ((System.Windows.Controls.Ribbon.RibbonSplitButton)(target));
+                    this.rsbInsertMergeBlock = ((Microsoft.Windows.Controls.Ribbon.RibbonSplitButton)(target));
                     break;
                 case 153:
-                    this.rtgbtnHighlightMergeFields = ((System.Windows.Controls.Ribbon.RibbonToggleButton)(target));
+                    this.rtgbtnHighlightMergeFields = ((Microsoft.Windows.Controls.Ribbon.RibbonToggleButton)(target));
                     ((System.Windows.Controls.Primitives.ToggleButton)(this.rtgbtnHighlightMergeFields)).Checked += new System.Windows.RoutedEventHandler(this.rtgbtnHighlightMergeFields_Checked);
                     ((System.Windows.Controls.Primitives.ToggleButton)(this.rtgbtnHighlightMergeFields)).Unchecked += new System.Windows.RoutedEventHandler(this.rtgbtnHighlightMergeFields_Unchecked);
                     break;
                 case 154:
-                    this.rtgbtnShowFieldCodes = ((System.Windows.Controls.Ribbon.RibbonRadioButton)(target));
+                    this.rtgbtnShowFieldCodes = ((Microsoft.Windows.Controls.Ribbon.RibbonRadioButton)(target));
                     ((System.Windows.Controls.Primitives.ToggleButton)(this.rtgbtnShowFieldCodes)).Checked += new System.Windows.RoutedEventHandler(this.rrdbtnShowFieldCodes_Checked);
                     break;
                 case 155:
-                    this.rtgbtnShowFieldText = ((System.Windows.Controls.Ribbon.RibbonRadioButton)(target));
+                    this.rtgbtnShowFieldText = ((Microsoft.Windows.Controls.Ribbon.RibbonRadioButton)(target));
                     ((System.Windows.Controls.Primitives.ToggleButton)(this.rtgbtnShowFieldText)).Checked += new System.Windows.RoutedEventHandler(this.rrdbtnShowFieldText_Checked);
                     break;
                 case 156:
-                    this.rtgbtnPreviewMergeFields = ((System.Windows.Controls.Ribbon.RibbonRadioButton)(target));
+                    this.rtgbtnPreviewMergeFields = ((Microsoft.Windows.Controls.Ribbon.RibbonRadioButton)(target));
                     ((System.Windows.Controls.Primitives.ToggleButton)(this.rtgbtnPreviewMergeFields)).Checked += new System.Windows.RoutedEventHandler(this.rrdbtnPreviewMergeFields_Checked);
                     break;
                 case 157:
-                    this.rsbMergeFinish = ((System.Windows.Controls.Ribbon.RibbonSplitButton)(target));
+                    this.rsbMergeFinish = ((Microsoft.Windows.Controls.Ribbon.RibbonSplitButton)(target));
                     break;
                 case 158:
-                    this._cbStatusBar = ((System.Windows.Controls.Ribbon.RibbonCheckBox)(target));
+                    this._cbStatusBar = ((Microsoft.Windows.Controls.Ribbon.RibbonCheckBox)(target));
                     break;
                 case 159:
-                    this.rbtnSetLanguage = ((System.Windows.Controls.Ribbon.RibbonButton)(target));
+                    this.rbtnSetLanguage = ((Microsoft.Windows.Controls.Ribbon.RibbonButton)(target));
                     break;
                 case 160:
-                    this.rbtnSpelling = ((System.Windows.Controls.Ribbon.RibbonButton)(target));
+                    this.rbtnSpelling = ((Microsoft.Windows.Controls.Ribbon.RibbonButton)(target));
                     break;
                 case 161:
-                    this.rbtnEnableSpellChecking = ((System.Windows.Controls.Ribbon.RibbonToggleButton)(target));
+                    this.rbtnEnableSpellChecking = ((Microsoft.Windows.Controls.Ribbon.RibbonToggleButton)(target));
                     break;
                 case 162:
-                    this.rbtnEnableHyphenation = ((System.Windows.Controls.Ribbon.RibbonToggleButton)(target));
+                    this.rbtnEnableHyphenation = ((Microsoft.Windows.Controls.Ribbon.RibbonToggleButton)(target));
                     break;
                 case 163:
-                    this.rbtnProofingOptions = ((System.Windows.Controls.Ribbon.RibbonButton)(target));
+                    this.rbtnProofingOptions = ((Microsoft.Windows.Controls.Ribbon.RibbonButton)(target));
                     break;
                 case 164:
-                    this.TableGridLinesToggleButton = ((System.Windows.Controls.Ribbon.RibbonToggleButton)(target));
+                    this.TableGridLinesToggleButton = ((Microsoft.Windows.Controls.Ribbon.RibbonToggleButton)(target));
                     break;
                 case 165:
-                    this.rbtnInsertAbove = ((System.Windows.Controls.Ribbon.RibbonButton)(target));
+                    this.rbtnInsertAbove = ((Microsoft.Windows.Controls.Ribbon.RibbonButton)(target));
                     break;
                 case 166:
-                    this.rbtnInsertBelow = ((System.Windows.Controls.Ribbon.RibbonButton)(target));
+                    this.rbtnInsertBelow = ((Microsoft.Windows.Controls.Ribbon.RibbonButton)(target));
                     break;
                 case 167:
-                    this.rbtnInsertLeft = ((System.Windows.Controls.Ribbon.RibbonButton)(target));
+                    this.rbtnInsertLeft = ((Microsoft.Windows.Controls.Ribbon.RibbonButton)(target));
                     break;
                 case 168:
-                    this.rbtnInsertRight = ((System.Windows.Controls.Ribbon.RibbonButton)(target));
+                    this.rbtnInsertRight = ((Microsoft.Windows.Controls.Ribbon.RibbonButton)(target));
                     break;
                 case 169:
-                    this.rbtnMergeCells = ((System.Windows.Controls.Ribbon.RibbonButton)(target));
+                    this.rbtnMergeCells = ((Microsoft.Windows.Controls.Ribbon.RibbonButton)(target));
                     break;
                 case 170:
-                    this.rbtnSplitCells = ((System.Windows.Controls.Ribbon.RibbonButton)(target));
+                    this.rbtnSplitCells = ((Microsoft.Windows.Controls.Ribbon.RibbonButton)(target));
                     break;
                 case 171:
-                    this.TableCellAlignRadioBtnTL = ((System.Windows.Controls.Ribbon.RibbonRadioButton)(target));
+                    this.TableCellAlignRadioBtnTL = ((Microsoft.Windows.Controls.Ribbon.RibbonRadioButton)(target));
                     break;
                 case 172:
-                    this.TableCellAlignRadioBtnTC = ((System.Windows.Controls.Ribbon.RibbonRadioButton)(target));
+                    this.TableCellAlignRadioBtnTC = ((Microsoft.Windows.Controls.Ribbon.RibbonRadioButton)(target));
                     break;
                 case 173:
-                    this.TableCellAlignRadioBtnTR = ((System.Windows.Controls.Ribbon.RibbonRadioButton)(target));
+                    this.TableCellAlignRadioBtnTR = ((Microsoft.Windows.Controls.Ribbon.RibbonRadioButton)(target));
                     break;
                 case 174:
-                    this.TableCellAlignRadioBtnTJ = ((System.Windows.Controls.Ribbon.RibbonRadioButton)(target));
+                    this.TableCellAlignRadioBtnTJ = ((Microsoft.Windows.Controls.Ribbon.RibbonRadioButton)(target));
                     break;
                 case 175:
-                    this.TableCellAlignRadioBtnCL = ((System.Windows.Controls.Ribbon.RibbonRadioButton)(target));
+                    this.TableCellAlignRadioBtnCL = ((Microsoft.Windows.Controls.Ribbon.RibbonRadioButton)(target));
                     break;
                 case 176:
-                    this.TableCellAlignRadioBtnCC = ((System.Windows.Controls.Ribbon.RibbonRadioButton)(target));
+                    this.TableCellAlignRadioBtnCC = ((Microsoft.Windows.Controls.Ribbon.RibbonRadioButton)(target));
                     break;
                 case 177:
-                    this.TableCellAlignRadioBtnCR = ((System.Windows.Controls.Ribbon.RibbonRadioButton)(target));
+                    this.TableCellAlignRadioBtnCR = ((Microsoft.Windows.Controls.Ribbon.RibbonRadioButton)(target));
                     break;
                 case 178:
-                    this.TableCellAlignRadioBtnCJ = ((System.Windows.Controls.Ribbon.RibbonRadioButton)(target));
+                    this.TableCellAlignRadioBtnCJ = ((Microsoft.Windows.Controls.Ribbon.RibbonRadioButton)(target));
                     break;
                 case 179:
-                    this.TableCellAlignRadioBtnBL = ((System.Windows.Controls.Ribbon.RibbonRadioButton)(target));
+                    this.TableCellAlignRadioBtnBL = ((Microsoft.Windows.Controls.Ribbon.RibbonRadioButton)(target));
                     break;
                 case 180:
-                    this.TableCellAlignRadioBtnBC = ((System.Windows.Controls.Ribbon.RibbonRadioButton)(target));
+                    this.TableCellAlignRadioBtnBC = ((Microsoft.Windows.Controls.Ribbon.RibbonRadioButton)(target));
                     break;
                 case 181:
-                    this.TableCellAlignRadioBtnBR = ((System.Windows.Controls.Ribbon.RibbonRadioButton)(target));
+                    this.TableCellAlignRadioBtnBR = ((Microsoft.Windows.Controls.Ribbon.RibbonRadioButton)(target));
                     break;
                 case 182:
-                    this.TableCellAlignRadioBtnBJ = ((System.Windows.Controls.Ribbon.RibbonRadioButton)(target));
+                    this.TableCellAlignRadioBtnBJ = ((Microsoft.Windows.Controls.Ribbon.RibbonRadioButton)(target));
                     break;
                 case 183:
-                    this.rgObjectPosition = ((System.Windows.Controls.Ribbon.RibbonGallery)(target));
+                    this.rgObjectPosition = ((Microsoft.Windows.Controls.Ribbon.RibbonGallery)(target));
                     this.rgObjectPosition.SelectionChanged += new System.Windows.RoutedPropertyChangedEventHandler<object>(this.rgObjectPosition_SelectionChanged);
                     break;
                 case 184:
-                    this.rgiObjLeftAlign = ((System.Windows.Controls.Ribbon.RibbonGalleryItem)(target));
+                    this.rgiObjLeftAlign = ((Microsoft.Windows.Controls.Ribbon.RibbonGalleryItem)(target));
                     break;
                 case 185:
-                    this.rgiObjCenterAlign = ((System.Windows.Controls.Ribbon.RibbonGalleryItem)(target));
+                    this.rgiObjCenterAlign = ((Microsoft.Windows.Controls.Ribbon.RibbonGalleryItem)(target));
                     break;
                 case 186:
-                    this.rgiObjRightAlign = ((System.Windows.Controls.Ribbon.RibbonGalleryItem)(target));
+                    this.rgiObjRightAlign = ((Microsoft.Windows.Controls.Ribbon.RibbonGalleryItem)(target));
                     break;
                 case 187:
-                    this.rgObjSendToBack = ((System.Windows.Controls.Ribbon.RibbonGallery)(target));
+                    this.rgObjSendToBack = ((Microsoft.Windows.Controls.Ribbon.RibbonGallery)(target));
                     this.rgObjSendToBack.SelectionChanged += new System.Windows.RoutedPropertyChangedEventHandler<object>(this.rgObjSendToBack_SelectionChanged);
                     break;
                 case 188:
-                    this.rgiObjSendToBack = ((System.Windows.Controls.Ribbon.RibbonGalleryItem)(target));
+                    this.rgiObjSendToBack = ((Microsoft.Windows.Controls.Ribbon.RibbonGalleryItem)(target));
                     break;
                 case 189:
-                    this.rgiObjSendBackwards = ((System.Windows.Controls.Ribbon.RibbonGalleryItem)(target));
+                    this.rgiObjSendBackwards = ((Microsoft.Windows.Controls.Ribbon.RibbonGalleryItem)(target));
                     break;
                 case 190:
-                    this.rgiObjSendBehindText = ((System.Windows.Controls.Ribbon.RibbonGalleryItem)(target));
+                    this.rgiObjSendBehindText = ((Microsoft.Windows.Controls.Ribbon.RibbonGalleryItem)(target));
                     break;
                 case 191:
-                    this.rgObjBringToFront = ((System.Windows.Controls.Ribbon.RibbonGallery)(target));
+                    this.rgObjBringToFront = ((Microsoft.Windows.Controls.Ribbon.RibbonGallery)(target));
                     this.rgObjBringToFront.SelectionChanged += new System.Windows.RoutedPropertyChangedEventHandler<object>(this.rgObjBringToFront_SelectionChanged);
                     break;
                 case 192:
-                    this.rgiObjBringToFront = ((System.Windows.Controls.Ribbon.RibbonGalleryItem)(target));
+                    this.rgiObjBringToFront = ((Microsoft.Windows.Controls.Ribbon.RibbonGalleryItem)(target));
                     break;
                 case 193:
-                    this.rgiObjBringForward = ((System.Windows.Controls.Ribbon.RibbonGalleryItem)(target));
+                    this.rgiObjBringForward = ((Microsoft.Windows.Controls.Ribbon.RibbonGalleryItem)(target));
                     break;
                 case 194:
-                    this.rgiObjBringInFrontOfText = ((System.Windows.Controls.Ribbon.RibbonGalleryItem)(target));
+                    this.rgiObjBringInFrontOfText = ((Microsoft.Windows.Controls.Ribbon.RibbonGalleryItem)(target));
                     break;
                 case 195:
-                    this.rgObjectTextWrap = ((System.Windows.Controls.Ribbon.RibbonGallery)(target));
+                    this.rgObjectTextWrap = ((Microsoft.Windows.Controls.Ribbon.RibbonGallery)(target));
                     this.rgObjectTextWrap.SelectionChanged += new System.Windows.RoutedPropertyChangedEventHandler<object>(this.rgObjectTextWrap_SelectionChanged);
                     break;
                 case 196:
-                    this.rgiTextWrapInLine = ((System.Windows.Controls.Ribbon.RibbonGalleryItem)(target));
+                    this.rgiTextWrapInLine = ((Microsoft.Windows.Controls.Ribbon.RibbonGalleryItem)(target));
                     break;
                 case 197:
-                    this.rgiTextWrapTopBot = ((System.Windows.Controls.Ribbon.RibbonGalleryItem)(target));
+                    this.rgiTextWrapTopBot = ((Microsoft.Windows.Controls.Ribbon.RibbonGalleryItem)(target));
                     break;
                 case 198:
-                    this.rgiTextWrapSquare = ((System.Windows.Controls.Ribbon.RibbonGalleryItem)(target));
+                    this.rgiTextWrapSquare = ((Microsoft.Windows.Controls.Ribbon.RibbonGalleryItem)(target));
                     break;
                 case 199:
-                    this.rgiTextWrapBehind = ((System.Windows.Controls.Ribbon.RibbonGalleryItem)(target));
+                    this.rgiTextWrapBehind = ((Microsoft.Windows.Controls.Ribbon.RibbonGalleryItem)(target));
                     break;
                 case 200:
-                    this.rgiTextWrapInFrontOf = ((System.Windows.Controls.Ribbon.RibbonGalleryItem)(target));
+                    this.rgiTextWrapInFrontOf = ((Microsoft.Windows.Controls.Ribbon.RibbonGalleryItem)(target));
                     break;
                 case 201:
-                    this._rctgTblTools = ((System.Windows.Controls.Ribbon.RibbonContextualTabGroup)(target));
+                    this._rctgTblTools = ((Microsoft.Windows.Controls.Ribbon.RibbonContextualTabGroup)(target));
                     break;
                 case 202:
-                    this._rctgObjTools = ((System.Windows.Controls.Ribbon.RibbonContextualTabGroup)(target));
+                    this._rctgObjTools = ((Microsoft.Windows.Controls.Ribbon.RibbonContextualTabGroup)(target));
                     break;
                 case 203:
                     this.TextControlRulerBarHor = ((TXTextControl.WPF.RulerBar)(target));
