@@ -1,5 +1,6 @@
 using Microsoft.Practices.ServiceLocation;
 using Elvobex.Presentation.WPF.Infrastructure;
+using Elvobex.Presentation.WPF.Module.ExportImport.Properties;
 using Elvobex.Tools;
 using System.Configuration;
 using System.Windows;

@@ -4,7 +4,9 @@ using System.Windows.Forms;
 using Microsoft.Win32;
 using Elvobex.Common;
 using Elvobex.Tools;
+using NfLogManagerNet;
 using Elvobex.Client.Core;
+using Elvobex.Tools.Exceptions;
 
 namespace Elvobex.Presentation.WPF.Shell
 
@@ -22,11 +24,11 @@ namespace Elvobex.Presentation.WPF.Shell
 		protected const string MsOfficePluginSourceDir = @"Plugins\MsOffice";
 
 		public override string ConfigKeyName => PluginEnum.MsOffice.ToString();
-		public override Elvobex.Common.SyneRen Plugin
+		public override SyneRen Plugin
 		{
 			get
 			{
-				return Elvobex.Common.SyneRen.MsOffice;
+				return SyneRen.MsOffice;
 			}
 		}
 

@@ -7,6 +7,7 @@ using System.Runtime.InteropServices;
 using System.Windows;
 using System.Windows.Controls;
 using Microsoft.Win32;
+using Elvobex.Presentation.Wpf.Services;
 
 namespace Elvobex.Presentation.WPF.Shell
 {

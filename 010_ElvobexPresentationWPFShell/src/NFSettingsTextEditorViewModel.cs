@@ -6,6 +6,7 @@ using System.Windows.Input;
 using Elvobex.Common;
 using Elvobex.Tools;
 using Elvobex.Presentation.WPF.Infrastructure;
+using Elvobex.Presentation.WPF.Properties;
 
 namespace Elvobex.Presentation.WPF.Shell
 {

@@ -22,9 +22,13 @@ using Newtonsoft.Json;
 using Elvobex.Common;
 using Elvobex.Tools;
 using NFTools = Elvobex.Tools;
+using NF.Http;
+using NF.Shared.Internal;
 using Telerik.Windows;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.Docking;
+using Elvobex.Common.Module.Helper;
+using Elvobex.Presentation.Common;
 
 namespace Elvobex.Presentation.WPF.Shell
 {

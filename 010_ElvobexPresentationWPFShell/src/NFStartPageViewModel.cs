@@ -6,10 +6,17 @@ using System.Reflection;
 using System.Windows;
 using System.Windows.Forms;
 using Microsoft.Practices.Prism.Events;
+using Elvobex.Business.ApplicationServices;
 using Elvobex.Common;
+using Elvobex.Infrastructure;
 using Elvobex.Presentation;
+using Elvobex.Presentation.Core;
+using Elvobex.Presentation.WPF.Core;
 using Elvobex.Presentation.WPF.Infrastructure;
+using Elvobex.Presentation.WPF.Infrastructure.Data;
+using Elvobex.Resources;
 using Elvobex.Tools;
+using Elvobex.Domain.Entity;
 using System.Windows.Input;
 
 

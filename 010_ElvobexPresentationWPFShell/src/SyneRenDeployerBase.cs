@@ -3,6 +3,7 @@ using System.Management;
 using Microsoft.Win32;
 using Elvobex.Common;
 using Elvobex.Tools;
+using NFResources.Messages;
 using System.Windows;
 using System.Windows.Interop;
 using System.Windows.Forms;
@@ -41,7 +42,7 @@ namespace Elvobex.Presentation.WPF.Shell
 		#endregion
 		#region Abstract and Virtual Methods
 
-		public abstract Elvobex.Common.SyneRen Plugin { get; }
+		public abstract SyneRen Plugin { get; }
 		/// <summary>
 		/// Default reports every add-in as installed with an empty reason; overrides may report
 		/// otherwise.

@@ -12,9 +12,11 @@ using Elvobex.Tools;
 using Elvobex.Common;
 using System.Windows.Forms;
 #region using MessageTypes
+using NFResources.Messages;
 #endregion
 using System.Windows.Interop;
 using System.Windows;
+using InterKommNet_Manager;
 using Elvobex.Client.Core;
 
 namespace Elvobex.Presentation.WPF.Shell

@@ -10,6 +10,7 @@ namespace Elvobex.DataAccessLayer
 {
 	#region using
 
+    using Elvobex.DataAccessProviderInterfaces;
 
     using System;
 	using System.Collections.Generic;
@@ -19,6 +20,7 @@ namespace Elvobex.DataAccessLayer
 	using System.Linq;
 	using System.Runtime.CompilerServices;
 
+	using DataAccessObjects;
 
 	using Microsoft.Practices.EnterpriseLibrary.ExceptionHandling;
 	using Microsoft.Practices.EnterpriseLibrary.Logging;
