@@ -1,5 +1,4 @@
 using System;
-using System.Data.Common;
 using System.IO;
 using System.Linq;
 using Elvobex.Common;
@@ -14,39 +13,9 @@ namespace Elvobex.Tests.DataAccess
     /// a document with its file attached to a structure node, found again by file name and content,
     /// and removed with the document; tags and annotations on their nodes.
     /// </summary>
-    public class AttachmentsTests : IDisposable
+    public class AttachmentsTests : RepositoryStore
     {
-        private readonly string database = "elvobex_att_" + Guid.NewGuid().ToString("N").Substring(0, 8);
-        private readonly string folder = Path.Combine(Path.GetTempPath(), "elvobex_att_" + Guid.NewGuid().ToString("N"));
         private NFConcurrencyItemBag bag = new NFConcurrencyItemBag();
-
-        private INFRepositoryDataService Created(string type)
-        {
-            Directory.CreateDirectory(folder);
-            var repository = NFRepository.GetInstance();
-            repository.RepositoryType = type;
-            repository.ConnectionStringRepository = type == "MySql"
-                ? ConnectionFactoryTests.MySqlServer + ";Database=" + database
-                : "Data Source=" + Path.Combine(folder, "repository.db");
-            var service = new NFRepositoryDataService();
-            Assert.Equal("", service.Initialize(repository));
-            return service;
-        }
-
-        public void Dispose()
-        {
-            using (DbConnection server = new MySqlConnectionFactory(null, null, ConnectionFactoryTests.MySqlServer).CreateConnection(null))
-            {
-                server.Open();
-                using (DbCommand command = server.CreateCommand())
-                {
-                    command.CommandText = "DROP DATABASE IF EXISTS " + database;
-                    command.ExecuteNonQuery();
-                }
-            }
-            if (Directory.Exists(folder))
-                Directory.Delete(folder, true);
-        }
 
         /// <summary>
         /// A project with a chapter and a section below it; the section holds the attachments.

@@ -1,5 +1,4 @@
 using System;
-using System.Data.Common;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -14,40 +13,9 @@ namespace Elvobex.Tests.DataAccess
     /// by id and type, saved and deleted by type, a whole project written anew, failed saves reported,
     /// and own copies of the documents that a node copied from another project has attached.
     /// </summary>
-    public class DomainObjectsTests : IDisposable
+    public class DomainObjectsTests : RepositoryStore
     {
-        private readonly string database = "elvobex_dom_" + Guid.NewGuid().ToString("N").Substring(0, 8);
-        private readonly string folder = Path.Combine(Path.GetTempPath(), "elvobex_dom_" + Guid.NewGuid().ToString("N"));
         private NFConcurrencyItemBag bag = new NFConcurrencyItemBag();
-        private NFRepository repository;
-
-        private INFRepositoryDataService Created(string type)
-        {
-            Directory.CreateDirectory(folder);
-            repository = NFRepository.GetInstance();
-            repository.RepositoryType = type;
-            repository.ConnectionStringRepository = type == "MySql"
-                ? ConnectionFactoryTests.MySqlServer + ";Database=" + database
-                : "Data Source=" + Path.Combine(folder, "repository.db");
-            var service = new NFRepositoryDataService();
-            Assert.Equal("", service.Initialize(repository));
-            return service;
-        }
-
-        public void Dispose()
-        {
-            using (DbConnection server = new MySqlConnectionFactory(null, null, ConnectionFactoryTests.MySqlServer).CreateConnection(null))
-            {
-                server.Open();
-                using (DbCommand command = server.CreateCommand())
-                {
-                    command.CommandText = "DROP DATABASE IF EXISTS " + database;
-                    command.ExecuteNonQuery();
-                }
-            }
-            if (Directory.Exists(folder))
-                Directory.Delete(folder, true);
-        }
 
         /// <summary>
         /// A project with a structure node whose relation column holds one list item.

@@ -1,5 +1,4 @@
 using System;
-using System.Data.Common;
 using System.IO;
 using System.Linq;
 using Elvobex.Common;
@@ -13,44 +12,8 @@ namespace Elvobex.Tests.DataAccess
     /// a SQLite file in a temp folder: create the repository, save and read a project with its structure
     /// and documents, and the error paths of a missing database and a duplicate key.
     /// </summary>
-    public class RepositoryDataServiceTests : IDisposable
+    public class RepositoryDataServiceTests : RepositoryStore
     {
-        private readonly string database = "elvobex_rds_" + Guid.NewGuid().ToString("N").Substring(0, 8);
-        private readonly string folder = Path.Combine(Path.GetTempPath(), "elvobex_rds_" + Guid.NewGuid().ToString("N"));
-
-        private NFRepository Repository(string type)
-        {
-            var repository = NFRepository.GetInstance();
-            repository.RepositoryType = type;
-            repository.ConnectionStringRepository = type == "MySql"
-                ? ConnectionFactoryTests.MySqlServer + ";Database=" + database
-                : "Data Source=" + Path.Combine(folder, "repository.db");
-            return repository;
-        }
-
-        private NFRepositoryDataService Created(string type)
-        {
-            Directory.CreateDirectory(folder);
-            var service = new NFRepositoryDataService();
-            Assert.Equal("", service.Initialize(Repository(type)));
-            return service;
-        }
-
-        public void Dispose()
-        {
-            using (DbConnection server = new MySqlConnectionFactory(null, null, ConnectionFactoryTests.MySqlServer).CreateConnection(null))
-            {
-                server.Open();
-                using (DbCommand command = server.CreateCommand())
-                {
-                    command.CommandText = "DROP DATABASE IF EXISTS " + database;
-                    command.ExecuteNonQuery();
-                }
-            }
-            if (Directory.Exists(folder))
-                Directory.Delete(folder, true);
-        }
-
         [Theory]
         [InlineData("MySql")]
         [InlineData("SqLite")]

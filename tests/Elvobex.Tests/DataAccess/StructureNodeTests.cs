@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Data.Common;
 using System.IO;
 using System.Linq;
 using System.Linq.Expressions;
@@ -16,39 +15,8 @@ namespace Elvobex.Tests.DataAccess
     /// with its children, read roots, children, a subtree and a path, move and delete; links, sync
     /// groups and queries; the depth-first node infos.
     /// </summary>
-    public class StructureNodeTests : IDisposable
+    public class StructureNodeTests : RepositoryStore
     {
-        private readonly string database = "elvobex_sn_" + Guid.NewGuid().ToString("N").Substring(0, 8);
-        private readonly string folder = Path.Combine(Path.GetTempPath(), "elvobex_sn_" + Guid.NewGuid().ToString("N"));
-
-        private INFRepositoryDataService Created(string type)
-        {
-            Directory.CreateDirectory(folder);
-            var repository = NFRepository.GetInstance();
-            repository.RepositoryType = type;
-            repository.ConnectionStringRepository = type == "MySql"
-                ? ConnectionFactoryTests.MySqlServer + ";Database=" + database
-                : "Data Source=" + Path.Combine(folder, "repository.db");
-            var service = new NFRepositoryDataService();
-            Assert.Equal("", service.Initialize(repository));
-            return service;
-        }
-
-        public void Dispose()
-        {
-            using (DbConnection server = new MySqlConnectionFactory(null, null, ConnectionFactoryTests.MySqlServer).CreateConnection(null))
-            {
-                server.Open();
-                using (DbCommand command = server.CreateCommand())
-                {
-                    command.CommandText = "DROP DATABASE IF EXISTS " + database;
-                    command.ExecuteNonQuery();
-                }
-            }
-            if (Directory.Exists(folder))
-                Directory.Delete(folder, true);
-        }
-
         private static NFStructureNode Node(NFProject project, string title)
         {
             NFStructureNode node = NFStructureNode.GetInstance(project.Id);
