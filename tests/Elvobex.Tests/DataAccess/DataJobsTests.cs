@@ -8,9 +8,6 @@ using System.Linq;
 using System.Text;
 using Elvobex.Common;
 using Elvobex.DataAccessLayer;
-using Microsoft.Practices.EnterpriseLibrary.Common.Configuration;
-using Microsoft.Practices.EnterpriseLibrary.ExceptionHandling;
-using Microsoft.Practices.EnterpriseLibrary.Logging;
 using Xunit;
 
 namespace Elvobex.Tests.DataAccess
@@ -31,14 +28,8 @@ namespace Elvobex.Tests.DataAccess
         {
             Directory.CreateDirectory(folder);
             Environment.SetEnvironmentVariable("NFENGINE_BASEPATH", folder);
-            // As NFEngineHost: a catalog over the library, and the host's Enterprise Library exports.
-            // Mono has no WPF, so the catalog holds the library's types that load without it.
-            container = new CompositionContainer(new AggregateCatalog(new TypeCatalog(Elvobex.Engine.NFEngineHost.LoadableTypes(typeof(NFRepositoryDataService).Assembly))));
-            var batch = new CompositionBatch();
-            batch.AddExportedValue(EnterpriseLibraryContainer.Current.GetInstance<ExceptionManager>());
-            batch.AddExportedValue(EnterpriseLibraryContainer.Current.GetInstance<LogWriter>());
-            batch.AddExportedValue(EnterpriseLibraryContainer.Current.GetInstance<TraceManager>());
-            container.Compose(batch);
+            // The Engine's container as NFEngineHost composes it, its services not started.
+            container = new Elvobex.Engine.NFEngineHost(new string[0]).MefContainer;
         }
 
         public void Dispose()

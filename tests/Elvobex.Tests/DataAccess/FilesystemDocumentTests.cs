@@ -7,9 +7,6 @@ using System.Text;
 using Elvobex.BusinessLayer.ApplicationServices;
 using Elvobex.Common;
 using Elvobex.DataAccessLayer;
-using Microsoft.Practices.EnterpriseLibrary.Common.Configuration;
-using Microsoft.Practices.EnterpriseLibrary.ExceptionHandling;
-using Microsoft.Practices.EnterpriseLibrary.Logging;
 using Microsoft.Practices.ServiceLocation;
 using Xunit;
 
@@ -29,16 +26,8 @@ namespace Elvobex.Tests.DataAccess
         {
             Directory.CreateDirectory(folder);
             Environment.SetEnvironmentVariable("NFENGINE_BASEPATH", folder);
-            // As NFEngineHost: the library's loadable types, the host's container and Enterprise Library exports, the locator.
-            container = new CompositionContainer(new AggregateCatalog(new TypeCatalog(Elvobex.Engine.NFEngineHost.LoadableTypes(typeof(NFRepositoryDataService).Assembly))));
-            var batch = new CompositionBatch();
-            batch.AddExportedValue(container);
-            batch.AddExportedValue(EnterpriseLibraryContainer.Current.GetInstance<ExceptionManager>());
-            batch.AddExportedValue(EnterpriseLibraryContainer.Current.GetInstance<LogWriter>());
-            batch.AddExportedValue(EnterpriseLibraryContainer.Current.GetInstance<TraceManager>());
-            container.Compose(batch);
-            var locator = new Elvobex.Engine.MefServiceLocator(container);
-            ServiceLocator.SetLocatorProvider(() => locator);
+            // The Engine's container and service locator as NFEngineHost composes them, its services not started.
+            container = new Elvobex.Engine.NFEngineHost(new string[0]).MefContainer;
         }
 
         public void Dispose()
