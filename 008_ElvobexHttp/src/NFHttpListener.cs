@@ -80,23 +80,34 @@ namespace Elvobex.Http
             // An empty or whitespace body reaches the handler as a null MessageObject.
             var _m = string.IsNullOrWhiteSpace(jsonString) ? null : JsonConvert.DeserializeObject<System.Collections.Hashtable>(jsonString);
             var args = new MessageHandlerArgs(request.Url.AbsolutePath, _m) { HttpListenerContext = context };
-            MessageReceived.Invoke(this, args);
+            try
+            {
+                MessageReceived.Invoke(this, args);
+            }
+            catch (Exception ex)
+            {
+                // A handler that throws is answered at once with an error status, so the client does not wait for
+                // its timeout.
+                Console.WriteLine(ex);
+                response.StatusCode = (int)HttpStatusCode.InternalServerError;
+                return;
+            }
             if (args.ResponseObject == null)
             {
                 response.StatusCode = (int)HttpStatusCode.NotImplemented;
                 response.StatusDescription = "Call registered but no response handled";
                 return;
             }
-            // Headers are sent on the first write, so the status set after it may not reach the
-            // client.
+            // Headers are sent on the first write (and closing the stream closes the response), so the status is
+            // set before it.
+            response.StatusDescription = "Ok";
+            response.StatusCode = (int)HttpStatusCode.OK;
             var _js = JsonConvert.SerializeObject(args.ResponseObject);
             var buffer = Encoding.UTF8.GetBytes(_js);
             response.ContentLength64 = buffer.Length;
             var _output = response.OutputStream;
             _output.Write(buffer, 0, buffer.Length);
             _output.Close();
-            response.StatusDescription = "Ok";
-            response.StatusCode = (int)HttpStatusCode.OK;
         }
 
         public void ListenerCallback(IAsyncResult result)
@@ -139,11 +150,11 @@ namespace Elvobex.Http
         private void HandleGet(HttpListenerContext context, HttpListenerRequest request, HttpListenerResponse response)
         {
             var buffer = Encoding.UTF8.GetBytes("ELVOBEX HTTP Server");
+            response.StatusCode = (int)HttpStatusCode.OK;
             response.ContentLength64 = buffer.Length;
             var _output = response.OutputStream;
             _output.Write(buffer, 0, buffer.Length);
             _output.Close();
-            response.StatusCode = (int)HttpStatusCode.OK;
             response.Close();
         }
     }
