@@ -23,12 +23,13 @@ namespace Elvobex.Presentation.WPF.Shell
 {
     [PartCreationPolicy(CreationPolicy.Shared)]
     [Export(typeof(INFComApplication))]
+    [Export(typeof(Http.INFHttpComApplication))]
     [ClassInterface(ClassInterfaceType.None)]
     [ComSourceInterfaces(typeof(INFComApplicationEvents))]
     [Guid("EE3EDD80-FDE9-45E1-A1E3-2F530C0B4EC2")]
     [ProgId("NormMgr7.NormApp")]
     [ComVisible(true)]
-    public partial class NFComApplication : NFController, INFComApplication, IDisposable, IDataObject, IOleObject, IPersistStorage
+    public partial class NFComApplication : NFController, Http.INFHttpComApplication, IDisposable, IDataObject, IOleObject, IPersistStorage
     {
         [Guid("6837550A-B65D-4956-A925-D4B94A3D5AC1")]
         [ComVisible(true)]
@@ -504,6 +505,30 @@ namespace Elvobex.Presentation.WPF.Shell
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public int AddNodeWithAttachment(NF7.AttachmentTypeEnum AttachmentType, NF7.AttachActionEnum AttachAction, string SourceUri, bool PostDeleteSource,
+            string ReferenceDateTime, string TitleText, NF7.TargetTypeEnum TargetType, string TargetValue1, string TargetValue2, int Page,
+            string RelationColumnName, int RelationColumnIndex, string ExcerptPayload, bool ExcerptIsReadOnly, string ExcerptMimeType,
+            string ParentTreeNodeIds, bool SelectNewNode)
+        {
+            // COM callers name the target in the COM API's own types.
+            NFAttachmentTargetType TargetTypeNew;
+            try
+            {
+                TargetTypeNew = ConvertToTargetType(TargetType);
+            }
+            catch(Exception Exception)
+            {
+                throw new NFException(Exception.Message, Exception);
+            }
+            return AddNodeWithAttachment(AttachmentType, AttachAction, SourceUri, PostDeleteSource, ReferenceDateTime, TitleText, TargetTypeNew,
+                TargetValue1, TargetValue2, Page, RelationColumnName, RelationColumnIndex, ExcerptPayload, ExcerptIsReadOnly, ExcerptMimeType,
+                ParentTreeNodeIds, SelectNewNode);
+        }
+
+        /// <summary>
+        ///     The attach with its target as the plug-ins name it over HTTP (the HTTP message processor's path).
+        /// </summary>
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public int AddNodeWithAttachment(NF7.AttachmentTypeEnum AttachmentType,
             NF7.AttachActionEnum AttachAction,
             string SourceUri,       // ignored for json and string excerpts, required for path and file name excerpts
@@ -511,7 +536,7 @@ namespace Elvobex.Presentation.WPF.Shell
             bool PostDeleteSource,
             string ReferenceDateTime,       // FUTURE just a placeholder now
             string TitleText,
-            NF7.TargetTypeEnum TargetType,
+            NFAttachmentTargetType TargetTypeNew,
             string TargetValue1,
             string TargetValue2,
             int Page,
@@ -591,7 +616,6 @@ namespace Elvobex.Presentation.WPF.Shell
                 else
                     throw (new NFException("-1"));
 
-                NFAttachmentTargetType TargetTypeNew = ConvertToTargetType(TargetType);
                 NFStructureItemViewModel Project = InfrastructureClientService.ActiveOpenStructureItemViewModel;
                 INFProjectStructureViewModel Structure = InfrastructureClientService.ActiveOpenProjectStructureViewModel;
                 NFExtendedAttachmentInfo Definition = new NFExtendedAttachmentInfo {

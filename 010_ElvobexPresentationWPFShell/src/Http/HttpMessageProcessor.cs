@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.ComponentModel.Composition;
+using Elvobex.Common;
 using Elvobex.Http;
 using Elvobex.Presentation.WPF.Shell.Code.Extentions;
 using Elvobex.Presentation.WPF.Shell.Interface;
@@ -15,10 +16,12 @@ public class HttpMessageProcessor : IHttpMessageProcessor, IDisposable
   #region PUBLIC
 
   /// <summary>
-  ///     The Manager's COM API, which the plug-ins called before they spoke HTTP: each message is handed on to it.
+  ///     The Manager's COM API, which the plug-ins called before they spoke HTTP: each message is handed on to it. Where
+  ///     a call throws, the message is answered as a COM caller learns it: an attach with the exception's HResult, any
+  ///     other with the listener's error status.
   /// </summary>
   [Import]
-  public INFComApplication ComApplication { get; set; }
+  public INFHttpComApplication ComApplication { get; set; }
 
   public void Initialize()
   {
@@ -46,8 +49,8 @@ public class HttpMessageProcessor : IHttpMessageProcessor, IDisposable
         // Object to fill with the information
         var currentProjectInfo = new CurrentProjectInfo();
 
-        if (ComApplication.GetActiveProjectData(out var projectId, out _, out _) == 0)
-          currentProjectInfo.ProjectId = projectId;
+        // The active project whatever the mode (the COM API's GetActiveProjectData answers only in single-project mode).
+        currentProjectInfo.ProjectId = ComApplication.ProjectGuid;
 
         args.Output = currentProjectInfo.ToJson();
       }
@@ -87,13 +90,19 @@ public class HttpMessageProcessor : IHttpMessageProcessor, IDisposable
       if (args.Input != null)
         if (AttachToProjectMessage.FromMessage(args.Input) is { } msg)
         {
-          var response = new AttachToProjectResponse
+          var response = new AttachToProjectResponse();
+          try
           {
-            HResult = ComApplication.AddNodeWithAttachment((AttachmentTypeEnum) msg.AttachmentType, (AttachActionEnum) msg.AttachAction, msg.SourceUri,
-              msg.PostDeleteSource, msg.ReferenceDateTime, msg.TitleText, (TargetTypeEnum) msg.AttachmentTargetType, msg.TargetValue1, msg.TargetValue2,
+            // The plug-ins send their target type by NFAttachmentTargetType's numbers.
+            response.HResult = ComApplication.AddNodeWithAttachment((AttachmentTypeEnum) msg.AttachmentType, (AttachActionEnum) msg.AttachAction, msg.SourceUri,
+              msg.PostDeleteSource, msg.ReferenceDateTime, msg.TitleText, (NFAttachmentTargetType) msg.AttachmentTargetType, msg.TargetValue1, msg.TargetValue2,
               msg.Page, msg.RelationColumnName, msg.RelationColumnIndex, msg.ExcerptPayload, msg.ExcerptIsReadOnly, msg.ExcerptMimeType,
-              msg.ParentTreeNodeIds, msg.SelectNewNode)
-          };
+              msg.ParentTreeNodeIds, msg.SelectNewNode);
+          }
+          catch (Exception exception)
+          {
+            response.HResult = exception.HResult;
+          }
           args.Output = response.ToJson();
         }
 

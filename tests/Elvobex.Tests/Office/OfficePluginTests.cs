@@ -4,19 +4,22 @@ using System.Diagnostics;
 using System.IO;
 using System.Reflection;
 using AddinExpress.MSO;
+using Elvobex.Common;
 using Elvobex.Http;
 using Elvobex.Presentation.Plugin.Office.Applications;
 using Elvobex.Presentation.WPF.Plugin.Office;
 using Elvobex.Presentation.WPF.Shell.Http;
 using SyneRen.Shared.NativeMessaging.Interfaces.NF7;
 using Xunit;
+using Excel = Microsoft.Office.Interop.Excel;
+using PowerPoint = Microsoft.Office.Interop.PowerPoint;
 using Word = Microsoft.Office.Interop.Word;
 
 namespace Elvobex.Tests.Office
 {
     /// <summary>
-    /// Plays Word, the host: it connects the plug-in's AddinModule and clicks its ribbon buttons. The plug-in
-    /// speaks HTTP (NFHTTP) to the Manager's HTTP message processor on this machine, which hands each
+    /// Plays Word, Excel or PowerPoint, the host: it connects the plug-in's AddinModule and clicks its ribbon buttons.
+    /// The plug-in speaks HTTP (NFHTTP) to the Manager's HTTP message processor on this machine, which hands each
     /// message on to the Manager's COM API, played here by a recording Manager. AddinModule turns on WinForms'
     /// visual styles, which under Mono need a display: an Xvfb of the tests' own.
     /// </summary>
@@ -43,14 +46,14 @@ namespace Elvobex.Tests.Office
             Directory.Delete(_Root, true);
         }
 
-        private void ClickInWord(string buttonId)
+        private void Click(object host, string buttonId)
         {
             using (var processor = new HttpMessageProcessor { ComApplication = _Manager })
             using (var module = new AddinModule())
             {
                 processor.Initialize();
                 Environment.SetEnvironmentVariable("NFHTTP", "20001");
-                module.OnConnection(_Document);
+                module.OnConnection(host);
                 module.OnStartupComplete();
                 module.OnRibbonAction(new RibbonControl { Id = buttonId }, false);
                 module.OnBeginShutdown();
@@ -63,14 +66,14 @@ namespace Elvobex.Tests.Office
         {
             _Document.SelectionText = "Damen und Herren";
 
-            ClickInWord(ToListButtonId);
+            Click(_Document, ToListButtonId);
 
             var attached = Assert.Single(_Manager.Attached);
             Assert.Equal(AttachmentTypeEnum.FileSystem, attached.Type);
             Assert.Equal(AttachActionEnum.ToList, attached.Action);
             Assert.Equal(_Document.FullName, attached.SourceUri);
             Assert.Equal("Brief.docx", attached.Title);
-            Assert.Equal(TargetTypeEnum.TargetTypeBookmark, attached.TargetType);
+            Assert.Equal(NFAttachmentTargetType.Bookmark, attached.TargetType);
             Assert.Equal(Assert.Single(_Document.BookmarkNames), attached.TargetValue1);
             Assert.Matches("^NF_[0-9a-f]{32}$", attached.TargetValue1);
             Assert.Equal("Damen und Herren", attached.ExcerptPayload);
@@ -80,11 +83,35 @@ namespace Elvobex.Tests.Office
         }
 
         [Fact]
+        public void Excel_attaches_the_saved_workbook_on_its_active_sheet()
+        {
+            var excel = new ExcelWorkbook(Path.Combine(_Manager.ProjectFolder, "Kosten.xlsx"));
+            File.WriteAllText(excel.FullName, "");
+
+            Click(excel, ToListButtonId);
+
+            var attached = Assert.Single(_Manager.Attached);
+            Assert.Equal((excel.FullName, NFAttachmentTargetType.Worksheet, "Tabelle1"), (attached.SourceUri, attached.TargetType, attached.TargetValue1));
+        }
+
+        [Fact]
+        public void PowerPoint_attaches_the_saved_presentation_on_its_selected_slide()
+        {
+            var powerPoint = new PowerPointPresentation(Path.Combine(_Manager.ProjectFolder, "Vortrag.pptx"));
+            File.WriteAllText(powerPoint.FullName, "");
+
+            Click(powerPoint, ToListButtonId);
+
+            var attached = Assert.Single(_Manager.Attached);
+            Assert.Equal((powerPoint.FullName, NFAttachmentTargetType.SlideById, "256"), (attached.SourceUri, attached.TargetType, attached.TargetValue1));
+        }
+
+        [Fact]
         public void File_pool_copies_the_document_into_the_inbox_folder_the_Manager_names()
         {
             _Document.Saved = true;
 
-            ClickInWord(ToFilePoolButtonId);
+            Click(_Document, ToFilePoolButtonId);
 
             var copy = Path.Combine(_Manager.InboxFolder, "Brief.docx");
             Assert.Equal("Sehr geehrte Damen und Herren", File.ReadAllText(copy));
@@ -181,11 +208,52 @@ namespace Elvobex.Tests.Office
             }
         }
 
-        /// <summary>The Manager's COM API, as far as the HTTP message processor hands the plug-in's messages on.</summary>
-        private class Manager : INFComApplication
+        /// <summary>Excel with one saved workbook, whose active sheet is a worksheet.</summary>
+        private class ExcelWorkbook : Excel._Application, Excel.Window, Excel.Workbook, Excel.Worksheet
         {
-            public List<(AttachmentTypeEnum Type, AttachActionEnum Action, string SourceUri, string Title, TargetTypeEnum TargetType, string TargetValue1, string ExcerptPayload)> Attached { get; } =
-                new List<(AttachmentTypeEnum, AttachActionEnum, string, string, TargetTypeEnum, string, string)>();
+            public ExcelWorkbook(string fullName)
+            {
+                FullName = fullName;
+            }
+
+            public string FullName { get; }
+            public string Path => System.IO.Path.GetDirectoryName(FullName);
+            public string Name => System.IO.Path.GetFileName(FullName);
+            string Excel.Worksheet.Name => "Tabelle1";
+            public bool Saved => true;
+            public Excel.Window ActiveWindow => this;
+            public Excel.Workbook ActiveWorkbook => this;
+            public object ActiveSheet => this;
+            public void Save() => throw new NotSupportedException();
+        }
+
+        /// <summary>PowerPoint with one saved presentation, whose slide 256 is selected as a whole (no text).</summary>
+        private class PowerPointPresentation : PowerPoint._Application, PowerPoint.DocumentWindow, PowerPoint.Selection, PowerPoint.SlideRange, PowerPoint.Presentation
+        {
+            public PowerPointPresentation(string fullName)
+            {
+                FullName = fullName;
+            }
+
+            public string FullName { get; }
+            public string Path => System.IO.Path.GetDirectoryName(FullName);
+            public string Name => System.IO.Path.GetFileName(FullName);
+            public Microsoft.Office.Core.MsoTriState Saved => Microsoft.Office.Core.MsoTriState.msoTrue;
+            public PowerPoint.DocumentWindow ActiveWindow => this;
+            public PowerPoint.Presentation ActivePresentation => this;
+            public PowerPoint.Selection Selection => this;
+            public PowerPoint.SlideRange SlideRange => this;
+            public PowerPoint.TextRange TextRange => throw new System.Runtime.InteropServices.COMException();
+            public int SlideID => 256;
+            public int SlideIndex => 3;
+            public void Save() => throw new NotSupportedException();
+        }
+
+        /// <summary>The Manager's COM API, as far as the HTTP message processor hands the plug-in's messages on.</summary>
+        private class Manager : INFHttpComApplication
+        {
+            public List<(AttachmentTypeEnum Type, AttachActionEnum Action, string SourceUri, string Title, NFAttachmentTargetType TargetType, string TargetValue1, string ExcerptPayload)> Attached { get; } =
+                new List<(AttachmentTypeEnum, AttachActionEnum, string, string, NFAttachmentTargetType, string, string)>();
 
             private string _ProjectFolder;
             public int ProjectFolderReads { get; private set; }
@@ -193,14 +261,18 @@ namespace Elvobex.Tests.Office
             public string InboxFolder { get; set; }
             public bool Loaded => true;
 
+            // The attach as the HTTP message processor calls it; the COM API's own (only None, Anchor and Case) is not on the plug-ins' path.
             public int AddNodeWithAttachment(AttachmentTypeEnum AttachmentType, AttachActionEnum AttachAction, string SourceUri, bool PostDeleteSource, string ReferenceDateTime,
-                string TitleText, TargetTypeEnum TargetType, string TargetValue1, string TargetValue2, int Page, string RelationColumnName, int RelationColumnIndex,
+                string TitleText, NFAttachmentTargetType TargetType, string TargetValue1, string TargetValue2, int Page, string RelationColumnName, int RelationColumnIndex,
                 string ExcerptPayload, bool ExcerptIsReadOnly, string ExcerptMimeType, string ParentTreeNodeIds, bool SelectNewNode)
             {
                 Attached.Add((AttachmentType, AttachAction, SourceUri, TitleText, TargetType, TargetValue1, ExcerptPayload));
                 return 0;
             }
 
+            public int AddNodeWithAttachment(AttachmentTypeEnum AttachmentType, AttachActionEnum AttachAction, string SourceUri, bool PostDeleteSource, string ReferenceDateTime,
+                string TitleText, TargetTypeEnum TargetType, string TargetValue1, string TargetValue2, int Page, string RelationColumnName, int RelationColumnIndex,
+                string ExcerptPayload, bool ExcerptIsReadOnly, string ExcerptMimeType, string ParentTreeNodeIds, bool SelectNewNode) => throw new NotSupportedException();
             public void Activate() => throw new NotSupportedException();
             public INFComStructure GetCurrentStructure() => throw new NotSupportedException();
             public int CreateOpenProject(string RepositoryId, string ProjectId, string ExternalContextId, string ExternalContextString, string Name, bool SingleProjectMode, string ProjectTemplate,

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel.Composition.Hosting;
 using System.Net;
+using System.Net.Http;
 using System.Runtime.InteropServices.ComTypes;
 using Elvobex.Common;
 using Elvobex.Presentation.WPF.Infrastructure;
@@ -40,13 +41,27 @@ namespace Elvobex.Tests.Shell
         public void The_plugins_loaded_query_is_answered_by_the_composed_COM_API()
         {
             _Processor.Initialize();
-            using (var client = new WebClient())
-            {
-                client.Headers[HttpRequestHeader.ContentType] = "application/json";
-                var reply = JObject.Parse(client.UploadString("http://localhost:20001" + PathsProvider.HttpMessageHandlerLoaded, "POST", "{}"));
-                Assert.True((bool)reply["IsLoaded"]);
-            }
+            Assert.True((bool)JObject.Parse(Post(PathsProvider.HttpMessageHandlerLoaded, "{}").Content.ReadAsStringAsync().Result)["IsLoaded"]);
             Assert.Same(_Com, _Container.GetExportedValue<INFComApplication>());
+        }
+
+        [Fact]
+        public void A_call_the_COM_API_refuses_is_answered_at_once_as_a_COM_caller_learns_it()
+        {
+            _Processor.Initialize();
+
+            // A web link is no file attachment: the attach answers the refusal's HResult, which the plug-in shows.
+            var attach = Post(PathsProvider.HttpMessageHandlerAttachToProject, "{\"AttachmentType\":2,\"AttachAction\":2,\"SourceUri\":\"http://a\"}");
+            Assert.Equal(new NFException().HResult, (int)JObject.Parse(attach.Content.ReadAsStringAsync().Result)["HResult"]);
+            // No repository is active (no infrastructure client service here): the folder query answers an error status.
+            Assert.Equal(HttpStatusCode.InternalServerError, Post(PathsProvider.HttpMessageHandlerInboxFolder, "{}").StatusCode);
+        }
+
+        /// <summary>Posts as the Office plug-in does, waiting seconds where the plug-in waits 100.</summary>
+        private static HttpResponseMessage Post(string path, string json)
+        {
+            using (var client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) })
+                return client.PostAsync("http://localhost:20001" + path, new StringContent(json)).Result;
         }
 
         [Fact]
@@ -57,6 +72,12 @@ namespace Elvobex.Tests.Shell
             Assert.IsType<NFException>(link.InnerException);
             var bookmark = Assert.Throws<NFException>(() => Attach(AttachmentTypeEnum.FileSystem, TargetTypeEnum.TargetTypeBookmark));
             Assert.Equal("-1", bookmark.InnerException.Message);
+
+            // The plug-ins' own target types, as the HTTP message processor hands them on, go on to the open project (here
+            // none: the infrastructure client service doesn't load under Mono).
+            var http = Assert.Throws<NFException>(() => _Com.AddNodeWithAttachment(AttachmentTypeEnum.FileSystem, AttachActionEnum.ToList, "C:/Akten/a.docx", false, "",
+                "a", NFAttachmentTargetType.Bookmark, "NF_1", "", 0, "", 0, "", false, "", "", true));
+            Assert.IsType<NullReferenceException>(http.InnerException);
         }
 
         private int Attach(AttachmentTypeEnum type, TargetTypeEnum target) =>

@@ -1,6 +1,7 @@
 ﻿using System;
 using System.Collections.Generic;
 using System.Net;
+using Elvobex.Common;
 using Elvobex.Presentation.WPF.Shell.Http;
 using Newtonsoft.Json.Linq;
 using SyneRen.Shared.NativeMessaging.Interfaces.NF7;
@@ -58,7 +59,7 @@ namespace Elvobex.Tests.Shell
         }
 
         [Fact]
-        public void Current_project_info_gives_the_active_project_or_empty_when_the_Manager_has_none()
+        public void Current_project_info_names_the_active_project_outside_single_project_mode_or_empty_when_none_is_open()
         {
             _Manager.ActiveProjectId = "p1";
             Assert.Equal("p1", (string)Post(PathsProvider.HttpMessageHandlerGetCurrentProjectInfo, "{}")["ProjectId"]);
@@ -77,12 +78,12 @@ namespace Elvobex.Tests.Shell
             var reply = Post(PathsProvider.HttpMessageHandlerAttachToProject,
                 "{\"AttachmentType\":1,\"SourceUri\":\"/tmp/brief.docx\",\"TitleText\":\"Brief\",\"AttachmentTargetType\":2,\"RelationColumnIndex\":3}");
 
-            Assert.Equal(7, (int)reply["HResult"]);
-            Assert.Equal("AddNodeWithAttachment 1 /tmp/brief.docx False Brief 2 3 False", _Manager.Calls[0]);
+            Assert.Equal(0, (int)reply["HResult"]);
+            Assert.Equal("AddNodeWithAttachment 1 /tmp/brief.docx False Brief Bookmark 3 False", _Manager.Calls[0]);
         }
 
         /// <summary>The Manager's COM API, as far as the browser plug-ins' messages reach it.</summary>
-        private class Manager : INFComApplication
+        private class Manager : INFHttpComApplication
         {
             public List<string> Calls { get; } = new List<string>();
             public string NewProjectId { get; set; }
@@ -100,12 +101,11 @@ namespace Elvobex.Tests.Shell
 
             public void Activate() => Calls.Add("Activate");
 
+            // As the COM API answers outside single-project mode, the mode the plug-ins' projects are opened in here.
             public int GetActiveProjectData(out string ProjectId, out string AccessStatus, out string OwnerId)
             {
-                ProjectId = ActiveProjectId;
-                AccessStatus = OwnerId = null;
-                // The COM API answers 0 only when a project is active.
-                return ActiveProjectId == null ? 1 : 0;
+                ProjectId = AccessStatus = OwnerId = "";
+                return -1;
             }
 
             public INFComStructure GetCurrentStructure() => throw new NotSupportedException();
@@ -113,12 +113,15 @@ namespace Elvobex.Tests.Shell
             public int ChangeProjectOwner(string RepositoryId, string ProjectId, string ExternalContextId, string ExternalContextString, string OldUserId, string OldGroupId,
                 string NewUserId, string NewGroupId, string NewUserName, string NewGroupName) => throw new NotSupportedException();
             public int AddNodeWithAttachment(AttachmentTypeEnum AttachmentType, AttachActionEnum AttachAction, string SourceUri, bool PostDeleteSource, string ReferenceDateTime,
-                string TitleText, TargetTypeEnum TargetType, string TargetValue1, string TargetValue2, int Page, string RelationColumnName, int RelationColumnIndex,
+                string TitleText, NFAttachmentTargetType TargetType, string TargetValue1, string TargetValue2, int Page, string RelationColumnName, int RelationColumnIndex,
                 string ExcerptPayload, bool ExcerptIsReadOnly, string ExcerptMimeType, string ParentTreeNodeIds, bool SelectNewNode)
             {
-                Calls.Add($"AddNodeWithAttachment {(int)AttachmentType} {SourceUri} {PostDeleteSource} {TitleText} {(int)TargetType} {RelationColumnIndex} {SelectNewNode}");
-                return 7;
+                Calls.Add($"AddNodeWithAttachment {(int)AttachmentType} {SourceUri} {PostDeleteSource} {TitleText} {TargetType} {RelationColumnIndex} {SelectNewNode}");
+                return 0;
             }
+            public int AddNodeWithAttachment(AttachmentTypeEnum AttachmentType, AttachActionEnum AttachAction, string SourceUri, bool PostDeleteSource, string ReferenceDateTime,
+                string TitleText, TargetTypeEnum TargetType, string TargetValue1, string TargetValue2, int Page, string RelationColumnName, int RelationColumnIndex,
+                string ExcerptPayload, bool ExcerptIsReadOnly, string ExcerptMimeType, string ParentTreeNodeIds, bool SelectNewNode) => throw new NotSupportedException();
             public string GetCurrentNodeRelationTableData() => throw new NotSupportedException();
             public void GetCurrentNode(out string Guid, out string Title) => throw new NotSupportedException();
             public void GetCurrentNodeHyperlink(out string Hyperlink) => throw new NotSupportedException();
@@ -130,7 +133,7 @@ namespace Elvobex.Tests.Shell
             public string InboxFolder => "/akten/eingang";
             public int WindowHandle => throw new NotSupportedException();
             public string Title => throw new NotSupportedException();
-            public string ProjectGuid => throw new NotSupportedException();
+            public string ProjectGuid => ActiveProjectId ?? "";
             public bool Loaded => throw new NotSupportedException();
         }
     }
