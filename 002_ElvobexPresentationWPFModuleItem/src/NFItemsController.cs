@@ -1,8 +1,11 @@
 using System;
 using System.ComponentModel.Composition;
 using System.ComponentModel.Composition.Hosting;
+using System.Linq;
 using System.Threading;
+using Elvobex.Common;
 using Elvobex.Presentation.WPF.Infrastructure;
+using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.ServiceLocation;
 using Elvobex.Tools;
 
@@ -92,10 +95,30 @@ namespace Elvobex.Presentation.WPF.Module.Items
 
         public override void SubscribeToEvents()
         {
+            EventAggregator.GetEvent<NFOpenAttachedDocumentEvent>().Subscribe(OpenAttachedDocument, ThreadOption.UIThread);
         }
 
         public override void UnsubscribeFromEvents()
         {
+            EventAggregator.GetEvent<NFOpenAttachedDocumentEvent>().Unsubscribe(OpenAttachedDocument);
+        }
+
+        /// <summary>
+        /// An item or node to be opened (OnOpenDocument of the items and of the tree) opens the document of its first
+        /// attachment that names one: read from the node's repository, it is handed on as the documents pane opens one.
+        /// </summary>
+        private void OpenAttachedDocument(NFNode Node)
+        {
+            NFAttachment Attachment = Node.GetAttachments().FirstOrDefault(n => n.DocumentId != Guid.Empty);
+            NFStructureItemViewModel Item = InfrastructureClientService.ActiveOpenStructureItemViewModel;
+            if (Attachment == null || Item == null)
+                return;
+            NFDocument Document = RepositoryService.GetDocument(Item.Engine.EndpointNamePostfix, Node.MyRepositoryId, Attachment.DocumentId);
+            if (Document != null)
+            {
+                Document.MyRepositoryId = Node.MyRepositoryId;
+                EventAggregator.GetEvent<NFOpenDocumentEvent>().Publish(Document);
+            }
         }
 
         #endregion

@@ -1,11 +1,15 @@
 using System.Collections.Concurrent;
+using System.Diagnostics;
+using System.Linq;
 using System.ComponentModel.Composition;
 using System.ComponentModel.Composition.Hosting;
 using System.Timers;
 using System.Windows;
+using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.Prism.ViewModel;
 using Microsoft.Practices.ServiceLocation;
 using Microsoft.Win32;
+using Elvobex.Common;
 using Elvobex.Presentation.WPF.Infrastructure;
 using Elvobex.Tools;
 using ZetaLongPaths;
@@ -77,7 +81,34 @@ namespace Elvobex.Presentation.WPF.Module.Documents
 
         #region Other Methods
         public void Initialize()
-        { }
+        {
+            this.SubscribeToEvents();
+        }
+
+        public override void SubscribeToEvents()
+        {
+            EventAggregator.GetEvent<NFOpenDocumentEvent>().Subscribe(OpenDocument, ThreadOption.UIThread);
+        }
+
+        public override void UnsubscribeFromEvents()
+        {
+            EventAggregator.GetEvent<NFOpenDocumentEvent>().Unsubscribe(OpenDocument);
+        }
+
+        /// <summary>
+        /// A document to be opened (the documents pane's and the items' open) is checked out into its repository's
+        /// download folder, and its file (not a PDF's annotation file) is started with the application it belongs to.
+        /// </summary>
+        private void OpenDocument(NFDocument Document)
+        {
+            NFStructureItemViewModel Item = InfrastructureClientService.ActiveOpenStructureItemViewModel;
+            NFFile File = Document.Files.FirstOrDefault(n => n.Extension.ToLower() != ".xfdf");
+            if (Item != null && File != null &&
+                DocumentService.Download(Item.Engine.EndpointNamePostfix, Document.MyRepositoryId, Item.Project.Id, Document, Item.Repository.FileWorkspacePath, true, true, false, false))
+            {
+                Process.Start(File.FilenameCheckedOut);
+            }
+        }
 
 
 
