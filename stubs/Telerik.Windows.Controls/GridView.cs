@@ -626,10 +626,16 @@ namespace Telerik.Windows.Controls
     using Telerik.Windows.Controls.GridView;
     using Telerik.Windows.Controls.TreeListView;
 
-    /// <summary>A grid whose rows are a tree; expanded items are kept by the control.</summary>
+    /// <summary>
+    /// A grid whose rows are a tree; expanded items are kept by the control. The child rows' binding (ChildTableDefinitions)
+    /// and the rows' expanded state binding are kept for the renderer, which is not rebuilt.
+    /// </summary>
     public class RadTreeListView : GridViewDataControl
     {
         private readonly HashSet<object> _ExpandedItems = new HashSet<object>();
+
+        public ObservableCollection<TreeListViewTableDefinition> ChildTableDefinitions { get; } = new ObservableCollection<TreeListViewTableDefinition>();
+        public Binding IsExpandedBinding { get; set; }
 
         public void ExpandHierarchyItem(object item)
         {
@@ -656,5 +662,11 @@ namespace Telerik.Windows.Controls
         {
             return new TreeListViewRow();
         }
+    }
+
+    /// <summary>Names the member that holds a row's child rows.</summary>
+    public class TreeListViewTableDefinition
+    {
+        public Binding ItemsSource { get; set; }
     }
 }
