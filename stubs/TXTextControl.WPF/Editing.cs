@@ -216,7 +216,7 @@ namespace TXTextControl.WPF
         public event EventHandler InputPositionChanged;
 
         public PageCollection GetPages() => new PageCollection();
-        public void ResetContents() => Text = string.Empty;
+        public void ResetContents() { Tables.Clear(); Text = string.Empty; }
         public void SelectAll() { Selection.Start = 0; Selection.Length = Text.Length; }
         public void Select(int start, int length) { Selection.Start = start; Selection.Length = length; }
         public void Refresh() => InvalidateVisual();
@@ -231,7 +231,7 @@ namespace TXTextControl.WPF
         public void Save(out string text, StringStreamType type) => Save(out text, type, null);
         public void Save(out string text, StringStreamType type, SaveSettings settings)
         {
-            _Document.Load(Text, StringStreamType.PlainText);
+            _Document.Load(Tables.Write(Text), StringStreamType.RichTextFormat);
             _Document.Save(out text, type, settings);
         }
         public void Save(out byte[] data, BinaryStreamType type) => Save(out data, type, null);

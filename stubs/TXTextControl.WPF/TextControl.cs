@@ -1,10 +1,12 @@
 // Stand-in for TX Text Control's WPF text editor control (a renderer, not rebuilt): a plain WPF control that keeps its
 // document's text, so that load, save, find and the table, field and selection calls of the parts do simple real work.
-// Rich text is handed to the ServerTextControl stand-in, which keeps it and gives its plain text.
+// Rich text is handed to the ServerTextControl stand-in, which keeps it and gives its plain text; the document's tables are
+// kept as the control's tables, each marked in the text where it stands, and written back into the RTF there on save.
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Text;
 using System.Windows.Controls;
 
@@ -21,6 +23,23 @@ namespace TXTextControl.WPF
     public partial class TextControl : Control
     {
         private string _Text = string.Empty;
+
+        /// <summary>A table added at the input position leaves its mark in the text there, and a removed one takes it along.</summary>
+        public TextControl()
+        {
+            Tables.Place = () =>
+            {
+                int At = Math.Min(Math.Max(0, Selection.Start), _Text.Length);
+                Text = _Text.Insert(At, TableCollection.Mark.ToString());
+                return _Text.Substring(0, At).Count(c => c == TableCollection.Mark);
+            };
+            Tables.Unplace = Index =>
+            {
+                int At = _Text.IndexOf(TableCollection.Mark);
+                for (int i = 0; i < Index && At >= 0; i++) At = _Text.IndexOf(TableCollection.Mark, At + 1);
+                if (At >= 0) Text = _Text.Remove(At, 1);
+            };
+        }
 
         public TableCollection Tables { get; } = new TableCollection();
         private Selection _Selection;
@@ -48,13 +67,15 @@ namespace TXTextControl.WPF
 
         public void Load(string path, StreamType streamType) => Load(File.ReadAllText(path, Encoding.Default), (StringStreamType)ToStringType(streamType));
 
+        /// <summary>Loads a document: its tables become the control's tables, each marked in the text, which keeps the paragraphs.</summary>
         public void Load(string text, StringStreamType streamType)
         {
+            Tables.Clear();
             using (var Server = new ServerTextControl())
             {
-                Server.Load(text, streamType);
-                Server.Save(out string Plain, StringStreamType.PlainText);
-                Text = Plain;
+                Server.Load(streamType == StringStreamType.PlainText ? text : Tables.Read(text ?? string.Empty), streamType);
+                string Plain = Server.PlainText;
+                Text = Plain.EndsWith("\n") ? Plain.Remove(Plain.Length - 1) : Plain;
             }
         }
 

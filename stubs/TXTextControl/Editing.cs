@@ -1,8 +1,10 @@
 // Stand-in for TX Text Control's document members that the text editor module calls (sections, headers and footers, fields, frames,
-// images, lists, proofing dictionaries): a plain stand-in for the text engine that keeps their values so that the module's code runs.
+// images, lists, tables, proofing dictionaries): a plain stand-in for the text engine that keeps their values so that the module's code
+// runs. A table's rows, columns and cells are added, removed, merged and split in the kept table; splitting a table in two is not done.
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Runtime.CompilerServices;
 
 [assembly: InternalsVisibleTo("TXTextControl.WPF")]
@@ -349,60 +351,150 @@ namespace TXTextControl
 
     public partial class TableCell
     {
-        public bool Select() => true;
+        /// <summary>Selects the cell: the table's commands then act on it.</summary>
+        public bool Select() { _Table.Selected = new List<TableCell> { this }; return true; }
     }
 
     public partial class TableCellCollection
     {
-        /// <summary>The cell at the input position: the first.</summary>
-        public TableCell GetItem() => _Cells.Length > 0 ? _Cells[0, 0] : null;
-        public bool CanRemove => true;
-        public bool Remove() => true;
-        public bool CanMerge => _Cells.Length > 1;
-        public bool CanSplit => false;
-        public bool Merge() => true;
-        public bool Split() => true;
+        /// <summary>The cell at the input position: in a table the stand-in keeps it at the first cell.</summary>
+        public TableCell GetItem() => _Table.Grid[0][0];
+        /// <summary>The selected cells can be removed when each row keeps a cell.</summary>
+        public bool CanRemove => _Table.Grid.TrueForAll(Row => Row.Exists(Cell => !_Table.SelectedCells.Contains(Cell)));
+        /// <summary>Removes the selected cells: the cells right of them move left.</summary>
+        public bool Remove()
+        {
+            if (!CanRemove) return false;
+            List<TableCell> Selected = _Table.SelectedCells;
+            foreach (List<TableCell> Row in _Table.Grid) Row.RemoveAll(Selected.Contains);
+            return _Table.Changed();
+        }
+        public bool CanMerge => _Table.SelectedRow() != null;
+        /// <summary>Merges selected cells side by side in a row into the first: it takes their texts as paragraphs and covers their columns.</summary>
+        public bool Merge()
+        {
+            List<TableCell> Row = _Table.SelectedRow();
+            if (Row == null) return false;
+            List<TableCell> Merged = _Table.SelectedCells.OrderBy(Row.IndexOf).ToList();
+            Merged[0].Span = Merged.Sum(Cell => Cell.Span);
+            Merged[0].Text = string.Join("\n", Merged.Select(Cell => Cell.Text).Where(Text => Text.Length > 0));
+            Row.RemoveAll(Cell => Cell != Merged[0] && Merged.Contains(Cell));
+            return _Table.Changed();
+        }
+        /// <summary>A selected merged cell can be split again, one cell a column it covers.</summary>
+        public bool CanSplit => _Table.SelectedCells.Count == 1 && _Table.SelectedCells[0].Span > 1;
+        public bool Split()
+        {
+            if (!CanSplit) return false;
+            TableCell Cell = _Table.SelectedCells[0];
+            List<TableCell> Row = _Table.Grid.Find(Each => Each.Contains(Cell));
+            for (; Cell.Span > 1; Cell.Span--) Row.Insert(Row.IndexOf(Cell) + 1, new TableCell(_Table));
+            return _Table.Changed();
+        }
     }
 
     public partial class TableColumn
     {
-        public bool Select() => true;
+        /// <summary>Selects the cells in the column's place in each row.</summary>
+        public bool Select()
+        {
+            int At = Table.Columns.Items.IndexOf(this);
+            Table.Selected = Table.Grid.Where(Row => At < Row.Count).Select(Row => Row[At]).ToList();
+            return true;
+        }
     }
 
     public partial class TableColumnCollection
     {
-        public TableColumn GetItem() => Items.Count > 0 ? Items[0] : null;
+        /// <summary>The column at the input position: the first.</summary>
+        public TableColumn GetItem() => Items[0];
         public bool CanRemove => Items.Count > 1;
-        public bool Remove() { if (Items.Count > 1) Items.RemoveAt(Items.Count - 1); return true; }
-        public bool Add(TableAddPosition position) { Items.Add(new TableColumn { Width = 300 }); return true; }
+        /// <summary>Removes the column at the input position: its cell in each row, or its part of a merged cell.</summary>
+        public bool Remove()
+        {
+            if (!CanRemove) return false;
+            Items.RemoveAt(0);
+            foreach (List<TableCell> Row in Table.Grid)
+                if (Row[0].Span > 1) Row[0].Span--; else if (Row.Count > 1) Row.RemoveAt(0);
+            return Table.Changed();
+        }
+        /// <summary>Adds a column before or after the one at the input position, with an empty cell in each row.</summary>
+        public bool Add(TableAddPosition position)
+        {
+            int At = position == TableAddPosition.Before ? 0 : 1;
+            Items.Insert(At, new TableColumn { Table = Table, Width = 300 });
+            foreach (List<TableCell> Row in Table.Grid) Row.Insert(Math.Min(At, Row.Count), new TableCell(Table));
+            return Table.Changed();
+        }
     }
 
     public class TableRow
     {
-        public bool Select() => true;
+        private readonly Table _Table;
+        private readonly int _Index;
+        internal TableRow(Table table, int index) { _Table = table; _Index = index; }
+        public bool Select() { _Table.Selected = new List<TableCell>(_Table.Grid[_Index]); return true; }
     }
 
     public partial class TableRowCollection
     {
-        public TableRow GetItem() => new TableRow();
+        /// <summary>The row at the input position: the first.</summary>
+        public TableRow GetItem() => new TableRow(_Table, 0);
         public bool CanRemove => Count > 1;
-        public bool Remove() => true;
-        public bool Add(TableAddPosition position, int count) => true;
+        /// <summary>Removes the row at the input position.</summary>
+        public bool Remove()
+        {
+            if (!CanRemove) return false;
+            _Table.Grid.RemoveAt(0);
+            return _Table.Changed();
+        }
+        /// <summary>Adds rows of empty cells, one a column, before or after the row at the input position.</summary>
+        public bool Add(TableAddPosition position, int count)
+        {
+            if (count < 1) return false;
+            for (int i = 0; i < count; i++) _Table.Grid.Insert(position == TableAddPosition.Before ? 0 : 1, _Table.NewRow());
+            return _Table.Changed();
+        }
     }
 
     public partial class Table
     {
-        public bool Select() => true;
+        /// <summary>The selected cells; while none are, the cell at the input position.</summary>
+        internal List<TableCell> Selected;
+        internal List<TableCell> SelectedCells => Selected != null && Selected.Count > 0 ? Selected : new List<TableCell> { Grid[0][0] };
+        /// <summary>The row of the selected cells when they are two or more side by side in it, else null.</summary>
+        internal List<TableCell> SelectedRow()
+        {
+            List<TableCell> Cells = SelectedCells, Row = Grid.Find(Each => Each.Contains(Cells[0]));
+            List<int> At = Cells.Select(Cell => Row.IndexOf(Cell)).ToList();
+            return Cells.Count > 1 && !At.Contains(-1) && At.Max() - At.Min() == Cells.Count - 1 ? Row : null;
+        }
+        /// <summary>After its cells change the table is written anew, and the selection goes back to the input position.</summary>
+        internal bool Changed()
+        {
+            Selected = null;
+            Write();
+            return true;
+        }
+        public bool Select() { Selected = Grid.SelectMany(Row => Row).ToList(); return true; }
         public bool MergeCells() => Cells.Merge();
         public bool SplitCells() => Cells.Split();
-        public bool CanSplit => Rows.Count > 1;
-        public bool Split(TableAddPosition position) => true;
+        /// <summary>Splitting a table in two is not done by this stand-in: it answers that nothing was done.</summary>
+        public bool CanSplit => false;
+        public bool Split(TableAddPosition position) => false;
     }
     public partial class TableCollection
     {
         public bool GridLines { get; set; }
         public Table GetItem() { foreach (Table Table in this) return Table; return null; }
-        public bool Remove() { return _Tables.Count > 0 && _Tables.Remove(GetItem()); }
+        /// <summary>Removes the table at the input position (the first) with its mark.</summary>
+        public bool Remove()
+        {
+            if (_Tables.Count == 0) return false;
+            _Tables.RemoveAt(0);
+            Unplace?.Invoke(0);
+            return true;
+        }
     }
 
     public partial class HypertextLink

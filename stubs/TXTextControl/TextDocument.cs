@@ -8,6 +8,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Globalization;
+using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
 
@@ -95,6 +96,8 @@ namespace TXTextControl
         private readonly Table _Table;
         private string _Text = string.Empty;
         internal TableCell(Table table) { _Table = table; }
+        /// <summary>How many of the table's columns the cell covers: more than one once cells are merged.</summary>
+        internal int Span = 1;
         public TableCellFormat CellFormat { get; set; } = new TableCellFormat();
         public string Text { get => _Text; set { _Text = value ?? string.Empty; _Table.Write(); } }
         /// <summary>The 1-based position of the cell's text in the document.</summary>
@@ -104,18 +107,20 @@ namespace TXTextControl
 
     public partial class TableColumn
     {
+        internal Table Table;
         public int Width { get; set; }
     }
 
     public partial class TableCellCollection
     {
-        private readonly TableCell[,] _Cells;
-        internal TableCellCollection(TableCell[,] cells) { _Cells = cells; }
-        public TableCell GetItem(int row, int column) => _Cells[row - 1, column - 1];
+        private readonly Table _Table;
+        internal TableCellCollection(Table table) { _Table = table; }
+        public TableCell GetItem(int row, int column) => _Table.Grid[row - 1][column - 1];
     }
 
     public partial class TableColumnCollection
     {
+        internal Table Table;
         internal readonly List<TableColumn> Items = new List<TableColumn>();
         public int Count => Items.Count;
         public TableColumn GetItem(int column) => Items[column - 1];
@@ -123,14 +128,16 @@ namespace TXTextControl
 
     public partial class TableRowCollection
     {
-        internal TableRowCollection(int count) { Count = count; }
-        public int Count { get; }
+        private readonly Table _Table;
+        internal TableRowCollection(Table table) { _Table = table; }
+        public int Count => _Table.Grid.Count;
     }
 
     public partial class Table
     {
         private readonly ServerTextControl _Owner;
-        private readonly TableCell[,] _Cells;
+        /// <summary>The rows of cells; a row with merged cells holds fewer than the table has columns.</summary>
+        internal readonly List<List<TableCell>> Grid = new List<List<TableCell>>();
         /// <summary>A table of the WPF control, which keeps no document of its own.</summary>
         internal Table(int id, int rows, int columns) : this(null, columns, rows, id) { }
 
@@ -138,13 +145,11 @@ namespace TXTextControl
         {
             _Owner = owner;
             ID = id;
-            _Cells = new TableCell[rows, columns];
-            for (int r = 0; r < rows; r++)
-                for (int c = 0; c < columns; c++)
-                    _Cells[r, c] = new TableCell(this);
-            Cells = new TableCellCollection(_Cells);
-            Rows = new TableRowCollection(rows);
-            for (int c = 0; c < columns; c++) Columns.Items.Add(new TableColumn { Width = 300 });
+            Cells = new TableCellCollection(this);
+            Rows = new TableRowCollection(this);
+            Columns.Table = this;
+            for (int c = 0; c < columns; c++) Columns.Items.Add(new TableColumn { Table = this, Width = 300 });
+            for (int r = 0; r < rows; r++) Grid.Add(NewRow());
         }
         public int ID { get; }
         public TableCellCollection Cells { get; }
@@ -154,32 +159,52 @@ namespace TXTextControl
         private string Marker => "{\\*\\txtable" + ID + "}";
         private string EndMarker => "{\\*\\txtableend" + ID + "}";
 
+        /// <summary>A row of empty cells, one a column.</summary>
+        internal List<TableCell> NewRow()
+        {
+            var Row = new List<TableCell>();
+            for (int c = 0; c < Columns.Count; c++) Row.Add(new TableCell(this));
+            return Row;
+        }
+
+        /// <summary>The table as RTF between its markers, each cell as wide as the columns it covers.</summary>
+        internal string Rtf
+        {
+            get
+            {
+                var Rtf = new StringBuilder(Marker);
+                foreach (List<TableCell> Row in Grid)
+                {
+                    Rtf.Append("\\trowd");
+                    int Column = 0, Right = 0;
+                    foreach (TableCell Cell in Row)
+                    {
+                        for (int i = 0; i < Cell.Span && Column < Columns.Count; i++) Right += Math.Max(1, Columns.Items[Column++].Width) * 57;
+                        Rtf.Append("\\cellx").Append(Right);
+                    }
+                    foreach (TableCell Cell in Row) Rtf.Append("\\pard\\intbl ").Append(ServerTextControl.Escape(Cell.Text)).Append("\\cell ");
+                    Rtf.Append("\\row ");
+                }
+                return Rtf.Append("\\pard").Append(EndMarker).ToString();
+            }
+        }
+
         /// <summary>Rewrites the table's RTF between its markers in the document.</summary>
         internal void Write()
         {
-            if (_Owner == null) return;
-            var Rtf = new StringBuilder(Marker);
-            for (int r = 0; r < Rows.Count; r++)
-            {
-                Rtf.Append("\\trowd");
-                int Right = 0;
-                foreach (TableColumn Column in Columns.Items) Rtf.Append("\\cellx").Append(Right += Math.Max(1, Column.Width) * 57);
-                for (int c = 0; c < Columns.Count; c++) Rtf.Append("\\pard\\intbl ").Append(ServerTextControl.Escape(_Cells[r, c].Text)).Append("\\cell ");
-                Rtf.Append("\\row ");
-            }
-            Rtf.Append("\\pard").Append(EndMarker);
-            _Owner.ReplaceSegment(Marker, EndMarker, Rtf.ToString());
+            if (_Owner != null) _Owner.ReplaceSegment(Marker, EndMarker, Rtf);
         }
 
         /// <summary>The cell's 1-based position in the document's plain text: the table's start plus the cells before it, each ended by one character.</summary>
         internal int CellStart(TableCell cell)
         {
             int Position = _Owner.PlainTextBefore(Marker) + 1;
-            foreach (TableCell Each in _Cells)
-            {
-                if (Each == cell) return Position;
-                Position += Each.Length + 1;
-            }
+            foreach (List<TableCell> Row in Grid)
+                foreach (TableCell Each in Row)
+                {
+                    if (Each == cell) return Position;
+                    Position += Each.Length + 1;
+                }
             return Position;
         }
     }
@@ -204,19 +229,76 @@ namespace TXTextControl
         public IEnumerator GetEnumerator() => _Tables.GetEnumerator();
     }
 
-    /// <summary>The tables of the WPF control (TXTextControl.WPF), its row count first.</summary>
+    /// <summary>
+    /// The tables of the WPF control (TXTextControl.WPF), its row count first. The control's text holds a mark where each
+    /// table stands; the tables are in the order of their marks, and are written into its RTF there.
+    /// </summary>
     public partial class TableCollection : IEnumerable
     {
+        /// <summary>The character that stands for a table in the control's text.</summary>
+        internal const char Mark = '\uFFFC';
+        private static readonly Regex TableRtf = new Regex(@"(\{\\\*\\txtable\d+\})?(\\trowd(?:(?!\\trowd).)*?\\row\b ?)+(\\pard\b)?(\{\\\*\\txtableend\d+\})?", RegexOptions.Singleline);
+        private static readonly Regex RowRtf = new Regex(@"\\trowd((?:(?!\\trowd).)*?)\\row\b", RegexOptions.Singleline);
         private readonly List<Table> _Tables = new List<Table>();
+        /// <summary>Puts a table's mark at the control's input position and gives the number of marks before it.</summary>
+        internal Func<int> Place;
+        /// <summary>Takes the mark of the table at an index out of the control's text.</summary>
+        internal Action<int> Unplace;
         public int Count => _Tables.Count;
         public bool Add(int rows, int columns) => Add(rows, columns, _Tables.Count + 1);
         public bool Add(int rows, int columns, int id)
         {
             if (rows < 1 || columns < 1) return false;
-            _Tables.Add(new Table(id, rows, columns));
+            _Tables.Insert(Place?.Invoke() ?? _Tables.Count, new Table(id, rows, columns));
             return true;
         }
         public IEnumerator GetEnumerator() => _Tables.GetEnumerator();
+        internal void Clear() => _Tables.Clear();
+
+        /// <summary>Takes the tables of an RTF document as the collection's tables and gives the RTF with a mark in the place of each.</summary>
+        internal string Read(string rtf)
+        {
+            return TableRtf.Replace(rtf, Found =>
+            {
+                var Table = new Table(_Tables.Count + 1, 0, 0);
+                var Rows = new List<KeyValuePair<int[], string[]>>();
+                var Bounds = new SortedSet<int>();
+                foreach (Match Row in RowRtf.Matches(Found.Value))
+                {
+                    int[] Rights = Regex.Matches(Row.Groups[1].Value, @"\\cellx(-?\d+)").Cast<Match>().Select(m => int.Parse(m.Groups[1].Value)).ToArray();
+                    string[] Texts = Regex.Split(Row.Groups[1].Value, @"\\cell\b ?");
+                    Rows.Add(new KeyValuePair<int[], string[]>(Rights, Texts.Take(Texts.Length - 1).ToArray()));
+                    Bounds.UnionWith(Rights);
+                }
+                // The columns are the cells' right edges in all rows; a cell covers the columns up to its own right edge.
+                int Left = 0;
+                foreach (int Bound in Bounds) { Table.Columns.Items.Add(new TableColumn { Table = Table, Width = Math.Max(1, (Bound - Left) / 57) }); Left = Bound; }
+                foreach (var Row in Rows)
+                {
+                    var Cells = new List<TableCell>();
+                    for (int c = 0; c < Row.Value.Length; c++)
+                    {
+                        int From = c > 0 && c <= Row.Key.Length ? Row.Key[c - 1] : 0, To = c < Row.Key.Length ? Row.Key[c] : From;
+                        Cells.Add(new TableCell(Table) { Span = Math.Max(1, Bounds.Count(b => b > From && b <= To)), Text = ServerTextControl.ToPlainText(Row.Value[c]) });
+                    }
+                    if (Cells.Count > 0) Table.Grid.Add(Cells);
+                }
+                if (Table.Grid.Count == 0) return Found.Value;
+                while (Table.Columns.Count < Table.Grid.Max(r => r.Count)) Table.Columns.Items.Add(new TableColumn { Table = Table, Width = 300 });
+                _Tables.Add(Table);
+                return "\\u65532?";
+            });
+        }
+
+        /// <summary>The control's text as an RTF document, each table written at its mark.</summary>
+        internal string Write(string text)
+        {
+            var Rtf = new StringBuilder("{\\rtf1\\ansi\\deff0\\pard ");
+            string[] Parts = text.Split(Mark);
+            for (int i = 0; i < Parts.Length; i++)
+                Rtf.Append(i > 0 && i <= _Tables.Count ? _Tables[i - 1].Rtf : string.Empty).Append(ServerTextControl.Escape(Parts[i]));
+            return Rtf.Append("\\par}").ToString();
+        }
     }
 
     public class PageSize
@@ -273,7 +355,10 @@ namespace TXTextControl
         /// <summary>The input position is the end of the document.</summary>
         public InputPosition InputPosition => new InputPosition(PlainText.Length);
 
-        internal string PlainText => _Blob != null ? string.Empty : RtfToPlainText(Regex.Replace(_Text, @"\\cell\b ?|\\par\b ?|\\row\b ?", "\n"));
+        internal string PlainText => _Blob != null ? string.Empty : ToPlainText(_Text);
+
+        /// <summary>The text of RTF content, its paragraphs, cells and rows each ended by a line break.</summary>
+        internal static string ToPlainText(string rtf) => RtfToPlainText(Regex.Replace(rtf, @"\\cell\b ?|\\par\b ?|\\row\b ?", "\\u10?"));
 
         /// <summary>Appends text as new paragraphs at the end of the document.</summary>
         public void Append(string text, StringStreamType type, AppendSettings settings)
@@ -319,7 +404,7 @@ namespace TXTextControl
         internal int PlainTextBefore(string marker)
         {
             int At = _Text.IndexOf(marker, StringComparison.Ordinal);
-            return At < 0 ? 0 : RtfToPlainText(Regex.Replace(_Text.Substring(0, At) + "}", @"\\cell\b ?|\\par\b ?|\\row\b ?", "\n")).Length;
+            return At < 0 ? 0 : ToPlainText(_Text.Substring(0, At) + "}").Length;
         }
 
         /// <summary>Inserts a link added to HypertextLinks as a HYPERLINK field at the end of the document.</summary>
