@@ -66,6 +66,9 @@ namespace Telerik.Windows.Controls
         public static readonly DependencyProperty IsGroupedProperty =
             DependencyProperty.Register("IsGrouped", typeof(bool), typeof(RadPropertyGrid), new PropertyMetadata(false));
 
+        public static readonly DependencyProperty EditorTemplateSelectorProperty =
+            DependencyProperty.Register("EditorTemplateSelector", typeof(DataTemplateSelector), typeof(RadPropertyGrid), new PropertyMetadata(null));
+
         public RadPropertyGrid()
         {
             PropertyDefinitions = new ObservableCollection<PropertyDefinition>();
@@ -87,6 +90,13 @@ namespace Telerik.Windows.Controls
         {
             get { return (bool)GetValue(IsGroupedProperty); }
             set { SetValue(IsGroupedProperty, value); }
+        }
+
+        /// <summary>Picks the editor of each property definition (the renderer that shows it is not rebuilt).</summary>
+        public DataTemplateSelector EditorTemplateSelector
+        {
+            get { return (DataTemplateSelector)GetValue(EditorTemplateSelectorProperty); }
+            set { SetValue(EditorTemplateSelectorProperty, value); }
         }
 
         public ObservableCollection<PropertyDefinition> PropertyDefinitions { get; private set; }
