@@ -42,6 +42,7 @@ namespace Elvobex.Presentation.WPF.Module.TextEditor
             else
             {
                 // Texteditor als Panel
+                RegionManager.RegisterViewWithRegion("ShellRibbonRegion", () => Container.GetExportedValue<NFTextEditorRibbonTab>());
                 RegionManager.RegisterViewWithRegion("RightPanesRegionSecond", () => Container.GetExportedValue<INFTextEditorPane>());
             }
         }
