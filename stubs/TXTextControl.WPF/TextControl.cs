@@ -24,7 +24,8 @@ namespace TXTextControl.WPF
     {
         private string _Text = string.Empty;
 
-        /// <summary>A table added at the input position leaves its mark in the text there, and a removed one takes it along.</summary>
+        /// <summary>A table added at the input position leaves its mark in the text there, a removed one takes it along, and a changed one
+        /// changes the document.</summary>
         public TextControl()
         {
             Tables.Place = () =>
@@ -39,6 +40,7 @@ namespace TXTextControl.WPF
                 for (int i = 0; i < Index && At >= 0; i++) At = _Text.IndexOf(TableCollection.Mark, At + 1);
                 if (At >= 0) Text = _Text.Remove(At, 1);
             };
+            Tables.Edited = () => Changed?.Invoke(this, EventArgs.Empty);
         }
 
         public TableCollection Tables { get; } = new TableCollection();

@@ -189,10 +189,14 @@ namespace TXTextControl
             }
         }
 
+        /// <summary>Told when the table changes (the WPF control raises its Changed event).</summary>
+        internal Action Edited;
+
         /// <summary>Rewrites the table's RTF between its markers in the document.</summary>
         internal void Write()
         {
             if (_Owner != null) _Owner.ReplaceSegment(Marker, EndMarker, Rtf);
+            Edited?.Invoke();
         }
 
         /// <summary>The cell's 1-based position in the document's plain text: the table's start plus the cells before it, each ended by one character.</summary>
@@ -244,12 +248,14 @@ namespace TXTextControl
         internal Func<int> Place;
         /// <summary>Takes the mark of the table at an index out of the control's text.</summary>
         internal Action<int> Unplace;
+        /// <summary>Told when a table changes.</summary>
+        internal Action Edited;
         public int Count => _Tables.Count;
         public bool Add(int rows, int columns) => Add(rows, columns, _Tables.Count + 1);
         public bool Add(int rows, int columns, int id)
         {
             if (rows < 1 || columns < 1) return false;
-            _Tables.Insert(Place?.Invoke() ?? _Tables.Count, new Table(id, rows, columns));
+            _Tables.Insert(Place?.Invoke() ?? _Tables.Count, new Table(id, rows, columns) { Edited = () => Edited?.Invoke() });
             return true;
         }
         public IEnumerator GetEnumerator() => _Tables.GetEnumerator();
@@ -285,6 +291,7 @@ namespace TXTextControl
                 }
                 if (Table.Grid.Count == 0) return Found.Value;
                 while (Table.Columns.Count < Table.Grid.Max(r => r.Count)) Table.Columns.Items.Add(new TableColumn { Table = Table, Width = 300 });
+                Table.Edited = () => Edited?.Invoke();
                 _Tables.Add(Table);
                 return "\\u65532?";
             });
