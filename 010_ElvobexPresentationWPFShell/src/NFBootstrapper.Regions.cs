@@ -21,6 +21,10 @@ namespace Elvobex.Presentation.WPF.Shell
             _RegionSegments["MainRibbonView"] = NFRegionNames.ShellRibbonRegion;
             _RegionSegments["MdiDocumentPaneGroup"] = NFRegionNames.ProjectMdiRegion;
             _RegionSegments["RadDocking"] = NFRegionNames.MainRegion;
+            _RegionSegments["LeftPaneGroup"] = NFRegionNames.LeftPanesRegion;
+            _RegionSegments["RightPaneGroupFirst"] = NFRegionNames.RightPanesRegionFirst;
+            _RegionSegments["RightPaneGroupSecond"] = NFRegionNames.RightPanesRegionSecond;
+            _RegionSegments["ShellViewToggleButtonsPanel"] = NFRegionNames.ShellViewToggleButtonsRegion;
         }
 
         /// <summary>

@@ -17,7 +17,7 @@ namespace Elvobex.Presentation.WPF.Shell
             var paneGroup = new RadPaneGroup();
             var splitContainer = new RadSplitContainer();
             splitContainer.Items.Add(paneGroup);
-            regionTarget.Content = splitContainer;
+            regionTarget.Items.Add(splitContainer);
 
             region.Views.CollectionChanged += (s, e) =>
                 {

@@ -64,9 +64,14 @@ namespace Telerik.Windows.Controls
         }
     }
 
-    public class RadSplitContainer : ItemsControl { }
+    public class RadSplitContainer : ItemsControl
+    {
+        public DockState InitialPosition { get; set; }
+        public Orientation Orientation { get; set; }
+    }
 
-    public class RadDocking : ContentControl
+    /// <summary>Its items are the split containers docked around the document host.</summary>
+    public class RadDocking : ItemsControl
     {
         public static readonly DependencyProperty DocumentHostProperty =
             DependencyProperty.Register("DocumentHost", typeof(object), typeof(RadDocking), new PropertyMetadata(null));
@@ -164,6 +169,16 @@ namespace Telerik.Windows.Controls
 
 namespace Telerik.Windows.Controls.Docking
 {
+    public enum DockState
+    {
+        DockedLeft,
+        DockedTop,
+        DockedRight,
+        DockedBottom,
+        FloatingDockable,
+        FloatingOnly
+    }
+
     public enum ActivePaneChangedSourceType
     {
         ActivePaneProperty,
