@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using System.Linq;
 using System.Management;
 using System.ComponentModel.Composition;
 using System.ComponentModel;
@@ -10,6 +11,7 @@ using Microsoft.Practices.EnterpriseLibrary.ExceptionHandling;
 using Microsoft.Practices.EnterpriseLibrary.Logging;
 using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.Prism.Logging;
+using Microsoft.Practices.ServiceLocation;
 using Elvobex.Common;
 using Elvobex.Presentation.WPF.Infrastructure;
 using Elvobex.Tools;
@@ -57,6 +59,15 @@ namespace Elvobex.Presentation.WPF.Shell
 
             // The shell's bounds and state are kept under the ZendeRelShell settings.
             _WindowState = new NFPersistWindowState(this, "ZendeRelShell");
+
+            // The window is created through the service locator (NFBootstrapper.CreateShell), which already holds
+            // the event aggregator.
+            EventAggregator = ServiceLocator.Current.GetInstance<IEventAggregator>();
+            EventAggregator.GetEvent<NFApplicationReadyEvent>().Subscribe(ApplicationReady, ThreadOption.UIThread);
+            EventAggregator.GetEvent<NFStatusMessageEvent>().Subscribe(StatusMessage, ThreadOption.UIThread);
+            EventAggregator.GetEvent<NFProgressEvent>().Subscribe(Progress, ThreadOption.UIThread);
+            EventAggregator.GetEvent<NFProgressVisibleEvent>().Subscribe(ProgressVisible, ThreadOption.UIThread);
+            EventAggregator.GetEvent<NFShutDownEvent>().Subscribe(ExitCode => Exit(ExitCode), ThreadOption.UIThread);
         }
 
 
@@ -91,11 +102,11 @@ namespace Elvobex.Presentation.WPF.Shell
 
 
         /// <summary>
-        /// Both properties are registered with INFShellView as the owner type, while the XAML binds
-        /// to them by name through the ancestor Window.
+        /// Both properties are registered with the window as the owner type, with the defaults of
+        /// their types, and the XAML binds to them by name through the ancestor Window.
         /// </summary>
-        public static readonly DependencyProperty StatusProgressValueProperty = DependencyProperty.Register("StatusProgressValue", typeof(int), typeof(INFShellView), new UIPropertyMetadata(null));
-        public static readonly DependencyProperty StatusProgressVisibilityProperty = DependencyProperty.Register("StatusProgressVisibility", typeof(Visibility), typeof(INFShellView), new UIPropertyMetadata(null));
+        public static readonly DependencyProperty StatusProgressValueProperty = DependencyProperty.Register("StatusProgressValue", typeof(int), typeof(NFShellViewWindow), new UIPropertyMetadata(0));
+        public static readonly DependencyProperty StatusProgressVisibilityProperty = DependencyProperty.Register("StatusProgressVisibility", typeof(Visibility), typeof(NFShellViewWindow), new UIPropertyMetadata(Visibility.Visible));
 
         public int StatusProgressValue
         {
@@ -140,8 +151,13 @@ namespace Elvobex.Presentation.WPF.Shell
         private bool _NoPaneSelectEvents = false;
         private bool _ApplicationMenuOpenState;
 
+        /// <summary>
+        /// The modules are loaded: the progress bar shown while the Manager starts is hidden.
+        /// </summary>
         private void ApplicationReady(object ob)
         {
+            _ModulesLoaded = true;
+            ProgressVisible(false);
         }
 
         private void OnWaitCursorTimedEvent(Object source, System.Timers.ElapsedEventArgs e)
@@ -260,11 +276,25 @@ namespace Elvobex.Presentation.WPF.Shell
 
         private void MdiDocumentPaneGroup_SelectionChanged(object sender, RadSelectionChangedEventArgs e)
         {
+            // Lets code change the selection without announcing a pane activation.
+            if (_NoPaneSelectEvents)
+                return;
 
+            var Pane = MdiDocumentPaneGroup.SelectedItem as RadPane;
+            if (Pane != null)
+                EventAggregator.GetEvent<NFPanelActivatedEvent>().Publish(Pane);
 		}
 
+		/// <summary>
+		/// The closed panes go to their controllers (a project's pane closes the project), and each pane's
+		/// view model hears that its pane (by its Tag) was closed.
+		/// </summary>
 		private void RadDocking_Close(object sender, StateChangeEventArgs e)
 		{
+            var Panes = e.Panes.ToList();
+            EventAggregator.GetEvent<NFPanelsClosedEvent>().Publish(Panes);
+            foreach (RadPane Pane in Panes)
+                EventAggregator.GetEvent<NFDockingPaneClosedEvent>().Publish(Pane.Tag as string);
 		}
 
 
@@ -283,7 +313,8 @@ namespace Elvobex.Presentation.WPF.Shell
 
         private void RadDocking_ActivePaneChanged(object sender, ActivePangeChangedEventArgs e)
         {
-
+            if (e.NewPane != null)
+                EventAggregator.GetEvent<NFPanelActivatedEvent>().Publish(e.NewPane);
 		}
 
 		private void RadDocking_PaneStateChange(object sender, RadRoutedEventArgs e)
@@ -318,9 +349,15 @@ namespace Elvobex.Presentation.WPF.Shell
 		}
 
 
+		/// <summary>
+		/// Activates the pane whose Tag is the given one (case does not matter); none matching changes nothing.
+		/// </summary>
 		public void ActivatePane(string Tag)
 		{
+            RadPane Pane = RadDocking.Panes.FirstOrDefault(n => Tag.Equals(n.Tag as string, StringComparison.InvariantCultureIgnoreCase));
 
+            if (Pane != null)
+                RadDocking.ActivePane = Pane;
         }
 
 
@@ -371,6 +408,8 @@ namespace Elvobex.Presentation.WPF.Shell
         /// <param name="Restart">Restart application</param>
         public void Exit(NFProcessExitCode ExitCode, bool Restart = false)
         {
+            _MainWindowClosing = true;
+            Application.Current.Shutdown((int)ExitCode);
         }
 
 
