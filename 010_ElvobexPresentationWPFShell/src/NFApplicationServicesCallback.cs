@@ -26,6 +26,9 @@ namespace Elvobex.Presentation.WPF.Shell
 		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
 		private INFInfrastructureClientService _InfrastructureClientService;
 
+		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+		private NFShellViewModel _ShellViewModel;
+
 		/// <summary>
 		/// ShellViewModel, EventAggregator and InfrastructureClientService are filled in by MEF
 		/// imports, not by the constructor.
@@ -36,11 +39,12 @@ namespace Elvobex.Presentation.WPF.Shell
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
-				return null;
+				return _ShellViewModel;
 			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				_ShellViewModel = value;
 			}
 		}
 
@@ -50,11 +54,12 @@ namespace Elvobex.Presentation.WPF.Shell
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
-				return null;
+				return _EventAggregator;
 			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				_EventAggregator = value;
 			}
 		}
 
@@ -64,26 +69,34 @@ namespace Elvobex.Presentation.WPF.Shell
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
-				return null;
+				return _InfrastructureClientService;
 			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				_InfrastructureClientService = value;
 			}
 		}
 
+		/// <summary>
+		/// The Engine's message goes to the shell's status text.
+		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void OnOutputMessage(string Message)
 		{
+			EventAggregator.GetEvent<NFStatusMessageEvent>().Publish(Message);
 		}
 
 		/// <summary>
 		/// Reset and Percentage describe the progress of a server-side operation; Message is the
-		/// text shown with it.
+		/// text shown with it. The shell's progress bar shows the percentage until a Reset hides it.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void OnProgress(string Message, bool Reset, int Percentage)
 		{
+			EventAggregator.GetEvent<NFStatusMessageEvent>().Publish(Message);
+			EventAggregator.GetEvent<NFProgressVisibleEvent>().Publish(!Reset);
+			EventAggregator.GetEvent<NFProgressEvent>().Publish(Percentage);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

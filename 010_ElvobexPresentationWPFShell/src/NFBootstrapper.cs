@@ -1,5 +1,6 @@
 using Microsoft.Practices.EnterpriseLibrary.ExceptionHandling;
 using Microsoft.Practices.EnterpriseLibrary.Logging;
+using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.Prism.Logging;
 using Microsoft.Practices.Prism.MefExtensions;
 using Microsoft.Practices.Prism.Modularity;
@@ -14,6 +15,9 @@ using System.Linq;
 using System.Windows;
 using Telerik.Windows.Controls;
 using Elvobex.Client.Core;
+using Elvobex.Common;
+using Elvobex.Presentation.ApplicationServices;
+using Elvobex.Presentation.WPF.Infrastructure;
 
 namespace Elvobex.Presentation.WPF.Shell
 {
@@ -53,6 +57,11 @@ namespace Elvobex.Presentation.WPF.Shell
         /// </summary>
         private readonly string _TraceCategory;
 
+        /// <summary>
+        /// The Manager's subscription to what its local Engine publishes, kept open while the Manager runs.
+        /// </summary>
+        private NFSubscriptionServiceProxy _Subscription;
+
         #endregion private field
 
         #region Construction and Initialization
@@ -86,6 +95,7 @@ namespace Elvobex.Presentation.WPF.Shell
         {
             if (disposing && _Disposed == false)
             {
+                _Subscription?.Dispose();
                 NFDebug.Print("nf shell disposed COMPLETED");
                 _Disposed = true;
             }
@@ -238,7 +248,19 @@ namespace Elvobex.Presentation.WPF.Shell
                 Application.Current.MainWindow
                     = (Window)Shell;
                 // The client services hand work to the window's thread through this dispatcher (GetUiDispatcher).
-                Container.GetExportedValue<Elvobex.Presentation.WPF.Infrastructure.INFInfrastructureClientService>().SetUiDispatcher(Application.Current.Dispatcher);
+                var InfrastructureClientService = Container.GetExportedValue<INFInfrastructureClientService>();
+                InfrastructureClientService.SetUiDispatcher(Application.Current.Dispatcher);
+
+                // The local Engine, whose services the client endpoints of the Manager's config name with the
+                // postfix $Localhost, is accessible before any module reads the engines; the system client service
+                // loads its categories and file sources, and the Manager hears what the Engine publishes.
+                var LocalEngine = NFEngine.GetInstance();
+                LocalEngine.Name = "Localhost";
+                LocalEngine.EndpointNamePostfix = "$Localhost";
+                InfrastructureClientService.AccessibleEngines.Add(LocalEngine);
+                Container.GetExportedValue<INFSystemClientService>().Initialize();
+                _Subscription = new NFSubscriptionServiceProxy(Container.GetExportedValue<NFApplicationServicesCallback>(), LocalEngine.EndpointNamePostfix);
+                _Subscription.SubscriptionService.Subscribe("");
 
                 // The main window must be set before the visual tree search and the ShellLoader
                 // run, since both work on the shell window.
@@ -251,6 +273,20 @@ namespace Elvobex.Presentation.WPF.Shell
                 // raised while loading go to whatever handler was set before.
                 NFErrorHandling.HandleError = NFErrorHandling.HandleErrorInternal;
             }
+        }
+
+        /// <summary>
+        /// The modules are loaded (ShellLoader ran them with the shell): the application is ready, the shell's parts
+        /// start their work and the project navigation loads the repositories of the accessible engines.
+        /// </summary>
+        protected override void InitializeModules()
+        {
+            base.InitializeModules();
+
+            var EventAggregator = Container.GetExportedValue<IEventAggregator>();
+            EventAggregator.GetEvent<NFApplicationReadyEvent>().Publish(null);
+            EventAggregator.GetEvent<NFShellReady>().Publish(null);
+            EventAggregator.GetEvent<NFRefreshNavigationEvent>().Publish(null);
         }
 
         /// <summary>
