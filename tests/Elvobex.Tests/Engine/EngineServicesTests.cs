@@ -252,7 +252,8 @@ namespace Elvobex.Tests.Engine
         }
     }
 
-    public class EngineServicesTests : IClassFixture<EngineFixture>
+    [Collection("Engine")]
+    public class EngineServicesTests
     {
         private readonly EngineClient engine;
         private readonly string folder;

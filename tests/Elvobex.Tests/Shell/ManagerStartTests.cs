@@ -17,22 +17,43 @@ namespace Elvobex.Tests.Shell
     using Xunit;
 
     /// <summary>
-    /// The Manager's start against a started Engine: the Manager's side runs in an application domain that reads the
-    /// Manager's own built config (ElvobexManager.exe.config), as ElvobexManager.exe does.
+    /// One Engine (EngineFixture) for the test classes that call it: Mono's runtime does not survive a second Engine
+    /// domain after the first one is unloaded.
     /// </summary>
-    public class ManagerStartTests : IClassFixture<EngineFixture>, IDisposable
+    [CollectionDefinition("Engine")]
+    public class EngineCollection : ICollectionFixture<EngineFixture>
     {
-        private readonly AppDomain _Domain;
+    }
+
+    /// <summary>
+    /// The Manager's start against the started Engine: the Manager's side runs in an application domain that reads
+    /// the Manager's own built config (ElvobexManager.exe.config), as ElvobexManager.exe does.
+    /// </summary>
+    [Collection("Engine")]
+    public class ManagerStartTests : IClassFixture<ManagerStartTests.ManagerDomain>
+    {
         private readonly ManagerSide _Manager;
 
-        public ManagerStartTests(EngineFixture Engine)
+        public ManagerStartTests(ManagerDomain Domain)
         {
-            string Folder = Path.GetDirectoryName(typeof(ManagerStartTests).Assembly.Location);
-            _Domain = AppDomain.CreateDomain("Manager", null, new AppDomainSetup { ApplicationBase = Folder, ConfigurationFile = Path.Combine(Folder, "ElvobexManager.exe.config") });
-            _Manager = (ManagerSide)_Domain.CreateInstanceAndUnwrap(typeof(ManagerSide).Assembly.FullName, typeof(ManagerSide).FullName);
+            _Manager = Domain.Manager;
         }
 
-        public void Dispose() => AppDomain.Unload(_Domain);
+        public sealed class ManagerDomain : IDisposable
+        {
+            private readonly AppDomain _Domain;
+
+            public ManagerDomain()
+            {
+                string Folder = Path.GetDirectoryName(typeof(ManagerDomain).Assembly.Location);
+                _Domain = AppDomain.CreateDomain("Manager", null, new AppDomainSetup { ApplicationBase = Folder, ConfigurationFile = Path.Combine(Folder, "ElvobexManager.exe.config") });
+                Manager = (ManagerSide)_Domain.CreateInstanceAndUnwrap(typeof(ManagerSide).Assembly.FullName, typeof(ManagerSide).FullName);
+            }
+
+            public ManagerSide Manager { get; }
+
+            public void Dispose() => AppDomain.Unload(_Domain);
+        }
 
         [Fact]
         public void A_proxy_under_the_Managers_config_reaches_the_local_Engine()
