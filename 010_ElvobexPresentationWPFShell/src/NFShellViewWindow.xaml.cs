@@ -276,10 +276,6 @@ namespace Elvobex.Presentation.WPF.Shell
 
         private void MdiDocumentPaneGroup_SelectionChanged(object sender, RadSelectionChangedEventArgs e)
         {
-            // Lets code change the selection without announcing a pane activation.
-            if (_NoPaneSelectEvents)
-                return;
-
             var Pane = MdiDocumentPaneGroup.SelectedItem as RadPane;
             if (Pane != null)
                 EventAggregator.GetEvent<NFPanelActivatedEvent>().Publish(Pane);
