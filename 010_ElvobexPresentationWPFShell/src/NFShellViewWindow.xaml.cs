@@ -226,8 +226,12 @@ namespace Elvobex.Presentation.WPF.Shell
             _WindowState.Save();
 		}
 
+		/// <summary>
+		/// The Manager ends with its main window: the child windows (the viewer's by default) only hide when closed.
+		/// </summary>
 		private void Window_Closed(object sender, EventArgs e)
         {
+            Application.Current.Shutdown();
 		}
 
 		private void Window_PreviewMouseWheel(object sender, System.Windows.Input.MouseWheelEventArgs e)
