@@ -2,6 +2,7 @@
 // the editing, selection and drag events the parts handle; only the members the parts use.
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Linq;
@@ -58,7 +59,110 @@ namespace Telerik.Windows.Controls
 
     public class RadTreeViewItem : TreeViewItem
     {
+        public static readonly DependencyProperty IsInEditModeProperty =
+            DependencyProperty.Register("IsInEditMode", typeof(bool), typeof(RadTreeViewItem),
+                new FrameworkPropertyMetadata(false, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, OnIsInEditModeChanged));
+
+        private DataTemplate _HeaderTemplate;
+        private bool _Editing;
+
         public DropPosition DropPosition { get; set; }
+
+        /// <summary>
+        /// In an editable tree, edit mode shows the item through the tree's ItemEditTemplate; Enter or leaving the
+        /// item commits the edit (its bindings' sources are updated, Edited is raised), Escape cancels it
+        /// (EditCanceled, unless PreviewEditCanceled is handled).
+        /// </summary>
+        public bool IsInEditMode
+        {
+            get { return (bool)GetValue(IsInEditModeProperty); }
+            set { SetValue(IsInEditModeProperty, value); }
+        }
+
+        private RadTreeView ParentTreeView
+        {
+            get
+            {
+                ItemsControl owner = ItemsControlFromItemContainer(this);
+                while (owner is RadTreeViewItem)
+                    owner = ItemsControlFromItemContainer(owner);
+                return owner as RadTreeView;
+            }
+        }
+
+        private static void OnIsInEditModeChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            var item = (RadTreeViewItem)d;
+            RadTreeView tree = item.ParentTreeView;
+            if ((bool)e.NewValue && !item._Editing && tree != null && tree.IsEditable && tree.ItemEditTemplate != null)
+            {
+                item._Editing = true;
+                item._HeaderTemplate = item.HeaderTemplate;
+                item.HeaderTemplate = tree.ItemEditTemplate;
+                item.Dispatcher.BeginInvoke(new Action(() =>
+                {
+                    TextBox box = item.EditBoxes().FirstOrDefault();
+                    if (box != null)
+                        box.Focus();
+                    item.RaiseEvent(new RadTreeViewItemEditedEventArgs(item.DataContext, item.DataContext, RadTreeView.EditStartedEvent, item));
+                }), System.Windows.Threading.DispatcherPriority.Input);
+            }
+            else if (!(bool)e.NewValue && item._Editing)
+            {
+                item.EndEdit(true);
+            }
+        }
+
+        private IEnumerable<TextBox> EditBoxes()
+        {
+            // The boxes of this item's header, not those of its children.
+            return this.ChildrenOfType<TextBox>().Where(box => box.ParentOfType<RadTreeViewItem>() == this);
+        }
+
+        private void EndEdit(bool commit)
+        {
+            if (!_Editing)
+                return;
+            if (!commit)
+            {
+                var preview = new RadTreeViewItemEditedEventArgs(DataContext, DataContext, RadTreeView.PreviewEditCanceledEvent, this);
+                RaiseEvent(preview);
+                if (preview.Handled)
+                    return;
+            }
+            foreach (TextBox box in EditBoxes())
+            {
+                var binding = box.GetBindingExpression(TextBox.TextProperty);
+                if (binding != null)
+                {
+                    if (commit)
+                        binding.UpdateSource();
+                    else
+                        binding.UpdateTarget();
+                }
+            }
+            _Editing = false;
+            HeaderTemplate = _HeaderTemplate;
+            IsInEditMode = false;
+            RaiseEvent(new RadTreeViewItemEditedEventArgs(DataContext, DataContext, commit ? RadTreeView.EditedEvent : RadTreeView.EditCanceledEvent, this));
+        }
+
+        protected override void OnPreviewKeyDown(System.Windows.Input.KeyEventArgs e)
+        {
+            if (_Editing && (e.Key == System.Windows.Input.Key.Enter || e.Key == System.Windows.Input.Key.Escape))
+            {
+                EndEdit(e.Key == System.Windows.Input.Key.Enter);
+                e.Handled = true;
+            }
+            base.OnPreviewKeyDown(e);
+        }
+
+        protected override void OnIsKeyboardFocusWithinChanged(DependencyPropertyChangedEventArgs e)
+        {
+            base.OnIsKeyboardFocusWithinChanged(e);
+            if (!(bool)e.NewValue)
+                EndEdit(true);
+        }
 
         public RadTreeViewItem ParentItem
         {
@@ -105,6 +209,11 @@ namespace Telerik.Windows.Controls
                 RaiseEvent(new SelectionChangedEventArgs(SelectionChangedEvent, removed, added));
             };
         }
+
+        public bool IsEditable { get; set; }
+
+        /// <summary>The template an item in edit mode shows its data with.</summary>
+        public DataTemplate ItemEditTemplate { get; set; }
 
         public string TextDropIn { get; set; }
         public string TextDropBefore { get; set; }
