@@ -158,6 +158,20 @@ namespace Elvobex.Presentation.WPF.Module.Structures
             get { return base.IsFloating; }
         }
 
+        /// <summary>
+        /// A hidden project pane is a closed one, whether the user closed it or the project
+        /// controller hid it (NFCloseProjectEvent): the controller's PanesClosed then saves and
+        /// releases its project.
+        /// </summary>
+        protected override void OnPropertyChanged(DependencyPropertyChangedEventArgs e)
+        {
+            base.OnPropertyChanged(e);
+            if (e.Property == IsHiddenProperty && (bool)e.NewValue && EventAggregator != null)
+            {
+                EventAggregator.GetEvent<NFPanelsClosedEvent>().Publish(new RadPane[] { this });
+            }
+        }
+
         public bool IsEnabled
         {
             get
