@@ -283,7 +283,8 @@ namespace Elvobex.Presentation.WPF.Shell
 
         private void RadDocking_ActivePaneChanged(object sender, ActivePangeChangedEventArgs e)
         {
-
+            // The project controller activates the project of an activated structure pane.
+            Microsoft.Practices.ServiceLocation.ServiceLocator.Current.GetInstance<IEventAggregator>().GetEvent<NFPanelActivatedEvent>().Publish(e.NewPane);
 		}
 
 		private void RadDocking_PaneStateChange(object sender, RadRoutedEventArgs e)
