@@ -13,8 +13,8 @@ namespace Elvobex.Tests.Modules
     /// <summary>
     /// The commands the navigation pane (047) and the structure tree (026) bind, as far as Mono runs them. Creating,
     /// closing and deleting a project and adding, deleting, copying and pasting a node can't run here: their paths set
-    /// the WPF wait cursor, use the WPF clipboard or read the infrastructure client service, and the new project view
-    /// model, the project controller and the navigation view model hold WPF or Telerik types.
+    /// the WPF wait cursor, use the WPF clipboard or read the infrastructure client service; the new project view model
+    /// and the project controller hold WPF or Telerik types, and the navigation view model reads that service when made.
     /// </summary>
     public class ProjectsAndStructuresTests
     {
