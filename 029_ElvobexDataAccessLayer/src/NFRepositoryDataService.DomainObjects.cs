@@ -28,8 +28,9 @@ namespace Elvobex.DataAccessLayer
 
         /// <summary>
         /// Removes a project's rows with its nodes' annotations, tags and attachments; its documents stay.
+        /// True when the project's own row was there.
         /// </summary>
-        private static void RemoveProjectRows(DbConnection connection, DbTransaction transaction, Guid projectGuid)
+        private static bool RemoveProjectRows(DbConnection connection, DbTransaction transaction, Guid projectGuid)
         {
             const string nodes = "StructureNodeId IN (SELECT Id FROM NFStructureNode WHERE ProjectId=@p0) OR ListItemId IN (SELECT Id FROM NFListItem WHERE ProjectId=@p0)";
             foreach (string table in new[] { "NFAnnotation", "NFTag" })
@@ -37,7 +38,7 @@ namespace Elvobex.DataAccessLayer
             Execute(connection, transaction, "DELETE FROM NFAttachment WHERE " + nodes, projectGuid);
             foreach (string table in new[] { "NFListItem", "NFRelationColumn", "NFStructureNode" })
                 Execute(connection, transaction, "DELETE FROM " + table + " WHERE ProjectId=@p0", projectGuid);
-            Execute(connection, transaction, "DELETE FROM NFProject WHERE Id=@p0", projectGuid);
+            return Execute(connection, transaction, "DELETE FROM NFProject WHERE Id=@p0", projectGuid) > 0;
         }
 
         /// <summary>

@@ -48,7 +48,7 @@ namespace Elvobex.DataAccessLayer
 
         private DbConnection OpenConnection()
         {
-            DbConnection connection = connectionFactory.CreateConnection(repository.ConnectionStringRepository);
+            DbConnection connection = connectionFactory.CreateConnection(ConnectionString);
             connection.Open();
             return connection;
         }
@@ -132,7 +132,7 @@ namespace Elvobex.DataAccessLayer
                         var marks = new List<string>();
                         for (int i = 0; i < names.Count; i++)
                         {
-                            if (!Regex.IsMatch(names[i], "^[A-Za-z]+$"))
+                            if (!Regex.IsMatch(names[i], "^[A-Za-z][A-Za-z0-9]*$"))
                                 throw new NFException("Invalid column name: " + names[i]);
                             marks.Add("@p" + i);
                         }
@@ -197,7 +197,7 @@ namespace Elvobex.DataAccessLayer
         /// </summary>
         private void CreateMySqlDatabase()
         {
-            var builder = new MySqlConnectionStringBuilder(repository.ConnectionStringRepository);
+            var builder = new MySqlConnectionStringBuilder(ConnectionString);
             string database = builder.Database;
             if (!Regex.IsMatch(database ?? "", "^[A-Za-z0-9_]+$"))
                 throw new NFException("Invalid database name: " + database);
@@ -216,11 +216,11 @@ namespace Elvobex.DataAccessLayer
         {
             if (repository.SqLite)
             {
-                var builder = new DbConnectionStringBuilder { ConnectionString = repository.ConnectionStringRepository };
+                var builder = new DbConnectionStringBuilder { ConnectionString = ConnectionString };
                 ZlpIOHelper.DeleteFile(Convert.ToString(builder["Data Source"]));
                 return;
             }
-            string database = new MySqlConnectionStringBuilder(repository.ConnectionStringRepository).Database;
+            string database = new MySqlConnectionStringBuilder(ConnectionString).Database;
             using (DbConnection connection = OpenConnection())
                 Execute(connection, null, "DROP DATABASE `" + database + "`");
         }

@@ -513,6 +513,7 @@ namespace Elvobex.DataAccessLayer
       secret = Secret;
       try
       {
+        connectionString = NFSecureString.StringToSecureString(BuildConnectionString());
         if (Repository.MySql)
         {
           connectionFactory = new MySqlConnectionFactory(null);
@@ -522,8 +523,9 @@ namespace Elvobex.DataAccessLayer
         else if (Repository.SqLite)
         {
           connectionFactory = new SQLiteConnectionFactory(null);
-          var builder = new DbConnectionStringBuilder { ConnectionString = Repository.ConnectionStringRepository };
-          if (!CreateIfNotExists && !ZlpIOHelper.FileExists(Convert.ToString(builder["Data Source"])))
+          var builder = new DbConnectionStringBuilder { ConnectionString = ConnectionString };
+          databaseFileInfo = new ZlpFileInfo(Convert.ToString(builder["Data Source"]));
+          if (!CreateIfNotExists && !CheckDatabaseFile(databaseFileInfo))
             throw new NFException("Database file not found: " + builder["Data Source"]);
         }
         else
@@ -544,13 +546,36 @@ namespace Elvobex.DataAccessLayer
     [MethodImpl(MethodImplOptions.NoInlining)]
     private bool CheckDatabaseFile(ZlpFileInfo fileInfo)
     {
-      return true;
+      return fileInfo.Exists;
     }
 
+    /// <summary>
+    /// The connection string the repository is opened with: a light store (SQLite), which the
+    /// new-repository wizard names by its folder, gets its database file in that folder, and a
+    /// server login's "[ENCRYPTED]" password the decrypted secret, else the repository's Phrase1.
+    /// </summary>
     [MethodImpl(MethodImplOptions.NoInlining)]
     private string BuildConnectionString()
     {
-      return null;
+      string connection = repository.ConnectionStringRepository;
+      if (repository.SqLite && connection.IndexOf('=') < 0)
+        return "Data Source=" + ZlpPathHelper.Combine(connection, NFFilename.RepositorySqLiteDbFile);
+      if (repository.MySql)
+      {
+        var builder = new MySqlConnectionStringBuilder(connection);
+        string phrase = string.IsNullOrWhiteSpace(secret) ? repository.Phrase1 : secret;
+        if (builder.Password == "[ENCRYPTED]" && !string.IsNullOrWhiteSpace(phrase))
+        {
+          builder.Password = NFCryptography.Decrypt(phrase);
+          return builder.ConnectionString;
+        }
+      }
+      return connection;
+    }
+
+    private string ConnectionString
+    {
+      get { return NFSecureString.SecureStringToString(connectionString); }
     }
 
     /// <summary>
@@ -560,10 +585,27 @@ namespace Elvobex.DataAccessLayer
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void GetAccessRights(out bool ReadAccess, out bool WriteAccess)
     {
-      // Both rights start as false, so a caller that reads them without a further check treats the
-      // repository as neither readable nor writable.
+      // The opened database is asked: a query of its projects is the read right, a change taken
+      // (and rolled back) the write right. A repository that can't be opened gives neither.
       ReadAccess = false;
       WriteAccess = false;
+      try
+      {
+        using (DbConnection connection = OpenConnection())
+        {
+          Query(connection, "SELECT COUNT(*) FROM NFProject");
+          ReadAccess = true;
+          using (DbTransaction transaction = connection.BeginTransaction())
+          {
+            Execute(connection, transaction, "DELETE FROM NFProject WHERE Id=@p0", Guid.NewGuid());
+            transaction.Rollback();
+          }
+          WriteAccess = true;
+        }
+      }
+      catch (Exception)
+      {
+      }
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -766,11 +808,11 @@ namespace Elvobex.DataAccessLayer
     public bool DeleteProject(Guid ProjectGuid)
     {
       using (DbConnection connection = OpenConnection())
+      using (DbTransaction transaction = connection.BeginTransaction())
       {
-        Execute(connection, null, "DELETE FROM NFListItem WHERE ProjectId=@p0", ProjectGuid);
-        Execute(connection, null, "DELETE FROM NFRelationColumn WHERE ProjectId=@p0", ProjectGuid);
-        Execute(connection, null, "DELETE FROM NFStructureNode WHERE ProjectId=@p0", ProjectGuid);
-        return Execute(connection, null, "DELETE FROM NFProject WHERE Id=@p0", ProjectGuid) > 0;
+        bool deleted = RemoveProjectRows(connection, transaction, ProjectGuid);
+        transaction.Commit();
+        return deleted;
       }
     }
 
