@@ -85,9 +85,12 @@ namespace Elvobex.DataAccessLayer
             return result;
         }
 
+        /// <summary>
+        /// The answer's body is an empty stream until content is handed back: WCF sends no null body.
+        /// </summary>
         private static NFRemoteFileInfo Answer(NFDownloadRequest Request)
         {
-            return new NFRemoteFileInfo { RepositoryGuid = Request.RepositoryGuid, ProjectGuid = Request.ProjectGuid, File = Request.File };
+            return new NFRemoteFileInfo { RepositoryGuid = Request.RepositoryGuid, ProjectGuid = Request.ProjectGuid, File = Request.File, FileByteStream = Stream.Null };
         }
     }
 }
