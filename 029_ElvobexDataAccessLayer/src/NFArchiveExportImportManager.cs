@@ -12,7 +12,8 @@ namespace Elvobex.DataAccessLayer
     /// <summary>
     /// Exports a project of a repository to a zip archive (TargetUri) and imports such an archive
     /// (SourceUri) into a repository: the archive holds the project's rows of each repository
-    /// table, its stored files included, as one JSON entry.
+    /// table, its stored files included, as one JSON entry. The import also reads the archive that
+    /// the Manager's export writes, and a project of another repository.
     /// </summary>
     [Export(typeof(INFExportManager))]
     [Export(typeof(INFImportManager))]
@@ -85,30 +86,22 @@ namespace Elvobex.DataAccessLayer
         }
 
         /// <summary>
-        /// Writes the archive's rows in one transaction: when the repository already holds one of
-        /// them, nothing is imported.
+        /// Imports the project of the source that the definition names: an archive of this class's
+        /// own (its rows, written in one transaction: when the repository already holds one of them,
+        /// nothing is imported), an archive that the Manager's export writes, or a project of another
+        /// repository (a template). CreateNewGuids gives the project new ids, ProjectTitle its title.
         /// </summary>
         public NFImportResult Import(NFImportDefinition ImportDefinition)
         {
             var result = new NFImportResult { ImportDefinition = ImportDefinition, SourceUri = ImportDefinition.SourceUri };
             try
             {
-                Dictionary<string, List<Dictionary<string, object>>> tables;
-                using (ZipFile zip = ZipFile.Read(ImportDefinition.SourceUri))
-                using (var reader = new StreamReader(zip[EntryName].OpenReader()))
-                    tables = JsonConvert.DeserializeObject<Dictionary<string, List<Dictionary<string, object>>>>(reader.ReadToEnd());
-                List<Dictionary<string, object>> contents;
-                if (tables.TryGetValue("NFFileContent", out contents))
-                    foreach (Dictionary<string, object> row in contents)
-                        row["Content"] = row["Content"] == null ? null : Convert.FromBase64String((string)row["Content"]);
-                if (cancelled)
-                {
-                    result.ResultCode = NFImportResultCode.Error;
-                    result.ErrorMessage = "Cancelled";
-                    return result;
-                }
-                store.WriteProjectTables(tables);
-                Guid projectGuid = new Guid(Convert.ToString(tables["NFProject"].Single()["Id"]));
+                Guid projectGuid;
+                if (ImportDefinition.ImportSource == NFImportSource.Repository)
+                    projectGuid = ImportTables(SourceTables(ImportDefinition), ImportDefinition);
+                else
+                    using (ZipFile zip = ZipFile.Read(ImportDefinition.SourceUri))
+                        projectGuid = zip[EntryName] == null ? ImportProject(zip, ImportDefinition) : ImportTables(ArchiveTables(zip), ImportDefinition);
                 result.ImportRootType = NFDomainObjectType.Project;
                 result.ImportRootGuid = projectGuid;
                 result.NewProject = store.GetProject(projectGuid, Recursive: true);
@@ -120,6 +113,142 @@ namespace Elvobex.DataAccessLayer
                 result.ErrorMessage = exception.Message;
             }
             return result;
+        }
+
+        private static Dictionary<string, List<Dictionary<string, object>>> ArchiveTables(ZipFile zip)
+        {
+            Dictionary<string, List<Dictionary<string, object>>> tables;
+            using (var reader = new StreamReader(zip[EntryName].OpenReader()))
+                tables = JsonConvert.DeserializeObject<Dictionary<string, List<Dictionary<string, object>>>>(reader.ReadToEnd());
+            List<Dictionary<string, object>> contents;
+            if (tables.TryGetValue("NFFileContent", out contents))
+                foreach (Dictionary<string, object> row in contents)
+                    row["Content"] = row["Content"] == null ? null : Convert.FromBase64String((string)row["Content"]);
+            return tables;
+        }
+
+        private Dictionary<string, List<Dictionary<string, object>>> SourceTables(NFImportDefinition ImportDefinition)
+        {
+            NFRepository source = SystemDataService.GetRepository(ImportDefinition.SourceRepositoryGuid);
+            if (source == null)
+                throw new NFException("Repository not found: " + ImportDefinition.SourceRepositoryGuid);
+            var sourceStore = new NFRepositoryDataService();
+            sourceStore.Initialize(source, false, true, ImportDefinition.SourceSecret ?? "");
+            Dictionary<string, List<Dictionary<string, object>>> tables = sourceStore.ReadProjectTables(ImportDefinition.SourceProjectGuid);
+            if (tables["NFProject"].Count == 0)
+                throw new NFException("Project not found: " + ImportDefinition.SourceProjectGuid);
+            return tables;
+        }
+
+        private Guid ImportTables(Dictionary<string, List<Dictionary<string, object>>> tables, NFImportDefinition ImportDefinition)
+        {
+            if (ImportDefinition.CreateNewGuids)
+            {
+                // Each row gets a new id and each column naming an old one the new one; the copy is
+                // indexed anew, so the original's index infos stay behind.
+                tables.Remove("NFFulltextIndexInfo");
+                var ids = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+                foreach (Dictionary<string, object> row in tables.Values.SelectMany(rows => rows))
+                    if (!ids.ContainsKey(Convert.ToString(row["Id"])))
+                        ids[Convert.ToString(row["Id"])] = Guid.NewGuid().ToString();
+                foreach (Dictionary<string, object> row in tables.Values.SelectMany(rows => rows))
+                    foreach (string column in row.Keys.ToList())
+                    {
+                        string id;
+                        if ((row[column] is string || row[column] is Guid) && ids.TryGetValue(row[column].ToString(), out id))
+                            row[column] = id;
+                    }
+            }
+            Dictionary<string, object> project = tables["NFProject"].Single();
+            if (!string.IsNullOrWhiteSpace(ImportDefinition.ProjectTitle))
+                project["Title"] = ImportDefinition.ProjectTitle;
+            if (cancelled)
+                throw new NFException("Cancelled");
+            store.WriteProjectTables(tables);
+            return new Guid(Convert.ToString(project["Id"]));
+        }
+
+        /// <summary>
+        /// The archive of the Manager's export: the project in projectdata.json, its documents in
+        /// documentdata.json and their files in files.zip, each entry named by its file's id
+        /// ("id__name.ext"). The documents are stored as the project's own, beside it.
+        /// </summary>
+        private Guid ImportProject(ZipFile zip, NFImportDefinition ImportDefinition)
+        {
+            if (zip[NFFilename.NfxProjectData] == null)
+                throw new NFException("The archive holds no project: " + ImportDefinition.SourceUri);
+            NFProject project = Read<NFProject>(zip, NFFilename.NfxProjectData);
+            List<NFDocument> documents = zip[NFFilename.NfxDocumentData] == null ? new List<NFDocument>() : Read<List<NFDocument>>(zip, NFFilename.NfxDocumentData);
+            var contents = new Dictionary<Guid, byte[]>();
+            if (zip[NFFilename.NfxFilesZip] != null)
+                using (var files = new MemoryStream())
+                {
+                    zip[NFFilename.NfxFilesZip].Extract(files);
+                    files.Position = 0;
+                    using (ZipFile inner = ZipFile.Read(files))
+                        foreach (ZipEntry entry in inner)
+                        {
+                            Guid fileGuid;
+                            int end = entry.FileName.IndexOf("__", StringComparison.Ordinal);
+                            if (end > 0 && Guid.TryParse(entry.FileName.Substring(0, end), out fileGuid))
+                                using (var content = new MemoryStream())
+                                {
+                                    entry.Extract(content);
+                                    contents[fileGuid] = content.ToArray();
+                                }
+                        }
+                }
+            if (ImportDefinition.CreateNewGuids)
+            {
+                var map = new Dictionary<Guid, Guid>();
+                project.CreateNewIds(Guid.Empty, map);
+                project.UpdateLinkIds(map);
+                var attachments = new List<NFAttachment>();
+                project.GetAttachmentsRecursive(attachments);
+                foreach (NFDocument document in documents)
+                {
+                    Guid documentGuid = document.Id;
+                    List<Guid> fileGuids = document.Files.Select(file => file.Id).ToList();
+                    document.CreateNewIds(project.Id, map);
+                    for (int i = 0; i < fileGuids.Count; i++)
+                        if (contents.ContainsKey(fileGuids[i]))
+                            contents[document.Files[i].Id] = contents[fileGuids[i]];
+                    foreach (NFAttachment attachment in attachments.Where(a => a.DocumentId == documentGuid))
+                        attachment.DocumentId = document.Id;
+                }
+            }
+            if (!string.IsNullOrWhiteSpace(ImportDefinition.ProjectTitle))
+                project.Title = ImportDefinition.ProjectTitle;
+            if (cancelled)
+                throw new NFException("Cancelled");
+            if (store.DomainObjectExists(project.Id, NFDomainObjectType.Project))
+                throw new NFException("Project exists: " + project.Id);
+            if (store.SaveCompleteProject(project, false) != NFSaveResult.Ok)
+                throw new NFException("Project not saved: " + project.Id);
+            foreach (NFDocument document in documents.Where(d => !store.DomainObjectExists(d.Id, NFDomainObjectType.Document)))
+            {
+                document.MyProjectId = project.Id;
+                document.SetState(NFEntityState.Added);
+                var bag = new NFConcurrencyItemBag();
+                if (store.SaveDocument(document, ref bag, false) != NFSaveResult.Ok)
+                    throw new NFException("Document not saved: " + document.Id);
+                byte[] content;
+                foreach (NFFile file in document.Files)
+                    if (contents.TryGetValue(file.Id, out content))
+                        store.WriteFileContent(file.Id, content);
+            }
+            return project.Id;
+        }
+
+        /// <summary>
+        /// An entry as the Manager's export serializes it (ISO dates, null members left out).
+        /// </summary>
+        private static T Read<T>(ZipFile zip, string entryName)
+        {
+            var serializer = new JsonSerializer { NullValueHandling = NullValueHandling.Ignore };
+            serializer.Converters.Add(new Newtonsoft.Json.Converters.IsoDateTimeConverter());
+            using (var reader = new JsonTextReader(new StreamReader(zip[entryName].OpenReader())))
+                return serializer.Deserialize<T>(reader);
         }
 
         public void Cancel()
