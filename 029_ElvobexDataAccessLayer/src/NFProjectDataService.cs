@@ -68,11 +68,16 @@ namespace Elvobex.DataAccessLayer
         public NFSyncResult SyncProjects(Guid LocalRepositoryGuid, Guid LocalProjectGuid, Guid RemoteRepositoryGuid, Guid RemoteProjectGuid,
             bool LocalProjectExists, bool RemoteProjectExists, bool LocalIsMergeMaster = true, String LocalSecret = "", String RemoteSecret = "")
         {
-            return default(NFSyncResult);
+            // Without a sync manager (the Sync Framework's, which this build lacks) the sync fails.
+            if (SyncManager == null)
+                return new NFSyncResult(LocalRepositoryGuid, RemoteRepositoryGuid) { ResultCode = NFSyncResultCode.Error, ErrorMessage = "Synchronization is not available: the Sync Framework is not installed." };
+            return SyncManager.Synchronize(LocalRepositoryGuid, LocalProjectGuid, RemoteRepositoryGuid, RemoteProjectGuid, LocalProjectExists, RemoteProjectExists, LocalIsMergeMaster, LocalSecret, RemoteSecret);
         }
 
         public void CancelSynchronization()
         {
+            if (SyncManager != null)
+                SyncManager.CancelSynchronization();
         }
 
         public NFMigrationResult GetObjectCountFromOldNfProject(NFImportDefinition ImportDefinition)
