@@ -1,6 +1,6 @@
 // Stand-in for ServiceModelEx's publish-subscribe framework: subscription contracts, SubscriptionManager<T> that keeps
-// the subscribers (transient ones as their callback channels, persistent ones as addresses, both in this process) and
-// PublishService<T> whose FireEvent calls the subscribers of the calling operation.
+// the subscribers (transient ones as their callback channels by session, persistent ones as addresses, both in this
+// process) and PublishService<T> whose FireEvent calls the subscribers of the calling operation.
 namespace ServiceModelEx
 {
     using System;
@@ -35,8 +35,10 @@ namespace ServiceModelEx
 
     public abstract class SubscriptionManager<T> where T : class
     {
-        private static readonly Dictionary<string, List<T>> _TransientStore = new Dictionary<string, List<T>>();
-        private static readonly Dictionary<string, List<string>> _PersistentStore = new Dictionary<string, List<string>>();
+        /// <summary>Transient subscribers by their session: a channel's callback object is not the same from one call to
+        /// the next, its session is.</summary>
+        private static readonly Dictionary<string, Dictionary<string, T>> _TransientStore = new Dictionary<string, Dictionary<string, T>>();
+        private static readonly Dictionary<string, Dictionary<string, string>> _PersistentStore = new Dictionary<string, Dictionary<string, string>>();
 
         private static string[] GetOperations(string eventOperation)
         {
@@ -48,66 +50,67 @@ namespace ServiceModelEx
             return typeof(T).GetMethods().Where(m => m.GetCustomAttributes(typeof(OperationContractAttribute), false).Any()).Select(m => m.Name).ToArray();
         }
 
-        private static void Change<TItem>(Dictionary<string, List<TItem>> store, string eventOperation, TItem item, bool add)
+        private static void Change<TItem>(Dictionary<string, Dictionary<string, TItem>> store, string eventOperation, string key, TItem item, bool add)
         {
             lock (store)
             {
                 foreach (var operation in GetOperations(eventOperation))
                 {
-                    List<TItem> list;
-                    if (!store.TryGetValue(operation, out list))
+                    Dictionary<string, TItem> subscribers;
+                    if (!store.TryGetValue(operation, out subscribers))
                     {
-                        store[operation] = list = new List<TItem>();
+                        store[operation] = subscribers = new Dictionary<string, TItem>();
                     }
 
-                    list.Remove(item);
+                    subscribers.Remove(key);
                     if (add)
                     {
-                        list.Add(item);
+                        subscribers[key] = item;
                     }
                 }
             }
         }
 
+        private static TItem[] GetList<TItem>(Dictionary<string, Dictionary<string, TItem>> store, string eventOperation)
+        {
+            lock (store)
+            {
+                Dictionary<string, TItem> subscribers;
+                return store.TryGetValue(eventOperation, out subscribers) ? subscribers.Values.ToArray() : new TItem[0];
+            }
+        }
+
         internal static T[] GetTransientList(string eventOperation)
         {
-            lock (_TransientStore)
-            {
-                List<T> list;
-                return _TransientStore.TryGetValue(eventOperation, out list) ? list.ToArray() : new T[0];
-            }
+            return GetList(_TransientStore, eventOperation);
         }
 
         internal static string[] GetPersistentList(string eventOperation)
         {
-            lock (_PersistentStore)
-            {
-                List<string> list;
-                return _PersistentStore.TryGetValue(eventOperation, out list) ? list.ToArray() : new string[0];
-            }
+            return GetList(_PersistentStore, eventOperation);
         }
 
         public void Subscribe(string eventOperation)
         {
-            Change(_TransientStore, eventOperation, OperationContext.Current.GetCallbackChannel<T>(), true);
+            Change(_TransientStore, eventOperation, OperationContext.Current.SessionId, OperationContext.Current.GetCallbackChannel<T>(), true);
         }
 
         public void Unsubscribe(string eventOperation)
         {
-            Change(_TransientStore, eventOperation, OperationContext.Current.GetCallbackChannel<T>(), false);
+            Change(_TransientStore, eventOperation, OperationContext.Current.SessionId, null, false);
         }
 
         public void PersistSubscribe(string address, string eventsContract, string eventOperation)
         {
             if (eventsContract == typeof(T).ToString())
             {
-                Change(_PersistentStore, eventOperation, address, true);
+                Change(_PersistentStore, eventOperation, address, address, true);
             }
         }
 
         public void PersistUnsubscribe(string address, string eventsContract, string eventOperation)
         {
-            Change(_PersistentStore, eventOperation, address, false);
+            Change(_PersistentStore, eventOperation, address, address, false);
         }
     }
 
