@@ -1,6 +1,7 @@
 namespace Elvobex.Tests.Engine
 {
     using System;
+    using System.Collections.Generic;
     using System.IO;
     using System.Linq;
     using System.ServiceModel;
@@ -9,6 +10,7 @@ namespace Elvobex.Tests.Engine
     using Elvobex.DataAccessLayer;
     using Elvobex.Engine;
     using Elvobex.Presentation.ApplicationServices;
+    using Elvobex.Presentation.WPF.Infrastructure;
     using Xunit;
 
     /// <summary>
@@ -67,6 +69,185 @@ namespace Elvobex.Tests.Engine
         {
             host.Stop();
             Environment.SetEnvironmentVariable("NFENGINE_BASEPATH", null);
+            using (var server = new MySqlConnectionFactory(null, null, Elvobex.Tests.DataAccess.ConnectionFactoryTests.MySqlServer).CreateConnection(null))
+            {
+                server.Open();
+                foreach (string database in databases)
+                    using (var command = server.CreateCommand())
+                    {
+                        command.CommandText = "DROP DATABASE IF EXISTS " + database;
+                        command.ExecuteNonQuery();
+                    }
+            }
+        }
+
+        private readonly List<string> databases = new List<string>();
+
+        /// <summary>
+        /// A repository as the Manager's new-repository wizard (032) makes it through the services: the Standard store
+        /// (SQLite) named by its folder, or a MySQL login with "[ENCRYPTED]" for its password and the encrypted password
+        /// beside it; created, registered with the system service and loaded by the repository and document services.
+        /// The answer is what the repository service's Initialize gave.
+        /// </summary>
+        private NFRepository Wizard(string type, out string answer, string password = null)
+        {
+            var repository = NFRepository.GetInstance();
+            repository.RepositoryType = type;
+            repository.Name = type + " " + repository.Id;
+            string secret = "";
+            if (type == "SqLite")
+                repository.ConnectionStringRepository = Directory.CreateDirectory(Path.Combine(folder, "Standard_" + repository.Id.ToString("N"))).FullName;
+            else
+            {
+                var login = new Devart.Data.MySql.MySqlConnectionStringBuilder(Elvobex.Tests.DataAccess.ConnectionFactoryTests.MySqlServer);
+                secret = Elvobex.Tools.NFSecureString.SecureStringToString(Elvobex.Tools.NFCryptography.Encrypt(Elvobex.Tools.NFSecureString.StringToSecureString(password ?? login.Password)));
+                login.Password = "[ENCRYPTED]";
+                login.Database = "elvobex_wizard_" + repository.Id.ToString("N").Substring(0, 8);
+                databases.Add(login.Database);
+                repository.ConnectionStringRepository = login.ConnectionString;
+                repository.Phrase1 = secret;
+                repository.PasswordForRepositoryRequired = true;
+            }
+            repository.FulltextIndexType = "DtSearch";
+            repository.ConnectionStringFulltextIndex = Path.Combine(folder, "index_" + repository.Id.ToString("N"));
+            using (var proxy = new NFRepositoryServiceProxy())
+                answer = proxy.RepositoryService.Initialize(repository, true, false, secret);
+            using (var proxy = new NFSystemServiceProxy())
+                proxy.SystemService.SaveRepositories(proxy.SystemService.GetRepositories().Concat(new[] { repository }).ToList());
+            using (var proxy = new NFRepositoryServiceProxy())
+                proxy.RepositoryService.LoadAvailableRepositories();
+            using (var proxy = new NFDocumentServiceProxy())
+                proxy.DocumentService.LoadAvailableRepositories();
+            return repository;
+        }
+
+        /// <summary>
+        /// A repository of the type made by the wizard: Initialize's answer, the rights GetAccessRights gives, the title of a
+        /// project saved and read back, and whether a Standard store's folder holds the database file.
+        /// </summary>
+        public string[] WizardJobs(string type, string password = null)
+        {
+            string answer;
+            NFRepository repository = Wizard(type, out answer, password);
+            using (var proxy = new NFRepositoryServiceProxy())
+            {
+                bool read, write;
+                proxy.RepositoryService.GetAccessRights(repository.Id, out read, out write);
+                if (!read)
+                    return new[] { answer, read + "/" + write };
+                var project = NFProject.GetInstance();
+                project.Title = "Akte";
+                var bag = new NFConcurrencyItemBag();
+                Assert.Equal(NFSaveResult.Ok, proxy.RepositoryService.SaveProject(repository.Id, project, ref bag));
+                return new[] { answer, read + "/" + write, proxy.RepositoryService.GetProject(repository.Id, project.Id).Title,
+                    (type != "SqLite" || File.Exists(Path.Combine(repository.ConnectionStringRepository, NFFilename.RepositorySqLiteDbFile))).ToString() };
+            }
+        }
+
+        /// <summary>
+        /// The document service's file calls on a file stored in a wizard repository: exists, its content hash, delete,
+        /// then exists and download of the deleted file.
+        /// </summary>
+        public string[] FileJobs(string type, string text)
+        {
+            string answer;
+            NFRepository repository = Wizard(type, out answer);
+            NFFile file = NFFile.GetInstance();
+            file.Name = "brief";
+            file.Extension = "txt";
+            var request = new NFDownloadRequest { RepositoryGuid = repository.Id, File = file };
+            using (var proxy = new NFDocumentServiceProxy())
+            {
+                proxy.DocumentService.UploadFile(new NFRemoteFileInfo { RepositoryGuid = repository.Id, File = file, FileByteStream = new MemoryStream(System.Text.Encoding.UTF8.GetBytes(text)) });
+                return new[]
+                {
+                    proxy.DocumentService.FileExists(request).ErrorCode.ToString(), proxy.DocumentService.GetFileContentHash(request).Text,
+                    proxy.DocumentService.DeleteFile(request).ErrorCode.ToString(), proxy.DocumentService.FileExists(request).ErrorCode.ToString(),
+                    proxy.DocumentService.DownloadFile(request).ErrorCode.ToString()
+                };
+            }
+        }
+
+        /// <summary>
+        /// Imports an archive of the Manager's export into a wizard repository through the project client service, with
+        /// the values the new-project dialog (047) sends: keeping its ids, again with new ids, once more keeping them,
+        /// then the first import as a repository template. Each import's result code, and of each project imported its
+        /// title, chapter and the text of its document's file.
+        /// </summary>
+        public string[] ImportJobs(string type, string archive)
+        {
+            string answer;
+            NFRepository repository = Wizard(type, out answer);
+            var service = new Elvobex.Presentation.WPF.Module.Services.NFProjectClientService(null, Microsoft.Practices.EnterpriseLibrary.Common.Configuration.EnterpriseLibraryContainer.Current.GetInstance<Microsoft.Practices.EnterpriseLibrary.ExceptionHandling.ExceptionManager>(), null);
+            var results = new List<string>();
+            Guid first = Guid.Empty;
+            foreach (string title in new[] { "", "Akte Neu", "", "Vorlage" })
+            {
+                var definition = new NFImportDefinition { RepositoryGuid = repository.Id, SaveInRepository = true, CreateNewGuids = title.Length > 0, CreateNewProject = true, WithFiles = true, ProjectTitle = title, FileStoreElvobex = true };
+                if (title == "Vorlage")
+                {
+                    definition.ImportSource = NFImportSource.Repository;
+                    definition.SourceRepositoryGuid = repository.Id;
+                    definition.SourceProjectGuid = first;
+                }
+                else
+                {
+                    definition.ImportSource = NFImportSource.Nfx;
+                    definition.SourceUri = archive;
+                }
+                NFImportResult result = service.Import(null, definition, "");
+                results.Add(result.ResultCode.ToString());
+                if (result.ResultCode != NFImportResultCode.Ok)
+                    continue;
+                first = first == Guid.Empty ? result.ImportRootGuid : first;
+                using (var proxy = new NFRepositoryServiceProxy())
+                using (var files = new NFDocumentServiceProxy())
+                {
+                    NFProject project = proxy.RepositoryService.GetProject(repository.Id, result.ImportRootGuid, true);
+                    NFFile file = proxy.RepositoryService.GetDocumentsForProject(repository.Id, project.Id).Single().Files.Single();
+                    // The repository keeps no file source: its files are in its own store ("Elvobex").
+                    file.SourceType = "Elvobex";
+                    var download = files.DocumentService.DownloadFile(new NFDownloadRequest { RepositoryGuid = repository.Id, File = file });
+                    results.Add(project.Title + "|" + project.RootNodes.Single().Title + "|" + new StreamReader(download.FileByteStream).ReadToEnd());
+                }
+            }
+            return results.ToArray();
+        }
+
+        /// <summary>
+        /// A project of a wizard repository with an annotation, a tag and a chapter with an attachment, deleted through the
+        /// repository service: whether it was deleted, and which of the five objects still exist afterwards.
+        /// </summary>
+        public string[] DeleteJobs(string type)
+        {
+            string answer;
+            NFRepository repository = Wizard(type, out answer);
+            NFProject project = NFProject.GetInstance();
+            project.Title = "Akte";
+            project.AddAnnotation(NFAnnotation.GetInstance(project.Id));
+            project.AddTag(NFTag.GetInstance(project.Id));
+            NFStructureNode node = NFStructureNode.GetInstance(project.Id);
+            project.AddRootNode(node);
+            node.AddAttachment(NFAttachment.GetInstance(project.Id, Guid.NewGuid()));
+            var objects = new NFDomainObject[] { project, project.Annotations.Single(), project.Tags.Single(), node, node.Attachments.Single() };
+            using (var proxy = new NFRepositoryServiceProxy())
+            {
+                Assert.Equal(NFSaveResult.Ok, proxy.RepositoryService.SaveCompleteProject(repository.Id, project));
+                Assert.True(objects.All(o => proxy.RepositoryService.DomainObjectExists(repository.Id, o.Id, (NFDomainObjectType)o.DomainObjectType)));
+                bool deleted = proxy.RepositoryService.DeleteProject(repository.Id, project.Id);
+                return new[] { deleted.ToString() }.Concat(objects.Where(o => proxy.RepositoryService.DomainObjectExists(repository.Id, o.Id, (NFDomainObjectType)o.DomainObjectType)).Select(o => o.GetType().Name)).ToArray();
+            }
+        }
+
+        /// <summary>The sync of the prepared project with another repository, as the project navigation (047) starts it, and its cancel.</summary>
+        public string SyncJob()
+        {
+            using (var proxy = new NFProjectServiceProxy())
+            {
+                NFSyncResult result = proxy.ProjectService.SyncProjects(repository.Id, project.Id, Guid.NewGuid(), project.Id, true, true, false, "", "");
+                proxy.ProjectService.CancelSynchronization();
+                return result.ResultCode.ToString();
+            }
         }
 
         /// <summary>
@@ -219,18 +400,25 @@ namespace Elvobex.Tests.Engine
             }
         }
 
-        /// <summary>Subscribes to every event, publishes a message and returns what the subscriber received.</summary>
-        public string PublishedMessage(string message)
+        /// <summary>
+        /// Subscribes twice on one channel to every event and publishes a message, then unsubscribes and publishes
+        /// another: returns the messages the subscriber received.
+        /// </summary>
+        public string PublishedMessages(string message, string afterwards)
         {
             var subscriber = new Subscriber();
             using (var subscription = new NFSubscriptionServiceProxy(subscriber))
             using (var publishing = new NFPublishingServiceProxy())
             {
                 subscription.SubscriptionService.Subscribe("");
+                subscription.SubscriptionService.Subscribe("");
                 publishing.PublishingService.OnOutputMessage(message);
                 Assert.True(subscriber.Received.Wait(10000));
                 subscription.SubscriptionService.Unsubscribe("");
-                return subscriber.Message;
+                publishing.PublishingService.OnOutputMessage(afterwards);
+                System.Threading.Thread.Sleep(1000);
+                lock (subscriber.Messages)
+                    return string.Join("|", subscriber.Messages);
             }
         }
 
@@ -238,11 +426,12 @@ namespace Elvobex.Tests.Engine
         private class Subscriber : INFPublishingService
         {
             public readonly System.Threading.ManualResetEventSlim Received = new System.Threading.ManualResetEventSlim();
-            public string Message;
+            public readonly List<string> Messages = new List<string>();
 
             public void OnOutputMessage(string Message)
             {
-                this.Message = Message;
+                lock (Messages)
+                    Messages.Add(Message);
                 Received.Set();
             }
 
@@ -270,9 +459,110 @@ namespace Elvobex.Tests.Engine
         }
 
         [Fact]
-        public void A_published_message_reaches_the_subscriber()
+        public void A_published_message_reaches_the_subscriber_once_and_an_unsubscribed_one_not()
         {
-            Assert.Equal("Index fertig", engine.PublishedMessage("Index fertig"));
+            Assert.Equal("Index fertig", engine.PublishedMessages("Index fertig", "Sync fertig"));
+        }
+
+        [Theory]
+        [InlineData("MySql")]
+        [InlineData("SqLite")]
+        public void A_wizard_repository_is_created_and_opened_readable_and_writable(string type)
+        {
+            Assert.Equal(new[] { "", "True/True", "Akte", "True" }, engine.WizardJobs(type));
+        }
+
+        [Fact]
+        public void A_MySql_login_with_a_wrong_password_is_refused_and_gives_no_rights()
+        {
+            string[] results = engine.WizardJobs("MySql", "falsch");
+            Assert.Contains("Access denied", results[0]);
+            Assert.Equal("False/False", results[1]);
+        }
+
+        [Theory]
+        [InlineData("MySql")]
+        [InlineData("SqLite")]
+        public void The_file_calls_answer_for_a_stored_and_a_deleted_file(string type)
+        {
+            string hash;
+            using (var sha = System.Security.Cryptography.SHA256.Create())
+                hash = BitConverter.ToString(sha.ComputeHash(System.Text.Encoding.UTF8.GetBytes("Inhalt"))).Replace("-", "");
+            Assert.Equal(new[] { "OK", hash, "OK", "FileNotFound", "FileNotFound" }, engine.FileJobs(type, "Inhalt"));
+        }
+
+        [Theory]
+        [InlineData("MySql")]
+        [InlineData("SqLite")]
+        public void A_project_of_the_Managers_export_imports_also_with_new_ids_and_as_a_template(string type)
+        {
+            string archive = Path.Combine(folder, "export_" + type + ".nfx");
+            ManagerExport(archive);
+            Assert.Equal(new[]
+            {
+                "Ok", "Akte Müller|Sachverhalt|Der Kaufpreis ist fällig.",
+                "Ok", "Akte Neu|Sachverhalt|Der Kaufpreis ist fällig.",
+                "Error",
+                "Ok", "Vorlage|Sachverhalt|Der Kaufpreis ist fällig."
+            }, engine.ImportJobs(type, archive));
+        }
+
+        /// <summary>
+        /// The Manager's export (005) of a project with a chapter whose attachment names a document with one file, its
+        /// client services answering as the Engine's do.
+        /// </summary>
+        private static void ManagerExport(string archive)
+        {
+            NFProject project = NFProject.GetInstance();
+            project.Title = "Akte Müller";
+            // The exporter's other branch checks its file names as Windows paths, which Mono's temp folder is not.
+            project.FilesInFilesystem = true;
+            NFStructureNode node = NFStructureNode.GetInstance(project.Id);
+            node.Title = "Sachverhalt";
+            project.AddRootNode(node);
+            NFDocument document = NFDocument.GetInstance();
+            document.Title = "Vertrag";
+            document.MyProjectId = project.Id;
+            NFFile file = NFFile.GetInstance();
+            file.Name = "vertrag";
+            file.Extension = ".txt";
+            document.AddFile(file);
+            node.AddAttachment(NFAttachment.GetInstance(project.Id, document.Id));
+            var services = new Elvobex.Tests.Modules2.ModuleServices();
+            foreach (Type service in new[] { typeof(INFDocumentClientService), typeof(INFSystemClientService), typeof(INFRepositoryClientService), typeof(INFRichTextManager) })
+                typeof(Elvobex.Tests.Modules2.ModuleServices).GetMethod("Stand").MakeGenericMethod(service).Invoke(services, null);
+            services.Answers["GetAllProjectDataByDownloadFile"] = args => project;
+            services.Answers["GetAllAttachmentDataByDownloadFile"] = args => node.Attachments.ToList();
+            services.Answers["GetDocumentDataByIdByDownloadFile"] = args => new List<NFDocument> { document };
+            services.Answers["Download"] = args =>
+            {
+                file.FilenameCheckedOut = Path.Combine((string)args[4], file.Name + file.Extension);
+                File.WriteAllText(file.FilenameCheckedOut, "Der Kaufpreis ist fällig.");
+                return true;
+            };
+            var manager = new Elvobex.Presentation.WPF.Module.ExportImport.NFExportManager
+            {
+                TraceManager = Microsoft.Practices.EnterpriseLibrary.Common.Configuration.EnterpriseLibraryContainer.Current.GetInstance<Microsoft.Practices.EnterpriseLibrary.Logging.TraceManager>(),
+                CommonInfrastructureService = services.Stand<INFCommonInfrastructureService>(),
+            };
+            var definition = new NFExportDefinition { ExportTarget = NFExportTarget.Nfx, TargetUri = archive, SourceRootType = NFDomainObjectType.Project, SourceRootGuidList = new List<Guid> { project.Id }, WithFiles = true };
+            manager.Initialize(new NFRepository(), definition, null);
+            NFExportResult result = manager.Export(definition);
+            Assert.True(result.ResultCode == NFExportResultCode.Ok, result.ErrorMessage);
+        }
+
+        [Theory]
+        [InlineData("MySql")]
+        [InlineData("SqLite")]
+        public void A_deleted_project_leaves_none_of_its_objects(string type)
+        {
+            Assert.Equal(new[] { "True" }, engine.DeleteJobs(type));
+        }
+
+        [Fact]
+        public void Sync_answers_that_it_failed()
+        {
+            Assert.Equal("Error", engine.SyncJob());
         }
 
         [Fact]
