@@ -1,11 +1,15 @@
 // Stand-in for the PDF-XChange viewer ActiveX control (AxPDFXCviewAxLib.AxCoPDFXCview). The viewer is a renderer and
 // is not rebuilt: this control keeps the named properties that callers set and read, and the list of open documents
-// (with "Documents.Active", "Documents.Count", "Documents[i]" and "Documents[#id]" answered from that list).
+// (with "Documents.Active", "Documents.Count", "Documents[i]" and "Documents[#id]" answered from that list). The pages of
+// an open document are real work: their count and the InsertDocumentPages, DeleteDocumentPages and ExtractPages verbs
+// (with the "Operations.*" properties set before) are handed on to PDFsharp, and SaveDocument writes the result.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using PdfSharp.Pdf;
+using PdfSharp.Pdf.IO;
 
 namespace AxPDFXCviewAxLib
 {
@@ -37,6 +41,7 @@ namespace AxPDFXCviewAxLib
         private readonly Dictionary<string, object> _properties = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
         private readonly List<KeyValuePair<int, string>> _documents = new List<KeyValuePair<int, string>>();
         private readonly Dictionary<string, object> _documentProperties = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
+        private readonly Dictionary<int, PdfDocument> _pdfs = new Dictionary<int, PdfDocument>();
         private int _nextId = 1;
         private int _active = -1;
 
@@ -68,6 +73,11 @@ namespace AxPDFXCviewAxLib
             if (op == "EXECUTECOMMAND")
                 return;
             string name = Resolve(objectName ?? "");
+            if (op == "INSERTDOCUMENTPAGES" || op == "DELETEDOCUMENTPAGES" || op == "EXTRACTPAGES")
+            {
+                DoPagesVerb(DocumentId(name), op);
+                return;
+            }
             if (op == "SET")
             {
                 if (name.Equals("Documents.Active", StringComparison.OrdinalIgnoreCase))
@@ -100,7 +110,10 @@ namespace AxPDFXCviewAxLib
 
         public void GetDocumentProperty(int documentId, string name, ref object value, int flags = 0)
         {
-            _documentProperties.TryGetValue(documentId + ":" + name, out value);
+            if (name.Equals("Pages.Count", StringComparison.OrdinalIgnoreCase))
+                value = Pdf(documentId).PageCount;
+            else
+                _documentProperties.TryGetValue(documentId + ":" + name, out value);
         }
 
         public void SetDocumentProperty(int documentId, string name, object value, int flags = 0)
@@ -112,8 +125,10 @@ namespace AxPDFXCviewAxLib
         {
             if (!File.Exists(path))
                 throw new FileNotFoundException("No such document", path);
+            PdfDocument pdf = Read(File.ReadAllBytes(path), PdfDocumentOpenMode.Modify);
             int id = _nextId++;
             _documents.Add(new KeyValuePair<int, string>(id, path));
+            _pdfs[id] = pdf;
             _active = id;
             result = 0;
             Raise(OnPropertyChanged, "Documents.Active");
@@ -123,9 +138,7 @@ namespace AxPDFXCviewAxLib
 
         public void SaveDocument(int documentId, string fileName, int options, int flags)
         {
-            string source = Filename(documentId);
-            if (fileName != null && !string.Equals(source, fileName, StringComparison.OrdinalIgnoreCase))
-                File.Copy(source, fileName, true);
+            File.WriteAllBytes(fileName ?? Filename(documentId), Save(documentId));
         }
 
         public void CloseDocument(int documentId, int flags)
@@ -135,6 +148,7 @@ namespace AxPDFXCviewAxLib
             _properties["Notifications.BeforeCloseDoc.DocID"] = documentId;
             Raise(OnNamedNotify, "Notifications.BeforeCloseDoc");
             _documents.RemoveAll(d => d.Key == documentId);
+            _pdfs.Remove(documentId);
             _active = _documents.Count > 0 ? _documents.Last().Key : -1;
         }
 
@@ -179,11 +193,15 @@ namespace AxPDFXCviewAxLib
             return name;
         }
 
+        private static int DocumentId(string name)
+        {
+            return name.StartsWith("Documents[#", StringComparison.OrdinalIgnoreCase) ? int.Parse(name.Substring(11, name.IndexOf(']') - 11)) : -1;
+        }
+
         private object DocumentValue(string name)
         {
-            int end = name.IndexOf(']');
-            int id = int.Parse(name.Substring(11, end - 11));
-            string field = name.Substring(end + 1).TrimStart('.');
+            int id = DocumentId(name);
+            string field = name.Substring(name.IndexOf(']') + 1).TrimStart('.');
             string file = Filename(id);
             if (file == null)
                 throw new ArgumentException("No such document: " + id);
@@ -191,6 +209,8 @@ namespace AxPDFXCviewAxLib
                 return file;
             if (field.Equals("ID", StringComparison.OrdinalIgnoreCase))
                 return id;
+            if (field.Equals("Pages.Count", StringComparison.OrdinalIgnoreCase))
+                return Pdf(id).PageCount;
             object value;
             _properties.TryGetValue(name, out value);
             return value;
@@ -199,6 +219,82 @@ namespace AxPDFXCviewAxLib
         private string Filename(int documentId)
         {
             return _documents.Where(d => d.Key == documentId).Select(d => d.Value).FirstOrDefault();
+        }
+
+        private PdfDocument Pdf(int documentId)
+        {
+            PdfDocument pdf;
+            if (!_pdfs.TryGetValue(documentId, out pdf))
+                throw new ArgumentException("No such document: " + documentId);
+            return pdf;
+        }
+
+        /// <summary>
+        /// A PDF file read from memory, so that it can be saved over itself.
+        /// </summary>
+        private static PdfDocument Read(byte[] pdf, PdfDocumentOpenMode mode)
+        {
+            return PdfReader.Open(new MemoryStream(pdf), mode);
+        }
+
+        /// <summary>
+        /// The document as a PDF file. PDFsharp saves a document only once: the open document is read anew from it.
+        /// </summary>
+        private byte[] Save(int documentId)
+        {
+            MemoryStream saved = new MemoryStream();
+            Pdf(documentId).Save(saved, false);
+            _pdfs[documentId] = Read(saved.ToArray(), PdfDocumentOpenMode.Modify);
+            return saved.ToArray();
+        }
+
+        /// <summary>
+        /// Inserts the pages of the range of "Operations.InsertPages.File" before the 0-based page InsertBefore, deletes
+        /// the range's pages, or writes them to DestFolder/DestFileName as one new file.
+        /// </summary>
+        private void DoPagesVerb(int documentId, string op)
+        {
+            PdfDocument pdf = Pdf(documentId);
+            if (op == "INSERTDOCUMENTPAGES")
+            {
+                PdfDocument from = Read(File.ReadAllBytes(Operation("InsertPages.File")), PdfDocumentOpenMode.Import);
+                int before = Convert.ToInt32(_properties["Operations.InsertPages.InsertBefore"]);
+                foreach (int page in Range("InsertPages", from.PageCount))
+                    pdf.Pages.Insert(before++, from.Pages[page]);
+            }
+            else if (op == "DELETEDOCUMENTPAGES")
+            {
+                foreach (int page in Range("DeletePages", pdf.PageCount).OrderByDescending(p => p))
+                    pdf.Pages.RemoveAt(page);
+            }
+            else
+            {
+                // Pages are taken into another document only from one opened for import: the document as it now is.
+                PdfDocument source = Read(Save(documentId), PdfDocumentOpenMode.Import);
+                PdfDocument target = new PdfDocument();
+                foreach (int page in Range("ExtractPages", source.PageCount))
+                    target.AddPage(source.Pages[page]);
+                target.Save(Path.Combine(Operation("ExtractPages.DestFolder"), Operation("ExtractPages.DestFileName")));
+            }
+        }
+
+        private string Operation(string name)
+        {
+            object value;
+            _properties.TryGetValue("Operations." + name, out value);
+            return Convert.ToString(value);
+        }
+
+        /// <summary>
+        /// The 0-based pages of an operation: all of the document's, or those of its "Exact" range text, whose pages
+        /// and spans count from 1 ("1,3-4").
+        /// </summary>
+        private IEnumerable<int> Range(string operation, int count)
+        {
+            if (!Operation(operation + ".RangeType").Equals("Exact", StringComparison.OrdinalIgnoreCase))
+                return Enumerable.Range(0, count);
+            return Operation(operation + ".RangeText").Split(',').Select(part => part.Split('-')).SelectMany(ends =>
+                Enumerable.Range(int.Parse(ends[0]) - 1, int.Parse(ends[ends.Length - 1]) - int.Parse(ends[0]) + 1)).ToList();
         }
 
         private void Raise(int type, string name)
