@@ -37,6 +37,17 @@ namespace Elvobex.Presentation.WPF.Module.Viewer
             get { return (NFViewerViewModel)DataContext; }
         }
 
+        /// <summary>
+        /// The page range the attach commands hand on is the shared PDF viewer view model's, as the pane's and the
+        /// window's PDF viewer show it.
+        /// </summary>
+        [Import]
+        NFPdfViewerViewModel PdfViewModel
+        {
+            set { PagesPanel.DataContext = value; }
+            get { return (NFPdfViewerViewModel)PagesPanel.DataContext; }
+        }
+
         #endregion
     }
 }

@@ -2317,9 +2317,9 @@ namespace Elvobex.Presentation.WPF.Module.Viewer
         private bool CanAttachToPool()
         {
             // Pool attach depends on the attachment module being loaded and visible, not on the
-            // tree selection; the indexer throws if that key was never registered.
+            // tree selection.
             return !string.IsNullOrWhiteSpace(Filename) && ShownAttachmentInfo != null && 
-                InfrastructureClientService.LoadedModulesAndVisibility["NFAttachmentModule"];
+                InfrastructureClientService.ModuleIsActive("NFAttachmentModule");
         }
 
         /// <summary>

@@ -68,6 +68,17 @@ namespace Elvobex.Presentation.WPF.Module.Viewer
             }
         }
 
+        /// <summary>
+        /// The independent window carries the viewer's ribbon tab in its own ribbon (the module places it in the
+        /// shell's ribbon only for the pane).
+        /// </summary>
+        [Import]
+        private NFViewerRibbonTab RibbonTab
+        {
+            get { return this.MainRibbonView.Items.OfType<NFViewerRibbonTab>().FirstOrDefault(); }
+            set { this.MainRibbonView.Items.Add(value); }
+        }
+
         [Import]
         private NFPdfViewerViewModel PdfViewModel
         {
