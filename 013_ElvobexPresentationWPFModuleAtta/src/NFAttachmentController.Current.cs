@@ -455,10 +455,32 @@ namespace Elvobex.Presentation.WPF.Module.Attachment
                     return;
                 }
                 Items.AddRange(AttachmentInfos);
-                ZlpIOHelper.CreateDirectory(GetPoolFolder());
-                ZlpIOHelper.WriteAllText(ZlpPathHelper.Combine(GetPoolFolder(), NFFilename.AttachmentPoolFilename), JsonConvert.SerializeObject(Items));
-                _PoolItems = Items;
+                WritePool(Items);
             }
+        }
+
+        /// <summary>
+        /// What the pool view deletes leaves its pool file (the entries of the same ids).
+        /// </summary>
+        public void RemoveFromPool(IList<NFAttachmentInfo> AttachmentInfos)
+        {
+            lock (_PoolLock)
+            {
+                var Items = _PoolItems ?? ReadPool(true);
+                if (Items == null)
+                {
+                    return;
+                }
+                Items.RemoveAll(n => AttachmentInfos.Contains(n));
+                WritePool(Items);
+            }
+        }
+
+        private void WritePool(List<NFAttachmentInfo> Items)
+        {
+            ZlpIOHelper.CreateDirectory(GetPoolFolder());
+            ZlpIOHelper.WriteAllText(ZlpPathHelper.Combine(GetPoolFolder(), NFFilename.AttachmentPoolFilename), JsonConvert.SerializeObject(Items));
+            _PoolItems = Items;
         }
 
         private List<NFAttachmentInfo> ReadPool(bool ShowMessages)

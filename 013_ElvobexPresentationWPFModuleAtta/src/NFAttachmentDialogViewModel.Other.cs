@@ -117,14 +117,6 @@ namespace Elvobex.Presentation.WPF.Module.Attachment
         }
 
         /// <summary>
-        /// A list item's node (not a structure node) can be loaded.
-        /// </summary>
-        private bool IsLoadableNode(NFTreeNodeViewModel Node)
-        {
-            return Node != null && Node.GetNode() is NFListItem;
-        }
-
-        /// <summary>
         /// What the attach came to: the dialog closes once it is done.
         /// </summary>
         private void HandleResult(NFSaveResult Result)

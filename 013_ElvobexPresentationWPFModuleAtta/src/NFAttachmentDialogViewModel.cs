@@ -134,7 +134,7 @@ namespace Elvobex.Presentation.WPF.Module.Attachment
         {
             // Loading a list item's saved target and its attached document into the dialog's text
             // editor goes through the old node wrapper and the controller's OpenFile, which this
-            // version has no counterpart for; the command stays without a load.
+            // version has no counterpart for: the command answers as disabled.
         }
 
         private void UnselectAllCommandHandler()
@@ -173,9 +173,8 @@ namespace Elvobex.Presentation.WPF.Module.Attachment
 
         private bool CanLoadSavedSelectionsCommand()
         {
-            // Loading saved selections is enabled only when the structure's current item counts as
-            // loadable.
-            return IsLoadableNode(ProjectStructureViewModel?.SelectedNodeViewModel);
+            // Nothing can be loaded (see LoadSavedSelectionsCommandHandler).
+            return false;
         }
 
         private bool CanNotImplementedCommand()

@@ -35,10 +35,12 @@ namespace Elvobex.Presentation.WPF.Module.Attachment
     {
       Controller.Initialize();
 
-      // The attachment pool: its view button and ribbon tab (which import its view model).
+      // The attachment pool: its pane first, so that its view model finds its view when it is initialised; then its
+      // view button and ribbon tab (which import the view model and bind the commands it made).
+      RegionManager.RegisterViewWithRegion("RightPanesRegionFirst", () => Container.GetExportedValue<NFAttachmentPoolView>());
+      Container.GetExportedValue<NFAttachmentPoolViewModel>().Initialize();
       RegionManager.RegisterViewWithRegion("ShellViewToggleButtonsRegion", () => Container.GetExportedValue<NFAttachmentPoolRibbonViewButton>());
       RegionManager.RegisterViewWithRegion("ShellRibbonRegion", () => Container.GetExportedValue<NFAttachmentPoolRibbonTab>());
-      Container.GetExportedValue<NFAttachmentPoolViewModel>().Initialize();
     }
   }
 }

@@ -39,13 +39,13 @@ namespace Elvobex.Presentation.WPF.Module.Attachment
 
         /// <summary>
         /// With the Shared creation policy, this tab is a single container-wide instance, and MEF
-        /// fills this import once for it.
+        /// fills this import once for it: the tab's buttons bind its commands.
         /// </summary>
         [Import]
         NFAttachmentPoolViewModel VM
         {
-            get;
-            set;
+            get { return (NFAttachmentPoolViewModel)DataContext; }
+            set { DataContext = value; }
         }
         #endregion
     }

@@ -45,17 +45,55 @@ namespace Elvobex.Presentation.WPF.Module.Attachment
         private bool CanDisableFileFilter() => true;
         private void RenameTitle(){}
         private bool CanRenameTitle() => true;
-        private void Delete(){}
+        /// <summary>
+        /// The selected entries leave the pool file (their files stay); the list is read anew.
+        /// </summary>
+        private void Delete()
+        {
+            ProjectController.AttachmentController.RemoveFromPool(View.GetSelectedItems().Where(n => n != null).Select(n => n.AttachmentInfo).ToList());
+            Load();
+        }
         private bool CanDelete() => true;
         private void Reload(){ Load(); }
         private bool CanReload() => true;
-        private void AttachViaDialog(){}
+        /// <summary>
+        /// The dialog takes the first selected entry; its target nodes are chosen there.
+        /// </summary>
+        private void AttachViaDialog()
+        {
+            NFExtendedAttachmentInfo AttachmentInfo = GetSelectedAttachments(false).FirstOrDefault();
+            if (AttachmentInfo != null)
+            {
+                AttachmentInfo.ParentTreeNodes = new List<NFTreeNodeViewModel>();
+                EventAggregator.GetEvent<NFShowAttachmentDialogEvent>().Publish(AttachmentInfo);
+            }
+        }
         private void MoveAndAttachViaDialog(){}
         private bool CanAttachViaDialog() => true;
-        private void AttachToStructure(){}
+        private void AttachToStructure()
+        {
+            EventAggregator.GetEvent<NFMultipleAttachSilentEvent>().Publish(GetSelectedAttachments(true));
+        }
         private void MoveAndAttachToStructure(){}
         private bool CanAttachToStructure() => true;
-        private void AttachToList(){}
+        private void AttachToList()
+        {
+            EventAggregator.GetEvent<NFMultipleAttachSilentEvent>().Publish(GetSelectedAttachments(false));
+        }
+
+        /// <summary>
+        /// The entries selected in the view, to be attached under the structure nodes selected in the open project, as
+        /// new structure nodes or as new list items.
+        /// </summary>
+        private List<NFExtendedAttachmentInfo> GetSelectedAttachments(bool AttachAsStructureNode)
+        {
+            List<NFTreeNodeViewModel> Parents = InfrastructureClientService.ActiveOpenProjectStructureViewModel?.SelectedNodes.ToList() ?? new List<NFTreeNodeViewModel>();
+            return View.GetSelectedItems().Where(n => n != null).Select(n => new NFExtendedAttachmentInfo(n.AttachmentInfo)
+            {
+                ParentTreeNodes = Parents,
+                AttachAsStructureNode = AttachAsStructureNode
+            }).ToList();
+        }
         private void MoveAndAttachToList(){}
         private bool CanAttachToList() => true;
         private void OnInternalAttachmentSelected(string fileName){}
@@ -224,6 +262,10 @@ namespace Elvobex.Presentation.WPF.Module.Attachment
         {
             DebugHelper.EnterMethod();
 
+            // The viewer offers its attach-to-pool while the pool's view is shown.
+            if (View != null)
+                InfrastructureClientService.LoadedModulesAndVisibility["NFAttachmentModule"] = !View.Hidden();
+
             // Only payloads that are a Tuple of project controller and structure item reach the
             // handler, and it is invoked on the UI thread. Passing false keeps a weak reference,
             // so the subscription does not keep this instance alive.
@@ -243,6 +285,9 @@ namespace Elvobex.Presentation.WPF.Module.Attachment
         public override void UnsubscribeFromEvents()
         {
             DebugHelper.EnterMethod();
+
+            if (View != null)
+                InfrastructureClientService.LoadedModulesAndVisibility["NFAttachmentModule"] = false;
 
             // Unsubscribe needs the same handler methods that were passed to Subscribe. Keep both
             // lists in step when adding events.
@@ -309,6 +354,7 @@ namespace Elvobex.Presentation.WPF.Module.Attachment
                 // the priority, reorder these calls, or use ThenBy to keep the first key as the
                 // primary one.
                 ShownItems = new NFObservableCollection<NFAttachmentItemViewModel>(ShownItems.OrderBy(a => a.Title).OrderBy(a => a.FileType).OrderByDescending(a => a.IsValid));
+                RaisePropertyChanged("ShownItems");
             DebugHelper.LeaveMethod();
         }
     }

@@ -22,6 +22,11 @@ namespace Elvobex.Presentation.WPF.Infrastructure
       IList<NFAttachmentInfo> GetPoolItems(bool Reset, bool ShowMessages, BackgroundWorker Worker);
 
       /// <summary>
+      /// Takes the attachments given (by id) out of the attachment pool.
+      /// </summary>
+      void RemoveFromPool(IList<NFAttachmentInfo> AttachmentInfos);
+
+      /// <summary>
       /// Attaches what the attachment dialog's OK hands on; false where it is refused.
       /// </summary>
       bool AttachByDialog(NFExtendedAttachmentInfo AttachmentInfo);

@@ -44,8 +44,8 @@ namespace Elvobex.Tests.Modules2
 
                 Assert.IsType<NFAttachmentController>(Module.Controller);
                 Assert.Same(Module.Controller, Container.GetExportedValue<INFAttachmentController>());
-                // The pool's view button and ribbon tab are placed, and its shared view model is initialised.
-                Assert.Equal(new[] { "ShellViewToggleButtonsRegion", "ShellRibbonRegion" }, Regions.ToArray());
+                // The pool's pane, view button and ribbon tab are placed, and its shared view model is initialised.
+                Assert.Equal(new[] { "RightPanesRegionFirst", "ShellViewToggleButtonsRegion", "ShellRibbonRegion" }, Regions.ToArray());
                 Assert.NotNull(Container.GetExportedValue<NFAttachmentPoolViewModel>().RefreshCommand);
             }
         }
@@ -146,6 +146,63 @@ namespace Elvobex.Tests.Modules2
                 if (Directory.Exists(Folder))
                     Directory.Delete(Folder, true);
             }
+        }
+
+        [Fact]
+        public void What_the_pool_view_deletes_leaves_the_pool_file()
+        {
+            string Folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            _Services.Stand<INFSystemClientService>();
+            _Services.Answers["GetBoolSetting"] = Args => (string)Args[0] == "PrivateAttachmentPool" ? false : Args[1];
+            _Services.Answers["GetStringSetting"] = Args => (string)Args[0] == "AttachmentPoolPath" ? Folder : Args[1];
+            var Controller = new NFAttachmentController();
+            Controller.Initialize();
+            _Services.Answers["get_AttachmentController"] = Args => Controller;
+            _Services.Stand<INFProjectController>();
+            try
+            {
+                ServiceLocator.Current.GetInstance<IEventAggregator>().GetEvent<NFAddToAttachmentPoolEvent>().Publish(new[]
+                {
+                    new NFAttachmentInfo { Title = "Report.pdf", SourceUri = Path.Combine(Folder, "Report.pdf") },
+                    new NFAttachmentInfo { Title = "Notes.txt", SourceUri = Path.Combine(Folder, "Notes.txt") },
+                });
+                var Pool = new NFAttachmentPoolViewModel();
+                Pool.Initialize();
+                var Worker = typeof(NFAttachmentPoolViewModel).GetField("BackgroundWorker", BindingFlags.NonPublic | BindingFlags.Instance);
+                Pool.RefreshCommand.Execute(null);
+                Assert.True(SpinWait.SpinUntil(() => !((System.ComponentModel.BackgroundWorker)Worker.GetValue(Pool)).IsBusy, 10000));
+
+                // The entry selected in the pane is deleted: the list is read anew, and so is the pool file by a new controller.
+                var View = new PoolView();
+                View.Selected.Add(Pool.ShownItems.Single(n => n.Title == "Report.pdf"));
+                Pool.View = View;
+                Pool.DeleteCommand.Execute(null);
+                Assert.True(SpinWait.SpinUntil(() => !((System.ComponentModel.BackgroundWorker)Worker.GetValue(Pool)).IsBusy, 10000));
+                Assert.Equal("Notes.txt", Assert.Single(Pool.ShownItems).Title);
+                Assert.Equal("Notes.txt", Assert.Single(new NFAttachmentController().GetPoolItems(true, false, null)).Title);
+            }
+            finally
+            {
+                Controller.Dispose();
+                if (Directory.Exists(Folder))
+                    Directory.Delete(Folder, true);
+            }
+        }
+
+        /// <summary>
+        /// The pool's pane as the view model sees it: the entries selected in it.
+        /// </summary>
+        private sealed class PoolView : INFAttachmentPoolView
+        {
+            public System.Collections.Generic.List<NFAttachmentItemViewModel> Selected { get; } = new System.Collections.Generic.List<NFAttachmentItemViewModel>();
+            public System.Collections.Generic.IEnumerable<NFAttachmentItemViewModel> GetSelectedItems() => Selected;
+            public string GetString(string ResourceKey) => ResourceKey;
+            public void Refresh() { }
+            public void Reset() { }
+            public bool IsFloatingPane => false;
+            public void Show() { }
+            public void Hide() { }
+            public bool Hidden() => false;
         }
 
         [Fact]
