@@ -123,7 +123,7 @@ namespace Elvobex.Tests.Office
             }
         }
 
-        public class XDisplay : IDisposable
+        public class XDisplay
         {
             private readonly Process _Xvfb;
 
@@ -131,14 +131,11 @@ namespace Elvobex.Tests.Office
             {
                 if (Environment.GetEnvironmentVariable("DISPLAY") != null)
                     return;
-                // Xvfb picks a free display and writes its number to standard output.
+                // Xvfb picks a free display and writes its number to standard output. It stays until the tests end:
+                // WinForms keeps its connection to the display for the whole process (the viewer's tests use it too).
                 _Xvfb = Process.Start(new ProcessStartInfo("Xvfb", "-displayfd 1 -nolisten tcp") { UseShellExecute = false, RedirectStandardOutput = true });
                 Environment.SetEnvironmentVariable("DISPLAY", ":" + _Xvfb.StandardOutput.ReadLine());
-            }
-
-            public void Dispose()
-            {
-                _Xvfb?.Kill();
+                AppDomain.CurrentDomain.ProcessExit += (Sender, Args) => _Xvfb.Kill();
             }
         }
 
