@@ -152,12 +152,15 @@ namespace Elvobex.Presentation.WPF.Shell
         private bool _ApplicationMenuOpenState;
 
         /// <summary>
-        /// The modules are loaded: the progress bar shown while the Manager starts is hidden.
+        /// The modules are loaded: the progress bar shown while the Manager starts is hidden. No stored docking layout
+        /// is loaded, so the panes stand as the modules placed them, and each pane's module hears so by the pane's Tag.
         /// </summary>
         private void ApplicationReady(object ob)
         {
             _ModulesLoaded = true;
             ProgressVisible(false);
+            foreach (RadPane Pane in RadDocking.Panes)
+                EventAggregator.GetEvent<NFDockingConfigLoadedEvent>().Publish(Pane.Tag as string);
         }
 
         private void OnWaitCursorTimedEvent(Object source, System.Timers.ElapsedEventArgs e)

@@ -1789,24 +1789,9 @@ namespace Elvobex.Presentation.WPF.Module.Documents
             return (InfrastructureClientService.ActiveOpenStructureItemViewModel != null);
         }
 
-        /// <summary>
-        /// Runs when the pane's view is loaded, that is shown. No docking layout is loaded that would announce it
-        /// (DockingConfigLoaded), so from here it follows the projects, the active one included, as when its view
-        /// button shows it.
-        /// </summary>
         public void Initialize()
         {
             InfrastructureClientService.LoadedModulesAndVisibility["NFDocumentModule"] = true;
-            if (!_SubscribedToEvents)
-            {
-                SubscribeToEvents();
-                if (InfrastructureClientService.ActiveOpenStructureItemViewModel != null)
-                {
-                    ActiveStructureItemViewModel = null;
-                    InfrastructureClientService.ActiveOpenStructureItemViewModel.ForceDocumentListLoad = true;
-                    ProjectActivated(InfrastructureClientService.ActiveOpenStructureItemViewModel);
-                }
-            }
         }
 
         /// <summary>

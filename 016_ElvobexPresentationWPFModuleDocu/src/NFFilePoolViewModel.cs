@@ -1505,18 +1505,8 @@ namespace Elvobex.Presentation.WPF.Module.Documents
 
         #region Methods
 
-        /// <summary>
-        /// Runs when the pane's view is loaded, that is shown. No docking layout is loaded that would announce it
-        /// (DockingConfigLoaded), so from here it follows the projects and shows its folder, as when its view button
-        /// shows it.
-        /// </summary>
         public void Initialize()
         {
-            if (_SubscribedToEvents == false)
-            {
-                SubscribeToEvents();
-                Refresh();
-            }
         }
 
         /// <summary>
