@@ -12,6 +12,7 @@ using System.ComponentModel.Composition;
 using System.ComponentModel.Composition.Hosting;
 using System.Diagnostics;
 using System.Linq;
+using System.Threading;
 using System.Windows;
 using Telerik.Windows.Controls;
 using Elvobex.Client.Core;
@@ -250,6 +251,13 @@ namespace Elvobex.Presentation.WPF.Shell
                 // The client services hand work to the window's thread through this dispatcher (GetUiDispatcher).
                 var InfrastructureClientService = Container.GetExportedValue<INFInfrastructureClientService>();
                 InfrastructureClientService.SetUiDispatcher(Application.Current.Dispatcher);
+
+                // The wait handles that the client service's callers reset, set and wait on; the COM API's calls wait
+                // until the Manager is ready, that is until its modules are loaded.
+                InfrastructureClientService.ProjectNewOpenWaitHandle = new ManualResetEvent(false);
+                InfrastructureClientService.NonGuiThreadWaitHandle = new ManualResetEvent(false);
+                InfrastructureClientService.ManagerReadyWaitHandle = new ManualResetEvent(false);
+                Container.GetExportedValue<IEventAggregator>().GetEvent<NFApplicationReadyEvent>().Subscribe(Payload => InfrastructureClientService.ManagerReadyWaitHandle.Set(), true);
 
                 // The local Engine, whose services the client endpoints of the Manager's config name with the
                 // postfix $Localhost, is accessible before any module reads the engines; the system client service
