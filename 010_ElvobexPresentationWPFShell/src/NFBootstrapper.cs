@@ -252,12 +252,17 @@ namespace Elvobex.Presentation.WPF.Shell
                 var InfrastructureClientService = Container.GetExportedValue<INFInfrastructureClientService>();
                 InfrastructureClientService.SetUiDispatcher(Application.Current.Dispatcher);
 
-                // The wait handles that the client service's callers reset, set and wait on; the COM API's calls wait
-                // until the Manager is ready, that is until its modules are loaded.
+                // The wait handles that the client service's callers reset, set and wait on. Once the modules are
+                // loaded the client service fills its category lists (its ApplicationReady) and the COM API's calls,
+                // which wait for the Manager to be ready, go on.
                 InfrastructureClientService.ProjectNewOpenWaitHandle = new ManualResetEvent(false);
                 InfrastructureClientService.NonGuiThreadWaitHandle = new ManualResetEvent(false);
                 InfrastructureClientService.ManagerReadyWaitHandle = new ManualResetEvent(false);
-                Container.GetExportedValue<IEventAggregator>().GetEvent<NFApplicationReadyEvent>().Subscribe(Payload => InfrastructureClientService.ManagerReadyWaitHandle.Set(), true);
+                Container.GetExportedValue<IEventAggregator>().GetEvent<NFApplicationReadyEvent>().Subscribe(Payload =>
+                {
+                    InfrastructureClientService.ApplicationReady();
+                    InfrastructureClientService.ManagerReadyWaitHandle.Set();
+                }, true);
 
                 // The local Engine, whose services the client endpoints of the Manager's config name with the
                 // postfix $Localhost, is accessible before any module reads the engines; the system client service
