@@ -365,7 +365,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
 		/// <summary>
 		/// The nodes being dragged from start
 		/// </summary>
-		public List<NFNode> DragStartNodes { get; set; }
+		public List<NFNode> DragStartNodes { get; set; } = new List<NFNode>();
 
 		/// <summary>
 		/// This flag describes if the software updates are allowed
@@ -476,7 +476,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
 		/// <summary>
 		/// The tags being configured on client side
 		/// </summary>
-		public Dictionary<Guid, NFTagConfiguration> TagConfigurationMap { get; set; }
+		public Dictionary<Guid, NFTagConfiguration> TagConfigurationMap { get; set; } = new Dictionary<Guid, NFTagConfiguration>();
 
 		/// <summary>
 		/// The tag being configured on client side
@@ -486,7 +486,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
 		/// <summary>
 		/// The tag being configured on client side
 		/// </summary>
-		public NFTagConfiguration EmptyTagConfiguration { get; set; }
+		public NFTagConfiguration EmptyTagConfiguration { get; set; } = new NFTagConfiguration();
 
 		#endregion //INFInfrastructureClientService members
 
