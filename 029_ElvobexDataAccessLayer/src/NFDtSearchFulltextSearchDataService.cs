@@ -140,7 +140,12 @@ namespace Elvobex.DataAccessLayer
                     continue;
                 if (MaxDocsToRetrieve > 0 && items.Count == MaxDocsToRetrieve)
                     break;
-                items.Add(new NFFulltextSearchResultItem { Filename = job.Results.DocName, Title = job.Results.DocField("*Title"), Parent = job.Results.DocField("*Parent"), DocDate = job.Results.DocDate });
+                items.Add(new NFFulltextSearchResultItem
+                {
+                    Filename = "elvobex://" + Repository.EnginePostfix + ":" + job.Results.DocField("Url"), Title = job.Results.DocField("*Title"), Parent = job.Results.DocField("*Parent"), DocDate = job.Results.DocDate,
+                    DocId = int.Parse(job.Results.DocField("DocId")), ScorePercent = 100, HitCount = 1, HitsByWord = new string[0], HitDetails = new string[0], HitHighlightingXml = "",
+                    UserFields = new[] { "type", "parenttype", "parentguid" }.Where(n => job.Results.DocField(n) != null).ToDictionary(n => n, n => job.Results.DocField(n))
+                });
             }
             return items;
         }
@@ -154,7 +159,7 @@ namespace Elvobex.DataAccessLayer
 
         private static NFFulltextIndexResult NewResult(NFRepository Repository)
         {
-            return new NFFulltextIndexResult { RepositoryGuid = Repository.Id };
+            return new NFFulltextIndexResult { RepositoryGuid = Repository.Id, EnginePostfix = Repository.EnginePostfix };
         }
 
         private static bool Found(NFRepository Repository, NFFulltextIndexResult Result)
@@ -192,6 +197,19 @@ namespace Elvobex.DataAccessLayer
             }
             nodes.AddRange(store.GetDocumentsForProject(projectGuid));
             return nodes;
+        }
+
+        /// <summary>
+        /// What a result's file name names after its engine, as the Manager's search reads it: the project, the kind
+        /// (nfnode, nfannotation, or nffile for a document, whose main file stands with no project) and the object.
+        /// </summary>
+        private static string Url(NFDomainObject domainObject)
+        {
+            var document = domainObject as NFDocument;
+            NFFile file = document == null ? null : document.Files.FirstOrDefault(f => f.Extension.TrimStart('.') != "xfdf");
+            if (file != null)
+                return Guid.Empty + "/nffile/" + file.Id + "|" + file.Name;
+            return domainObject.MyProjectId + (domainObject is NFAnnotation ? "/nfannotation/" : "/nfnode/") + domainObject.Id;
         }
 
         /// <summary>
@@ -246,8 +264,16 @@ namespace Elvobex.DataAccessLayer
                         { "*Title", node is NFNode ? ((NFNode)node).Title : ((NFAnnotation)node).Name },
                         { "*Parent", node.MyProjectId.ToString() },
                         { "ProjectId", node.MyProjectId.ToString() },
-                        { "DocId", info.FulltextIndexIdFirst.ToString() }
+                        { "DocId", info.FulltextIndexIdFirst.ToString() },
+                        { "Url", Url(node) },
+                        { "type", node.DomainObjectType.ToString() }
                     };
+                    var annotation = node as NFAnnotation;
+                    if (annotation != null)
+                    {
+                        fields["parenttype"] = ((int)(annotation.ListItemId.HasValue ? NFDomainObjectType.ListItem : NFDomainObjectType.StructureNode)).ToString();
+                        fields["parentguid"] = (annotation.ListItemId ?? annotation.StructureNodeId ?? Guid.Empty).ToString();
+                    }
                     documents.Add(Tuple.Create(fields, Words(store, node)));
                 }
                 var job = new IndexJob { IndexPath = Repository.CompleteFulltextIndexPath, ActionCreate = Create, ActionAdd = true, DataSourceToIndex = new NFNodeDataSource(documents) };

@@ -107,7 +107,10 @@ namespace dtSearch.Engine
         }
     }
 
-    /// <summary>Finds the documents that hold every word of the request (a trailing * matches word beginnings).</summary>
+    /// <summary>
+    /// Finds the documents that match the request: words and quoted phrases (every word held; a trailing * matches
+    /// word beginnings), joined by AND (or nothing), OR and NOT, in parentheses. OR binds weaker than AND.
+    /// </summary>
     public class SearchJob
     {
         public List<string> IndexesToSearch { get; } = new List<string>();
@@ -117,12 +120,41 @@ namespace dtSearch.Engine
 
         public bool Execute()
         {
-            var terms = (Request ?? string.Empty).Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries)
-                .Select(t => t.ToLowerInvariant()).Where(t => t != "and").ToList();
-            var hits = IndexesToSearch.SelectMany(IndexedDocument.Load)
-                .Where(d => terms.Count > 0 && terms.All(t => t.EndsWith("*") ? d.Words.Any(w => w.StartsWith(t.TrimEnd('*'), StringComparison.Ordinal)) : d.Words.Contains(t)));
+            var tokens = Regex.Matches(Request ?? string.Empty, "\"[^\"]*\"|[()]|[^\\s()\"]+").Cast<Match>().Select(m => m.Value).ToList();
+            var hits = IndexesToSearch.SelectMany(IndexedDocument.Load).Where(d => { int at = 0; return tokens.Count > 0 && Any(tokens, ref at, d); });
             Results = new SearchResults((MaxFilesToRetrieve > 0 ? hits.Take(MaxFilesToRetrieve) : hits).ToList());
             return true;
+        }
+
+        private static bool Is(List<string> tokens, int at, string word) => at < tokens.Count && tokens[at].Equals(word, StringComparison.OrdinalIgnoreCase);
+
+        private static bool Any(List<string> tokens, ref int at, IndexedDocument d)
+        {
+            bool found = All(tokens, ref at, d);
+            while (Is(tokens, at, "OR")) { at++; found = All(tokens, ref at, d) | found; }
+            return found;
+        }
+
+        private static bool All(List<string> tokens, ref int at, IndexedDocument d)
+        {
+            bool found = One(tokens, ref at, d);
+            while (at < tokens.Count && tokens[at] != ")" && !Is(tokens, at, "OR"))
+            {
+                if (Is(tokens, at, "AND")) at++;
+                found = One(tokens, ref at, d) & found;
+            }
+            return found;
+        }
+
+        private static bool One(List<string> tokens, ref int at, IndexedDocument d)
+        {
+            if (at >= tokens.Count) return true;
+            string token = tokens[at++];
+            if (token.Equals("NOT", StringComparison.OrdinalIgnoreCase)) return !One(tokens, ref at, d);
+            if (token != "(") return IndexJob.Words(token.TrimEnd('*')).All(w => token.EndsWith("*") ? d.Words.Any(h => h.StartsWith(w, StringComparison.Ordinal)) : d.Words.Contains(w));
+            bool found = Any(tokens, ref at, d);
+            if (at < tokens.Count) at++;
+            return found;
         }
     }
 

@@ -160,6 +160,28 @@ namespace Elvobex.Tests.DataAccess
         }
 
         [Fact]
+        public void AHitNamesItsProjectKindAndObjectAsTheManagersSearchReadsItAndTheSearchPanesQueriesFindIt()
+        {
+            NFRepository repository = Registered("SqLite");
+            repository.EnginePostfix = "$Localhost";
+            NFProject project = SavedProject(repository, "Kapitel Gewährleistung", "Der Kaufpreis ist sofort fällig.");
+            var fulltext = container.GetExportedValue<INFFulltextSearchDataService>();
+            fulltext.UpdateIndexForProject(repository, project.Id);
+            NFFulltextIndexResult result;
+
+            // The query the search pane sends for all of two words.
+            NFFulltextSearchResultItem node = Assert.Single(fulltext.GetSearchResults(repository, project.Id, out result, "(kapitel OR kapitel. OR .kapitel) AND (gewährleistung OR gewährleistung. OR .gewährleistung)", "", "", null, 0));
+            Assert.Equal("$Localhost", result.EnginePostfix);
+            Assert.Equal(new[] { "elvobex", "$Localhost", project.Id.ToString(), "nfnode", project.RootNodes.First().Id.ToString() }, node.Filename.Split(new[] { "://", ":", "/" }, StringSplitOptions.None));
+            Assert.Equal(((int)NFDomainObjectType.StructureNode).ToString(), node.UserFields["type"]);
+            Assert.NotNull(node.HitsByWord);
+            Assert.NotNull(node.HitHighlightingXml);
+            // A document is found by its main file, which stands with no project.
+            Assert.StartsWith("elvobex://$Localhost:" + Guid.Empty + "/nffile/", Assert.Single(fulltext.GetSearchResults(repository, project.Id, out result, "kaufpreis NOT miete", "", "", null, 0)).Filename);
+            Assert.Empty(fulltext.GetSearchResults(repository, project.Id, out result, "kaufpreis AND NOT fällig", "", "", null, 0));
+        }
+
+        [Fact]
         public void ASearchWithoutAnIndexOrAnIndexOfAMissingProjectReportsIt()
         {
             NFRepository repository = Registered("SqLite");
