@@ -86,12 +86,74 @@ namespace Elvobex.Presentation.WPF.Module.Viewer
       this._ViewerView.ShowBitmapFile(AttachmentInfo);
     }
 
+    /// <summary>
+    /// A document to be viewed (the documents pane's view) and a node whose attached document is to be viewed (the
+    /// view of the items, the tree, the relation table and a search hit) come to the viewer through this controller.
+    /// </summary>
     public override void SubscribeToEvents()
     {
+      this.EventAggregator.GetEvent<NFViewDocumentEvent>().Subscribe(this.ViewDocument, ThreadOption.UIThread);
+      this.EventAggregator.GetEvent<NFViewAttachedDocumentEvent>().Subscribe(this.ViewAttachedDocument, ThreadOption.UIThread);
     }
 
     public override void UnsubscribeFromEvents()
     {
+      this.EventAggregator.GetEvent<NFViewDocumentEvent>().Unsubscribe(this.ViewDocument);
+      this.EventAggregator.GetEvent<NFViewAttachedDocumentEvent>().Unsubscribe(this.ViewAttachedDocument);
+    }
+
+    /// <summary>
+    /// The document of the node's first attachment that names one, read from the node's repository, is viewed with
+    /// that attachment's target (its page, for instance).
+    /// </summary>
+    private void ViewAttachedDocument(NFNode Node)
+    {
+      NFAttachment Attachment = Node.GetAttachments().FirstOrDefault(n => n.DocumentId != Guid.Empty);
+      NFStructureItemViewModel Item = this.InfrastructureClientService.ActiveOpenStructureItemViewModel;
+      if (Attachment == null || Item == null)
+        return;
+      NFDocument Document = this.RepositoryService.GetDocument(Item.Engine.EndpointNamePostfix, Node.MyRepositoryId, Attachment.DocumentId);
+      if (Document != null)
+      {
+        Document.MyRepositoryId = Node.MyRepositoryId;
+        this.ViewDocument(Document, Attachment);
+      }
+    }
+
+    private void ViewDocument(NFDocument Document)
+    {
+      this.ViewDocument(Document, NFAttachment.GetInstance(Document.MyProjectId));
+    }
+
+    /// <summary>
+    /// The document is checked out into the active project's workspace (the repository's, unless the project keeps
+    /// its files itself), and its main file is handed to the viewer: a PDF to the PDF viewer, any other file by
+    /// its kind.
+    /// </summary>
+    private void ViewDocument(NFDocument Document, NFAttachment Attachment)
+    {
+      NFStructureItemViewModel Item = this.InfrastructureClientService.ActiveOpenStructureItemViewModel;
+      if (Item == null)
+        return;
+      var LocalPath = Item.Project.FilesInFilesystem ? Item.Project.FileWorkspacePath : Item.Repository.FileWorkspacePath;
+      if (!this.DocumentService.Download(Item.Engine.EndpointNamePostfix, Document.MyRepositoryId, Item.Project.Id, Document, LocalPath, true))
+        return;
+
+      var AttachmentInfo = new NFExtendedAttachmentInfo(Document, Attachment)
+      {
+        EnginePostfix = Item.Engine.EndpointNamePostfix,
+        RepositoryGuid = Document.MyRepositoryId,
+        SourceRepositoryGuid = Document.MyRepositoryId,
+        ProjectGuid = Item.Project.Id,
+        SourceProjectGuid = Item.Project.Id,
+        Title = Document.Title
+      };
+      if (string.IsNullOrWhiteSpace(AttachmentInfo.SourceUri))
+        return;
+      if (AttachmentInfo.SourceType.Equals(".pdf", StringComparison.InvariantCultureIgnoreCase))
+        this.EventAggregator.GetEvent<NFViewPdfByAttachmentInfoEvent>().Publish(AttachmentInfo);
+      else
+        this.EventAggregator.GetEvent<NFViewFileByAttachmentInfoEvent>().Publish(AttachmentInfo);
     }
 
     public override string ToString()
