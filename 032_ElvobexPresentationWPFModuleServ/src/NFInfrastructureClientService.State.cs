@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.Composition;
+using System.Linq;
 using System.Security;
 using System.Threading;
 using Elvobex.Common;
@@ -74,7 +75,8 @@ namespace Elvobex.Presentation.WPF.Module.Services
         public bool AnyESTAMode { get; set; }
         public bool AsyncPreLoadingInTree { get; set; }
         public bool AttachmentDialogIsActive { get; set; }
-        public Dictionary<int, string> AttachmentTargetTypes { get; set; } = new Dictionary<int, string>();
+        /// <summary>The targets an attachment can point at (the properties pane's target editor lists them).</summary>
+        public Dictionary<int, string> AttachmentTargetTypes { get; set; } = Enum.GetValues(typeof(NFAttachmentTargetType)).Cast<NFAttachmentTargetType>().ToDictionary(t => (int)t, t => t.ToString());
         public byte[] ClientLogo { get; set; }
         public bool CommandImportAndExit { get; set; }
         public bool CommandImportDeleteSource { get; set; }
