@@ -23,7 +23,10 @@ namespace Elvobex.Presentation.WPF.Module.TextEditor
 
         private void TxTextControl_Changed(object sender, System.EventArgs e)
         {
-            if (!_FileHandler.SuspendChangeEvents && ParentView != null) ParentView.TextChanged = true;
+            if (_FileHandler.SuspendChangeEvents || ParentView == null) return;
+            ParentView.TextChanged = true;
+            // An edit (not the loading of a note) is what the view model's one-minute autosave saves.
+            if (ParentView.ViewModel.ContentChangeEvents) ParentView.ViewModel.ContentEdited = true;
         }
 
         private void UndoHandler(object sender, ExecutedRoutedEventArgs e) => TxTextControl.Undo();
