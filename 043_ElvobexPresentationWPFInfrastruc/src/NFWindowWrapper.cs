@@ -66,6 +66,8 @@ namespace Elvobex.Presentation.WPF.Infrastructure
         if (disposing)
         {
           _Window.StateChanged -= OnWindowStateChanged;
+          // The view (a shared part, shown again in the next wrapper) leaves this window's grid.
+          Content = null;
         }
       }
       // The flag is set even when the cleanup was skipped, so a later Dispose call never detaches
