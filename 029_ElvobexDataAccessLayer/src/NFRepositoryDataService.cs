@@ -787,13 +787,13 @@ namespace Elvobex.DataAccessLayer
       {
         Write(connection, transaction, Project, "NFProject", "Title,Remarks,SortIndex", Project.Title, Project.Remarks, Project.SortIndex);
         saved.Add(Project);
+        // The project's own annotations, tags and relation columns go with it; DeepSave adds the structure.
+        WriteDetails(connection, transaction, Project.Annotations, Project.Tags, new NFAttachment[0], saved);
         if (DeepSave)
-        {
           foreach (NFStructureNode node in Project.RootNodes)
             WriteStructureNode(connection, transaction, node, Project.Id, null, true, saved);
-          foreach (NFRelationColumn column in Project.RelationColumns)
-            WriteRelationColumn(connection, transaction, column, null, true, saved);
-        }
+        foreach (NFRelationColumn column in Project.RelationColumns)
+          WriteRelationColumn(connection, transaction, column, null, DeepSave, saved);
       });
     }
 
