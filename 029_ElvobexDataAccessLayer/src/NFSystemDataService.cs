@@ -142,9 +142,24 @@ namespace Elvobex.DataAccessLayer
             }
         }
 
+        /// <summary>
+        /// Without stored categories each node type has its standard one, which the Manager picks for new nodes.
+        /// </summary>
         public IEnumerable<NFCategory> GetCategories()
         {
-            return Load<NFCategory>("Categories");
+            List<NFCategory> categories = Load<NFCategory>("Categories");
+            if (categories.Count == 0)
+                foreach (var standard in new[] {
+                    Tuple.Create(NFDomainObjectType.StructureNode, "StructureNode_Standard"),
+                    Tuple.Create(NFDomainObjectType.ListItem, "ListItem_Standard"),
+                    Tuple.Create(NFDomainObjectType.RelationColumnValue, "RelationColumn_Standard") })
+                {
+                    NFCategory category = NFCategory.GetInstance();
+                    category.NodeType = (int)standard.Item1;
+                    category.CategoryName = standard.Item2;
+                    categories.Add(category);
+                }
+            return categories;
         }
 
         public void SaveCategories(IEnumerable<NFCategory> Categories)
