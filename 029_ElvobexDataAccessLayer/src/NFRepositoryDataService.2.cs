@@ -24,11 +24,16 @@ namespace Elvobex.DataAccessLayer
         {
             using (System.Data.Common.DbConnection connection = OpenConnection())
             {
-                var rows = Query(connection, "SELECT Id, Title, Remarks, SortIndex FROM NFProject WHERE Id=@p0", ProjectGuid);
+                var rows = Query(connection, "SELECT Id," + projectColumns + " FROM NFProject WHERE Id=@p0", ProjectGuid);
                 if (rows.Count == 0)
                     return(null);
                 NFProject project = Loaded(new NFProject(), ProjectGuid, Text(rows[0][1]), Text(rows[0][2]));
                 project.MyProjectId = ProjectGuid;
+                project.Category = Text(rows[0][4]);
+                project.LogicalType = rows[0][5] == DBNull.Value ? 0 : Convert.ToInt32(rows[0][5]);
+                project.FilesInFilesystem = rows[0][6] != DBNull.Value && Convert.ToInt32(rows[0][6]) != 0;
+                project.FileWorkspacePath = Text(rows[0][7]);
+                project.TagDefinitionsSource = Text(rows[0][8]);
                 var nodes = new Dictionary<Guid, NFStructureNode>();
                 var parents = new List<Tuple<NFStructureNode, Guid?>>();
                 foreach (object[] row in Query(connection, "SELECT " + structureNodeColumns + " FROM NFStructureNode WHERE ProjectId=@p0 ORDER BY SortIndex", ProjectGuid))

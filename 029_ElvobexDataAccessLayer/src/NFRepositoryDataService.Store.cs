@@ -14,7 +14,7 @@ namespace Elvobex.DataAccessLayer
     {
         private static readonly string[] schema =
         {
-            "CREATE TABLE IF NOT EXISTS NFProject (Id CHAR(36) NOT NULL PRIMARY KEY, Title VARCHAR(400), Remarks TEXT, SortIndex INT)",
+            "CREATE TABLE IF NOT EXISTS NFProject (Id CHAR(36) NOT NULL PRIMARY KEY, Title VARCHAR(400), Remarks TEXT, SortIndex INT, Category VARCHAR(200), LogicalType INT, FilesInFilesystem INT, FileWorkspacePath TEXT, TagDefinitionsSource TEXT)",
             "CREATE TABLE IF NOT EXISTS NFStructureNode (Id CHAR(36) NOT NULL PRIMARY KEY, ProjectId CHAR(36) NOT NULL, ParentId CHAR(36), Title VARCHAR(400), Remarks TEXT, SortIndex INT, LogicalType INT, Category VARCHAR(200), LinkedToId CHAR(36), SyncGroup CHAR(36), Hyperlink TEXT)",
             "CREATE TABLE IF NOT EXISTS NFDocument (Id CHAR(36) NOT NULL PRIMARY KEY, ProjectId CHAR(36), Title VARCHAR(400), Remarks TEXT)",
             "CREATE TABLE IF NOT EXISTS NFFile (Id CHAR(36) NOT NULL PRIMARY KEY, DocumentId CHAR(36), Name VARCHAR(400), Extension VARCHAR(40), Size BIGINT, Hash VARCHAR(100), MimeType VARCHAR(100))",
@@ -26,6 +26,16 @@ namespace Elvobex.DataAccessLayer
             "CREATE TABLE IF NOT EXISTS NFAttachment (Id CHAR(36) NOT NULL PRIMARY KEY, MyProjectId CHAR(36), DocumentId CHAR(36), StructureNodeId CHAR(36), ListItemId CHAR(36), AttachmentType INT, Uri TEXT, TargetType INT, TargetValue1 TEXT, TargetValue2 TEXT, Page INT, Sheet INT, RangeStart VARCHAR(100), RangeEnd VARCHAR(100), ShowUriDisplayValue INT, UriDisplayValue TEXT, FileSourceImageSmall LONGBLOB, FileSourceImageLarge LONGBLOB, Category VARCHAR(100))",
             "CREATE TABLE IF NOT EXISTS NFTag (Id CHAR(36) NOT NULL PRIMARY KEY, " + links + "Name VARCHAR(400), Category VARCHAR(100), Context VARCHAR(400), ContextValue TEXT, Type VARCHAR(100), ValueString TEXT, ValueGuid CHAR(36), ValueLong BIGINT, ValueDouble DOUBLE, ValueBool INT, ValueDateTime DATETIME, ValueBlob LONGBLOB)"
         };
+
+        /// <summary>
+        /// A project's own columns, as the new-project dialog sets them (its type, category, file store and tag definitions).
+        /// </summary>
+        private const string projectColumns = "Title,Remarks,SortIndex,Category,LogicalType,FilesInFilesystem,FileWorkspacePath,TagDefinitionsSource";
+
+        private static object[] ProjectValues(NFProject project)
+        {
+            return new object[] { project.Title, project.Remarks, project.SortIndex, project.Category, project.LogicalType, project.FilesInFilesystem ? 1 : 0, project.FileWorkspacePath, project.TagDefinitionsSource };
+        }
 
         /// <summary>
         /// The rows of one project in each table, in the order they can be written back: the

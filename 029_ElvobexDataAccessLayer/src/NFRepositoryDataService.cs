@@ -769,7 +769,7 @@ namespace Elvobex.DataAccessLayer
       return SaveInTransaction(Project, (connection, transaction, saved) =>
       {
         RemoveProjectRows(connection, transaction, Project.Id);
-        Write(connection, transaction, Project, "NFProject", "Title,Remarks,SortIndex", Project.Title, Project.Remarks, Project.SortIndex);
+        Write(connection, transaction, Project, "NFProject", projectColumns, ProjectValues(Project));
         saved.Add(Project);
         WriteDetails(connection, transaction, Project.Annotations, Project.Tags, new NFAttachment[0], saved);
         foreach (NFStructureNode node in Project.RootNodes)
@@ -785,7 +785,7 @@ namespace Elvobex.DataAccessLayer
     {
       return SaveInTransaction(Project, (connection, transaction, saved) =>
       {
-        Write(connection, transaction, Project, "NFProject", "Title,Remarks,SortIndex", Project.Title, Project.Remarks, Project.SortIndex);
+        Write(connection, transaction, Project, "NFProject", projectColumns, ProjectValues(Project));
         saved.Add(Project);
         // The project's own annotations, tags and relation columns go with it; DeepSave adds the structure.
         WriteDetails(connection, transaction, Project.Annotations, Project.Tags, new NFAttachment[0], saved);
