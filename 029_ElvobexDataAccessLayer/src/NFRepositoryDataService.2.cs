@@ -52,6 +52,14 @@ namespace Elvobex.DataAccessLayer
                     LoadRelationColumns(connection, nodes.Values, WithItems);
                     foreach (NFRelationColumn column in ReadRelationColumns(connection, "ProjectId=@p0 AND StructureNodeId IS NULL", ProjectGuid, WithItems, int.MaxValue))
                         project.AddRelationColumn(column, -1);
+                    // The items come with their own annotations, attachments and tags, as the nodes do.
+                    var items = new List<NFListItem>();
+                    foreach (NFStructureNode node in nodes.Values)
+                        foreach (NFRelationColumn column in node.RelationColumns)
+                            items.AddRange(column.ListItems);
+                    foreach (NFRelationColumn column in project.RelationColumns)
+                        items.AddRange(column.ListItems);
+                    WithDetails(items, WithAnnotations, WithAttachments, WithTags);
                 }
                 LoadAnnotationsAndTags(connection, project, WithAnnotations, WithTags);
                 foreach (NFStructureNode node in nodes.Values)
@@ -796,7 +804,10 @@ namespace Elvobex.DataAccessLayer
             using (System.Data.Common.DbConnection connection = OpenConnection())
             {
                 var documents = new List<NFDocument>();
-                foreach (object[] row in Query(connection, "SELECT Id, ProjectId, Title, Remarks FROM NFDocument WHERE ProjectId=@p0", ProjectGuid))
+                // ByAttachments: the documents that the project's attachments reference (a repository's projects keep
+                // no project id on their documents), else the documents that the project keeps.
+                foreach (object[] row in Query(connection, "SELECT Id, ProjectId, Title, Remarks FROM NFDocument WHERE " +
+                    (ByAttachments ? "Id IN (SELECT DocumentId FROM NFAttachment WHERE MyProjectId=@p0)" : "ProjectId=@p0"), ProjectGuid))
                     documents.Add(ReadDocument(connection, row));
                 return(documents);
             }

@@ -81,6 +81,31 @@ namespace Elvobex.Tests.DataAccess
         [Theory]
         [InlineData("MySql")]
         [InlineData("SqLite")]
+        public void AnItemsAttachmentComesWithTheOpenedProjectAndItsDocumentIsListedByTheProjectsAttachments(string type)
+        {
+            INFRepositoryDataService service = Created(type);
+            NFProject project = SavedProject(service);
+            // As the attachment controller stores a file of a repository's project: the document keeps no project id.
+            NFDocument document = NFDocument.GetInstance();
+            document.Title = "Brief";
+            Assert.Equal(NFSaveResult.Ok, service.SaveDocument(document, ref bag));
+            NFListItem item = NFListItem.GetInstance(project.Id);
+            item.AddAttachment(NFAttachment.GetInstance(project.Id, document.Id));
+            NFStructureNode section = project.RootNodes.Single().Children.Single();
+            section.AddListItem(item);
+            Assert.Equal(NFSaveResult.Ok, service.SaveStructureNode(section, ref bag));
+
+            // As the Engine hands a project to the Manager's open.
+            NFListItem read = service.GetProject(project.Id, true, true, true, true, true, true, true).RootNodes.Single().Children.Single().RelationColumns.Single().ListItems.Single();
+            Assert.True(read.HasAttachments);
+            Assert.Equal(document.Id, read.Attachments.Single().DocumentId);
+            Assert.Equal("Brief", Assert.Single(service.GetDocumentsForProject(project.Id, ByAttachments: true)).Title);
+            Assert.Empty(service.GetDocumentsForProject(project.Id));
+        }
+
+        [Theory]
+        [InlineData("MySql")]
+        [InlineData("SqLite")]
         public void AnAttachmentToADocumentNotInTheRepositoryIsRefused(string type)
         {
             INFRepositoryDataService service = Created(type);
