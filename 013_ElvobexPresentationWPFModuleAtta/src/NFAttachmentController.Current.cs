@@ -90,7 +90,7 @@ namespace Elvobex.Presentation.WPF.Module.Attachment
             List<string> Refused = new List<string>();
             if (!AttachmentInfo.ParentTreeNodes.Any())
             {
-                return Attach(AttachmentInfo, Refused);
+                return ProcessFinished(AttachmentInfo, Attach(AttachmentInfo, Refused));
             }
             foreach (NFTreeNodeViewModel Node in AttachmentInfo.ParentTreeNodes)
             {
@@ -99,9 +99,10 @@ namespace Elvobex.Presentation.WPF.Module.Attachment
                 Info.DeleteSourceAfterAttach = AttachmentInfo.DeleteSourceAfterAttach && Node == AttachmentInfo.ParentTreeNodes.Last();
                 if (!Attach(Info, Refused))
                 {
-                    return false;
+                    return ProcessFinished(AttachmentInfo, false);
                 }
             }
+            ProcessFinished(AttachmentInfo, true);
             if (Refused.Any())
             {
                 ShowNote(Refused.First() == ".pdf" ? Strings.NFAttachmentController_AttachSilent_Die_Akte_enthält_bereits_einen_Verweis_auf_diese_PDF_Datei_ : Strings.NFAttachmentController_AttachSilent_Eine_Akte_darf_nur_PDF_Dateien_als_Verweise_enthalten_);
@@ -154,6 +155,7 @@ namespace Elvobex.Presentation.WPF.Module.Attachment
             {
                 ShowNote(Refused.First() == ".pdf" ? Strings.NFAttachmentController_AttachSilent_Die_Akte_enthält_bereits_einen_Verweis_auf_diese_PDF_Datei_ : Strings.NFAttachmentController_AttachSilent_Eine_Akte_darf_nur_PDF_Dateien_als_Verweise_enthalten_);
             }
+            ProcessFinished(AttachmentInfo, true);
         }
 
         private void MultipleAttachSilent(IList<NFExtendedAttachmentInfo> AttachmentInfos)
@@ -163,8 +165,13 @@ namespace Elvobex.Presentation.WPF.Module.Attachment
             {
                 if (!Attach(AttachmentInfo, Refused))
                 {
+                    ProcessFinished(AttachmentInfo, false);
                     return;
                 }
+            }
+            if (AttachmentInfos.Any())
+            {
+                ProcessFinished(AttachmentInfos.First(), true);
             }
             if (Refused.Any(n => n != ".pdf"))
             {
@@ -174,6 +181,16 @@ namespace Elvobex.Presentation.WPF.Module.Attachment
             {
                 ShowNote(Strings.NFAttachmentController_MultipleAttachSilent_Die_Akte_enthält_bereits_Verweise_auf_eine_bzw__mehrere_der_PDF_Dateien_);
             }
+        }
+
+        /// <summary>
+        /// An attach is over, done or not: the file pool rebuilds its list after a move, the tree and the text editor
+        /// show what came to the nodes. Answers Done.
+        /// </summary>
+        private bool ProcessFinished(NFExtendedAttachmentInfo AttachmentInfo, bool Done)
+        {
+            EventAggregator.GetEvent<NFAttachmentProcessFinishedEvent>().Publish(AttachmentInfo.AttachAsStructureNode);
+            return Done;
         }
 
         /// <summary>
@@ -280,6 +297,11 @@ namespace Elvobex.Presentation.WPF.Module.Attachment
                 {
                     EventAggregator.GetEvent<NFListItemCreatedEvent>().Publish(ListItem);
                 }
+            }
+            // The documents pane lists the document with its nodes (a new list item's row in the items pane tells it so).
+            if (DocumentId != Guid.Empty && (Node != null || AttachmentInfo.AttachAsStructureNode))
+            {
+                EventAggregator.GetEvent<NFRefreshAttachmentsEvent>().Publish(new[] { DocumentId });
             }
 
             if (FInfo != null && AttachmentInfo.DeleteSourceAfterAttach)

@@ -67,6 +67,8 @@ namespace Elvobex.Tests.Modules2
             var Selected = NFTreeNodeViewModel.DummyChild;
             Selected.MyStructureItemViewModel = new NFStructureItemViewModel { Engine = new NFEngine(), Repository = NFRepository.GetInstance(), Project = NFProject.GetInstance() };
             var ListItem = NFListItem.GetInstance(Selected.MyStructureItemViewModel.Project.Id);
+            Guid[] Refreshed = null;
+            ServiceLocator.Current.GetInstance<IEventAggregator>().GetEvent<NFRefreshAttachmentsEvent>().Subscribe(n => Refreshed = n, true);
             string File = Path.GetTempFileName();
             try
             {
@@ -79,6 +81,8 @@ namespace Elvobex.Tests.Modules2
 
                 var Attachment = Assert.Single(ListItem.Attachments);
                 Assert.Equal(Saved.Id, Attachment.DocumentId);
+                // The documents pane lists the document with its nodes anew.
+                Assert.Equal(new[] { Saved.Id }, Refreshed);
                 Assert.Equal(3, Attachment.Page);
                 Assert.Equal(Path.GetFileName(File), Saved.Title);
                 Assert.Equal(new[] { "SaveDocument", "Upload", "SaveListItem" }, _Services.Calls.Where(n => n.StartsWith("Save") || n == "Upload").ToArray());
@@ -87,6 +91,51 @@ namespace Elvobex.Tests.Modules2
             finally
             {
                 Selected.MyStructureItemViewModel = null;
+                System.IO.File.Delete(File);
+                Controller.Dispose();
+            }
+        }
+
+        [Fact]
+        public void A_pool_entry_attached_to_the_list_becomes_a_new_item_of_the_selected_node_and_the_attach_is_announced_over()
+        {
+            _Services.Stand<INFRepositoryClientService>();
+            _Services.Stand<INFDocumentClientService>();
+            _Services.Stand<INFSystemClientService>();
+            _Services.Stand<INFProjectController>();
+            _Services.Stand<INFCommandManager>();
+            _Services.Stand<INFCommonInfrastructureService>();
+            _Services.Answers["FileUploadNeccessary"] = Args => true;
+            _Services.Answers["SaveDocument"] = Args => NFSaveResult.Ok;
+            _Services.Answers["SaveStructureNode"] = Args => NFSaveResult.Ok;
+            var Item = new NFStructureItemViewModel { Engine = new NFEngine { EndpointNamePostfix = "" }, Repository = NFRepository.GetInstance(), Project = NFProject.GetInstance() };
+            NFStructureNode Node = NFStructureNode.GetInstance(Item.Project.Id);
+            Item.Project.AddRootNode(Node);
+            var Root = new NFProjectNodeViewModel(new NFProjectStructureViewModel { MyStructureItemViewModel = Item, View = _Services.Stand<INFProjectStructureView>() }, Item.Project);
+            Root.LoadAndAddChildren();
+            var Events = ServiceLocator.Current.GetInstance<IEventAggregator>();
+            NFListItem Created = null;
+            bool? AsStructureNodes = null;
+            Events.GetEvent<NFListItemCreatedEvent>().Subscribe(n => Created = n, true);
+            Events.GetEvent<NFAttachmentProcessFinishedEvent>().Subscribe(n => AsStructureNodes = n, true);
+            var Controller = new NFAttachmentController();
+            Controller.Initialize();
+            string File = Path.GetTempFileName();
+            try
+            {
+                // As the pool's attach to the list hands on its selected entry, under the node selected in the tree.
+                Events.GetEvent<NFMultipleAttachSilentEvent>().Publish(new[] { new NFExtendedAttachmentInfo(new NFAttachmentInfo { Title = "Report.pdf", SourceUri = File }) { ParentTreeNodes = { Root.Children[0] } } });
+
+                NFListItem ListItem = Assert.Single(Node.RelationColumns.Single().ListItems);
+                Assert.Equal("Report.pdf", ListItem.Title);
+                Assert.Same(ListItem, Created);
+                Assert.NotEqual(Guid.Empty, Assert.Single(ListItem.Attachments).DocumentId);
+                Assert.Equal(new[] { "SaveDocument", "Upload", "SaveStructureNode" }, _Services.Calls.Where(n => n.StartsWith("Save") || n == "Upload").ToArray());
+                Assert.False(AsStructureNodes);
+                Assert.True(System.IO.File.Exists(File));
+            }
+            finally
+            {
                 System.IO.File.Delete(File);
                 Controller.Dispose();
             }
