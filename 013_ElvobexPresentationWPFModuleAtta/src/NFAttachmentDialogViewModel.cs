@@ -220,6 +220,10 @@ namespace Elvobex.Presentation.WPF.Module.Attachment
             // null or empty.
             if (string.IsNullOrEmpty(OkButtonText))
                 OkButtonText = "Anlegen";
+
+            // The dialog shows what was set here (its view bound the shared view model before it was loaded), and
+            // the open project's tree in which its target nodes are checked.
+            RaisePropertyChanged(string.Empty);
         }
 
         public void ProcessHyperlink(string Hyperlink)
