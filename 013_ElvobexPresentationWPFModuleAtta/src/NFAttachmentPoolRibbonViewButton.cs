@@ -40,13 +40,13 @@ namespace Elvobex.Presentation.WPF.Module.Attachment
 
         /// <summary>
         /// Shared creation policy means the container hands out one button instance, and this
-        /// import is filled once for it.
+        /// import is filled once for it: the button shows and hides the pool's pane.
         /// </summary>
         [Import]
         NFAttachmentPoolViewModel VM
         {
-            get;
-            set;
+            get { return (NFAttachmentPoolViewModel)DataContext; }
+            set { DataContext = value; }
         }
         #endregion
     }

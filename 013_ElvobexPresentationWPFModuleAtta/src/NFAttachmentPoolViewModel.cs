@@ -137,7 +137,25 @@ namespace Elvobex.Presentation.WPF.Module.Attachment
         }
 
         public INFAttachmentPoolView View { get; set; } = null;
-        public bool ViewVisible { get; set; } = true;
+        /// <summary>
+        /// The pane's shown state, which its view button switches; the viewer offers its attach-to-pool while it is shown.
+        /// </summary>
+        public bool ViewVisible
+        {
+            get { return View == null || !View.Hidden(); }
+            set
+            {
+                if (View != null && View.Hidden() == value)
+                {
+                    if (value)
+                        View.Show();
+                    else
+                        View.Hide();
+                    InfrastructureClientService.LoadedModulesAndVisibility["NFAttachmentModule"] = value;
+                    RaisePropertyChanged("ViewVisible");
+                }
+            }
+        }
         public NFStructureItemViewModel ActiveStructureItemViewModel { get; set; } = null;
         public bool SelectionEvents { get; set; } = true;
         public NFAttachmentItemViewModel SelectedItem { get; set; } = null;
