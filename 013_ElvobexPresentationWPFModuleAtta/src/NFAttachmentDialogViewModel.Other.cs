@@ -112,7 +112,7 @@ namespace Elvobex.Presentation.WPF.Module.Attachment
 
         private void ClearNodeSelection()
         {
-            CheckedNodes.Clear();
+            ProjectStructureViewModel?.UnCheckAll();
             View?.ClearCheckedNodesList();
         }
 
