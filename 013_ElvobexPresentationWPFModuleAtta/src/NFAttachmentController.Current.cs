@@ -226,6 +226,14 @@ namespace Elvobex.Presentation.WPF.Module.Attachment
             }
 
             Guid DocumentId = AttachmentInfo.DocumentGuid;
+            if (DocumentId == Guid.Empty && AttachmentInfo.FileGuid != Guid.Empty)
+            {
+                // A stored file, as the documents pane hands it on, is attached by its document (titled by it where no
+                // title is given).
+                NFDocument Stored = RepositoryService.GetDocumentForFile(Engine, Item.Repository.Id, AttachmentInfo.FileGuid);
+                DocumentId = Stored?.Id ?? Guid.Empty;
+                AttachmentInfo.Title = string.IsNullOrEmpty(AttachmentInfo.Title) ? Stored?.Title : AttachmentInfo.Title;
+            }
             if (FInfo != null)
             {
                 NFDocument Document = AddDocument(Item, Engine, CopyIfNameExists(Item, Engine, FInfo, AttachmentInfo), AttachmentInfo.ForceUpload);

@@ -97,7 +97,7 @@ namespace Elvobex.Tests.Modules2
         }
 
         [Fact]
-        public void A_pool_entry_attached_to_the_list_becomes_a_new_item_of_the_selected_node_and_the_attach_is_announced_over()
+        public void A_pool_entry_or_a_stored_file_attached_to_the_list_becomes_a_new_item_of_the_selected_node_and_the_attach_is_announced_over()
         {
             _Services.Stand<INFRepositoryClientService>();
             _Services.Stand<INFDocumentClientService>();
@@ -133,6 +133,14 @@ namespace Elvobex.Tests.Modules2
                 Assert.Equal(new[] { "SaveDocument", "Upload", "SaveStructureNode" }, _Services.Calls.Where(n => n.StartsWith("Save") || n == "Upload").ToArray());
                 Assert.False(AsStructureNodes);
                 Assert.True(System.IO.File.Exists(File));
+
+                // A stored file, as the documents pane hands it on, is attached by its document.
+                NFDocument Stored = NFDocument.GetInstance();
+                Stored.Title = "Vertrag.pdf";
+                _Services.Answers["GetDocumentForFile"] = Args => Stored;
+                Events.GetEvent<NFMultipleAttachSilentEvent>().Publish(new[] { new NFExtendedAttachmentInfo { FileGuid = Guid.NewGuid(), ParentTreeNodes = { Root.Children[0] } } });
+                Assert.Equal(Stored.Id, Assert.Single(Created.Attachments).DocumentId);
+                Assert.Equal("Vertrag.pdf", Created.Title);
             }
             finally
             {
