@@ -239,6 +239,36 @@ namespace Elvobex.Tests.Engine
             }
         }
 
+        /// <summary>
+        /// A wizard repository, as the navigation lists it, deleted through the system service as the delete-repository
+        /// wizard's finish (032) asks, with its entry and stores: the answer, whether the entry is still registered, and
+        /// whether its database still exists.
+        /// </summary>
+        public string[] DeleteRepositoryJobs(string type)
+        {
+            string answer;
+            Guid id = Wizard(type, out answer).Id;
+            using (var proxy = new NFSystemServiceProxy())
+            {
+                NFRepository repository = proxy.SystemService.GetRepositories().Single(r => r.Id == id);
+                string deleted = proxy.SystemService.DeleteRepository(repository, true, true, true, false);
+                bool stored = type == "SqLite" ? File.Exists(Path.Combine(repository.ConnectionStringRepository, NFFilename.RepositorySqLiteDbFile)) : false;
+                if (type != "SqLite")
+                    using (var server = new MySqlConnectionFactory(null, null, Elvobex.Tests.DataAccess.ConnectionFactoryTests.MySqlServer).CreateConnection(null))
+                    using (var command = server.CreateCommand())
+                    {
+                        server.Open();
+                        command.CommandText = "SELECT COUNT(*) FROM information_schema.SCHEMATA WHERE SCHEMA_NAME = @name";
+                        var name = command.CreateParameter();
+                        name.ParameterName = "@name";
+                        name.Value = new Devart.Data.MySql.MySqlConnectionStringBuilder(repository.ConnectionStringRepository).Database;
+                        command.Parameters.Add(name);
+                        stored = Convert.ToInt32(command.ExecuteScalar()) > 0;
+                    }
+                return new[] { deleted, proxy.SystemService.GetRepositories().Any(r => r.Id == id).ToString(), stored.ToString() };
+            }
+        }
+
         /// <summary>The sync of the prepared project with another repository, as the project navigation (047) starts it, and its cancel.</summary>
         public string SyncJob()
         {
@@ -558,6 +588,14 @@ namespace Elvobex.Tests.Engine
         public void A_deleted_project_leaves_none_of_its_objects(string type)
         {
             Assert.Equal(new[] { "True" }, engine.DeleteJobs(type));
+        }
+
+        [Theory]
+        [InlineData("MySql")]
+        [InlineData("SqLite")]
+        public void A_repository_deleted_as_the_wizard_asks_leaves_neither_its_entry_nor_its_database(string type)
+        {
+            Assert.Equal(new[] { "", "False", "False" }, engine.DeleteRepositoryJobs(type));
         }
 
         [Fact]
