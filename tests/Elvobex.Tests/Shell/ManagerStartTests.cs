@@ -25,34 +25,35 @@ namespace Elvobex.Tests.Shell
     {
     }
 
+    /// <summary>The Manager's side of a test, in an application domain that reads the Manager's built config.</summary>
+    public sealed class ManagerDomain<TSide> : IDisposable where TSide : MarshalByRefObject
+    {
+        private readonly AppDomain _Domain;
+
+        public ManagerDomain()
+        {
+            string Folder = Path.GetDirectoryName(typeof(TSide).Assembly.Location);
+            _Domain = AppDomain.CreateDomain(typeof(TSide).Name, null, new AppDomainSetup { ApplicationBase = Folder, ConfigurationFile = Path.Combine(Folder, "ElvobexManager.exe.config") });
+            Manager = (TSide)_Domain.CreateInstanceAndUnwrap(typeof(TSide).Assembly.FullName, typeof(TSide).FullName);
+        }
+
+        public TSide Manager { get; }
+
+        public void Dispose() => AppDomain.Unload(_Domain);
+    }
+
     /// <summary>
     /// The Manager's start against the started Engine: the Manager's side runs in an application domain that reads
     /// the Manager's own built config (ElvobexManager.exe.config), as ElvobexManager.exe does.
     /// </summary>
     [Collection("Engine")]
-    public class ManagerStartTests : IClassFixture<ManagerStartTests.ManagerDomain>
+    public class ManagerStartTests : IClassFixture<ManagerDomain<ManagerSide>>
     {
         private readonly ManagerSide _Manager;
 
-        public ManagerStartTests(ManagerDomain Domain)
+        public ManagerStartTests(ManagerDomain<ManagerSide> Domain)
         {
             _Manager = Domain.Manager;
-        }
-
-        public sealed class ManagerDomain : IDisposable
-        {
-            private readonly AppDomain _Domain;
-
-            public ManagerDomain()
-            {
-                string Folder = Path.GetDirectoryName(typeof(ManagerDomain).Assembly.Location);
-                _Domain = AppDomain.CreateDomain("Manager", null, new AppDomainSetup { ApplicationBase = Folder, ConfigurationFile = Path.Combine(Folder, "ElvobexManager.exe.config") });
-                Manager = (ManagerSide)_Domain.CreateInstanceAndUnwrap(typeof(ManagerSide).Assembly.FullName, typeof(ManagerSide).FullName);
-            }
-
-            public ManagerSide Manager { get; }
-
-            public void Dispose() => AppDomain.Unload(_Domain);
         }
 
         [Fact]
