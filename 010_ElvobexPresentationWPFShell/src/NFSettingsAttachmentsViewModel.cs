@@ -42,6 +42,8 @@ namespace Elvobex.Presentation.WPF.Shell
                 if (result == CommonFileDialogResult.Ok)
                 {
 					this.AttachmentPoolPath = dialog.FileName;
+					// The path's text box shows it (and the pool check reads it there).
+					this.RaisePropertyChanged("AttachmentPoolPath");
                 }
 			}
 		}
@@ -114,6 +116,7 @@ namespace Elvobex.Presentation.WPF.Shell
 
 		public void Initialize()
 		{
+			this.Title = Elvobex.Tools.Strings.NFSettingsAttachmentsViewModel_Title_Anbindungen;
 			// Commands are created here, not in the constructor, so they stay null until
 			// Initialize runs and UpdateCommandStates skips them.
 			this.SelectAttachmentPoolFolderCommand = new DelegateCommand(this.OnSelectAttachmentPoolFolder, this.CanSelectAttachmentPoolFolder);

@@ -97,6 +97,7 @@ namespace Elvobex.Presentation.WPF.Shell {
         #region INFSettingsDocumentManagementViewModel implementation
         public string Title { get; set; }
         public void Initialize() {
+            Title = Elvobex.Tools.Strings.NFSettingsDocumentManagementViewModel_Title_Dokumentverwaltung;
         }
         public void GotFocus() {
         }

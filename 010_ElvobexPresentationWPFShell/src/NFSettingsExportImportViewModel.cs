@@ -14,20 +14,26 @@ namespace Elvobex.Presentation.WPF.Shell
 
 		public INFSettingsExportImportView View { get; set; }
 
-		public string DocxExportTemplateFilename { get; set; }
+		private string _DocxExportTemplateFilename;
+
+		/// <summary>
+		/// Raises its change, so the page's text box shows what the template commands set.
+		/// </summary>
+		public string DocxExportTemplateFilename { get { return this._DocxExportTemplateFilename; } set { this._DocxExportTemplateFilename = value; this.RaisePropertyChanged("DocxExportTemplateFilename"); } }
 
 		public string DocxExportHeadingStylePrefix { get; set; }
 
 		public bool UsePdfA { get; set; }
 
-		public bool CreateOriginAnnotationsOnMergedPdf { get; set; }
+		private bool _CreateOriginAnnotationsOnMergedPdf;
+
+		public bool CreateOriginAnnotationsOnMergedPdf { get { return this._CreateOriginAnnotationsOnMergedPdf; } set { this._CreateOriginAnnotationsOnMergedPdf = value; this.RaisePropertyChanged("ChildrenAsFootnoteContextEnabled"); } }
 
 		public bool ChildrenAsFootnoteContext { get; set; }
 
 		/// <summary>
 		/// Footnote context only applies when origin annotations are created on the merged PDF.
-		/// This is computed and raises no notification, so a bound control refreshes only when the
-		/// view re-reads it.
+		/// Computed; its change is raised when CreateOriginAnnotationsOnMergedPdf is set.
 		/// </summary>
 		public bool ChildrenAsFootnoteContextEnabled { get { return this.CreateOriginAnnotationsOnMergedPdf; } }
 
@@ -144,6 +150,7 @@ namespace Elvobex.Presentation.WPF.Shell
 
 		public void Initialize()
 		{
+			this.Title = Elvobex.Tools.Strings.NFSettingsExportImportViewModel_Title_Export_und_Import;
 			// All three commands are created here; before Initialize they are null and the buttons
 			// bound to them have nothing to run.
 			this.SelectDocxExportTemplateFileCommand = new DelegateCommand(this.OnSelectDocxExportTemplateFile, this.CanSelectDocxExportTemplateFile);

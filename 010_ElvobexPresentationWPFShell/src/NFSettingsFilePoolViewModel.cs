@@ -123,6 +123,7 @@ namespace Elvobex.Presentation.WPF.Shell {
         #region INFSettingsFilePoolViewModel implementation
         public string Title { get; set; }
         public void Initialize() {
+            Title = Elvobex.Tools.Strings.NFSettingsFilePoolViewModel_Title_Datei_Eingang;
             SelectFilePoolFolderCommand = new Microsoft.Practices.Prism.Commands.DelegateCommand(OnSelectFilePoolFolder, CanSelectFilePoolFolder);
         }
         public void GotFocus() {

@@ -127,6 +127,7 @@ namespace Elvobex.Presentation.WPF.Shell
 
         public void Initialize()
         {
+            Title = Elvobex.Tools.Strings.NFSettingsViewerViewModel_Title_Schnellansicht;
         }
 
         public void GotFocus()
