@@ -285,6 +285,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
         // The heading style prefix is read fresh from settings on every DOCX export, so a settings
         // change applies to the next run without a restart.
         this.ExportDefinition.DocxHeadingStylePrefix = this.SystemService.GetStringSetting("DocxExportHeadingStylePrefix", Elvobex.Tools.Strings.NFExportImportController_Export_berschrift);
+        this.ExportDefinition.DocxTemplateFilename = this.SystemService.GetStringSetting("DocxExportTemplateFilename", "");
       }             
 
       // With ExportProject set, a node-rooted export is widened to the whole project of the active
