@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel.Composition;
 using System.Data;
+using System.Data.Common;
 using System.IO;
 using System.Linq;
 using System.Runtime.Serialization;
@@ -60,13 +61,30 @@ namespace Elvobex.DataAccessLayer
 
         /// <summary>
         /// Opens the repository database without creating it: an empty answer means it exists
-        /// (or, when it must not exist, that it does not), else the answer tells what failed.
+        /// (or, when it must not exist, that it does not), else the answer tells what failed. A
+        /// MySQL database that need not be absent (the new-repository wizard creates it at its
+        /// finish) is tested by its server's login alone.
         /// </summary>
         public String TestDbConnection(String RepositoryType, String ConnectionString, bool DatabaseMustNotExist = true, int TimeoutSeconds = 10)
         {
             NFRepository repository = NFRepository.GetInstance();
             repository.RepositoryType = RepositoryType;
             repository.ConnectionStringRepository = ConnectionString;
+            if (!DatabaseMustNotExist && repository.MySql)
+            {
+                var login = new Devart.Data.MySql.MySqlConnectionStringBuilder(ConnectionString);
+                login.Remove("Database");
+                try
+                {
+                    using (DbConnection server = new MySqlConnectionFactory(null, null, login.ConnectionString).CreateConnection(null))
+                        server.Open();
+                    return "";
+                }
+                catch (Exception exception)
+                {
+                    return exception.Message;
+                }
+            }
             string error = new NFRepositoryDataService().Initialize(repository, false, false);
             if (!DatabaseMustNotExist)
                 return error;
