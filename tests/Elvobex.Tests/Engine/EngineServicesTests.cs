@@ -269,6 +269,19 @@ namespace Elvobex.Tests.Engine
             }
         }
 
+        /// <summary>
+        /// The new-repository wizard's connection test of a MySQL login (032: the login's password in the connection
+        /// string, the database not required to exist) for a database not yet created.
+        /// </summary>
+        public string ConnectionTestJob(string password)
+        {
+            var login = new Devart.Data.MySql.MySqlConnectionStringBuilder(Elvobex.Tests.DataAccess.ConnectionFactoryTests.MySqlServer);
+            login.Password = password ?? login.Password;
+            login.Database = "elvobex_wizard_" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            using (var proxy = new NFSystemServiceProxy())
+                return proxy.SystemService.TestDbConnection("MySql", login.ConnectionString, false, 10);
+        }
+
         /// <summary>The sync of the prepared project with another repository, as the project navigation (047) starts it, and its cancel.</summary>
         public string SyncJob()
         {
@@ -509,6 +522,13 @@ namespace Elvobex.Tests.Engine
             string[] results = engine.WizardJobs("MySql", "falsch");
             Assert.Contains("Access denied", results[0]);
             Assert.Equal("False/False", results[1]);
+        }
+
+        [Fact]
+        public void The_wizards_MySql_connection_test_passes_for_a_database_still_to_create_and_refuses_a_wrong_password()
+        {
+            Assert.Equal("", engine.ConnectionTestJob(null));
+            Assert.Contains("Access denied", engine.ConnectionTestJob("falsch"));
         }
 
         [Theory]
