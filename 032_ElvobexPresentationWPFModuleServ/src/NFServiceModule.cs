@@ -22,12 +22,15 @@ namespace Elvobex.Presentation.WPF.Module.Services
 
 
         /// <summary>
-        /// The controller is initialized before the protocol view is registered. The view is
-        /// resolved from the container lazily, only when the region first shows it.
+        /// The controller is initialized before the protocol view and the service ribbon tab are
+        /// registered. The views are resolved from the container lazily, only when the region
+        /// first shows them.
         /// </summary>
         public void Initialize()
         {
             Controller.Initialize();
+
+            RegionManager.RegisterViewWithRegion("ShellRibbonRegion", () => Container.GetExportedValue<NFServiceRibbonTab>());
 
             // Both branches register the same view in the same region. The EIP check changes
             // nothing in what gets registered.

@@ -47,6 +47,10 @@ namespace Elvobex.Presentation.WPF.Module.Services.ViewModel
 
             ClearCommand = new DelegateCommand(OnClear, CanClear);
             SaveCommand = new DelegateCommand(OnSave, CanSave);
+            NewRepositoryCommand = new DelegateCommand(OnNewRepository);
+            DeleteRepositoryCommand = new DelegateCommand(OnDeleteRepository, CanDeleteRepository);
+
+            EventAggregator.GetEvent<NFRepositoryInNavigationSelectedEvent>().Subscribe(RepositoryInNavigationSelected, ThreadOption.UIThread);
         }
 
         /// <summary>
@@ -68,6 +72,7 @@ namespace Elvobex.Presentation.WPF.Module.Services.ViewModel
                     EventAggregator.GetEvent<NFProtocolLineWithDateTimeStampEvent>().Unsubscribe(ProtocolLineWithDateTimeStamp);
                     EventAggregator.GetEvent<NFProtocolLineEvent>().Unsubscribe(ProtocolLine);
                     EventAggregator.GetEvent<NFProtocolAppendTextEvent>().Unsubscribe(ProtocolAppendText);
+                    EventAggregator.GetEvent<NFRepositoryInNavigationSelectedEvent>().Unsubscribe(RepositoryInNavigationSelected);
                 }
             }
             _Disposed = true;
@@ -179,6 +184,28 @@ namespace Elvobex.Presentation.WPF.Module.Services.ViewModel
             return true;
         }
 
+        public System.Windows.Input.ICommand NewRepositoryCommand { get; set; }
+        public System.Windows.Input.ICommand DeleteRepositoryCommand { get; set; }
+
+        /// <summary>
+        /// The service controller opens the wizards; the delete wizard is handed the repository
+        /// selected in the navigation.
+        /// </summary>
+        private void OnNewRepository()
+        {
+            EventAggregator.GetEvent<NFShowNewRepositoryWizardEvent>().Publish(null);
+        }
+
+        private void OnDeleteRepository()
+        {
+            EventAggregator.GetEvent<NFShowDeleteRepositoryWizardEvent>().Publish(InfrastructureClientService.ActiveRepositoryInNavigation);
+        }
+
+        private bool CanDeleteRepository()
+        {
+            return InfrastructureClientService.ActiveRepositoryInNavigation != null;
+        }
+
 
         private void ShowProtocolView(bool Show)
         {
@@ -251,6 +278,11 @@ namespace Elvobex.Presentation.WPF.Module.Services.ViewModel
             {
                 return ServiceLocator.Current.GetInstance<NFServiceRibbonViewButton>();
             });
+        }
+
+        private void RepositoryInNavigationSelected(Elvobex.Common.NFRepository Repository)
+        {
+            ((DelegateCommand)DeleteRepositoryCommand).RaiseCanExecuteChanged();
         }
 
         private void ProjectSelected(NFStructureItemViewModel StructureItemViewModel)
