@@ -191,9 +191,14 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
 
 		// Command Implementations
 
+		/// <summary>
+		/// The targets of an earlier opening, which Initialize sets only when a node is selected, are dropped.
+		/// </summary>
 		private void Clear()
 		{
-
+			this._TargetProject = null;
+			this._TargetStructureNode = null;
+			this._TargetStructureNodeParent = null;
 		}
 
 		private void CreatePages()
