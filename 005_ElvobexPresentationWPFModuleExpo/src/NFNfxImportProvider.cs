@@ -165,7 +165,9 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
 
             res = new NFImportResult();
 
-            res.ResultCode = NFImportResultCode.UnknownType;
+            // Starts as success, as in the other providers: each failure below sets Error, and the import manager
+            // saves only what an Ok result hands it.
+            res.ResultCode = NFImportResultCode.Ok;
             res.SourceUri = ImportDefinition.SourceUri;
 
             try

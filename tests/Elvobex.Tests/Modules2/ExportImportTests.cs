@@ -120,6 +120,47 @@ namespace Elvobex.Tests.Modules2
                 Assert.Equal(new[] { "Akte Müller", "Sachverhalt", "Rechtslage", "Gewährleistung" }, Texts);
             }
         }
+
+        /// <summary>
+        /// What the import wizard's finish hands on for an archive of 005's own export, imported back into the
+        /// repository that still holds the project: a new project with new ids, its files in the file system, under
+        /// the title the wizard shows.
+        /// </summary>
+        [Fact]
+        public void NfxImportMakesANewProjectOfTheExportedOne()
+        {
+            var Export = this.Manager();
+            NFExportDefinition Exported = this.Definition(NFExportTarget.Nfx, "akte.nfx");
+            Export.Initialize(new NFRepository(), Exported, null);
+            Assert.Equal(NFExportResultCode.Ok, Export.Export(Exported).ResultCode);
+            NFProject Saved = null;
+            _Services.Answers["SaveProjectByUploadFile"] = args => { Saved = (NFProject)args[2]; return true; };
+            _Services.Answers["DomainObjectExists"] = args => (Guid)args[2] == _Project.Id;
+            var Manager = new NFImportManager
+            {
+                TraceManager = EnterpriseLibraryContainer.Current.GetInstance<TraceManager>(),
+                CommonInfrastructureService = _Services.Stand<INFCommonInfrastructureService>(),
+            };
+            Manager.Initialize(new NFRepository(), null);
+            string Files = Path.Combine(_Folder, "akte");
+
+            NFImportResult Result = Manager.Import(new NFImportDefinition
+            {
+                ImportSource = NFImportSource.Nfx, SourceUri = Exported.TargetUri, CreateNewProject = true, CreateNewGuids = true,
+                ProjectTitle = "akte", FileStoreElvobex = false, FileStoreFilesystem = true, FilesBasePath = Files,
+            });
+
+            Assert.True(Result.ResultCode == NFImportResultCode.Ok, Result.ErrorMessage);
+            Assert.Equal(Saved.Id, Result.ImportRootGuid);
+            Assert.NotEqual(_Project.Id, Saved.Id);
+            Assert.All(Saved.RootNodes, n => Assert.Equal(Saved.Id, n.MyProjectId));
+            Assert.Equal("akte", Saved.Title);
+            Assert.Equal(new[] { "Sachverhalt", "Rechtslage" }, Saved.RootNodes.Select(n => n.Title));
+            Assert.Equal("Gewährleistung", Assert.Single(Saved.RootNodes[1].Children).Title);
+            Assert.True(Saved.FilesInFilesystem);
+            Assert.Equal(Files, Saved.FileWorkspacePath);
+        }
+
         [Fact]
         public void FileSystemImportMakesAProjectOfTheFolderTreeAndItsFiles()
         {
