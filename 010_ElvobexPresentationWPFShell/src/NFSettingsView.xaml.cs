@@ -30,7 +30,9 @@ namespace Elvobex.Presentation.WPF.Shell
         private void NFDialogUserControl_Loaded(object sender, RoutedEventArgs e)
         {
             // Each showing loads the groups afresh from the stored settings; the pages and the OK
-            // button bind to them.
+            // button bind to them. The shared view keeps its DataContext between openings, so it is
+            // cleared first: else the bindings would stay on the groups of the last opening.
+            DataContext = null;
             ViewModel.View = this;
             ViewModel.Initialize();
             // The pages whose groups reach into them: the pool path's text box and the pool check.
@@ -45,7 +47,8 @@ namespace Elvobex.Presentation.WPF.Shell
 
         public void Close()
         {
-            
+            if (ParentWindow != null)
+                ParentWindow.Close();
         }
 
         public void Refresh()
@@ -89,7 +92,7 @@ namespace Elvobex.Presentation.WPF.Shell
 
         public string Title
         {
-            get { return null; }
+            get { return "Einstellungen"; }
             set { }
         }
 

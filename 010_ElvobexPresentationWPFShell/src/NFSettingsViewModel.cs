@@ -48,10 +48,21 @@ namespace Elvobex.Presentation.WPF.Shell
             set;
         }
 
+        private INFSettingsGroupViewModel _SelectedSettingGroup;
+
+        /// <summary>
+        /// The group the list selects: only its page is visible (each page's visibility follows its group's
+        /// IsVisible).
+        /// </summary>
         public INFSettingsGroupViewModel SelectedSettingGroup
         {
-            get; 
-            set;
+            get { return _SelectedSettingGroup; }
+            set
+            {
+                _SelectedSettingGroup = value;
+                foreach (var Group in SettingGroups)
+                    Group.IsVisible = Group == value;
+            }
         }
 
         public NFSettingsGeneralViewModel GeneralViewModel
@@ -155,12 +166,15 @@ namespace Elvobex.Presentation.WPF.Shell
         #region INFSettingsViewModel
 
         /// <summary>
-        /// Shared by confirm and cancel; both paths raise the exit event.
+        /// Shared by confirm and cancel; both paths raise the exit event and close the dialog.
         /// </summary>
         public void Exit(bool Cancel = false)
         {
             // The modules that hang on the settings (the file pool) reload on this event.
             EventAggregator.GetEvent<NFSettingsOkEvent>().Publish(null);
+
+            if (View != null)
+                View.Close();
         }
 
         /// <summary>

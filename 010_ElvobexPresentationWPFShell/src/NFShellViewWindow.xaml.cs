@@ -11,6 +11,7 @@ using Microsoft.Practices.EnterpriseLibrary.ExceptionHandling;
 using Microsoft.Practices.EnterpriseLibrary.Logging;
 using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.Prism.Logging;
+using Microsoft.Practices.Prism.Regions;
 using Microsoft.Practices.ServiceLocation;
 using Elvobex.Common;
 using Elvobex.Presentation.WPF.Infrastructure;
@@ -312,6 +313,15 @@ namespace Elvobex.Presentation.WPF.Shell
 
         private void RadRibbonView_ApplicationMenuOpenStateChanged(object sender, RadRoutedEventArgs e)
         {
+        }
+
+        /// <summary>
+        /// The application menu's settings entry opens the settings dialog (NFSettingsView) in the sizable modal
+        /// dialog region.
+        /// </summary>
+        private void SettingsButton_Click(object sender, RoutedEventArgs e)
+        {
+            ServiceLocator.Current.GetInstance<IRegionManager>().RequestNavigate(NFRegionNames.ModalSizableDialogRegion, new Uri("/NFSettingsView", UriKind.Relative));
         }
 
         private void RadDocking_ActivePaneChanged(object sender, ActivePangeChangedEventArgs e)
