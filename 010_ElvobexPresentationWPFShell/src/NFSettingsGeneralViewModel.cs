@@ -64,8 +64,9 @@ namespace Elvobex.Presentation.WPF.Shell
             // On cancel ProjectBasePath keeps its previous value.
             if (CommonFileDialogResult.Ok == settings.ShowDialog())
             {
-                // FileName holds the chosen folder because IsFolderPicker is set.
+                // FileName holds the chosen folder because IsFolderPicker is set. The page's text box shows it.
                 ProjectBasePath = settings.FileName;
+                RaisePropertyChanged(() => ProjectBasePath);
             }
         }
 

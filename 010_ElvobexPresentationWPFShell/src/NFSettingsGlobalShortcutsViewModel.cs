@@ -72,6 +72,11 @@ namespace Elvobex.Presentation.WPF.Shell
 			this.WatermarkToList = "";
 			this.WatermarkToStructure = "";
 			this.GetSettings();
+			this.ChangeAttachmentBoxCommand = new DelegateCommand(this.OnChangeAttachmentBox, this.CanChangeAttachmentBox);
+			this.ChangeToListCommand = new DelegateCommand(this.OnChangeToList, this.CanChangeToList);
+			this.ChangeToStructureCommand = new DelegateCommand(this.OnChangeToStructure, this.CanChangeToStructure);
+			this.RemoveAllCommand = new DelegateCommand(this.OnRemoveAll, this.CanRemoveAll);
+			this.ResetCommand = new DelegateCommand(this.OnReset, this.CanReset);
 		}
 
 		/// <summary>
@@ -132,24 +137,51 @@ namespace Elvobex.Presentation.WPF.Shell
 			return true;
 		}
 
+		/// <summary>
+		/// The page waits for a key: the view assigns the next key press, with its modifiers, to the shortcut
+		/// chosen here, shows it and ends the wait.
+		/// </summary>
 		private void OnChangeAttachmentBox()
 		{
+			this.PressKeyMode = this.PressKeyForAttachmentBox = true;
+			this.PressKeyForToList = this.PressKeyForToStructure = false;
+			this.ShortcutAttachmentBox = Strings.NFSettingsGlobalShortcutsViewModel_OnChangeAttachmentBox_Bitte_jetzt_Tastenkürzel_eingeben___;
 		}
 
 		private void OnChangeToList()
 		{
+			this.PressKeyMode = this.PressKeyForToList = true;
+			this.PressKeyForAttachmentBox = this.PressKeyForToStructure = false;
+			this.ShortcutToList = Strings.NFSettingsGlobalShortcutsViewModel_OnChangeAttachmentBox_Bitte_jetzt_Tastenkürzel_eingeben___;
 		}
 
 		private void OnChangeToStructure()
 		{
+			this.PressKeyMode = this.PressKeyForToStructure = true;
+			this.PressKeyForAttachmentBox = this.PressKeyForToList = false;
+			this.ShortcutToStructure = Strings.NFSettingsGlobalShortcutsViewModel_OnChangeAttachmentBox_Bitte_jetzt_Tastenkürzel_eingeben___;
 		}
 
+		/// <summary>
+		/// No shortcut is left: no modifiers, key 0 (None), stored so on OK.
+		/// </summary>
 		private void OnRemoveAll()
 		{
+			this.PressKeyMode = false;
+			this.AttachmentBoxControlKey = this.AttachmentBoxShiftKey = this.AttachmentBoxAltKey = false;
+			this.ToListControlKey = this.ToListShiftKey = this.ToListAltKey = false;
+			this.ToStructureControlKey = this.ToStructureShiftKey = this.ToStructureAltKey = false;
+			this.AttachmentBoxKey = this.ToListKey = this.ToStructureKey = 0;
+			this.ShortcutAttachmentBox = this.ShortcutToList = this.ShortcutToStructure = this.GetShortcutText(false, false, false, Key.None.ToString());
 		}
 
+		/// <summary>
+		/// Back to the stored shortcuts.
+		/// </summary>
 		private void OnReset()
 		{
+			this.PressKeyMode = false;
+			this.GetSettings();
 		}
 
 		protected override void Dispose(bool disposing)
@@ -183,11 +215,14 @@ namespace Elvobex.Presentation.WPF.Shell
 
 		public bool PressKeyForToStructure { get; set; }
 
-		public string ShortcutAttachmentBox { get; set; }
+		// The page shows the shortcuts' texts, which change while it is open.
+		private string _ShortcutAttachmentBox, _ShortcutToList, _ShortcutToStructure;
 
-		public string ShortcutToList { get; set; }
+		public string ShortcutAttachmentBox { get { return _ShortcutAttachmentBox; } set { _ShortcutAttachmentBox = value; RaisePropertyChanged(() => ShortcutAttachmentBox); } }
 
-		public string ShortcutToStructure { get; set; }
+		public string ShortcutToList { get { return _ShortcutToList; } set { _ShortcutToList = value; RaisePropertyChanged(() => ShortcutToList); } }
+
+		public string ShortcutToStructure { get { return _ShortcutToStructure; } set { _ShortcutToStructure = value; RaisePropertyChanged(() => ShortcutToStructure); } }
 
 		public string WatermarkAttachmentBox { get; set; }
 

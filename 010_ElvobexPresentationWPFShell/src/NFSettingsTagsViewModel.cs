@@ -17,5 +17,13 @@ namespace Elvobex.Presentation.WPF.Shell
         public void GotFocus()
         {
         }
+
+        /// <summary>
+        /// The settings dialog's list shows the group by this name.
+        /// </summary>
+        public override string ToString()
+        {
+            return Elvobex.Tools.Strings.NFSettingsTagsViewModel_Title_Schlagwörter;
+        }
     }
 }

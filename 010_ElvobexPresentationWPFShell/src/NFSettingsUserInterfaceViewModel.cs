@@ -1,5 +1,6 @@
 namespace Elvobex.Presentation.WPF.Shell
 {
+    using Elvobex.Common;
     using Infrastructure;
     using System;
 
@@ -8,12 +9,29 @@ namespace Elvobex.Presentation.WPF.Shell
     /// </summary>
     public sealed class NFSettingsUserInterfaceViewModel : NFViewModel, INFSettingsUserInterfaceViewModel, INFSettingsGroupViewModel
     {
+        /// <summary>
+        /// Loads the language and the windows under the names and defaults the viewer (004), the text editor (046) and
+        /// the relation table (009) read through the system client service.
+        /// </summary>
         public override void GetSettings()
         {
+            AsOs = SystemService.GetBoolSetting(NFSettingName.LanguageAsOs, true);
+            Language = (EnumLanguage)Enum.Parse(typeof(EnumLanguage), SystemService.GetStringSetting(NFSettingName.Language, default(EnumLanguage).ToString()), true);
+            ViewerAsIndependentWindow = SystemService.GetBoolSetting(NFSettingName.ViewerAsIndependentWindow, true);
+            TextEditorAsIndependentWindow = SystemService.GetBoolSetting(NFSettingName.TextEditorAsIndependentWindow, false);
+            RelationTableAsIndependentWindow = SystemService.GetBoolSetting(NFSettingName.RelationTableAsIndependentWindow, false);
         }
 
+        /// <summary>
+        /// The language is stored by name, which GetSettings parses back. The modules read the windows when they start.
+        /// </summary>
         public override void SaveSettings()
         {
+            SystemService.SaveSetting(NFSettingName.LanguageAsOs, AsOs);
+            SystemService.SaveSetting(NFSettingName.Language, Language.ToString());
+            SystemService.SaveSetting(NFSettingName.ViewerAsIndependentWindow, ViewerAsIndependentWindow);
+            SystemService.SaveSetting(NFSettingName.TextEditorAsIndependentWindow, TextEditorAsIndependentWindow);
+            SystemService.SaveSetting(NFSettingName.RelationTableAsIndependentWindow, RelationTableAsIndependentWindow);
         }
 
         #region IDisposable Members
