@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using Elvobex.Common;
 using Elvobex.Presentation.WPF.Infrastructure;
 using Elvobex.Presentation.WPF.Shell;
+using Elvobex.Tools;
 using Elvobex.Tests.Modules2;
 using Xunit;
 
@@ -23,6 +24,41 @@ namespace Elvobex.Tests.Shell
             Services.Answers["GetStringSetting"] = args => _Stored.TryGetValue((string)args[0], out object v) ? v : args[1];
             Services.Answers["GetBoolSetting"] = args => _Stored.TryGetValue((string)args[0], out object v) ? v : args[1];
             Services.Answers["GetIntSetting"] = args => _Stored.TryGetValue((string)args[0], out object v) ? v : args[1];
+        }
+
+        private sealed class SettingsView : INFSettingsView
+        {
+            public bool Closed;
+            public void Close() => Closed = true;
+            public void Refresh() { }
+        }
+
+        [Fact]
+        public void DialogShowsTheSelectedPageAndItsOkStoresAndCloses()
+        {
+            // Initialize can't run under Mono (the viewer page holds a WPF colour): its groups as it makes them, and
+            // what OK runs (save every group, then Exit).
+            var View = new SettingsView();
+            var Dialog = new NFSettingsViewModel { View = View, GeneralViewModel = new NFSettingsGeneralViewModel(), UserInterfaceViewModel = new NFSettingsUserInterfaceViewModel() };
+            Dialog.SettingGroups = new NFObservableCollection<INFSettingsGroupViewModel> { Dialog.GeneralViewModel, Dialog.UserInterfaceViewModel };
+            foreach (var Group in Dialog.SettingGroups)
+            {
+                Group.Initialize();
+                Group.GetSettings();
+            }
+            Dialog.SelectedSettingGroup = Dialog.SettingGroups[0];
+            Assert.False(Dialog.UserInterfaceViewModel.IsVisible);
+
+            Dialog.SelectedSettingGroup = Dialog.UserInterfaceViewModel;
+            Assert.True(Dialog.UserInterfaceViewModel.IsVisible);
+            Assert.False(Dialog.GeneralViewModel.IsVisible);
+            Dialog.UserInterfaceViewModel.ViewerAsIndependentWindow = false;
+            Dialog.SaveSettings();
+            Dialog.Exit(false);
+
+            // The viewer module reads this flag when it starts.
+            Assert.Equal(false, _Stored["ViewerAsIndependentWindow"]);
+            Assert.True(View.Closed);
         }
 
         [Fact]
@@ -148,6 +184,27 @@ namespace Elvobex.Tests.Shell
             Page.SaveSettings();
             Assert.Equal(45, _Stored["KeyboardToListKey"]);
             Assert.Equal(true, _Stored["KeyboardToListControl"]);
+        }
+
+        [Fact]
+        public void GlobalShortcutsPageWaitsForAKeyAndRemovesAllShortcuts()
+        {
+            _Stored["KeyboardToListControl"] = true;
+            _Stored["KeyboardToListKey"] = 44;
+            var Page = new NFSettingsGlobalShortcutsViewModel();
+            Page.Initialize();
+
+            // The view assigns the next key press to the shortcut that waits for it.
+            Page.ChangeToListCommand.Execute(null);
+            Assert.True(Page.PressKeyMode && Page.PressKeyForToList && !Page.PressKeyForAttachmentBox);
+            Assert.Equal("Bitte jetzt Tastenkürzel eingeben...", Page.ShortcutToList);
+
+            Page.RemoveAllCommand.Execute(null);
+            Assert.False(Page.PressKeyMode);
+            Assert.Equal("None", Page.ShortcutToList);
+            Page.SaveSettings();
+            Assert.Equal(0, _Stored["KeyboardToListKey"]);
+            Assert.Equal(false, _Stored["KeyboardToListControl"]);
         }
     }
 }
