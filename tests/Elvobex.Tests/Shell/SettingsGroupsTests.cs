@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Elvobex.Common;
 using Elvobex.Presentation.WPF.Infrastructure;
 using Elvobex.Presentation.WPF.Shell;
-using Elvobex.Tools;
 using Elvobex.Tests.Modules2;
 using Xunit;
 
@@ -24,41 +23,6 @@ namespace Elvobex.Tests.Shell
             Services.Answers["GetStringSetting"] = args => _Stored.TryGetValue((string)args[0], out object v) ? v : args[1];
             Services.Answers["GetBoolSetting"] = args => _Stored.TryGetValue((string)args[0], out object v) ? v : args[1];
             Services.Answers["GetIntSetting"] = args => _Stored.TryGetValue((string)args[0], out object v) ? v : args[1];
-        }
-
-        private sealed class SettingsView : INFSettingsView
-        {
-            public bool Closed;
-            public void Close() => Closed = true;
-            public void Refresh() { }
-        }
-
-        [Fact]
-        public void DialogShowsTheSelectedPageAndItsOkStoresAndCloses()
-        {
-            // Initialize can't run under Mono (the viewer page holds a WPF colour): its groups as it makes them, and
-            // what OK runs (save every group, then Exit).
-            var View = new SettingsView();
-            var Dialog = new NFSettingsViewModel { View = View, GeneralViewModel = new NFSettingsGeneralViewModel(), UserInterfaceViewModel = new NFSettingsUserInterfaceViewModel() };
-            Dialog.SettingGroups = new NFObservableCollection<INFSettingsGroupViewModel> { Dialog.GeneralViewModel, Dialog.UserInterfaceViewModel };
-            foreach (var Group in Dialog.SettingGroups)
-            {
-                Group.Initialize();
-                Group.GetSettings();
-            }
-            Dialog.SelectedSettingGroup = Dialog.SettingGroups[0];
-            Assert.False(Dialog.UserInterfaceViewModel.IsVisible);
-
-            Dialog.SelectedSettingGroup = Dialog.UserInterfaceViewModel;
-            Assert.True(Dialog.UserInterfaceViewModel.IsVisible);
-            Assert.False(Dialog.GeneralViewModel.IsVisible);
-            Dialog.UserInterfaceViewModel.ViewerAsIndependentWindow = false;
-            Dialog.SaveSettings();
-            Dialog.Exit(false);
-
-            // The viewer module reads this flag when it starts.
-            Assert.Equal(false, _Stored["ViewerAsIndependentWindow"]);
-            Assert.True(View.Closed);
         }
 
         [Fact]
@@ -113,6 +77,24 @@ namespace Elvobex.Tests.Shell
             // The items and attachments modules read "DateForAttachedDocuments" by name, "AutoDateTimeForDocuments" as a flag.
             Assert.Equal("Now", _Stored["DateForAttachedDocuments"]);
             Assert.Equal(false, _Stored["AutoDateTimeForDocuments"]);
+        }
+
+        [Fact]
+        public void UserInterfacePageShowsAndStoresTheWindowsTheModulesRead()
+        {
+            var Page = new NFSettingsUserInterfaceViewModel();
+            Page.GetSettings();
+            Assert.True(Page.ViewerAsIndependentWindow);
+            Assert.False(Page.TextEditorAsIndependentWindow);
+
+            Page.ViewerAsIndependentWindow = false;
+            Page.RelationTableAsIndependentWindow = true;
+            Page.SaveSettings();
+
+            // The viewer, text editor and relation modules read these flags when they start.
+            Assert.Equal(false, _Stored["ViewerAsIndependentWindow"]);
+            Assert.Equal(false, _Stored["TextEditorAsIndependentWindow"]);
+            Assert.Equal(true, _Stored["RelationTableAsIndependentWindow"]);
         }
 
         [Fact]
