@@ -12,6 +12,8 @@ namespace Elvobex.Presentation.WPF.Shell
 
         public void Initialize()
         {
+            // The settings dialog's list shows the group by its title.
+            Title = Elvobex.Tools.Strings.NFSettingsTagsViewModel_Title_Schlagwörter;
         }
 
         public void GotFocus()

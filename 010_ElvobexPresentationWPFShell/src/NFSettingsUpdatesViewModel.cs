@@ -12,6 +12,8 @@ namespace Elvobex.Presentation.WPF.Shell
 
         public void Initialize()
         {
+            // The settings dialog's list shows the group by its title.
+            Title = "Updates";
         }
 
         public void GotFocus()

@@ -80,6 +80,24 @@ namespace Elvobex.Tests.Shell
         }
 
         [Fact]
+        public void UserInterfacePageShowsAndStoresTheWindowsTheModulesRead()
+        {
+            var Page = new NFSettingsUserInterfaceViewModel();
+            Page.GetSettings();
+            Assert.True(Page.ViewerAsIndependentWindow);
+            Assert.False(Page.TextEditorAsIndependentWindow);
+
+            Page.ViewerAsIndependentWindow = false;
+            Page.RelationTableAsIndependentWindow = true;
+            Page.SaveSettings();
+
+            // The viewer, text editor and relation modules read these flags when they start.
+            Assert.Equal(false, _Stored["ViewerAsIndependentWindow"]);
+            Assert.Equal(false, _Stored["TextEditorAsIndependentWindow"]);
+            Assert.Equal(true, _Stored["RelationTableAsIndependentWindow"]);
+        }
+
+        [Fact]
         public void DocumentManagementPageShowsTheModulesDefaultsAndStoresTheFileSystemStore()
         {
             var Page = new NFSettingsDocumentManagementViewModel();
@@ -148,6 +166,27 @@ namespace Elvobex.Tests.Shell
             Page.SaveSettings();
             Assert.Equal(45, _Stored["KeyboardToListKey"]);
             Assert.Equal(true, _Stored["KeyboardToListControl"]);
+        }
+
+        [Fact]
+        public void GlobalShortcutsPageWaitsForAKeyAndRemovesAllShortcuts()
+        {
+            _Stored["KeyboardToListControl"] = true;
+            _Stored["KeyboardToListKey"] = 44;
+            var Page = new NFSettingsGlobalShortcutsViewModel();
+            Page.Initialize();
+
+            // The view assigns the next key press to the shortcut that waits for it.
+            Page.ChangeToListCommand.Execute(null);
+            Assert.True(Page.PressKeyMode && Page.PressKeyForToList && !Page.PressKeyForAttachmentBox);
+            Assert.Equal("Bitte jetzt Tastenkürzel eingeben...", Page.ShortcutToList);
+
+            Page.RemoveAllCommand.Execute(null);
+            Assert.False(Page.PressKeyMode);
+            Assert.Equal("None", Page.ShortcutToList);
+            Page.SaveSettings();
+            Assert.Equal(0, _Stored["KeyboardToListKey"]);
+            Assert.Equal(false, _Stored["KeyboardToListControl"]);
         }
     }
 }
