@@ -154,13 +154,7 @@ namespace Elvobex.Tests.Modules2
         {
             string Folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
             string File = Path.GetTempFileName();
-            _Services.Stand<INFSystemClientService>();
-            _Services.Answers["GetBoolSetting"] = Args => (string)Args[0] == "PrivateAttachmentPool" ? false : Args[1];
-            _Services.Answers["GetStringSetting"] = Args => (string)Args[0] == "AttachmentPoolPath" ? Folder : Args[1];
-            var Controller = new NFAttachmentController();
-            Controller.Initialize();
-            _Services.Answers["get_AttachmentController"] = Args => Controller;
-            _Services.Stand<INFProjectController>();
+            var Controller = PoolController(Folder);
             try
             {
                 // As the viewer's attach-to-pool hands them on: a file that is there, one that is gone (of a stored document).
@@ -209,13 +203,7 @@ namespace Elvobex.Tests.Modules2
         public void What_the_pool_view_deletes_leaves_the_pool_file()
         {
             string Folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
-            _Services.Stand<INFSystemClientService>();
-            _Services.Answers["GetBoolSetting"] = Args => (string)Args[0] == "PrivateAttachmentPool" ? false : Args[1];
-            _Services.Answers["GetStringSetting"] = Args => (string)Args[0] == "AttachmentPoolPath" ? Folder : Args[1];
-            var Controller = new NFAttachmentController();
-            Controller.Initialize();
-            _Services.Answers["get_AttachmentController"] = Args => Controller;
-            _Services.Stand<INFProjectController>();
+            var Controller = PoolController(Folder);
             try
             {
                 ServiceLocator.Current.GetInstance<IEventAggregator>().GetEvent<NFAddToAttachmentPoolEvent>().Publish(new[]
@@ -249,6 +237,21 @@ namespace Elvobex.Tests.Modules2
         /// <summary>
         /// The pool's pane as the view model sees it: the entries selected in it.
         /// </summary>
+        /// <summary>
+        /// The shared pool in Folder, as the settings name it, behind a started controller that the pool view reaches.
+        /// </summary>
+        private NFAttachmentController PoolController(string Folder)
+        {
+            _Services.Stand<INFSystemClientService>();
+            _Services.Answers["GetBoolSetting"] = Args => (string)Args[0] == "PrivateAttachmentPool" ? false : Args[1];
+            _Services.Answers["GetStringSetting"] = Args => (string)Args[0] == "AttachmentPoolPath" ? Folder : Args[1];
+            var Controller = new NFAttachmentController();
+            Controller.Initialize();
+            _Services.Answers["get_AttachmentController"] = Args => Controller;
+            _Services.Stand<INFProjectController>();
+            return Controller;
+        }
+
         private sealed class PoolView : INFAttachmentPoolView
         {
             public System.Collections.Generic.List<NFAttachmentItemViewModel> Selected { get; } = new System.Collections.Generic.List<NFAttachmentItemViewModel>();
