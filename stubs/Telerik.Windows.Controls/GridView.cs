@@ -92,6 +92,7 @@ namespace Telerik.Windows.Controls
     public class GridViewComboBoxColumn : GridViewBoundColumnBase
     {
         public IEnumerable ItemsSource { get; set; }
+        public Binding ItemsSourceBinding { get; set; }
         public string DisplayMemberPath { get; set; }
         public string SelectedValueMemberPath { get; set; }
     }
