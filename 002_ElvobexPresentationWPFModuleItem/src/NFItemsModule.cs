@@ -41,6 +41,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
             SyncCopiesController.Initialize();
             // The lambdas defer creating the views until each region first needs them.
             RegionManager.RegisterViewWithRegion("ShellRibbonRegion", () => Container.GetExportedValue<NFItemsRibbonTab>());
+            RegionManager.RegisterViewWithRegion("ShellViewToggleButtonsRegion", () => Container.GetExportedValue<NFItemsRibbonViewButton>());
             RegionManager.RegisterViewWithRegion("RightPanesRegionFirst", () => Container.GetExportedValue<NFItemsView>());
         }
 
