@@ -1,8 +1,10 @@
 // Stand-in for Telerik UI for WPF (docking): RadDocking, split containers, pane groups and panes as plain
-// WPF items controls; only the members, events and event-args types that the parts use.
+// WPF items controls; only the members, events and event-args types that the parts use. Their looks are in
+// Themes/Generic.xaml.
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Collections.Specialized;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
@@ -10,10 +12,22 @@ using Telerik.Windows.Controls.Docking;
 
 namespace Telerik.Windows.Controls
 {
+    /// <summary>Shows its header, with a close button where the user may close it, above its content; a hidden pane
+    /// is collapsed. The close button hides the pane and raises Close on its docking; focus within it makes it the
+    /// docking's active pane.</summary>
     public class RadPane : HeaderedContentControl
     {
+        static RadPane()
+        {
+            DefaultStyleKeyProperty.OverrideMetadata(typeof(RadPane), new FrameworkPropertyMetadata(typeof(RadPane)));
+        }
+
         public static readonly DependencyProperty IsHiddenProperty =
-            DependencyProperty.Register("IsHidden", typeof(bool), typeof(RadPane), new PropertyMetadata(false));
+            DependencyProperty.Register("IsHidden", typeof(bool), typeof(RadPane), new PropertyMetadata(false,
+                (d, e) => ((RadPane)d).Visibility = (bool)e.NewValue ? Visibility.Collapsed : Visibility.Visible));
+
+        public static readonly DependencyProperty CanUserCloseProperty =
+            DependencyProperty.Register("CanUserClose", typeof(bool), typeof(RadPane), new PropertyMetadata(true));
 
         public bool IsHidden
         {
@@ -24,12 +38,38 @@ namespace Telerik.Windows.Controls
         public bool IsSelected { get; set; }
         public bool IsActive { get; set; }
         public bool IsFloating { get; set; }
-        public bool CanUserClose { get; set; }
+        public bool CanUserClose
+        {
+            get { return (bool)GetValue(CanUserCloseProperty); }
+            set { SetValue(CanUserCloseProperty, value); }
+        }
 
         /// <summary>The pane group that holds this pane, if any.</summary>
         public RadPaneGroup PaneGroup
         {
             get { return Parent as RadPaneGroup ?? ItemsControl.ItemsControlFromItemContainer(this) as RadPaneGroup; }
+        }
+
+        public override void OnApplyTemplate()
+        {
+            base.OnApplyTemplate();
+            var closeButton = GetTemplateChild("CloseButton") as Button;
+            if (closeButton != null)
+                closeButton.Click += (s, e) =>
+                {
+                    IsHidden = true;
+                    var docking = this.ParentOfType<RadDocking>();
+                    if (docking != null)
+                        docking.OnClose(this);
+                };
+        }
+
+        protected override void OnIsKeyboardFocusWithinChanged(DependencyPropertyChangedEventArgs e)
+        {
+            base.OnIsKeyboardFocusWithinChanged(e);
+            var docking = this.ParentOfType<RadDocking>();
+            if ((bool)e.NewValue && docking != null)
+                docking.ActivePane = this;
         }
     }
 
@@ -70,11 +110,23 @@ namespace Telerik.Windows.Controls
         public Orientation Orientation { get; set; }
     }
 
-    /// <summary>Its items are the split containers docked around the document host.</summary>
+    /// <summary>Its items are the split containers docked around the document host: each shows at the side of its
+    /// InitialPosition, the document host (a logical child) in the space left.</summary>
     public class RadDocking : ItemsControl
     {
+        private DockPanel _Layout;
+
+        static RadDocking()
+        {
+            DefaultStyleKeyProperty.OverrideMetadata(typeof(RadDocking), new FrameworkPropertyMetadata(typeof(RadDocking)));
+        }
+
         public static readonly DependencyProperty DocumentHostProperty =
-            DependencyProperty.Register("DocumentHost", typeof(object), typeof(RadDocking), new PropertyMetadata(null));
+            DependencyProperty.Register("DocumentHost", typeof(object), typeof(RadDocking), new PropertyMetadata(null, (d, e) =>
+                {
+                    ((RadDocking)d).RemoveLogicalChild(e.OldValue);
+                    ((RadDocking)d).AddLogicalChild(e.NewValue);
+                }));
 
         public static readonly DependencyProperty ActivePaneProperty =
             DependencyProperty.Register("ActivePane", typeof(RadPane), typeof(RadDocking), new PropertyMetadata(null, OnActivePaneChanged));
@@ -111,13 +163,46 @@ namespace Telerik.Windows.Controls
                 foreach (object descendant in Descendants(child))
                     yield return descendant;
             }
-            var docking = element as RadDocking;
-            if (docking != null && docking.DocumentHost != null)
-            {
-                yield return docking.DocumentHost;
-                foreach (object descendant in Descendants(docking.DocumentHost))
-                    yield return descendant;
-            }
+        }
+
+        protected override IEnumerator LogicalChildren
+        {
+            get { return Items.Cast<object>().Concat(new[] { DocumentHost }).Where(child => child != null).GetEnumerator(); }
+        }
+
+        public override void OnApplyTemplate()
+        {
+            base.OnApplyTemplate();
+            _Layout = GetTemplateChild("Layout") as DockPanel;
+            foreach (object item in Items)
+                Place(item);
+        }
+
+        protected override void OnItemsChanged(NotifyCollectionChangedEventArgs e)
+        {
+            base.OnItemsChanged(e);
+            if (e.Action == NotifyCollectionChangedAction.Add)
+                foreach (object item in e.NewItems)
+                    Place(item);
+        }
+
+        /// <summary>Shows the split container before the document host, at its side (the docked states are in
+        /// Dock's order).</summary>
+        private void Place(object item)
+        {
+            var splitContainer = item as RadSplitContainer;
+            if (_Layout == null || splitContainer == null)
+                return;
+            var presenter = new ContentPresenter { Content = splitContainer };
+            DockPanel.SetDock(presenter, (Dock)splitContainer.InitialPosition);
+            _Layout.Children.Insert(_Layout.Children.Count - 1, presenter);
+        }
+
+        internal void OnClose(RadPane pane)
+        {
+            var handler = Close;
+            if (handler != null)
+                handler(this, new StateChangeEventArgs(null, this, new[] { pane }));
         }
 
         public event EventHandler<StateChangeEventArgs> Close;
