@@ -74,7 +74,7 @@ namespace Elvobex.DataAccessLayer
 
         public NFFulltextIndexResult CreateUpdateIndex(NFRepository Repository, bool TitlesAndFiles, bool Annotations, bool Update = false, bool CacheText = false)
         {
-            return Index(Repository, store => store.GetProjects().SelectMany(project => ProjectNodes(store, project.Id)).ToList(), !Update, true);
+            return Index(Repository, store => store.GetProjects().SelectMany(project => ProjectNodes(store, project.Id, TitlesAndFiles, Annotations)).ToList(), !Update, true);
         }
 
         public NFFulltextIndexResult UpdateIndexForProject(NFRepository Repository, Guid ProjectGuid, bool UpdateInDatabase = true, bool CacheText = false)
@@ -120,7 +120,7 @@ namespace Elvobex.DataAccessLayer
         }
 
         /// <summary>
-        /// Finds the index documents that hold the request's words; FilterDocIds, when given, keeps
+        /// Finds the index documents that hold the request's words; FilterDocIds, when it names any, keeps
         /// only those documents, else a ProjectGuid keeps the project's.
         /// </summary>
         public IList<NFFulltextSearchResultItem> GetSearchResults(NFRepository Repository, Guid ProjectGuid, out NFFulltextIndexResult Result, string Request, string BooleanConditions, string FileConditions, IEnumerable<int> FilterDocIds, NFFulltextSearchFlags SearchFlags, bool SearchInFileContents = true, int Fuzziness = 1, int MaxDocsToRetrieve = 0, bool GetPreview = true, int PreviewContextSize = 15)
@@ -133,7 +133,7 @@ namespace Elvobex.DataAccessLayer
             var job = new SearchJob { Request = Request };
             job.IndexesToSearch.Add(Repository.CompleteFulltextIndexPath);
             job.Execute();
-            var docIds = FilterDocIds == null ? null : new HashSet<string>(FilterDocIds.Select(id => id.ToString()));
+            var docIds = FilterDocIds == null || !FilterDocIds.Any() ? null : new HashSet<string>(FilterDocIds.Select(id => id.ToString()));
             for (int i = 0; job.Results.GetNthDoc(i); i++)
             {
                 if (docIds != null ? !docIds.Contains(job.Results.DocField("DocId")) : ProjectGuid != Guid.Empty && job.Results.DocField("ProjectId") != ProjectGuid.ToString())
@@ -181,7 +181,11 @@ namespace Elvobex.DataAccessLayer
             return job.Words.Select(w => new NFFulltextIndexWordItem { Word = w.Key, DocCount = w.Value }).ToList();
         }
 
-        private static IEnumerable<NFDomainObject> ProjectNodes(NFRepositoryDataService store, Guid projectGuid)
+        /// <summary>
+        /// A project's objects to index: with titles and files its structure nodes, list items and documents, with
+        /// annotations its annotations.
+        /// </summary>
+        private static IEnumerable<NFDomainObject> ProjectNodes(NFRepositoryDataService store, Guid projectGuid, bool titlesAndFiles = true, bool annotations = true)
         {
             var nodes = new List<NFDomainObject>();
             NFProject project = store.GetProject(projectGuid, Recursive: true);
@@ -195,8 +199,10 @@ namespace Elvobex.DataAccessLayer
                 foreach (NFStructureNode child in node.Children)
                     pending.Push(child);
             }
+            nodes.AddRange(store.QueryListItems(projectGuid, null, projectGuid, NFDomainObjectType.Project, ReduceSyncGroups: false));
             nodes.AddRange(store.GetDocumentsForProject(projectGuid));
-            return nodes;
+            nodes.AddRange(store.GetAllAnnotationsForProject(projectGuid));
+            return nodes.Where(n => n is NFAnnotation ? annotations : titlesAndFiles);
         }
 
         /// <summary>

@@ -482,6 +482,45 @@ namespace Elvobex.Tests.Engine
             {
             }
         }
+
+        /// <summary>
+        /// The search pane's (035) requests through its asynchronous proxy, on a wizard repository whose project has a
+        /// chapter with a note and a list item: its reindex (titles and files, annotations), then for each word the search
+        /// of the open project that OnAction sends for all words (the word and its dotted forms, no document ids). The
+        /// reindex's result code, then the titles found for each word.
+        /// </summary>
+        public string[] SearchPaneJobs(params string[] words)
+        {
+            string answer;
+            NFRepository repository = Wizard("SqLite", out answer);
+            NFProject project = NFProject.GetInstance();
+            NFStructureNode node = NFStructureNode.GetInstance(project.Id);
+            node.Title = "Gewährleistung";
+            project.AddRootNode(node);
+            NFAnnotation note = NFAnnotation.GetInstance(project.Id);
+            note.Name = "Notiz";
+            note.ContentText = note.ContentText.Replace("\\par}", " Der Kaufpreis ist sofort fällig.\\par}");
+            node.AddAnnotation(note);
+            NFRelationColumn column = NFRelationColumn.GetInstance(project.Id, NFRelationColumnType.Default);
+            node.AddRelationColumn(column);
+            NFListItem item = NFListItem.GetInstance(project.Id);
+            item.Title = "Kaufvertrag";
+            column.AddListItem(item);
+            using (var proxy = new NFRepositoryServiceProxy())
+                Assert.Equal(NFSaveResult.Ok, proxy.RepositoryService.SaveCompleteProject(repository.Id, project));
+            var pane = new NFFulltextSearchServiceProxy(repository.EnginePostfix, null);
+            var service = pane.FulltextSearchServiceAsync;
+            var results = new List<string> { service.EndCreateUpdateIndex(service.BeginCreateUpdateIndex(repository, true, true, false, true, null, null)).ResultCode.ToString() };
+            foreach (string word in words)
+            {
+                NFFulltextIndexResult result;
+                var hits = service.EndGetSearchResults(out result, service.BeginGetSearchResults(repository, project.Id, string.Format("({0} OR {0}. OR .{0})", word), "", "", new List<int>(),
+                    NFFulltextSearchFlags.SearchWantHitsByWord | NFFulltextSearchFlags.SearchWantHitDetails, true, 0, 0, true, 15, null, null));
+                results.Add(string.Join("|", hits.Select(h => h.Title)));
+            }
+            pane.Close();
+            return results.ToArray();
+        }
     }
 
     [Collection("Engine")]
@@ -657,6 +696,12 @@ namespace Elvobex.Tests.Engine
             Assert.Equal("Akte", results[0]);
             Assert.Null(results[1]);
             Assert.StartsWith("An error has occurred while consuming this service.", results[2]);
+        }
+
+        [Fact]
+        public void The_search_panes_reindex_and_search_find_a_chapter_a_note_and_a_list_item_and_nothing_for_an_absent_word()
+        {
+            Assert.Equal(new[] { "Ok", "Gewährleistung", "Notiz", "Kaufvertrag", "" }, engine.SearchPaneJobs("Gewährleistung", "Kaufpreis", "Kaufvertrag", "Mietvertrag"));
         }
     }
 }
