@@ -56,8 +56,11 @@ namespace ZetaLongPaths
             Directory.Move(ToNative(sourceFolderPath), ToNative(destinationFolderPath));
         }
 
+        /// <summary>A folder that does not exist holds no files (the library finds none; it doesn't throw).</summary>
         public static ZlpFileInfo[] GetFiles(string directoryPath, string pattern, SearchOption searchOption = SearchOption.TopDirectoryOnly)
         {
+            if (!DirectoryExists(directoryPath))
+                return new ZlpFileInfo[0];
             return Directory.GetFiles(ToNative(directoryPath), pattern, searchOption).Select(f => new ZlpFileInfo(f)).ToArray();
         }
 
