@@ -377,7 +377,7 @@ namespace Elvobex.DataAccessLayer
                 candidates = context == null ? new List<NFStructureNode>() : new List<NFStructureNode>(context.GetNodesPreOrder());
                 candidates.Remove(context);
             }
-            Func<NFStructureNode, bool> predicate = Query.ToBooleanExpression<NFStructureNode>().Compile();
+            Func<NFStructureNode, bool> predicate = Matching(Query.ToBooleanExpression<NFStructureNode>().Compile());
             var syncGroups = new HashSet<Guid>();
             foreach (NFStructureNode node in candidates)
                 if (predicate(node) && (!ReduceSyncGroups || !node.IsSyncGroupMember || syncGroups.Add(node.SyncGroup)))
@@ -609,7 +609,7 @@ namespace Elvobex.DataAccessLayer
         {
             using (System.Data.Common.DbConnection connection = OpenConnection())
             {
-                Func<NFListItem, bool> predicate = Query == null ? (item => true) : Query.ToBooleanExpression<NFListItem>().Compile();
+                Func<NFListItem, bool> predicate = Query == null ? (item => true) : Matching(Query.ToBooleanExpression<NFListItem>().Compile());
                 var syncGroups = new HashSet<Guid>();
                 var items = new List<NFListItem>();
                 foreach (NFListItem item in ReadContextListItems(connection, ProjectGuid, ContextDomainObjectGuid, ContextDomainObjectType, Recursive))
@@ -617,6 +617,25 @@ namespace Elvobex.DataAccessLayer
                         items.Add(item);
                 return(WithDetails(items, WithAnnotations, WithAttachments, WithTags));
             }
+        }
+
+        /// <summary>
+        /// A query's predicate as a store's query applies it: an object whose value the predicate reads is missing (the
+        /// Value of no date, a tag value that is null) doesn't match, instead of failing the whole query.
+        /// </summary>
+        private static Func<T, bool> Matching<T>(Func<T, bool> predicate)
+        {
+            return item =>
+            {
+                try
+                {
+                    return(predicate(item));
+                }
+                catch (Exception exception) when (exception is InvalidOperationException || exception is NullReferenceException)
+                {
+                    return(false);
+                }
+            };
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
