@@ -1,0 +1,163 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Linq.Expressions;
+using System.Reflection;
+using Elvobex.Common;
+using Elvobex.Presentation.ApplicationServices;
+using Elvobex.Presentation.WPF.Infrastructure;
+using Elvobex.Presentation.WPF.Module.Services;
+using Elvobex.Presentation.WPF.Module.Structures;
+using Elvobex.Tests.Engine;
+using Elvobex.Tests.Modules2;
+using Elvobex.Tests.Shell;
+using Microsoft.Practices.EnterpriseLibrary.Common.Configuration;
+using Microsoft.Practices.EnterpriseLibrary.ExceptionHandling;
+using Xunit;
+
+namespace Elvobex.Tests.Modules
+{
+    /// <summary>
+    /// Queries the Manager sends to the Engine as expression nodes, through the repository client service (032) and
+    /// the repository proxy (020): the select-object dialog's list (043) as the text editor's "go to note" (046) opens
+    /// it, and the filters of a query node (026). The Manager's side runs in a domain that reads the Manager's config.
+    /// </summary>
+    [Collection("Engine")]
+    public class QueryTests : IClassFixture<ManagerDomain<QuerySide>>
+    {
+        private readonly QuerySide _Manager;
+
+        public QueryTests(ManagerDomain<QuerySide> Domain, EngineFixture Engine)
+        {
+            _Manager = Domain.Manager;
+            _Manager.Prepare(Engine.Folder);
+        }
+
+        [Fact]
+        public void The_go_to_note_dialog_lists_the_list_items_of_the_note_types_and_the_first_ones_parent()
+        {
+            Assert.Equal(new[] { "Fußnote", "Endnote", "Notiz", "Sachverhalt" }, _Manager.GoToNoteRows());
+        }
+
+        [Fact]
+        public void A_query_nodes_date_filter_finds_its_list_items_and_its_text_filter_its_structure_nodes()
+        {
+            Assert.Equal(new[] { "Fußnote", "Anlage" }, _Manager.FilteredListItems("referencedon$$$=$$$2021-03-04"));
+            Assert.Equal(new[] { "Kaufvertrag", "Kaufpreis" }, _Manager.FilteredStructureNodes("title$$$[$$$Kauf"));
+        }
+    }
+
+    /// <summary>The Manager's side, in the domain that reads the Manager's config.</summary>
+    public class QuerySide : MarshalByRefObject
+    {
+        private readonly ModuleServices _Services = new ModuleServices();
+        private NFRepository _Repository;
+        private NFProject _Project;
+
+        /// <summary>
+        /// Once: a repository with a project whose chapter lists items of several logical types, some dated, and has
+        /// sub nodes; the repository client service the modules call.
+        /// </summary>
+        public void Prepare(string Folder)
+        {
+            if (_Repository != null)
+                return;
+            _Services.Register<INFCommonInfrastructureService>(new NFCommonInfrastructureService());
+            _Services.Register<INFRepositoryClientService>(new NFRepositoryClientService(null, EnterpriseLibraryContainer.Current.GetInstance<ExceptionManager>(), null, null, null, null, null));
+            _Services.Stand<INFSystemClientService>();
+            _Services.Stand<INFInfrastructureController>();
+            _Repository = NFRepository.GetInstance();
+            _Repository.RepositoryType = "SqLite";
+            _Repository.ConnectionStringRepository = "Data Source=" + Path.Combine(Folder, "abfragen.db");
+            using (var Proxy = new NFSystemServiceProxy())
+                Proxy.SystemService.SaveRepositories(Proxy.SystemService.GetRepositories().Concat(new[] { _Repository }).ToList());
+            _Project = NFProject.GetInstance();
+            _Project.Title = "Akte Kauf";
+            NFStructureNode Chapter = Node("Sachverhalt", null);
+            _Project.AddRootNode(Chapter);
+            Chapter.AddChild(Node("Kaufvertrag", new DateTime(2021, 3, 4)));
+            Chapter.AddChild(Node("Mängel", new DateTime(2021, 3, 4)));
+            Chapter.AddChild(Node("Kaufpreis", null));
+            Chapter.AddRelationColumn(NFRelationColumn.GetInstance(_Project.Id, NFRelationColumnType.Standard));
+            foreach (var Item in new[] { Tuple.Create("Brief", 5, (DateTime?)null), Tuple.Create("Fußnote", 10, (DateTime?)new DateTime(2021, 3, 4, 9, 30, 0)),
+                Tuple.Create("Endnote", 20, (DateTime?)null), Tuple.Create("Notiz", 25, (DateTime?)new DateTime(2021, 3, 5)), Tuple.Create("Anlage", 30, (DateTime?)new DateTime(2021, 3, 4)) })
+            {
+                NFListItem ListItem = NFListItem.GetInstance(_Project.Id);
+                ListItem.Title = Item.Item1;
+                ListItem.LogicalType = Item.Item2;
+                ListItem.ReferencedOn = Item.Item3;
+                ListItem.SortIndex = Chapter.RelationColumns[0].ListItems.Count + 1;
+                Chapter.RelationColumns[0].AddListItem(ListItem);
+            }
+            using (var Proxy = new NFRepositoryServiceProxy())
+            {
+                Assert.Equal("", Proxy.RepositoryService.Initialize(_Repository));
+                Assert.Equal(NFSaveResult.Ok, Proxy.RepositoryService.SaveCompleteProject(_Repository.Id, _Project));
+            }
+        }
+
+        private NFStructureNode Node(string Title, DateTime? ReferencedOn)
+        {
+            NFStructureNode Node = NFStructureNode.GetInstance(_Project.Id);
+            Node.Title = Title;
+            Node.ReferencedOn = ReferencedOn;
+            Node.SortIndex = _Project.RootNodes.Sum(Sn => Sn.Children.Count) + 1;
+            return Node;
+        }
+
+        /// <summary>
+        /// The select-object dialog's rows as its view model fills them for the dialog info that the text editor's
+        /// "go to note" sets (NFTextEditorViewModel), without the clipboard's entries.
+        /// </summary>
+        public string[] GoToNoteRows()
+        {
+            _Services.GetInstance<INFInfrastructureController>().SelectObjectInfoForDialog = new NFSelectObjectInfo
+            {
+                GuiProfile = "SelectFootnode",
+                RepositoryGuid = _Repository.Id,
+                ProjectGuid = _Project.Id,
+                ContextProjectGuid = _Project.Id,
+                ShowListItems = true,
+                ShowParentObject = true,
+                ListItemWhereExpression = Li => Li.LogicalType >= 10 && Li.LogicalType <= 25,
+            };
+            var ViewModel = new NFSelectObjectViewModel();
+            typeof(NFSelectObjectViewModel).GetMethod("FillDialog", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(ViewModel, null);
+            return ViewModel.Rows.Select(Row => Row.Node.Title).Concat(new[] { ViewModel.ParentRow.Node.Title }).ToArray();
+        }
+
+        /// <summary>
+        /// The list items of the chapter that a query node's filter with one filter item selects, its expression built
+        /// by the query controller and joined as its refresh joins it.
+        /// </summary>
+        public string[] FilteredListItems(string Filter)
+        {
+            var Where = LinqKit.PredicateBuilder.And(LinqKit.PredicateBuilder.True<NFListItem>(), QueryFilter<NFListItem>("GetQueryWhereExpressionForListItems", Filter));
+            NFStructureNode Chapter = _Project.RootNodes[0];
+            return _Services.GetInstance<INFRepositoryClientService>().QueryListItems("", _Repository.Id, _Project.Id, Chapter.Id, NFDomainObjectType.StructureNode, Where, new Dictionary<string, bool>())
+                .OrderBy(Li => Li.SortIndex).Select(Li => Li.Title).ToArray();
+        }
+
+        /// <summary>The structure nodes under the chapter that a query node's filter with one filter item selects.</summary>
+        public string[] FilteredStructureNodes(string Filter)
+        {
+            var Where = LinqKit.PredicateBuilder.And(LinqKit.PredicateBuilder.True<NFStructureNode>(), QueryFilter<NFStructureNode>("GetQueryWhereExpressionForStructureNodes", Filter));
+            NFStructureNode Chapter = _Project.RootNodes[0];
+            return _Services.GetInstance<INFRepositoryClientService>().QueryStructureNodes("", _Repository.Id, _Project.Id, Chapter.Id, NFDomainObjectType.StructureNode, Where, new Dictionary<string, bool>())
+                .Select(Sn => Sn.Title).ToArray();
+        }
+
+        /// <summary>The query controller's expression for a query node's filter holding one filter item.</summary>
+        private Expression<Func<T, bool>> QueryFilter<T>(string Method, string Filter)
+        {
+            NFStructureNode QueryFilter = NFStructureNode.GetInstance(_Project.Id);
+            QueryFilter.LogicalType = (int)NFStructureNodeType.QueryFilter;
+            NFStructureNode Item = NFStructureNode.GetInstance(_Project.Id);
+            Item.LogicalType = (int)NFStructureNodeType.QueryFilterItem;
+            Item.ExternalId1 = Filter;
+            QueryFilter.AddChild(Item);
+            return (Expression<Func<T, bool>>)typeof(NFQueryController).GetMethod(Method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(new NFQueryController(), new object[] { QueryFilter });
+        }
+    }
+}
