@@ -551,19 +551,22 @@ namespace Elvobex.DataAccessLayer
 
     /// <summary>
     /// The connection string the repository is opened with: a light store (SQLite), which the
-    /// new-repository wizard names by its folder, gets its database file in that folder, and a
-    /// server login's "[ENCRYPTED]" password the decrypted secret, else the repository's Phrase1.
+    /// new-repository wizard names by its folder, gets its database file in that folder; its
+    /// Password (the store's key) and a server login's "[ENCRYPTED]" password are the decrypted
+    /// secret, else the repository's Phrase1. A store without either gets no key.
     /// </summary>
     [MethodImpl(MethodImplOptions.NoInlining)]
     private string BuildConnectionString()
     {
       string connection = repository.ConnectionStringRepository;
+      string phrase = string.IsNullOrWhiteSpace(secret) ? repository.Phrase1 : secret;
       if (repository.SqLite && connection.IndexOf('=') < 0)
-        return "Data Source=" + ZlpPathHelper.Combine(connection, NFFilename.RepositorySqLiteDbFile);
+        connection = "Data Source=" + ZlpPathHelper.Combine(connection, NFFilename.RepositorySqLiteDbFile);
+      if (repository.SqLite && !string.IsNullOrWhiteSpace(phrase))
+        return new DbConnectionStringBuilder { ConnectionString = connection, ["Password"] = NFCryptography.Decrypt(phrase) }.ConnectionString;
       if (repository.MySql)
       {
         var builder = new MySqlConnectionStringBuilder(connection);
-        string phrase = string.IsNullOrWhiteSpace(secret) ? repository.Phrase1 : secret;
         if (builder.Password == "[ENCRYPTED]" && !string.IsNullOrWhiteSpace(phrase))
         {
           builder.Password = NFCryptography.Decrypt(phrase);

@@ -1,5 +1,6 @@
 // Stand-in for Devart.Data.SQLite (dotConnect for SQLite), which no registry serves.
-// The connection hands every call on to Microsoft.Data.Sqlite; Devart-only keys of the connection string are dropped.
+// The connection hands every call on to Microsoft.Data.Sqlite; Devart-only keys of the connection string are dropped,
+// and its Password keys the store (PRAGMA key, through the SQLite3MC bundle).
 using System.Data;
 using System.Data.Common;
 
