@@ -49,7 +49,7 @@ namespace Elvobex.Tests.Engine
     }
 
     /// <summary>Runs inside the Engine's domain: hosts the Engine and calls it through the presentation-side proxies.</summary>
-    public class EngineClient : MarshalByRefObject
+    public partial class EngineClient : MarshalByRefObject
     {
         private NFEngineHost host;
         private string folder;
@@ -86,8 +86,9 @@ namespace Elvobex.Tests.Engine
         /// <summary>
         /// A repository as the Manager's new-repository wizard (032) makes it through the services: the Standard store
         /// (SQLite) named by its folder, or a MySQL login with "[ENCRYPTED]" for its password and the encrypted password
-        /// beside it; created, registered with the system service and loaded by the repository and document services.
-        /// The answer is what the repository service's Initialize gave.
+        /// beside it (a Standard store's password as the wizard's store password); created, registered with the system
+        /// service and loaded by the repository and document services. The answer is what the repository service's
+        /// Initialize gave.
         /// </summary>
         private NFRepository Wizard(string type, out string answer, string password = null)
         {
@@ -96,7 +97,15 @@ namespace Elvobex.Tests.Engine
             repository.Name = type + " " + repository.Id;
             string secret = "";
             if (type == "SqLite")
+            {
                 repository.ConnectionStringRepository = Directory.CreateDirectory(Path.Combine(folder, "Standard_" + repository.Id.ToString("N"))).FullName;
+                if (password != null)
+                {
+                    repository.PasswordForRepositoryRequired = true;
+                    repository.PasswordRepository = Elvobex.Tools.NFSecureString.StringToSecureString(password);
+                    secret = Elvobex.Tools.NFCryptography.Encrypt(password);
+                }
+            }
             else
             {
                 var login = new Devart.Data.MySql.MySqlConnectionStringBuilder(Elvobex.Tests.DataAccess.ConnectionFactoryTests.MySqlServer);
