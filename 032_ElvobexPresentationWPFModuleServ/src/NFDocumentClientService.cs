@@ -93,6 +93,17 @@ namespace Elvobex.Presentation.WPF.Module.Services
 
 		#endregion
 
+		/// <summary>
+		/// The repository as the Manager's navigation made it accessible; a program without the Manager's window (the
+		/// batch tool, which has no infrastructure client service) asks the Engine's system service for it.
+		/// </summary>
+		NFRepository AccessibleRepository(string EnginePostfix, Guid RepositoryGuid)
+		{
+			return this._InfrastructureClientService == null
+				? this._SystemClientService.GetRepository(EnginePostfix, RepositoryGuid)
+				: this._InfrastructureClientService.AccessibleRepositorys.FirstOrDefault(n => n.Id == RepositoryGuid);
+		}
+
 		#region INFDocumentClientService-Members
 
 		/// <summary>
@@ -172,8 +183,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
 			NFDocumentServiceProxy PR = new NFDocumentServiceProxy(EnginePostfix);
 			try
 			{
-				NFRepository Repository = this._InfrastructureClientService.AccessibleRepositorys.
-					FirstOrDefault(n => n.Id == RepositoryGuid);
+				NFRepository Repository = this.AccessibleRepository(EnginePostfix, RepositoryGuid);
 				if (Repository != null)
 				{
 					foreach (var File in Document.Files)
@@ -414,8 +424,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
 			NFDocumentServiceProxy PR = new NFDocumentServiceProxy(EnginePostfix);
 			try
 			{
-				NFRepository Repository = this._InfrastructureClientService.AccessibleRepositorys.
-					FirstOrDefault(n => n.Id == RepositoryGuid);
+				NFRepository Repository = this.AccessibleRepository(EnginePostfix, RepositoryGuid);
 				if (Repository != null)
 				{
 					foreach (var File in Document.Files)
@@ -915,7 +924,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
 			NFProject Project = null;
 			try
 			{
-				var Repository = this._InfrastructureClientService.AccessibleRepositorys.FirstOrDefault(n => n.Id == RepositoryGuid);
+				var Repository = this.AccessibleRepository(EnginePostfix, RepositoryGuid);
 				if (Repository != null)
 				{
 					var MyRemoteFile = new NFDownloadRequest
@@ -1025,7 +1034,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
 				// Result is never set to false, so a call that does not throw always reports true,
 				// even when the repository is unknown.
 				bool Result = true;
-				var Repository = this._InfrastructureClientService.AccessibleRepositorys.FirstOrDefault(n => n.Id == RepositoryGuid);
+				var Repository = this.AccessibleRepository(EnginePostfix, RepositoryGuid);
 				if (Repository != null)
 				{
 					var JsonFilename = ZlpPathHelper.Combine(ZlpPathHelper.GetTempDirectoryPath(), "projectdata.json");
@@ -1109,7 +1118,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
 			IList<NFAttachment> Attachments = new List<NFAttachment>();
 			try
 			{
-				var Repository = this._InfrastructureClientService.AccessibleRepositorys.FirstOrDefault(n => n.Id == RepositoryGuid);
+				var Repository = this.AccessibleRepository(EnginePostfix, RepositoryGuid);
 				if (Repository != null)
 				{
 					var MyRemoteFile = new NFDownloadRequest
@@ -1212,7 +1221,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
 			IList<NFDocument> Documents = new List<NFDocument>();
 			try
 			{
-				var Repository = this._InfrastructureClientService.AccessibleRepositorys.FirstOrDefault(n => n.Id == RepositoryGuid);
+				var Repository = this.AccessibleRepository(EnginePostfix, RepositoryGuid);
 				if (Repository != null)
 				{
 					// Documents are selected by their GUIDs alone, so no project is given.

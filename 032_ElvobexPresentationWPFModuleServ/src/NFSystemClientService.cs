@@ -70,8 +70,8 @@ namespace Elvobex.Presentation.WPF.Module.Services
             UnknownCategory = NFCategory.GetInstance();
             UnknownCategory.NodeType = -1;
             UnknownCategory.CategoryName = "*Unknown*";
-            UnknownCategory.ImageSmall = NFImageConverter.BitmapSourceToPngByteArray(NFInfrastructureImage.GetImageSource("Images/questionmark_green_16x16.png") as BitmapSource);
-            UnknownCategory.ImageLarge = NFImageConverter.BitmapSourceToPngByteArray(NFInfrastructureImage.GetImageSource("Images/questionmark_green_48x48.png") as BitmapSource);
+            UnknownCategory.ImageSmall = CategoryImage("Images/questionmark_green_16x16.png");
+            UnknownCategory.ImageLarge = CategoryImage("Images/questionmark_green_48x48.png");
             // Project categories are built locally from embedded images, not fetched from the
             // engine. GetCategory falls back to "Project_Standard" for unknown project category
             // names, so that key must stay.
@@ -79,38 +79,38 @@ namespace Elvobex.Presentation.WPF.Module.Services
             var projectNFCategory = NFCategory.GetInstance();
             projectNFCategory.NodeType = (int)NFDomainObjectType.Project;
             projectNFCategory.CategoryName = "Project_Standard";
-            projectNFCategory.ImageSmall = NFImageConverter.BitmapSourceToPngByteArray(NFInfrastructureImage.GetImageSource("Images/16x16/ELVOBEX-MAIN-ICON-16x16.png") as BitmapSource);
-            projectNFCategory.ImageLarge = NFImageConverter.BitmapSourceToPngByteArray(NFInfrastructureImage.GetImageSource("Images/24x24/ELVOBEX-MAIN-ICON-24x24.png") as BitmapSource);
+            projectNFCategory.ImageSmall = CategoryImage("Images/16x16/ELVOBEX-MAIN-ICON-16x16.png");
+            projectNFCategory.ImageLarge = CategoryImage("Images/24x24/ELVOBEX-MAIN-ICON-24x24.png");
             ProjectCategories.Add("Project_Standard", projectNFCategory);
             projectNFCategory = NFCategory.GetInstance();
             projectNFCategory.NodeType = (int)NFDomainObjectType.Project;
             projectNFCategory.CategoryName = "Project_EFiles";
-            projectNFCategory.ImageSmall = NFImageConverter.BitmapSourceToPngByteArray(NFInfrastructureImage.GetImageSource("Images/16x16/Aktensammlung-16x16.png") as BitmapSource);
-            projectNFCategory.ImageLarge = NFImageConverter.BitmapSourceToPngByteArray(NFInfrastructureImage.GetImageSource("Images/24x24/Aktensammlung-24x24.png") as BitmapSource);
+            projectNFCategory.ImageSmall = CategoryImage("Images/16x16/Aktensammlung-16x16.png");
+            projectNFCategory.ImageLarge = CategoryImage("Images/24x24/Aktensammlung-24x24.png");
             ProjectCategories.Add("Project_EFiles", projectNFCategory);
             projectNFCategory = NFCategory.GetInstance();
             projectNFCategory.NodeType = (int)NFDomainObjectType.Project;
             projectNFCategory.CategoryName = "Project_Tags";
-            projectNFCategory.ImageSmall = NFImageConverter.BitmapSourceToPngByteArray(NFInfrastructureImage.GetImageSource("Images/16x16/Sachmerkmale-16x16.png") as BitmapSource);
-            projectNFCategory.ImageLarge = NFImageConverter.BitmapSourceToPngByteArray(NFInfrastructureImage.GetImageSource("Images/24x24/Sachmerkmale-24x24.png") as BitmapSource);
+            projectNFCategory.ImageSmall = CategoryImage("Images/16x16/Sachmerkmale-16x16.png");
+            projectNFCategory.ImageLarge = CategoryImage("Images/24x24/Sachmerkmale-24x24.png");
             ProjectCategories.Add("Project_Tags", projectNFCategory);
             projectNFCategory = NFCategory.GetInstance();
             projectNFCategory.NodeType = (int)NFDomainObjectType.Project;
             projectNFCategory.CategoryName = "Project_Queries";
-            projectNFCategory.ImageSmall = NFImageConverter.BitmapSourceToPngByteArray(NFInfrastructureImage.GetImageSource("Images/16x16/Abfragen-16x16.png") as BitmapSource);
-            projectNFCategory.ImageLarge = NFImageConverter.BitmapSourceToPngByteArray(NFInfrastructureImage.GetImageSource("Images/24x24/Abfragen-24x24.png") as BitmapSource);
+            projectNFCategory.ImageSmall = CategoryImage("Images/16x16/Abfragen-16x16.png");
+            projectNFCategory.ImageLarge = CategoryImage("Images/24x24/Abfragen-24x24.png");
             ProjectCategories.Add("Project_Queries", projectNFCategory);
             projectNFCategory = NFCategory.GetInstance();
             projectNFCategory.NodeType = (int)NFDomainObjectType.Project;
             projectNFCategory.CategoryName = "Project_Template";
-            projectNFCategory.ImageSmall = NFImageConverter.BitmapSourceToPngByteArray(NFInfrastructureImage.GetImageSource("Images/16x16/ProjektVorlage-16x16.png") as BitmapSource);
-            projectNFCategory.ImageLarge = NFImageConverter.BitmapSourceToPngByteArray(NFInfrastructureImage.GetImageSource("Images/24x24/ProjektVorlage-24x24.png") as BitmapSource);
+            projectNFCategory.ImageSmall = CategoryImage("Images/16x16/ProjektVorlage-16x16.png");
+            projectNFCategory.ImageLarge = CategoryImage("Images/24x24/ProjektVorlage-24x24.png");
             ProjectCategories.Add("Project_Template", projectNFCategory);
             projectNFCategory = NFCategory.GetInstance();
             projectNFCategory.NodeType = (int)NFDomainObjectType.Project;
             projectNFCategory.CategoryName = "Project_TextTemplates";
-            projectNFCategory.ImageSmall = NFImageConverter.BitmapSourceToPngByteArray(NFInfrastructureImage.GetImageSource("Images/16x16/TextTemplates-16x16.png") as BitmapSource);
-            projectNFCategory.ImageLarge = NFImageConverter.BitmapSourceToPngByteArray(NFInfrastructureImage.GetImageSource("Images/24x24/TextTemplates-24x24.png") as BitmapSource);
+            projectNFCategory.ImageSmall = CategoryImage("Images/16x16/TextTemplates-16x16.png");
+            projectNFCategory.ImageLarge = CategoryImage("Images/24x24/TextTemplates-24x24.png");
             ProjectCategories.Add("Project_TextTemplates", projectNFCategory);
 
             FileTypeCategories = new Dictionary<string, NFCategory>();
@@ -124,6 +124,21 @@ namespace Elvobex.Presentation.WPF.Module.Services
             {
                 SettingsMap.Add(Setting.Name, Setting);
             }
+        }
+
+        /// <summary>
+        /// A category's image (PNG) for the Manager's window. A program without that window (the batch tool: no
+        /// infrastructure client service, no WPF application that reads the pack resources) keeps none.
+        /// </summary>
+        private byte[] CategoryImage(string ResourceName)
+        {
+            return InfrastructureClientService == null ? null : PngImage(ResourceName);
+        }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private static byte[] PngImage(string ResourceName)
+        {
+            return NFImageConverter.BitmapSourceToPngByteArray(NFInfrastructureImage.GetImageSource(ResourceName) as BitmapSource);
         }
         #endregion
 
