@@ -83,7 +83,9 @@ namespace Elvobex.DataAccessLayer
             bool WithAttachments = false,
             bool WithTags = false)
         {
-            return(GetProject(ProjectGuid, false, WithRelationColumns, WithItems, WithAnnotations, WithAuthorizationContexts, WithAttachments, WithTags));
+            // The whole tree: the document service hands it out as all of the project's data (005's .nfx export), and the
+            // merged PDF export reads the items of all its nodes.
+            return(GetProject(ProjectGuid, true, WithRelationColumns, WithItems, WithAnnotations, WithAuthorizationContexts, WithAttachments, WithTags));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
