@@ -219,6 +219,8 @@ namespace Elvobex.Presentation.WPF.Module.Attachment
                 Source = Source.Substring("file:///".Length);
             }
             ZlpFileInfo FInfo = Source.Length > 0 && ZlpIOHelper.FileExists(Source) ? new ZlpFileInfo(Source) : null;
+            // A new node of a file takes the file's category, as the rest of the Manager gives it ("$FILE:.pdf").
+            string FileCategory = FInfo != null ? "$FILE:" + FInfo.Extension : null;
             if (EFile && (FInfo == null || FInfo.Extension.ToLower() != ".pdf"))
             {
                 Refused.Add(FInfo == null ? "" : FInfo.Extension.ToLower());
@@ -233,6 +235,7 @@ namespace Elvobex.Presentation.WPF.Module.Attachment
                 NFDocument Stored = RepositoryService.GetDocumentForFile(Engine, Item.Repository.Id, AttachmentInfo.FileGuid);
                 DocumentId = Stored?.Id ?? Guid.Empty;
                 AttachmentInfo.Title = string.IsNullOrEmpty(AttachmentInfo.Title) ? Stored?.Title : AttachmentInfo.Title;
+                FileCategory = FileCategory ?? (Stored != null && Stored.Files.Any() ? "$FILE:" + Stored.Files[0].Extension : null);
             }
             if (FInfo != null)
             {
@@ -275,7 +278,7 @@ namespace Elvobex.Presentation.WPF.Module.Attachment
             {
                 // As the tree's own new sub nodes: expanded first, so the stored children are loaded before the new one.
                 Parent.IsExpanded = true;
-                NFStructureNode StructureNode = Item.ProjectManager.AddNewStructureNodeAsync(ParentNode, null);
+                NFStructureNode StructureNode = Item.ProjectManager.AddNewStructureNodeAsync(ParentNode, FileCategory);
                 StructureNode.Title = AttachmentInfo.Title;
                 StructureNode.ReferencedOn = AttachmentInfo.ReferenceDate;
                 StructureNode.AddAttachment(Attachment);
@@ -288,7 +291,7 @@ namespace Elvobex.Presentation.WPF.Module.Attachment
                 NFListItem ListItem = NFListItem.GetInstance(Item.Project.Id);
                 ListItem.Title = AttachmentInfo.Title;
                 ListItem.ReferencedOn = AttachmentInfo.ReferenceDate;
-                ListItem.Category = "ListItem_Standard";
+                ListItem.Category = FileCategory ?? "ListItem_Standard";
                 ListItem.AddAttachment(Attachment);
                 AddAnnotation(Item, ListItem, AttachmentInfo);
                 NFRelationColumn Column = GetRelationColumn(ParentNode, AttachmentInfo);

@@ -332,5 +332,38 @@ namespace Elvobex.Tests.Modules2
                 System.IO.File.Delete(File);
             }
         }
+
+        [Fact]
+        public void A_pdf_from_the_pool_attached_to_the_list_becomes_an_item_of_the_files_category()
+        {
+            foreach (Type Service in new[] { typeof(INFRepositoryClientService), typeof(INFDocumentClientService), typeof(INFCommandManager), typeof(INFCommonInfrastructureService) })
+                typeof(ModuleServices).GetMethod("Stand").MakeGenericMethod(Service).Invoke(_Services, null);
+            string Folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            var Controller = PoolController(Folder);
+            _Services.Answers["SaveDocument"] = Args => NFSaveResult.Ok;
+            var Item = new NFStructureItemViewModel { Engine = new NFEngine { EndpointNamePostfix = "" }, Repository = NFRepository.GetInstance(), Project = NFProject.GetInstance() };
+            NFStructureNode Node = NFStructureNode.GetInstance(Item.Project.Id);
+            Item.Project.AddRootNode(Node);
+            var Root = new NFProjectNodeViewModel(new NFProjectStructureViewModel { MyStructureItemViewModel = Item, View = _Services.Stand<INFProjectStructureView>() }, Item.Project);
+            Root.LoadAndAddChildren();
+            Directory.CreateDirectory(Folder);
+            string File = Path.Combine(Folder, "Report.pdf");
+            System.IO.File.WriteAllText(File, "%PDF");
+            var Events = ServiceLocator.Current.GetInstance<IEventAggregator>();
+            try
+            {
+                // The pool's "to list" hands on its entries under the node selected in the tree.
+                Events.GetEvent<NFAddToAttachmentPoolEvent>().Publish(new[] { new NFAttachmentInfo { Title = "Report.pdf", SourceUri = File } });
+                Events.GetEvent<NFMultipleAttachSilentEvent>().Publish(Controller.GetPoolItems(true, false, null).Select(n => new NFExtendedAttachmentInfo(n) { ParentTreeNodes = { Root.Children[0] } }).ToList());
+
+                // The items pane and the tree view it by that category ("Anzeigen").
+                Assert.Equal("$FILE:.pdf", Assert.Single(Node.RelationColumns.Single().ListItems).Category);
+            }
+            finally
+            {
+                Controller.Dispose();
+                Directory.Delete(Folder, true);
+            }
+        }
     }
 }
