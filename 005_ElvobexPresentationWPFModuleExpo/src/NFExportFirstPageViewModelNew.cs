@@ -105,9 +105,9 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
             {
                 string folderPath = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
                 string filter = "";
-                if (ExportWizardViewModel.ExportDefinition.ExportTarget == Common.NFExportTarget.Repository)
+                if (ExportWizardViewModel.ExportDefinition.ExportTarget == Common.NFExportTarget.TextDocument)
                 {
-                    // For ReaderDb the dialog opens in the folder last used, falling back to the
+                    // For a text document the dialog opens in the folder last used, falling back to the
                     // Personal folder if that folder no longer exists.
                     folderPath = SystemService.GetStringSetting("ExportExistingDocPath", Environment.GetFolderPath(Environment.SpecialFolder.Personal));
                     if (!ZlpIOHelper.DirectoryExists(folderPath))
@@ -143,7 +143,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
                     if (!NFSystemTools.IsFileLocked(openFileDialog.FileName))
                     {
                         ExportWizardViewModel.ExportDefinition.TargetUri = openFileDialog.FileName;
-                        if (ExportWizardViewModel.ExportDefinition.ExportTarget == Common.NFExportTarget.Repository)
+                        if (ExportWizardViewModel.ExportDefinition.ExportTarget == Common.NFExportTarget.TextDocument)
                         {
                             // Loading a document for its bookmarks can take a while, so a wait
                             // cursor is shown; an exception while loading leaves it set.

@@ -199,5 +199,26 @@ namespace Elvobex.Tests.Modules2
             Assert.Equal("Briefe", Letters.Title);
             Assert.Equal("Antwort.docx", Assert.Single(Items(Letters)).Title);
         }
+
+        /// <summary>
+        /// The first page's "..." for a text document into an existing one: the file its open dialog picks (WinForms,
+        /// under WPF's wait cursor, which Mono can't show) has its bookmarks read, those of Word's own ("_") left out.
+        /// </summary>
+        [Fact]
+        public void FirstPageListsTheBookmarksOfTheExistingWordDocumentChosen()
+        {
+            NFExportDefinition Definition = this.Definition(NFExportTarget.TextDocument, "brief.docx");
+            Definition.ExportTextDocumentTarget = NFExportTextDocumentTarget.ExistingFile;
+            using (WordprocessingDocument Document = WordprocessingDocument.Create(Definition.TargetUri, DocumentFormat.OpenXml.WordprocessingDocumentType.Document))
+                Document.AddMainDocumentPart().Document = new Document(new Body(new Paragraph(new BookmarkStart { Id = "0", Name = "_GoBack" },
+                    new BookmarkStart { Id = "1", Name = "Anlagen" }, new Run(new Text("Anlagen")), new BookmarkEnd { Id = "1" }, new BookmarkEnd { Id = "0" })));
+            _Services.Stand<INFExportImportController>().ExportDefinition = Definition;
+            var Page = new NFExportFirstPageViewModelNew(new NFExportWizardViewModelNew());
+
+            typeof(NFExportFirstPageViewModelNew).GetMethod("GetAllDocxBookmarks", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(Page, new object[] { Definition.TargetUri });
+
+            Assert.Equal(new[] { "Anlagen" }, Definition.Bookmarks);
+            Assert.Equal("Anlagen", Definition.AtBookmark);
+        }
     }
 }
