@@ -729,7 +729,7 @@ namespace Elvobex.DataAccessLayer
                 saved.Add(Document);
                 foreach (NFFile file in Document.Files)
                 {
-                    Write(connection, transaction, file, "NFFile", "DocumentId,Name,Extension,Size,Hash,MimeType", Document.Id, file.Name, file.Extension, file.Size, file.Hash, file.MimeType);
+                    Write(connection, transaction, file, "NFFile", "DocumentId,Name,Extension,Size,Hash,MimeType,SourceType", Document.Id, file.Name, file.Extension, file.Size, file.Hash, file.MimeType, file.SourceType);
                     saved.Add(file);
                 }
             });
@@ -931,7 +931,7 @@ namespace Elvobex.DataAccessLayer
             {
                 foreach (NFFile file in Files)
                 {
-                    Write(connection, transaction, file, "NFFile", "DocumentId,Name,Extension,Size,Hash,MimeType", file.DocumentId, file.Name, file.Extension, file.Size, file.Hash, file.MimeType);
+                    Write(connection, transaction, file, "NFFile", "DocumentId,Name,Extension,Size,Hash,MimeType,SourceType", file.DocumentId, file.Name, file.Extension, file.Size, file.Hash, file.MimeType, file.SourceType);
                     saved.Add(file);
                 }
             });
@@ -993,7 +993,7 @@ namespace Elvobex.DataAccessLayer
         {
             using (System.Data.Common.DbConnection connection = OpenConnection())
             {
-                var rows = Query(connection, "SELECT Id, DocumentId, Name, Extension, Size, Hash, MimeType FROM NFFile WHERE " + byFilename, Name, Extension);
+                var rows = Query(connection, "SELECT Id, DocumentId, Name, Extension, Size, Hash, MimeType, SourceType FROM NFFile WHERE " + byFilename, Name, Extension);
                 return(rows.Count == 0 ? null : ReadFile(rows[0]));
             }
         }

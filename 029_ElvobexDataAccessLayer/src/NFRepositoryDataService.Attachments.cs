@@ -198,7 +198,7 @@ namespace Elvobex.DataAccessLayer
 
         private static NFFile ReadFile(object[] row)
         {
-            NFFile file = new NFFile { Id = Id(row[0]).Value, DocumentId = Id(row[1]), Name = Text(row[2]), Extension = Text(row[3]), Size = Convert.ToInt64(row[4]), Hash = Text(row[5]), MimeType = Text(row[6]) };
+            NFFile file = new NFFile { Id = Id(row[0]).Value, DocumentId = Id(row[1]), Name = Text(row[2]), Extension = Text(row[3]), Size = Convert.ToInt64(row[4]), Hash = Text(row[5]), MimeType = Text(row[6]), SourceType = Text(row[7]) };
             file.State = NFEntityState.Unchanged;
             return file;
         }

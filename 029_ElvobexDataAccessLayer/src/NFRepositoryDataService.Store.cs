@@ -17,7 +17,7 @@ namespace Elvobex.DataAccessLayer
             "CREATE TABLE IF NOT EXISTS NFProject (Id CHAR(36) NOT NULL PRIMARY KEY, Title VARCHAR(400), Remarks TEXT, SortIndex INT, Category VARCHAR(200), LogicalType INT, FilesInFilesystem INT, FileWorkspacePath TEXT, TagDefinitionsSource TEXT)",
             "CREATE TABLE IF NOT EXISTS NFStructureNode (Id CHAR(36) NOT NULL PRIMARY KEY, ProjectId CHAR(36) NOT NULL, ParentId CHAR(36), Title VARCHAR(400), Remarks TEXT, SortIndex INT, LogicalType INT, Category VARCHAR(200), LinkedToId CHAR(36), SyncGroup CHAR(36), Hyperlink TEXT)",
             "CREATE TABLE IF NOT EXISTS NFDocument (Id CHAR(36) NOT NULL PRIMARY KEY, ProjectId CHAR(36), Title VARCHAR(400), Remarks TEXT)",
-            "CREATE TABLE IF NOT EXISTS NFFile (Id CHAR(36) NOT NULL PRIMARY KEY, DocumentId CHAR(36), Name VARCHAR(400), Extension VARCHAR(40), Size BIGINT, Hash VARCHAR(100), MimeType VARCHAR(100))",
+            "CREATE TABLE IF NOT EXISTS NFFile (Id CHAR(36) NOT NULL PRIMARY KEY, DocumentId CHAR(36), Name VARCHAR(400), Extension VARCHAR(40), Size BIGINT, Hash VARCHAR(100), MimeType VARCHAR(100), SourceType VARCHAR(40))",
             "CREATE TABLE IF NOT EXISTS NFFileContent (Id CHAR(36) NOT NULL PRIMARY KEY, Content LONGBLOB)",
             "CREATE TABLE IF NOT EXISTS NFFulltextIndexInfo (Id CHAR(36) NOT NULL PRIMARY KEY, ProjectId CHAR(36), FulltextIndexIdFirst INT, FulltextIndexIdLast INT)",
             "CREATE TABLE IF NOT EXISTS NFRelationColumn (Id CHAR(36) NOT NULL PRIMARY KEY, ProjectId CHAR(36) NOT NULL, StructureNodeId CHAR(36), Title VARCHAR(400), Remarks TEXT, SortIndex INT, RelationColumnType INT, Category VARCHAR(400))",
@@ -314,7 +314,7 @@ namespace Elvobex.DataAccessLayer
         {
             NFDocument document = Loaded(new NFDocument(), Id(row[0]).Value, Text(row[2]), Text(row[3]));
             document.MyProjectId = Id(row[1]) ?? Guid.Empty;
-            foreach (object[] file in Query(connection, "SELECT Id, DocumentId, Name, Extension, Size, Hash, MimeType FROM NFFile WHERE DocumentId=@p0", document.Id))
+            foreach (object[] file in Query(connection, "SELECT Id, DocumentId, Name, Extension, Size, Hash, MimeType, SourceType FROM NFFile WHERE DocumentId=@p0", document.Id))
             {
                 NFFile nfFile = ReadFile(file);
                 document.AddFile(nfFile);
