@@ -83,7 +83,7 @@ namespace Elvobex.DataAccessLayer
             bool WithAttachments = false,
             bool WithTags = false)
         {
-            return(GetProject(ProjectGuid, false, WithRelationColumns, WithItems, WithAnnotations, WithAuthorizationContexts, WithAttachments, WithTags));
+            return(GetProject(ProjectGuid, true, WithRelationColumns, WithItems, WithAnnotations, WithAuthorizationContexts, WithAttachments, WithTags));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

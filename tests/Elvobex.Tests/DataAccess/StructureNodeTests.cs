@@ -65,7 +65,7 @@ namespace Elvobex.Tests.DataAccess
             Assert.Empty(service.GetStructureNode(root.Id).Children);
 
             // The deep save wrote the tag; the With... flags hang it on the node read.
-            Assert.Empty(service.GetProjectQuick(project.Id).RootNodes.Single().Children);
+            Assert.Equal("Absatz", service.GetProjectQuick(project.Id).RootNodes.Single().Children.Single().Children.Single().Title);
             Assert.Equal("Frist", service.GetProject(project.Id, Recursive: true, WithTags: true).RootNodes.Single().Children.Single().Children.Single().Tags.Single().Name);
             Assert.Equal("Frist", service.GetStructureNode(root.Id, Recursive: true, WithTags: true).Children.Single().Children.Single().Tags.Single().Name);
             Assert.Empty(Assert.Single(service.GetStructureNodeChildren(child.Id, WithTags: false)).Tags);
