@@ -54,11 +54,12 @@ namespace Elvobex.DataAccessLayer
                 Write(connection, transaction, item, "NFListItem", "ProjectId,RelationColumnId,ListItemParentId,Title,Remarks,SortIndex,Category,LogicalType,LinkedToId,Hyperlink,SyncGroup,RelationRowIndex,ReferencedOn",
                     item.MyProjectId, columnGuid, parentGuid, item.Title, item.Remarks, item.SortIndex, item.Category, item.LogicalType, item.IsLink ? (object)item.LinkedToId : null, item.Hyperlink, item.IsSyncGroupMember ? (object)item.SyncGroup : null, item.RelationRowIndex, item.ReferencedOn);
             saved.Add(item);
-            if (deep && item.State != NFEntityState.Deleted)
+            if (item.State != NFEntityState.Deleted)
             {
                 WriteDetails(connection, transaction, item.Annotations, item.Tags, item.Attachments, saved);
-                foreach (NFListItem child in item.Children)
-                    WriteListItem(connection, transaction, child, null, item.Id, true, saved);
+                if (deep)
+                    foreach (NFListItem child in item.Children)
+                        WriteListItem(connection, transaction, child, null, item.Id, true, saved);
             }
         }
 

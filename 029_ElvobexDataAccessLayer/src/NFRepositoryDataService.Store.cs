@@ -265,8 +265,7 @@ namespace Elvobex.DataAccessLayer
             Write(connection, transaction, node, "NFStructureNode", "ProjectId,ParentId,Title,Remarks,SortIndex,LogicalType,Category,LinkedToId,SyncGroup,Hyperlink", projectGuid, parentGuid, node.Title, node.Remarks, node.SortIndex,
                 node.LogicalType, node.Category, node.IsLink ? (object)node.LinkedToId : null, node.IsSyncGroupMember ? (object)node.SyncGroup : null, node.Hyperlink);
             saved.Add(node);
-            if (deep)
-                WriteDetails(connection, transaction, node.Annotations, node.Tags, node.Attachments, saved);
+            WriteDetails(connection, transaction, node.Annotations, node.Tags, node.Attachments, saved);
             if (deep && node.RelationColumns != null)
                 foreach (NFRelationColumn column in node.RelationColumns)
                     WriteRelationColumn(connection, transaction, column, node.Id, true, saved);
