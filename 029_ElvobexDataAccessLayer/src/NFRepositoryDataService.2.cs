@@ -34,6 +34,7 @@ namespace Elvobex.DataAccessLayer
                 project.FilesInFilesystem = rows[0][6] != DBNull.Value && Convert.ToInt32(rows[0][6]) != 0;
                 project.FileWorkspacePath = Text(rows[0][7]);
                 project.TagDefinitionsSource = Text(rows[0][8]);
+                project.OutOfBandMode = rows[0][9] != DBNull.Value && Convert.ToInt32(rows[0][9]) != 0;
                 var nodes = new Dictionary<Guid, NFStructureNode>();
                 var parents = new List<Tuple<NFStructureNode, Guid?>>();
                 foreach (object[] row in Query(connection, "SELECT " + structureNodeColumns + " FROM NFStructureNode WHERE ProjectId=@p0 ORDER BY SortIndex", ProjectGuid))

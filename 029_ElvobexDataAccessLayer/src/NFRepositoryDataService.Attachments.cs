@@ -22,7 +22,7 @@ namespace Elvobex.DataAccessLayer
 
         private const string attachmentColumns = "MyProjectId,DocumentId,StructureNodeId,ListItemId,AttachmentType,Uri,TargetType,TargetValue1,TargetValue2,Page,Sheet,RangeStart,RangeEnd,ShowUriDisplayValue,UriDisplayValue,FileSourceImageSmall,FileSourceImageLarge,Category";
 
-        private const string tagColumns = "MyProjectId,ProjectId,StructureNodeId,RelationColumnId,ListItemId,DocumentId,FileId,Name,Category,Context,ContextValue,Type,ValueString,ValueGuid,ValueLong,ValueDouble,ValueBool,ValueDateTime,ValueBlob";
+        private const string tagColumns = "MyProjectId,ProjectId,StructureNodeId,RelationColumnId,ListItemId,DocumentId,FileId,Name,Category,Context,ContextValue,Type,ValueString,ValueGuid,ValueLong,ValueDouble,ValueBool,ValueDateTime,ValueBlob,SortIndex";
 
         private static void WriteAnnotation(DbConnection connection, DbTransaction transaction, NFAnnotation a)
         {
@@ -133,7 +133,7 @@ namespace Elvobex.DataAccessLayer
         private static void WriteTag(DbConnection connection, DbTransaction transaction, NFTag t)
         {
             Write(connection, transaction, t, "NFTag", tagColumns, t.MyProjectId, t.ProjectId, t.StructureNodeId, t.RelationColumnId, t.ListItemId, t.DocumentId, t.FileId,
-                t.Name, t.Category, t.Context, t.ContextValue, t.Type, t.ValueString, t.ValueGuid, t.ValueLong, t.ValueDouble, t.ValueBool ? 1 : 0, t.ValueDateTime, t.ValueBlob);
+                t.Name, t.Category, t.Context, t.ContextValue, t.Type, t.ValueString, t.ValueGuid, t.ValueLong, t.ValueDouble, t.ValueBool ? 1 : 0, t.ValueDateTime, t.ValueBlob, t.SortIndex);
         }
 
         private static List<NFTag> QueryTags(DbConnection connection, string where, params object[] values)
@@ -154,6 +154,7 @@ namespace Elvobex.DataAccessLayer
                 t.ValueBool = Convert.ToBoolean(r[17]);
                 t.ValueDateTime = r[18] == DBNull.Value ? (DateTime?)null : Convert.ToDateTime(r[18], CultureInfo.InvariantCulture);
                 t.ValueBlob = r[19] as byte[];
+                t.SortIndex = r[20] == DBNull.Value ? 0 : Convert.ToInt32(r[20]);
                 t.State = NFEntityState.Unchanged;
                 tags.Add(t);
             }

@@ -11,7 +11,7 @@ namespace Elvobex.DataAccessLayer
     // hangs on a column (RelationColumnId) or on a parent item (ListItemParentId).
     public partial class NFRepositoryDataService
     {
-        private const string RelationColumnFields = "Id, ProjectId, StructureNodeId, Title, Remarks, SortIndex, RelationColumnType, Category";
+        private const string RelationColumnFields = "Id, ProjectId, StructureNodeId, Title, Remarks, SortIndex, RelationColumnType, Category, IsVisible";
         private const string ListItemFields = "Id, ProjectId, RelationColumnId, ListItemParentId, Title, Remarks, SortIndex, Category, LogicalType, LinkedToId, Hyperlink, SyncGroup, RelationRowIndex, ReferencedOn";
 
         private static void WriteRelationColumn(DbConnection connection, DbTransaction transaction, NFRelationColumn column, Guid? structureNodeGuid, bool deep, List<NFDomainObject> saved)
@@ -19,8 +19,8 @@ namespace Elvobex.DataAccessLayer
             if (column.State == NFEntityState.Deleted)
                 foreach (object[] row in QueryInTransaction(connection, transaction, "SELECT Id FROM NFListItem WHERE RelationColumnId=@p0", column.Id))
                     DeleteListItemRows(connection, transaction, Id(row[0]).Value);
-            Write(connection, transaction, column, "NFRelationColumn", "ProjectId,StructureNodeId,Title,Remarks,SortIndex,RelationColumnType,Category",
-                column.MyProjectId, structureNodeGuid, column.Title, column.Remarks, column.SortIndex, column.RelationColumnType, column.Category);
+            Write(connection, transaction, column, "NFRelationColumn", "ProjectId,StructureNodeId,Title,Remarks,SortIndex,RelationColumnType,Category,IsVisible",
+                column.MyProjectId, structureNodeGuid, column.Title, column.Remarks, column.SortIndex, column.RelationColumnType, column.Category, column.IsVisible ? 1 : 0);
             saved.Add(column);
             if (column.State == NFEntityState.Deleted)
                 foreach (string table in new[] { "NFAnnotation", "NFTag" })
@@ -99,6 +99,7 @@ namespace Elvobex.DataAccessLayer
             column.SortIndex = Convert.ToInt32(row[5]);
             column.RelationColumnType = Convert.ToInt32(row[6]);
             column.Category = Text(row[7]);
+            column.IsVisible = row[8] == DBNull.Value || Convert.ToBoolean(row[8]);
             column.State = NFEntityState.Unchanged;
             return column;
         }

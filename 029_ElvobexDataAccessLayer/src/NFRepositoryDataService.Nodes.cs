@@ -9,7 +9,7 @@ namespace Elvobex.DataAccessLayer
     // node, ParentId null for a project's root nodes.
     public partial class NFRepositoryDataService
     {
-        private const string structureNodeColumns = "Id, ParentId, Title, Remarks, SortIndex, ProjectId, LogicalType, Category, LinkedToId, SyncGroup, Hyperlink";
+        private const string structureNodeColumns = "Id, ParentId, Title, Remarks, SortIndex, ProjectId, LogicalType, Category, LinkedToId, SyncGroup, Hyperlink, ReferencedOn";
 
         private static NFStructureNode ReadStructureNode(object[] row)
         {
@@ -25,6 +25,7 @@ namespace Elvobex.DataAccessLayer
             node.LinkedToId = Id(row[8]) ?? Guid.Empty;
             node.SyncGroup = Id(row[9]) ?? Guid.Empty;
             node.Hyperlink = Text(row[10]);
+            node.ReferencedOn = row[11] == DBNull.Value ? (DateTime?)null : Convert.ToDateTime(row[11], System.Globalization.CultureInfo.InvariantCulture);
             node.State = NFEntityState.Unchanged;
             return node;
         }

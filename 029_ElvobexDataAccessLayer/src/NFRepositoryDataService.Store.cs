@@ -14,27 +14,27 @@ namespace Elvobex.DataAccessLayer
     {
         private static readonly string[] schema =
         {
-            "CREATE TABLE IF NOT EXISTS NFProject (Id CHAR(36) NOT NULL PRIMARY KEY, Title VARCHAR(400), Remarks TEXT, SortIndex INT, Category VARCHAR(200), LogicalType INT, FilesInFilesystem INT, FileWorkspacePath TEXT, TagDefinitionsSource TEXT)",
-            "CREATE TABLE IF NOT EXISTS NFStructureNode (Id CHAR(36) NOT NULL PRIMARY KEY, ProjectId CHAR(36) NOT NULL, ParentId CHAR(36), Title VARCHAR(400), Remarks TEXT, SortIndex INT, LogicalType INT, Category VARCHAR(200), LinkedToId CHAR(36), SyncGroup CHAR(36), Hyperlink TEXT)",
+            "CREATE TABLE IF NOT EXISTS NFProject (Id CHAR(36) NOT NULL PRIMARY KEY, Title VARCHAR(400), Remarks TEXT, SortIndex INT, Category VARCHAR(200), LogicalType INT, FilesInFilesystem INT, FileWorkspacePath TEXT, TagDefinitionsSource TEXT, OutOfBandMode INT)",
+            "CREATE TABLE IF NOT EXISTS NFStructureNode (Id CHAR(36) NOT NULL PRIMARY KEY, ProjectId CHAR(36) NOT NULL, ParentId CHAR(36), Title VARCHAR(400), Remarks TEXT, SortIndex INT, LogicalType INT, Category VARCHAR(200), LinkedToId CHAR(36), SyncGroup CHAR(36), Hyperlink TEXT, ReferencedOn DATETIME)",
             "CREATE TABLE IF NOT EXISTS NFDocument (Id CHAR(36) NOT NULL PRIMARY KEY, ProjectId CHAR(36), Title VARCHAR(400), Remarks TEXT)",
             "CREATE TABLE IF NOT EXISTS NFFile (Id CHAR(36) NOT NULL PRIMARY KEY, DocumentId CHAR(36), Name VARCHAR(400), Extension VARCHAR(40), Size BIGINT, Hash VARCHAR(100), MimeType VARCHAR(100), SourceType VARCHAR(40))",
             "CREATE TABLE IF NOT EXISTS NFFileContent (Id CHAR(36) NOT NULL PRIMARY KEY, Content LONGBLOB)",
             "CREATE TABLE IF NOT EXISTS NFFulltextIndexInfo (Id CHAR(36) NOT NULL PRIMARY KEY, ProjectId CHAR(36), FulltextIndexIdFirst INT, FulltextIndexIdLast INT)",
-            "CREATE TABLE IF NOT EXISTS NFRelationColumn (Id CHAR(36) NOT NULL PRIMARY KEY, ProjectId CHAR(36) NOT NULL, StructureNodeId CHAR(36), Title VARCHAR(400), Remarks TEXT, SortIndex INT, RelationColumnType INT, Category VARCHAR(400))",
+            "CREATE TABLE IF NOT EXISTS NFRelationColumn (Id CHAR(36) NOT NULL PRIMARY KEY, ProjectId CHAR(36) NOT NULL, StructureNodeId CHAR(36), Title VARCHAR(400), Remarks TEXT, SortIndex INT, RelationColumnType INT, Category VARCHAR(400), IsVisible INT)",
             "CREATE TABLE IF NOT EXISTS NFListItem (Id CHAR(36) NOT NULL PRIMARY KEY, ProjectId CHAR(36) NOT NULL, RelationColumnId CHAR(36), ListItemParentId CHAR(36), Title VARCHAR(400), Remarks TEXT, SortIndex INT, Category VARCHAR(400), LogicalType INT, LinkedToId CHAR(36), Hyperlink TEXT, SyncGroup CHAR(36), RelationRowIndex INT, ReferencedOn DATETIME)",
             "CREATE TABLE IF NOT EXISTS NFAnnotation (Id CHAR(36) NOT NULL PRIMARY KEY, " + links + "Name VARCHAR(400), Category VARCHAR(100), ContentText LONGTEXT, ContentBlob LONGBLOB, ContentTextMimeFormat VARCHAR(100), ContentBlobMimeFormat VARCHAR(100), SourceMimeFormat VARCHAR(100), ReadOnly INT, NeedsFulltextIndexUpdate INT)",
             "CREATE TABLE IF NOT EXISTS NFAttachment (Id CHAR(36) NOT NULL PRIMARY KEY, MyProjectId CHAR(36), DocumentId CHAR(36), StructureNodeId CHAR(36), ListItemId CHAR(36), AttachmentType INT, Uri TEXT, TargetType INT, TargetValue1 TEXT, TargetValue2 TEXT, Page INT, Sheet INT, RangeStart VARCHAR(100), RangeEnd VARCHAR(100), ShowUriDisplayValue INT, UriDisplayValue TEXT, FileSourceImageSmall LONGBLOB, FileSourceImageLarge LONGBLOB, Category VARCHAR(100))",
-            "CREATE TABLE IF NOT EXISTS NFTag (Id CHAR(36) NOT NULL PRIMARY KEY, " + links + "Name VARCHAR(400), Category VARCHAR(100), Context VARCHAR(400), ContextValue TEXT, Type VARCHAR(100), ValueString TEXT, ValueGuid CHAR(36), ValueLong BIGINT, ValueDouble DOUBLE, ValueBool INT, ValueDateTime DATETIME, ValueBlob LONGBLOB)"
+            "CREATE TABLE IF NOT EXISTS NFTag (Id CHAR(36) NOT NULL PRIMARY KEY, " + links + "Name VARCHAR(400), Category VARCHAR(100), Context VARCHAR(400), ContextValue TEXT, Type VARCHAR(100), ValueString TEXT, ValueGuid CHAR(36), ValueLong BIGINT, ValueDouble DOUBLE, ValueBool INT, ValueDateTime DATETIME, ValueBlob LONGBLOB, SortIndex INT)"
         };
 
         /// <summary>
         /// A project's own columns, as the new-project dialog sets them (its type, category, file store and tag definitions).
         /// </summary>
-        private const string projectColumns = "Title,Remarks,SortIndex,Category,LogicalType,FilesInFilesystem,FileWorkspacePath,TagDefinitionsSource";
+        private const string projectColumns = "Title,Remarks,SortIndex,Category,LogicalType,FilesInFilesystem,FileWorkspacePath,TagDefinitionsSource,OutOfBandMode";
 
         private static object[] ProjectValues(NFProject project)
         {
-            return new object[] { project.Title, project.Remarks, project.SortIndex, project.Category, project.LogicalType, project.FilesInFilesystem ? 1 : 0, project.FileWorkspacePath, project.TagDefinitionsSource };
+            return new object[] { project.Title, project.Remarks, project.SortIndex, project.Category, project.LogicalType, project.FilesInFilesystem ? 1 : 0, project.FileWorkspacePath, project.TagDefinitionsSource, project.OutOfBandMode ? 1 : 0 };
         }
 
         /// <summary>
@@ -262,8 +262,8 @@ namespace Elvobex.DataAccessLayer
 
         private static void WriteStructureNode(DbConnection connection, DbTransaction transaction, NFStructureNode node, Guid projectGuid, Guid? parentGuid, bool deep, List<NFDomainObject> saved)
         {
-            Write(connection, transaction, node, "NFStructureNode", "ProjectId,ParentId,Title,Remarks,SortIndex,LogicalType,Category,LinkedToId,SyncGroup,Hyperlink", projectGuid, parentGuid, node.Title, node.Remarks, node.SortIndex,
-                node.LogicalType, node.Category, node.IsLink ? (object)node.LinkedToId : null, node.IsSyncGroupMember ? (object)node.SyncGroup : null, node.Hyperlink);
+            Write(connection, transaction, node, "NFStructureNode", "ProjectId,ParentId,Title,Remarks,SortIndex,LogicalType,Category,LinkedToId,SyncGroup,Hyperlink,ReferencedOn", projectGuid, parentGuid, node.Title, node.Remarks, node.SortIndex,
+                node.LogicalType, node.Category, node.IsLink ? (object)node.LinkedToId : null, node.IsSyncGroupMember ? (object)node.SyncGroup : null, node.Hyperlink, node.ReferencedOn);
             saved.Add(node);
             WriteDetails(connection, transaction, node.Annotations, node.Tags, node.Attachments, saved);
             if (deep && node.RelationColumns != null)
