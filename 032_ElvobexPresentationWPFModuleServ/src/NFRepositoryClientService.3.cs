@@ -656,7 +656,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
 
                         retVal = proxy.RepositoryService.SaveProject(RepositoryGuid, Project, ref concurrencyConflictingDomainObjects, DeepSave, UpdateFulltextIndex);
 
-                        if (retVal == NFSaveResult.NoServerActionRequired)
+                        if (retVal == NFSaveResult.Ok)
                         {
                             // After a successful save, each local object gets its new server row
                             // version. The state is reset only afterwards, in the second pass, so
@@ -780,7 +780,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
                         }
                         else if (retVal == NFSaveResult.Concurrency)
                         {
-                            // A true result turns the conflict into NoServerActionRequired and
+                            // A true result turns the conflict into Ok and
                             // ends the loop. A false result keeps retVal at ConcurrencyConflict,
                             // so the do-while sends the same Project again, now carrying the row
                             // versions that the conflict handling synced into it. Passing
@@ -788,7 +788,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
                             // version wins unless the caller asks to force the local object.
                             if (HandleConcurrencyAccess(EnginePostfix, RepositoryGuid, Project, ShowConcurrencyAccessDialog, !ForceSaveOfLocalObject))
                             {
-                                retVal = NFSaveResult.NoServerActionRequired;
+                                retVal = NFSaveResult.Ok;
                             }
                         }
                     } while (retVal == NFSaveResult.Concurrency);
