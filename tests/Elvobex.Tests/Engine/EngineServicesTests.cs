@@ -49,7 +49,7 @@ namespace Elvobex.Tests.Engine
     }
 
     /// <summary>Runs inside the Engine's domain: hosts the Engine and calls it through the presentation-side proxies.</summary>
-    public class EngineClient : MarshalByRefObject
+    public partial class EngineClient : MarshalByRefObject
     {
         private NFEngineHost host;
         private string folder;
