@@ -34,6 +34,7 @@ namespace Elvobex.DataAccessLayer
                 project.FilesInFilesystem = rows[0][6] != DBNull.Value && Convert.ToInt32(rows[0][6]) != 0;
                 project.FileWorkspacePath = Text(rows[0][7]);
                 project.TagDefinitionsSource = Text(rows[0][8]);
+                project.OutOfBandMode = rows[0][9] != DBNull.Value && Convert.ToInt32(rows[0][9]) != 0;
                 var nodes = new Dictionary<Guid, NFStructureNode>();
                 var parents = new List<Tuple<NFStructureNode, Guid?>>();
                 foreach (object[] row in Query(connection, "SELECT " + structureNodeColumns + " FROM NFStructureNode WHERE ProjectId=@p0 ORDER BY SortIndex", ProjectGuid))
@@ -750,7 +751,7 @@ namespace Elvobex.DataAccessLayer
                 saved.Add(Document);
                 foreach (NFFile file in Document.Files)
                 {
-                    Write(connection, transaction, file, "NFFile", "DocumentId,Name,Extension,Size,Hash,MimeType", Document.Id, file.Name, file.Extension, file.Size, file.Hash, file.MimeType);
+                    Write(connection, transaction, file, "NFFile", "DocumentId,Name,Extension,Size,Hash,MimeType,SourceType", Document.Id, file.Name, file.Extension, file.Size, file.Hash, file.MimeType, file.SourceType);
                     saved.Add(file);
                 }
             });
@@ -952,7 +953,7 @@ namespace Elvobex.DataAccessLayer
             {
                 foreach (NFFile file in Files)
                 {
-                    Write(connection, transaction, file, "NFFile", "DocumentId,Name,Extension,Size,Hash,MimeType", file.DocumentId, file.Name, file.Extension, file.Size, file.Hash, file.MimeType);
+                    Write(connection, transaction, file, "NFFile", "DocumentId,Name,Extension,Size,Hash,MimeType,SourceType", file.DocumentId, file.Name, file.Extension, file.Size, file.Hash, file.MimeType, file.SourceType);
                     saved.Add(file);
                 }
             });
@@ -1014,7 +1015,7 @@ namespace Elvobex.DataAccessLayer
         {
             using (System.Data.Common.DbConnection connection = OpenConnection())
             {
-                var rows = Query(connection, "SELECT Id, DocumentId, Name, Extension, Size, Hash, MimeType FROM NFFile WHERE " + byFilename, Name, Extension);
+                var rows = Query(connection, "SELECT Id, DocumentId, Name, Extension, Size, Hash, MimeType, SourceType FROM NFFile WHERE " + byFilename, Name, Extension);
                 return(rows.Count == 0 ? null : ReadFile(rows[0]));
             }
         }
