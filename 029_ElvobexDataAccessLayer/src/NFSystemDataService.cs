@@ -123,9 +123,14 @@ namespace Elvobex.DataAccessLayer
                 return virtualRepositories.FirstOrDefault(r => r.Id == RepositoryGuid) ?? GetRepositories().FirstOrDefault(r => r.Id == RepositoryGuid);
         }
 
+        /// <summary>
+        /// The stored repositories are handed out as loaded objects (Unchanged), whatever state they were saved in.
+        /// </summary>
         public IEnumerable<NFRepository> GetRepositories()
         {
-            return Load<NFRepository>("Repositories");
+            List<NFRepository> repositories = Load<NFRepository>("Repositories");
+            repositories.ForEach(r => r.State = NFEntityState.Unchanged);
+            return repositories;
         }
 
         public void SaveRepositories(IEnumerable<NFRepository> Repositories)

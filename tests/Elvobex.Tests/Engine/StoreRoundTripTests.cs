@@ -160,6 +160,29 @@ namespace Elvobex.Tests.Engine
             project.AddRelationColumn(NFRelationColumn.GetInstance(project.Id, NFRelationColumnType.Standard));
             return new[] { service.SaveProject(null, repositoryGuid, project, false, true, true), service.SaveProject(null, repositoryGuid, project, false, true, true) };
         }
+
+        /// <summary>
+        /// A repository read through the system client service (032) as the navigation (047) reads it, renamed in the
+        /// properties pane (006) with the grid's listener on PropertyChanged, saved as the pane's Clear saves a modified
+        /// one: the name read back.
+        /// </summary>
+        public string RenamedRepository(Guid repositoryGuid)
+        {
+            new Elvobex.Tests.Modules2.ModuleServices();
+            var service = new Elvobex.Presentation.WPF.Module.Services.NFSystemClientService(new Microsoft.Practices.Prism.Events.EventAggregator(),
+                EnterpriseLibraryContainer.Current.GetInstance<Microsoft.Practices.EnterpriseLibrary.ExceptionHandling.ExceptionManager>());
+            NFRepository repository = service.GetRepositories("$Localhost").Single(r => r.Id == repositoryGuid);
+            repository.EnginePostfix = "$Localhost";
+            repository.PropertyChanged += (sender, e) => { };
+            repository.Name = "Akten 2021";
+            if (repository.State == NFEntityState.Modified)
+            {
+                var repositories = service.GetRepositories(repository.EnginePostfix).ToList();
+                repositories.Single(r => r.Id == repository.Id).CopyAllFrom(repository);
+                service.SaveRepositories(repository.EnginePostfix, repositories);
+            }
+            return service.GetRepositories("$Localhost").Single(r => r.Id == repositoryGuid).Name;
+        }
     }
 
     [Collection("Engine")]
@@ -212,6 +235,12 @@ namespace Elvobex.Tests.Engine
         public void A_new_project_saved_twice_through_the_client_service_answers_Ok_both_times(string type)
         {
             Assert.Equal(new[] { NFSaveResult.Ok, NFSaveResult.Ok }, manager.NewProjectSavedTwice(engine.WizardRepository(type)));
+        }
+
+        [Fact]
+        public void A_repositorys_name_edited_in_the_properties_pane_reads_back_from_the_Engine()
+        {
+            Assert.Equal("Akten 2021", manager.RenamedRepository(engine.WizardRepository("SqLite")));
         }
     }
 }
