@@ -268,9 +268,9 @@ namespace Elvobex.Presentation.WPF.Module.Items {
                     }
                 }
 
-                // The clipboard items go in as synchronised copies below targetParentNode,
+                // The clipboard items go in as links to their sources below targetParentNode,
                 // starting at the current startIndex.
-                NFListItem newNode = (NFListItem)this.CutCopyPasteManager.InsertAsListItem(NFCutCopyPasteOperation.FlatSyncCopy, nodeGuid, data.SourceRepositoryGuid, data.SourceProjectGuid, MyStructureItemViewModel.Repository.Id, MyStructureItemViewModel.Project.Id, targetParentNode, startIndex, false);
+                NFListItem newNode = (NFListItem)this.CutCopyPasteManager.InsertAsListItem(NFCutCopyPasteOperation.Link, nodeGuid, data.SourceRepositoryGuid, data.SourceProjectGuid, MyStructureItemViewModel.Repository.Id, MyStructureItemViewModel.Project.Id, targetParentNode, startIndex, false);
                 if (newNode != null)
                 {
                     // The new row is only added when the source item can be found in the loaded

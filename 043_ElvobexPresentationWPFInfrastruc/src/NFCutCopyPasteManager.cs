@@ -858,7 +858,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
 					}
 				}
 			}
-			else if (Operation == NFCutCopyPasteOperation.Link)
+			else if (Operation == NFCutCopyPasteOperation.DeepSyncCopy)
 			{
 				NFStructureNode sourceNode = sourceProject.FindStructureNodeById(SourceNodeGuid);
 
@@ -876,7 +876,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
 					new CopyConfiguration() // die Kopier operations parameter
 					{
 						DepthLevel = 2,
-						Operation = MELTETIX.Common.Infrastructure.CutCopyPasteOperation.Link,
+						Operation = MELTETIX.Common.Infrastructure.CutCopyPasteOperation.DeepSyncCopy,
 						NewSortIndex = NewSortIndex
 					}
 				);
@@ -971,7 +971,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
 
 				}
 			}
-			else if (Operation == NFCutCopyPasteOperation.DeepSyncCopy)
+			else if (Operation == NFCutCopyPasteOperation.Link)
 			{
 				NFStructureNode sourceNode = sourceProject.FindStructureNodeById(SourceNodeGuid);
 
@@ -987,7 +987,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
 					new CopyConfiguration() // <-- Einstellungen für die Kopier-Operation.
 					{
 						DepthLevel = 2,
-						Operation = MELTETIX.Common.Infrastructure.CutCopyPasteOperation.FlatSyncCopy,
+						Operation = MELTETIX.Common.Infrastructure.CutCopyPasteOperation.Link,
 						NewSortIndex = NewSortIndex
 					}
 				);
@@ -1142,7 +1142,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
 					}
 				}
 			}
-			else if (Operation == NFCutCopyPasteOperation.Link)
+			else if (Operation == NFCutCopyPasteOperation.DeepSyncCopy)
 			{
 				NFListItem sourceNode = RepositoryService.GetListItem(InfrastructureClientService.ActiveOpenStructureItemViewModel.Engine.EndpointNamePostfix, SourceRepositoryGuid, SourceNodeGuid, true, false, false, false, false, false);
 
@@ -1232,7 +1232,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
 					{}
 				}
 			}
-			else if (Operation == NFCutCopyPasteOperation.DeepSyncCopy)
+			else if (Operation == NFCutCopyPasteOperation.Link)
 			{
 				NFListItem sourceNode = RepositoryService.GetListItem(InfrastructureClientService.ActiveOpenStructureItemViewModel.Engine.EndpointNamePostfix, SourceRepositoryGuid, SourceNodeGuid, false, false, false, false, false, false);
 				
