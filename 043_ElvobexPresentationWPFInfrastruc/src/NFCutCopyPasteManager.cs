@@ -262,8 +262,8 @@ namespace Elvobex.Presentation.WPF.Infrastructure
 
 			// Guardar los nodos que fueron copiados en memoria.
 			LastCopiedNodeList.Clear();
-			// The node objects are kept in memory besides the clipboard data, because PasteLink
-			// and PasteClone need the original objects that the clipboard only references by id.
+			// The node objects are kept in memory besides the clipboard data, because the sync copy
+			// and link pastes need the original objects that the clipboard only references by id.
 			LastCopiedNodeList.AddRange(nodes);
 			LastCopyOperationForCut = Cut;
 
