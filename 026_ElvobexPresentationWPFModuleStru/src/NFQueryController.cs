@@ -691,7 +691,7 @@ namespace Elvobex.Presentation.WPF.Module.Structures
 				return false;
 			}
 
-			if (Node.LogicalType == (int)NFDomainObjectType.ListItem)
+			if (Node.LogicalType == (int)NFStructureNodeType.QueryListItems)
 			{
 				System.Linq.Expressions.Expression<Func<NFListItem, bool>> QueryFilterExpression;
 
@@ -754,7 +754,7 @@ namespace Elvobex.Presentation.WPF.Module.Structures
 					}
 				}
 			}
-			else if (Node.LogicalType == (int)NFDomainObjectType.StructureNode)
+			else if (Node.LogicalType == (int)NFStructureNodeType.QueryStructureNodes)
 			{
 				System.Linq.Expressions.Expression<Func<NFStructureNode, bool>> QueryFilterExpression;
 

@@ -689,6 +689,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
             try
             {
                 var result = clientProxy.RepositoryService.UpdatePersistentQueryResultForStructureNodes(RepositoryGuid, ProjectGuid, QueryResultNodeGuid, ContextDomainObjectGuid, ContextDomainObjectType, ((Expression)WhereExpression).ToExpressionNode(), OrderByMap);
+                clientProxy.Close();
                 return result;
             }
             catch (Exception)

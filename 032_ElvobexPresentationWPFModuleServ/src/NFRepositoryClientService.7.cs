@@ -705,6 +705,8 @@ namespace Elvobex.Presentation.WPF.Module.Services
             {
                 var result = proxy.RepositoryService.UpdatePersistentQueryResultForListItems(RepositoryGuid, ProjectGuid, QueryResultNodeGuid, ContextDomainObjectGuid, ContextDomainObjectType, WhereExpression.ToExpressionNode(), OrderByMap);
 
+                proxy.Close();
+
                 return result;
             }
             catch (Exception)

@@ -479,7 +479,7 @@ namespace Elvobex.BusinessLayer.ApplicationServices
         }
 
         /// <summary>
-        /// Rebuilds the stored result of a query: the node's ConditionConnector child gets one link
+        /// Rebuilds the stored result of a query: the node's QueryResult child gets one link
         /// child per matching node. Returns the number of links written, or -1 when the repository
         /// or that child is missing.
         /// </summary>
@@ -515,7 +515,7 @@ namespace Elvobex.BusinessLayer.ApplicationServices
                     // QueryResultNodeGuid throws into the shielding handler instead of returning
                     // -1.
                     NFStructureNode QueryResultNode = repositoryDataService.GetStructureNode(QueryResultNodeGuid, false, true, false, false, false, false, false, false, true)
-                        .Children.FirstOrDefault(Sn => Sn.LogicalType == (int)NFLogicalType.ConditionConnector);
+                        .Children.FirstOrDefault(Sn => Sn.LogicalType == (int)NFStructureNodeType.QueryResult);
                     if (QueryResultNode == null)
                     {
                         return (-1);

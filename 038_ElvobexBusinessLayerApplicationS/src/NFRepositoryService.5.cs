@@ -693,7 +693,7 @@ namespace Elvobex.BusinessLayer.ApplicationServices
                             WithChildren: true,
                             WithAnnotations: false,
                             WithAuthorizationContexts: false,
-                            WithRelationColumns: false,
+                            WithRelationColumns: true,
                             WithAttachments: false,
                             WithTags: true);
 

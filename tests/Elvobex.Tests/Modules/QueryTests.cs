@@ -46,6 +46,18 @@ namespace Elvobex.Tests.Modules
             Assert.Equal(new[] { "Fußnote", "Anlage" }, _Manager.FilteredListItems("referencedon$$$=$$$2021-03-04"));
             Assert.Equal(new[] { "Kaufvertrag", "Kaufpreis" }, _Manager.FilteredStructureNodes("title$$$[$$$Kauf"));
         }
+
+        [Fact]
+        public void A_list_item_query_nodes_refresh_keeps_one_column_linking_the_items_that_match_now()
+        {
+            Assert.Equal(new[] { "Kaufangebot, Kaufvertrag", "Kaufmiete, Kaufvertrag" }, _Manager.RefreshedQueryResults(NFStructureNodeType.QueryListItems));
+        }
+
+        [Fact]
+        public void A_structure_node_query_nodes_refresh_links_the_nodes_that_match_now_under_its_result_node()
+        {
+            Assert.Equal(new[] { "Kaufangebot, Kaufvertrag", "Kaufmiete, Kaufvertrag" }, _Manager.RefreshedQueryResults(NFStructureNodeType.QueryStructureNodes));
+        }
     }
 
     /// <summary>The Manager's side, in the domain that reads the Manager's config.</summary>
@@ -146,6 +158,95 @@ namespace Elvobex.Tests.Modules
             NFStructureNode Chapter = _Project.RootNodes[0];
             return _Services.GetInstance<INFRepositoryClientService>().QueryStructureNodes("", _Repository.Id, _Project.Id, Chapter.Id, NFDomainObjectType.StructureNode, Where, new Dictionary<string, bool>())
                 .Select(Sn => Sn.Title).ToArray();
+        }
+
+        /// <summary>
+        /// A chapter in a project of its own holding three list items or three sub nodes, and under it a query node with
+        /// its children as 043 makes them (OnNewSubNodeQueryListItems: filter and sort; OnNewSubNodeQueryStructureNodes:
+        /// result, filter and sort), each with a standard column and saved through the client service as the tree's
+        /// AddChildNode saves it. The query is refreshed with a title filter as the query controller's refresh calls the
+        /// client, then two of the objects are renamed (read from the Engine and saved through the client service) and it
+        /// is refreshed again. Per refresh: the result's columns (of the query node) or link children (of its result
+        /// node), each as the titles of what its entries link to.
+        /// </summary>
+        public string[] RefreshedQueryResults(NFStructureNodeType Type)
+        {
+            var Service = _Services.GetInstance<INFRepositoryClientService>();
+            NFProject Project = NFProject.GetInstance();
+            Project.Title = "Akte " + Type;
+            NFStructureNode Chapter = NFStructureNode.GetInstance(Project.Id);
+            Chapter.Title = "Verträge";
+            Project.AddRootNode(Chapter);
+            Chapter.AddRelationColumn(NFRelationColumn.GetInstance(Project.Id, NFRelationColumnType.Standard));
+            foreach (string Title in new[] { "Kaufvertrag", "Mietvertrag", "Kaufangebot" })
+            {
+                NFListItem ListItem = NFListItem.GetInstance(Project.Id);
+                ListItem.Title = Title;
+                NFStructureNode Node = NFStructureNode.GetInstance(Project.Id);
+                Node.Title = Title;
+                if (Type == NFStructureNodeType.QueryListItems)
+                    Chapter.RelationColumns[0].AddListItem(ListItem);
+                else
+                    Chapter.AddChild(Node);
+            }
+            using (var Proxy = new NFRepositoryServiceProxy())
+                Assert.Equal(NFSaveResult.Ok, Proxy.RepositoryService.SaveCompleteProject(_Repository.Id, Project));
+            NFStructureNode Query = null;
+            foreach (NFStructureNodeType ChildType in Type == NFStructureNodeType.QueryListItems ? new[] { Type, NFStructureNodeType.QueryFilter, NFStructureNodeType.QuerySort }
+                : new[] { Type, NFStructureNodeType.QueryResult, NFStructureNodeType.QueryFilter, NFStructureNodeType.QuerySort })
+            {
+                NFStructureNode Node = NFStructureNode.GetInstance(Project.Id);
+                Node.Title = "Abfrage " + ChildType;
+                Node.LogicalType = (int)ChildType;
+                Node.AddRelationColumn(NFRelationColumn.GetInstance(Project.Id, NFRelationColumnType.Standard), -1);
+                (Query ?? Chapter).AddChild(Node);
+                Assert.Equal(NFSaveResult.Ok, Service.SaveStructureNode("", _Repository.Id, Node, true, null, true, true));
+                Query = Query ?? Node;
+            }
+            var Results = new List<string>();
+            for (int Refresh = 0; Refresh < 2; Refresh++)
+            {
+                if (Refresh == 1)
+                {
+                    NFStructureNode Stored = Service.GetStructureNode("", _Repository.Id, Chapter.Id, false, true, true, true);
+                    foreach (var Renamed in new[] { Tuple.Create("Mietvertrag", "Kaufmiete"), Tuple.Create("Kaufangebot", "Angebot") })
+                        if (Type == NFStructureNodeType.QueryListItems)
+                        {
+                            NFListItem ListItem = Stored.RelationColumns[0].ListItems.Single(Li => Li.Title == Renamed.Item1);
+                            ListItem.Title = Renamed.Item2;
+                            ListItem.Modified();
+                            Assert.Equal(NFSaveResult.Ok, Service.SaveListItem("", _Repository.Id, ListItem, true, null, true, true));
+                        }
+                        else
+                        {
+                            NFStructureNode Node = Stored.Children.Single(Sn => Sn.Title == Renamed.Item1);
+                            Node.Title = Renamed.Item2;
+                            Node.Modified();
+                            Assert.Equal(NFSaveResult.Ok, Service.SaveStructureNode("", _Repository.Id, Node, false, null, true, true));
+                        }
+                }
+                NFStructureNode Result;
+                var Titles = new Dictionary<Guid, string>();
+                if (Type == NFStructureNodeType.QueryListItems)
+                {
+                    var Where = LinqKit.PredicateBuilder.And(LinqKit.PredicateBuilder.True<NFListItem>(), QueryFilter<NFListItem>("GetQueryWhereExpressionForListItems", "title$$$[$$$Kauf"));
+                    Assert.Equal(2, Service.UpdatePersistentQueryResultForListItems("", _Repository.Id, Project.Id, Query.Id, Chapter.Id, (NFDomainObjectType)Chapter.DomainObjectType, Where, new Dictionary<string, bool>()));
+                    foreach (NFListItem ListItem in Service.GetStructureNode("", _Repository.Id, Chapter.Id, false, false, true, true).RelationColumns[0].ListItems)
+                        Titles[ListItem.Id] = ListItem.Title;
+                    Result = Service.GetStructureNode("", _Repository.Id, Query.Id, false, false, true, true);
+                    Results.Add(string.Join(" | ", Result.RelationColumns.Select(Rc => string.Join(", ", Rc.ListItems.Select(Li => Titles[Li.LinkedToId]).OrderBy(Title => Title)))));
+                }
+                else
+                {
+                    var Where = LinqKit.PredicateBuilder.And(LinqKit.PredicateBuilder.True<NFStructureNode>(), QueryFilter<NFStructureNode>("GetQueryWhereExpressionForStructureNodes", "title$$$[$$$Kauf"));
+                    Assert.Equal(2, Service.UpdatePersistentQueryResultForStructureNodes("", _Repository.Id, Project.Id, Query.Id, Chapter.Id, (NFDomainObjectType)Chapter.DomainObjectType, Where, new Dictionary<string, bool>()));
+                    foreach (NFStructureNode Node in Service.GetStructureNode("", _Repository.Id, Chapter.Id, false, true).Children)
+                        Titles[Node.Id] = Node.Title;
+                    Result = Service.GetStructureNode("", _Repository.Id, Query.Children.Single(Sn => Sn.LogicalType == (int)NFStructureNodeType.QueryResult).Id, false, true);
+                    Results.Add(string.Join(", ", Result.Children.Select(Sn => Titles[Sn.LinkedToId]).OrderBy(Title => Title)));
+                }
+            }
+            return Results.ToArray();
         }
 
         /// <summary>The query controller's expression for a query node's filter holding one filter item.</summary>
