@@ -1,8 +1,11 @@
 // Stand-in for Devart.Data.SQLite (dotConnect for SQLite), which no registry serves.
 // The connection hands every call on to Microsoft.Data.Sqlite; Devart-only keys of the connection string are dropped,
-// and its Password keys the store (PRAGMA key, through the SQLite3MC bundle).
+// and its Password keys the store: each connection opens without it, unpooled, and is keyed at once (sqlite3_key,
+// through the SQLite3MC bundle), since Microsoft.Data.Sqlite's own keying reads an existing keyed file before its key.
+using System;
 using System.Data;
 using System.Data.Common;
+using System.Text;
 
 namespace Devart.Data.SQLite
 {
@@ -10,6 +13,7 @@ namespace Devart.Data.SQLite
     {
         private readonly Microsoft.Data.Sqlite.SqliteConnection inner = new Microsoft.Data.Sqlite.SqliteConnection();
         private string given;
+        private string password;
 
         public SQLiteConnection() { }
 
@@ -24,6 +28,11 @@ namespace Devart.Data.SQLite
                 var builder = new DbConnectionStringBuilder { ConnectionString = value ?? string.Empty };
                 builder.Remove("FailIfMissing");
                 builder.Remove("Version");
+                object key;
+                password = builder.TryGetValue("Password", out key) ? Convert.ToString(key) : null;
+                builder.Remove("Password");
+                if (!string.IsNullOrEmpty(password))
+                    builder["Pooling"] = false; // a pooled handle would carry its key to a connection without it
                 inner.ConnectionString = builder.ConnectionString;
             }
         }
@@ -34,7 +43,7 @@ namespace Devart.Data.SQLite
         public override ConnectionState State { get { return inner.State; } }
         public override void ChangeDatabase(string databaseName) { inner.ChangeDatabase(databaseName); }
         public override void Close() { inner.Close(); }
-        public override void Open() { inner.Open(); }
+        public override void Open() { inner.Open(); if (!string.IsNullOrEmpty(password)) SQLitePCL.raw.sqlite3_key(inner.Handle, Encoding.UTF8.GetBytes(password)); }
         protected override DbTransaction BeginDbTransaction(IsolationLevel isolationLevel) { return inner.BeginTransaction(isolationLevel); }
         protected override DbCommand CreateDbCommand() { return inner.CreateCommand(); }
         protected override DbProviderFactory DbProviderFactory { get { return Microsoft.Data.Sqlite.SqliteFactory.Instance; } }
