@@ -216,13 +216,16 @@ namespace Elvobex.BusinessLayer.ApplicationServices
                 INFRepositoryDataService ds = _Container.GetExportedValue<INFRepositoryDataService>();
                 string mySecret = Secret;
                 // An explicit Secret takes precedence. A blank or whitespace Secret falls back to
-                // the repository's Phrase1. If both are blank, Secret is passed through unchanged.
+                // the repository's Phrase1. If both are blank, the secret that a login opened the
+                // repository service's data service with is taken (a Standard store's password).
                 if (String.IsNullOrWhiteSpace(mySecret))
                   {
                     if (!String.IsNullOrWhiteSpace(_RepositoryDictionary.GetRepository(RepositoryGuid).Phrase1))
                       {
                         mySecret = _RepositoryDictionary.GetRepository(RepositoryGuid).Phrase1;
                       }
+                    else
+                      mySecret = _EngineServer.RepositoryService.Value.GetSecret(RepositoryGuid);
                   }
                 _InitResultText = ds.Initialize(_RepositoryDictionary.GetRepository(RepositoryGuid), CreateIfNotExists, ThrowException, mySecret);
 
