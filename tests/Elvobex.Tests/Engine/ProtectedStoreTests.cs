@@ -1,9 +1,11 @@
 namespace Elvobex.Tests.Engine
 {
+    using System;
     using System.Collections.Generic;
     using System.IO;
     using System.Linq;
     using Elvobex.Common;
+    using Elvobex.Engine;
     using Elvobex.Presentation.ApplicationServices;
     using Elvobex.Tools;
     using Xunit;
@@ -43,16 +45,83 @@ namespace Elvobex.Tests.Engine
             results.Add(File.ReadAllText(Path.Combine(repository.ConnectionStringRepository, NFFilename.RepositorySqLiteDbFile)).StartsWith("SQLite format 3").ToString());
             return results.ToArray();
         }
+
+        /// <summary>A Standard store made by the wizard, with the password given or without one, holding two projects of a chapter each.</summary>
+        public Guid StandardStore(string password)
+        {
+            string answer;
+            NFRepository repository = Wizard("SqLite", out answer, password);
+            using (var proxy = new NFRepositoryServiceProxy())
+                foreach (string title in new[] { "A", "B" })
+                {
+                    var project = NFProject.GetInstance();
+                    project.Title = "Akte " + title;
+                    project.AddRootNode(NFStructureNode.GetInstance(project.Id));
+                    project.RootNodes[0].Title = "Kapitel " + title;
+                    var bag = new NFConcurrencyItemBag();
+                    Assert.Equal(NFSaveResult.Ok, proxy.RepositoryService.SaveProject(repository.Id, project, ref bag));
+                }
+            return repository.Id;
+        }
+
+        /// <summary>The Engine stopped and started again as a new host, as Program starts it.</summary>
+        public void Restart()
+        {
+            host.Stop();
+            host = new NFEngineHost(new string[0]);
+            host.Start();
+        }
+    }
+
+    public partial class StoreClientSide
+    {
+        /// <summary>
+        /// Through the repository client service (032): 047's login (NFEnterPasswordViewModel.OnOk) on the store as the
+        /// system service lists it, with each typed password in turn; then the navigation's refresh (GetProjects) and
+        /// the opening of its first project (GetProject, through the stream service). Each login's answer, the titles
+        /// listed, and the chapters of the project opened.
+        /// </summary>
+        public string[] LoginAndOpen(Guid repositoryGuid, params string[] typed)
+        {
+            var service = ClientService();
+            NFRepository listed;
+            using (var system = new NFSystemServiceProxy())
+                listed = system.SystemService.GetRepositories().First(n => n.Id == repositoryGuid);
+            var results = typed.Select(t => service.Initialize(null, listed, false, false, NFCryptography.Encrypt(t))).ToList();
+            var projects = service.GetProjects(null, repositoryGuid).OrderBy(n => n.Title).ToList();
+            results.Add(string.Join("|", projects.Select(n => n.Title)));
+            results.Add(string.Join("|", service.GetProject(null, repositoryGuid, projects[0].Id, true).RootNodes.Select(n => n.Title)));
+            return results.ToArray();
+        }
     }
 
     [Collection("Engine")]
-    public class ProtectedStoreTests
+    public class ProtectedStoreTests : IClassFixture<Elvobex.Tests.Shell.ManagerDomain<StoreClientSide>>
     {
         private readonly EngineClient engine;
+        private readonly StoreClientSide manager;
 
-        public ProtectedStoreTests(EngineFixture fixture)
+        public ProtectedStoreTests(EngineFixture fixture, Elvobex.Tests.Shell.ManagerDomain<StoreClientSide> domain)
         {
             engine = fixture.Engine;
+            manager = domain.Manager;
+        }
+
+        [Fact]
+        public void After_the_right_login_a_protected_store_lists_its_two_projects_and_one_opens_with_its_chapter()
+        {
+            Assert.Equal(new[] { "", "Akte A|Akte B", "Kapitel A" }, manager.LoginAndOpen(engine.StandardStore("geheim123"), "geheim123"));
+        }
+
+        [Fact]
+        public void After_the_Engine_restarts_a_wrong_password_is_refused_the_right_one_opens_the_store_and_a_plain_store_still_opens()
+        {
+            Guid protectedStore = engine.StandardStore("geheim123"), plainStore = engine.StandardStore(null);
+            engine.Restart();
+            string[] results = manager.LoginAndOpen(protectedStore, "falsch999", "geheim123");
+            Assert.Contains("file is not a database", results[0]);
+            Assert.Equal(new[] { "", "Akte A|Akte B", "Kapitel A" }, results.Skip(1));
+            Assert.Equal(new[] { "Akte A|Akte B", "Kapitel A" }, manager.LoginAndOpen(plainStore));
         }
 
         [Fact]

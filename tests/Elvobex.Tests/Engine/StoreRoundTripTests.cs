@@ -146,14 +146,20 @@ namespace Elvobex.Tests.Engine
     }
 
     /// <summary>The Manager's side, in the domain that reads the Manager's config.</summary>
-    public class StoreClientSide : MarshalByRefObject
+    public partial class StoreClientSide : MarshalByRefObject
     {
+        /// <summary>The repository client service (032) as the Manager's module creates it.</summary>
+        private static Elvobex.Presentation.WPF.Module.Services.NFRepositoryClientService ClientService()
+        {
+            new Elvobex.Tests.Modules2.ModuleServices().Register<INFCommonInfrastructureService>(new NFCommonInfrastructureService());
+            return new Elvobex.Presentation.WPF.Module.Services.NFRepositoryClientService(null, EnterpriseLibraryContainer.Current.GetInstance<Microsoft.Practices.EnterpriseLibrary.ExceptionHandling.ExceptionManager>(),
+                null, null, null, EnterpriseLibraryContainer.Current.GetInstance<Microsoft.Practices.EnterpriseLibrary.Logging.TraceManager>(), new NFCommonInfrastructureService());
+        }
+
         /// <summary>A new project saved through the repository client service (032) as the new-project dialog (047) saves it, and once more: both answers.</summary>
         public NFSaveResult[] NewProjectSavedTwice(Guid repositoryGuid)
         {
-            new Elvobex.Tests.Modules2.ModuleServices().Register<INFCommonInfrastructureService>(new NFCommonInfrastructureService());
-            var service = new Elvobex.Presentation.WPF.Module.Services.NFRepositoryClientService(null, EnterpriseLibraryContainer.Current.GetInstance<Microsoft.Practices.EnterpriseLibrary.ExceptionHandling.ExceptionManager>(),
-                null, null, null, EnterpriseLibraryContainer.Current.GetInstance<Microsoft.Practices.EnterpriseLibrary.Logging.TraceManager>(), new NFCommonInfrastructureService());
+            var service = ClientService();
             NFProject project = NFProject.GetInstance();
             project.Title = "Neue Akte";
             project.AddTag(NFTag.GetInstance(project.Id));
