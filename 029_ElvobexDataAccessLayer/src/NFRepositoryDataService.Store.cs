@@ -236,12 +236,13 @@ namespace Elvobex.DataAccessLayer
         }
 
         /// <summary>
-        /// Writes one object by its state: Added inserts, Modified updates, Deleted removes.
+        /// Writes one object by its state: Added inserts, Modified updates, Deleted removes; an object that the
+        /// store doesn't hold yet is inserted whatever its state (an import hands on its tree and documents Unchanged).
         /// </summary>
         private static void Write(DbConnection connection, DbTransaction transaction, NFDomainObject domainObject, string table, string columns, params object[] values)
         {
             string[] names = columns.Split(',');
-            if (domainObject.State == NFEntityState.Added)
+            if (domainObject.State == NFEntityState.Added || domainObject.State != NFEntityState.Deleted && QueryInTransaction(connection, transaction, "SELECT Id FROM " + table + " WHERE Id=@p0", domainObject.Id).Count == 0)
             {
                 var marks = new List<string> { "@p0" };
                 for (int i = 0; i < names.Length; i++) marks.Add("@p" + (i + 1));

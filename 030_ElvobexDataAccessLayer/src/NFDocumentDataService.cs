@@ -125,13 +125,15 @@ namespace Elvobex.DataAccessLayer
                 {
                     NFLog.LogExceptionMessageAndReport("Keine ausreichenden Eingabedaten (RequestState) für Operation 'UploadFile' vorhanden");
                 }
+                // A project that the Engine doesn't hold yet (an import saves it after its files) is placed by the request's folder.
+                string workspace = _project == null ? Request.FilesytemBasePath : _project.FileWorkspacePath;
                 if (String.IsNullOrEmpty(Request.FilesytemBasePath) || "Dokumentenspeicher".Equals(Request.FilesytemBasePath))
                 {
-                    Request.FilesytemBasePath = _project.FileWorkspacePath + "\\";
+                    Request.FilesytemBasePath = workspace + "\\";
                 }
                 if (String.IsNullOrEmpty(Request.File.FilenameCheckedOut))
                 {
-                    Request.File.FilenameCheckedOut = Path.Combine(_project.FileWorkspacePath, Request.File.Name + Request.File.Extension); // fallback
+                    Request.File.FilenameCheckedOut = Path.Combine(workspace, Request.File.Name + Request.File.Extension); // fallback
                 }
                 if (String.IsNullOrEmpty(Request.File.Name))
                 {
@@ -145,8 +147,8 @@ namespace Elvobex.DataAccessLayer
                 string file = src; // lokale Datei
 
                 // dokument-serverdatei
-                file = Path.Combine(_project.FileWorkspacePath, Request.File.Name + Request.File.Extension); // ziel-datei
-                if (!IsInsideFolder(_project.FileWorkspacePath, file))
+                file = Path.Combine(workspace, Request.File.Name + Request.File.Extension); // ziel-datei
+                if (!IsInsideFolder(workspace, file))
                 {
                     throw new UnauthorizedAccessException("Zieldatei liegt außerhalb des Dokumentenspeichers: " + Request.File.Name + Request.File.Extension);
                 }
@@ -182,8 +184,14 @@ namespace Elvobex.DataAccessLayer
 
         public NFRemoteFileInfo DownloadFile(NFDownloadRequest Request)
         {
-            // inactive
-            return null;
+            // The file of the repository's entry, as UploadFile placed it in the project's workspace; the answer's
+            // body is an empty stream where it is missing (WCF sends no null body).
+            NFRemoteFileInfo Result = ExecuteRemoteFileExists(Request);
+            string file = Path.Combine(_project.FileWorkspacePath, Request.File.Name + Request.File.Extension);
+            if (Result.ErrorCode == NFRemoteFileInfoResultCode.OK && !File.Exists(file))
+                Result.ErrorCode = NFRemoteFileInfoResultCode.FileNotFound;
+            Result.FileByteStream = Result.ErrorCode == NFRemoteFileInfoResultCode.OK ? (Stream)File.OpenRead(file) : Stream.Null;
+            return Result;
         }
 
         public NFRemoteFileInfo DeleteFile(NFDownloadRequest Request)

@@ -76,7 +76,8 @@ namespace Elvobex.BatchTool
                     var Manager = Container.GetExportedValue<INFImportManager>();
                     foreach (string File in Directory.GetFiles(Args[2], "*.nfx"))
                     {
-                        // A new project of each archive, keeping its ids (a project of the same id is replaced, as 047 warns).
+                        // A new project of each archive, keeping its ids; where the repository holds a project of the same id, the
+                        // archive is imported beside it as a copy with new ids.
                         bool ElvobexStore = Args[3] == "filestore_elvobex";
                         var Definition = new NFImportDefinition
                         {
