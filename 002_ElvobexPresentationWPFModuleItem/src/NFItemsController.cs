@@ -1,6 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.ComponentModel.Composition;
 using System.ComponentModel.Composition.Hosting;
+using System.Diagnostics;
 using System.Linq;
 using System.Threading;
 using Elvobex.Common;
@@ -96,19 +98,30 @@ namespace Elvobex.Presentation.WPF.Module.Items
         public override void SubscribeToEvents()
         {
             EventAggregator.GetEvent<NFOpenAttachedDocumentEvent>().Subscribe(OpenAttachedDocument, ThreadOption.UIThread);
+            EventAggregator.GetEvent<NFExecuteHyperlinkNodeEvent>().Subscribe(ExecuteHyperlinkNode, ThreadOption.UIThread);
+            EventAggregator.GetEvent<NFExecuteHyperlinkEvent>().Subscribe(ExecuteHyperlink, ThreadOption.UIThread);
         }
 
         public override void UnsubscribeFromEvents()
         {
             EventAggregator.GetEvent<NFOpenAttachedDocumentEvent>().Unsubscribe(OpenAttachedDocument);
+            EventAggregator.GetEvent<NFExecuteHyperlinkNodeEvent>().Unsubscribe(ExecuteHyperlinkNode);
+            EventAggregator.GetEvent<NFExecuteHyperlinkEvent>().Unsubscribe(ExecuteHyperlink);
         }
 
         /// <summary>
-        /// An item or node to be opened (OnOpenDocument of the items and of the tree) opens the document of its first
-        /// attachment that names one: read from the node's repository, it is handed on as the documents pane opens one.
+        /// An item or node to be opened (OnOpenDocument of the items and of the tree) opens the web address of a web link
+        /// with the system's handler, else the document of its first attachment that names one: read from the node's
+        /// repository, it is handed on as the documents pane opens one.
         /// </summary>
         private void OpenAttachedDocument(NFNode Node)
         {
+            NFAttachment Link = Node.GetAttachments().FirstOrDefault(n => n.AttachmentType == (int)NFAttachmentType.Http);
+            if (Link != null)
+            {
+                Process.Start(Link.Uri);
+                return;
+            }
             NFAttachment Attachment = Node.GetAttachments().FirstOrDefault(n => n.DocumentId != Guid.Empty);
             NFStructureItemViewModel Item = InfrastructureClientService.ActiveOpenStructureItemViewModel;
             if (Attachment == null || Item == null)
@@ -118,6 +131,39 @@ namespace Elvobex.Presentation.WPF.Module.Items
             {
                 Document.MyRepositoryId = Node.MyRepositoryId;
                 EventAggregator.GetEvent<NFOpenDocumentEvent>().Publish(Document);
+            }
+        }
+
+        private void ExecuteHyperlinkNode(NFNode Node)
+        {
+            ExecuteHyperlink(Node.Hyperlink);
+        }
+
+        /// <summary>
+        /// A hyperlink (of an item or node opened, a link clicked in a note, the Manager started with one) is followed as
+        /// the search pane follows a hyperlink node: an Elvobex link's object is read from the first engine that holds
+        /// it and selected; any other address is opened with the system's handler.
+        /// </summary>
+        private void ExecuteHyperlink(string Hyperlink)
+        {
+            List<NFDomainObjectType> Types = new List<NFDomainObjectType>();
+            List<Guid> Ids = new List<Guid>();
+            string Parameters = "", ProjectFilename = "", EnginePostfix = "";
+            if (!Hyperlink.StartsWith("elvobex://", StringComparison.InvariantCultureIgnoreCase))
+            {
+                Process.Start(Hyperlink);
+            }
+            else if (NFHyperlinkTools.ParseHyperlink(Hyperlink, Types, Ids, ref Parameters, ref ProjectFilename, ref EnginePostfix))
+            {
+                foreach (NFEngine Engine in InfrastructureClientService.AccessibleEngines)
+                {
+                    NFNode Found = RepositoryService.GetDomainObject(Engine.EndpointNamePostfix, Ids[Types.IndexOf(NFDomainObjectType.Repository)], Ids.Last(), Types.Last()) as NFNode;
+                    if (Found != null)
+                    {
+                        InfrastructureClientService.FindAndSelectNode(Found, false);
+                        break;
+                    }
+                }
             }
         }
 

@@ -87,19 +87,22 @@ namespace Elvobex.Presentation.WPF.Module.Viewer
     }
 
     /// <summary>
-    /// A document to be viewed (the documents pane's view) and a node whose attached document is to be viewed (the
-    /// view of the items, the tree, the relation table and a search hit) come to the viewer through this controller.
+    /// A document to be viewed (the documents pane's view), a node whose attached document is to be viewed (the
+    /// view of the items, the tree, the relation table and a search hit) and an attachment whose document is to be
+    /// viewed (the file sheet dialog's) come to the viewer through this controller.
     /// </summary>
     public override void SubscribeToEvents()
     {
       this.EventAggregator.GetEvent<NFViewDocumentEvent>().Subscribe(this.ViewDocument, ThreadOption.UIThread);
       this.EventAggregator.GetEvent<NFViewAttachedDocumentEvent>().Subscribe(this.ViewAttachedDocument, ThreadOption.UIThread);
+      this.EventAggregator.GetEvent<NFViewDocumentByAttachmentEvent>().Subscribe(this.ViewDocumentByAttachment, ThreadOption.UIThread);
     }
 
     public override void UnsubscribeFromEvents()
     {
       this.EventAggregator.GetEvent<NFViewDocumentEvent>().Unsubscribe(this.ViewDocument);
       this.EventAggregator.GetEvent<NFViewAttachedDocumentEvent>().Unsubscribe(this.ViewAttachedDocument);
+      this.EventAggregator.GetEvent<NFViewDocumentByAttachmentEvent>().Unsubscribe(this.ViewDocumentByAttachment);
     }
 
     /// <summary>
@@ -116,6 +119,23 @@ namespace Elvobex.Presentation.WPF.Module.Viewer
       if (Document != null)
       {
         Document.MyRepositoryId = Node.MyRepositoryId;
+        this.ViewDocument(Document, Attachment);
+      }
+    }
+
+    /// <summary>
+    /// The attachment's document, read from the attachment's repository, is viewed with that attachment's target (the
+    /// page the file sheet dialog computed for the sheet asked for).
+    /// </summary>
+    private void ViewDocumentByAttachment(NFAttachment Attachment)
+    {
+      NFStructureItemViewModel Item = this.InfrastructureClientService.ActiveOpenStructureItemViewModel;
+      if (Item == null)
+        return;
+      NFDocument Document = this.RepositoryService.GetDocument(Item.Engine.EndpointNamePostfix, Attachment.MyRepositoryId, Attachment.DocumentId);
+      if (Document != null)
+      {
+        Document.MyRepositoryId = Attachment.MyRepositoryId;
         this.ViewDocument(Document, Attachment);
       }
     }

@@ -219,8 +219,9 @@ namespace Elvobex.Presentation.WPF.Module.Attachment
                 Source = Source.Substring("file:///".Length);
             }
             ZlpFileInfo FInfo = Source.Length > 0 && ZlpIOHelper.FileExists(Source) ? new ZlpFileInfo(Source) : null;
-            // A new node of a file takes the file's category, as the rest of the Manager gives it ("$FILE:.pdf").
-            string FileCategory = FInfo != null ? "$FILE:" + FInfo.Extension : null;
+            // A new node of a file takes the file's category, as the rest of the Manager gives it ("$FILE:.pdf"), a web or
+            // juris link its type's ("Http", "JurisOnline").
+            string FileCategory = FInfo != null ? "$FILE:" + FInfo.Extension : AttachmentInfo.Type == NFAttachmentType.Http || AttachmentInfo.Type == NFAttachmentType.JurisOnline ? AttachmentInfo.Type.ToString() : null;
             if (EFile && (FInfo == null || FInfo.Extension.ToLower() != ".pdf"))
             {
                 Refused.Add(FInfo == null ? "" : FInfo.Extension.ToLower());

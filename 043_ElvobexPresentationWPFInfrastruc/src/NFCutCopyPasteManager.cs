@@ -1263,7 +1263,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
 					} 
 				}
 			}
-			else if (Operation == NFCutCopyPasteOperation.FlatCopy)
+			else if (Operation == NFCutCopyPasteOperation.Hyperlink)
 			{
 				// Kopier-Operation an der Infrastruktur ausloesen:
 				Guid copyResult = RepositoryService.CopyListItem(InfrastructureClientService.ActiveOpenStructureItemViewModel.Engine.EndpointNamePostfix, SourceRepositoryGuid, SourceNodeGuid, TargetRepositoryGuid, TargetProjectGuid, TargetParentObject, false, NewSortIndex, "", false, true, false);
