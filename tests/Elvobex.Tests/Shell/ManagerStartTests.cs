@@ -39,7 +39,11 @@ namespace Elvobex.Tests.Shell
 
         public TSide Manager { get; }
 
-        public void Dispose() => AppDomain.Unload(_Domain);
+        /// <summary>
+        /// The domain is left to the process's end: under Mono, unloading a domain that ran a module's controller made a
+        /// later test running the same controller in this domain fault natively (in its event subscriptions).
+        /// </summary>
+        public void Dispose() { }
     }
 
     /// <summary>
