@@ -155,9 +155,12 @@ namespace Elvobex.Presentation.WPF.Module.Items
             }
             else if (NFHyperlinkTools.ParseHyperlink(Hyperlink, Types, Ids, ref Parameters, ref ProjectFilename, ref EnginePostfix))
             {
+                // A link into a project file names the file; its repository id is that of an earlier opening, so the file
+                // is prepared (or found open) as the attachments' source data does, and its repository is used.
+                NFRepository FileRepository = !string.IsNullOrWhiteSpace(ProjectFilename) && ZetaLongPaths.ZlpIOHelper.FileExists(ProjectFilename) ? ProjectController.PrepareProjectAsFile(NFStringConstant.LocalEnginePostfix, ProjectFilename) : null;
                 foreach (NFEngine Engine in InfrastructureClientService.AccessibleEngines)
                 {
-                    NFNode Found = RepositoryService.GetDomainObject(Engine.EndpointNamePostfix, Ids[Types.IndexOf(NFDomainObjectType.Repository)], Ids.Last(), Types.Last()) as NFNode;
+                    NFNode Found = RepositoryService.GetDomainObject(Engine.EndpointNamePostfix, FileRepository != null ? FileRepository.Id : Ids[Types.IndexOf(NFDomainObjectType.Repository)], Ids.Last(), Types.Last()) as NFNode;
                     if (Found != null)
                     {
                         InfrastructureClientService.FindAndSelectNode(Found, false);

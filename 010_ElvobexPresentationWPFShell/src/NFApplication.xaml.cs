@@ -105,6 +105,17 @@ namespace Elvobex.Presentation.WPF.Shell
         {
             //Hier die Commando-Zeilen-Parameter übergeben
             ProcessCommandLineParameters(Args);
+            _ManagerApp?.ExecuteCmdLineArguments(Args);
+        }
+
+        /// <summary>
+        /// With the shell's start complete (the modules loaded, the Engine's categories read, the Manager ready), the
+        /// infrastructure client service reads the arguments and opens what they name (a project file, a link, an import).
+        /// </summary>
+        private void ExecuteCmdLineArguments(string[] Args)
+        {
+            InfrastructureClientService.ParseCmdLineParameters(Args);
+            InfrastructureClientService.ExecuteCmdLineParameters();
         }
 
         private static void OnDispatcherUnhandledException(object sender, DispatcherUnhandledExceptionEventArgs e)
@@ -563,6 +574,8 @@ namespace Elvobex.Presentation.WPF.Shell
             base.OnStartup(e);
 
             _Bootstrapper.Run();
+
+            ExecuteCmdLineArguments(_CmdLineArguments);
 
             NFTrace.addTrace("Application:OnStartup", TraceCategory);
         }

@@ -253,14 +253,15 @@ namespace Elvobex.Presentation.WPF.Shell
                 InfrastructureClientService.SetUiDispatcher(Application.Current.Dispatcher);
 
                 // The wait handles that the client service's callers reset, set and wait on. Once the modules are
-                // loaded the client service fills its category lists (its ApplicationReady) and the COM API's calls,
-                // which wait for the Manager to be ready, go on.
+                // loaded the client service fills its category lists (its ApplicationReady) and its text templates' list
+                // (which every new note reads), and the COM API's calls, which wait for the Manager to be ready, go on.
                 InfrastructureClientService.ProjectNewOpenWaitHandle = new ManualResetEvent(false);
                 InfrastructureClientService.NonGuiThreadWaitHandle = new ManualResetEvent(false);
                 InfrastructureClientService.ManagerReadyWaitHandle = new ManualResetEvent(false);
                 Container.GetExportedValue<IEventAggregator>().GetEvent<NFApplicationReadyEvent>().Subscribe(Payload =>
                 {
                     InfrastructureClientService.ApplicationReady();
+                    InfrastructureClientService.GetTextTemplateLists();
                     InfrastructureClientService.ManagerReadyWaitHandle.Set();
                 }, true);
 

@@ -687,9 +687,9 @@ namespace Elvobex.Presentation.WPF.Module.Structures
         /// </summary>
         private void CreateProject(NFImportDefinition ImportDefinition)
         {
-            // External creates the project here; InternalNew delegates to ProjectService.Import;
-            // any other source only releases the wait handle.
-            if (ImportDefinition.ImportSource == NFImportSource.EmptyNew)
+            // Data (the plug-ins' "/openproject" without a template) creates the project here; File
+            // (with a template) delegates to ProjectService.Import; any other source only releases the wait handle.
+            if (ImportDefinition.ImportSource == NFImportSource.Data)
             {
                 if (ImportDefinition.FileStoreFilesystem)
                 {
@@ -823,7 +823,7 @@ namespace Elvobex.Presentation.WPF.Module.Structures
                     InfrastructureClientService.ProjectNewOpenWaitHandle.Set();
                 }
             }
-            else if (ImportDefinition.ImportSource == NFImportSource.Nfx)
+            else if (ImportDefinition.ImportSource == NFImportSource.File)
             {
                 NFImportResult ImportResult = ProjectService.Import(ImportDefinition.EnginePostfix, ImportDefinition, ImportDefinition.FilesBasePath);
 

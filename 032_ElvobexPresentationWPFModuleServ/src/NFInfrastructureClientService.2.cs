@@ -290,8 +290,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
         public void ParseCmdLineParameters(String[] CmdLineArguments)
         {
             // Every flag is reset before parsing so repeated calls do not carry values over.
-            // ForcedReaderMode and the licence flags are not reset here and are only ever set to
-            // true by this method.
+            // ForcedReaderMode is not reset here and is only ever set to true by this method.
             LaunchedByUri = "";
             LaunchedByCom = false;
             LaunchedByHyperlinkFilename = "";
@@ -363,16 +362,11 @@ namespace Elvobex.Presentation.WPF.Module.Services
                             PreReleaseMode = true;
                             break;
                         case "forcemanagerlicense":
-                            LicenseManagerStandard = true;
-                            break;
                         case "forceefilelightlicense":
-                            LicenseEFileLight = true;
-                            break;
                         case "forceefilefulllightlicense":
-                            LicenseEFileFull = true;
-                            break;
                         case "forceviewerlicense":
-                            LicenseViewer = true;
+                            // The licence's editions are not forced from the command line: the
+                            // licence check stays in force.
                             break;
                         case "importtofile":
                             CommandImportToFile = true;
