@@ -110,16 +110,16 @@ namespace Elvobex.Presentation.WPF.Module.Items
         }
 
         /// <summary>
-        /// An item or node to be opened (OnOpenDocument of the items and of the tree) opens the web address of a web link
-        /// with the system's handler, else the document of its first attachment that names one: read from the node's
-        /// repository, it is handed on as the documents pane opens one.
+        /// An item or node to be opened (OnOpenDocument of the items and of the tree) opens the web address of a web link,
+        /// or a juris link's document at juris's address for its id, with the system's handler, else the document of its
+        /// first attachment that names one: read from the node's repository, it is handed on as the documents pane opens one.
         /// </summary>
         private void OpenAttachedDocument(NFNode Node)
         {
-            NFAttachment Link = Node.GetAttachments().FirstOrDefault(n => n.AttachmentType == (int)NFAttachmentType.Http);
+            NFAttachment Link = Node.GetAttachments().FirstOrDefault(n => n.AttachmentType == (int)NFAttachmentType.Http || n.AttachmentType == (int)NFAttachmentType.JurisOnline);
             if (Link != null)
             {
-                Process.Start(Link.Uri);
+                Process.Start(Link.AttachmentType == (int)NFAttachmentType.Http ? Link.Uri : NFStringConstant.JurisUriFileAccess.Replace(NFStringConstant.UriFileAccessFileIdPlaceHolder, Link.Uri));
                 return;
             }
             NFAttachment Attachment = Node.GetAttachments().FirstOrDefault(n => n.DocumentId != Guid.Empty);

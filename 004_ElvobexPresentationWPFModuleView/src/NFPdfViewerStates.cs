@@ -27,7 +27,8 @@ namespace Elvobex.Presentation.WPF.Module.Viewer
         public const int None = 0;
         public const int LinkMode = 1;
         public const int WaitForFocus = 2;
-        public const int WaitForTool = 3;
+        // The command starts linking in LinkMode by selecting the link tool, whose activation the event handler awaits.
+        public const int WaitForTool = LinkMode;
         public const int WaitForMark = 4;
         public const int WaitForToolAfterMark = 5;
         public const int WaitForModalFinished1 = 6;

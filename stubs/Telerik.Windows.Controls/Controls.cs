@@ -59,7 +59,49 @@ namespace Telerik.Windows.Controls
 
     public class RadWatermarkTextBox : TextBox { }
 
-    public class RadNumericUpDown : TextBox { }
+    /// <summary>A number box: its Value, kept between Minimum and Maximum, shows as its text; a number typed sets it.</summary>
+    public class RadNumericUpDown : TextBox
+    {
+        public static readonly DependencyProperty ValueProperty =
+            DependencyProperty.Register("Value", typeof(double?), typeof(RadNumericUpDown),
+                new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault,
+                    (d, e) => ((RadNumericUpDown)d).Text = string.Format("{0}", e.NewValue),
+                    (d, v) => v == null ? null : (object)Math.Max(((RadNumericUpDown)d).Minimum, Math.Min(((RadNumericUpDown)d).Maximum, (double)v))));
+
+        public static readonly DependencyProperty MinimumProperty =
+            DependencyProperty.Register("Minimum", typeof(double), typeof(RadNumericUpDown), new PropertyMetadata(double.MinValue, (d, e) => d.CoerceValue(ValueProperty)));
+
+        public static readonly DependencyProperty MaximumProperty =
+            DependencyProperty.Register("Maximum", typeof(double), typeof(RadNumericUpDown), new PropertyMetadata(double.MaxValue, (d, e) => d.CoerceValue(ValueProperty)));
+
+        public RadNumericUpDown()
+        {
+            TextChanged += (s, e) =>
+            {
+                double typed;
+                if (double.TryParse(Text, out typed))
+                    Value = typed;
+            };
+        }
+
+        public double? Value
+        {
+            get { return (double?)GetValue(ValueProperty); }
+            set { SetValue(ValueProperty, value); }
+        }
+
+        public double Minimum
+        {
+            get { return (double)GetValue(MinimumProperty); }
+            set { SetValue(MinimumProperty, value); }
+        }
+
+        public double Maximum
+        {
+            get { return (double)GetValue(MaximumProperty); }
+            set { SetValue(MaximumProperty, value); }
+        }
+    }
 
     public class RadDatePicker : DatePicker { }
 

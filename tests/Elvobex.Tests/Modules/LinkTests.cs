@@ -40,7 +40,14 @@ namespace Elvobex.Tests.Modules
         [Fact]
         public void A_web_link_of_the_URL_dialog_becomes_an_Http_item_whose_opening_hands_its_address_to_the_system()
         {
-            Assert.Equal(new[] { "Http", "https://example.org/akte", "https://example.org/akte" }, _Manager.WebLinkOpened("https://example.org/akte"));
+            Assert.Equal(new[] { "Http", "https://example.org/akte", "https://example.org/akte" }, _Manager.LinkOpened(NFAttachmentType.Http, "https://example.org/akte", "https://example.org/akte"));
+        }
+
+        [Fact]
+        public void A_juris_link_of_the_juris_dialog_becomes_a_JurisOnline_item_whose_opening_hands_the_juris_address_of_its_id_to_the_system()
+        {
+            const string Address = "http://www.juris.de/jportal/portal/page/jurisw.psml?doc.id=KORE312342017&showdoccase=1";
+            Assert.Equal(new[] { "JurisOnline", "KORE312342017", Address }, _Manager.LinkOpened(NFAttachmentType.JurisOnline, "KORE312342017", Address));
         }
 
         [Fact]
@@ -104,11 +111,11 @@ namespace Elvobex.Tests.Modules
         private IEventAggregator Events => _Services.GetInstance<IEventAggregator>();
 
         /// <summary>
-        /// The URL dialog's OK (NFAddUrlLinkViewModel.OnOk) as it hands the link to the attachment controller; the new
-        /// item read back from the Engine: its category and address; then opened as the items' "Öffnen" publishes it:
-        /// what the system's handler was given.
+        /// The URL or juris dialog's OK (NFAddUrlLinkViewModel.OnOk, NFAddJurisLinkViewModel.OnOk) as it hands the link
+        /// (an address, a juris document id) to the attachment controller; the new item read back from the Engine: its
+        /// category and link; then opened as the items' "Öffnen" publishes it: what the system's handler was given.
         /// </summary>
-        public string[] WebLinkOpened(string Address)
+        public string[] LinkOpened(NFAttachmentType Type, string Source, string Address)
         {
             var Controller = new NFAttachmentController();
             Controller.Initialize();
@@ -117,7 +124,7 @@ namespace Elvobex.Tests.Modules
                 Events.GetEvent<NFAttachSilentEvent>().Publish(new NFExtendedAttachmentInfo
                 {
                     EnginePostfix = _Item.Engine.EndpointNamePostfix, RepositoryGuid = _Item.Repository.Id, ProjectGuid = _Item.Project.Id,
-                    SourceUri = Address, SourceType = "", Title = Address, Type = NFAttachmentType.Http, TargetType = NFAttachmentTargetType.Document,
+                    SourceUri = Source, SourceType = "", Title = Source, Type = Type, TargetType = NFAttachmentTargetType.Document,
                     ReferenceDate = DateTime.Now, AttachToDefaultRelationColumn = true, ParentTreeNodes = { _Chapter },
                 });
             }
@@ -126,7 +133,7 @@ namespace Elvobex.Tests.Modules
                 Controller.Dispose();
             }
             Guid Stored = RepositoryService.GetStructureNode("$Localhost", _Item.Repository.Id, _Chapter.GetNode().Id, false, false, true, true)
-                .RelationColumns.SelectMany(n => n.ListItems).Single(n => n.Title == Address).Id;
+                .RelationColumns.SelectMany(n => n.ListItems).Single(n => n.Title == Source).Id;
             NFListItem Link = RepositoryService.GetListItem("$Localhost", _Item.Repository.Id, Stored, false, false, true, true, true, true);
             Link.MyRepositoryId = _Item.Repository.Id;
             return new[] { Link.Category, Link.Attachments.Single().Uri, Opened(Address, () => Events.GetEvent<NFOpenAttachedDocumentEvent>().Publish(Link)) };
