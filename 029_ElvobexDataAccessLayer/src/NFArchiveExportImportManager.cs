@@ -162,6 +162,9 @@ namespace Elvobex.DataAccessLayer
             Dictionary<string, object> project = tables["NFProject"].Single();
             if (!string.IsNullOrWhiteSpace(ImportDefinition.ProjectTitle))
                 project["Title"] = ImportDefinition.ProjectTitle;
+            string folder;
+            project["FilesInFilesystem"] = FilesInFilesystem(ImportDefinition, out folder) ? 1 : 0;
+            project["FileWorkspacePath"] = folder;
             if (cancelled)
                 throw new NFException("Cancelled");
             store.WriteProjectTables(tables);
@@ -219,6 +222,9 @@ namespace Elvobex.DataAccessLayer
             }
             if (!string.IsNullOrWhiteSpace(ImportDefinition.ProjectTitle))
                 project.Title = ImportDefinition.ProjectTitle;
+            string folder;
+            project.FilesInFilesystem = FilesInFilesystem(ImportDefinition, out folder);
+            project.FileWorkspacePath = folder;
             if (cancelled)
                 throw new NFException("Cancelled");
             if (store.DomainObjectExists(project.Id, NFDomainObjectType.Project))
@@ -238,6 +244,21 @@ namespace Elvobex.DataAccessLayer
                         store.WriteFileContent(file.Id, content);
             }
             return project.Id;
+        }
+
+        /// <summary>
+        /// Whether the request keeps the project's files in the file system, and its folder ("" else), as 005's import
+        /// takes them (the archive's store and folder are dropped); a folder that is missing is created.
+        /// </summary>
+        private static bool FilesInFilesystem(NFImportDefinition ImportDefinition, out string Folder)
+        {
+            Folder = "";
+            if (!ImportDefinition.SaveInFilesystem && !ImportDefinition.FileStoreFilesystem)
+                return false;
+            Folder = ImportDefinition.FilesBasePath;
+            if (!string.IsNullOrWhiteSpace(Folder))
+                Directory.CreateDirectory(Folder);
+            return true;
         }
 
         /// <summary>

@@ -35,6 +35,11 @@ namespace Elvobex.DataAccessLayer
                 project.FileWorkspacePath = Text(rows[0][7]);
                 project.TagDefinitionsSource = Text(rows[0][8]);
                 project.OutOfBandMode = rows[0][9] != DBNull.Value && Convert.ToInt32(rows[0][9]) != 0;
+                project.SortIndex = Convert.ToInt32(rows[0][3]);
+                project.ExternalId1 = Text(rows[0][10]);
+                project.ReferencedOn = Date(rows[0][11]);
+                project.OutOfBandModeControl = Convert.ToInt32(rows[0][12]) != 0;
+                ReadStamps(project, rows[0], 13);
                 var nodes = new Dictionary<Guid, NFStructureNode>();
                 var parents = new List<Tuple<NFStructureNode, Guid?>>();
                 foreach (object[] row in Query(connection, "SELECT " + structureNodeColumns + " FROM NFStructureNode WHERE ProjectId=@p0 ORDER BY SortIndex", ProjectGuid))
@@ -751,7 +756,7 @@ namespace Elvobex.DataAccessLayer
                 saved.Add(Document);
                 foreach (NFFile file in Document.Files)
                 {
-                    Write(connection, transaction, file, "NFFile", "DocumentId,Name,Extension,Size,Hash,MimeType,SourceType", Document.Id, file.Name, file.Extension, file.Size, file.Hash, file.MimeType, file.SourceType);
+                    Write(connection, transaction, file, "NFFile", fileColumns, FileValues(file, Document.Id));
                     saved.Add(file);
                 }
             });
@@ -953,7 +958,7 @@ namespace Elvobex.DataAccessLayer
             {
                 foreach (NFFile file in Files)
                 {
-                    Write(connection, transaction, file, "NFFile", "DocumentId,Name,Extension,Size,Hash,MimeType,SourceType", file.DocumentId, file.Name, file.Extension, file.Size, file.Hash, file.MimeType, file.SourceType);
+                    Write(connection, transaction, file, "NFFile", fileColumns, FileValues(file, file.DocumentId));
                     saved.Add(file);
                 }
             });
@@ -1015,7 +1020,7 @@ namespace Elvobex.DataAccessLayer
         {
             using (System.Data.Common.DbConnection connection = OpenConnection())
             {
-                var rows = Query(connection, "SELECT Id, DocumentId, Name, Extension, Size, Hash, MimeType, SourceType FROM NFFile WHERE " + byFilename, Name, Extension);
+                var rows = Query(connection, "SELECT Id," + fileColumns + " FROM NFFile WHERE " + byFilename, Name, Extension);
                 return(rows.Count == 0 ? null : ReadFile(rows[0]));
             }
         }

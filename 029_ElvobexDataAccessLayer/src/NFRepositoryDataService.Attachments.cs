@@ -18,7 +18,7 @@ namespace Elvobex.DataAccessLayer
         /// </summary>
         private const string anyParent = "(ProjectId=@p0 OR StructureNodeId=@p0 OR RelationColumnId=@p0 OR ListItemId=@p0 OR DocumentId=@p0 OR FileId=@p0)";
 
-        private const string annotationColumns = "MyProjectId,ProjectId,StructureNodeId,RelationColumnId,ListItemId,DocumentId,FileId,Name,Category,ContentText,ContentBlob,ContentTextMimeFormat,ContentBlobMimeFormat,SourceMimeFormat,ReadOnly,NeedsFulltextIndexUpdate";
+        private const string annotationColumns = "MyProjectId,ProjectId,StructureNodeId,RelationColumnId,ListItemId,DocumentId,FileId,Name,Category,ContentText,ContentBlob,ContentTextMimeFormat,ContentBlobMimeFormat,SourceMimeFormat,ReadOnly,NeedsFulltextIndexUpdate,LogicalType,UpdatedOn,Culture";
 
         private const string attachmentColumns = "MyProjectId,DocumentId,StructureNodeId,ListItemId,AttachmentType,Uri,TargetType,TargetValue1,TargetValue2,Page,Sheet,RangeStart,RangeEnd,ShowUriDisplayValue,UriDisplayValue,FileSourceImageSmall,FileSourceImageLarge,Category";
 
@@ -27,7 +27,7 @@ namespace Elvobex.DataAccessLayer
         private static void WriteAnnotation(DbConnection connection, DbTransaction transaction, NFAnnotation a)
         {
             Write(connection, transaction, a, "NFAnnotation", annotationColumns, a.MyProjectId, a.ProjectId, a.StructureNodeId, a.RelationColumnId, a.ListItemId, a.DocumentId, a.FileId,
-                a.Name, a.Category, a.ContentText, a.ContentBlob, a.ContentTextMimeFormat, a.ContentBlobMimeFormat, a.SourceMimeFormat, a.ReadOnly ? 1 : 0, a.NeedsFulltextIndexUpdate ? 1 : 0);
+                a.Name, a.Category, a.ContentText, a.ContentBlob, a.ContentTextMimeFormat, a.ContentBlobMimeFormat, a.SourceMimeFormat, a.ReadOnly ? 1 : 0, a.NeedsFulltextIndexUpdate ? 1 : 0, a.LogicalType, a.UpdatedOn, a.Culture);
         }
 
         private static List<NFAnnotation> QueryAnnotations(DbConnection connection, string where, params object[] values)
@@ -45,6 +45,9 @@ namespace Elvobex.DataAccessLayer
                 a.SourceMimeFormat = Text(r[14]);
                 a.ReadOnly = Convert.ToBoolean(r[15]);
                 a.NeedsFulltextIndexUpdate = Convert.ToBoolean(r[16]);
+                a.LogicalType = Convert.ToInt32(r[17]);
+                a.UpdatedOn = Date(r[18]);
+                a.Culture = Text(r[19]);
                 a.State = NFEntityState.Unchanged;
                 annotations.Add(a);
             }
@@ -200,6 +203,10 @@ namespace Elvobex.DataAccessLayer
         private static NFFile ReadFile(object[] row)
         {
             NFFile file = new NFFile { Id = Id(row[0]).Value, DocumentId = Id(row[1]), Name = Text(row[2]), Extension = Text(row[3]), Size = Convert.ToInt64(row[4]), Hash = Text(row[5]), MimeType = Text(row[6]), SourceType = Text(row[7]) };
+            file.PageCount = Convert.ToInt32(row[8]);
+            file.FilenameSource = Text(row[9]);
+            file.FileLastWriteOn = Date(row[10]);
+            file.ReferencedOn = Date(row[11]);
             file.State = NFEntityState.Unchanged;
             return file;
         }

@@ -12,7 +12,8 @@ namespace Elvobex.DataAccessLayer
     public partial class NFRepositoryDataService
     {
         private const string RelationColumnFields = "Id, ProjectId, StructureNodeId, Title, Remarks, SortIndex, RelationColumnType, Category, IsVisible";
-        private const string ListItemFields = "Id, ProjectId, RelationColumnId, ListItemParentId, Title, Remarks, SortIndex, Category, LogicalType, LinkedToId, Hyperlink, SyncGroup, RelationRowIndex, ReferencedOn";
+        private const string ListItemFields = "Id, ProjectId, RelationColumnId, ListItemParentId, Title, Remarks, SortIndex, Category, LogicalType, LinkedToId, Hyperlink, SyncGroup, RelationRowIndex, ReferencedOn, ExternalId1, "
+            + "TagValue1, TagValue2, TagValue3, TagValue4, TagValue5, TagValue6, TagValueSortIndex1, TagValueSortIndex2, TagValueSortIndex3, TagValueSortIndex4, TagValueSortIndex5, TagValueSortIndex6, " + stampColumns;
 
         private static void WriteRelationColumn(DbConnection connection, DbTransaction transaction, NFRelationColumn column, Guid? structureNodeGuid, bool deep, List<NFDomainObject> saved)
         {
@@ -51,8 +52,10 @@ namespace Elvobex.DataAccessLayer
             if (item.State == NFEntityState.Deleted)
                 DeleteListItemRows(connection, transaction, item.Id);
             else
-                Write(connection, transaction, item, "NFListItem", "ProjectId,RelationColumnId,ListItemParentId,Title,Remarks,SortIndex,Category,LogicalType,LinkedToId,Hyperlink,SyncGroup,RelationRowIndex,ReferencedOn",
-                    item.MyProjectId, columnGuid, parentGuid, item.Title, item.Remarks, item.SortIndex, item.Category, item.LogicalType, item.IsLink ? (object)item.LinkedToId : null, item.Hyperlink, item.IsSyncGroupMember ? (object)item.SyncGroup : null, item.RelationRowIndex, item.ReferencedOn);
+                Write(connection, transaction, item, "NFListItem", "ProjectId,RelationColumnId,ListItemParentId,Title,Remarks,SortIndex,Category,LogicalType,LinkedToId,Hyperlink,SyncGroup,RelationRowIndex,ReferencedOn,ExternalId1,TagValue1,TagValue2,TagValue3,TagValue4,TagValue5,TagValue6,TagValueSortIndex1,TagValueSortIndex2,TagValueSortIndex3,TagValueSortIndex4,TagValueSortIndex5,TagValueSortIndex6,"
+                    + stampColumns, item.MyProjectId, columnGuid, parentGuid, item.Title, item.Remarks, item.SortIndex, item.Category, item.LogicalType, item.IsLink ? (object)item.LinkedToId : null, item.Hyperlink, item.IsSyncGroupMember ? (object)item.SyncGroup : null, item.RelationRowIndex, item.ReferencedOn,
+                    item.ExternalId1, item.TagValue1, item.TagValue2, item.TagValue3, item.TagValue4, item.TagValue5, item.TagValue6, item.TagValueSortIndex1, item.TagValueSortIndex2, item.TagValueSortIndex3, item.TagValueSortIndex4, item.TagValueSortIndex5, item.TagValueSortIndex6,
+                    item.CreatedOn, item.CreatedBy, item.CreatedAt, item.UpdatedOn, item.UpdatedBy, item.UpdatedAt);
             saved.Add(item);
             if (item.State != NFEntityState.Deleted)
             {
@@ -118,6 +121,20 @@ namespace Elvobex.DataAccessLayer
             item.SyncGroup = Id(row[11]) ?? Guid.Empty;
             item.RelationRowIndex = Convert.ToInt32(row[12]);
             item.ReferencedOn = row[13] == DBNull.Value ? (DateTime?)null : Convert.ToDateTime(row[13], CultureInfo.InvariantCulture);
+            item.ExternalId1 = Text(row[14]);
+            item.TagValue1 = Text(row[15]);
+            item.TagValue2 = Text(row[16]);
+            item.TagValue3 = Text(row[17]);
+            item.TagValue4 = Text(row[18]);
+            item.TagValue5 = Text(row[19]);
+            item.TagValue6 = Text(row[20]);
+            item.TagValueSortIndex1 = Convert.ToInt32(row[21]);
+            item.TagValueSortIndex2 = Convert.ToInt32(row[22]);
+            item.TagValueSortIndex3 = Convert.ToInt32(row[23]);
+            item.TagValueSortIndex4 = Convert.ToInt32(row[24]);
+            item.TagValueSortIndex5 = Convert.ToInt32(row[25]);
+            item.TagValueSortIndex6 = Convert.ToInt32(row[26]);
+            ReadStamps(item, row, 27);
             item.State = NFEntityState.Unchanged;
             return item;
         }

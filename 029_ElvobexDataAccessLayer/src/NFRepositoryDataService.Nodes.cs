@@ -9,7 +9,7 @@ namespace Elvobex.DataAccessLayer
     // node, ParentId null for a project's root nodes.
     public partial class NFRepositoryDataService
     {
-        private const string structureNodeColumns = "Id, ParentId, Title, Remarks, SortIndex, ProjectId, LogicalType, Category, LinkedToId, SyncGroup, Hyperlink, ReferencedOn";
+        private const string structureNodeColumns = "Id, ParentId, Title, Remarks, SortIndex, ProjectId, LogicalType, Category, LinkedToId, SyncGroup, Hyperlink, ReferencedOn, ExternalId1, " + stampColumns;
 
         private static NFStructureNode ReadStructureNode(object[] row)
         {
@@ -26,6 +26,8 @@ namespace Elvobex.DataAccessLayer
             node.SyncGroup = Id(row[9]) ?? Guid.Empty;
             node.Hyperlink = Text(row[10]);
             node.ReferencedOn = row[11] == DBNull.Value ? (DateTime?)null : Convert.ToDateTime(row[11], System.Globalization.CultureInfo.InvariantCulture);
+            node.ExternalId1 = Text(row[12]);
+            ReadStamps(node, row, 13);
             node.State = NFEntityState.Unchanged;
             return node;
         }

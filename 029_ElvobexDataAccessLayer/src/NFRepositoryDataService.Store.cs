@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data.Common;
+using System.Globalization;
 using System.Text.RegularExpressions;
 using Devart.Data.MySql;
 using Elvobex.Common;
@@ -14,27 +15,43 @@ namespace Elvobex.DataAccessLayer
     {
         private static readonly string[] schema =
         {
-            "CREATE TABLE IF NOT EXISTS NFProject (Id CHAR(36) NOT NULL PRIMARY KEY, Title VARCHAR(400), Remarks TEXT, SortIndex INT, Category VARCHAR(200), LogicalType INT, FilesInFilesystem INT, FileWorkspacePath TEXT, TagDefinitionsSource TEXT, OutOfBandMode INT)",
-            "CREATE TABLE IF NOT EXISTS NFStructureNode (Id CHAR(36) NOT NULL PRIMARY KEY, ProjectId CHAR(36) NOT NULL, ParentId CHAR(36), Title VARCHAR(400), Remarks TEXT, SortIndex INT, LogicalType INT, Category VARCHAR(200), LinkedToId CHAR(36), SyncGroup CHAR(36), Hyperlink TEXT, ReferencedOn DATETIME)",
+            "CREATE TABLE IF NOT EXISTS NFProject (Id CHAR(36) NOT NULL PRIMARY KEY, Title VARCHAR(400), Remarks TEXT, SortIndex INT, Category VARCHAR(200), LogicalType INT, FilesInFilesystem INT, FileWorkspacePath TEXT, TagDefinitionsSource TEXT, OutOfBandMode INT, ExternalId1 TEXT, ReferencedOn DATETIME, OutOfBandModeControl INT, " + stamps + ")",
+            "CREATE TABLE IF NOT EXISTS NFStructureNode (Id CHAR(36) NOT NULL PRIMARY KEY, ProjectId CHAR(36) NOT NULL, ParentId CHAR(36), Title VARCHAR(400), Remarks TEXT, SortIndex INT, LogicalType INT, Category VARCHAR(200), LinkedToId CHAR(36), SyncGroup CHAR(36), Hyperlink TEXT, ReferencedOn DATETIME, ExternalId1 TEXT, " + stamps + ")",
             "CREATE TABLE IF NOT EXISTS NFDocument (Id CHAR(36) NOT NULL PRIMARY KEY, ProjectId CHAR(36), Title VARCHAR(400), Remarks TEXT)",
-            "CREATE TABLE IF NOT EXISTS NFFile (Id CHAR(36) NOT NULL PRIMARY KEY, DocumentId CHAR(36), Name VARCHAR(400), Extension VARCHAR(40), Size BIGINT, Hash VARCHAR(100), MimeType VARCHAR(100), SourceType VARCHAR(40))",
+            "CREATE TABLE IF NOT EXISTS NFFile (Id CHAR(36) NOT NULL PRIMARY KEY, DocumentId CHAR(36), Name VARCHAR(400), Extension VARCHAR(40), Size BIGINT, Hash VARCHAR(100), MimeType VARCHAR(100), SourceType VARCHAR(40), PageCount INT, FilenameSource TEXT, FileLastWriteOn DATETIME, ReferencedOn DATETIME)",
             "CREATE TABLE IF NOT EXISTS NFFileContent (Id CHAR(36) NOT NULL PRIMARY KEY, Content LONGBLOB)",
             "CREATE TABLE IF NOT EXISTS NFFulltextIndexInfo (Id CHAR(36) NOT NULL PRIMARY KEY, ProjectId CHAR(36), FulltextIndexIdFirst INT, FulltextIndexIdLast INT)",
             "CREATE TABLE IF NOT EXISTS NFRelationColumn (Id CHAR(36) NOT NULL PRIMARY KEY, ProjectId CHAR(36) NOT NULL, StructureNodeId CHAR(36), Title VARCHAR(400), Remarks TEXT, SortIndex INT, RelationColumnType INT, Category VARCHAR(400), IsVisible INT)",
-            "CREATE TABLE IF NOT EXISTS NFListItem (Id CHAR(36) NOT NULL PRIMARY KEY, ProjectId CHAR(36) NOT NULL, RelationColumnId CHAR(36), ListItemParentId CHAR(36), Title VARCHAR(400), Remarks TEXT, SortIndex INT, Category VARCHAR(400), LogicalType INT, LinkedToId CHAR(36), Hyperlink TEXT, SyncGroup CHAR(36), RelationRowIndex INT, ReferencedOn DATETIME)",
-            "CREATE TABLE IF NOT EXISTS NFAnnotation (Id CHAR(36) NOT NULL PRIMARY KEY, " + links + "Name VARCHAR(400), Category VARCHAR(100), ContentText LONGTEXT, ContentBlob LONGBLOB, ContentTextMimeFormat VARCHAR(100), ContentBlobMimeFormat VARCHAR(100), SourceMimeFormat VARCHAR(100), ReadOnly INT, NeedsFulltextIndexUpdate INT)",
+            "CREATE TABLE IF NOT EXISTS NFListItem (Id CHAR(36) NOT NULL PRIMARY KEY, ProjectId CHAR(36) NOT NULL, RelationColumnId CHAR(36), ListItemParentId CHAR(36), Title VARCHAR(400), Remarks TEXT, SortIndex INT, Category VARCHAR(400), LogicalType INT, LinkedToId CHAR(36), Hyperlink TEXT, SyncGroup CHAR(36), RelationRowIndex INT, ReferencedOn DATETIME, ExternalId1 TEXT, "
+                + "TagValue1 TEXT, TagValue2 TEXT, TagValue3 TEXT, TagValue4 TEXT, TagValue5 TEXT, TagValue6 TEXT, TagValueSortIndex1 INT, TagValueSortIndex2 INT, TagValueSortIndex3 INT, TagValueSortIndex4 INT, TagValueSortIndex5 INT, TagValueSortIndex6 INT, " + stamps + ")",
+            "CREATE TABLE IF NOT EXISTS NFAnnotation (Id CHAR(36) NOT NULL PRIMARY KEY, " + links + "Name VARCHAR(400), Category VARCHAR(100), ContentText LONGTEXT, ContentBlob LONGBLOB, ContentTextMimeFormat VARCHAR(100), ContentBlobMimeFormat VARCHAR(100), SourceMimeFormat VARCHAR(100), ReadOnly INT, NeedsFulltextIndexUpdate INT, LogicalType INT, UpdatedOn DATETIME, Culture VARCHAR(40))",
             "CREATE TABLE IF NOT EXISTS NFAttachment (Id CHAR(36) NOT NULL PRIMARY KEY, MyProjectId CHAR(36), DocumentId CHAR(36), StructureNodeId CHAR(36), ListItemId CHAR(36), AttachmentType INT, Uri TEXT, TargetType INT, TargetValue1 TEXT, TargetValue2 TEXT, Page INT, Sheet INT, RangeStart VARCHAR(100), RangeEnd VARCHAR(100), ShowUriDisplayValue INT, UriDisplayValue TEXT, FileSourceImageSmall LONGBLOB, FileSourceImageLarge LONGBLOB, Category VARCHAR(100))",
             "CREATE TABLE IF NOT EXISTS NFTag (Id CHAR(36) NOT NULL PRIMARY KEY, " + links + "Name VARCHAR(400), Category VARCHAR(100), Context VARCHAR(400), ContextValue TEXT, Type VARCHAR(100), ValueString TEXT, ValueGuid CHAR(36), ValueLong BIGINT, ValueDouble DOUBLE, ValueBool INT, ValueDateTime DATETIME, ValueBlob LONGBLOB, SortIndex INT)"
         };
 
         /// <summary>
+        /// Who created and last changed a project, structure node or list item, when and on which machine (006's properties).
+        /// </summary>
+        private const string stamps = "CreatedOn DATETIME, CreatedBy VARCHAR(400), CreatedAt VARCHAR(400), UpdatedOn DATETIME, UpdatedBy VARCHAR(400), UpdatedAt VARCHAR(400)";
+
+        private const string stampColumns = "CreatedOn,CreatedBy,CreatedAt,UpdatedOn,UpdatedBy,UpdatedAt";
+
+        /// <summary>
         /// A project's own columns, as the new-project dialog sets them (its type, category, file store and tag definitions).
         /// </summary>
-        private const string projectColumns = "Title,Remarks,SortIndex,Category,LogicalType,FilesInFilesystem,FileWorkspacePath,TagDefinitionsSource,OutOfBandMode";
+        private const string projectColumns = "Title,Remarks,SortIndex,Category,LogicalType,FilesInFilesystem,FileWorkspacePath,TagDefinitionsSource,OutOfBandMode,ExternalId1,ReferencedOn,OutOfBandModeControl," + stampColumns;
 
         private static object[] ProjectValues(NFProject project)
         {
-            return new object[] { project.Title, project.Remarks, project.SortIndex, project.Category, project.LogicalType, project.FilesInFilesystem ? 1 : 0, project.FileWorkspacePath, project.TagDefinitionsSource, project.OutOfBandMode ? 1 : 0 };
+            return new object[] { project.Title, project.Remarks, project.SortIndex, project.Category, project.LogicalType, project.FilesInFilesystem ? 1 : 0, project.FileWorkspacePath, project.TagDefinitionsSource, project.OutOfBandMode ? 1 : 0,
+                project.ExternalId1, project.ReferencedOn, project.OutOfBandModeControl ? 1 : 0, project.CreatedOn, project.CreatedBy, project.CreatedAt, project.UpdatedOn, project.UpdatedBy, project.UpdatedAt };
+        }
+
+        private const string fileColumns = "DocumentId,Name,Extension,Size,Hash,MimeType,SourceType,PageCount,FilenameSource,FileLastWriteOn,ReferencedOn";
+
+        private static object[] FileValues(NFFile file, Guid? documentGuid)
+        {
+            return new object[] { documentGuid, file.Name, file.Extension, file.Size, file.Hash, file.MimeType, file.SourceType, file.PageCount, file.FilenameSource, file.FileLastWriteOn, file.ReferencedOn };
         }
 
         /// <summary>
@@ -201,6 +218,18 @@ namespace Elvobex.DataAccessLayer
 
         private static Guid? Id(object value) { return value == DBNull.Value || value == null ? (Guid?)null : new Guid(Convert.ToString(value)); }
 
+        private static DateTime? Date(object value) { return value == DBNull.Value ? (DateTime?)null : Convert.ToDateTime(value, CultureInfo.InvariantCulture); }
+
+        private static void ReadStamps(NFDomainObject domainObject, object[] row, int first)
+        {
+            domainObject.CreatedOn = Date(row[first]);
+            domainObject.CreatedBy = Text(row[first + 1]);
+            domainObject.CreatedAt = Text(row[first + 2]);
+            domainObject.UpdatedOn = Date(row[first + 3]);
+            domainObject.UpdatedBy = Text(row[first + 4]);
+            domainObject.UpdatedAt = Text(row[first + 5]);
+        }
+
         /// <summary>
         /// Creates the MySQL database named in the connection string when it is missing; the name can
         /// be no parameter, so only letters, digits and underscores pass.
@@ -263,8 +292,9 @@ namespace Elvobex.DataAccessLayer
 
         private static void WriteStructureNode(DbConnection connection, DbTransaction transaction, NFStructureNode node, Guid projectGuid, Guid? parentGuid, bool deep, List<NFDomainObject> saved)
         {
-            Write(connection, transaction, node, "NFStructureNode", "ProjectId,ParentId,Title,Remarks,SortIndex,LogicalType,Category,LinkedToId,SyncGroup,Hyperlink,ReferencedOn", projectGuid, parentGuid, node.Title, node.Remarks, node.SortIndex,
-                node.LogicalType, node.Category, node.IsLink ? (object)node.LinkedToId : null, node.IsSyncGroupMember ? (object)node.SyncGroup : null, node.Hyperlink, node.ReferencedOn);
+            Write(connection, transaction, node, "NFStructureNode", "ProjectId,ParentId,Title,Remarks,SortIndex,LogicalType,Category,LinkedToId,SyncGroup,Hyperlink,ReferencedOn,ExternalId1," + stampColumns, projectGuid, parentGuid, node.Title, node.Remarks, node.SortIndex,
+                node.LogicalType, node.Category, node.IsLink ? (object)node.LinkedToId : null, node.IsSyncGroupMember ? (object)node.SyncGroup : null, node.Hyperlink, node.ReferencedOn, node.ExternalId1,
+                node.CreatedOn, node.CreatedBy, node.CreatedAt, node.UpdatedOn, node.UpdatedBy, node.UpdatedAt);
             saved.Add(node);
             WriteDetails(connection, transaction, node.Annotations, node.Tags, node.Attachments, saved);
             if (deep && node.RelationColumns != null)
@@ -314,9 +344,10 @@ namespace Elvobex.DataAccessLayer
         {
             NFDocument document = Loaded(new NFDocument(), Id(row[0]).Value, Text(row[2]), Text(row[3]));
             document.MyProjectId = Id(row[1]) ?? Guid.Empty;
-            foreach (object[] file in Query(connection, "SELECT Id, DocumentId, Name, Extension, Size, Hash, MimeType, SourceType FROM NFFile WHERE DocumentId=@p0", document.Id))
+            foreach (object[] file in Query(connection, "SELECT Id," + fileColumns + " FROM NFFile WHERE DocumentId=@p0", document.Id))
             {
                 NFFile nfFile = ReadFile(file);
+                nfFile.MyProjectId = document.MyProjectId;
                 document.AddFile(nfFile);
                 nfFile.State = NFEntityState.Unchanged;
             }

@@ -179,9 +179,10 @@ namespace Elvobex.Tests.Engine
 
         /// <summary>
         /// Imports an archive of the Manager's export into a wizard repository through the project client service, with
-        /// the values the new-project dialog (047) sends: keeping its ids, again with new ids, once more keeping them,
-        /// then the first import as a repository template. Each import's result code, and of each project imported its
-        /// title, chapter and the text of its document's file.
+        /// the values the new-project dialog (047) sends: keeping its ids, again with new ids into the file system, once
+        /// more keeping them, then the first import as a repository template. Each import's result code, and of each
+        /// project imported its title, chapter, the text of its document's file and its files' folder ("-": the
+        /// repository's own store).
         /// </summary>
         public string[] ImportJobs(string type, string archive)
         {
@@ -192,7 +193,8 @@ namespace Elvobex.Tests.Engine
             Guid first = Guid.Empty;
             foreach (string title in new[] { "", "Akte Neu", "", "Vorlage" })
             {
-                var definition = new NFImportDefinition { RepositoryGuid = repository.Id, SaveInRepository = true, CreateNewGuids = title.Length > 0, CreateNewProject = true, WithFiles = true, ProjectTitle = title, FileStoreElvobex = true };
+                var definition = new NFImportDefinition { RepositoryGuid = repository.Id, SaveInRepository = true, CreateNewGuids = title.Length > 0, CreateNewProject = true, WithFiles = true, ProjectTitle = title,
+                    FileStoreElvobex = title != "Akte Neu", FileStoreFilesystem = title == "Akte Neu", FilesBasePath = title == "Akte Neu" ? Path.Combine(folder, title) : "" };
                 if (title == "Vorlage")
                 {
                     definition.ImportSource = NFImportSource.Repository;
@@ -204,7 +206,7 @@ namespace Elvobex.Tests.Engine
                     definition.ImportSource = NFImportSource.Nfx;
                     definition.SourceUri = archive;
                 }
-                NFImportResult result = service.Import(null, definition, "");
+                NFImportResult result = service.Import(null, definition, definition.FilesBasePath);
                 results.Add(result.ResultCode.ToString());
                 if (result.ResultCode != NFImportResultCode.Ok)
                     continue;
@@ -217,7 +219,7 @@ namespace Elvobex.Tests.Engine
                     // The repository keeps no file source: its files are in its own store ("Elvobex").
                     file.SourceType = "Elvobex";
                     var download = files.DocumentService.DownloadFile(new NFDownloadRequest { RepositoryGuid = repository.Id, File = file });
-                    results.Add(project.Title + "|" + project.RootNodes.Single().Title + "|" + new StreamReader(download.FileByteStream).ReadToEnd());
+                    results.Add(project.Title + "|" + project.RootNodes.Single().Title + "|" + new StreamReader(download.FileByteStream).ReadToEnd() + "|" + (project.FilesInFilesystem ? project.FileWorkspacePath.Replace(folder, "~") : "-"));
                 }
             }
             return results.ToArray();
@@ -593,16 +595,16 @@ namespace Elvobex.Tests.Engine
         [Theory]
         [InlineData("MySql")]
         [InlineData("SqLite")]
-        public void A_project_of_the_Managers_export_imports_also_with_new_ids_and_as_a_template(string type)
+        public void A_project_of_the_Managers_export_imports_also_with_new_ids_into_the_requests_folder_and_as_a_template(string type)
         {
             string archive = Path.Combine(folder, "export_" + type + ".nfx");
             ManagerExport(archive);
             Assert.Equal(new[]
             {
-                "Ok", "Akte Müller|Sachverhalt|Der Kaufpreis ist fällig.",
-                "Ok", "Akte Neu|Sachverhalt|Der Kaufpreis ist fällig.",
+                "Ok", "Akte Müller|Sachverhalt|Der Kaufpreis ist fällig.|-",
+                "Ok", "Akte Neu|Sachverhalt|Der Kaufpreis ist fällig.|" + Path.Combine("~", "Akte Neu"),
                 "Error",
-                "Ok", "Vorlage|Sachverhalt|Der Kaufpreis ist fällig."
+                "Ok", "Vorlage|Sachverhalt|Der Kaufpreis ist fällig.|-"
             }, engine.ImportJobs(type, archive));
         }
 

@@ -105,14 +105,16 @@ namespace Elvobex.Tests.Engine
         }
 
         /// <summary>
-        /// What the properties pane (006) and the relation table (009) edit, reopened: the project's out-of-band mode, its
-        /// node's date, the node's two relation row titles with their rows, and whether its relation column shows.
+        /// What the properties pane (006) and the relation table (009) edit, reopened: the project's out-of-band mode (set
+        /// as the new-project dialog (047) sets it, under its control flag), its node's date, the node's two relation row
+        /// titles with their rows, and whether its relation column shows.
         /// </summary>
         public string[] EditedFieldsReopened(string type)
         {
             string answer;
             NFRepository repository = Wizard(type, out answer);
             NFProject project = NFProject.GetInstance();
+            project.OutOfBandModeControl = true;
             project.OutOfBandMode = true;
             NFStructureNode node = NFStructureNode.GetInstance(project.Id);
             node.ReferencedOn = new DateTime(2021, 3, 5, 14, 30, 0);
@@ -133,7 +135,7 @@ namespace Elvobex.Tests.Engine
                 Assert.Equal(NFSaveResult.Ok, proxy.RepositoryService.SaveProject(repository.Id, project, ref bag));
                 project = proxy.RepositoryService.GetProject(repository.Id, project.Id, true, true, false, false, false, false, true);
                 node = project.RootNodes.Single();
-                return new[] { project.OutOfBandMode.ToString(), node.ReferencedOn?.ToString("s"), string.Join("|", node.Tags.OrderBy(t => t.ValueString).Select(t => t.SortIndex + "=" + t.ValueString)), node.RelationColumns.Single().IsVisible.ToString() };
+                return new[] { project.OutOfBandMode + "/" + project.OutOfBandModeControl, node.ReferencedOn?.ToString("s"), string.Join("|", node.Tags.OrderBy(t => t.ValueString).Select(t => t.SortIndex + "=" + t.ValueString)), node.RelationColumns.Single().IsVisible.ToString() };
             }
         }
 
@@ -151,9 +153,49 @@ namespace Elvobex.Tests.Engine
         /// <summary>The repository client service (032) as the Manager's module creates it.</summary>
         private static Elvobex.Presentation.WPF.Module.Services.NFRepositoryClientService ClientService()
         {
-            new Elvobex.Tests.Modules2.ModuleServices().Register<INFCommonInfrastructureService>(new NFCommonInfrastructureService());
+            var services = new Elvobex.Tests.Modules2.ModuleServices();
+            services.Register<INFCommonInfrastructureService>(new NFCommonInfrastructureService());
             return new Elvobex.Presentation.WPF.Module.Services.NFRepositoryClientService(null, EnterpriseLibraryContainer.Current.GetInstance<Microsoft.Practices.EnterpriseLibrary.ExceptionHandling.ExceptionManager>(),
-                null, null, null, EnterpriseLibraryContainer.Current.GetInstance<Microsoft.Practices.EnterpriseLibrary.Logging.TraceManager>(), new NFCommonInfrastructureService());
+                services.Stand<Elvobex.Presentation.WPF.Infrastructure.INFSystemClientService>(), null, null, EnterpriseLibraryContainer.Current.GetInstance<Microsoft.Practices.EnterpriseLibrary.Logging.TraceManager>(), new NFCommonInfrastructureService());
+        }
+
+        /// <summary>
+        /// Saved through the repository client service (032) and read back: a chapter's creation date (006's properties), a
+        /// note that the text editor (046) set "as document" with its date and culture, and a file as the document pane
+        /// (016) adds it to a project that keeps its files in the file system (its page count counted, its date edited):
+        /// page count, dates, and whether it keeps its source file and its project.
+        /// </summary>
+        public string[] SavedDetailsReopened(Guid repositoryGuid, string folder)
+        {
+            var service = ClientService();
+            NFProject project = NFProject.GetInstance();
+            project.FilesInFilesystem = true;
+            project.FileWorkspacePath = folder;
+            NFStructureNode node = NFStructureNode.GetInstance(project.Id);
+            node.CreatedOn = new DateTime(2021, 3, 4, 9, 30, 0);
+            project.AddRootNode(node);
+            Assert.Equal(NFSaveResult.Ok, service.SaveProject(null, repositoryGuid, project, true, true, false));
+            NFAnnotation note = NFAnnotation.GetInstance(project.Id);
+            note.LogicalType = 1;
+            note.UpdatedOn = new DateTime(2021, 3, 5, 14, 30, 0);
+            note.Culture = "en-US";
+            node.AddAnnotation(note);
+            Assert.Equal(NFSaveResult.Ok, service.SaveAnnotation(null, repositoryGuid, note, true, false));
+            string path = Path.Combine(folder, "gutachten_" + project.Id.ToString("N") + ".pdf");
+            File.WriteAllText(path, "%PDF");
+            File.SetLastWriteTime(path, new DateTime(2020, 1, 2, 3, 4, 5));
+            NFFile file = NFFile.GetInstance(new ZetaLongPaths.ZlpFileInfo(path), true, true, folder);
+            file.MyProjectId = project.Id;
+            file.PageCount = 7;
+            file.ReferencedOn = new DateTime(2021, 3, 6, 8, 0, 0);
+            NFDocument document = NFDocument.GetInstance();
+            document.MyProjectId = project.Id;
+            document.AddFile(file);
+            Assert.Equal(NFSaveResult.Ok, service.SaveDocument(null, repositoryGuid, document, true, false));
+            file = service.GetDocument(null, repositoryGuid, document.Id).Files.Single();
+            note = service.GetAnnotations(null, repositoryGuid, node.Id).Single();
+            return new[] { service.GetStructureNode(null, repositoryGuid, node.Id).CreatedOn?.ToString("s"), note.LogicalType + " " + note.UpdatedOn?.ToString("s") + " " + note.Culture,
+                file.PageCount + " " + file.FileLastWriteOn?.ToString("s") + " " + file.ReferencedOn?.ToString("s"), (file.FilenameSource == path) + "/" + (file.MyProjectId == project.Id) };
         }
 
         /// <summary>A new project saved through the repository client service (032) as the new-project dialog (047) saves it, and once more: both answers.</summary>
@@ -196,11 +238,13 @@ namespace Elvobex.Tests.Engine
     {
         private readonly EngineClient engine;
         private readonly StoreClientSide manager;
+        private readonly string folder;
 
         public StoreRoundTripTests(EngineFixture fixture, Elvobex.Tests.Shell.ManagerDomain<StoreClientSide> domain)
         {
             engine = fixture.Engine;
             manager = domain.Manager;
+            folder = fixture.Folder;
         }
 
         [Theory]
@@ -232,7 +276,7 @@ namespace Elvobex.Tests.Engine
         [InlineData("SqLite")]
         public void A_nodes_date_a_projects_out_of_band_mode_relation_rows_and_a_hidden_column_survive_a_reopen(string type)
         {
-            Assert.Equal(new[] { "True", "2021-03-05T14:30:00", "0=Zeile 1|1=Zeile 2", "False" }, engine.EditedFieldsReopened(type));
+            Assert.Equal(new[] { "True/True", "2021-03-05T14:30:00", "0=Zeile 1|1=Zeile 2", "False" }, engine.EditedFieldsReopened(type));
         }
 
         [Theory]
@@ -241,6 +285,14 @@ namespace Elvobex.Tests.Engine
         public void A_new_project_saved_twice_through_the_client_service_answers_Ok_both_times(string type)
         {
             Assert.Equal(new[] { NFSaveResult.Ok, NFSaveResult.Ok }, manager.NewProjectSavedTwice(engine.WizardRepository(type)));
+        }
+
+        [Theory]
+        [InlineData("MySql")]
+        [InlineData("SqLite")]
+        public void A_nodes_creation_date_a_notes_type_date_and_culture_and_a_files_page_count_dates_source_and_project_read_back_as_saved(string type)
+        {
+            Assert.Equal(new[] { "2021-03-04T09:30:00", "1 2021-03-05T14:30:00 en-US", "7 2020-01-02T03:04:05 2021-03-06T08:00:00", "True/True" }, manager.SavedDetailsReopened(engine.WizardRepository(type), folder));
         }
 
         [Fact]

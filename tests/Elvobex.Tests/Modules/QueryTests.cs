@@ -27,10 +27,12 @@ namespace Elvobex.Tests.Modules
     public class QueryTests : IClassFixture<ManagerDomain<QuerySide>>
     {
         private readonly QuerySide _Manager;
+        private readonly EngineClient _Engine;
 
         public QueryTests(ManagerDomain<QuerySide> Domain, EngineFixture Engine)
         {
             _Manager = Domain.Manager;
+            _Engine = Engine.Engine;
             _Manager.Prepare(Engine.Folder);
         }
 
@@ -47,16 +49,22 @@ namespace Elvobex.Tests.Modules
             Assert.Equal(new[] { "Kaufvertrag", "Kaufpreis" }, _Manager.FilteredStructureNodes("title$$$[$$$Kauf"));
         }
 
-        [Fact]
-        public void A_list_item_query_nodes_refresh_keeps_one_column_linking_the_items_that_match_now()
+        [Theory]
+        [InlineData("MySql", "title$$$[$$$Kauf", "Kaufangebot, Kaufvertrag")]
+        [InlineData("SqLite", "title$$$[$$$Kauf", "Kaufangebot, Kaufvertrag")]
+        [InlineData("MySql", "tag$$$$NF_Property1$$$Vertrag", "Kaufvertrag, Mietvertrag")]
+        [InlineData("SqLite", "tag$$$$NF_Property1$$$Vertrag", "Kaufvertrag, Mietvertrag")]
+        public void A_list_item_query_nodes_refresh_after_a_reopen_keeps_one_column_linking_the_items_that_match_its_stored_filter_now(string type, string filter, string first)
         {
-            Assert.Equal(new[] { "Kaufangebot, Kaufvertrag", "Kaufmiete, Kaufvertrag" }, _Manager.RefreshedQueryResults(NFStructureNodeType.QueryListItems));
+            Assert.Equal(new[] { first, "Kaufmiete, Kaufvertrag" }, _Manager.RefreshedQueryResults(NFStructureNodeType.QueryListItems, _Engine.WizardRepository(type), filter));
         }
 
-        [Fact]
-        public void A_structure_node_query_nodes_refresh_links_the_nodes_that_match_now_under_its_result_node()
+        [Theory]
+        [InlineData("MySql")]
+        [InlineData("SqLite")]
+        public void A_structure_node_query_nodes_refresh_after_a_reopen_links_the_nodes_that_match_its_stored_filter_now_under_its_result_node(string type)
         {
-            Assert.Equal(new[] { "Kaufangebot, Kaufvertrag", "Kaufmiete, Kaufvertrag" }, _Manager.RefreshedQueryResults(NFStructureNodeType.QueryStructureNodes));
+            Assert.Equal(new[] { "Kaufangebot, Kaufvertrag", "Kaufmiete, Kaufvertrag" }, _Manager.RefreshedQueryResults(NFStructureNodeType.QueryStructureNodes, _Engine.WizardRepository(type), "title$$$[$$$Kauf"));
         }
     }
 
@@ -161,15 +169,16 @@ namespace Elvobex.Tests.Modules
         }
 
         /// <summary>
-        /// A chapter in a project of its own holding three list items or three sub nodes, and under it a query node with
-        /// its children as 043 makes them (OnNewSubNodeQueryListItems: filter and sort; OnNewSubNodeQueryStructureNodes:
-        /// result, filter and sort), each with a standard column and saved through the client service as the tree's
-        /// AddChildNode saves it. The query is refreshed with a title filter as the query controller's refresh calls the
-        /// client, then two of the objects are renamed (read from the Engine and saved through the client service) and it
-        /// is refreshed again. Per refresh: the result's columns (of the query node) or link children (of its result
-        /// node), each as the titles of what its entries link to.
+        /// A chapter in a project of its own holding three list items (their first property as the item row fills it from
+        /// its $NF_Property1 tag) or three sub nodes, and under it a query node with its children as 043 makes them
+        /// (OnNewSubNodeQueryListItems: filter and sort; OnNewSubNodeQueryStructureNodes: result, filter and sort; the
+        /// filter's item by OnNewSubNodeFilterItem), each with a standard column and saved through the client service as
+        /// the tree's AddChildNode saves it. The query is refreshed as the query controller's refresh reads it back and
+        /// calls the client, then two of the objects are renamed (read from the Engine and saved through the client
+        /// service) and it is refreshed again. Per refresh: the result's columns (of the query node) or link children (of
+        /// its result node), each as the titles of what its entries link to.
         /// </summary>
-        public string[] RefreshedQueryResults(NFStructureNodeType Type)
+        public string[] RefreshedQueryResults(NFStructureNodeType Type, Guid RepositoryGuid, string Filter)
         {
             var Service = _Services.GetInstance<INFRepositoryClientService>();
             NFProject Project = NFProject.GetInstance();
@@ -182,6 +191,7 @@ namespace Elvobex.Tests.Modules
             {
                 NFListItem ListItem = NFListItem.GetInstance(Project.Id);
                 ListItem.Title = Title;
+                ListItem.TagValue1 = Title.EndsWith("vertrag") ? "Vertrag" : "Angebot";
                 NFStructureNode Node = NFStructureNode.GetInstance(Project.Id);
                 Node.Title = Title;
                 if (Type == NFStructureNodeType.QueryListItems)
@@ -190,7 +200,7 @@ namespace Elvobex.Tests.Modules
                     Chapter.AddChild(Node);
             }
             using (var Proxy = new NFRepositoryServiceProxy())
-                Assert.Equal(NFSaveResult.Ok, Proxy.RepositoryService.SaveCompleteProject(_Repository.Id, Project));
+                Assert.Equal(NFSaveResult.Ok, Proxy.RepositoryService.SaveCompleteProject(RepositoryGuid, Project));
             NFStructureNode Query = null;
             foreach (NFStructureNodeType ChildType in Type == NFStructureNodeType.QueryListItems ? new[] { Type, NFStructureNodeType.QueryFilter, NFStructureNodeType.QuerySort }
                 : new[] { Type, NFStructureNodeType.QueryResult, NFStructureNodeType.QueryFilter, NFStructureNodeType.QuerySort })
@@ -200,49 +210,55 @@ namespace Elvobex.Tests.Modules
                 Node.LogicalType = (int)ChildType;
                 Node.AddRelationColumn(NFRelationColumn.GetInstance(Project.Id, NFRelationColumnType.Standard), -1);
                 (Query ?? Chapter).AddChild(Node);
-                Assert.Equal(NFSaveResult.Ok, Service.SaveStructureNode("", _Repository.Id, Node, true, null, true, true));
+                Assert.Equal(NFSaveResult.Ok, Service.SaveStructureNode("", RepositoryGuid, Node, true, null, true, true));
                 Query = Query ?? Node;
             }
+            NFStructureNode FilterItem = NFStructureNode.GetInstance(Project.Id);
+            FilterItem.LogicalType = (int)NFStructureNodeType.QueryFilterItem;
+            FilterItem.ExternalId1 = Filter;
+            FilterItem.AddRelationColumn(NFRelationColumn.GetInstance(Project.Id, NFRelationColumnType.Default));
+            Query.Children.Single(Sn => Sn.LogicalType == (int)NFStructureNodeType.QueryFilter).AddChild(FilterItem);
+            Assert.Equal(NFSaveResult.Ok, Service.SaveStructureNode("", RepositoryGuid, FilterItem, true, null, true, true));
             var Results = new List<string>();
             for (int Refresh = 0; Refresh < 2; Refresh++)
             {
                 if (Refresh == 1)
                 {
-                    NFStructureNode Stored = Service.GetStructureNode("", _Repository.Id, Chapter.Id, false, true, true, true);
+                    NFStructureNode Stored = Service.GetStructureNode("", RepositoryGuid, Chapter.Id, false, true, true, true);
                     foreach (var Renamed in new[] { Tuple.Create("Mietvertrag", "Kaufmiete"), Tuple.Create("Kaufangebot", "Angebot") })
                         if (Type == NFStructureNodeType.QueryListItems)
                         {
                             NFListItem ListItem = Stored.RelationColumns[0].ListItems.Single(Li => Li.Title == Renamed.Item1);
                             ListItem.Title = Renamed.Item2;
                             ListItem.Modified();
-                            Assert.Equal(NFSaveResult.Ok, Service.SaveListItem("", _Repository.Id, ListItem, true, null, true, true));
+                            Assert.Equal(NFSaveResult.Ok, Service.SaveListItem("", RepositoryGuid, ListItem, true, null, true, true));
                         }
                         else
                         {
                             NFStructureNode Node = Stored.Children.Single(Sn => Sn.Title == Renamed.Item1);
                             Node.Title = Renamed.Item2;
                             Node.Modified();
-                            Assert.Equal(NFSaveResult.Ok, Service.SaveStructureNode("", _Repository.Id, Node, false, null, true, true));
+                            Assert.Equal(NFSaveResult.Ok, Service.SaveStructureNode("", RepositoryGuid, Node, false, null, true, true));
                         }
                 }
-                NFStructureNode Result;
+                NFStructureNode Result, Filters = Service.GetStructureNode("", RepositoryGuid, Query.Id, true).Children.Single(Sn => Sn.LogicalType == (int)NFStructureNodeType.QueryFilter);
                 var Titles = new Dictionary<Guid, string>();
                 if (Type == NFStructureNodeType.QueryListItems)
                 {
-                    var Where = LinqKit.PredicateBuilder.And(LinqKit.PredicateBuilder.True<NFListItem>(), QueryFilter<NFListItem>("GetQueryWhereExpressionForListItems", "title$$$[$$$Kauf"));
-                    Assert.Equal(2, Service.UpdatePersistentQueryResultForListItems("", _Repository.Id, Project.Id, Query.Id, Chapter.Id, (NFDomainObjectType)Chapter.DomainObjectType, Where, new Dictionary<string, bool>()));
-                    foreach (NFListItem ListItem in Service.GetStructureNode("", _Repository.Id, Chapter.Id, false, false, true, true).RelationColumns[0].ListItems)
+                    var Where = LinqKit.PredicateBuilder.And(LinqKit.PredicateBuilder.True<NFListItem>(), FilterExpression<NFListItem>("GetQueryWhereExpressionForListItems", Filters));
+                    Assert.Equal(2, Service.UpdatePersistentQueryResultForListItems("", RepositoryGuid, Project.Id, Query.Id, Chapter.Id, (NFDomainObjectType)Chapter.DomainObjectType, Where, new Dictionary<string, bool>()));
+                    foreach (NFListItem ListItem in Service.GetStructureNode("", RepositoryGuid, Chapter.Id, false, false, true, true).RelationColumns[0].ListItems)
                         Titles[ListItem.Id] = ListItem.Title;
-                    Result = Service.GetStructureNode("", _Repository.Id, Query.Id, false, false, true, true);
+                    Result = Service.GetStructureNode("", RepositoryGuid, Query.Id, false, false, true, true);
                     Results.Add(string.Join(" | ", Result.RelationColumns.Select(Rc => string.Join(", ", Rc.ListItems.Select(Li => Titles[Li.LinkedToId]).OrderBy(Title => Title)))));
                 }
                 else
                 {
-                    var Where = LinqKit.PredicateBuilder.And(LinqKit.PredicateBuilder.True<NFStructureNode>(), QueryFilter<NFStructureNode>("GetQueryWhereExpressionForStructureNodes", "title$$$[$$$Kauf"));
-                    Assert.Equal(2, Service.UpdatePersistentQueryResultForStructureNodes("", _Repository.Id, Project.Id, Query.Id, Chapter.Id, (NFDomainObjectType)Chapter.DomainObjectType, Where, new Dictionary<string, bool>()));
-                    foreach (NFStructureNode Node in Service.GetStructureNode("", _Repository.Id, Chapter.Id, false, true).Children)
+                    var Where = LinqKit.PredicateBuilder.And(LinqKit.PredicateBuilder.True<NFStructureNode>(), FilterExpression<NFStructureNode>("GetQueryWhereExpressionForStructureNodes", Filters));
+                    Assert.Equal(2, Service.UpdatePersistentQueryResultForStructureNodes("", RepositoryGuid, Project.Id, Query.Id, Chapter.Id, (NFDomainObjectType)Chapter.DomainObjectType, Where, new Dictionary<string, bool>()));
+                    foreach (NFStructureNode Node in Service.GetStructureNode("", RepositoryGuid, Chapter.Id, false, true).Children)
                         Titles[Node.Id] = Node.Title;
-                    Result = Service.GetStructureNode("", _Repository.Id, Query.Children.Single(Sn => Sn.LogicalType == (int)NFStructureNodeType.QueryResult).Id, false, true);
+                    Result = Service.GetStructureNode("", RepositoryGuid, Query.Children.Single(Sn => Sn.LogicalType == (int)NFStructureNodeType.QueryResult).Id, false, true);
                     Results.Add(string.Join(", ", Result.Children.Select(Sn => Titles[Sn.LinkedToId]).OrderBy(Title => Title)));
                 }
             }
@@ -258,6 +274,11 @@ namespace Elvobex.Tests.Modules
             Item.LogicalType = (int)NFStructureNodeType.QueryFilterItem;
             Item.ExternalId1 = Filter;
             QueryFilter.AddChild(Item);
+            return FilterExpression<T>(Method, QueryFilter);
+        }
+
+        private static Expression<Func<T, bool>> FilterExpression<T>(string Method, NFStructureNode QueryFilter)
+        {
             return (Expression<Func<T, bool>>)typeof(NFQueryController).GetMethod(Method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(new NFQueryController(), new object[] { QueryFilter });
         }
     }
