@@ -48,7 +48,7 @@ namespace Elvobex.Tests.Engine
         [Fact]
         public void A_new_project_file_is_listed_opened_edited_and_after_closing_reopens_with_its_chapter_and_stored_file()
         {
-            Assert.Equal(new[] { "Akte Meier", "Akte Meier:", "Ok", "True", "%PDF Vertrag", "Akte Meier: Sachverhalt", "True", "%PDF Vertrag" }, _Manager.NewProjectFile(_Folder));
+            Assert.Equal(new[] { "Akte Meier", "Akte Meier:", "True", "True", "%PDF Vertrag", "Akte Meier: Sachverhalt", "True", "%PDF Vertrag" }, _Manager.NewProjectFile(_Folder));
         }
 
         [Fact]
@@ -96,7 +96,7 @@ namespace Elvobex.Tests.Engine
             var Lines = new List<string> { string.Join("|", _Tree.GetProjects(Postfix, Repository.Id).Select(n => n.ProjectModel.Title)) };
             ProjectManager Opened = _Tree.GetProject(_Tree.GetProjects(Postfix, Repository.Id).First().ProjectModel.Id, Repository.Id, Postfix);
             Lines.Add(Tree(Opened));
-            Lines.Add(NewNode(Repository, Opened, "Sachverhalt", 0).ToString());
+            Lines.Add((NewNode(Repository, Opened, "Sachverhalt", 0) == NFSaveResult.Ok).ToString());
 
             string Source = Path.Combine(Directory.CreateDirectory(Path.Combine(Folder, "Quelle")).FullName, "Vertrag.pdf");
             File.WriteAllText(Source, "%PDF Vertrag");
