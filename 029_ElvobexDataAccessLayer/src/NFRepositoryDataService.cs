@@ -520,7 +520,7 @@ namespace Elvobex.DataAccessLayer
           if (CreateIfNotExists)
             CreateMySqlDatabase();
         }
-        else if (Repository.SqLite)
+        else if (Repository.SqLite || Repository.SingleProjectFileSqLite)
         {
           connectionFactory = new SQLiteConnectionFactory(null);
           var builder = new DbConnectionStringBuilder { ConnectionString = ConnectionString };
@@ -551,9 +551,10 @@ namespace Elvobex.DataAccessLayer
 
     /// <summary>
     /// The connection string the repository is opened with: a light store (SQLite), which the
-    /// new-repository wizard names by its folder, gets its database file in that folder; its
-    /// Password (the store's key) and a server login's "[ENCRYPTED]" password are the decrypted
-    /// secret, else the repository's Phrase1. A store without either gets no key.
+    /// new-repository wizard names by its folder, gets its database file in that folder, a project
+    /// file (SingleProjectFileSqLite) is named by its path; its Password (the store's key) and a
+    /// server login's "[ENCRYPTED]" password are the decrypted secret, else the repository's
+    /// Phrase1. A store without either gets no key.
     /// </summary>
     [MethodImpl(MethodImplOptions.NoInlining)]
     private string BuildConnectionString()
@@ -562,7 +563,9 @@ namespace Elvobex.DataAccessLayer
       string phrase = string.IsNullOrWhiteSpace(secret) ? repository.Phrase1 : secret;
       if (repository.SqLite && connection.IndexOf('=') < 0)
         connection = "Data Source=" + ZlpPathHelper.Combine(connection, NFFilename.RepositorySqLiteDbFile);
-      if (repository.SqLite && !string.IsNullOrWhiteSpace(phrase))
+      if (repository.SingleProjectFileSqLite)
+        connection = "Data Source=" + connection;
+      if ((repository.SqLite || repository.SingleProjectFileSqLite) && !string.IsNullOrWhiteSpace(phrase))
         return new DbConnectionStringBuilder { ConnectionString = connection, ["Password"] = NFCryptography.Decrypt(phrase) }.ConnectionString;
       if (repository.MySql)
       {

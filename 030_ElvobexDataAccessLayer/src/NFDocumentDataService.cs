@@ -308,11 +308,12 @@ namespace Elvobex.DataAccessLayer
         }
 
         /// <summary>
-        /// The file's entry in the repository database: the file is among its document's files there.
+        /// The file's entry in the repository database: the file is among its document's files there. The answer's body
+        /// is an empty stream (WCF sends no null body).
         /// </summary>
         private NFRemoteFileInfo ExecuteRemoteFileExists(NFDownloadRequest Request)
         {
-            NFRemoteFileInfo Result = new NFRemoteFileInfo { RepositoryGuid = Request.RepositoryGuid, ProjectGuid = Request.ProjectGuid, File = Request.File, ErrorCode = NFRemoteFileInfoResultCode.FileNotFound };
+            NFRemoteFileInfo Result = new NFRemoteFileInfo { RepositoryGuid = Request.RepositoryGuid, ProjectGuid = Request.ProjectGuid, File = Request.File, ErrorCode = NFRemoteFileInfoResultCode.FileNotFound, FileByteStream = Stream.Null };
             NFRepositoryDataService Store = new NFRepositoryDataService();
             Store.Initialize(_repository, false);
             NFDocument Document = Store.GetDocument(Request.File.DocumentId.Value);

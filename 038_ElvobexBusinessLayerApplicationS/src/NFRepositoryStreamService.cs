@@ -200,6 +200,10 @@ namespace Elvobex.BusinessLayer.ApplicationServices
                     if (repositories != null)
                       {
                         _RepositoryDictionary.InitializeSystemRepositories(repositories);
+                        // A virtual repository (a project file) is held by the system service alone.
+                        var repository = _EngineServer.SystemService.Value.GetRepository(RepositoryGuid);
+                        if (repository != null)
+                          _RepositoryDictionary.AddRepository(repository);
 
                         if (!_RepositoryDictionary.ContainsKey(RepositoryGuid))
                           {
