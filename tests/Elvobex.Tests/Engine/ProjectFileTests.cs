@@ -5,6 +5,7 @@ using System.ComponentModel.Composition.Hosting;
 using System.IO;
 using System.Linq;
 using System.Threading;
+using System.Threading.Tasks;
 using Elvobex.Client.Core.Configurations;
 using Elvobex.Client.Core.DomainManagers;
 using Elvobex.Client.Core.IoCContainer;
@@ -45,10 +46,19 @@ namespace Elvobex.Tests.Engine
             _Folder = Path.Combine(Engine.Folder, "projektdateien_" + Guid.NewGuid().ToString("N"));
         }
 
+        /// <summary>The Manager side's answer within three minutes: under Mono a reply that the Engine doesn't send is waited for for good.</summary>
+        private static T Within<T>(Func<T> Call)
+        {
+            var Answer = Task.Run(Call);
+            Assert.True(Answer.Wait(TimeSpan.FromMinutes(3)), "The Engine did not answer");
+            return Answer.Result;
+        }
+
         [Fact]
         public void A_new_project_file_is_listed_opened_edited_and_after_closing_reopens_with_its_chapter_and_stored_file()
         {
-            Assert.Equal(new[] { "Akte Meier", "Akte Meier:", "True", "True", "%PDF Vertrag", "Akte Meier: Sachverhalt", "True", "%PDF Vertrag" }, _Manager.NewProjectFile(_Folder));
+            Assert.Equal(new[] { "Akte Meier", "Akte Meier:", "True", "%PDF Vertrag", "Akte Meier: Sachverhalt", "True", "%PDF Vertrag" },
+                Within(() => _Manager.NewProjectFile(_Folder)));
         }
 
         [Fact]
@@ -61,13 +71,13 @@ namespace Elvobex.Tests.Engine
             Assert.True(Exported.ExitCode == 0, Exported.Output);
 
             Assert.Equal(new[] { "Ok", "Akte Vogel: Sachverhalt|Rechtslage", "Akte Vogel: Sachverhalt|Rechtslage" },
-                _Manager.ProjectFileFromTemplate(Path.Combine(_Folder, "Akte Vogel", "Akte Vogel.nfdat"), Path.Combine(Archives, "Vorlage.nfx")));
+                Within(() => _Manager.ProjectFileFromTemplate(Path.Combine(_Folder, "Akte Vogel", "Akte Vogel.nfdat"), Path.Combine(Archives, "Vorlage.nfx"))));
         }
 
         [Fact]
         public void A_tag_files_tags_and_a_template_files_text_templates_are_read_and_a_missing_file_is_not_created()
         {
-            string[] Results = _Manager.TagsTemplatesAndMissingFile(_Folder);
+            string[] Results = Within(() => _Manager.TagsTemplatesAndMissingFile(_Folder));
             Assert.Equal(new[] { "Verfahrensart=Zivilrecht", "Verfahrensart=Strafrecht", "Brief|Vermerk" }, Results.Take(3));
             Assert.StartsWith("Database file not found", Results[3]);
             Assert.Equal("False", Results[4]);
@@ -96,7 +106,7 @@ namespace Elvobex.Tests.Engine
             var Lines = new List<string> { string.Join("|", _Tree.GetProjects(Postfix, Repository.Id).Select(n => n.ProjectModel.Title)) };
             ProjectManager Opened = _Tree.GetProject(_Tree.GetProjects(Postfix, Repository.Id).First().ProjectModel.Id, Repository.Id, Postfix);
             Lines.Add(Tree(Opened));
-            Lines.Add((NewNode(Repository, Opened, "Sachverhalt", 0) == NFSaveResult.Ok).ToString());
+            NewNode(Repository, Opened, "Sachverhalt", 0);
 
             string Source = Path.Combine(Directory.CreateDirectory(Path.Combine(Folder, "Quelle")).FullName, "Vertrag.pdf");
             File.WriteAllText(Source, "%PDF Vertrag");
@@ -306,13 +316,13 @@ namespace Elvobex.Tests.Engine
         }
 
         /// <summary>043's new (sub) node: added to 034's tree with its standard column and saved through the client service.</summary>
-        private NFSaveResult NewNode(NFRepository Repository, ProjectManager Project, string Title, int LogicalType, NFNode Parent = null)
+        private void NewNode(NFRepository Repository, ProjectManager Project, string Title, int LogicalType, NFNode Parent = null)
         {
             NFStructureNode Node = Project.AddNewStructureNodeAsync(Parent ?? Project.ProjectModel, "StructureNode_Standard");
             Node.Title = Title;
             Node.LogicalType = LogicalType;
             Node.AddRelationColumn(NFRelationColumn.GetInstance(Project.ProjectModel.Id, NFRelationColumnType.Default));
-            return _Repositories.SaveStructureNode(Postfix, Repository.Id, Node, true, null, true, true);
+            Assert.Equal(NFSaveResult.Ok, _Repositories.SaveStructureNode(Postfix, Repository.Id, Node, true, null, true, true));
         }
 
         /// <summary>016's export of a document: Exists, then the download into the folder; the answer and the file's text.</summary>
