@@ -105,16 +105,14 @@ namespace Elvobex.Tests.Engine
         }
 
         /// <summary>
-        /// What the properties pane (006) and the relation table (009) edit, reopened: the project's out-of-band mode (set
-        /// as the new-project dialog (047) sets it, under its control flag), its node's date, the node's two relation row
-        /// titles with their rows, and whether its relation column shows.
+        /// What the properties pane (006) and the relation table (009) edit, reopened: the project's out-of-band mode, its
+        /// node's date, the node's two relation row titles with their rows, and whether its relation column shows.
         /// </summary>
         public string[] EditedFieldsReopened(string type)
         {
             string answer;
             NFRepository repository = Wizard(type, out answer);
             NFProject project = NFProject.GetInstance();
-            project.OutOfBandModeControl = true;
             project.OutOfBandMode = true;
             NFStructureNode node = NFStructureNode.GetInstance(project.Id);
             node.ReferencedOn = new DateTime(2021, 3, 5, 14, 30, 0);
@@ -135,7 +133,7 @@ namespace Elvobex.Tests.Engine
                 Assert.Equal(NFSaveResult.Ok, proxy.RepositoryService.SaveProject(repository.Id, project, ref bag));
                 project = proxy.RepositoryService.GetProject(repository.Id, project.Id, true, true, false, false, false, false, true);
                 node = project.RootNodes.Single();
-                return new[] { project.OutOfBandMode + "/" + project.OutOfBandModeControl, node.ReferencedOn?.ToString("s"), string.Join("|", node.Tags.OrderBy(t => t.ValueString).Select(t => t.SortIndex + "=" + t.ValueString)), node.RelationColumns.Single().IsVisible.ToString() };
+                return new[] { project.OutOfBandMode.ToString(), node.ReferencedOn?.ToString("s"), string.Join("|", node.Tags.OrderBy(t => t.ValueString).Select(t => t.SortIndex + "=" + t.ValueString)), node.RelationColumns.Single().IsVisible.ToString() };
             }
         }
 
@@ -160,10 +158,11 @@ namespace Elvobex.Tests.Engine
         }
 
         /// <summary>
-        /// Saved through the repository client service (032) and read back: a chapter's creation date (006's properties), a
+        /// Saved through the repository client service (032) and read back: a project made for an external context, its
+        /// out-of-band mode off as the new-project dialog (047) sets it, a chapter's creation date (006's properties), a
         /// note that the text editor (046) set "as document" with its date and culture, and a file as the document pane
-        /// (016) adds it to a project that keeps its files in the file system (its page count counted, its date edited):
-        /// page count, dates, and whether it keeps its source file and its project.
+        /// (016) adds it to the project, which keeps its files in the file system (its page count counted, its date
+        /// edited): page count, dates, and whether it keeps its source file and its project.
         /// </summary>
         public string[] SavedDetailsReopened(Guid repositoryGuid, string folder)
         {
@@ -171,6 +170,8 @@ namespace Elvobex.Tests.Engine
             NFProject project = NFProject.GetInstance();
             project.FilesInFilesystem = true;
             project.FileWorkspacePath = folder;
+            project.ExternalId1 = "AZ 12/21";
+            project.OutOfBandModeControl = true;
             NFStructureNode node = NFStructureNode.GetInstance(project.Id);
             node.CreatedOn = new DateTime(2021, 3, 4, 9, 30, 0);
             project.AddRootNode(node);
@@ -194,7 +195,8 @@ namespace Elvobex.Tests.Engine
             Assert.Equal(NFSaveResult.Ok, service.SaveDocument(null, repositoryGuid, document, true, false));
             file = service.GetDocument(null, repositoryGuid, document.Id).Files.Single();
             note = service.GetAnnotations(null, repositoryGuid, node.Id).Single();
-            return new[] { service.GetStructureNode(null, repositoryGuid, node.Id).CreatedOn?.ToString("s"), note.LogicalType + " " + note.UpdatedOn?.ToString("s") + " " + note.Culture,
+            project = service.GetProjects(null, repositoryGuid).Single(p => p.Id == project.Id);
+            return new[] { project.ExternalId1 + " " + project.OutOfBandMode + "/" + project.OutOfBandModeControl, service.GetStructureNode(null, repositoryGuid, node.Id).CreatedOn?.ToString("s"), note.LogicalType + " " + note.UpdatedOn?.ToString("s") + " " + note.Culture,
                 file.PageCount + " " + file.FileLastWriteOn?.ToString("s") + " " + file.ReferencedOn?.ToString("s"), (file.FilenameSource == path) + "/" + (file.MyProjectId == project.Id) };
         }
 
@@ -276,7 +278,7 @@ namespace Elvobex.Tests.Engine
         [InlineData("SqLite")]
         public void A_nodes_date_a_projects_out_of_band_mode_relation_rows_and_a_hidden_column_survive_a_reopen(string type)
         {
-            Assert.Equal(new[] { "True/True", "2021-03-05T14:30:00", "0=Zeile 1|1=Zeile 2", "False" }, engine.EditedFieldsReopened(type));
+            Assert.Equal(new[] { "True", "2021-03-05T14:30:00", "0=Zeile 1|1=Zeile 2", "False" }, engine.EditedFieldsReopened(type));
         }
 
         [Theory]
@@ -290,9 +292,9 @@ namespace Elvobex.Tests.Engine
         [Theory]
         [InlineData("MySql")]
         [InlineData("SqLite")]
-        public void A_nodes_creation_date_a_notes_type_date_and_culture_and_a_files_page_count_dates_source_and_project_read_back_as_saved(string type)
+        public void A_projects_context_and_out_of_band_control_a_nodes_creation_date_a_notes_type_date_and_culture_and_a_files_page_count_dates_source_and_project_read_back_as_saved(string type)
         {
-            Assert.Equal(new[] { "2021-03-04T09:30:00", "1 2021-03-05T14:30:00 en-US", "7 2020-01-02T03:04:05 2021-03-06T08:00:00", "True/True" }, manager.SavedDetailsReopened(engine.WizardRepository(type), folder));
+            Assert.Equal(new[] { "AZ 12/21 False/True", "2021-03-04T09:30:00", "1 2021-03-05T14:30:00 en-US", "7 2020-01-02T03:04:05 2021-03-06T08:00:00", "True/True" }, manager.SavedDetailsReopened(engine.WizardRepository(type), folder));
         }
 
         [Fact]
