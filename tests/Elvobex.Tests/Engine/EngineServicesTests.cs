@@ -23,14 +23,10 @@ namespace Elvobex.Tests.Engine
 
         public EngineFixture()
         {
-            // Mono's net.tcp listener can miss a client that connects while it takes up its accept again; that client
-            // then waits out the listener's receive timeout: under the tests, a minute instead of the config's 24 days.
-            string Bin = Path.GetDirectoryName(typeof(EngineFixture).Assembly.Location);
-            File.WriteAllText(Path.Combine(Bin, "ElvobexEngine.tests.config"), File.ReadAllText(Path.Combine(Bin, "ElvobexEngine.exe.config")).Replace("receiveTimeout=\"24.00:00:00\"", "receiveTimeout=\"00:01:00\""));
             var setup = new AppDomainSetup
             {
-                ApplicationBase = Bin,
-                ConfigurationFile = Path.Combine(Bin, "ElvobexEngine.tests.config"),
+                ApplicationBase = Path.GetDirectoryName(typeof(EngineFixture).Assembly.Location),
+                ConfigurationFile = Path.Combine(Path.GetDirectoryName(typeof(EngineFixture).Assembly.Location), "ElvobexEngine.exe.config"),
             };
             domain = AppDomain.CreateDomain("Engine", null, setup);
             Engine = (EngineClient)domain.CreateInstanceAndUnwrap(typeof(EngineClient).Assembly.FullName, typeof(EngineClient).FullName);
