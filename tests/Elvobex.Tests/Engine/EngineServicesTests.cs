@@ -4,7 +4,9 @@ namespace Elvobex.Tests.Engine
     using System.Collections.Generic;
     using System.IO;
     using System.Linq;
+    using System.Reflection;
     using System.ServiceModel;
+    using System.ServiceModel.Dispatcher;
     using Elvobex.BusinessLayer.ApplicationServices;
     using Elvobex.Common;
     using Elvobex.DataAccessLayer;
@@ -63,6 +65,32 @@ namespace Elvobex.Tests.Engine
             Environment.SetEnvironmentVariable("NFENGINE_BASEPATH", folder);
             host = new NFEngineHost(new string[0]);
             host.Start();
+            KeepNoAcceptedChannels(host.EngineServer);
+        }
+
+        /// <summary>
+        /// Mono 6.8's net.tcp listener (TcpChannelListener) keeps the channels it has accepted, and for each client it
+        /// takes from its queue reads every kept channel's remote address. A channel that is closing has already closed
+        /// its socket, so that read throws and the client just taken is dropped: it waits for the server's preamble for
+        /// good (a test hung now and then under load). The Engine's listeners here keep no channels; the dispatcher
+        /// keeps and closes them.
+        /// </summary>
+        internal static void KeepNoAcceptedChannels(object server)
+        {
+            const BindingFlags Private = BindingFlags.Instance | BindingFlags.NonPublic;
+            foreach (var field in server.GetType().GetFields(Private).Where(f => typeof(ServiceHostBase).IsAssignableFrom(f.FieldType)))
+                foreach (var dispatcher in ((ServiceHostBase)field.GetValue(server)).ChannelDispatchers.OfType<ChannelDispatcher>())
+                {
+                    var channels = dispatcher.Listener.GetType().GetField("accepted_channels", Private);
+                    channels?.SetValue(dispatcher.Listener, Activator.CreateInstance(typeof(NoChannels<>).MakeGenericType(channels.FieldType.GetGenericArguments())));
+                }
+        }
+
+        private class NoChannels<T> : SynchronizedCollection<T>
+        {
+            protected override void InsertItem(int index, T item)
+            {
+            }
         }
 
         public void Stop()

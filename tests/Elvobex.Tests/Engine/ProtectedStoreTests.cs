@@ -70,6 +70,7 @@ namespace Elvobex.Tests.Engine
             host.Stop();
             host = new NFEngineHost(new string[0]);
             host.Start();
+            KeepNoAcceptedChannels(host.EngineServer);
         }
     }
 
