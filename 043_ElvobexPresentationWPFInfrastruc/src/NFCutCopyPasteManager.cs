@@ -1010,6 +1010,32 @@ namespace Elvobex.Presentation.WPF.Infrastructure
 					}
 				}
 			}
+			else if (Operation == NFCutCopyPasteOperation.Hyperlink)
+			{
+				// Die Quelle ist ein Strukturpunkt oder (als Verknuepfung kopiert) das Projekt:
+				NFNode sourceNode = (NFNode)sourceProject.FindStructureNodeById(SourceNodeGuid) ?? LastCopiedNodeLinkList.FirstOrDefault(n => n.Id == SourceNodeGuid);
+
+				// Kopier-Operation an der Infrastruktur ausloesen:
+				insertedNode = targetProject.CopyStructureNode(sourceNode, TargetParentObject.Id, new CopyConfiguration()
+				{
+					DepthLevel = 0,
+					Operation = MELTETIX.Common.Infrastructure.CutCopyPasteOperation.Hyperlink,
+					NewSortIndex = NewSortIndex
+				});
+
+				// Wenn die Operation erfolgreich war, haengen ihn noch an den Ziel-Knoten dran:
+				if (insertedNode != null && TargetParentObject != null)
+				{
+					if (TargetParentObject as NFProject != null)
+					{
+						(TargetParentObject as NFProject).AddRootNode(insertedNode, NewSortIndex - 1);
+					}
+					else if (TargetParentObject as NFStructureNode != null)
+					{
+						(TargetParentObject as NFStructureNode).AddChild(insertedNode, NewSortIndex - 1);
+					}
+				}
+			}
 			else if (Operation == NFCutCopyPasteOperation.FlatCopy)
 			{
 				NFStructureNode sourceNode = sourceProject.FindStructureNodeById(SourceNodeGuid);

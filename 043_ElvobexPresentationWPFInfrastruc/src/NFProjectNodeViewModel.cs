@@ -1276,6 +1276,9 @@ namespace Elvobex.Presentation.WPF.Infrastructure
 
         public override void OnInheritDownRelationColumns()
         {
+            ProjectStructureViewModel.CommandManager.AddEditGroupStart(MyStructureItemViewModel);
+            InheritRelationColumnsDown(_Project.RelationColumns);
+            ProjectStructureViewModel.CommandManager.AddEditGroupEnd(MyStructureItemViewModel);
         }
 
         public override bool CanInheritDownRelationColumns()

@@ -3576,6 +3576,9 @@ namespace Elvobex.Presentation.WPF.Infrastructure
         /// </summary>
         public override void OnInheritDownRelationColumns()
         {
+            this.ProjectStructureViewModel.CommandManager.AddEditGroupStart(this.ProjectStructureViewModel.MyStructureItemViewModel);
+            this.InheritRelationColumnsDown(this.StructureNode.RelationColumns);
+            this.ProjectStructureViewModel.CommandManager.AddEditGroupEnd(this.ProjectStructureViewModel.MyStructureItemViewModel);
         }
 
         /// <summary>

@@ -1275,6 +1275,45 @@ namespace Elvobex.Presentation.WPF.Infrastructure
 			return false;
 		}
 
+		/// <summary>
+		/// Gives every structure node below this one (links aside) the relation columns of Columns that it lacks,
+		/// matched by title as OnInheritRelationColumns matches them, and saves it. Levels and columns not yet loaded
+		/// are loaded first, as expanding and selecting load them.
+		/// </summary>
+		protected void InheritRelationColumnsDown(IList<NFRelationColumn> Columns)
+		{
+			if (HasDummyChild)
+			{
+				LoadAndAddChildren();
+			}
+			foreach (NFStructureNodeNodeViewModel Child in Children.OfType<NFStructureNodeNodeViewModel>().Where(n => !n.IsLink).ToList())
+			{
+				NFStructureNode Node = Child.StructureNode;
+				if (!Child.RelationColumnsLoaded)
+				{
+					Node.RelationColumns.Clear();
+					foreach (NFRelationColumn RelationColumn in ProjectStructureViewModel.RepositoryService.GetStructureNodeRelationColumns(ProjectStructureViewModel.MyStructureItemViewModel.Engine.EndpointNamePostfix, ProjectStructureViewModel.MyStructureItemViewModel.Repository.Id, Node.Id).ToList())
+					{
+						Node.AddRelationColumn(RelationColumn);
+					}
+					Child.RelationColumnsLoaded = true;
+				}
+				bool Changed = false;
+				foreach (NFRelationColumn Column in Columns.Where(c => !Node.RelationColumns.Any(n => n.Title.Equals(c.Title, StringComparison.OrdinalIgnoreCase))).ToList())
+				{
+					NFRelationColumn RelationColumn = Column.CreateClone(false, true, true, true) as NFRelationColumn;
+					Node.AddRelationColumn(RelationColumn);
+					ProjectStructureViewModel.CommandManager.AddCreateAction(ProjectStructureViewModel.MyStructureItemViewModel, RelationColumn, Node);
+					Changed = true;
+				}
+				if (Changed && ProjectStructureViewModel.RepositoryService.SaveStructureNode(ProjectStructureViewModel.MyStructureItemViewModel.Engine.EndpointNamePostfix, ProjectStructureViewModel.MyStructureItemViewModel.Repository.Id, Node, true, null, true, true) == NFSaveResult.Success)
+				{
+					ProjectStructureViewModel.EventAggregator.GetEvent<NFRelationColumnConfigurationChangedEvent>().Publish(Child);
+				}
+				Child.InheritRelationColumnsDown(Columns);
+			}
+		}
+
 		public virtual void OnRemoveEmptyRelationColumns()
 		{
 		}

@@ -80,9 +80,9 @@ namespace Elvobex.Client.Core.DataServices
                 targetParentNode.SetUpdateInfo();
 
                 // The copy depth is only a yes or no flag: any DepthLevel above 0 means a deep
-                // copy. The operation is mapped to two flags, link and move; a plain copy
+                // copy. The operation is mapped to two flags, link and hyperlink; a plain copy
                 // sets neither.
-                var copyId = proxy.RepositoryService.CopyStructureNode(sourceRepositoryId, sourceNodeId, targetRepositoryId, targetProjectId, targetParentNode.Id, (NFDomainObjectType)targetParentNode.DomainObjectType, copyConfiguration.DepthLevel > 0, ref concurrencyBag, copyConfiguration.NewSortIndex, copyConfiguration.TitlePrefix, (copyConfiguration.Operation == CutCopyPasteOperation.Link), copyConfiguration.Operation == CutCopyPasteOperation.Move, copyConfiguration.CreateDocumentCopy);
+                var copyId = proxy.RepositoryService.CopyStructureNode(sourceRepositoryId, sourceNodeId, targetRepositoryId, targetProjectId, targetParentNode.Id, (NFDomainObjectType)targetParentNode.DomainObjectType, copyConfiguration.DepthLevel > 0, ref concurrencyBag, copyConfiguration.NewSortIndex, copyConfiguration.TitlePrefix, (copyConfiguration.Operation == CutCopyPasteOperation.Link), copyConfiguration.Operation == CutCopyPasteOperation.Hyperlink, copyConfiguration.CreateDocumentCopy);
                 proxy.Close();
 
                 if (copyId != Guid.Empty)

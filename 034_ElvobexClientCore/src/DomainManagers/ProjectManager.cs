@@ -144,7 +144,7 @@ namespace Elvobex.Client.Core.DomainManagers
                     exChild.SortIndex++;
                 }
             }
-            else // create as last child
+            else if (pOrs != null) // create as last child (without a parent SortIndex stays 0: the tree's AddChildNode appends it)
             {
                 // Appending after 4 children gives SortIndex 5.
                 structureNode.SortIndex = targetChildren.Count() + 1;
