@@ -110,16 +110,16 @@ namespace Elvobex.Presentation.WPF.Module.Items
         }
 
         /// <summary>
-        /// An item or node to be opened (OnOpenDocument of the items and of the tree) opens the web address of a web link
-        /// with the system's handler, else the document of its first attachment that names one: read from the node's
-        /// repository, it is handed on as the documents pane opens one.
+        /// An item or node to be opened (OnOpenDocument of the items and of the tree) opens the web address of a web link,
+        /// or a juris link's document at juris's address for its id, with the system's handler, else the document of its
+        /// first attachment that names one: read from the node's repository, it is handed on as the documents pane opens one.
         /// </summary>
         private void OpenAttachedDocument(NFNode Node)
         {
-            NFAttachment Link = Node.GetAttachments().FirstOrDefault(n => n.AttachmentType == (int)NFAttachmentType.Http);
+            NFAttachment Link = Node.GetAttachments().FirstOrDefault(n => n.AttachmentType == (int)NFAttachmentType.Http || n.AttachmentType == (int)NFAttachmentType.JurisOnline);
             if (Link != null)
             {
-                Process.Start(Link.Uri);
+                Process.Start(Link.AttachmentType == (int)NFAttachmentType.Http ? Link.Uri : NFStringConstant.JurisUriFileAccess.Replace(NFStringConstant.UriFileAccessFileIdPlaceHolder, Link.Uri));
                 return;
             }
             NFAttachment Attachment = Node.GetAttachments().FirstOrDefault(n => n.DocumentId != Guid.Empty);
@@ -155,9 +155,12 @@ namespace Elvobex.Presentation.WPF.Module.Items
             }
             else if (NFHyperlinkTools.ParseHyperlink(Hyperlink, Types, Ids, ref Parameters, ref ProjectFilename, ref EnginePostfix))
             {
+                // A link into a project file names the file; its repository id is that of an earlier opening, so the file
+                // is prepared (or found open) as the attachments' source data does, and its repository is used.
+                NFRepository FileRepository = !string.IsNullOrWhiteSpace(ProjectFilename) && ZetaLongPaths.ZlpIOHelper.FileExists(ProjectFilename) ? ProjectController.PrepareProjectAsFile(NFStringConstant.LocalEnginePostfix, ProjectFilename) : null;
                 foreach (NFEngine Engine in InfrastructureClientService.AccessibleEngines)
                 {
-                    NFNode Found = RepositoryService.GetDomainObject(Engine.EndpointNamePostfix, Ids[Types.IndexOf(NFDomainObjectType.Repository)], Ids.Last(), Types.Last()) as NFNode;
+                    NFNode Found = RepositoryService.GetDomainObject(Engine.EndpointNamePostfix, FileRepository != null ? FileRepository.Id : Ids[Types.IndexOf(NFDomainObjectType.Repository)], Ids.Last(), Types.Last()) as NFNode;
                     if (Found != null)
                     {
                         InfrastructureClientService.FindAndSelectNode(Found, false);

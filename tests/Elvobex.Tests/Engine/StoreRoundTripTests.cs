@@ -151,9 +151,53 @@ namespace Elvobex.Tests.Engine
         /// <summary>The repository client service (032) as the Manager's module creates it.</summary>
         private static Elvobex.Presentation.WPF.Module.Services.NFRepositoryClientService ClientService()
         {
-            new Elvobex.Tests.Modules2.ModuleServices().Register<INFCommonInfrastructureService>(new NFCommonInfrastructureService());
+            var services = new Elvobex.Tests.Modules2.ModuleServices();
+            services.Register<INFCommonInfrastructureService>(new NFCommonInfrastructureService());
             return new Elvobex.Presentation.WPF.Module.Services.NFRepositoryClientService(null, EnterpriseLibraryContainer.Current.GetInstance<Microsoft.Practices.EnterpriseLibrary.ExceptionHandling.ExceptionManager>(),
-                null, null, null, EnterpriseLibraryContainer.Current.GetInstance<Microsoft.Practices.EnterpriseLibrary.Logging.TraceManager>(), new NFCommonInfrastructureService());
+                services.Stand<Elvobex.Presentation.WPF.Infrastructure.INFSystemClientService>(), null, null, EnterpriseLibraryContainer.Current.GetInstance<Microsoft.Practices.EnterpriseLibrary.Logging.TraceManager>(), new NFCommonInfrastructureService());
+        }
+
+        /// <summary>
+        /// Saved through the repository client service (032) and read back: a project made for an external context, its
+        /// out-of-band mode off as the new-project dialog (047) sets it, a chapter's creation date (006's properties), a
+        /// note that the text editor (046) set "as document" with its date and culture, and a file as the document pane
+        /// (016) adds it to the project, which keeps its files in the file system (its page count counted, its date
+        /// edited): page count, dates, and whether it keeps its source file and its project.
+        /// </summary>
+        public string[] SavedDetailsReopened(Guid repositoryGuid, string folder)
+        {
+            var service = ClientService();
+            NFProject project = NFProject.GetInstance();
+            project.FilesInFilesystem = true;
+            project.FileWorkspacePath = folder;
+            project.ExternalId1 = "AZ 12/21";
+            project.OutOfBandModeControl = true;
+            NFStructureNode node = NFStructureNode.GetInstance(project.Id);
+            node.CreatedOn = new DateTime(2021, 3, 4, 9, 30, 0);
+            project.AddRootNode(node);
+            Assert.Equal(NFSaveResult.Ok, service.SaveProject(null, repositoryGuid, project, true, true, false));
+            NFAnnotation note = NFAnnotation.GetInstance(project.Id);
+            note.LogicalType = 1;
+            note.UpdatedOn = new DateTime(2021, 3, 5, 14, 30, 0);
+            note.Culture = "en-US";
+            node.AddAnnotation(note);
+            Assert.Equal(NFSaveResult.Ok, service.SaveAnnotation(null, repositoryGuid, note, true, false));
+            string path = Path.Combine(folder, "gutachten_" + project.Id.ToString("N") + ".pdf");
+            File.WriteAllText(path, "%PDF");
+            File.SetLastWriteTime(path, new DateTime(2020, 1, 2, 3, 4, 5));
+            NFFile file = NFFile.GetInstance(new ZetaLongPaths.ZlpFileInfo(path), true, true, folder);
+            file.MyProjectId = project.Id;
+            file.PageCount = 7;
+            file.ReferencedOn = new DateTime(2021, 3, 6, 8, 0, 0);
+            NFDocument document = NFDocument.GetInstance();
+            document.MyProjectId = project.Id;
+            document.AddFile(file);
+            Assert.Equal(NFSaveResult.Ok, service.SaveDocument(null, repositoryGuid, document, true, false));
+            file = service.GetDocument(null, repositoryGuid, document.Id).Files.Single();
+            note = service.GetAnnotations(null, repositoryGuid, node.Id).Single();
+            project = service.GetProjects(null, repositoryGuid).Single(p => p.Id == project.Id);
+            return new[] { project.ExternalId1 + " " + project.OutOfBandMode + "/" + project.OutOfBandModeControl, service.GetStructureNode(null, repositoryGuid, node.Id).CreatedOn?.ToString("s"), note.LogicalType + " " + note.UpdatedOn?.ToString("s") + " " + note.Culture,
+                file.PageCount + " " + file.FileLastWriteOn?.ToString("s") + " " + file.ReferencedOn?.ToString("s"), (file.FilenameSource == path) + "/" + (file.MyProjectId == project.Id) };
         }
 
         /// <summary>A new project saved through the repository client service (032) as the new-project dialog (047) saves it, and once more: both answers.</summary>
@@ -196,11 +240,13 @@ namespace Elvobex.Tests.Engine
     {
         private readonly EngineClient engine;
         private readonly StoreClientSide manager;
+        private readonly string folder;
 
         public StoreRoundTripTests(EngineFixture fixture, Elvobex.Tests.Shell.ManagerDomain<StoreClientSide> domain)
         {
             engine = fixture.Engine;
             manager = domain.Manager;
+            folder = fixture.Folder;
         }
 
         [Theory]
@@ -241,6 +287,14 @@ namespace Elvobex.Tests.Engine
         public void A_new_project_saved_twice_through_the_client_service_answers_Ok_both_times(string type)
         {
             Assert.Equal(new[] { NFSaveResult.Ok, NFSaveResult.Ok }, manager.NewProjectSavedTwice(engine.WizardRepository(type)));
+        }
+
+        [Theory]
+        [InlineData("MySql")]
+        [InlineData("SqLite")]
+        public void A_projects_context_and_out_of_band_control_a_nodes_creation_date_a_notes_type_date_and_culture_and_a_files_page_count_dates_source_and_project_read_back_as_saved(string type)
+        {
+            Assert.Equal(new[] { "AZ 12/21 False/True", "2021-03-04T09:30:00", "1 2021-03-05T14:30:00 en-US", "7 2020-01-02T03:04:05 2021-03-06T08:00:00", "True/True" }, manager.SavedDetailsReopened(engine.WizardRepository(type), folder));
         }
 
         [Fact]
