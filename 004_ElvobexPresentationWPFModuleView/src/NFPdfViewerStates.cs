@@ -13,7 +13,8 @@ namespace Elvobex.Presentation.WPF.Module.Viewer
         public const int Undefined = 0;
         public const int None = 1;
         public const int Track = 2;
-        public const int BeforeMark = 3;
+        // An auto-attach mode arms tracking in Track, whose first marking the event handler awaits as after an attach.
+        public const int BeforeMark = Track;
         public const int AfterMark = 4;
         public const int DoubleClickWorkaroundState = 5;
     }

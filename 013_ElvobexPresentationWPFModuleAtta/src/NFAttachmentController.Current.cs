@@ -293,6 +293,8 @@ namespace Elvobex.Presentation.WPF.Module.Attachment
                 ListItem.Title = AttachmentInfo.Title;
                 ListItem.ReferencedOn = AttachmentInfo.ReferenceDate;
                 ListItem.Category = FileCategory ?? "ListItem_Standard";
+                // In the row that the viewer's ribbon tab chose (0, the first, where none is given).
+                ListItem.RelationRowIndex = AttachmentInfo.RelationRowIndex;
                 ListItem.AddAttachment(Attachment);
                 AddAnnotation(Item, ListItem, AttachmentInfo);
                 NFRelationColumn Column = GetRelationColumn(ParentNode, AttachmentInfo);

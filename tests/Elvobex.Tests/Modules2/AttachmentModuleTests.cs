@@ -150,6 +150,44 @@ namespace Elvobex.Tests.Modules2
         }
 
         [Fact]
+        public void The_viewers_attach_to_the_list_puts_the_item_in_the_column_and_row_its_ribbon_tab_chose()
+        {
+            foreach (Type Service in new[] { typeof(INFRepositoryClientService), typeof(INFDocumentClientService), typeof(INFSystemClientService), typeof(INFProjectController), typeof(INFCommandManager), typeof(INFCommonInfrastructureService) })
+                typeof(ModuleServices).GetMethod("Stand").MakeGenericMethod(Service).Invoke(_Services, null);
+            _Services.Answers["SaveDocument"] = Args => NFSaveResult.Ok;
+            var Item = new NFStructureItemViewModel { Engine = new NFEngine { EndpointNamePostfix = "" }, Repository = NFRepository.GetInstance(), Project = NFProject.GetInstance() };
+            NFStructureNode Node = NFStructureNode.GetInstance(Item.Project.Id);
+            foreach (string Title in new[] { "Standard", "Fristen" })
+            {
+                NFRelationColumn Column = NFRelationColumn.GetInstance(Item.Project.Id, NFRelationColumnType.Standard);
+                Column.Title = Title;
+                Node.AddRelationColumn(Column);
+            }
+            Item.Project.AddRootNode(Node);
+            var Root = new NFProjectNodeViewModel(new NFProjectStructureViewModel { MyStructureItemViewModel = Item, View = _Services.Stand<INFProjectStructureView>() }, Item.Project);
+            Root.LoadAndAddChildren();
+            var Controller = new NFAttachmentController();
+            Controller.Initialize();
+            string File = Path.GetTempFileName();
+            try
+            {
+                // As the viewer's "to list" (or its auto-attach to the list) hands on the tab's column and second row.
+                ServiceLocator.Current.GetInstance<IEventAggregator>().GetEvent<NFAttachSilentEvent>().Publish(new NFExtendedAttachmentInfo
+                {
+                    Title = "Seite 3", SourceUri = File, RelationColumnName = "Fristen", RelationRowIndex = 1, ParentTreeNodes = { Root.Children[0] },
+                });
+
+                Assert.Empty(Node.RelationColumns[0].ListItems);
+                Assert.Equal(1, Assert.Single(Node.RelationColumns[1].ListItems).RelationRowIndex);
+            }
+            finally
+            {
+                System.IO.File.Delete(File);
+                Controller.Dispose();
+            }
+        }
+
+        [Fact]
         public void The_pool_view_loads_what_the_viewer_put_in_the_pool_through_the_controller()
         {
             string Folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
