@@ -146,8 +146,10 @@ namespace Elvobex.Presentation.WPF.Infrastructure
 
                 Refresh();
                 // The local variable still holds the previous project instance; it is disposed
-                // only after the new model is in place and refreshed.
-                project.Dispose();
+                // only after the new model is in place and refreshed, and only if the repository
+                // manager handed back another one (it keeps the open project's model).
+                if (!ReferenceEquals(project, Project))
+                    project.Dispose();
 
                 if (Select)
                 {

@@ -3174,6 +3174,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
             ((DelegateCommand)NewDocumentListItemCommand).RaiseCanExecuteChanged();
             ((DelegateCommand)UpdateFilePaginationCommand).RaiseCanExecuteChanged();
             ((DelegateCommand)GotoFileSheetCommand).RaiseCanExecuteChanged();
+            ((DelegateCommand)ViewDocumentCommand).RaiseCanExecuteChanged();
             ((DelegateCommand)OpenDocumentCommand).RaiseCanExecuteChanged();
             ((DelegateCommand)ManageDocumentCommand).RaiseCanExecuteChanged();
             ((DelegateCommand)AttachDocumentCommand).RaiseCanExecuteChanged();
@@ -3181,6 +3182,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
             ((DelegateCommand)DeleteCommand).RaiseCanExecuteChanged();
             ((DelegateCommand)AddRelationColumnCommand).RaiseCanExecuteChanged();
             ((DelegateCommand)InheritRelationColumnsCommand).RaiseCanExecuteChanged();
+            ((DelegateCommand)InheritDownRelationColumnsCommand).RaiseCanExecuteChanged();
             ((DelegateCommand)DeleteEmptyRelationColumnsCommand).RaiseCanExecuteChanged();
             ((DelegateCommand)MoveUpCommand).RaiseCanExecuteChanged();
             ((DelegateCommand)MoveDownCommand).RaiseCanExecuteChanged();
@@ -3192,6 +3194,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
             ((DelegateCommand)ShowSyncCopiesCommand).RaiseCanExecuteChanged();
             ((DelegateCommand)ShowMasterCommand).RaiseCanExecuteChanged();
             ((DelegateCommand)RefreshCommand).RaiseCanExecuteChanged();
+            ((DelegateCommand)ExpandAllCommand).RaiseCanExecuteChanged();
             ((DelegateCommand)ShowPropertiesCommand).RaiseCanExecuteChanged();
             ((DelegateCommand)MaintenanceCommand).RaiseCanExecuteChanged();
 

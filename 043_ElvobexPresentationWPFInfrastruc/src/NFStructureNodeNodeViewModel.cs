@@ -258,8 +258,12 @@ namespace Elvobex.Presentation.WPF.Infrastructure
                 this.StructureNode = newNode;
                 this.Refresh();
                 // The old node instance is disposed only after the view model has switched to the
-                // new one.
-                node.Dispose();
+                // new one, and only if it is another one: the project's tree hands back the node it
+                // keeps, whose handlers mark its changes for saving.
+                if (!ReferenceEquals(node, newNode))
+                {
+                    node.Dispose();
+                }
                 
                 if (Select)
                 {
@@ -3404,7 +3408,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
                     {
                         if (structureNodeAncestor.StructureNode.RelationColumns.Count >= (node.GetNode() as NFStructureNode).RelationColumns.Count)
                         {
-                            if (this._Node.RelationColumns.Count == 0)
+                            if ((node.GetNode() as NFStructureNode).RelationColumns.Count == 0)
                             {
                                 NFRelationColumn rowColumn = NFRelationColumn.GetInstance(this.ProjectStructureViewModel.MyStructureItemViewModel.Project.Id, NFRelationColumnType.Default);
                                 rowColumn.Title = "Standard";
@@ -3474,7 +3478,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
                         {
                             if (projectNodeAncestor.Project.RelationColumns.Count >= (node.GetNode() as NFStructureNode).RelationColumns.Count)
                             {
-                                if (this._Node.RelationColumns.Count == 0)
+                                if ((node.GetNode() as NFStructureNode).RelationColumns.Count == 0)
                                 {
                                     NFRelationColumn rowColumn = NFRelationColumn.GetInstance(this.ProjectStructureViewModel.MyStructureItemViewModel.Project.Id, NFRelationColumnType.Default);
                                     rowColumn.Title = "Standard";

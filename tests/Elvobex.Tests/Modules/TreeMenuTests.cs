@@ -73,6 +73,18 @@ namespace Elvobex.Tests.Modules
         }
 
         [Fact]
+        public void A_comment_item_made_from_the_tree_goes_last_in_the_nodes_first_column_with_its_empty_note()
+        {
+            Assert.Equal("Kaufvertrag:1 Neuer Kommentar:2 ListItem_Standard 1", _Manager.NewComment());
+        }
+
+        [Fact]
+        public void A_relation_column_added_to_a_node_is_inherited_by_its_children_and_removed_again_when_empty()
+        {
+            Assert.Equal(new[] { "Standard Neue Relationsspalte 2", "Standard Neue Relationsspalte 2", "Standard", "Standard Neue Relationsspalte 2" }, _Manager.ColumnAddedInheritedRemoved());
+        }
+
+        [Fact]
         public void A_node_pasted_as_hyperlink_becomes_a_hyperlink_node_to_its_source()
         {
             Assert.Equal(new[] { "ElvobexHyperlink", "Quelle", "Rechtslage" }, _Manager.PastedAsHyperlink());
@@ -328,6 +340,64 @@ namespace Elvobex.Tests.Modules
                 }
             }
             return new[] { Before, string.Join("|", Load().CheckStructureConsistency(Checks)), Stored(Chapter.Id) };
+        }
+
+        /// <summary>
+        /// "New empty list item" on the chapter as OnNewEmptyListItem makes it (its first column, an empty note, the
+        /// chapter saved); the chapter's stored items as "title:sort index", the new item's category and notes.
+        /// </summary>
+        public string NewComment()
+        {
+            var Chapter = (NFStructureNode)Open(Project(new string[0], new[] { "Kaufvertrag" }), out _).GetNode();
+            NFListItem Item = NFListItem.GetInstance(_Item.Project.Id);
+            Item.Title = Elvobex.Tools.Strings.NFStructureNodeNodeViewModel_OnNewEmptyListItem_Neuer_Kommentar;
+            Item.Category = "ListItem_Standard";
+            Item.SortIndex = Chapter.AddListItem(Item);
+            Item.AddAnnotation(NFAnnotation.GetInstance(_Item.Project.Id));
+            Assert.Equal(NFSaveResult.Success, Service.SaveStructureNode(Engine, _Repository.Id, Chapter, true, null, true, false));
+            var Items = Service.GetStructureNode(Engine, _Repository.Id, Chapter.Id, false, false, true, true).RelationColumns[0].ListItems.OrderBy(n => n.SortIndex);
+            NFListItem Stored = Service.GetListItem(Engine, _Repository.Id, Item.Id, false, false, true);
+            return string.Join(" ", Items.Select(n => n.Title + ":" + n.SortIndex)) + " " + Stored.Category + " " + Stored.Annotations.Count;
+        }
+
+        /// <summary>
+        /// A column added to the chapter as OnAddRelationColumn adds it, inherited by the child as OnInheritRelationColumns
+        /// takes its ancestor's columns, then the chapter's empty columns removed as OnRemoveEmptyRelationColumns removes
+        /// them (each deleted, the rest saved); the stored columns of chapter, child, chapter and child.
+        /// </summary>
+        public string[] ColumnAddedInheritedRemoved()
+        {
+            NFProject Project = this.Project(new[] { "Kauf" }, new string[0]);
+            Project.RootNodes[0].Children[0].EnsureDefaultRelationColumn();
+            Project.RootNodes[0].Children[0].RelationColumns[0].Title = "Standard";
+            var Chapter = (NFStructureNode)Open(Project, out _).GetNode();
+            var Child = Chapter.Children[0];
+            Func<NFStructureNode, string> Columns = Node => string.Join(" ", Service.GetStructureNodeRelationColumns(Engine, _Repository.Id, Node.Id).OrderBy(c => c.SortIndex).Select(c => c.Title));
+            NFRelationColumn Column = NFRelationColumn.GetInstance(Project.Id, NFRelationColumnType.Standard);
+            Column.Title = string.Format(Elvobex.Tools.Strings.NFStructureNodeNodeViewModel_OnAddRelationColumn_Neue_Relationsspalte__0_, Chapter.RelationColumns.Count + 1);
+            Column.Category = "RelationColumn_Standard";
+            Chapter.AddRelationColumn(Column);
+            Assert.Equal(NFSaveResult.Success, Service.SaveStructureNode(Engine, _Repository.Id, Chapter, true, null, true, true));
+            var Results = new List<string> { Columns(Chapter) };
+
+            foreach (NFRelationColumn Ancestor in Chapter.RelationColumns)
+            {
+                NFRelationColumn Own = Child.RelationColumns.FirstOrDefault(c => c.Title.Equals(Ancestor.Title, StringComparison.OrdinalIgnoreCase));
+                if (Own == null)
+                    Child.AddRelationColumn(Own = (NFRelationColumn)Ancestor.CreateClone(false, true, true, true));
+                Own.Category = Ancestor.Category;
+                Own.SortIndex = Ancestor.SortIndex;
+            }
+            Assert.Equal(NFSaveResult.Success, Service.SaveStructureNode(Engine, _Repository.Id, Child, true, null, true, true));
+            Results.Add(Columns(Child));
+
+            foreach (NFRelationColumn Empty in Chapter.RelationColumns.Where(c => c.ListItems.Count == 0).Skip(Chapter.RelationColumns.All(c => c.ListItems.Count == 0) ? 1 : 0).ToList())
+            {
+                Chapter.RemoveRelationColumn(Empty);
+                Assert.True(Service.DeleteRelationColumn(Engine, _Repository.Id, Empty.Id));
+            }
+            Assert.Equal(NFSaveResult.Ok, Service.SaveRelationColumns(Engine, _Repository.Id, Chapter.RelationColumns, false, false));
+            return Results.Concat(new[] { Columns(Chapter), Columns(Child) }).ToArray();
         }
 
         /// <summary>
