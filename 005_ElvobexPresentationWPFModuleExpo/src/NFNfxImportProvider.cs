@@ -461,6 +461,15 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
                         RootProject.AddRootNode(substructure, -1);
                         targetId = RootProject.Id;
                     }
+
+                    // The type the request names (a copy "as template": a template); without one the project keeps its own.
+                    int logicalType;
+                    string category;
+                    if (ImportDefinition.ProjectType(out logicalType, out category))
+                    {
+                        RootProject.LogicalType = logicalType;
+                        RootProject.Category = category;
+                    }
                 }
                 else
                 {

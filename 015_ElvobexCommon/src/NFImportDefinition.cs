@@ -133,6 +133,18 @@ namespace Elvobex.Common
     [DataMember]
     public int ProjectLogicalType { get; set; }
 
+    /// <summary>
+    /// The type and category that a new project of the type the request names gets, as 047's new-project dialog gives
+    /// them (a template is a Standard project of category "Project_Template"); false where it names none of the
+    /// dialog's types (-1: the source's stay).
+    /// </summary>
+    public bool ProjectType(out int LogicalType, out string Category)
+    {
+      LogicalType = ProjectLogicalType == (int)NFProjectType.Template ? (int)NFProjectType.Standard : ProjectLogicalType;
+      Category = "Project_" + (NFProjectType)ProjectLogicalType;
+      return ProjectLogicalType >= (int)NFProjectType.Standard && ProjectLogicalType <= (int)NFProjectType.TextTemplates;
+    }
+
     private string _Area = "";
     [DataMember]
     public string Area

@@ -89,7 +89,8 @@ namespace Elvobex.DataAccessLayer
         /// Imports the project of the source that the definition names: an archive of this class's
         /// own (its rows, written in one transaction: when the repository already holds one of them,
         /// nothing is imported), an archive that the Manager's export writes, or a project of another
-        /// repository (a template). CreateNewGuids gives the project new ids, ProjectTitle its title.
+        /// repository (a template). CreateNewGuids gives the project new ids, ProjectTitle its title, a named
+        /// ProjectLogicalType its type and category.
         /// </summary>
         public NFImportResult Import(NFImportDefinition ImportDefinition)
         {
@@ -162,6 +163,13 @@ namespace Elvobex.DataAccessLayer
             Dictionary<string, object> project = tables["NFProject"].Single();
             if (!string.IsNullOrWhiteSpace(ImportDefinition.ProjectTitle))
                 project["Title"] = ImportDefinition.ProjectTitle;
+            int logicalType;
+            string category;
+            if (ImportDefinition.ProjectType(out logicalType, out category))
+            {
+                project["LogicalType"] = logicalType;
+                project["Category"] = category;
+            }
             string folder;
             project["FilesInFilesystem"] = FilesInFilesystem(ImportDefinition, out folder) ? 1 : 0;
             project["FileWorkspacePath"] = folder;
@@ -222,6 +230,13 @@ namespace Elvobex.DataAccessLayer
             }
             if (!string.IsNullOrWhiteSpace(ImportDefinition.ProjectTitle))
                 project.Title = ImportDefinition.ProjectTitle;
+            int logicalType;
+            string category;
+            if (ImportDefinition.ProjectType(out logicalType, out category))
+            {
+                project.LogicalType = logicalType;
+                project.Category = category;
+            }
             string folder;
             project.FilesInFilesystem = FilesInFilesystem(ImportDefinition, out folder);
             project.FileWorkspacePath = folder;

@@ -398,6 +398,11 @@ namespace Elvobex.Presentation.WPF.Module.Projects
         {
           _TemplateFromFilesystem = value;
           this.RaisePropertyChanged("TemplateFromFilesystem");
+          if (_TemplateFromFilesystem)
+          {
+            // The file is the template: the repository's list goes back to "no template", which OnOk would take first.
+            this.SelectedTemplateProjectId = Guid.Empty;
+          }
           ((DelegateCommand)this.OkCommand).RaiseCanExecuteChanged();
         }
       }

@@ -25,7 +25,8 @@ namespace Elvobex.Tests.Modules2
 {
     /// <summary>
     /// 005's imports into repositories of the started Engine: an .nfx archive of 005's export (the batch tool's) as a new
-    /// project and into an existing project, and a folder as a new project whose files stay in the file system.
+    /// project and into an existing project, and a folder as a new project whose files stay in the file system; the type
+    /// that 047's new project from a template file and 005's copy "as template" give.
     /// </summary>
     [Collection("Engine")]
     public class ImportIntoEngineTests : IClassFixture<ManagerDomain<ImportSide>>
@@ -88,6 +89,14 @@ namespace Elvobex.Tests.Modules2
 
             Assert.Equal(new[] { "Brief.txt=Sehr geehrte Damen und Herren", "Vertrag.pdf=%PDF Vertrag", "Brief.txt=Sehr geehrte Damen und Herren", "Vertrag.pdf=%PDF Vertrag" },
                 _Manager.ImportFolder(_Engine.WizardRepository(type), Source, Path.Combine(_Folder, "Dateien", "Import Müller"), Path.Combine(_Folder, "Download")));
+        }
+
+        [Theory]
+        [InlineData("MySql")]
+        [InlineData("SqLite")]
+        public void A_project_made_from_a_template_file_is_a_standard_project_and_its_copy_as_template_a_template(string type)
+        {
+            Assert.Equal(new[] { "Akte Vogel 0 Project_Standard", "Vorlage Vogel 0 Project_Template" }, _Manager.FromTemplateAndCopiedAsTemplate(_Engine.WizardRepository(type), _Folder));
         }
     }
 
@@ -226,6 +235,59 @@ namespace Elvobex.Tests.Modules2
             }
         }
 
+        /// <summary>
+        /// "Vorlage", a template, in an .nfx of 005's export; a project made from that file by 047's new-project dialog (its
+        /// repository branch: the request through the project service's asynchronous proxy to the Engine's import, type
+        /// Standard); that project copied into the repository "as template" as 005's controller copies it (its export,
+        /// then 005's import manager, type Template). Each project read back: title, logical type, category.
+        /// </summary>
+        public string[] FromTemplateAndCopiedAsTemplate(Guid RepositoryGuid, string Folder)
+        {
+            CompositionContainer Container = Compose();
+            INFRepositoryClientService Repository = Container.GetExportedValue<INFRepositoryClientService>();
+            NFProject Template = NFProject.GetInstance();
+            Template.Title = "Vorlage";
+            Template.Category = "Project_Template";
+            Assert.Equal(NFSaveResult.Ok, Repository.SaveProject(EnginePostfix, RepositoryGuid, Template, false, true, false));
+            var Definition = new NFImportDefinition
+            {
+                EnginePostfix = EnginePostfix, RepositoryGuid = RepositoryGuid, Secret = Repository.GetSecret(EnginePostfix, RepositoryGuid), SaveInRepository = true, CreateNewGuids = true,
+                AsTemplate = false, ProjectLogicalType = (int)NFProjectType.Standard, CreateNewProject = true, WithFiles = true, ProjectTitle = "Akte Vogel", FileStoreFilesystem = false,
+                FileStoreElvobex = true, FilesBasePath = "", OutOfBandMode = false, ImportSource = NFImportSource.Nfx, SourceUri = Export(Container, RepositoryGuid, Template, Folder),
+            };
+            var Client = new NFProjectServiceProxy(EnginePostfix, null);
+            NFImportResult Made = Client.ProjectServiceAsync.EndImport(Client.ProjectServiceAsync.BeginImport(Definition, Definition.FilesBasePath, null, Client));
+            Client.Close();
+            Assert.True(Made.ResultCode == NFImportResultCode.Ok, Made.ErrorMessage);
+            var Copy = new NFImportDefinition
+            {
+                EnginePostfix = EnginePostfix, RepositoryGuid = RepositoryGuid, ImportSource = NFImportSource.Nfx, CreateNewGuids = true, AsTemplate = true,
+                ProjectLogicalType = (int)NFProjectType.Template, CreateNewProject = true, WithFiles = true, ProjectTitle = "Vorlage Vogel", FileStoreFilesystem = false, FileStoreElvobex = true,
+            };
+            Copy.SourceUri = Export(Container, RepositoryGuid, Repository.GetProject(EnginePostfix, RepositoryGuid, Made.ImportRootGuid, true, true, true, true, false, true, true), Folder);
+            NFImportResult Copied = Import(Container, RepositoryGuid, Copy);
+            Assert.True(Copied.ResultCode == NFImportResultCode.Ok, Copied.ErrorMessage);
+            return new[] { Made.ImportRootGuid, Copied.ImportRootGuid }.Select(Id => Repository.GetProject(EnginePostfix, RepositoryGuid, Id, false, false, false, false, false, false, false))
+                .Select(n => n.Title + " " + n.LogicalType + " " + n.Category).ToArray();
+        }
+
+        /// <summary>005's export of a project into a new .nfx of the folder, as the batch tool and the copy into a repository hand it to the export manager.</summary>
+        private static string Export(CompositionContainer Container, Guid RepositoryGuid, NFProject Project, string Folder)
+        {
+            NFRepository Repository = Container.GetExportedValue<INFSystemClientService>().GetRepository(EnginePostfix, RepositoryGuid);
+            Repository.EnginePostfix = EnginePostfix;
+            var Definition = new NFExportDefinition
+            {
+                EnginePostfix = EnginePostfix, RepositoryGuid = RepositoryGuid, ProjectGuid = Project.Id, ExportTarget = NFExportTarget.Nfx, SourceRootType = NFDomainObjectType.Project,
+                SourceRootGuidList = { Project.Id }, SourceRootTitle = Project.Title, TargetUri = Path.Combine(Folder, Guid.NewGuid().ToString("N") + ".nfx"),
+            };
+            var Manager = Container.GetExportedValue<INFExportManager>();
+            Manager.Initialize(Repository, Definition, null);
+            NFExportResult Result = Manager.Export(Definition);
+            Assert.True(Result.ResultCode == NFExportResultCode.Ok, Result.ErrorMessage);
+            return Definition.TargetUri;
+        }
+
         private static NFImportResult Import(CompositionContainer Container, Guid RepositoryGuid, NFImportDefinition Definition)
         {
             var Manager = Container.GetExportedValue<INFImportManager>();
@@ -245,7 +307,7 @@ namespace Elvobex.Tests.Modules2
         private static CompositionContainer Compose(INFRichTextManager RichTextManager = null)
         {
             var Types = new List<Type> { typeof(NFSystemClientService), typeof(NFRepositoryClientService), typeof(NFDocumentClientService), typeof(NFProjectClientService),
-                typeof(NFFulltextSearchClientService), typeof(NFCommonInfrastructureService), typeof(ZendeRelStringLocalizer), typeof(NFImportManager) };
+                typeof(NFFulltextSearchClientService), typeof(NFCommonInfrastructureService), typeof(ZendeRelStringLocalizer), typeof(NFImportManager), typeof(NFExportManager) };
             if (RichTextManager == null)
                 Types.Add(typeof(NFRichTextManager));
             var Container = new CompositionContainer(new TypeCatalog(Types), true);
@@ -255,6 +317,7 @@ namespace Elvobex.Tests.Modules2
             Container.ComposeExportedValue<IRegionManager>(new RegionManager());
             Container.ComposeExportedValue<INFInfrastructureClientService>(null);
             Container.ComposeExportedValue<INFClientObjectGraphParser>(null);
+            Container.ComposeExportedValue<INFViewerController>(null);
             Container.ComposeExportedValue(EnterpriseLibraryContainer.Current.GetInstance<ExceptionManager>());
             Container.ComposeExportedValue(EnterpriseLibraryContainer.Current.GetInstance<TraceManager>());
             Container.ComposeExportedValue(EnterpriseLibraryContainer.Current.GetInstance<LogWriter>());
