@@ -130,6 +130,13 @@ namespace Telerik.Windows.Controls
 
 namespace Telerik.Windows.Controls.GridView
 {
+    public enum GridViewRowDetailsVisibilityMode
+    {
+        Collapsed,
+        Visible,
+        VisibleWhenSelected
+    }
+
     public interface IKeyboardCommandProvider
     {
         IEnumerable<ICommand> ProvideCommandsForKey(Key key);
@@ -252,6 +259,8 @@ namespace Telerik.Windows.Controls.GridView
             get { return (bool)GetValue(IsBusyProperty); }
             set { SetValue(IsBusyProperty, value); }
         }
+
+        public GridViewRowDetailsVisibilityMode RowDetailsVisibilityMode { get; set; }
 
         public DataTemplate RowDetailsTemplate
         {

@@ -61,7 +61,15 @@ namespace Telerik.Windows.Controls
         public Visibility TitleBarVisibility { get; set; }
         public Visibility HelpButtonVisibility { get; set; }
         public Visibility ApplicationButtonVisibility { get; set; }
-        public bool IsMinimized { get; set; }
+        public static readonly DependencyProperty IsMinimizedProperty =
+            DependencyProperty.Register("IsMinimized", typeof(bool), typeof(RadRibbonView), new PropertyMetadata(false));
+
+        public bool IsMinimized
+        {
+            get { return (bool)GetValue(IsMinimizedProperty); }
+            set { SetValue(IsMinimizedProperty, value); }
+        }
+
         public Size CollapseThresholdSize { get; set; }
         public bool IsKeyTipGroupEnabled { get; set; }
         public bool IsKeyTipGroupDisplayed { get; set; }
