@@ -1,12 +1,11 @@
 using System;
-using System.IO;
-using System.Collections.Generic;
+using System.Diagnostics;
 using System.Windows.Input;
 
 using Elvobex.Common;
 using Elvobex.Tools;
 using Elvobex.Presentation.WPF.Infrastructure;
-using Elvobex.Presentation.WPF.Properties;
+using Microsoft.Practices.Prism.Commands;
 
 namespace Elvobex.Presentation.WPF.Shell
 {
@@ -29,9 +28,8 @@ namespace Elvobex.Presentation.WPF.Shell
 		#region "    Initialisation    "
 
 		/// <summary>
-		/// Creates the project list before anything fills it, because
-		/// RefreshTemplatesProjectViewModels calls Clear on it and would fail on null. Errors are
-		/// only written to the console, so a failed start leaves the page half set up.
+		/// Creates the project list and the file command. Errors are only logged, so a failed
+		/// start leaves the page half set up.
 		/// </summary>
 		public void Initialize()
 		{
@@ -39,15 +37,11 @@ namespace Elvobex.Presentation.WPF.Shell
 				{
 					TemplatesProjectViewModels = new NFObservableCollection<NFStructureItemViewModel>();
 
-					InitRelay();
-
-					// Clears the watermark list and reselects the stored watermark id.
-					RefreshWatermarkViewModels();
+					SelectTemplatesProjectCommand = new DelegateCommand(OnSelectTemplatesProject, CanSelectTemplatesProject);
 				}
 				catch (Exception ex)
 				{
-					NFConsole.GlobalInstance.WriteLine(ex);
-					NFConsole.GlobalInstance.WriteLine();
+					NFLogHelper.WriteTraceSource(TraceEventType.Error, ex.ToString());
 				}
 		}
 
@@ -61,28 +55,6 @@ namespace Elvobex.Presentation.WPF.Shell
 
 		public void GotFocus()
 		{
-        try
-				{
-					// Only reselects when a watermark bitmap was already loaded; with no bitmap
-					// there is nothing to show.
-					if (m_WatermarkBitmap != null)
-					{
-						// This is needed to display the watermark-image in the settings-page...
-						if (SelectedWatermarkId != null && SelectedWatermarkId != Guid.Empty)
-						{
-							// SingleOrDefault yields null when no entry matches, and that null is
-							// passed on to ChangeSelectedWatermark.
-							NFStructureItemViewModel Item = CollectionOperations.SingleOrDefault(WatermarkViewModels, delegate(NFStructureItemViewModel n) { return n.CorrespondingStructureId == SelectedWatermarkId; });
-
-							ChangeSelectedWatermark(Item);
-						}
-					}
-				}
-				catch (Exception ex)
-				{
-					NFConsole.GlobalInstance.WriteLine(ex);
-					NFConsole.GlobalInstance.WriteLine();
-				}
 		}
 
 		#endregion
@@ -91,56 +63,36 @@ namespace Elvobex.Presentation.WPF.Shell
 		#region "    Load/Save-Settings    "
 
 		/// <summary>
-		/// Loads the account values into the page. The project file name is set first because the
-		/// project list is rebuilt from it right after.
+		/// Loads the templates' project file and the new notes' template under the names the client
+		/// service (032, at the start) and the rich text manager (043, for each new note) read.
 		/// </summary>
 		public override void GetSettings()
 		{
         try
 				{
-					TemplatesProjectFilename = m_Account.TemplatesProjectFilename;
-
-					RefreshTemplatesProjectViewModels();
-
-					// Ids are set after the list is rebuilt, so the selection refers to the
-					// entries just loaded.
-					SelectedTextEditorTemplateId = m_Account.TextEditorTemplateId;
-					SelectedTemplatesProjectId = m_Account.TextEditorProjectId;
-
-					RefreshWatermarkViewModels();
+					TemplatesProjectFilename = SystemService.GetStringSetting(NFSettingName.TextEditorTemplatesProjectFilename, "");
+					SelectedTextEditorTemplateId = SystemService.GetGuidSetting(NFSettingName.TextEditorSelectedTextEditorTemplateId);
 				}
 				catch (Exception ex)
 				{
-					NFConsole.GlobalInstance.WriteLine(ex);
-					NFConsole.GlobalInstance.WriteLine();
+					NFLogHelper.WriteTraceSource(TraceEventType.Error, ex.ToString());
 				}
 		}
 
 		/// <summary>
-		/// Copies the page values back into the account, watermark values included, and saves it in
-		/// one call. Template sources, PDF/A and list indent are not written here.
+		/// Stores the page values under the names GetSettings reads. Template sources, PDF/A and
+		/// list indent are not written here.
 		/// </summary>
 		public override void SaveSettings()
 		{
         try
 				{
-					m_Account.TemplatesProjectFilename = TemplatesProjectFilename;
-					m_Account.TextEditorTemplateId = SelectedTextEditorTemplateId;
-					m_Account.TextEditorProjectId = SelectedTemplatesProjectId;
-
-					m_Account.WatermarkId = SelectedWatermarkId;
-					m_Account.WatermarkEnabled = IsEnabled;
-					m_Account.WatermarkColor = ForeColor;
-					m_Account.WatermarkSize = ForeSize;
-					m_Account.WatermarkAngle = Angle;
-					m_Account.WatermarkTransparency = Transparency;
-
-					ServiceFacade.AccountService.SaveAccount(m_Account);
+					SystemService.SaveSetting(NFSettingName.TextEditorTemplatesProjectFilename, TemplatesProjectFilename);
+					SystemService.SaveSetting(NFSettingName.TextEditorSelectedTextEditorTemplateId, SelectedTextEditorTemplateId);
 				}
 				catch (Exception ex)
 				{
-					NFConsole.GlobalInstance.WriteLine(ex);
-					NFConsole.GlobalInstance.WriteLine();
+					NFLogHelper.WriteTraceSource(TraceEventType.Error, ex.ToString());
 				}
 		}
 
@@ -161,14 +113,13 @@ namespace Elvobex.Presentation.WPF.Shell
 				}
 				catch (Exception ex)
 				{
-					NFConsole.GlobalInstance.WriteLine(ex);
-					NFConsole.GlobalInstance.WriteLine();
+					NFLogHelper.WriteTraceSource(TraceEventType.Error, ex.ToString());
 				}
 		}
 
 		public override String ToString()
 		{
-        return "NFSettingsTextEditorViewModel (Id=" + Id.ToString() + ", Active=" + Active.ToString() + ")";
+        return Title;
 		}
 
 		#endregion
@@ -179,8 +130,8 @@ namespace Elvobex.Presentation.WPF.Shell
 
 		public String Title
 		{
-        get { return NFLocalization.Current.GetStringFromUILanguageFile("SE.TEXT.TITLE"); }
-        // Ignores any value; the title always comes from the language file.
+        get { return "Texteditor"; }
+        // Ignores any value; the dialog's list names the group by this fixed title.
         set { ; }
 		}
 
@@ -209,65 +160,33 @@ namespace Elvobex.Presentation.WPF.Shell
 		#region "    Commands    "
 
 		/// <summary>
-		/// The dialog starts at the user's documents folder with the default project file name and
-		/// offers only .nfp files.
+		/// The dialog starts at the user's documents folder (or the chosen file) and offers only
+		/// project files; the chosen one shows in the page's text box.
 		/// </summary>
 		private void OnSelectTemplatesProject()
 		{
         String xPath = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
-					
-			String XxTemplatesProject = Path.Combine(xPath, DefaultProjectFilename);
-			
-			m_MessageRelay.ShowFileSelection(this, NFLocalization.Current.GetStringFromUILanguageFile("SE.LBL.PROJECTTITEL"), "NF3 Projekt (*.nfp)|*.nfp", XxTemplatesProject);
+
+			using (var Dialog = new System.Windows.Forms.OpenFileDialog { Title = "Projektdatei der Text-Vorlagen", Filter = "Elvobex Projekt (*.nfdat)|*.nfdat", InitialDirectory = xPath, FileName = TemplatesProjectFilename })
+			{
+				if (Dialog.ShowDialog() != System.Windows.Forms.DialogResult.OK)
+					return;
+
+				TemplatesProjectFilename = Dialog.FileName;
+				RaisePropertyChanged("TemplatesProjectFilename");
+			}
 		}
 
 		private Boolean CanSelectTemplatesProject()
 		{
 			return true;
 		}
-		
-		private void ProjectChanged()
-		{
-					RefreshTemplatesProjectViewModels();
-		}
 
 
 		#endregion
 
 
 
-
-		#region "    Local methods for the text-templates"
-
-		/// <summary>
-		/// Rebuilds the list in place rather than replacing it, so bindings to the same collection
-		/// instance stay valid. An empty dictionary leaves the list empty.
-		/// </summary>
-		private void RefreshTemplatesProjectViewModels()
-		{
-        IDictionary<Guid, String> xTemplatesProjectNames = ConvertTemplatesProjectToNamesOnlyDictionary();
-
-			TemplatesProjectViewModels.Clear();
-			foreach (KeyValuePair<Guid, String> xKVP in xTemplatesProjectNames)
-			{
-				TemplatesProjectViewModels.Add(new NFStructureItemViewModel { Text = xKVP.Value, CorrespondingStructureId = xKVP.Key, Image = Resources.StructureIcon_Project } );
-			}
-		}
-
-		#endregion
-
-
-
-		#region "    Local methods for the watermarks"
-
-		private void RefreshWatermarkViewModels()
-		{
-			WatermarkViewModels.Clear();
-
-			ChangeSelectedWatermark(SelectedWatermarkId);
-		}
-
-		#endregion
 
 	}
 }

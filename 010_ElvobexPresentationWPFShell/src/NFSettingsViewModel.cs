@@ -203,6 +203,7 @@ namespace Elvobex.Presentation.WPF.Shell
         {
             GeneralViewModel = new NFSettingsGeneralViewModel();
             UserInterfaceViewModel = new NFSettingsUserInterfaceViewModel();
+            TextEditorViewModel = new NFSettingsTextEditorViewModel();
             ViewerViewModel = new NFSettingsViewerViewModel();
             DocumentManagementViewModel = new NFSettingsDocumentManagementViewModel();
             ExportImportViewModel = new NFSettingsExportImportViewModel();
@@ -212,7 +213,7 @@ namespace Elvobex.Presentation.WPF.Shell
             AttachmentsViewModel = new NFSettingsAttachmentsViewModel();
             FilePoolViewModel = new NFSettingsFilePoolViewModel();
             GlobalShortcutsViewModel = new NFSettingsGlobalShortcutsViewModel();
-            SettingGroups = new NFObservableCollection<INFSettingsGroupViewModel> { GeneralViewModel, UserInterfaceViewModel, ViewerViewModel, AttachmentsViewModel, DocumentManagementViewModel, ExportImportViewModel, FilePoolViewModel, GlobalShortcutsViewModel, PluginsViewModel, TagsViewModel, UpdatesViewModel };
+            SettingGroups = new NFObservableCollection<INFSettingsGroupViewModel> { GeneralViewModel, UserInterfaceViewModel, TextEditorViewModel, ViewerViewModel, AttachmentsViewModel, DocumentManagementViewModel, ExportImportViewModel, FilePoolViewModel, GlobalShortcutsViewModel, PluginsViewModel, TagsViewModel, UpdatesViewModel };
             foreach (var Group in SettingGroups)
             {
                 Group.Initialize();

@@ -23,6 +23,7 @@ namespace Elvobex.Tests.Shell
             Services.Answers["GetStringSetting"] = args => _Stored.TryGetValue((string)args[0], out object v) ? v : args[1];
             Services.Answers["GetBoolSetting"] = args => _Stored.TryGetValue((string)args[0], out object v) ? v : args[1];
             Services.Answers["GetIntSetting"] = args => _Stored.TryGetValue((string)args[0], out object v) ? v : args[1];
+            Services.Answers["GetGuidSetting"] = args => _Stored.TryGetValue((string)args[0], out object v) ? v : System.Guid.Empty;
         }
 
         [Fact]
@@ -149,6 +150,25 @@ namespace Elvobex.Tests.Shell
             Assert.Equal(false, _Stored["PrivateAttachmentPool"]);
             Assert.Equal("/srv/Pool", _Stored["AttachmentPoolPath"]);
             Assert.Equal(true, _Stored["RemoveAttachmentsFromMails"]);
+        }
+
+        [Fact]
+        public void TextEditorPageStoresTheTemplatesFileAndTemplateTheClientServiceReads()
+        {
+            var Template = System.Guid.NewGuid();
+            _Stored["TextEditorTemplatesProjectFilename"] = "/srv/Text-Vorlagen.nfdat";
+            var Page = new NFSettingsTextEditorViewModel();
+            Page.Initialize();
+            Page.GetSettings();
+            Assert.Equal("/srv/Text-Vorlagen.nfdat", Page.TemplatesProjectFilename);
+
+            Page.TemplatesProjectFilename = "/srv/Kanzlei.nfdat";
+            Page.SelectedTextEditorTemplateId = Template;
+            Page.SaveSettings();
+
+            // 032 opens this file at the start; 043 gives each new note the template of this id.
+            Assert.Equal("/srv/Kanzlei.nfdat", _Stored["TextEditorTemplatesProjectFilename"]);
+            Assert.Equal(Template, _Stored["TextEditorSelectedTextEditorTemplateId"]);
         }
 
         [Fact]
