@@ -1557,6 +1557,19 @@ namespace Elvobex.Presentation.WPF.Module.Relations
       {
         foreach (NFStructureNode StructureNodeChild in _StructureNode.Children)
         {
+          // A child not yet selected in the tree has no columns loaded: they and their items are
+          // loaded here as selecting it loads them.
+          if (!StructureNodeChild.RelationColumns.Any())
+          {
+            foreach (var RelationColumn in RepositoryService.GetStructureNodeRelationColumns(MyStructureItemViewModel.Engine.EndpointNamePostfix, MyStructureItemViewModel.Repository.Id, StructureNodeChild.Id).ToList())
+            {
+              StructureNodeChild.AddRelationColumn(RelationColumn);
+              foreach (var ListItem in RepositoryService.GetListItems(MyStructureItemViewModel.Engine.EndpointNamePostfix, MyStructureItemViewModel.Repository.Id, RelationColumn.Id, true, true, true, true, true).ToList())
+              {
+                RelationColumn.AddListItem(ListItem, -1, true);
+              }
+            }
+          }
           // A child's rows are appended only when its column configuration matches this node's.
           // Otherwise its cells would not line up under these column headers.
           if (StructureNode.HasSameRelationColumnConfiguration(StructureNodeChild))
