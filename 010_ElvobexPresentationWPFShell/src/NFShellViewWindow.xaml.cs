@@ -224,10 +224,25 @@ namespace Elvobex.Presentation.WPF.Shell
             // This is set before the settings are touched, so the flag is already true even if
             // saving the settings throws.
             _MainWindowClosing = true;
+            ShutDownSubscribers();
 
             // The maximized state, and the normal position and size, go through the window state
             // set up in the constructor.
             _WindowState.Save();
+		}
+
+		/// <summary>
+		/// Once, as the Manager ends: the modules' shut-down subscribers save their settings (the viewer its PDF
+		/// annotations) while their views still stand, and the child windows keep their visible state as they close.
+		/// </summary>
+		private void ShutDownSubscribers()
+		{
+			INFInfrastructureClientService InfrastructureClientService = ServiceLocator.Current.GetInstance<INFInfrastructureClientService>();
+			if (InfrastructureClientService.ShutDownRunning)
+				return;
+			InfrastructureClientService.ShutDownRunning = true;
+			foreach (INFShutDownSubscriber Subscriber in InfrastructureClientService.ShutDownSubscribers.ToList())
+				Subscriber.ShutDown();
 		}
 
 		/// <summary>
@@ -422,6 +437,7 @@ namespace Elvobex.Presentation.WPF.Shell
         public void Exit(NFProcessExitCode ExitCode, bool Restart = false)
         {
             _MainWindowClosing = true;
+            ShutDownSubscribers();
             Application.Current.Shutdown((int)ExitCode);
         }
 
