@@ -58,6 +58,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
             this.EventAggregator.GetEvent<NFReloadCurrentListItemsEvent>().Subscribe(ReloadCurrentListItems, ThreadOption.UIThread);
             this.EventAggregator.GetEvent<NFChangeListItemCategoryEvent>().Subscribe(ChangeListItemCategory, ThreadOption.UIThread);
             this.EventAggregator.GetEvent<NFRefreshItemsViewEvent>().Subscribe(RefreshItemsView, ThreadOption.UIThread);
+            this.EventAggregator.GetEvent<NFSyncCopiesDialogShownEvent>().Subscribe(SyncCopiesDialogShown, ThreadOption.UIThread);
 
             // Set only after all subscriptions are in place, so anything reading this flag sees
             // the module as loaded only once it can react to events. The indexer adds the key if
@@ -99,6 +100,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
             this.EventAggregator.GetEvent<NFReloadCurrentListItemsEvent>().Unsubscribe(ReloadCurrentListItems);
             this.EventAggregator.GetEvent<NFChangeListItemCategoryEvent>().Unsubscribe(ChangeListItemCategory);
             this.EventAggregator.GetEvent<NFRefreshItemsViewEvent>().Unsubscribe(RefreshItemsView);
+            this.EventAggregator.GetEvent<NFSyncCopiesDialogShownEvent>().Unsubscribe(SyncCopiesDialogShown);
 
             // Cleared after the handlers are removed. The key must match the one written in
             // SubscribeToEvents exactly, or the module would stay marked as loaded.

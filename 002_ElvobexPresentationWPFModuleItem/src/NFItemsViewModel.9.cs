@@ -177,6 +177,12 @@ namespace Elvobex.Presentation.WPF.Module.Items
             EventAggregator.GetEvent<NFShowSyncCopiesDialogEvent>().Publish(SelectedRow.Node);
         }
 
+        // The sync-copies dialog opens and closes: the commands that wait for it read its flag again.
+        private void SyncCopiesDialogShown(bool Shown)
+        {
+            UpdateCommandStates();
+        }
+
         private bool CanShowSyncCopies()
         {
             if (!InfrastructureClientService.LicenseManager)
