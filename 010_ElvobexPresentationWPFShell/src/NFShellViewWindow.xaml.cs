@@ -69,6 +69,9 @@ namespace Elvobex.Presentation.WPF.Shell
             EventAggregator.GetEvent<NFProgressEvent>().Subscribe(Progress, ThreadOption.UIThread);
             EventAggregator.GetEvent<NFProgressVisibleEvent>().Subscribe(ProgressVisible, ThreadOption.UIThread);
             EventAggregator.GetEvent<NFShutDownEvent>().Subscribe(ExitCode => Exit(ExitCode), ThreadOption.UIThread);
+            // While a project opens or an undo/redo runs, the busy indicator covers the panes with the text published.
+            EventAggregator.GetEvent<NFApplicationBusyMessageEvent>().Subscribe(Text => BusyIndicator.BusyContent = Text, ThreadOption.UIThread);
+            EventAggregator.GetEvent<NFApplicationBusyChangedEvent>().Subscribe(Busy => BusyIndicator.IsBusy = Busy, ThreadOption.UIThread);
         }
 
 

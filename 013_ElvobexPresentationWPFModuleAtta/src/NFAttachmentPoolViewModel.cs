@@ -152,6 +152,7 @@ namespace Elvobex.Presentation.WPF.Module.Attachment
                     else
                         View.Hide();
                     InfrastructureClientService.LoadedModulesAndVisibility["NFAttachmentModule"] = value;
+                    EventAggregator.GetEvent<NFChangedModuleVisibilityEvent>().Publish(Tuple.Create("NFAttachmentModule", value));
                     RaisePropertyChanged("ViewVisible");
                 }
             }

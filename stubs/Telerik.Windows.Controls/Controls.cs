@@ -1,5 +1,5 @@
 // Stand-in for Telerik UI for WPF (Telerik.Windows.Controls): plain WPF controls carrying only the
-// members, events and event-args types that the parts use in code and XAML. It renders nothing of its own.
+// members, events and event-args types that the parts use in code and XAML. It renders nothing of its own but the busy indicator's cover (Themes/Generic.xaml).
 using System;
 using System.Collections;
 using System.ComponentModel.Composition.Primitives;
@@ -128,8 +128,23 @@ namespace Telerik.Windows.Controls
         public event EventHandler<ParseDateTimeEventArgs> ParseDateTimeValue;
     }
 
+    /// <summary>While busy, its busy content stands over its content, which then takes no input.</summary>
     public class RadBusyIndicator : ContentControl
     {
+        static RadBusyIndicator()
+        {
+            DefaultStyleKeyProperty.OverrideMetadata(typeof(RadBusyIndicator), new FrameworkPropertyMetadata(typeof(RadBusyIndicator)));
+        }
+
+        public static readonly DependencyProperty BusyContentProperty =
+            DependencyProperty.Register("BusyContent", typeof(object), typeof(RadBusyIndicator), new PropertyMetadata(null));
+
+        public object BusyContent
+        {
+            get { return GetValue(BusyContentProperty); }
+            set { SetValue(BusyContentProperty, value); }
+        }
+
         public static readonly DependencyProperty IsBusyProperty =
             DependencyProperty.Register("IsBusy", typeof(bool), typeof(RadBusyIndicator), new PropertyMetadata(false));
 
