@@ -326,8 +326,14 @@ namespace Elvobex.Presentation.WPF.Shell
 		{
 		}
 
+        /// <summary>
+        /// The application menu opens and closes in turn: while it is open, the WinForms-hosted viewers and the text
+        /// editor, which would draw over it, are hidden, and shown again as it closes.
+        /// </summary>
         private void RadRibbonView_ApplicationMenuOpenStateChanged(object sender, RadRoutedEventArgs e)
         {
+            _ApplicationMenuOpenState = !_ApplicationMenuOpenState;
+            EventAggregator.GetEvent<NFWinFormControlsVisibilityEvent>().Publish(!_ApplicationMenuOpenState);
         }
 
         /// <summary>

@@ -66,7 +66,9 @@ namespace Elvobex.Presentation.WPF.Module.Attachment
         }
 
         /// <summary>
-        /// The attachment dialog opens on what the views hand on, where a project is open that may be written.
+        /// The attachment dialog opens on what the views hand on, where a project is open that may be written. The modal
+        /// dialog's navigation returns when it closes: while it is shown, the attach-by-dialog commands stand disabled
+        /// and the project panes with them, and their selection is restored after it.
         /// </summary>
         private void ShowAttachmentDialog(NFExtendedAttachmentInfo AttachmentInfo)
         {
@@ -77,7 +79,17 @@ namespace Elvobex.Presentation.WPF.Module.Attachment
                 return;
             }
             AttachmentInfoForDialog = AttachmentInfo;
-            RegionManager.RequestNavigate(NFRegionNames.ModalDialogRegion, new Uri("/NFAttachmentDialogViewUserControl", UriKind.Relative));
+            InfrastructureClientService.AttachmentDialogIsActive = true;
+            EventAggregator.GetEvent<NFAttachmentDialogShownEvent>().Publish(true);
+            try
+            {
+                RegionManager.RequestNavigate(NFRegionNames.ModalDialogRegion, new Uri("/NFAttachmentDialogViewUserControl", UriKind.Relative));
+            }
+            finally
+            {
+                InfrastructureClientService.AttachmentDialogIsActive = false;
+                EventAggregator.GetEvent<NFAttachmentDialogShownEvent>().Publish(false);
+            }
         }
 
         /// <summary>
