@@ -60,7 +60,8 @@ namespace Elvobex.Presentation.WPF.Shell
             e.Handled = true;
         }
 
-        // The shortcuts are read from Settings by the views that handle them; this page registers none of its own to switch.
+        // Nothing in this build registers the stored shortcuts with the system (the viewer's handlers wait on the
+        // NFGlobalShortcut... events), so there is nothing to switch here.
         public void ActivateGlobalShortcuts()
         {
         }
