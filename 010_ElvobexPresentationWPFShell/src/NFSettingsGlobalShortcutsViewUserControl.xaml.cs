@@ -60,8 +60,8 @@ namespace Elvobex.Presentation.WPF.Shell
             e.Handled = true;
         }
 
-        // Nothing in this build registers the stored shortcuts with the system (the viewer's handlers wait on the
-        // NFGlobalShortcut... events), so there is nothing to switch here.
+        // The shell window registers the stored shortcuts with the system at the start (a change applies from the
+        // next start); this page switches none of its own.
         public void ActivateGlobalShortcuts()
         {
         }

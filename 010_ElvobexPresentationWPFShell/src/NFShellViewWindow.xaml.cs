@@ -2,10 +2,13 @@ using System;
 using System.Diagnostics;
 using System.Linq;
 using System.Management;
+using System.Runtime.InteropServices;
 using System.ComponentModel.Composition;
 using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Input;
+using System.Windows.Interop;
 using Microsoft.Practices.EnterpriseLibrary.Common.Configuration;
 using Microsoft.Practices.EnterpriseLibrary.ExceptionHandling;
 using Microsoft.Practices.EnterpriseLibrary.Logging;
@@ -165,6 +168,44 @@ namespace Elvobex.Presentation.WPF.Shell
             ProgressVisible(false);
             foreach (RadPane Pane in RadDocking.Panes)
                 EventAggregator.GetEvent<NFDockingConfigLoadedEvent>().Publish(Pane.Tag as string);
+            RegisterGlobalShortcuts();
+        }
+
+        [DllImport("user32.dll")]
+        private static extern bool RegisterHotKey(IntPtr hWnd, int id, uint fsModifiers, uint vk);
+
+        /// <summary>
+        /// The global shortcuts that the settings page stores (Keyboard...Key with its Alt, Control and Shift: the
+        /// attachment dialog, to the list, to the structure) are registered with the system for this window, as they
+        /// stand at the start; a press publishes the shortcut's event, on which the viewer attaches while the Manager
+        /// is in the foreground.
+        /// </summary>
+        private void RegisterGlobalShortcuts()
+        {
+            INFSystemClientService SystemService = ServiceLocator.Current.GetInstance<INFSystemClientService>();
+            IntPtr Handle = new WindowInteropHelper(this).Handle;
+            string[] Names = { "KeyboardAttachmentBox", "KeyboardToList", "KeyboardToStructure" };
+            for (int Id = 0; Id < Names.Length; Id++)
+            {
+                int KeyCode = SystemService.GetIntSetting(Names[Id] + "Key", 0);
+                if (KeyCode == 0)
+                    continue;
+                uint Modifiers = (SystemService.GetBoolSetting(Names[Id] + "Alt") ? 1u : 0u) | (SystemService.GetBoolSetting(Names[Id] + "Control") ? 2u : 0u) | (SystemService.GetBoolSetting(Names[Id] + "Shift") ? 4u : 0u);
+                RegisterHotKey(Handle, Id, Modifiers, (uint)KeyInterop.VirtualKeyFromKey((Key)KeyCode));
+            }
+            HwndSource.FromHwnd(Handle).AddHook(GlobalShortcutPressed);
+        }
+
+        private IntPtr GlobalShortcutPressed(IntPtr hwnd, int msg, IntPtr wParam, IntPtr lParam, ref bool handled)
+        {
+            const int WM_HOTKEY = 0x0312;
+            if (msg == WM_HOTKEY && wParam.ToInt32() == 0)
+                EventAggregator.GetEvent<NFGlobalShortcutAttachByDialogEvent>().Publish(null);
+            else if (msg == WM_HOTKEY && wParam.ToInt32() == 1)
+                EventAggregator.GetEvent<NFGlobalShortcutAttachToListEvent>().Publish(null);
+            else if (msg == WM_HOTKEY && wParam.ToInt32() == 2)
+                EventAggregator.GetEvent<NFGlobalShortcutAttachToStructureEvent>().Publish(null);
+            return IntPtr.Zero;
         }
 
         private void OnWaitCursorTimedEvent(Object source, System.Timers.ElapsedEventArgs e)
