@@ -110,8 +110,8 @@ namespace Elvobex.Presentation.WPF.Module.Items
                 return;
             }
 
-            // Every path after this point sets the wait cursor. Only the default branch and the
-            // duplicate-found paths clear it in this method.
+            // Every path after this point sets the wait cursor. The odd-column branch, the default
+            // branch and the duplicate-found paths clear it in this method.
             Mouse.OverrideCursor = Cursors.Wait;
 
             // Odd columns (1, 3, 5) hold one keyword list for the whole project. Even columns (2,
@@ -197,6 +197,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
                         }
                     }
 
+                    Mouse.OverrideCursor = null;
                     break;
                 // Handles only 2, 4 and 6. Any other index reaches this branch too, but matches no
                 // inner case.
