@@ -83,6 +83,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
             this.EventAggregator.GetEvent<NFUnSelectAllTreeNodesEvent>().Unsubscribe(UnSelectAllTreeNodes);
             this.EventAggregator.GetEvent<NFStructureNodeSelectedInRelationEvent>().Unsubscribe(StructureNodeSelected);
             this.EventAggregator.GetEvent<NFListItemSelectedInRelationEvent>().Unsubscribe(ListItemSelected);
+            this.EventAggregator.GetEvent<NFRelationColumnCreatedEvent>().Unsubscribe(RelationColumnCreated);
             this.EventAggregator.GetEvent<NFListItemCreatedEvent>().Unsubscribe(AddListItem);
             this.EventAggregator.GetEvent<NFAddListItemEvent>().Unsubscribe(AddListItem);
             this.EventAggregator.GetEvent<NFAddListItemsEvent>().Unsubscribe(AddListItems);
@@ -92,11 +93,13 @@ namespace Elvobex.Presentation.WPF.Module.Items
             this.EventAggregator.GetEvent<NFDeleteListItemAttachmentEvent>().Unsubscribe(DeleteListItemAttachment);
             this.EventAggregator.GetEvent<NFProjectStructureValueChangedEvent>().Unsubscribe(ProjectStructureValueChanged);
             this.EventAggregator.GetEvent<NFDetailsValueChangedEvent>().Unsubscribe(ProjectStructureValueChanged);
+            this.EventAggregator.GetEvent<NFStructureNodeCategoryChangedEvent>().Unsubscribe(StructureNodeCategoryChanged);
             this.EventAggregator.GetEvent<NFRelationTableContentModifiedEvent>().Unsubscribe(RelationTableContentModified);
             this.EventAggregator.GetEvent<NFMoveListItemUpDownEvent>().Unsubscribe(MoveListItemUpDown);
             this.EventAggregator.GetEvent<NFTagConfigurationChangedEvent>().Unsubscribe(TagConfigurationChanged);
             this.EventAggregator.GetEvent<NFSetTagForStructureNodeEvent>().Unsubscribe(SetTagForNode);
             this.EventAggregator.GetEvent<NFSetTagForListItemEvent>().Unsubscribe(SetTagForNode);
+            this.EventAggregator.GetEvent<NFSetTagForListItemsEvent>().Unsubscribe(SetTagForListItems);
             this.EventAggregator.GetEvent<NFReloadCurrentListItemsEvent>().Unsubscribe(ReloadCurrentListItems);
             this.EventAggregator.GetEvent<NFChangeListItemCategoryEvent>().Unsubscribe(ChangeListItemCategory);
             this.EventAggregator.GetEvent<NFRefreshItemsViewEvent>().Unsubscribe(RefreshItemsView);
