@@ -184,18 +184,17 @@ namespace Elvobex.Presentation.WPF.Module.Items
                         // of the map, and their link rows are skipped below.
                         foreach(Guid Id in ListItemIDs) { ListItems.Remove(Id); }
                         foreach(NFListItem Item in FoundListItems) { ListItems.Add(Item.Id, Item); }
-                        // Structure nodes are only looked up when no list item at all came back.
-                        // If some IDs resolve as list items and others as structure nodes, the
-                        // latter get no row.
-                        if(FoundListItems.Any() != true)
+                        // IDs that did not come back as list items are then looked up as
+                        // structure nodes.
+                        List<Guid> MissingIDs = ListItemIDs.Where(Id => !ListItems.ContainsKey(Id)).ToList();
+                        if(MissingIDs.Any())
                         {
                             IList<NFStructureNode> FoundStructureNodes = RepositoryService.GetStructureNodesById(MyStructureItemViewModel.Engine.EndpointNamePostfix, MyStructureItemViewModel.Repository.Id,
-                            ListItemIDs, false, false, false, false, false, true, true, true);
-                            // The list-item lookup replaced the placeholder entries for these IDs,
-                            // so they are removed again before the structure nodes found for the
+                            MissingIDs, false, false, false, false, false, true, true, true);
+                            // These IDs are removed again before the structure nodes found for the
                             // same IDs are added. Adding without removing would throw on a
                             // duplicate key if an ID were still present.
-                            foreach (Guid Id in ListItemIDs) { ListItems.Remove(Id); }
+                            foreach (Guid Id in MissingIDs) { ListItems.Remove(Id); }
                             foreach (NFStructureNode Item in FoundStructureNodes) { ListItems.Add(Item.Id, Item); }
                         }
                     }
@@ -326,6 +325,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
             RaisePropertyChanged("ShowRelationColumnColumn");
             RaisePropertyChanged("ColumnsAreSortable");
             UpdateCommandStates();
+            Mouse.OverrideCursor = null;
             PopulatingTable = false;
         }
 
