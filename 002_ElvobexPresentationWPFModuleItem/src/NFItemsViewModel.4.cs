@@ -126,7 +126,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
                                 newTag.Title = tagParentNode.Title;
                                 newTag.ValueString = newTagStructureNode.Title;
                                 newTag.ContextValue = newTagStructureNode.Id.ToString();
-                                newTag.Context = "$NF_Property2";
+                                newTag.Context = "$NF_Property4";
 
                                 InfrastructureClientService.CurrentTagConfiguration.SecondLevelTags[ParentTagItem.Id].Add(newTag);
 
