@@ -67,6 +67,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
       if (clipboardData == null)
       {
         this.EventAggregator.GetEvent<NFProtocolCompleteItemEvent>().Publish("NFItemsViewModel.OnInsert(): ClipboardData = null");
+        this.SelectionEvents = true;
         Mouse.OverrideCursor = null;
         return;
       }
@@ -100,6 +101,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
           else
           {
             this.EventAggregator.GetEvent<NFProtocolCompleteItemEvent>().Publish("NFItemsViewModel.OnInsert(): RelationColumns.Count = 0");
+            this.SelectionEvents = true;
             Mouse.OverrideCursor = null;
             return;
           }
@@ -107,6 +109,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
         else
         {
           this.EventAggregator.GetEvent<NFProtocolCompleteItemEvent>().Publish("NFItemsViewModel.OnInsert(): Node is not NFStructureNode (or null)");
+          this.SelectionEvents = true;
           Mouse.OverrideCursor = null;
           return;
         }
@@ -129,7 +132,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
               NFRelationColumn relationColumn = NFRelationColumn.GetInstance(this.MyStructureItemViewModel.Project.Id, NFRelationColumnType.Standard);
               relationColumn.Title = "Standard";
               (this.SelectedRow.LinkNode as NFStructureNode).AddRelationColumn(relationColumn, -1);
-              this.RepositoryService.SaveStructureNode(this.MyStructureItemViewModel.Engine.EndpointNamePostfix, this.MyStructureItemViewModel.Repository.Id, this.Node as NFStructureNode, true, null, true, true);
+              this.RepositoryService.SaveStructureNode(this.MyStructureItemViewModel.Engine.EndpointNamePostfix, this.MyStructureItemViewModel.Repository.Id, this.SelectedRow.LinkNode as NFStructureNode, true, null, true, true);
             }
             if ((this.SelectedRow.LinkNode as NFStructureNode).RelationColumns.Count > 0)
             {
@@ -165,6 +168,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
           else
           {
             this.EventAggregator.GetEvent<NFProtocolCompleteItemEvent>().Publish("NFItemsViewModel.OnInsertLink(): SelectedRow.Node is not NFStructureNode or NFListItem");
+            this.SelectionEvents = true;
             Mouse.OverrideCursor = null;
             return;
           }
@@ -183,7 +187,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
               NFRelationColumn relationColumn = NFRelationColumn.GetInstance(this.MyStructureItemViewModel.Project.Id, NFRelationColumnType.Standard);
               relationColumn.Title = "Standard";
               (this.SelectedRow.Node as NFStructureNode).AddRelationColumn(relationColumn, -1);
-              this.RepositoryService.SaveStructureNode(this.MyStructureItemViewModel.Engine.EndpointNamePostfix, this.MyStructureItemViewModel.Repository.Id, this.Node as NFStructureNode, true, null, true, true);
+              this.RepositoryService.SaveStructureNode(this.MyStructureItemViewModel.Engine.EndpointNamePostfix, this.MyStructureItemViewModel.Repository.Id, this.SelectedRow.Node as NFStructureNode, true, null, true, true);
             }
             if ((this.SelectedRow.Node as NFStructureNode).RelationColumns.Count > 0)
             {
@@ -215,6 +219,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
           else
           {
             this.EventAggregator.GetEvent<NFProtocolCompleteItemEvent>().Publish("NFItemsViewModel.OnInsertLink(): SelectedRow.Node is not NFStructureNode or NFListItem");
+            this.SelectionEvents = true;
             Mouse.OverrideCursor = null;
             return;
           }
@@ -224,6 +229,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
       if (targetParentNode == null)
       {
         this.EventAggregator.GetEvent<NFProtocolCompleteItemEvent>().Publish("NFItemsViewModel.OnInsert(): TargetParentNode = null");
+        this.SelectionEvents = true;
         Mouse.OverrideCursor = null;
         return;
       }
@@ -335,6 +341,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
       NFClipboardDataFormat clipboardData = this.CutCopyPasteManager.GetClipboardDataForListItems();
       if (clipboardData == null)
       {
+        this.SelectionEvents = true;
         Mouse.OverrideCursor = null;
         return;
       }
@@ -362,6 +369,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
           else
           {
             this.EventAggregator.GetEvent<NFProtocolCompleteItemEvent>().Publish("NFItemsViewModel.OnInsertSyncCopy(): RelationColumns.Count = 0");
+            this.SelectionEvents = true;
             Mouse.OverrideCursor = null;
             return;
           }
@@ -369,6 +377,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
         else
         {
           this.EventAggregator.GetEvent<NFProtocolCompleteItemEvent>().Publish("NFItemsViewModel.OnInsertSyncCopy(): Node is not NFStructureNode (or null)");
+          this.SelectionEvents = true;
           Mouse.OverrideCursor = null;
           return;
         }
@@ -389,7 +398,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
               NFRelationColumn relationColumn = NFRelationColumn.GetInstance(this.MyStructureItemViewModel.Project.Id, NFRelationColumnType.Standard);
               relationColumn.Title = "Standard";
               (this.SelectedRow.LinkNode as NFStructureNode).AddRelationColumn(relationColumn, -1);
-              this.RepositoryService.SaveStructureNode(this.MyStructureItemViewModel.Engine.EndpointNamePostfix, this.MyStructureItemViewModel.Repository.Id, this.Node as NFStructureNode, true, null, true, true);
+              this.RepositoryService.SaveStructureNode(this.MyStructureItemViewModel.Engine.EndpointNamePostfix, this.MyStructureItemViewModel.Repository.Id, this.SelectedRow.LinkNode as NFStructureNode, true, null, true, true);
             }
             if ((this.SelectedRow.LinkNode as NFStructureNode).RelationColumns.Count > 0)
             {
@@ -421,6 +430,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
           else
           {
             this.EventAggregator.GetEvent<NFProtocolCompleteItemEvent>().Publish("NFItemsViewModel.OnInsertLink(): SelectedRow.Node is not NFStructureNode or NFListItem");
+            this.SelectionEvents = true;
             Mouse.OverrideCursor = null;
             return;
           }
@@ -440,7 +450,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
               NFRelationColumn relationColumn = NFRelationColumn.GetInstance(this.MyStructureItemViewModel.Project.Id, NFRelationColumnType.Standard);
               relationColumn.Title = "Standard";
               (this.SelectedRow.Node as NFStructureNode).AddRelationColumn(relationColumn, -1);
-              this.RepositoryService.SaveStructureNode(this.MyStructureItemViewModel.Engine.EndpointNamePostfix, this.MyStructureItemViewModel.Repository.Id, this.Node as NFStructureNode, true, null, true, true);
+              this.RepositoryService.SaveStructureNode(this.MyStructureItemViewModel.Engine.EndpointNamePostfix, this.MyStructureItemViewModel.Repository.Id, this.SelectedRow.Node as NFStructureNode, true, null, true, true);
             }
             if ((this.SelectedRow.Node as NFStructureNode).RelationColumns.Count > 0)
             {
@@ -474,6 +484,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
           else
           {
             this.EventAggregator.GetEvent<NFProtocolCompleteItemEvent>().Publish("NFItemsViewModel.OnInsertLink(): SelectedRow.Node is not NFStructureNode or NFListItem");
+            this.SelectionEvents = true;
             Mouse.OverrideCursor = null;
             return;
           }
@@ -483,6 +494,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
       if (targetParentNode == null)
       {
         this.EventAggregator.GetEvent<NFProtocolCompleteItemEvent>().Publish("NFItemsViewModel.OnInsertSyncCopy(): TargetParentNode = null");
+        this.SelectionEvents = true;
         Mouse.OverrideCursor = null;
         return;
       }

@@ -66,6 +66,7 @@ namespace Elvobex.Presentation.WPF.Module.Items {
             NFClipboardDataFormat data = this.CutCopyPasteManager.GetClipboardDataForListItems();
             if (data == null)
             {
+                this.SelectionEvents = true;
                 Mouse.OverrideCursor = null;
                 return;
             }
@@ -99,6 +100,7 @@ namespace Elvobex.Presentation.WPF.Module.Items {
                     else
                     {
                         this.EventAggregator.GetEvent<NFProtocolCompleteItemEvent>().Publish("NFItemsViewModel.OnInsertLink(): RelationColumns.Count = 0");
+                        this.SelectionEvents = true;
                         Mouse.OverrideCursor = null;
                         return;
                     }
@@ -126,9 +128,8 @@ namespace Elvobex.Presentation.WPF.Module.Items {
                             NFRelationColumn n = NFRelationColumn.GetInstance(this.MyStructureItemViewModel.Project.Id, NFRelationColumnType.Standard);
                             n.Title = "Standard";
                             (this.SelectedRow.LinkNode as NFStructureNode).AddRelationColumn(n, -1);
-                            // This saves this.Node, not the link node that just got the new
-                            // column.
-                            this.RepositoryService.SaveStructureNode(this.MyStructureItemViewModel.Engine.EndpointNamePostfix, this.MyStructureItemViewModel.Repository.Id, this.Node as NFStructureNode, true, null, true, true);
+                            // This saves the link node that just got the new column.
+                            this.RepositoryService.SaveStructureNode(this.MyStructureItemViewModel.Engine.EndpointNamePostfix, this.MyStructureItemViewModel.Repository.Id, this.SelectedRow.LinkNode as NFStructureNode, true, null, true, true);
                         }
 
                         if ((this.SelectedRow.LinkNode as NFStructureNode).RelationColumns.Count > 0)
@@ -168,6 +169,7 @@ namespace Elvobex.Presentation.WPF.Module.Items {
                     else
                     {
                         this.EventAggregator.GetEvent<NFProtocolCompleteItemEvent>().Publish("NFItemsViewModel.OnInsertLink(): SelectedRow.Node is not NFStructureNode or NFListItem");
+                        this.SelectionEvents = true;
                         Mouse.OverrideCursor = null;
                         return;
                     }
@@ -190,7 +192,7 @@ namespace Elvobex.Presentation.WPF.Module.Items {
                             NFRelationColumn n = NFRelationColumn.GetInstance(this.MyStructureItemViewModel.Project.Id, NFRelationColumnType.Standard);
                             n.Title = "Standard";
                             (this.SelectedRow.Node as NFStructureNode).AddRelationColumn(n, -1);
-                            this.RepositoryService.SaveStructureNode(this.MyStructureItemViewModel.Engine.EndpointNamePostfix, this.MyStructureItemViewModel.Repository.Id, this.Node as NFStructureNode, true, null, true, true);
+                            this.RepositoryService.SaveStructureNode(this.MyStructureItemViewModel.Engine.EndpointNamePostfix, this.MyStructureItemViewModel.Repository.Id, this.SelectedRow.Node as NFStructureNode, true, null, true, true);
                         }
 
                         if ((this.SelectedRow.Node as NFStructureNode).RelationColumns.Count > 0)
@@ -226,6 +228,7 @@ namespace Elvobex.Presentation.WPF.Module.Items {
                     else
                     {
                         this.EventAggregator.GetEvent<NFProtocolCompleteItemEvent>().Publish("NFItemsViewModel.OnInsertLink(): SelectedRow.Node is not NFStructureNode or NFListItem");
+                        this.SelectionEvents = true;
                         Mouse.OverrideCursor = null;
                         return;
                     }
@@ -239,6 +242,7 @@ namespace Elvobex.Presentation.WPF.Module.Items {
             if (targetParentNode == null)
             {
                 this.EventAggregator.GetEvent<NFProtocolCompleteItemEvent>().Publish("NFItemsViewModel.OnInsertLink(): TargetParentNode = null");
+                this.SelectionEvents = true;
                 Mouse.OverrideCursor = null;
                 return;
             }
@@ -372,6 +376,7 @@ namespace Elvobex.Presentation.WPF.Module.Items {
             NFClipboardDataFormat data = this.CutCopyPasteManager.GetClipboardDataForListItemLinks();
             if (data == null)
             {
+                this.SelectionEvents = true;
                 Mouse.OverrideCursor = null;
                 return;
             }
@@ -392,6 +397,7 @@ namespace Elvobex.Presentation.WPF.Module.Items {
                 }
                 else
                 {
+                    this.SelectionEvents = true;
                     Mouse.OverrideCursor = null;
                     return;
                 }
@@ -426,6 +432,7 @@ namespace Elvobex.Presentation.WPF.Module.Items {
 
             if (targetParentNode == null)
             {
+                this.SelectionEvents = true;
                 Mouse.OverrideCursor = null;
                 return;
             }
