@@ -452,6 +452,14 @@ namespace Elvobex.Presentation.WPF.Module.Items
 					IList<NFDocument> documentsById = base.RepositoryService.GetDocumentsById(base.InfrastructureClientService.ActiveOpenStructureItemViewModel.Engine.EndpointNamePostfix, base.MyStructureItemViewModel.Repository.Id, list);
 					if (documentsById != null && documentsById.Count > 0)
 					{
+						HashSet<string> existingXfdfFiles = null;
+						try
+						{
+							existingXfdfFiles = new HashSet<string>(ZlpIOHelper.GetFiles(text, "*.xfdf", SearchOption.AllDirectories).Select((ZlpFileInfo f) => f.FullName), StringComparer.OrdinalIgnoreCase);
+						}
+						catch
+						{
+						}
 						foreach (NFDocument item in documentsById)
 						{
 							if (base.DocumentService.Exists(base.InfrastructureClientService.ActiveOpenStructureItemViewModel.Engine.EndpointNamePostfix, base.InfrastructureClientService.ActiveOpenStructureItemViewModel.Repository.Id, base.InfrastructureClientService.ActiveOpenStructureItemViewModel.Project.Id, item))
@@ -462,12 +470,16 @@ namespace Elvobex.Presentation.WPF.Module.Items
 						try
 						{
 							// The .xfdf files that come with downloaded documents are removed from
-							// the whole target tree, including files of that type that were
-							// already in the folder. A failure to delete or list them is ignored,
+							// the whole target tree; files of that type that were already in the
+							// folder are kept. A failure to delete or list them is ignored,
 							// because the export itself is already done.
 							ZlpFileInfo[] files = ZlpIOHelper.GetFiles(text, "*.xfdf", SearchOption.AllDirectories);
 							foreach (ZlpFileInfo zlpFileInfo in files)
 							{
+								if (existingXfdfFiles == null || existingXfdfFiles.Contains(zlpFileInfo.FullName))
+								{
+									continue;
+								}
 								try
 								{
 									ZlpIOHelper.DeleteFile(zlpFileInfo.FullName);
