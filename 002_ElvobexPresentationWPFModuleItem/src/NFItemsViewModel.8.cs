@@ -179,7 +179,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
                                             }
 
                                             string fileToSend = ZlpPathHelper.Combine(tempdir, fileName + file.Extension);
-                                            if (ZlpIOHelper.FileExists(fileToSend))
+                                            if (ZlpIOHelper.FileExists(fileToSend) && !emailFileNames.Contains(fileToSend))
                                             {
                                                 // Files are added at the archive root, so documents
                                                 // from different folders sit side by side in the
@@ -686,8 +686,9 @@ namespace Elvobex.Presentation.WPF.Module.Items
                         if (selectedNode != null && selectedNode.RelationColumn != null)
                         {
                             // The first item of its relation column cannot move up. Note that this
-                            // compares the row's Node, not the resolved link target.
-                            if (this.SelectedRow.Node.Equals(selectedNode.RelationColumn.ListItems.First()))
+                            // compares the item that is moved (for a link row the link itself),
+                            // not the row's Node.
+                            if (selectedNode.Equals(selectedNode.RelationColumn.ListItems.First()))
                             {
                                 return false;
                             }
@@ -868,7 +869,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
                         if (selectedNode != null && selectedNode.RelationColumn != null)
                         {
                             // The last item of its relation column cannot move down.
-                            if (this.SelectedRow.Node.Equals(selectedNode.RelationColumn.ListItems.Last()))
+                            if (selectedNode.Equals(selectedNode.RelationColumn.ListItems.Last()))
                             {
                                 return false;
                             }
