@@ -224,7 +224,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
             NFListItem listItem = SelectedRow.Node as NFListItem;
 
             NFExtendedAttachmentInfo attachmentInfo = null;
-            if (SelectedRow.Node.HasAttachments)
+            if (SelectedRow.Node.HasAttachments && listItem != null)
             {
                 // Only the first attachment is used to prefill the dialog, even when the item has
                 // several.
@@ -241,7 +241,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
             attachmentInfo.Title = SelectedRow.Node.Title;
             attachmentInfo.ReferenceDate = SelectedRow.Node.ReferencedOn;
 
-            if (listItem.Annotations.Any())
+            if (listItem != null && listItem.Annotations.Any())
             {
                 attachmentInfo.AnnotationIsReadOnly = listItem.Annotations.First().ReadOnly;
                 attachmentInfo.AnnotationSourceMimeType = listItem.Annotations.First().ContentTextMimeFormat;
