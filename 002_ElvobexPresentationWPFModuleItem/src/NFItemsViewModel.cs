@@ -260,10 +260,11 @@ namespace Elvobex.Presentation.WPF.Module.Items
                     if (value == null && !NullSelectionAllowed)
                         return;
                     // Set before any work below, so selection changes raised by SaveAll, events or
-                    // the category setter do not re-enter this setter. It is reset at the end of
-                    // the block, so an exception in between leaves it set and blocks later
-                    // selection changes.
+                    // the category setter do not re-enter this setter. It is reset in the finally
+                    // block at the end, so an exception in between does not leave it set.
                     IgnoreFocusedRowEvent = true;
+                    try
+                    {
 
                     // save current annotation, if there is any
                     InfrastructureClientService.SaveCurrentAnnotation();
@@ -364,7 +365,11 @@ namespace Elvobex.Presentation.WPF.Module.Items
                     else
                         InfrastructureClientService.ActiveListItem = null;
 
-                    IgnoreFocusedRowEvent = false;
+                    }
+                    finally
+                    {
+                        IgnoreFocusedRowEvent = false;
+                    }
                 }
 
 
