@@ -334,8 +334,9 @@ namespace Elvobex.Presentation.WPF.Module.Items
                 e.Options.Payload = selectedItems;
             }
 
-            // Unlike the drop check, this dereferences the active structure without a null test.
-            if (this.ViewModel.InfrastructureClientService.ActiveOpenStructureItemViewModel.IsEditable != true)
+            // Like the drop check, dragging needs an active and editable open structure.
+            if (this.ViewModel.InfrastructureClientService.ActiveOpenStructureItemViewModel == null
+                || this.ViewModel.InfrastructureClientService.ActiveOpenStructureItemViewModel.IsEditable != true)
             {
                 e.QueryResult = false;
                 return;
@@ -489,7 +490,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
             if (gvc != null)
             {
                 // Im Edit-Modus: Keine Double-Click-Aktionen sondern normales Edit erlauben.
-                if (gvc.Column.IsReadOnly || gvc.IsInEditMode)
+                if (gvc.Column.IsReadOnly || !gvc.IsInEditMode)
                 {
                     // Anzuwendene Aktion in ViewModel verlagert.
                     if (ViewModel.CanViewDocument())
