@@ -13,7 +13,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
 ///	</summary>
 [Export("NFNewTagView")]
 [PartCreationPolicy(CreationPolicy.Shared)]
-public partial class NFNewTagView : NFDialogUserControl, INFConcreteDialogUserControl, INFNewTagView
+public partial class NFNewTagView : NFDialogUserControl, INFConcreteDialogUserControl, INFNewTagView, System.IDisposable
 {
 ///	<summary>
 ///	<para>MEF Import of ViewModel</para>
@@ -44,10 +44,13 @@ Keyboard.Focus(TextEditName);
 }
 private void NFDialogUserControl_Unloaded(object sender, RoutedEventArgs e)
 {
-// Saves the dialog state, then the view model settings, then disposes the view model; once
-// disposed, nothing further may touch it.
+// Saves the dialog state, then the view model settings; the shared view model is disposed only
+// when this shared part is disposed, so it can be shown again.
 Save();
 ViewModel.SaveSettings();
+}
+public void Dispose()
+{
 ViewModel.Dispose();
 }
 public void SetTitle(string Title)
