@@ -202,8 +202,8 @@ namespace Elvobex.Presentation.WPF.Module.Viewer
                         var top = bottom + 30;
 
                         var sheetContent = "";
-                        // If OpenDocument fails, nothing is stamped and the method still returns
-                        // true.
+                        // If OpenDocument fails, nothing is stamped and the method returns
+                        // false.
                         if (File.DoubleSided)
                         {
                             // duplex
@@ -278,6 +278,10 @@ namespace Elvobex.Presentation.WPF.Module.Viewer
                             return false;
                         }
                     }
+                }
+                else
+                {
+                    return false;
                 }
 
                 return true;
