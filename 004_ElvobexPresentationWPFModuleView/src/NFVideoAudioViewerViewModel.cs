@@ -161,9 +161,10 @@ namespace Elvobex.Presentation.WPF.Module.Viewer
                     // zero this gives -1 s, which stores hours 0, minutes 0, seconds -1.
                     if (StartTime > Length)
                     {
-                        // In this branch only the nested StartTime writes raise change
-                        // notifications; this setter raises none for its own part.
+                        // In this branch the nested StartTime writes raise change notifications,
+                        // and this setter also raises one for its own part.
                         StartTime = Length - TimeSpan.FromSeconds(1);
+                        RaisePropertyChanged("StartTimeHours");
                     }
                     else
                     {
@@ -192,6 +193,7 @@ namespace Elvobex.Presentation.WPF.Module.Viewer
                     if (StartTime > Length)
                     {
                         StartTime = Length - TimeSpan.FromSeconds(1);
+                        RaisePropertyChanged("StartTimeMinutes");
                     }
                     else
                     {
@@ -217,6 +219,7 @@ namespace Elvobex.Presentation.WPF.Module.Viewer
                     if (StartTime > Length)
                     {
                         StartTime = Length - TimeSpan.FromSeconds(1);
+                        RaisePropertyChanged("StartTimeSeconds");
                     }
                     else
                     {
@@ -240,17 +243,18 @@ namespace Elvobex.Presentation.WPF.Module.Viewer
                     _EndTimeHours = value;
 
                     // An end before the start is raised to start plus one second, and an end past
-                    // Length is clamped to Length. Only when neither applies is this part's change
-                    // raised.
+                    // Length is clamped to Length. This part's change is raised in every case.
                     if (EndTime < StartTime)
                     {
                         EndTime = StartTime + TimeSpan.FromSeconds(1);
+                        RaisePropertyChanged("EndTimeHours");
                     }
                     else
                     {
                         if (EndTime > Length)
                         {
                             EndTime = Length;
+                            RaisePropertyChanged("EndTimeHours");
                         }
                         else
                         {
@@ -273,12 +277,14 @@ namespace Elvobex.Presentation.WPF.Module.Viewer
                     if (EndTime < StartTime)
                     {
                         EndTime = StartTime + TimeSpan.FromSeconds(1);
+                        RaisePropertyChanged("EndTimeMinutes");
                     }
                     else
                     {
                         if (EndTime > Length)
                         {
                             EndTime = Length;
+                            RaisePropertyChanged("EndTimeMinutes");
                         }
                         else
                         {
@@ -301,12 +307,14 @@ namespace Elvobex.Presentation.WPF.Module.Viewer
                     if (EndTime < StartTime)
                     {
                         EndTime = StartTime + TimeSpan.FromSeconds(1);
+                        RaisePropertyChanged("EndTimeSeconds");
                     }
                     else
                     {
                         if (EndTime > Length)
                         {
                             EndTime = Length;
+                            RaisePropertyChanged("EndTimeSeconds");
                         }
                         else
                         {
