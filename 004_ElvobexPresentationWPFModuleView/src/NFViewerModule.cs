@@ -73,11 +73,13 @@ namespace Elvobex.Presentation.WPF.Module.Viewer
                     // default as the ribbon check above, so the two choices stay consistent.
                     if (SystemService.GetBoolSetting("ViewerAsIndependentWindow", true))
                     {
-                        RegionManager.RegisterViewWithRegion("ChildWindowRegion", () => Container.GetExportedValue<INFViewerWindow>());
+                        INFViewerWindow ViewerWindow = Container.GetExportedValue<INFViewerWindow>();
+                        RegionManager.RegisterViewWithRegion("ChildWindowRegion", () => ViewerWindow);
                     }
                     else
                     {
-                        RegionManager.RegisterViewWithRegion("RightPanesRegionSecond", () => Container.GetExportedValue<INFViewerPane>());
+                        INFViewerPane ViewerPane = Container.GetExportedValue<INFViewerPane>();
+                        RegionManager.RegisterViewWithRegion("RightPanesRegionSecond", () => ViewerPane);
                     }
                 }
                 catch (Exception)
