@@ -230,10 +230,8 @@ namespace Elvobex.Presentation.WPF.Module.Viewer
         /// </summary>
         public void Clear(bool CloseAll = true, bool Enabled = false, bool KeepPdfViewerVisible = false)
         {
-            PdfViewModel.IsVisible = KeepPdfViewerVisible;
-            // Documents are closed only when the PDF viewer stays visible; when
-            // KeepPdfViewerVisible is false the PDF view is hidden but its documents are not
-            // closed here.
+            // Documents are closed when the PDF viewer was visible; its visibility is then set
+            // from KeepPdfViewerVisible.
             if (this.PdfViewModel.IsVisible)
             {
                 if (CloseAll)
@@ -241,6 +239,7 @@ namespace Elvobex.Presentation.WPF.Module.Viewer
                     this.PdfViewerViewUserControl.PdfXChangeWrapper.CloseAllDocuments(true);
                 }
             }
+            PdfViewModel.IsVisible = KeepPdfViewerVisible;
             if (this.BitmapViewModel.IsVisible)
             {
                 this.BitmapViewModel.IsVisible = false;
@@ -293,9 +292,11 @@ namespace Elvobex.Presentation.WPF.Module.Viewer
             {
                 Clear();
             }
-            // The file is loaded only when nothing is shown yet or the attachment has no file id.
-            // Otherwise the document already open is reused and only the target page changes.
-            if ((this.ViewModel.ShownAttachmentInfo == null) || (AttachmentInfo.FileGuid == Guid.Empty))
+            // The file is loaded when nothing is shown yet, the attachment has no file id, or its
+            // file id differs from the shown one. Otherwise the document already open is reused
+            // and only the target page changes.
+            if ((this.ViewModel.ShownAttachmentInfo == null) || (AttachmentInfo.FileGuid == Guid.Empty) ||
+                (this.ViewModel.ShownAttachmentInfo.FileGuid != AttachmentInfo.FileGuid))
             {
                 this.PdfViewerViewUserControl.OpenPdfFile(AttachmentInfo);
             }

@@ -308,14 +308,12 @@ namespace Elvobex.Presentation.WPF.Module.Viewer
             this.Focus();
         }
         /// <summary>
-        /// The PDF pane visibility is set from KeepPdfViewerVisible. Its documents are closed only
-        /// when the pane stays visible and CloseAll is true. Bitmap and media panes are emptied
-        /// only if they were showing.
+        /// The PDF pane's documents are closed when it was visible and CloseAll is true; then its
+        /// visibility is set from KeepPdfViewerVisible. Bitmap and media panes are emptied only if
+        /// they were showing.
         /// </summary>
         public void Clear(bool CloseAll = true, bool Enabled = false, bool KeepPdfViewerVisible = false)
         {
-            PdfViewModel.IsVisible = KeepPdfViewerVisible;
-
             if (PdfViewModel.IsVisible)
             {
                 if (CloseAll)
@@ -323,6 +321,7 @@ namespace Elvobex.Presentation.WPF.Module.Viewer
                    this.PdfViewerViewUserControl.PdfXChangeWrapper.CloseAllDocuments(true);
                 }
             }
+            PdfViewModel.IsVisible = KeepPdfViewerVisible;
 
             if (BitmapViewModel.IsVisible)
             {
@@ -368,8 +367,9 @@ namespace Elvobex.Presentation.WPF.Module.Viewer
 
         /// <summary>
         /// Opening blocks reentrant calls; a second request made while one is in progress is
-        /// dropped. The file is loaded only when nothing is shown yet or the attachment has no file
-        /// Guid. Otherwise the loaded document is kept, and only navigation and search run.
+        /// dropped. The file is loaded when nothing is shown yet, the attachment has no file Guid or
+        /// its file Guid differs from the shown one. Otherwise the loaded document is kept, and
+        /// only navigation and search run.
         /// </summary>
         public void OpenPdfFile(NFExtendedAttachmentInfo AttachmentInfo)
         {
@@ -388,7 +388,7 @@ namespace Elvobex.Presentation.WPF.Module.Viewer
             }
 
 
-            if (ViewModel.ShownAttachmentInfo == null || AttachmentInfo.FileGuid == Guid.Empty)
+            if (ViewModel.ShownAttachmentInfo == null || AttachmentInfo.FileGuid == Guid.Empty || ViewModel.ShownAttachmentInfo.FileGuid != AttachmentInfo.FileGuid)
             {
                 this.PdfViewerViewUserControl.OpenPdfFile(AttachmentInfo);
             }
