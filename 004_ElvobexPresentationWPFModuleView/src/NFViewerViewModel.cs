@@ -1539,9 +1539,9 @@ namespace Elvobex.Presentation.WPF.Module.Viewer
                             {
                                 // Opening a file from inside a project's workspace or file store
                                 // lets the user stop, since editing it here would bypass the
-                                // project; only "No" cancels.
+                                // project; only "Cancel" cancels.
                                 if (InfrastructureClientService.ShowMessageBox(string.Format(Strings.NFViewerViewModel_OnLoadFile_, pvm.Project.Title), Strings.ElvobexManagerDialogTitle,
-                                    NFMessageBoxButton.OKCancel, NFMessageBoxImage.Warning, NFMessageBoxResult.No) == NFMessageBoxResult.No)
+                                    NFMessageBoxButton.OKCancel, NFMessageBoxImage.Warning, NFMessageBoxResult.Cancel) == NFMessageBoxResult.Cancel)
                                 {
                                     return;
                                 }
