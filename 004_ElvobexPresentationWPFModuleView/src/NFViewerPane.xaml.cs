@@ -280,13 +280,15 @@ namespace Elvobex.Presentation.WPF.Module.Viewer
 
         /// <summary>
         /// Opening guards against reentry: a second open request made while one is running is
-        /// dropped, not queued. Each open in this class clears the flag only at its end, so an
-        /// exception thrown part way leaves the flag set and the wait cursor showing.
+        /// dropped, not queued. The flag and the wait cursor are cleared at the end, also when an
+        /// exception is thrown part way.
         /// </summary>
         public void OpenPdfFile(NFExtendedAttachmentInfo AttachmentInfo)
         {
             if (Opening) { return; }
             Opening = true;
+            try
+            {
             Mouse.OverrideCursor = Cursors.Wait;
             if (this.BitmapViewModel.IsVisible || this.VideoAudioViewModel.IsVisible)
             {
@@ -414,8 +416,12 @@ namespace Elvobex.Presentation.WPF.Module.Viewer
             this.ViewModel.RelationColumnSelectionEnabled = true;
             this.ViewModel.Initialize();
             this.ViewModel.UpdateCommandStates();
-            Mouse.OverrideCursor = null;
-            Opening = false;
+            }
+            finally
+            {
+                Mouse.OverrideCursor = null;
+                Opening = false;
+            }
         }
 
 

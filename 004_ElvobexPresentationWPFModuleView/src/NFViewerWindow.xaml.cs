@@ -380,6 +380,8 @@ namespace Elvobex.Presentation.WPF.Module.Viewer
 
             Opening = true;
 
+            try
+            {
             Mouse.OverrideCursor = System.Windows.Input.Cursors.Wait;
 
             if (BitmapViewModel.IsVisible || VideoAudioViewModel.IsVisible)
@@ -498,9 +500,12 @@ namespace Elvobex.Presentation.WPF.Module.Viewer
             ViewModel.RelationColumnSelectionEnabled = true;
             ViewModel.Initialize();
             ViewModel.UpdateCommandStates();
-
-            Mouse.OverrideCursor = null;
-            Opening = false;
+            }
+            finally
+            {
+                Mouse.OverrideCursor = null;
+                Opening = false;
+            }
 
 
         }
