@@ -605,11 +605,13 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
             var annotationText = NFTextConverter.ConvertToTxt("application/nfrtf", Annotation.ContentText);
             if (!String.IsNullOrWhiteSpace(annotationText))
             {
-                // This path does not search for a free id the way the inline annotation path does.
-                // A chunk id already present in an appended document makes the add fail.
+                // Chunk ids already present in an appended document are skipped before the part
+                // is added.
                 if (_ExportDefinition.PreserveTextformat)
                 {
                     // create new external relationship and add alternative format content
+                    while (_MainPart.Parts.Any(p => p.RelationshipId == "AltChunkId" + _RtfChunkIndex.ToString()))
+                        _RtfChunkIndex += 1;
                     AlternativeFormatImportPart chunk1 = _MainPart.AddAlternativeFormatImportPart(
                         AlternativeFormatImportPartType.Rtf, "AltChunkId" + _RtfChunkIndex.ToString());
                     byte[] byteArray = Encoding.UTF8.GetBytes(Annotation.ContentText);
@@ -706,10 +708,11 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
                             else
                             {
                                 // With descendant nodes enabled, the table ends when the new node
-                                // is at depth below start-1, or at any depth greater than the
-                                // start level. Only a node at exactly start-1 turns on sub-table
-                                // collection. Example: with start level 3, a node at depth 2
-                                // continues the table and a node at depth 1 or 4 ends it.
+                                // is at depth start-1 or below, or at any depth greater than the
+                                // start level. Only a node at exactly the start level, a child of
+                                // the table's node, turns on sub-table collection. Example: with
+                                // start level 3, a node at depth 3 continues the table and a node
+                                // at depth 2 or 4 ends it.
                                 if (e.LogicalDepth + 1 <= _RelationTableAnalyzationStartAtLevel || e.LogicalDepth > _RelationTableAnalyzationStartAtLevel)
                                 {
                                     // RelationtableAnalyzation beenden
@@ -1066,8 +1069,8 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
                         {
                             var stylesPart = _MainPart.AddNewPart<StyleDefinitionsPart>();
                             var fileInfo = new ZlpFileInfo(stylesPartIdTemp);
-                            var stream = fileInfo.OpenRead();
-                            stylesPart.FeedData(stream);
+                            using (var stream = fileInfo.OpenRead())
+                                stylesPart.FeedData(stream);
                             stylesPart.Styles.Save();
 
                             ZlpIOHelper.DeleteFile(stylesPartIdTemp);
@@ -1077,8 +1080,8 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
                         {
                             var numberingPart = _MainPart.AddNewPart<NumberingDefinitionsPart>();
                             var fileInfo = new ZlpFileInfo(numberingPartIdTemp);
-                            var stream = fileInfo.OpenRead();
-                            numberingPart.FeedData(stream);
+                            using (var stream = fileInfo.OpenRead())
+                                numberingPart.FeedData(stream);
                             numberingPart.Numbering.Save();
                             
                             ZlpIOHelper.DeleteFile(numberingPartIdTemp);
@@ -1184,8 +1187,8 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
                         if (ZlpIOHelper.FileExists(stylesPartIdTemp))
                         {
                             var fileInfo = new ZlpFileInfo(stylesPartIdTemp);
-                            var stream = fileInfo.OpenRead();
-                            _MainPart.StyleDefinitionsPart.FeedData(stream);
+                            using (var stream = fileInfo.OpenRead())
+                                _MainPart.StyleDefinitionsPart.FeedData(stream);
                             _MainPart.StyleDefinitionsPart.Styles.Save();
                             ZlpIOHelper.DeleteFile(stylesPartIdTemp);
                         }
@@ -1228,14 +1231,15 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
                     }
                 }
 
-                // The handler is detached on success. If an exception is rethrown, it stays
-                // attached to _Parser and would run again on the next Execute.
+                // The handler is detached on success. If an exception is rethrown, the catch
+                // below detaches it so it does not run again on the next Execute.
                 _Parser.DomainObjectParsed -= new EventHandler<NFDomainObjectParsedEventArgs>(Parser_DomainObjectParsed);
 
                 return result;
             }
             catch (Exception)
             {
+                _Parser.DomainObjectParsed -= new EventHandler<NFDomainObjectParsedEventArgs>(Parser_DomainObjectParsed);
                 throw;
             }
         }
