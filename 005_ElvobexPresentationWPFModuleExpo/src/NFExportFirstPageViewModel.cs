@@ -56,7 +56,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
 
         /// <summary>
         /// Loads the document into a server-side TX Text Control and appends the names of its
-        /// targets to Bookmarks. The list is not cleared first, so picking a document again adds to
+        /// targets to Bookmarks. The list is cleared first, so picking a document again replaces
         /// the names already there.
         /// </summary>
         private void GetAllDocxBookmarks(string Filename)
@@ -81,6 +81,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
                         break;
                 }
 
+                this.ExportWizardViewModel.ExportDefinition.Bookmarks.Clear();
                 foreach (var _Item in _ServerTextControl.DocumentTargets)
                 {
                     if (_Item != null)
@@ -95,10 +96,14 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
                 }
 
                 // The first bookmark becomes the default insertion point. With no bookmarks,
-                // AtBookmark keeps its previous value.
+                // AtBookmark is cleared.
                 if (this.ExportWizardViewModel.ExportDefinition.Bookmarks.Count > 0)
                 {
                     this.ExportWizardViewModel.ExportDefinition.AtBookmark = this.ExportWizardViewModel.ExportDefinition.Bookmarks[0];
+                }
+                else
+                {
+                    this.ExportWizardViewModel.ExportDefinition.AtBookmark = null;
                 }
             }
         }
