@@ -78,6 +78,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
                         serverTextControl.Load(Filename, StreamType.RichTextFormat);
                         break;
                 }
+                ExportWizardViewModel.ExportDefinition.Bookmarks.Clear();
                 foreach (DocumentTarget item in serverTextControl.DocumentTargets)
                 {
                     if (item != null)
@@ -85,8 +86,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
                         // Names starting with "_" are left out of the list.
                         if (!item.TargetName.StartsWith("_"))
                         {
-                            // Bookmarks are appended, never cleared first, so picking files
-                            // repeatedly keeps the names from earlier files.
+                            // The list is cleared first, so only names from this file are kept.
                             ExportWizardViewModel.ExportDefinition.Bookmarks.Add(item.TargetName);
                         }
                     }
@@ -94,6 +94,10 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
                 if (ExportWizardViewModel.ExportDefinition.Bookmarks.Count > 0)
                 {
                     ExportWizardViewModel.ExportDefinition.AtBookmark = ExportWizardViewModel.ExportDefinition.Bookmarks[0];
+                }
+                else
+                {
+                    ExportWizardViewModel.ExportDefinition.AtBookmark = null;
                 }
             }
         }
