@@ -1282,7 +1282,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
     /// </summary>
     private void ExportWorker_RunWorkerCompleted(object sender, System.ComponentModel.RunWorkerCompletedEventArgs e)
     {
-      if (e.Result is NFExportResult)
+      if (e.Error == null && e.Result is NFExportResult)
       {        
         EventAggregator.GetEvent<NFProtocolLineWithDateTimeStampEvent>().Publish(Elvobex.Tools.Strings._E7CB88F4_53D8_446A_8DEE_000000000024);
 
@@ -1297,7 +1297,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
         {
           if (ExportDefinition.ExportTarget == NFExportTarget.Repository)
           {
-            var TargetProject = this.ProjectTreeManager.GetProject(ExportResult.ImportRootGuid, this.ExportDefinition.RepositoryGuid, this.ExportDefinition.TargetEnginePostfix);
+            var TargetProject = this.ProjectTreeManager.GetProject(ExportResult.ImportRootGuid, this.ExportDefinition.TargetRepositoryGuid, this.ExportDefinition.TargetEnginePostfix);
             if (TargetProject != null)
             {
               // After a first synchronization the target copy is marked synced and not checked
@@ -1762,7 +1762,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
     /// </summary>
     private void ImportWorker_RunWorkerCompleted(object sender, System.ComponentModel.RunWorkerCompletedEventArgs e)
     {
-      if (e.Result is NFImportResult)
+      if (e.Error == null && e.Result is NFImportResult)
       {
         EventAggregator.GetEvent<NFProtocolLineWithDateTimeStampEvent>().Publish(Elvobex.Tools.Strings._E7CB88F4_53D8_446A_8DEE_000000000026);
 
@@ -2047,7 +2047,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
     {
       // Unlike the import handler, the UI reset here is not waited on, so the dialogs below may
       // run before it.
-      if (e.Result is NFMigrationResult)
+      if (e.Error == null && e.Result is NFMigrationResult)
       {
         EventAggregator.GetEvent<NFProtocolLineWithDateTimeStampEvent>().Publish(Elvobex.Tools.Strings._E7CB88F4_53D8_446A_8DEE_000000000028);
 
