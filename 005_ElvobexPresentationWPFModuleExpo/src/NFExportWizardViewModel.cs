@@ -629,12 +629,12 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
 
 			// Priority for the target: the saved guid, then the repository active in navigation,
 			// then the first accessible one; with none of these the target stays unchanged.
-			if (ExportDefinition.TargetRepositoryGuid != Guid.Empty)
+			if (ExportDefinition.TargetRepositoryGuid != Guid.Empty && TargetRepositories.Any(r => r.Id == ExportDefinition.TargetRepositoryGuid))
 			{
 				SelectedTargetRepositoryId = ExportDefinition.TargetRepositoryGuid;
 				ExportDefinition.TargetRepositoryGuid = SelectedTargetRepositoryId;
-				// First() throws when the saved target is no longer among the filtered
-				// repositories.
+				// A saved target that is no longer among the filtered repositories falls through
+				// to the next option.
 				ExportDefinition.TargetEnginePostfix = TargetRepositories.First(r => r.Id == _SelectedTargetRepositoryId).EnginePostfix;
 				ExportDefinition.TargetSecret = RepositoryService.GetSecret(ExportDefinition.TargetEnginePostfix, _SelectedTargetRepositoryId);
 			}

@@ -400,13 +400,13 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
             // Target choice order: the id remembered on the definition, then the repository active
             // in navigation, then the first accessible repository; with none of these the target
             // stays unset.
-            if (ExportDefinition.TargetRepositoryGuid != Guid.Empty)
+            if (ExportDefinition.TargetRepositoryGuid != Guid.Empty && TargetRepositories.Any(r => r.Id == ExportDefinition.TargetRepositoryGuid))
             {
                 SelectedTargetRepositoryId = ExportDefinition.TargetRepositoryGuid;
                 ExportDefinition.TargetRepositoryGuid = SelectedTargetRepositoryId;
-                // Throws if the remembered target id is not among TargetRepositories; the setter
-                // above already filled these fields from the same lookup, and this repeats them
-                // with no fallback.
+                // A remembered target id that is no longer among TargetRepositories falls through
+                // to the next option; the setter above already filled these fields from the same
+                // lookup, and this repeats them.
                 ExportDefinition.TargetEnginePostfix = TargetRepositories.First(r => r.Id == _SelectedTargetRepositoryId).EnginePostfix;
                 ExportDefinition.TargetSecret = RepositoryService.GetSecret(ExportDefinition.TargetEnginePostfix, _SelectedTargetRepositoryId);
             }
