@@ -543,10 +543,10 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
                                 oFolder.AddRelationColumn(rc.CreateClone(false, true, true, true) as NFRelationColumn);
                             }
                             //Eine leere Annotation
-                            NFAnnotation oAnnotation = NFAnnotation.GetInstance(_ProjectGuid);
+                            NFAnnotation oAnnotation = NFAnnotation.GetInstance(ImportDefinition.TargetProject.Id);
                             oAnnotation.ContentText = _EmptyAnnotationContentText;
                             oFolder.AddAnnotation(oAnnotation);
-                            NFTag oRowTitleTag = NFTag.GetInstance(_ProjectGuid);
+                            NFTag oRowTitleTag = NFTag.GetInstance(ImportDefinition.TargetProject.Id);
                             oRowTitleTag.Type = "String";
                             oRowTitleTag.Name = "$NF_RelationRowTitle";
                             oRowTitleTag.SortIndex = 0;
@@ -582,11 +582,11 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
                                 oFolder.AddRelationColumn(rc.CreateClone(false, true, true, true) as NFRelationColumn);
                             }
                             //Eine leere Annotation
-                            NFAnnotation oAnnotation = NFAnnotation.GetInstance(_ProjectGuid);
+                            NFAnnotation oAnnotation = NFAnnotation.GetInstance(ImportDefinition.TargetStructureNode.MyProjectId);
                             oAnnotation.ContentText = _EmptyAnnotationContentText;
                             oFolder.AddAnnotation(oAnnotation);
 
-                            NFTag oRowTitleTag = NFTag.GetInstance(_ProjectGuid);
+                            NFTag oRowTitleTag = NFTag.GetInstance(ImportDefinition.TargetStructureNode.MyProjectId);
                             oRowTitleTag.Type = "String";
                             oRowTitleTag.Name = "$NF_RelationRowTitle";
                             oRowTitleTag.SortIndex = 0;
