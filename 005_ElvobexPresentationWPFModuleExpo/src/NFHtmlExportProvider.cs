@@ -638,16 +638,15 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
                                             var enumerable = _TableData.First();
                                             // A nested node's column is kept only if a column with
                                             // the same title exists in the first entry. Otherwise
-                                            // a null key is stored as a placeholder. A Dictionary
-                                            // cannot hold a null key and throws here, so this path
-                                            // relies on the Add call.
+                                            // the column itself is stored as a placeholder key,
+                                            // since a Dictionary cannot hold a null key.
                                             if (enumerable.Value.Keys.Where(n => n.Title == relationColumn.Title).ToList().Count == 1)
                                             {
                                                 _TableData.Add((NFStructureNode)_PreviousNodeObject, new Dictionary<NFRelationColumn, List<NFListItem>> { { relationColumn, new List<NFListItem>() } });
                                             }
                                             else
                                             {
-                                                _TableData.Add((NFStructureNode)_PreviousNodeObject, new Dictionary<NFRelationColumn, List<NFListItem>> { { null, new List<NFListItem>() } });
+                                                _TableData.Add((NFStructureNode)_PreviousNodeObject, new Dictionary<NFRelationColumn, List<NFListItem>> { { relationColumn, new List<NFListItem>() } });
                                             }
                                         }
                                     }
@@ -668,7 +667,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
                                             else
                                             {
                                                 var lastEnumerable = _TableData.Last();
-                                                lastEnumerable.Value.Add(null, new List<NFListItem>());
+                                                lastEnumerable.Value.Add(relationColumn, new List<NFListItem>());
                                             }
                                         }
                                         else
@@ -790,8 +789,9 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
                 _Parser.SortByTitle = ExportDefinition.SortByTitle;
                 _Parser.SortByReferencedOn = ExportDefinition.SortByReferencedOn;
                 _Parser.SortAscending = !ExportDefinition.SortDescending;
-                // Each call subscribes again, and the handler is only removed on success. After a
-                // failed or cancelled run, the next run raises each event twice.
+                // Any subscription left by a failed or cancelled run is removed before subscribing
+                // again, so each event is handled once.
+                _Parser.DomainObjectParsed -= Parser_DomainObjectParsed;
                 _Parser.DomainObjectParsed += Parser_DomainObjectParsed;
                 var document = new RadDocument();
                 _Section = new Section();
