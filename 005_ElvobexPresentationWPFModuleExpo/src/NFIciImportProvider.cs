@@ -215,8 +215,10 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
                                 importFileInfo = new ZlpFileInfo(newNfFilename);
                                 importFileInfo.Refresh();
                             }
-                            catch
+                            catch (Exception ex)
                             {
+                                Result.ResultCode = NFImportResultCode.Error;
+                                Result.ErrorMessage += string.Format("Exception: {0}\n", ex.Message);
                                 return;
                             }
                         }
@@ -415,9 +417,11 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
                                     importFileInfo = new ZlpFileInfo(newNfFilename);
                                     importFileInfo.Refresh();
                                 }
-                                catch
+                                catch (Exception ex)
                                 {
-                                    return;
+                                    Result.ResultCode = NFImportResultCode.Error;
+                                    Result.ErrorMessage += string.Format("Exception: {0}\n", ex.Message);
+                                    continue;
                                 }
                             }
                         }
