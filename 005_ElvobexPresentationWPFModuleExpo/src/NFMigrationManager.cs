@@ -837,6 +837,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
                                     updateNeeded = true;
                                 }
                                 listPos = annotation.ContentText.IndexOf("HYPERLINK \"norm:struct=",
+                                listPos + 1,
                                 StringComparison.InvariantCultureIgnoreCase);
                             }
                             if (updateNeeded)
@@ -1148,7 +1149,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
                 {
                     _CancelSource.Token.ThrowIfCancellationRequested();
                     NFDocument document = null;
-                    if (!DataRow.IsDocIDNull() && !DataRow.IsPathNull() &&
+                    if ((_Nf4 || !DataRow.IsDocIDNull()) && !DataRow.IsPathNull() &&
                         !string.IsNullOrWhiteSpace(DataRow.Path))
                     {
                         string filename = ZlpPathHelper.Combine(ProjectPath, DataRow.Path);
@@ -1490,7 +1491,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
                             // doppelte Einträge im alten NF "koennen" vorkommen
                             if (_IdToDomainObjectGuidMap.ContainsKey(dataRow1.ID))
                             {
-                                break;
+                                continue;
                             }
                             if (dataRow1.ListElem)
                             {
@@ -1755,7 +1756,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
                             // doppelte Einträge im alten NF "koennen" vorkommen
                             if (_IdToDomainObjectGuidMap.ContainsKey(dataRow.ID))
                             {
-                                break;
+                                continue;
                             }
                             if (dataRow.StructElem)
                             {
