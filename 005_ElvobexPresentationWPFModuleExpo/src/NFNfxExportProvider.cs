@@ -357,11 +357,9 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
                                                                    !NFSystemTools.IsValidFilename(TargetFilepath, true,
                                                                        true))
                                                             {
-                                                                // The guard tests FilenameWithoutPath, which this
-                                                                // branch never shortens; it stays at the full
-                                                                // File.Name, so File.Name can be shortened past two
-                                                                // characters and the guard does not stop it.
-                                                                if (FilenameWithoutPath.Length <= 2)
+                                                                // The guard tests File.Name, which this branch
+                                                                // shortens, so it stops at two characters or fewer.
+                                                                if (File.Name.Length <= 2)
                                                                 {
                                                                     break;
                                                                 }
@@ -378,7 +376,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
                                                             }
 
                                                             if (string.IsNullOrWhiteSpace(File.Name) ||
-                                                                FilenameWithoutPath.Length <= 2)
+                                                                File.Name.Length <= 2)
                                                             {
                                                                 /// wie in NFDataServiceApi, wenn Filename im FileSystem mal fehlt, - evtl. weil Dateiname so lang ...
                                                                 TargetFilepath = ZlpPathHelper.Combine(
@@ -613,11 +611,13 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
                                                                !NFSystemTools.IsValidFilename(TargetFilepath, true,
                                                                    true))
                                                         {
-                                                            // Unlike the other truncation loops, this one has no
-                                                            // lower bound on the length; a name that never
-                                                            // becomes valid keeps shrinking until Substring is
-                                                            // given a negative length and throws, which lands in
-                                                            // the outer catch as CompletedWithErrors.
+                                                            // Like the other truncation loops, this one stops
+                                                            // once the name is two characters or fewer.
+                                                            if (FilenameWithoutPath.Length <= 2)
+                                                            {
+                                                                break;
+                                                            }
+
                                                             FilenameWithoutPath = FilenameWithoutPath.Substring(0,
                                                                 FilenameWithoutPath.Length - 2);
                                                             TargetFilepath = ZlpPathHelper.Combine(
@@ -626,9 +626,10 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
                                                                 File.Extension);
                                                         }
 
-                                                        // The GUID fallback here depends only on an empty
-                                                        // name, because this loop has no length stop.
-                                                        if (string.IsNullOrWhiteSpace(File.Name))
+                                                        // The GUID fallback here covers an empty name and a
+                                                        // name cut down to two characters or fewer.
+                                                        if (string.IsNullOrWhiteSpace(File.Name) ||
+                                                            FilenameWithoutPath.Length <= 2)
                                                         {
                                                             /// wie in NFDataServiceApi, wenn Filename im FileSystem mal fehlt, - evtl. weil Dateiname so lang ...
                                                             TargetFilepath = ZlpPathHelper.Combine(
@@ -646,17 +647,23 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
                                                                !NFSystemTools.IsValidFilename(TargetFilepath, true,
                                                                    true))
                                                         {
-                                                            // Same as above but on File.Name itself, with no
-                                                            // length guard; the shortened name is written back
+                                                            // Same as above but on File.Name itself; the
+                                                            // shortened name is written back
                                                             // into the NFFile object, so the later
                                                             // documentdata.json carries the truncated name.
+                                                            if (File.Name.Length <= 2)
+                                                            {
+                                                                break;
+                                                            }
+
                                                             File.Name = File.Name.Substring(0, File.Name.Length - 2);
                                                             TargetFilepath = ZlpPathHelper.Combine(
                                                                 DownloadDestinationPath,
                                                                 File.Id + "__" + File.Name + File.Extension);
                                                         }
 
-                                                        if (string.IsNullOrWhiteSpace(File.Name))
+                                                        if (string.IsNullOrWhiteSpace(File.Name) ||
+                                                            File.Name.Length <= 2)
                                                         {
                                                             /// wie in NFDataServiceApi, wenn Filename im FileSystem mal fehlt, - evtl. weil Dateiname so lang ...
                                                             TargetFilepath = ZlpPathHelper.Combine(
