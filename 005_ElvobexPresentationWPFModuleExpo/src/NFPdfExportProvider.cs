@@ -185,6 +185,11 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
       return File.Extension.Equals(".pdf", StringComparison.InvariantCultureIgnoreCase) || File.Extension.Equals(".doc", StringComparison.InvariantCultureIgnoreCase) || File.Extension.Equals(".docx", StringComparison.InvariantCultureIgnoreCase);
     }
 
+    private string EscapeFormatBraces(string Text)
+    {
+      return (Text ?? string.Empty).Replace("{", "{{").Replace("}", "}}");
+    }
+
     private void ExportTextFile(
       NFAttachment Attachment,
       NFFile File,
@@ -225,7 +230,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
             // The texts appended after the title contain a page placeholder, so AttachmentText is
             // a format string. It is filled with the source page number when the page is added to
             // the target.
-            File.AttachmentText = Strings.NFExportImportController_CreateMergedPdf_Akte__ + parentNode.Title + "' (" + shortName + File.Extension + Strings.NFExportImportController_CreateMergedPdf___Seite__0__;
+            File.AttachmentText = Strings.NFExportImportController_CreateMergedPdf_Akte__ + this.EscapeFormatBraces(parentNode.Title) + "' (" + shortName + File.Extension + Strings.NFExportImportController_CreateMergedPdf___Seite__0__;
             if (string.IsNullOrWhiteSpace(File.AttachmentText))
               File.AttachmentText = Strings.NFExportImportController_CreateMergedPdf__Akte_ohne_Namen_bzw__Aktenzeichen_ + " (" + shortName + File.Extension + Strings.NFExportImportController_CreateMergedPdf___Seite__0__;
           }
@@ -234,18 +239,18 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
           if (this.bl.PdfExportShowSourceWithTitleAndRemarks && !string.IsNullOrEmpty(remarks))
           {
             File.AttachmentText += "\n";
-            File.AttachmentText += remarks;
+            File.AttachmentText += this.EscapeFormatBraces(remarks);
           }
         }
         else
         {
           // The paginated variant carries the page placeholder; the other variant names only the
           // file and the optional title.
-          File.AttachmentText = !this.FiletypeWithPagination(File) ? string.Format(Strings._E7CB88F4_53D8_446A_8DEE_000000000127, (object) shortName, (object) File.Extension, this.bl.PdfExportShowSourceWithTitleAndRemarks ? (object) title : (object) string.Empty) : string.Format(Strings._E7CB88F4_53D8_446A_8DEE_000000000126, (object) shortName, (object) File.Extension, (object) Strings.NFExportImportController_CreateMergedPdf___Seite__0_, this.bl.PdfExportShowSourceWithTitleAndRemarks ? (object) title : (object) string.Empty);
+          File.AttachmentText = !this.FiletypeWithPagination(File) ? string.Format(Strings._E7CB88F4_53D8_446A_8DEE_000000000127, (object) shortName, (object) File.Extension, this.bl.PdfExportShowSourceWithTitleAndRemarks ? (object) this.EscapeFormatBraces(title) : (object) string.Empty) : string.Format(Strings._E7CB88F4_53D8_446A_8DEE_000000000126, (object) shortName, (object) File.Extension, (object) Strings.NFExportImportController_CreateMergedPdf___Seite__0_, this.bl.PdfExportShowSourceWithTitleAndRemarks ? (object) this.EscapeFormatBraces(title) : (object) string.Empty);
           if (this.bl.PdfExportShowSourceWithTitleAndRemarks && !string.IsNullOrEmpty(remarks))
           {
             File.AttachmentText += "\n";
-            File.AttachmentText += remarks;
+            File.AttachmentText += this.EscapeFormatBraces(remarks);
           }
         }
         // Pages requested by this attachment. If the list stays empty, the whole file is exported
@@ -349,9 +354,9 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
               int.TryParse(rangeParts[0], out page);
               // With PdfExportEachPageOnce, an attachment whose only page was already exported
               // ends the method, so no duplicate page and no source note are added.
+              pageNumbers.Add(page);
               if (!this._FileGuidPageMap[File.Id].Contains(page))
               {
-                pageNumbers.Add(page);
                 this._FileGuidPageMap[File.Id].Add(page);
               }
               else if (this.bl.PdfExportEachPageOnce)
@@ -382,6 +387,8 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
                     this._FileGuidPageMap[File.Id].Add(page);
                 }
               }
+              if (this.bl.PdfExportEachPageOnce && firstPage <= lastPage && !pageNumbers.Any<int>())
+                return;
             }
           }
           else if (Attachment.TargetType == 23)
@@ -407,6 +414,8 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
                   this._FileGuidPageMap[File.Id].Add(page);
               }
             }
+            if (this.bl.PdfExportEachPageOnce && firstPage <= lastPage && !pageNumbers.Any<int>())
+              return;
           }
           else if (Attachment.Page > 0 || Attachment.AttachmentType == 25 || Attachment.AttachmentType == 26 || Attachment.AttachmentType == 27)
           {
@@ -584,7 +593,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
           shortName = File.Name.Substring(separatorIndex + 1);
         // Image pages get a fixed source text with no page placeholder, so the page recorded for
         // them is always 1.
-        File.AttachmentText = string.Format(Strings._E7CB88F4_53D8_446A_8DEE_000000000127, (object) this._Project.Title, (object) shortName, (object) File.Extension);
+        File.AttachmentText = string.Format(Strings._E7CB88F4_53D8_446A_8DEE_000000000127, (object) this.EscapeFormatBraces(this._Project.Title), (object) shortName, (object) File.Extension);
         if (this._ExportManager.DocumentService.Download(this.bl.EnginePostfix, File.Document.MyRepositoryId, this.bl.ProjectGuid, File.Document, this._DownloadTempPath, !this._DownloadedFilenames.Contains(File.FilenameCheckedOut), false, false, false))
         {
           string localPath = File.FilenameCheckedOut;
@@ -625,7 +634,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
         int separatorIndex = File.Name.LastIndexOf("\\", StringComparison.InvariantCultureIgnoreCase);
         if (separatorIndex >= 0)
           shortName = File.Name.Substring(separatorIndex + 1);
-        File.AttachmentText = string.Format(Strings._E7CB88F4_53D8_446A_8DEE_000000000127, (object) this._Project.Title, (object) shortName, (object) File.Extension);
+        File.AttachmentText = string.Format(Strings._E7CB88F4_53D8_446A_8DEE_000000000127, (object) this.EscapeFormatBraces(this._Project.Title), (object) shortName, (object) File.Extension);
         if (this._ExportManager.DocumentService.Download(this.bl.EnginePostfix, File.Document.MyRepositoryId, this.bl.ProjectGuid, File.Document, this._DownloadTempPath, !this._DownloadedFilenames.Contains(File.FilenameCheckedOut), false, false, false))
         {
           string localPath = File.FilenameCheckedOut;
@@ -657,6 +666,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
               // The mail is rendered as MHTML into memory and then loaded by Aspose.Words, so it
               // can be converted to PDF like a text document.
               mailMessage.Save((Stream) stream, saveOptions);
+              stream.Position = 0;
               Aspose.Words.Document document = new Aspose.Words.Document((Stream) stream, new Aspose.Words.LoadOptions()
               {
                 LoadFormat = Aspose.Words.LoadFormat.Mhtml
