@@ -1143,15 +1143,15 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
                 string SortString = _ExportManager.RichTextManager.ConvertTextFormatAsText("application/rtf"
                   , "text/plain", TagItem.Remarks, null, true);
                 SortString=SortString.Trim();
-                // SortedList.Add throws on a duplicate key, so two literature entries with the
-                // same plain text abort the bibliography.
-                LiteratureLinkTags.Add(SortString, TagItem.Remarks);
+                // Entries with the same plain text share one key, so a source cited twice is
+                // listed once.
+                LiteratureLinkTags[SortString] = TagItem.Remarks;
               }
               else
               {
                 // Trimming also changes TagItem.Remarks on the shared tag configuration.
                 TagItem.Remarks=TagItem.Remarks.Trim();
-                LiteratureLinkTags.Add(TagItem.Remarks, TagItem.Remarks);
+                LiteratureLinkTags[TagItem.Remarks] = TagItem.Remarks;
               }
             }
           }
