@@ -379,8 +379,9 @@ namespace Elvobex.Presentation.WPF.Module.Properties
         }
 
         /// <summary>
-        /// These lists are static, so every instance shares them. RelationColumnItems grows when
-        /// projects are selected and is only emptied when a root list entry is selected.
+        /// These lists are static, so every instance shares them. RelationColumnItems is filled when
+        /// projects are selected and is emptied when a new project selection or a root list entry
+        /// is selected.
         /// </summary>
         // The odd tag lists come from the current tag configuration; the view reads all six as static members.
         public static List<NFTagItem> Tag1Items => ServiceLocator.Current.GetInstance<INFInfrastructureClientService>().CurrentTagConfiguration.Tag1Items.ToList();
@@ -1108,12 +1109,15 @@ namespace Elvobex.Presentation.WPF.Module.Properties
                 if (TreeNode.GetNode() is NFProject)
                 {
                     var Project = TreeNode.GetNode() as NFProject;
+                    if (ProjectList.Any() == false)
+                        RelationColumnItems.Clear();
                     
                     foreach (var RelationColumn in Project.RelationColumns)
                     {
-                        // Relation columns are appended to the shared list with no check for
-                        // duplicates. Selecting the same project again adds its columns a second
-                        // time.
+                        // Relation columns are appended to the shared list unless a column with
+                        // the same Id is already listed.
+                        if (RelationColumnItems.Any(n => n.RelationColumnViewModel.RelationColumn.Id == RelationColumn.Id))
+                            continue;
                         RelationColumnItems.Add(new NFRelationColumnGuidViewModelItem(RelationColumn.Id, new NFRelationColumnViewModel(this, RelationColumn)));
                     }
 
@@ -1439,6 +1443,7 @@ namespace Elvobex.Presentation.WPF.Module.Properties
 
             Clear();
             ListItemList.Clear();
+            ProjectList.Clear();
             StructureNodeList.Clear();
             MyStructureItemViewModel = InfrastructureClientService.ActiveOpenStructureItemViewModel;
 
