@@ -361,7 +361,8 @@ namespace Elvobex.Presentation.WPF.Module.Relations
                         //Selektierte RelationSpalte festlegen
                         this.RelationViewModel.SelectedRelationColumn = this.RelationViewModel.RelationColumns.FirstOrDefault(n => n.RelationColumn.SortIndex == (this.ColumnIndex + 1));
                         //Durch diese Zuweisung können wir die Optionenansicht über den zugeordneten Inhalt definieren
-                        this.RelationViewModel.InfrastructureClientService.ActiveRelationColumn = this.RelationViewModel.RelationColumns.FirstOrDefault(n => n.RelationColumn.SortIndex == (this.ColumnIndex + 1)).RelationColumn;
+                        NFRelationColumnViewModel ActiveColumnViewModel = this.RelationViewModel.RelationColumns.FirstOrDefault(n => n.RelationColumn.SortIndex == (this.ColumnIndex + 1));
+                        this.RelationViewModel.InfrastructureClientService.ActiveRelationColumn = ActiveColumnViewModel != null ? ActiveColumnViewModel.RelationColumn : null;
                     }
 
                     //Nach allem den ViewModel globalen SelectedRelationCell setzen
