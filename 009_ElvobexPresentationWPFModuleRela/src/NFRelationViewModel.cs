@@ -1331,8 +1331,7 @@ namespace Elvobex.Presentation.WPF.Module.Relations
 
       Mouse.OverrideCursor = null;
       // Binding updates were suspended at BeginBindings and are applied here in one step. The wait
-      // cursor is reset before this call in the project overload and is not reset in the
-      // structure-node overload.
+      // cursor is reset before this call in both overloads.
       View.CommitBindings();
 
       RaisePropertyChanged(() => this.IsEditable);
@@ -1684,6 +1683,7 @@ namespace Elvobex.Presentation.WPF.Module.Relations
       IsEnabled = false;
       IsEnabled = true;
 
+      Mouse.OverrideCursor = null;
       View.CommitBindings();
 
       RaisePropertyChanged(() => this.IsEditable);
@@ -1901,15 +1901,22 @@ namespace Elvobex.Presentation.WPF.Module.Relations
 
       var Row = SelectedRelationCell.RelationCellViewModel.RelationRowViewModel;
       // Only a row that has a row tag can be deleted. If the tag is missing or the repository
-      // delete fails, no row is removed, but the renumbering below still runs.
+      // delete fails, no row is removed and nothing is renumbered.
       var TagToRemove = _StructureNode.Tags.FirstOrDefault(n => n.Name == @"$NF_RelationRowTitle" && n.SortIndex == Row.Index);
+      bool RowDeleted = false;
       if (TagToRemove != null)
       {
         if (RepositoryService.DeleteTag(MyStructureItemViewModel.Engine.EndpointNamePostfix, MyStructureItemViewModel.Repository.Id, TagToRemove.Id))
         {
           _StructureNode.RemoveTag(TagToRemove);
           Rows.Remove(Row);
+          RowDeleted = true;
         }
+      }
+      if (!RowDeleted)
+      {
+        Mouse.OverrideCursor = null;
+        return;
       }
 
       List<NFListItem> UpdateList = new List<NFListItem>();
