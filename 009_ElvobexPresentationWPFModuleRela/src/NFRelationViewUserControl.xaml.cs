@@ -404,9 +404,10 @@ namespace Elvobex.Presentation.WPF.Module.Relations
                     }
                 }
 
-                // Any other target rejects the drop, but only through the view model's drag info;
-                // Effects is left unchanged here.
+                // Any other target rejects the drop, both through the view model's drag info
+                // and by setting Effects to none.
                 draggedData.SetDragInfoImpossible();
+                args.Effects = DragDropEffects.None;
                 args.Handled = true;
             }
             else
