@@ -137,6 +137,8 @@ namespace Elvobex.Presentation.WPF.Shell
             }
 
             HandleException(e.Exception);
+
+            e.Handled = true;
         }
 
         [HandleProcessCorruptedStateExceptions]
