@@ -12,20 +12,16 @@ namespace Elvobex.Presentation.Plugin.Office.Applications
     {
         #region Konstanten
 
-        /// <summary>
-        /// Several constants below are 0 and do not carry their documented COM values, so check
-        /// each one before passing it to an API that depends on it.
-        /// </summary>
         public const int RPC_C_AUTHN_LEVEL_PKT_PRIVACY = 6;
         public const int RPC_C_IMP_LEVEL_IDENTIFY = 2;
         public const int CLSCTX_LOCAL_SERVER = 0x4;
         public const int REGCLS_SINGLEUSE = 0;
         public const int REGCLS_MULTIPLEUSE = 1;
-        public const int EOAC_DISABLE_AAA = 0;
-        public const int EOAC_NO_CUSTOM_MARSHAL = 0;
-        public const int EOAC_SECURE_REFS = 0;
-        public const int CLASS_E_NOAGGREGATION = 0;
-        public const int E_NOINTERFACE = 0;
+        public const int EOAC_DISABLE_AAA = 0x1000;
+        public const int EOAC_NO_CUSTOM_MARSHAL = 0x2000;
+        public const int EOAC_SECURE_REFS = 0x2;
+        public const int CLASS_E_NOAGGREGATION = unchecked((int)0x80040110);
+        public const int E_NOINTERFACE = unchecked((int)0x80004002);
         public const int ACTIVEOBJECT_STRONG = 0x0;
         public const int ACTIVEOBJECT_WEAK = 0x1;
         /// <summary>
