@@ -60,7 +60,7 @@ namespace Elvobex.Presentation.WPF.Shell {
         public override void GetSettings() {
             try {
                 // Allgemein
-                DocumentStoreType = EnumDocumentStoreType.FileSystem;
+                DocumentStoreType = Enum.TryParse(SystemService.GetStringSetting(NFSettingName.DocumentStoreType, "FileSystem"), out EnumDocumentStoreType StoreType) ? StoreType : EnumDocumentStoreType.FileSystem;
                 AutoDeleteDocuments = SystemService.GetBoolSetting(NFSettingName.AutoDeleteDocuments, false);
                 DocumentViewProjectFilter = SystemService.GetBoolSetting(NFSettingName.DocumentViewProjectFilter, true);
 
