@@ -72,12 +72,22 @@ namespace Elvobex.Presentation.WPF.Shell
         /// </summary>
         public override void SaveSettings()
         {
-            System.Configuration.ConfigurationManager.AppSettings.Set(ApplicationSettings.EnableJurisLinks, EnableJurisLinks.ToString());
+            System.Configuration.Configuration config = System.Configuration.ConfigurationManager.OpenExeConfiguration(System.Configuration.ConfigurationUserLevel.None);
+            SetAppSetting(config, ApplicationSettings.EnableJurisLinks, EnableJurisLinks.ToString());
             // A null login is stored as null and read back as null.
-            System.Configuration.ConfigurationManager.AppSettings.Set(ApplicationSettings.JurisLogin, JurisLogin);
-            System.Configuration.ConfigurationManager.AppSettings.Set(ApplicationSettings.SaveJurisPassword, SaveJurisPassword.ToString());
+            SetAppSetting(config, ApplicationSettings.JurisLogin, JurisLogin);
+            SetAppSetting(config, ApplicationSettings.SaveJurisPassword, SaveJurisPassword.ToString());
 
-            System.Configuration.ConfigurationManager.AppSettings.Set(ApplicationSettings.JurisUseStandardBrowser, JurisUseStandardBrowser.ToString());
+            SetAppSetting(config, ApplicationSettings.JurisUseStandardBrowser, JurisUseStandardBrowser.ToString());
+            config.Save(System.Configuration.ConfigurationSaveMode.Modified);
+            System.Configuration.ConfigurationManager.RefreshSection("appSettings");
+        }
+
+        private static void SetAppSetting(System.Configuration.Configuration config, String key, String value)
+        {
+            config.AppSettings.Settings.Remove(key);
+            if (value != null)
+                config.AppSettings.Settings.Add(key, value);
         }
 
         public override void UpdateCommandStates()
