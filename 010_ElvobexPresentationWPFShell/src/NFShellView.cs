@@ -38,12 +38,12 @@ namespace Elvobex.Presentation.WPF.Shell
     {
         public static readonly DependencyProperty StatusProgressValueProperty =
             DependencyProperty.Register("StatusProgressValue", typeof(int),
-            typeof(NFShellView), new UIPropertyMetadata(null));
+            typeof(NFShellView), new UIPropertyMetadata(0));
 
         public static readonly DependencyProperty StatusProgressVisibilityProperty =
             DependencyProperty.Register("StatusProgressVisibility",
             typeof(Visibility), typeof(NFShellView),
-            new UIPropertyMetadata(null));
+            new UIPropertyMetadata(Visibility.Collapsed));
 
         private readonly NFPersistWindowState _WindowState;
 
@@ -516,7 +516,8 @@ namespace Elvobex.Presentation.WPF.Shell
                     {
                         // Ignore folder of this exe and get previous dir.
                         NFEnvironment.SetEnvironmentVariable(BaseInstallationFolderEnvironmentVariable,
-                            Path.GetDirectoryName(exeDir), EnvironmentVariableTarget.User);
+                            Path.GetDirectoryName(exeDir.TrimEnd(Path.DirectorySeparatorChar,
+                            Path.AltDirectorySeparatorChar)), EnvironmentVariableTarget.User);
                     }
                 }
             }

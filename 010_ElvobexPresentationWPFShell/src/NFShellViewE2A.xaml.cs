@@ -51,8 +51,8 @@ namespace Elvobex.Presentation.WPF.Shell
 
   public partial class NFShellViewE2A : Window, INFShellView, INotifyPropertyChanged
   {
-    public static readonly DependencyProperty StatusProgressValueProperty = DependencyProperty.Register("StatusProgressValue", typeof(int), typeof(NFShellViewE2A), new UIPropertyMetadata(null));
-    public static readonly DependencyProperty StatusProgressVisibilityProperty = DependencyProperty.Register("StatusProgressVisibility", typeof(Visibility), typeof(NFShellViewE2A), new UIPropertyMetadata(null));
+    public static readonly DependencyProperty StatusProgressValueProperty = DependencyProperty.Register("StatusProgressValue", typeof(int), typeof(NFShellViewE2A), new UIPropertyMetadata(0));
+    public static readonly DependencyProperty StatusProgressVisibilityProperty = DependencyProperty.Register("StatusProgressVisibility", typeof(Visibility), typeof(NFShellViewE2A), new UIPropertyMetadata(Visibility.Visible));
 
     public event PropertyChangedEventHandler PropertyChanged;
 
