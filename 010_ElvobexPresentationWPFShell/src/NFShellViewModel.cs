@@ -598,9 +598,7 @@ namespace Elvobex.Presentation.WPF.Shell
 
 								NH.Logic.QuotationLogic.RefreshQuotationForImport(exportData);
 
-								var originalExportData = NH.Logic.RepositoryLogic.ReadExportData(exportData.Repository.RepositoryLocation);
-
-								NH.Logic.ExchangeLogic.ExportDirect(exportData.Repository.RepositoryLocation, originalExportData);
+								NH.Logic.ExchangeLogic.ExportDirect(exportData.Repository.RepositoryLocation, exportData);
 
 								if (!this.OpenProject(originalRepositoryLocation))
 								{
