@@ -215,8 +215,7 @@ namespace Elvobex.Presentation.WPF.Shell
 
 		/// <summary>
 		/// Tries the client's own path lookup first, then the application directory when started
-		/// with ElvobexManager, and otherwise the current directory's parent reduced to its drive
-		/// root.
+		/// with ElvobexManager, and otherwise the full path of the current directory's parent.
 		/// </summary>
 		protected static string GetAppInstallPath()
 		{
@@ -238,10 +237,8 @@ namespace Elvobex.Presentation.WPF.Shell
 			}
 			try
 			{
-				// The parent of C:\X\Y is C:\X, which becomes C:\ below.
+				// The parent of C:\X\Y is C:\X, which is returned as a full path.
 				myAppPath = System.IO.Directory.GetParent (Environment.CurrentDirectory).FullName;
-				if (Path.IsPathRooted (myAppPath))
-					myAppPath = Path.GetPathRoot (myAppPath);
 
 				return myAppPath;
 			}
