@@ -1,4 +1,5 @@
 using System;
+using System.Runtime.Serialization;
 
 namespace Elvobex.Common
 {
@@ -18,6 +19,10 @@ namespace Elvobex.Common
         }
 
         public NFException(string message, Exception innerException) : base(message, innerException)
+        {
+        }
+
+        protected NFException(SerializationInfo info, StreamingContext context) : base(info, context)
         {
         }
 
