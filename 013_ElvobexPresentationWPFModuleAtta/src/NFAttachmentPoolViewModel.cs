@@ -271,7 +271,12 @@ namespace Elvobex.Presentation.WPF.Module.Attachment
             ((DelegateCommand)(OpenDocumentCommand)).RaiseCanExecuteChanged();
             ((DelegateCommand)(FileFilterOnCommand)).RaiseCanExecuteChanged();
             ((DelegateCommand)(FileFilterOffCommand)).RaiseCanExecuteChanged();
+            ((DelegateCommand)(RenameTitleCommand)).RaiseCanExecuteChanged();
+            ((DelegateCommand)(DeleteCommand)).RaiseCanExecuteChanged();
             ((DelegateCommand)(RefreshCommand)).RaiseCanExecuteChanged();
+            ((DelegateCommand)(AttachViaDialogCommand)).RaiseCanExecuteChanged();
+            ((DelegateCommand)(AttachToStructureCommand)).RaiseCanExecuteChanged();
+            ((DelegateCommand)(AttachToListCommand)).RaiseCanExecuteChanged();
             ((DelegateCommand)(MoveAndAttachViaDialogCommand)).RaiseCanExecuteChanged();
             ((DelegateCommand)(MoveAndAttachToStructureCommand)).RaiseCanExecuteChanged();
             ((DelegateCommand)(MoveAndAttachToListCommand)).RaiseCanExecuteChanged();
