@@ -355,10 +355,9 @@ namespace Elvobex.Common
 			this.SourceMimeFormat = Annotation.SourceMimeFormat;
 			this.ReadOnly = Annotation.ReadOnly;
 
-			// The blob is copied element by element into the array this instance already holds.
-			// The ContentBlob setter is bypassed, so no notification or index flag results.
-			if( (Annotation.ContentBlob != null) && (this.ContentBlob != null) )
-				Annotation.ContentBlob.CopyTo( this.ContentBlob, 0 );
+			// The blob is copied into an array of its own and assigned through the ContentBlob setter.
+			if( Annotation.ContentBlob != null )
+				this.ContentBlob = (byte[])Annotation.ContentBlob.Clone();
 		}
 
 		/// <summary>
@@ -374,12 +373,14 @@ namespace Elvobex.Common
 
 			this.Name = Annotation.Name;
 			this.ContentText = Annotation.ContentText;
+			this.ContentTextMimeFormat = Annotation.ContentTextMimeFormat;
+			this.ContentBlobMimeFormat = Annotation.ContentBlobMimeFormat;
 			this.SourceMimeFormat = Annotation.SourceMimeFormat;
 			this.ReadOnly = Annotation.ReadOnly;
 
-			// Same in-place blob copy as in CopyFrom, with no notification.
-			if( (Annotation.ContentBlob != null) && (this.ContentBlob != null) )
-				Annotation.ContentBlob.CopyTo( this.ContentBlob, 0 );
+			// Same blob copy as in CopyFrom.
+			if( Annotation.ContentBlob != null )
+				this.ContentBlob = (byte[])Annotation.ContentBlob.Clone();
 		}
 
 		public override void Initialize( bool NewId = true )
