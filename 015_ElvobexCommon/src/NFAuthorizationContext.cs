@@ -290,6 +290,8 @@ namespace Elvobex.Common
 			Copy.FileId = null;
 			Copy.Tag = null;
 			Copy.TagId = null;
+			Copy.Record = null;
+			Copy.RecordId = null;
 			// Initialize always resets Category to the standard value, so the copy never keeps the
 			// source's Category.
 			Copy.Initialize(NewId);

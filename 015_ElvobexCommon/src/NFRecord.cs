@@ -1722,7 +1722,7 @@ namespace Elvobex.Common
             NewInstance.Category = this.Category;
 
             // When Initialize is false, the clone keeps the source's Id, and the cloned contexts
-            // keep their old RecordId.
+            // have no RecordId until they are linked again.
             if (Initialize) NewInstance.Initialize(NewIds);
             return NewInstance;
         }
