@@ -86,9 +86,9 @@ namespace Elvobex.Common
             {
                 if (value != _NodeType)
                 {
-                    NotifyBeforePropertyChanged("NoteType");
+                    NotifyBeforePropertyChanged("NodeType");
                     _NodeType = value;
-                    NotifyPropertyChanged("NoteType");
+                    NotifyPropertyChanged("NodeType");
                 }
             }
         }
