@@ -796,7 +796,7 @@ namespace Elvobex.Common
          NotifyPropertyChanged("ExportAsCopy");
          NotifyPropertyChanged("TargetUri");
          NotifyPropertyChanged("ExportProject");
-         NotifyPropertyChanged("ExistingDocumentPossible");
+         NotifyPropertyChanged("DetailOptionsAvailable");
          NotifyPropertyChanged("ExportToRepositoryPossible");
          NotifyPropertyChanged("OpenTargetPossible");
          NotifyPropertyChanged("SubStructurePossible");
