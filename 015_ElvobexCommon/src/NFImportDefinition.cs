@@ -98,6 +98,9 @@ namespace Elvobex.Common
         {
           _ImportSource = value;
           NotifyPropertyChanged("ImportSource");
+          NotifyPropertyChanged("ImportFilesPossible");
+          NotifyPropertyChanged("CurrentProjectPossible");
+          NotifyPropertyChanged("NewProjectPossible");
           // Changing the source kind discards the previous location, because a path or address for
           // one kind does not fit another.
           SourceUri = "";
