@@ -753,8 +753,8 @@ namespace Elvobex.Common
         /// <summary>
         /// DeepClone copies the whole graph. Otherwise the clone is memberwise: it gets empty
         /// RootNodes and RelationColumns, and copies of contexts, annotations and tags only when
-        /// WithDependencies is set. Records is not replaced in this path, so the clone shares the
-        /// source's Records collection.
+        /// WithDependencies is set. Records is replaced with an empty collection in this path, so
+        /// the clone does not share the source's Records collection.
         /// </summary>
         public override NFNode CreateClone(bool DeepClone = false, bool WithDependencies = true, bool Initialize = true, bool NewIds = true)
         {
@@ -779,6 +779,7 @@ namespace Elvobex.Common
                 result.RelationColumns = new System.Collections.ObjectModel.ObservableCollection<NFRelationColumn>();
                 result.RootNodes = new System.Collections.ObjectModel.ObservableCollection<NFStructureNode>();
                 result.AuthorizationContexts = new System.Collections.ObjectModel.ObservableCollection<NFAuthorizationContext>();
+                result.Records = new System.Collections.ObjectModel.ObservableCollection<NFRecord>();
 
                 if (WithDependencies)
                 {
