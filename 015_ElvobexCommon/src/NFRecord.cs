@@ -18,7 +18,7 @@ namespace Elvobex.Common
         public static NFRecord GetInstance(Guid ProjectId, string Category)
         {
             NFRecord Instance = new NFRecord();
-            // Initialize must run before Category is set, because it overwrites Category with
+            // Initialize must run before Category is set, because it sets an empty Category to
             // "Unknown".
             Instance.Initialize(true);
             Instance.ReferencedOn = DateTime.Now;
@@ -1656,9 +1656,10 @@ namespace Elvobex.Common
             // The base call runs first so that this.Id is final before it is copied into the
             // contexts.
             base.Initialize(NewId);
-            // Category is always reset to "Unknown" here. Callers that need a specific category,
-            // such as GetInstance, must assign it after this call.
-            this.Category = "Unknown";
+            // Category is set to "Unknown" here only when it is empty, so an existing category is
+            // kept.
+            if (string.IsNullOrEmpty(this.Category))
+                this.Category = "Unknown";
             // Each context gets a new Id when NewId is true. Its back-reference is then pointed at
             // this record's possibly new Id, so the links stay consistent after re-identification.
             foreach (NFAuthorizationContext Context in this.AuthorizationContexts)
@@ -1717,8 +1718,7 @@ namespace Elvobex.Common
 
             }
             // Category is set again here to restore the source's value. The Initialize call in
-            // GetInstance and in this method sets it to "Unknown", so a caller who needs a
-            // specific category must set it afterwards.
+            // this method keeps a non-empty category.
             NewInstance.Category = this.Category;
 
             // When Initialize is false, the clone keeps the source's Id, and the cloned contexts
@@ -1752,14 +1752,18 @@ namespace Elvobex.Common
         /// <param name="OldNewGuidMap">Mapping der alten zu den neuen Ids.</param>
         public override void CreateNewIds(Guid ProjectGuid, Dictionary<Guid, Guid> OldNewGuidMap)
         {
+            var OldId = this.Id;
             this.CreateNewId();
+            if (OldNewGuidMap != null) OldNewGuidMap[OldId] = this.Id;
             this.MyProjectId = ProjectGuid;
             // The loop iterates over a snapshot of the list, so the collection is not enumerated
-            // while its items are being changed. OldNewGuidMap is not filled here, so the
-            // old-to-new mapping for this record and its contexts is not recorded.
+            // while its items are being changed. OldNewGuidMap records the old-to-new mapping
+            // for this record and its contexts.
             foreach (NFAuthorizationContext Instance in this.AuthorizationContexts.ToList())
             {
+                var OldContextId = Instance.Id;
                 Instance.CreateNewId();
+                if (OldNewGuidMap != null) OldNewGuidMap[OldContextId] = Instance.Id;
                 Instance.MyProjectId = ProjectGuid;
                 Instance.RecordId = this.Id;
             }
