@@ -141,6 +141,9 @@ namespace Elvobex.Common
 		{
 			if (RelationColumn == null) return;
 			base.CopyFrom(RelationColumn);
+			RelationColumnType = RelationColumn.RelationColumnType;
+			ProjectId = RelationColumn.ProjectId;
+			StructureNodeId = RelationColumn.StructureNodeId;
 		}
 		/// <summary>
 		/// Method for adding a NFListItem object
