@@ -216,7 +216,7 @@ namespace Elvobex.Common
             // hyperlink categories.
             if (!Category.StartsWith("$FILE:") && !Category.StartsWith("ElvobexHyperlink"))
             {
-                if (Category.EndsWith("_SyncCopy"))
+                if (Category.EndsWith("_SyncCopy") && !StructureNode.Category.EndsWith("_SyncCopy"))
                     StructureNode.Category += "_SyncCopy";
             }
 

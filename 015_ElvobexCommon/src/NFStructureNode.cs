@@ -475,10 +475,10 @@ namespace Elvobex.Common
             ListItem.CopyFrom(this);
 
             // Hyperlink and file categories keep their category unchanged. Other categories that
-            // end in "_SyncCopy" get the suffix added again.
+            // end in "_SyncCopy" keep the suffix, without adding it a second time.
             if (!Category.StartsWith("$FILE:") &&
                 !Category.StartsWith("ElvobexHyperlink") &&
-                Category.EndsWith("_SyncCopy"))
+                Category.EndsWith("_SyncCopy") && !ListItem.Category.EndsWith("_SyncCopy"))
             {
                 ListItem.Category += "_SyncCopy";
             }

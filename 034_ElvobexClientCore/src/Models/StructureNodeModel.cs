@@ -594,9 +594,8 @@ namespace Elvobex.Client.Core.Models
 				}
 
 				// The _SyncCopy suffix is re-added, because the reset above would otherwise drop
-				// it. This also holds for categories that matched neither prefix, so they can end
-				// up with the suffix twice.
-				if (Category.EndsWith("_SyncCopy"))
+				// it; a category that matched neither prefix still has it and keeps it once.
+				if (Category.EndsWith("_SyncCopy") && !listItem.Category.EndsWith("_SyncCopy"))
 				{
 					listItem.Category += "_SyncCopy";
 				}
