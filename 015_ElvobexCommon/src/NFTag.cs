@@ -479,6 +479,7 @@ namespace Elvobex.Common
 			if (Initialize)
 			{
 				Result.Initialize(NewIds);
+				Result.Category = this.Category;
 			}
 
 			return Result;
