@@ -48,7 +48,7 @@ namespace Elvobex.Presentation.WPF.Module.Documents
         private bool _PreventSelectionEvents;
         /// <summary>
         /// Guards the reference to the RefreshRows list, not its contents. Add and Clear on the
-        /// list run outside this lock.
+        /// list run under _LockObject4.
         /// </summary>
         private static readonly object _LockObject = new object();
         /// <summary>
@@ -60,7 +60,7 @@ namespace Elvobex.Presentation.WPF.Module.Documents
         /// </summary>
         private static readonly object _LockObject3 = new object();
         /// <summary>
-        /// Held while DoRefreshRows walks and clears RefreshRows.
+        /// Held while RefreshRows is filled, walked or cleared.
         /// </summary>
         private static readonly object _LockObject4 = new object();
         /// <summary>
@@ -703,26 +703,32 @@ namespace Elvobex.Presentation.WPF.Module.Documents
                             }
                             // Queued rows are refreshed in one UI pass below. Rows are queued here
                             // on the background thread.
-                            RefreshRows.Add(Row);
+                            lock (_LockObject4)
+                            {
+                                RefreshRows.Add(Row);
+                            }
                         }
                 }
 
                 if (RefreshRows.Count > 0)
                 {
                     // Refreshes a snapshot of the queued rows on the UI thread with a wait cursor,
-                    // then clears the queue. The clear also drops rows queued after the snapshot
-                    // was taken.
+                    // then clears the queue. The queue is locked throughout, so no row is added
+                    // between the snapshot and the clear.
                     InfrastructureClientService.GetUiDispatcher().BeginInvoke(
                         new Action(() =>
                         {
                             Mouse.OverrideCursor = Cursors.Wait;
-                            foreach (NFFileRowViewModel
-                                        Row in RefreshRows.ToList())
+                            lock (_LockObject4)
                             {
-                                Row.RefreshAttachedNodes();
+                                foreach (NFFileRowViewModel
+                                            Row in RefreshRows.ToList())
+                                {
+                                    Row.RefreshAttachedNodes();
+                                }
+                                RefreshRows.Clear();
                             }
                             Mouse.OverrideCursor = null;
-                            RefreshRows.Clear();
                         }));
                 }
 
@@ -815,8 +821,8 @@ namespace Elvobex.Presentation.WPF.Module.Documents
 
         /// <summary>
         /// Runs on a background thread. UI work is queued with BeginInvoke in this order: reset,
-        /// wait cursor, the new list, cursor cleared. ForceDataLoad runs between these on the
-        /// background thread, usually before the queued UI steps run.
+        /// wait cursor, the list load, the new list, cursor cleared. ForceDataLoad is queued to
+        /// the UI thread as well, because the cached lists are used there.
         /// </summary>
         private void ReloadDocumentList(Guid RepositoryGuid)
         {
@@ -828,11 +834,11 @@ namespace Elvobex.Presentation.WPF.Module.Documents
 
                 // Same mode rule as ProjectActivated: the project filter setting or a filesystem
                 // project means the list is keyed by project id.
-                ForceDataLoad(RepositoryGuid,
+                InfrastructureClientService.GetUiDispatcher().BeginInvoke(new Action(() => ForceDataLoad(RepositoryGuid,
                               SystemService.GetBoolSetting("DocumentViewProjectFilter", true) ||
                               InfrastructureClientService.ActiveOpenStructureItemViewModel.Project.FilesInFilesystem,
                               InfrastructureClientService.ActiveOpenStructureItemViewModel.Project.Id,
-                              !InfrastructureClientService.ActiveOpenStructureItemViewModel.Project.FilesInFilesystem);
+                              !InfrastructureClientService.ActiveOpenStructureItemViewModel.Project.FilesInFilesystem)));
 
                 InfrastructureClientService.GetUiDispatcher().BeginInvoke(new Action(() =>
                 {
@@ -1432,6 +1438,18 @@ namespace Elvobex.Presentation.WPF.Module.Documents
                         EndpointNamePostfix,
                     InfrastructureClientService.ActiveOpenStructureItemViewModel.Repository.Id, false);
 
+                HashSet<string> ExistingXfdfFiles = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
+                try
+                {
+                    foreach (ZlpFileInfo ExistingFile in ZlpIOHelper.GetFiles(ToDirectory, "*.xfdf", System.IO.SearchOption.AllDirectories))
+                    {
+                        ExistingXfdfFiles.Add(ExistingFile.FullName);
+                    }
+                }
+                catch
+                {
+                }
+
                 // Only documents whose files exist in the document service are downloaded. Others
                 // are skipped without notice.
                 foreach (NFFileRowViewModel Row in SelectedRows)
@@ -1455,7 +1473,7 @@ namespace Elvobex.Presentation.WPF.Module.Documents
                 }
 
                 // Every ".xfdf" file under the target folder, subfolders included, is then
-                // deleted. This also deletes sidecars that were already there before the export.
+                // deleted. Sidecars that were already there before the export are kept.
                 // Delete failures are ignored file by file.
                 try
                 {
@@ -1463,6 +1481,8 @@ namespace Elvobex.Presentation.WPF.Module.Documents
                         ZlpFileInfo ZlpFileInfo in
                             ZlpIOHelper.GetFiles(ToDirectory, "*.xfdf", System.IO.SearchOption.AllDirectories))
                     {
+                        if (ExistingXfdfFiles.Contains(ZlpFileInfo.FullName))
+                            continue;
                         try
                         {
                             ZlpIOHelper.DeleteFile(ZlpFileInfo.FullName);
@@ -1841,7 +1861,10 @@ namespace Elvobex.Presentation.WPF.Module.Documents
             HeaderText = "";
 
             SelectedRows.Clear();
-            RefreshRows.Clear();
+            lock (_LockObject4)
+            {
+                RefreshRows.Clear();
+            }
 
             // Runs after FileRows is cleared, so the setter's save step still sees the old
             // selected row.
@@ -2243,7 +2266,7 @@ namespace Elvobex.Presentation.WPF.Module.Documents
                         if (TargetDir.EndsWith("\\"))
                             TargetDir = TargetDir.Substring(0, TargetDir.Length - 1);
 
-                        XFile.Refresh(FInfo, IsNew, InfrastructureClientService.ActiveOpenStructureItemViewModel.Project.FilesInFilesystem, TargetDir);
+                        XFile.Refresh(XfdfInfo, IsNew, InfrastructureClientService.ActiveOpenStructureItemViewModel.Project.FilesInFilesystem, TargetDir);
                     }
 
                     if (Document.State == NFEntityState.Unchanged)
