@@ -26,8 +26,8 @@ namespace Elvobex.Presentation.WPF.Module.Documents
     public partial class NFFilePoolViewUserControl : UserControl
     {
         /// <summary>
-        /// Set on Ctrl down and cleared only after Ctrl+V is handled in KeyUp, so a Ctrl press
-        /// without V leaves it set until the next V key-up.
+        /// Set on Ctrl down and cleared in KeyUp when Ctrl is released while V is up, or after
+        /// Ctrl+V is handled.
         /// </summary>
         private bool _ControlPressed;
         private bool _GotFocus;
@@ -346,7 +346,11 @@ namespace Elvobex.Presentation.WPF.Module.Documents
         /// </summary>
         private void FilesGridView_KeyUp(object sender, KeyEventArgs e)
         {
-            if (_ControlPressed)
+            if ((e.Key == Key.LeftCtrl) || (e.Key == Key.RightCtrl))
+            {
+                _ControlPressed = Keyboard.IsKeyDown(Key.V);
+            }
+            else if (_ControlPressed)
             {
                 if (e.Key == Key.V)
                 {
