@@ -272,7 +272,7 @@ namespace SyneRen.Edge.DesktopBridge
                                                             }
                                                             try
                                                             {
-                                                                System.IO.File.Delete(foundfile);
+                                                                if (filename != foundfile) System.IO.File.Delete(foundfile);
                                                             }
                                                             catch
                                                             { }
@@ -377,7 +377,7 @@ namespace SyneRen.Edge.DesktopBridge
                                                             }
                                                             try
                                                             {
-                                                                System.IO.File.Delete(foundfile);
+                                                                if (filename != foundfile) System.IO.File.Delete(foundfile);
                                                             }
                                                             catch
                                                             { }
@@ -474,7 +474,7 @@ namespace SyneRen.Edge.DesktopBridge
                                                             }
                                                             try
                                                             {
-                                                                System.IO.File.Delete(foundfile);
+                                                                if (filename != foundfile) System.IO.File.Delete(foundfile);
                                                             }
                                                             catch
                                                             { }
@@ -594,7 +594,7 @@ namespace SyneRen.Edge.DesktopBridge
                                                             }
                                                             try
                                                             {
-                                                                System.IO.File.Delete(foundfile);
+                                                                if (filename != foundfile) System.IO.File.Delete(foundfile);
                                                             }
                                                             catch
                                                             { }
@@ -681,7 +681,7 @@ namespace SyneRen.Edge.DesktopBridge
                                                             }
                                                             try
                                                             {
-                                                                System.IO.File.Delete(foundfile);
+                                                                if (filename != foundfile) System.IO.File.Delete(foundfile);
                                                             }
                                                             catch
                                                             { }
@@ -770,7 +770,7 @@ namespace SyneRen.Edge.DesktopBridge
                                                             }
                                                             try
                                                             {
-                                                                System.IO.File.Delete(foundfile);
+                                                                if (filename != foundfile) System.IO.File.Delete(foundfile);
                                                             }
                                                             catch
                                                             { }
@@ -830,10 +830,10 @@ namespace SyneRen.Edge.DesktopBridge
                 // pieces and is dropped as well. Only pairs that split into exactly two pieces are
                 // kept.
                 string[] keyvalue = part.Split(new[] { '=' }, StringSplitOptions.RemoveEmptyEntries);
-                if (keyvalue.Length == 2)
+                if (keyvalue.Length == 2 && !coinsMetaData.ContainsKey(keyvalue[0].ToLower()))
                 {
-                    // Add throws ArgumentException on a repeated key, and keys are compared after
-                    // lower-casing, so "rft.Date" and "rft.date" collide. No percent decoding
+                    // A repeated key keeps the first value (as 031's ZendeRelProxy does), and keys are
+                    // compared after lower-casing, so "rft.Date" and "rft.date" collide. No percent decoding
                     // happens here; the caller has already unescaped the payload.
                     coinsMetaData.Add(keyvalue[0].ToLower(), keyvalue[1].Replace("+", " "));
                 }
