@@ -12,7 +12,8 @@ namespace Elvobex.Presentation.ApplicationServices {
 	public class NFRepositoryStreamServiceProxy : IDisposable {
 		private bool _Disposed = false;
 
-		private readonly ChannelFactory<INFRepositoryStreamService> _FactoryRepositoryService = null;
+		private ChannelFactory<INFRepositoryStreamService> _FactoryRepositoryService = null;
+		private readonly String _EndpointName = null;
 		private INFRepositoryStreamService _RepositoryService = null;
 		/// <summary>
 		/// A null or empty postfix selects the "$Localhost" endpoint. The full name must match a
@@ -25,6 +26,7 @@ namespace Elvobex.Presentation.ApplicationServices {
 				EndpointNmbr = "$Localhost";
 			} //:if
 			String WCE = "Elvobex 7 RepositoryStreamService@" + EndpointNmbr;
+			this._EndpointName = WCE;
 			this._FactoryRepositoryService = new ChannelFactory<INFRepositoryStreamService >(WCE);
 		} //Proc NFRepositoryStreamServiceProxy
 
@@ -34,12 +36,13 @@ namespace Elvobex.Presentation.ApplicationServices {
 		} //Proc Dispose
 
 		/// <summary>
-		/// The factory is closed only while it is Opened; Created, Faulted or Closed factories are
-		/// left as they are. After the first call _Disposed stays true, so later calls do nothing.
+		/// The factory is closed only from Dispose() and only while it is Opened; Created, Faulted or
+		/// Closed factories are left as they are. After the first call _Disposed stays true, so later
+		/// calls do nothing.
 		/// </summary>
 		private void Dispose(Boolean disposing) {
 			if (!this._Disposed) {
-				if (this._FactoryRepositoryService != null && this._FactoryRepositoryService.State == CommunicationState.Opened) {
+				if (disposing && this._FactoryRepositoryService != null && this._FactoryRepositoryService.State == CommunicationState.Opened) {
 					this._FactoryRepositoryService.Close();
 				} //:if
 			} //:if
@@ -51,14 +54,14 @@ namespace Elvobex.Presentation.ApplicationServices {
 		} //Proc DTor
 
 		/// <summary>
-		/// Every call checks the factory state. A Created or Closed factory is opened and a fresh
+		/// Every call checks the factory state. A Created factory is opened and a fresh
 		/// channel replaces the cached one. An Opened factory returns the channel cached earlier.
-		/// Any other state, such as Faulted, Opening or Closing, goes to the last branch.
+		/// Any other state, such as Closed, Faulted, Opening or Closing, goes to the last branch,
+		/// which builds a new factory for the same endpoint.
 		/// </summary>
 		public INFRepositoryStreamService RepositoryService {
 			get {
-				if (this._FactoryRepositoryService.State == CommunicationState.Created || 
-					this._FactoryRepositoryService.State == CommunicationState.Closed) {
+				if (this._FactoryRepositoryService.State == CommunicationState.Created) {
 					this._FactoryRepositoryService.Open();
 					this._RepositoryService = this._FactoryRepositoryService.CreateChannel();
 					return (this._RepositoryService);
@@ -70,6 +73,7 @@ namespace Elvobex.Presentation.ApplicationServices {
 					try {
 						this._FactoryRepositoryService.Close();
 					} catch { }//:try-catch
+					this._FactoryRepositoryService = new ChannelFactory<INFRepositoryStreamService>(this._EndpointName);
 					this._FactoryRepositoryService.Open();
 					this._RepositoryService = this._FactoryRepositoryService.CreateChannel();
 					return (this._RepositoryService);
@@ -106,7 +110,8 @@ namespace Elvobex.Presentation.ApplicationServices {
 		private bool _Disposed = false;
 
 		private readonly InstanceContext _InstanceContextForCallback = null;
-		private readonly DuplexChannelFactory<INFSubscriptionService> _FactorySubscriptionService = null;
+		private DuplexChannelFactory<INFSubscriptionService> _FactorySubscriptionService = null;
+		private readonly String _EndpointName = null;
 		private INFSubscriptionService _SubscriptionService = null;
 
 		/// <summary>
@@ -123,6 +128,7 @@ namespace Elvobex.Presentation.ApplicationServices {
 			// for as long as the factory lives.
 			this._InstanceContextForCallback = new InstanceContext(CallbackInstance);
 			String WCE = "Elvobex 7 SubscriptionService@" + EndpointNmbr;
+			this._EndpointName = WCE;
 			this._FactorySubscriptionService = new DuplexChannelFactory<INFSubscriptionService>(this._InstanceContextForCallback, WCE);
 			// The Faulted subscription must happen before the first Open, so that a fault raised
 			// on opening is also seen.
@@ -135,7 +141,7 @@ namespace Elvobex.Presentation.ApplicationServices {
 		} //Proc Dispose
 
 		private void Dispose(Boolean disposing) {
-			if (!this._Disposed) {
+			if (disposing && !this._Disposed) {
 				if (this._FactorySubscriptionService != null && this._FactorySubscriptionService.State == CommunicationState.Opened) {
 					this._FactorySubscriptionService.Close();
 				} //:if
@@ -153,17 +159,23 @@ namespace Elvobex.Presentation.ApplicationServices {
 		/// </summary>
 		public INFSubscriptionService SubscriptionService {
 			get {
-				if (this._FactorySubscriptionService.State == CommunicationState.Created ||
-					this._FactorySubscriptionService.State == CommunicationState.Closed) {
+				if (this._FactorySubscriptionService.State == CommunicationState.Created) {
 					this._FactorySubscriptionService.Open();
 					this._SubscriptionService = this._FactorySubscriptionService.CreateChannel();
 					return (this._SubscriptionService);
 				} else if (this._FactorySubscriptionService.State == CommunicationState.Opened) {
+					ICommunicationObject Channel = this._SubscriptionService as ICommunicationObject;
+					if (Channel != null && Channel.State == CommunicationState.Faulted) {
+						Channel.Abort();
+						this._SubscriptionService = this._FactorySubscriptionService.CreateChannel();
+					} //:if
 					return (this._SubscriptionService);
 				} else {
 					try {
 						this._FactorySubscriptionService.Close();
 					} catch { }//:try-catch
+					this._FactorySubscriptionService = new DuplexChannelFactory<INFSubscriptionService>(this._InstanceContextForCallback, this._EndpointName);
+					this._FactorySubscriptionService.Faulted += FactorySubscriptionService_Faulted;
 					this._FactorySubscriptionService.Open();
 					this._SubscriptionService = this._FactorySubscriptionService.CreateChannel();
 					return (this._SubscriptionService);
@@ -210,7 +222,8 @@ namespace Elvobex.Presentation.ApplicationServices {
 	public class NFPublishingServiceProxy : IDisposable {
 		private bool _Disposed = false;
 
-		private readonly ChannelFactory<INFPublishingService> _FactoryPublishingService = null;
+		private ChannelFactory<INFPublishingService> _FactoryPublishingService = null;
+		private readonly String _EndpointName = null;
 		private INFPublishingService _PublishingService = null;
 		/// <summary>
 		/// A null or empty postfix becomes "$Localhost". For example, "Elvobex 7
@@ -222,6 +235,7 @@ namespace Elvobex.Presentation.ApplicationServices {
 				EndpointNmbr = "$Localhost";
 			} //:if
 			String WCE = "Elvobex 7 PublishingService@" + EndpointNmbr;
+			this._EndpointName = WCE;
 			this._FactoryPublishingService = new ChannelFactory<INFPublishingService>(WCE);
 			this._FactoryPublishingService.Faulted += FactoryPublishingService_Faulted;
 		} //Proc NFPublishingServiceProxy
@@ -232,7 +246,7 @@ namespace Elvobex.Presentation.ApplicationServices {
 		} //Proc Dispose
 
 		private void Dispose(Boolean disposing) {
-			if (!this._Disposed) {
+			if (disposing && !this._Disposed) {
 				if (this._FactoryPublishingService != null && this._FactoryPublishingService.State == CommunicationState.Opened) {
 					this._FactoryPublishingService.Close();
 				} //:if
@@ -245,13 +259,13 @@ namespace Elvobex.Presentation.ApplicationServices {
 		} //Proc DTor
 
 		/// <summary>
-		/// Created or Closed: open and create a new channel. Opened: return the cached channel. Any
-		/// other state: close quietly, then open and create a new channel.
+		/// Created: open and create a new channel. Opened: return the cached channel. Any other
+		/// state, Closed included: close quietly, build a new factory, then open and create a new
+		/// channel.
 		/// </summary>
 		public INFPublishingService PublishingService {
 			get {
-				if (this._FactoryPublishingService.State == CommunicationState.Created ||
-					this._FactoryPublishingService.State == CommunicationState.Closed) {
+				if (this._FactoryPublishingService.State == CommunicationState.Created) {
 					this._FactoryPublishingService.Open();
 					this._PublishingService = this._FactoryPublishingService.CreateChannel();
 					return (this._PublishingService);
@@ -261,6 +275,8 @@ namespace Elvobex.Presentation.ApplicationServices {
 					try {
 						this._FactoryPublishingService.Close();
 					} catch { }//:try-catch
+					this._FactoryPublishingService = new ChannelFactory<INFPublishingService>(this._EndpointName);
+					this._FactoryPublishingService.Faulted += FactoryPublishingService_Faulted;
 					this._FactoryPublishingService.Open();
 					this._PublishingService = this._FactoryPublishingService.CreateChannel();
 					return (this._PublishingService);
@@ -323,8 +339,10 @@ namespace Elvobex.Presentation.ApplicationServices {
 	public class NFDocumentServiceProxy : IDisposable {
 		private bool _Disposed = false;
 
-		private readonly ChannelFactory<INFDocumentService> _FactoryDocumentService = null;
-		private readonly ChannelFactory<INFDocumentServiceAsync> _FactoryDocumentServiceAsync = null;
+		private ChannelFactory<INFDocumentService> _FactoryDocumentService = null;
+		private readonly String _EndpointNameDocumentService = null;
+		private ChannelFactory<INFDocumentServiceAsync> _FactoryDocumentServiceAsync = null;
+		private readonly String _EndpointNameDocumentServiceAsync = null;
 		private INFDocumentService _DocumentService = null;
 		private INFDocumentServiceAsync _DocumentServiceAsync = null;
 		/// <summary>
@@ -339,7 +357,9 @@ namespace Elvobex.Presentation.ApplicationServices {
 			} //:if
 			String WCEDocumentService = "Elvobex 7 DocumentService@" + EndpointNmbr;
 			String WCEDocumentServiceAsync = "Elvobex 7 DocumentServiceAsync@" + EndpointNmbr;
+			this._EndpointNameDocumentService = WCEDocumentService;
 			this._FactoryDocumentService = new ChannelFactory<INFDocumentService>(WCEDocumentService);
+			this._EndpointNameDocumentServiceAsync = WCEDocumentServiceAsync;
 			this._FactoryDocumentServiceAsync = new ChannelFactory<INFDocumentServiceAsync>(WCEDocumentServiceAsync);
 			this._FactoryDocumentService.Faulted += FactoryDocumentService_Faulted;
 			this._FactoryDocumentServiceAsync.Faulted += FactoryDocumentServiceAsync_Faulted;
@@ -355,7 +375,7 @@ namespace Elvobex.Presentation.ApplicationServices {
 		/// was never used does not block closing the other.
 		/// </summary>
 		private void Dispose(Boolean disposing) {
-			if (!this._Disposed) {
+			if (disposing && !this._Disposed) {
 				if (this._FactoryDocumentService != null) {
 					if (this._FactoryDocumentService.State == CommunicationState.Opened) {
 						this._FactoryDocumentService.Close();
@@ -379,8 +399,7 @@ namespace Elvobex.Presentation.ApplicationServices {
 		/// </summary>
 		public INFDocumentService DocumentService {
 			get {
-				if (this._FactoryDocumentService.State == CommunicationState.Created ||
-					this._FactoryDocumentService.State == CommunicationState.Closed) {
+				if (this._FactoryDocumentService.State == CommunicationState.Created) {
 					this._FactoryDocumentService.Open();
 					this._DocumentService = this._FactoryDocumentService.CreateChannel();
 					return (this._DocumentService);
@@ -390,6 +409,8 @@ namespace Elvobex.Presentation.ApplicationServices {
 					try {
 						this._FactoryDocumentService.Close();
 					} catch { }//:try-catch
+					this._FactoryDocumentService = new ChannelFactory<INFDocumentService>(this._EndpointNameDocumentService);
+					this._FactoryDocumentService.Faulted += FactoryDocumentService_Faulted;
 					this._FactoryDocumentService.Open();
 					this._DocumentService = this._FactoryDocumentService.CreateChannel();
 					return (this._DocumentService);
@@ -403,8 +424,7 @@ namespace Elvobex.Presentation.ApplicationServices {
 		/// </summary>
 		public INFDocumentServiceAsync DocumentServiceAsync {
 			get {
-				if (this._FactoryDocumentServiceAsync.State == CommunicationState.Created ||
-					this._FactoryDocumentServiceAsync.State == CommunicationState.Closed) {
+				if (this._FactoryDocumentServiceAsync.State == CommunicationState.Created) {
 					this._FactoryDocumentServiceAsync.Open();
 					this._DocumentServiceAsync = this._FactoryDocumentServiceAsync.CreateChannel();
 					return (this._DocumentServiceAsync);
@@ -414,6 +434,8 @@ namespace Elvobex.Presentation.ApplicationServices {
 					try {
 						this._FactoryDocumentServiceAsync.Close();
 					} catch { }//:try-catch
+					this._FactoryDocumentServiceAsync = new ChannelFactory<INFDocumentServiceAsync>(this._EndpointNameDocumentServiceAsync);
+					this._FactoryDocumentServiceAsync.Faulted += FactoryDocumentServiceAsync_Faulted;
 					this._FactoryDocumentServiceAsync.Open();
 					this._DocumentServiceAsync = this._FactoryDocumentServiceAsync.CreateChannel();
 					return (this._DocumentServiceAsync);
@@ -465,8 +487,10 @@ namespace Elvobex.Presentation.ApplicationServices {
 		private bool _Disposed = false;
 
 		private readonly InstanceContext _InstanceContextForCallback = null;
-		private readonly DuplexChannelFactory<INFFulltextSearchService> _FactoryFulltextSearchService = null;
-		private readonly DuplexChannelFactory<INFFulltextSearchServiceAsync> _FactoryFulltextSearchServiceAsync = null;
+		private DuplexChannelFactory<INFFulltextSearchService> _FactoryFulltextSearchService = null;
+		private readonly String _EndpointNameFulltextSearchService = null;
+		private DuplexChannelFactory<INFFulltextSearchServiceAsync> _FactoryFulltextSearchServiceAsync = null;
+		private readonly String _EndpointNameFulltextSearchServiceAsync = null;
 		private INFFulltextSearchService _FulltextSearchService = null;
 		private INFFulltextSearchServiceAsync _FulltextSearchServiceAsync = null;
 		/// <summary>
@@ -487,7 +511,9 @@ namespace Elvobex.Presentation.ApplicationServices {
 			String WCEFulltextSearchServiceAsync = "Elvobex 7 FulltextSearchServiceAsync@" + EndpointNmbr;
 			// Both factories must be built from the same _InstanceContextForCallback so that they
 			// share the single callback instance.
+			this._EndpointNameFulltextSearchService = WCEFulltextSearchService;
 			this._FactoryFulltextSearchService = new DuplexChannelFactory<INFFulltextSearchService>(this._InstanceContextForCallback, WCEFulltextSearchService);
+			this._EndpointNameFulltextSearchServiceAsync = WCEFulltextSearchServiceAsync;
 			this._FactoryFulltextSearchServiceAsync = new DuplexChannelFactory<INFFulltextSearchServiceAsync>(this._InstanceContextForCallback, WCEFulltextSearchServiceAsync);
 			this._FactoryFulltextSearchService.Faulted += FactoryFulltextSearchService_Faulted;
 			this._FactoryFulltextSearchServiceAsync.Faulted += FactoryFulltextSearchServiceAsync_Faulted;
@@ -499,7 +525,7 @@ namespace Elvobex.Presentation.ApplicationServices {
 		} //Proc Dispose
 
 		private void Dispose(Boolean disposing) {
-			if (!this._Disposed) {
+			if (disposing && !this._Disposed) {
 				if (this._FactoryFulltextSearchService != null) {
 					if (this._FactoryFulltextSearchService.State == CommunicationState.Opened) {
 						this._FactoryFulltextSearchService.Close();
@@ -519,13 +545,13 @@ namespace Elvobex.Presentation.ApplicationServices {
 		} //Proc DTor
 
 		/// <summary>
-		/// Created or Closed: open and create a new channel. Opened: return the cached channel. Any
-		/// other state: close quietly, then open and create a new channel.
+		/// Created: open and create a new channel. Opened: return the cached channel. Any other
+		/// state, Closed included: close quietly, build a new factory, then open and create a new
+		/// channel.
 		/// </summary>
 		public INFFulltextSearchService FulltextSearchService {
 			get {
-				if (this._FactoryFulltextSearchService.State == CommunicationState.Created ||
-					this._FactoryFulltextSearchService.State == CommunicationState.Closed) {
+				if (this._FactoryFulltextSearchService.State == CommunicationState.Created) {
 					this._FactoryFulltextSearchService.Open();
 					this._FulltextSearchService = this._FactoryFulltextSearchService.CreateChannel();
 					return (this._FulltextSearchService);
@@ -535,6 +561,8 @@ namespace Elvobex.Presentation.ApplicationServices {
 					try {
 						this._FactoryFulltextSearchService.Close();
 					} catch { }//:try-catch
+					this._FactoryFulltextSearchService = new DuplexChannelFactory<INFFulltextSearchService>(this._InstanceContextForCallback, this._EndpointNameFulltextSearchService);
+					this._FactoryFulltextSearchService.Faulted += FactoryFulltextSearchService_Faulted;
 					this._FactoryFulltextSearchService.Open();
 					this._FulltextSearchService = this._FactoryFulltextSearchService.CreateChannel();
 					return (this._FulltextSearchService);
@@ -543,12 +571,11 @@ namespace Elvobex.Presentation.ApplicationServices {
 		} //Prop FulltextSearchService
 
 		/// <summary>
-		/// Same rules as FulltextSearchService, applied to the asynchronous factory alone.
+		/// Applies the factory-state checks to the asynchronous factory alone.
 		/// </summary>
 		public INFFulltextSearchServiceAsync FulltextSearchServiceAsync {
 			get {
-				if (this._FactoryFulltextSearchServiceAsync.State == CommunicationState.Created ||
-					this._FactoryFulltextSearchServiceAsync.State == CommunicationState.Closed) {
+				if (this._FactoryFulltextSearchServiceAsync.State == CommunicationState.Created) {
 					this._FactoryFulltextSearchServiceAsync.Open();
 					this._FulltextSearchServiceAsync = this._FactoryFulltextSearchServiceAsync.CreateChannel();
 					return (this._FulltextSearchServiceAsync);
@@ -558,6 +585,8 @@ namespace Elvobex.Presentation.ApplicationServices {
 					try {
 						this._FactoryFulltextSearchServiceAsync.Close();
 					} catch { }//:try-catch
+					this._FactoryFulltextSearchServiceAsync = new DuplexChannelFactory<INFFulltextSearchServiceAsync>(this._InstanceContextForCallback, this._EndpointNameFulltextSearchServiceAsync);
+					this._FactoryFulltextSearchServiceAsync.Faulted += FactoryFulltextSearchServiceAsync_Faulted;
 					this._FactoryFulltextSearchServiceAsync.Open();
 					this._FulltextSearchServiceAsync = this._FactoryFulltextSearchServiceAsync.CreateChannel();
 					return (this._FulltextSearchServiceAsync);
@@ -605,8 +634,10 @@ namespace Elvobex.Presentation.ApplicationServices {
 		private bool _Disposed = false;
 
 		private readonly InstanceContext _InstanceContextForCallback = null;
-		private readonly DuplexChannelFactory<INFProjectService> _FactoryProjectService = null;
-		private readonly DuplexChannelFactory<INFProjectServiceAsync> _FactoryProjectServiceAsync = null;
+		private DuplexChannelFactory<INFProjectService> _FactoryProjectService = null;
+		private readonly String _EndpointNameProjectService = null;
+		private DuplexChannelFactory<INFProjectServiceAsync> _FactoryProjectServiceAsync = null;
+		private readonly String _EndpointNameProjectServiceAsync = null;
 		private INFProjectService _ProjectService = null;
 		private INFProjectServiceAsync _ProjectServiceAsync = null;
 		/// <summary>
@@ -624,7 +655,9 @@ namespace Elvobex.Presentation.ApplicationServices {
 			} //:if
 			String WCEProjectService = "Elvobex 7 ProjectService@" + EndpointNmbr;
 			String WCEProjectServiceAsync = "Elvobex 7 ProjectServiceAsync@" + EndpointNmbr;
+			this._EndpointNameProjectService = WCEProjectService;
 			this._FactoryProjectService = new DuplexChannelFactory<INFProjectService>(this._InstanceContextForCallback, WCEProjectService);
+			this._EndpointNameProjectServiceAsync = WCEProjectServiceAsync;
 			this._FactoryProjectServiceAsync = new DuplexChannelFactory<INFProjectServiceAsync>(this._InstanceContextForCallback, WCEProjectServiceAsync);
 			this._FactoryProjectService.Faulted += FactoryProjectService_Faulted;
 			this._FactoryProjectServiceAsync.Faulted += FactoryProjectServiceAsync_Faulted;
@@ -636,7 +669,7 @@ namespace Elvobex.Presentation.ApplicationServices {
 		} //Proc Dispose
 
 		private void Dispose(Boolean disposing) {
-			if (!this._Disposed) {
+			if (disposing && !this._Disposed) {
 				if (this._FactoryProjectService != null) {
 					if (this._FactoryProjectService.State == CommunicationState.Opened) {
 						this._FactoryProjectService.Close();
@@ -656,13 +689,13 @@ namespace Elvobex.Presentation.ApplicationServices {
 		} //Proc DTor
 
 		/// <summary>
-		/// Created or Closed: open and create a new channel. Opened: return the cached channel. Any
-		/// other state: close quietly, then open and create a new channel.
+		/// Created: open and create a new channel. Opened: return the cached channel. Any other
+		/// state, Closed included: close quietly, build a new factory, then open and create a new
+		/// channel.
 		/// </summary>
 		public INFProjectService ProjectService {
 			get {
-				if (this._FactoryProjectService.State == CommunicationState.Created ||
-					this._FactoryProjectService.State == CommunicationState.Closed) {
+				if (this._FactoryProjectService.State == CommunicationState.Created) {
 					this._FactoryProjectService.Open();
 					this._ProjectService = this._FactoryProjectService.CreateChannel();
 					return (this._ProjectService);
@@ -672,6 +705,8 @@ namespace Elvobex.Presentation.ApplicationServices {
 					try {
 						this._FactoryProjectService.Close();
 					} catch { }//:try-catch
+					this._FactoryProjectService = new DuplexChannelFactory<INFProjectService>(this._InstanceContextForCallback, this._EndpointNameProjectService);
+					this._FactoryProjectService.Faulted += FactoryProjectService_Faulted;
 					this._FactoryProjectService.Open();
 					this._ProjectService = this._FactoryProjectService.CreateChannel();
 					return (this._ProjectService);
@@ -684,8 +719,7 @@ namespace Elvobex.Presentation.ApplicationServices {
 		/// </summary>
 		public INFProjectServiceAsync ProjectServiceAsync {
 			get {
-				if (this._FactoryProjectServiceAsync.State == CommunicationState.Created ||
-					this._FactoryProjectServiceAsync.State == CommunicationState.Closed) {
+				if (this._FactoryProjectServiceAsync.State == CommunicationState.Created) {
 					this._FactoryProjectServiceAsync.Open();
 					this._ProjectServiceAsync = this._FactoryProjectServiceAsync.CreateChannel();
 					return (this._ProjectServiceAsync);
@@ -695,6 +729,8 @@ namespace Elvobex.Presentation.ApplicationServices {
 					try {
 						this._FactoryProjectServiceAsync.Close();
 					} catch { }//:try-catch
+					this._FactoryProjectServiceAsync = new DuplexChannelFactory<INFProjectServiceAsync>(this._InstanceContextForCallback, this._EndpointNameProjectServiceAsync);
+					this._FactoryProjectServiceAsync.Faulted += FactoryProjectServiceAsync_Faulted;
 					this._FactoryProjectServiceAsync.Open();
 					this._ProjectServiceAsync = this._FactoryProjectServiceAsync.CreateChannel();
 					return (this._ProjectServiceAsync);
@@ -739,8 +775,10 @@ namespace Elvobex.Presentation.ApplicationServices {
 		private bool _Disposed = false;
 
 		private readonly InstanceContext _InstanceContextForCallback = null;
-		private readonly DuplexChannelFactory<INFRepositoryService> _FactoryRepositoryService = null;
-		private readonly DuplexChannelFactory<INFRepositoryServiceAsync> _FactoryRepositoryServiceAsync = null;
+		private DuplexChannelFactory<INFRepositoryService> _FactoryRepositoryService = null;
+		private readonly String _EndpointNameRepositoryService = null;
+		private DuplexChannelFactory<INFRepositoryServiceAsync> _FactoryRepositoryServiceAsync = null;
+		private readonly String _EndpointNameRepositoryServiceAsync = null;
 		private INFRepositoryService _RepositoryService = null;
 		private INFRepositoryServiceAsync _RepositoryServiceAsync = null;
 		/// <summary>
@@ -758,8 +796,10 @@ namespace Elvobex.Presentation.ApplicationServices {
 			} //:if
 			String WCERepositoryService = "Elvobex 7 RepositoryService@" + EndpointNmbr;
 			String WCERepositoryServiceAsync = "Elvobex 7 RepositoryServiceAsync@" + EndpointNmbr;
+			this._EndpointNameRepositoryService = WCERepositoryService;
 			this._FactoryRepositoryService = new DuplexChannelFactory<INFRepositoryService>(this._InstanceContextForCallback, WCERepositoryService);
 			this._FactoryRepositoryService.Faulted += FactoryRepositoryService_Faulted;
+			this._EndpointNameRepositoryServiceAsync = WCERepositoryServiceAsync;
 			this._FactoryRepositoryServiceAsync = new DuplexChannelFactory<INFRepositoryServiceAsync>(this._InstanceContextForCallback, WCERepositoryServiceAsync);
 			this._FactoryRepositoryServiceAsync.Faulted += FactoryRepositoryServiceAsync_Faulted;
 		} //Proc NFRepositoryServiceProxy
@@ -770,7 +810,7 @@ namespace Elvobex.Presentation.ApplicationServices {
 		} //Proc Dispose
 
 		private void Dispose(Boolean disposing) {
-			if (!this._Disposed) {
+			if (disposing && !this._Disposed) {
 				if (this._FactoryRepositoryService != null) {
 					if (this._FactoryRepositoryService.State == CommunicationState.Opened) {
 						this._FactoryRepositoryService.Close();
@@ -790,13 +830,13 @@ namespace Elvobex.Presentation.ApplicationServices {
 		} //Proc DTor
 
 		/// <summary>
-		/// Created or Closed: open and create a new channel. Opened: return the cached channel. Any
-		/// other state: close quietly, then open and create a new channel.
+		/// Created: open and create a new channel. Opened: return the cached channel. Any other
+		/// state, Closed included: close quietly, build a new factory, then open and create a new
+		/// channel.
 		/// </summary>
 		public INFRepositoryService RepositoryService {
 			get {
-				if (this._FactoryRepositoryService.State == CommunicationState.Created ||
-					this._FactoryRepositoryService.State == CommunicationState.Closed) {
+				if (this._FactoryRepositoryService.State == CommunicationState.Created) {
 					this._FactoryRepositoryService.Open();
 					this._RepositoryService = this._FactoryRepositoryService.CreateChannel();
 					return (this._RepositoryService);
@@ -806,6 +846,8 @@ namespace Elvobex.Presentation.ApplicationServices {
 					try {
 						this._FactoryRepositoryService.Close();
 					} catch { }//:try-catch
+					this._FactoryRepositoryService = new DuplexChannelFactory<INFRepositoryService>(this._InstanceContextForCallback, this._EndpointNameRepositoryService);
+					this._FactoryRepositoryService.Faulted += FactoryRepositoryService_Faulted;
 					this._FactoryRepositoryService.Open();
 					this._RepositoryService = this._FactoryRepositoryService.CreateChannel();
 					return (this._RepositoryService);
@@ -814,12 +856,11 @@ namespace Elvobex.Presentation.ApplicationServices {
 		} //Prop RepositoryService
 
 		/// <summary>
-		/// Same rules as RepositoryService, applied to the asynchronous factory alone.
+		/// Applies the factory-state checks to the asynchronous factory alone.
 		/// </summary>
 		public INFRepositoryServiceAsync RepositoryServiceAsync {
 			get {
-				if (this._FactoryRepositoryServiceAsync.State == CommunicationState.Created ||
-					this._FactoryRepositoryServiceAsync.State == CommunicationState.Closed) {
+				if (this._FactoryRepositoryServiceAsync.State == CommunicationState.Created) {
 					this._FactoryRepositoryServiceAsync.Open();
 					this._RepositoryServiceAsync = this._FactoryRepositoryServiceAsync.CreateChannel();
 					return (this._RepositoryServiceAsync);
@@ -829,6 +870,8 @@ namespace Elvobex.Presentation.ApplicationServices {
 					try {
 						this._FactoryRepositoryServiceAsync.Close();
 					} catch { }//:try-catch
+					this._FactoryRepositoryServiceAsync = new DuplexChannelFactory<INFRepositoryServiceAsync>(this._InstanceContextForCallback, this._EndpointNameRepositoryServiceAsync);
+					this._FactoryRepositoryServiceAsync.Faulted += FactoryRepositoryServiceAsync_Faulted;
 					this._FactoryRepositoryServiceAsync.Open();
 					this._RepositoryServiceAsync = this._FactoryRepositoryServiceAsync.CreateChannel();
 					return (this._RepositoryServiceAsync);
