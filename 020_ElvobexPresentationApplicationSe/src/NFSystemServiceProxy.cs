@@ -8,8 +8,9 @@ namespace Elvobex.Presentation.ApplicationServices
     {
         private Boolean _Disposed;
         private readonly InstanceContext _InstanceContextForCallback;
-        private readonly DuplexChannelFactory<INFSystemService> _FactorySystemService;
-        private readonly DuplexChannelFactory<INFSystemServiceAsync> _FactorySystemServiceAsync;
+        private DuplexChannelFactory<INFSystemService> _FactorySystemService;
+        private DuplexChannelFactory<INFSystemServiceAsync> _FactorySystemServiceAsync;
+        private readonly String _EndpointNamePostfix;
         private INFSystemService _SystemService;
         private INFSystemServiceAsync _SystemServiceAsync;
 
@@ -21,6 +22,7 @@ namespace Elvobex.Presentation.ApplicationServices
             {
                 PostFix = "$Localhost";
             }
+            _EndpointNamePostfix = PostFix;
 
             if (CallbackInstance != null)
             {
@@ -52,7 +54,7 @@ namespace Elvobex.Presentation.ApplicationServices
 
         private void Dispose(Boolean disposing)
         {
-            if (!(this._Disposed))
+            if (disposing && !(this._Disposed))
             {
                 if (_FactorySystemService != null)
                 {
@@ -87,7 +89,7 @@ namespace Elvobex.Presentation.ApplicationServices
             {
                 // The factories are opened lazily on first access, never in the constructor, so
                 // constructing the proxy makes no connection.
-                if (_FactorySystemService.State == CommunicationState.Created || _FactorySystemService.State == CommunicationState.Closed)
+                if (_FactorySystemService.State == CommunicationState.Created)
                 {
                     _FactorySystemService.Open();
                     _SystemService = _FactorySystemService.CreateChannel();
@@ -101,9 +103,12 @@ namespace Elvobex.Presentation.ApplicationServices
                 }
                 else
                 {
-                    // This branch covers Opening, Closing and Faulted states. Close errors are
-                    // swallowed so that the reopen and a fresh channel still follow.
+                    // This branch covers Opening, Closing, Closed and Faulted states. Close errors
+                    // are swallowed so that a new factory and a fresh channel still follow.
                     try { _FactorySystemService.Close(); } catch { }
+                    _FactorySystemService.Faulted -= FactorySystemService_Faulted;
+                    _FactorySystemService = new DuplexChannelFactory<INFSystemService>(_InstanceContextForCallback, "Elvobex 7 SystemService" + '@' + _EndpointNamePostfix);
+                    _FactorySystemService.Faulted += FactorySystemService_Faulted;
                     _FactorySystemService.Open();
                     _SystemService = _FactorySystemService.CreateChannel();
                     return _SystemService;
@@ -115,7 +120,7 @@ namespace Elvobex.Presentation.ApplicationServices
         {
             get
             {
-                if (_FactorySystemServiceAsync.State == CommunicationState.Created || _FactorySystemServiceAsync.State == CommunicationState.Closed)
+                if (_FactorySystemServiceAsync.State == CommunicationState.Created)
                 {
                     _FactorySystemServiceAsync.Open();
                     _SystemServiceAsync = _FactorySystemServiceAsync.CreateChannel();
@@ -128,6 +133,9 @@ namespace Elvobex.Presentation.ApplicationServices
                 else
                 {
                     try { _FactorySystemServiceAsync.Close(); } catch { }
+                    _FactorySystemServiceAsync.Faulted -= FactorySystemServiceAsync_Faulted;
+                    _FactorySystemServiceAsync = new DuplexChannelFactory<INFSystemServiceAsync>(_InstanceContextForCallback, "Elvobex 7 SystemServiceAsync" + '@' + _EndpointNamePostfix);
+                    _FactorySystemServiceAsync.Faulted += FactorySystemServiceAsync_Faulted;
                     _FactorySystemServiceAsync.Open();
                     _SystemServiceAsync = _FactorySystemServiceAsync.CreateChannel();
                     return _SystemServiceAsync;
