@@ -64,7 +64,7 @@ namespace MELTETIX.Common.Infrastructure
             // Null fields are skipped rather than hashed as zero. For example, two fields hashing
             // to 3 and 5 give (17*59+3)*59+5 = 59359.
             return fields.Select(
-                      field => field.GetValue(this))
+                      field => GetHashValue(field))
                       .Where(value => value != null)
                       .Aggregate(startValue, (current, value) => (current * multiplier) + value.GetHashCode());
             // ReSharper restore NonReadonlyFieldInGetHashCode
@@ -180,12 +180,25 @@ namespace MELTETIX.Common.Infrastructure
             var t = GetType();
 
             var fields = new List<FieldInfo>();
-            // Walks DeclaringType, the enclosing type for nested classes, not the base type.
-            for (; t != null && t != typeof(Object); t = t.DeclaringType)
+            // Takes the runtime fields of the object's own type, the same set that Equals compares.
+            if (t != null && t != typeof(Object))
             {
                 fields.AddRange(t.GetRuntimeFields());
             }
             return fields;
+        }
+
+        private object GetHashValue(FieldInfo field)
+        {
+            var value = field.GetValue(this);
+            // Date and time fields are compared with a tolerance in Equals, so they are left out of the hash.
+            var type = field.FieldType;
+            if (type == typeof(DateTime) || type == typeof(DateTime?) || type == typeof(DateTimeOffset)
+                || type == typeof(DateTimeOffset?) || type == typeof(TimeSpan) || type == typeof(TimeSpan?))
+                return null;
+            if (value != null && type.IsArray)
+                return StructuralComparisons.StructuralEqualityComparer.GetHashCode(value);
+            return value;
         }
 
         public static bool operator ==(ValueObject<T> x, ValueObject<T> y)

@@ -83,7 +83,8 @@ namespace Elvobex.Client.Core.Models
         }
 
         /// <summary>
-        /// Walks the type and its declaring types, skipping null fields; 17 * 59 + hash of each
+        /// Takes the fields that Equals compares, skipping null fields and the date and time fields
+        /// (equal within a millisecond) and hashing arrays by their elements; 17 * 59 + hash of each
         /// value in turn.
         /// </summary>
         public override int GetHashCode()
@@ -94,7 +95,7 @@ namespace Elvobex.Client.Core.Models
             IEnumerable<FieldInfo> fields = GetFields();
             foreach (FieldInfo f in fields)
             {
-                object value = f.GetValue(this);
+                object value = GetHashValue(f);
                 if (value == null)
                 {
                     continue;
@@ -242,13 +243,25 @@ namespace Elvobex.Client.Core.Models
         {
             Type type = GetType();
             var fieldList = new List<FieldInfo>();
-            while (type != null && type != typeof(object))
+            if (type != null && type != typeof(object))
             {
                 fieldList.AddRange(type.GetRuntimeFields());
-                type = type.DeclaringType;
             }
 
             return fieldList;
+        }
+
+        private object GetHashValue(FieldInfo field)
+        {
+            object value = field.GetValue(this);
+            Type type = field.FieldType;
+            if (type == typeof(DateTime) || type == typeof(DateTime?) || type == typeof(DateTimeOffset)
+                || type == typeof(DateTimeOffset?) || type == typeof(TimeSpan) || type == typeof(TimeSpan?))
+            {
+                return null;
+            }
+
+            return value != null && type.IsArray ? StructuralComparisons.StructuralEqualityComparer.GetHashCode(value) : value;
         }
 
         /// <summary>

@@ -23,15 +23,26 @@ namespace Elvobex.Core.ValueObjects
 
       var fields = new List<FieldInfo>();
 
-      // Walks DeclaringType, the enclosing type for nested classes, not BaseType, so fields
-      // declared on ValueObject itself are not collected here for a derived class.
-      while (type != null && type != typeof(object))
+      // Takes the runtime fields of the object's own type, the same set that Equals compares.
+      if (type != null && type != typeof(object))
       {        
         fields.AddRange(type.GetRuntimeFields());
-        type = type.DeclaringType;
       }
 
       return fields;
+    }
+
+    private object GetHashValue(FieldInfo field)
+    {
+      var value = field.GetValue(this);
+      // Date and time fields are compared with a tolerance in Equals, so they are left out of the hash.
+      var type = field.FieldType;
+      if (type == typeof(DateTime) || type == typeof(DateTime?) || type == typeof(DateTimeOffset)
+          || type == typeof(DateTimeOffset?) || type == typeof(TimeSpan) || type == typeof(TimeSpan?))
+        return null;
+      if (value != null && type.IsArray)
+        return StructuralComparisons.StructuralEqualityComparer.GetHashCode(value);
+      return value;
     }
 
     protected ValueObject()
@@ -232,12 +243,12 @@ namespace Elvobex.Core.ValueObjects
 
     public override int GetHashCode()
     {
-      // Hashes every field exactly, with no one-millisecond tolerance, so objects that are equal
-      // by time tolerance can still hash differently.
+      // Hashes the fields that Equals compares exactly (arrays by their elements); the date and
+      // time fields, equal within a millisecond, are left out.
       unchecked // Overflow is fine, just wrap
       {
         return GetFields()
-          .Select(field => field.GetValue(this))
+          .Select(field => GetHashValue(field))
           .Where(value => value != null)
           .Aggregate(17, (current, value) => current*59 + value.GetHashCode());
       }
