@@ -112,15 +112,15 @@ namespace Elvobex.DataAccessLayer
 
 			// Prüfen und auch aus Objektliste entfernen (Annotationen, die gelöscht werden sollen)
 			if (anno.State == NFEntityState.Deleted)
-				return false;
+				return GetNextDoc();
 			
 			// Prüfen und auch aus Indextabelle entfernen (Annotationen, die nicht mehr existieren)
 			if (update == true)
 			{
-				// In update mode a temporary annotation also ends the source the same way.
+				// In update mode a temporary annotation is skipped the same way.
 				if (anno.State == NFEntityState.Temporary)
 				{
-					return false;
+					return GetNextDoc();
 				}
 			}
 
