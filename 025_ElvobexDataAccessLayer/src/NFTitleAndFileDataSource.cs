@@ -78,13 +78,14 @@ namespace Elvobex.DataAccessLayer
 			{
 
 #pragma warning disable RS0030
-				// Only the node at nodeIndex is looked at; if nodeIndex has run past the end,
+				// Only the last emitted node (nodeIndex - 1) is looked at; if none was emitted,
 				// nothing is undone.
-				NFDocument document = (nodeIndex < nodes.Count) ? dmService.LoadFullDocument(nodes[nodeIndex], NFDocumentInitialization.Headers) : null;
+				int currentIndex = nodeIndex - 1;
+				NFDocument document = (currentIndex >= 0 && currentIndex < nodes.Count) ? dmService.LoadFullDocument(nodes[currentIndex], NFDocumentInitialization.Headers) : null;
 #pragma warning restore RS0030
 
 				// Dateibearbeitung zurücksetzen
-				if ((nodeIndex < nodes.Count) && (nodes[nodeIndex] is NFDocument) && undoChangesFilenames.Contains(document.Filename))
+				if ((currentIndex >= 0) && (currentIndex < nodes.Count) && (nodes[currentIndex] is NFDocument) && undoChangesFilenames.Contains(document.Filename))
 				{
 					// Wenn das aktuelle Dokument wieder entsperrt wird (ohne Änderungen zu speichern)
 					// und offen ist, dann sollte die Vorschau entsprechend aktualisiert werden
@@ -107,7 +108,7 @@ namespace Elvobex.DataAccessLayer
 
 					if ((dirty) && (doc.ID != Guid.Empty))
 					{
-						NFApplication.Instance.ShapeMainView(nodes[nodeIndex]);
+						NFApplication.Instance.ShapeMainView(nodes[currentIndex]);
 					}
 
 				}
