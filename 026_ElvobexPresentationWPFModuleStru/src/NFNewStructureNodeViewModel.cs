@@ -296,7 +296,7 @@ namespace Elvobex.Presentation.WPF.Module.Structures
                 if (SelectedNodeCategory == null)
                 {
                     // Falls back to null when there is no "StructureNode_Standard" category; OnOk
-                    // reads CategoryName from this selection.
+                    // then hands on no category and the node manager uses the standard one.
                     SelectedNodeCategory = StructureNodeCategories.FirstOrDefault(n => { return n.CategoryName == "StructureNode_Standard"; });
                 }
             }
@@ -323,7 +323,7 @@ namespace Elvobex.Presentation.WPF.Module.Structures
             ProjectController.NewNodeOk = true;
             ProjectController.NewNodeTitle = Title.Trim();
             ProjectController.NewNodeInheritsRelationColumns = InheritRelationColumns;
-            ProjectController.NewNodeCategory = SelectedNodeCategory.CategoryName;
+            ProjectController.NewNodeCategory = SelectedNodeCategory?.CategoryName;
             ProjectController.NewNodeCount = Count;
 
             View.Close();
