@@ -1574,10 +1574,6 @@ namespace Elvobex.Presentation.WPF.Module.Structures
                 // The current note is saved before the project changes.
                 InfrastructureClientService.SaveCurrentAnnotation(true, false, false);
 
-                // Stored before the branch: it runs at once for a project that is already open,
-                // otherwise after loading in RunWorkerCompleted.
-                _OpenProjectCallBackAction = CallBackAction;
-
                 // Projekt bereits geöffnet
                 if (_DocumentPanes.ContainsKey(StructureItemViewModel))
                 {
@@ -1589,10 +1585,9 @@ namespace Elvobex.Presentation.WPF.Module.Structures
 
                     _LastActivatedStructureItemViewModel = StructureItemViewModel;
 
-                    if (_OpenProjectCallBackAction != null)
+                    if (CallBackAction != null)
                     {
-                        _OpenProjectCallBackAction.Invoke();
-                        _OpenProjectCallBackAction = null;
+                        CallBackAction.Invoke();
                     }
 
                     InfrastructureClientService.ProjectNewOpenWaitHandle.Set();
@@ -1612,7 +1607,10 @@ namespace Elvobex.Presentation.WPF.Module.Structures
                     // While a project is still loading, a further open request returns without
                     // adding a pane.
                     if ((_OpenProjectWorker != null) && (_OpenProjectWorker.IsBusy))
+                    {
+                        InfrastructureClientService.ProjectNewOpenWaitHandle.Set();
                         return;
+                    }
 
                     _DocumentPanes.Add(StructureItemViewModel, DocumentPane);
                     InfrastructureClientService.OpenStructureItems.Add(StructureItemViewModel);
@@ -1650,6 +1648,9 @@ namespace Elvobex.Presentation.WPF.Module.Structures
                         _OpenProjectWorker.RunWorkerCompleted += new RunWorkerCompletedEventHandler(OpenProjectWorker_RunWorkerCompleted);
                         _OpenProjectWorker.ProgressChanged += new ProgressChangedEventHandler(OpenProjectWorker_ProgressChanged);
                     }
+
+                    // Stored only when a load starts; it runs after loading in RunWorkerCompleted.
+                    _OpenProjectCallBackAction = CallBackAction;
 
                     _OpenProjectWorker.RunWorkerAsync(StructureItemViewModel);
                 }
@@ -2150,6 +2151,9 @@ namespace Elvobex.Presentation.WPF.Module.Structures
 
                         foreach (KeyValuePair<Guid, Tuple<Guid, List<Guid>>> Pair in _SyncCopiesMap)
                         {
+                            if (Pair.Value == null)
+                                continue;
+
                             Tag = NFTag.GetInstance(NewProject.Id);
                             Tag.Type = "GuidString";
                             Tag.Name = "$NF_SyncGroupInfo";
@@ -2258,6 +2262,9 @@ namespace Elvobex.Presentation.WPF.Module.Structures
                 // Finds the structure item of the activated pane. A pane not in the dictionary
                 // gives a default pair with a null key.
                 KeyValuePair<NFStructureItemViewModel, Lazy<INFProjectStructureView>> KV = _DocumentPanes.FirstOrDefault(n => n.Value.Value.Equals(DocPane));
+
+                if (KV.Key == null)
+                    return;
 
                 // Activation is handled only when the project changes, so repeated activation of
                 // the same pane raises no further event.
