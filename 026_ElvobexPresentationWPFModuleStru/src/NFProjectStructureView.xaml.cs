@@ -517,7 +517,7 @@ namespace Elvobex.Presentation.WPF.Module.Structures
                                     {
                                         if (treeNode.Children.Any(node => node.GetNode()?.Id == DraggedTreeNodes[Index].GetNode()?.Id))
                                         {
-                                            var x = treeNode.Children.First(node => node.GetNode().Id == DraggedTreeNodes[Index].GetNode().Id);
+                                            var x = treeNode.Children.First(node => node.GetNode()?.Id == DraggedTreeNodes[Index].GetNode()?.Id);
                                             treeNode.Children.Remove(x);
                                         }
                                     }
@@ -542,7 +542,7 @@ namespace Elvobex.Presentation.WPF.Module.Structures
                                     {
                                         if (treeNode.Children.Any(node => node.GetNode()?.Id == DraggedTreeNodes[Index].GetNode()?.Id))
                                         {
-                                            var x = treeNode.Children.First(node => node.GetNode().Id == DraggedTreeNodes[Index].GetNode().Id);
+                                            var x = treeNode.Children.First(node => node.GetNode()?.Id == DraggedTreeNodes[Index].GetNode()?.Id);
                                             treeNode.Children.Remove(x);
                                         }
                                     }
