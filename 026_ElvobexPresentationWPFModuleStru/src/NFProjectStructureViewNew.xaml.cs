@@ -1320,14 +1320,14 @@ namespace Elvobex.Presentation.WPF.Module.Structures
       TreeViewDragDropOptions data = DragDropPayloadManager.GetDataFromObject(e.Data, TreeViewDragDropOptions.Key) as TreeViewDragDropOptions;
 
       // The options exist only for drags between tree items, so external drops are refused here.
-      if (data == null)
+      if (data == null || data.DropTargetItem == null)
       {
         e.Effects = DragDropEffects.None;
         e.Handled = true;
         return;
       }
 
-      // DropTargetItem is dereferenced without a null check.
+      // DropTargetItem is known to be set here.
       NFTreeNodeViewModel TargetTreeNode = data.DropTargetItem.DataContext as NFTreeNodeViewModel;
 
       if (TargetTreeNode == null)
