@@ -176,10 +176,9 @@ namespace Elvobex.Presentation.WPF.Module.Structures
 							case "]":
 								{
 									var Text = FilterValue[2];
-									// "]" is a suffix test: the text must be found where it would
-									// start if it ended the title. For example, title "Report.pdf"
-									// (10 chars) and text ".pdf" (4 chars) need index 10 - 4 = 6.
-									return Li => Li.Title.Length >= Text.Length && Li.Title.IndexOf(Text) == (Li.Title.Length - Text.Length);
+									// "]" is a suffix test: the title must end with the text, e.g.
+									// title "Report.pdf" and text ".pdf".
+									return Li => Li.Title.Length >= Text.Length && Li.Title.EndsWith(Text);
 								}
 
 							case "#":
@@ -304,7 +303,7 @@ namespace Elvobex.Presentation.WPF.Module.Structures
 							case "]":
 								{
 									var Text = FilterValue[2];
-									return Li => Li.Title.Length >= Text.Length && Li.Title.IndexOf(Text) == (Li.Title.Length - Text.Length);
+									return Li => Li.Title.Length >= Text.Length && Li.Title.EndsWith(Text);
 								}
 
 							case "#":
