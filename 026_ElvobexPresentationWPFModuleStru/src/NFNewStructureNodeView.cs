@@ -69,10 +69,9 @@ namespace Elvobex.Presentation.WPF.Module.Structures
 
 		private void NFDialogUserControl_Unloaded(object sender, RoutedEventArgs e)
 		{
-			// Base save, then view model settings, then dispose, in that order.
+			// Base save, then view model settings; the shared view model stays for the next opening.
 			Save();
 			ViewModel.SaveSettings();
-			ViewModel.Dispose();
 		}
 
 		private void RadListBox_MouseDoubleClick(object sender, MouseButtonEventArgs e)

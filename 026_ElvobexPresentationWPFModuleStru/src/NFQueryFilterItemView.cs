@@ -20,6 +20,8 @@ namespace Elvobex.Presentation.WPF.Module.Structures
 			InitializeComponent();
 			// Takes the menu's themed background so the dialog matches the ribbon theme.
 			LayoutRoot.Background = DummyMenu.Background;
+			// The shared view model lives as long as this shared view and is disposed at shutdown.
+			Dispatcher.ShutdownStarted += (s, args) => ViewModel.Dispose();
 		}
 
 		[Import]
@@ -67,11 +69,10 @@ namespace Elvobex.Presentation.WPF.Module.Structures
 
 		private void NFDialogUserControl_Unloaded(object sender, RoutedEventArgs e)
 		{
-			// Saves base settings, then view model settings, and disposes the view model last; it
-			// must not be used after this.
+			// Saves base settings, then view model settings; the view model stays alive for the
+			// next opening of this shared view.
 			Save();
 			ViewModel.SaveSettings();
-			ViewModel.Dispose();
 		}
 
 		public void SetTitle(string Title)

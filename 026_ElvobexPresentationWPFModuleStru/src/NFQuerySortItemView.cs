@@ -69,11 +69,10 @@ namespace Elvobex.Presentation.WPF.Module.Structures
 
 		private void NFDialogUserControl_Unloaded(object sender, RoutedEventArgs e)
 		{
-			// Order matters: the base settings are saved first, then the view model's, and only
-			// then is the view model disposed.
+			// Order matters: the base settings are saved first, then the view model's; the shared
+			// view model is not disposed, so the next opening can use it again.
 			Save();
 			ViewModel.SaveSettings();
-			ViewModel.Dispose();
 		}
 
 		public void SetTitle(string Title)

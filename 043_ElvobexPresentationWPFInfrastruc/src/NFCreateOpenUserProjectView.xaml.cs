@@ -70,10 +70,8 @@ namespace Elvobex.Presentation.WPF.Infrastructure
         private void NFDialogUserControl_Unloaded( object sender, System.Windows.RoutedEventArgs e )
         {
             Save();
-            // Settings are written before Dispose; after disposal the view model can no longer
-            // save them.
+            // The shared view model is not disposed, so the next opening can use it again.
             ViewModel.SaveSettings();
-            ViewModel.Dispose();
         }
 
         /// <summary>

@@ -73,11 +73,10 @@ namespace Elvobex.Presentation.WPF.Infrastructure
         /// <param name="e"></param>
         private void NFDialogUserControl_Unloaded( object sender, System.Windows.RoutedEventArgs e )
         {
-            // Base Save, then view model settings, then Dispose; this order keeps the settings
-            // from being written after disposal.
+            // Base Save, then view model settings; the shared view model is not disposed, so the
+            // next opening can use it again.
             Save();
             ViewModel.SaveSettings();
-            ViewModel.Dispose();
         }
 
         /// <summary>

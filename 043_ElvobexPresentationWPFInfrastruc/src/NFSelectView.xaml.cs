@@ -152,11 +152,10 @@ namespace Elvobex.Presentation.WPF.Infrastructure
         /// <param name="e"></param>
         private void NFDialogUserControl_Unloaded( object sender, RoutedEventArgs e )
         {
-            // The base class Save runs first, then the view model stores its own settings, and
-            // only then is it disposed; disposing earlier would lose the settings.
+            // The base class Save runs first, then the view model stores its own settings; the
+            // shared view model is not disposed, so the next opening can use it again.
             Save();
             ViewModel.SaveSettings();
-            ViewModel.Dispose();
         }
 
 
