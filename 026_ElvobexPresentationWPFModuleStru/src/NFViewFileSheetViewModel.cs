@@ -99,9 +99,8 @@ namespace Elvobex.Presentation.WPF.Module.Structures
                         {
                             this.SideSelection = keyValuePair.Value;
                             RaisePropertyChanged("SideSelection");
-                            // The map index equals the list index only while every attachment
-                            // produced a map entry; a skipped document or a duplicate key shifts
-                            // them apart.
+                            // Only attachments that produced a map entry are kept in the list, so
+                            // the map index equals the list index.
                             _AttachmentListIndex = i;
                             break;
                         }
@@ -239,7 +238,7 @@ namespace Elvobex.Presentation.WPF.Module.Structures
         private bool CanBackPage()
         {
             // A back page exists only for double-sided PDFs.
-            return SideSelection;
+            return SideSelection && CanFrontPage();
         }
 
         public void Initialize()
@@ -267,7 +266,10 @@ namespace Elvobex.Presentation.WPF.Module.Structures
                 }
             }
 
-            foreach (NFAttachment nfAttachment in _Attachments)
+            List<NFAttachment> allAttachments = _Attachments.ToList();
+            this._Attachments.Clear();
+
+            foreach (NFAttachment nfAttachment in allAttachments)
             {
                 if (nfAttachment.DocumentId != Guid.Empty)
                 {
@@ -284,7 +286,10 @@ namespace Elvobex.Presentation.WPF.Module.Structures
                             // A PDF with zero pages repeats the previous end; it is skipped here,
                             // so it gets no map entry.
                             if (!_DoubleSidedMap.ContainsKey(alreadyPassedPages))
+                            {
                                 _DoubleSidedMap.Add(alreadyPassedPages, true);
+                                _Attachments.Add(nfAttachment);
+                            }
 
                         }
                         else
@@ -292,14 +297,19 @@ namespace Elvobex.Presentation.WPF.Module.Structures
                             alreadyPassedPages = alreadyPassedPages + document.Files[0].PageCount;
 
                             if (!_DoubleSidedMap.ContainsKey(alreadyPassedPages))
+                            {
                                 _DoubleSidedMap.Add(alreadyPassedPages, false);
+                                _Attachments.Add(nfAttachment);
+                            }
                         }
                     }
                 }
             }
 
-            // Set before MaxSheetNumber so sheet 1 is looked up against the freshly built map; if
-            // the property already held 1, no lookup runs and the old index remains.
+            // Set before MaxSheetNumber so sheet 1 is looked up against the freshly built map; the
+            // old index and sheet are reset first so the lookup always runs.
+            this._AttachmentListIndex = -1;
+            this._SheetNumber = 0;
             this.SheetNumber = 1;
             // Total sheet count over all PDFs; zero when the node holds none.
             this.MaxSheetNumber = alreadyPassedPages;
