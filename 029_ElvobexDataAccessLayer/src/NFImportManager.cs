@@ -33,6 +33,7 @@ namespace Elvobex.DataAccessLayer
 
 
 		private NFRepository mTargetRepository;
+		private Guid mTargetRepositoryGuid;
 		private INFSystemDataService mSystemDataService;
 		private INFRepositoryDataService mRepositoryDataService;
 		private INFDocumentDataService mDocumentDataService;
@@ -111,7 +112,7 @@ namespace Elvobex.DataAccessLayer
 				{
 					// Bound to the target repository's Guid when first created. The instance is
 					// then cached for the lifetime of this manager.
-					mRepositoryDataService = new NFRepositoryDataService(mTargetRepository.Guid);
+					mRepositoryDataService = new NFRepositoryDataService(mTargetRepositoryGuid);
 					var nfeda = mRepositoryDataService as NFEntityDataAccess;
 					nfeda.ExceptionManager = mExceptionManager;
 					nfeda.TraceManager = mTraceManager;
@@ -225,6 +226,7 @@ namespace Elvobex.DataAccessLayer
 				{
 					NFIntegrationContext.E2A = true;
 				}
+				mTargetRepositoryGuid = TargetRepositoryGuid;
 				mTargetRepository = (NFRepository)RepositoryDataService.GetByGuid<NFRepository>(TargetRepositoryGuid, false);
 				mImportResult = new NFImportResult();
 
@@ -285,6 +287,7 @@ namespace Elvobex.DataAccessLayer
 							NFImportDefinition subImportDefinition;
 							do
 							{
+								cancellationToken.ThrowIfCancellationRequested();
 								subImportDefinition = new NFImportDefinition();
 								subImportDefinition.Source = ImportDefinition.Source;
 								subImportDefinition.DowloadUri = ImportDefinition.DowloadUri;
@@ -305,26 +308,35 @@ namespace Elvobex.DataAccessLayer
 								}
 								ImportProviders[ImportDefinition.Source].Import(subImportDefinition);
 							} while ((importedSoFar += subImportDefinition.ImportObjects.Count) < ImportDefinition.ImportObjects.Count);
+							cancellationToken.ThrowIfCancellationRequested();
 							// The count and result code are written back onto the caller's
 							// definition, and the method returns them through
 							// ImportDefinition.Result.
 							ImportDefinition.NumOfImportedObjects = importedSoFar;
 							ImportDefinition.ResultCode = NFImportResultCode.S_OK;
-						}
+						}, cancellationToken
 					 );
 
 			// Async-Result
-			while (!importTask.Wait(1000))
+			try
 			{
-				// Polled once a second while the import task is still running.
-				if (cancellationToken.IsCancellationRequested)
+				while (!importTask.Wait(1000))
 				{
-					return NFImportResult.CancellationResult;
+					// Polled once a second while the import task is still running.
+					if (cancellationToken.IsCancellationRequested)
+					{
+						return NFImportResult.CancellationResult;
+					}
+					if (ImportDefinition.ImportObjects.Count > 0)
+					{
+						mCancellationTokenSource.Token.ThrowIfCancellationRequested();
+					}
 				}
-				if (ImportDefinition.ImportObjects.Count > 0)
-				{
-					mCancellationTokenSource.Token.ThrowIfCancellationRequested();
-				}
+			}
+			// A task stopped by the token ends cancelled, and Wait then throws.
+			catch (AggregateException) when (importTask.IsCanceled)
+			{
+				return NFImportResult.CancellationResult;
 			}
 			return ImportDefinition.Result;
 		}
