@@ -66,11 +66,11 @@ public class NFSyncFrameworkSyncManager : INFSyncManager, IDisposable
 		moOrchestrator.RemoteProvider = moLocalSyncProvider;
 		moOrchestrator.Direction = SyncDirectionOrder.Upload;
 		moOrchestrator.Synchronize();
-		// With the roles swapped, Download again sends the working copy's changes to the remote
-		// store.
+		// With the roles swapped, Upload brings the remote store's changes into the working
+		// copy.
 		moOrchestrator.LocalProvider = moRemoteSyncProvider;
 		moOrchestrator.RemoteProvider = moLocalSyncProvider;
-		moOrchestrator.Direction = SyncDirectionOrder.Download;
+		moOrchestrator.Direction = SyncDirectionOrder.Upload;
 		moOrchestrator.Synchronize();
 		moOrchestrator.LocalProvider = moLocalSyncProvider;
 		moOrchestrator.RemoteProvider = moRemoteSyncProvider;
