@@ -47,9 +47,9 @@ namespace Elvobex.DataAccessLayer
         /// <returns>Source transformed into txt</returns>
         public static string ConvertToTxt(string SourceMimeType, string SourceText, byte[] SourceBlob = null)
         {
-            // The MIME type must match exactly, including case; for example, "text/html" returns
+            // The MIME type must match exactly, including case; for example, "TEXT/HTML" returns
             // an empty string.
-            if (SourceMimeType == "application/html")
+            if (SourceMimeType == "text/html")
             {
                 var pr = new TxtFormatProvider();
                 string text;
