@@ -37,9 +37,9 @@ namespace Elvobex.DataAccessLayer
 			// The factory is resolved again on every call using the stored invariant name.
 			DbProviderFactory factory = DbProviderFactories.GetFactory(_invariantName);
 			DbConnection connection = factory.CreateConnection();
-			// The argument is used directly as the connection string; names are not resolved.
-			// BasePath and DefaultConnectionString are not applied here.
-			connection.ConnectionString = nameOrConnectionString;
+			// An argument containing '=' is used as the connection string; a name or null maps to DefaultConnectionString.
+			// BasePath is not applied here.
+			connection.ConnectionString = nameOrConnectionString != null && nameOrConnectionString.Contains("=") ? nameOrConnectionString : DefaultConnectionString;
 			return connection;
 		}
 	}
