@@ -14,11 +14,11 @@ namespace SyneRen.Shared.NativeMessaging.Native
         public const int CLSCTX_LOCAL_SERVER = 4;
         public const int REGCLS_SINGLEUSE = 0;
         public const int REGCLS_MULTIPLEUSE = 1;
-        public const int EOAC_DISABLE_AAA = 0;
-        public const int EOAC_NO_CUSTOM_MARSHAL = 0;
-        public const int EOAC_SECURE_REFS = 0;
-        public const int CLASS_E_NOAGGREGATION = 0;
-        public const int E_NOINTERFACE = 0;
+        public const int EOAC_DISABLE_AAA = 0x1000;
+        public const int EOAC_NO_CUSTOM_MARSHAL = 0x2000;
+        public const int EOAC_SECURE_REFS = 0x2;
+        public const int CLASS_E_NOAGGREGATION = unchecked((int)0x80040110);
+        public const int E_NOINTERFACE = unchecked((int)0x80004002);
         public const int ACTIVEOBJECT_STRONG = 0;
         public const int ACTIVEOBJECT_WEAK = 1;
 
