@@ -84,7 +84,9 @@ namespace SyneRen.Shared.NativeMessaging.ZendeRelProxy {
 			attachOperation.MetaDataPayload = data.Value<string>("MetaDataPayload");
 			// The payload arrives percent-encoded; decoding here means the parser splits on real
 			// ampersands and equals signs.
-			attachOperation.MetaDataPayload = Uri.UnescapeDataString(attachOperation.MetaDataPayload);
+			if (attachOperation.MetaDataPayload != null) {
+				attachOperation.MetaDataPayload = Uri.UnescapeDataString(attachOperation.MetaDataPayload);
+			}
 
 			// Subclasses prepare their connection before dispatch, so it runs on every call.
 			this.Initialize();
