@@ -114,7 +114,10 @@ public class ZendeRelProxy7 : ZendeRelProxy
 
                             try
                             {
-                                File.Delete(toCopy);
+                                if (finalPath != toCopy)
+                                {
+                                    File.Delete(toCopy);
+                                }
                             }
                             catch
                             {
@@ -230,7 +233,10 @@ public class ZendeRelProxy7 : ZendeRelProxy
 
                             try
                             {
-                                File.Delete(toCopy);
+                                if (finalPath != toCopy)
+                                {
+                                    File.Delete(toCopy);
+                                }
                             }
                             catch
                             {
@@ -355,7 +361,10 @@ public class ZendeRelProxy7 : ZendeRelProxy
 
                             try
                             {
-                                File.Delete(toCopy);
+                                if (finalPath != toCopy)
+                                {
+                                    File.Delete(toCopy);
+                                }
                             }
                             catch
                             {
