@@ -163,7 +163,7 @@ namespace SyneRen.Shared.NativeMessaging.ZendeRelProxy
                                 {
                                     // A failed delete is ignored and leaves the duplicate in the
                                     // folder.
-                                    File.Delete(sourceFileName);
+                                    if (downloadFileName != sourceFileName) File.Delete(sourceFileName);
                                 }
                                 catch
                                 {
@@ -265,7 +265,7 @@ namespace SyneRen.Shared.NativeMessaging.ZendeRelProxy
                                 }
                                 try
                                 {
-                                    File.Delete(sourceFileName);
+                                    if (downloadFileName != sourceFileName) File.Delete(sourceFileName);
                                 }
                                 catch
                                 {
@@ -366,7 +366,7 @@ namespace SyneRen.Shared.NativeMessaging.ZendeRelProxy
                                 }
                                 try
                                 {
-                                    File.Delete(sourceFileName);
+                                    if (downloadFileName != sourceFileName) File.Delete(sourceFileName);
                                 }
                                 catch
                                 {
