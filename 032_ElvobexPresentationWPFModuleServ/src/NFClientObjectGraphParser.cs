@@ -349,6 +349,7 @@ namespace Elvobex.Presentation.WPF.Module.Services {
                     // set back physical depth of the column
                     _PhysicalDepth--;
                 }
+                _LogicalDepth--;
             }
             // no sort settings, no filters exist
             else {
