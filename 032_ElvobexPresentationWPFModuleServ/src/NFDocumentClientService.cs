@@ -190,8 +190,8 @@ namespace Elvobex.Presentation.WPF.Module.Services
 					{
 						if (File.ForceUpload)
 						{
-							// The flag is cleared before the upload is attempted, so a failed
-							// upload is not retried automatically on the next call.
+							// The flag is cleared before the upload is attempted and set again
+							// when the upload fails, so the next call retries the file.
 							File.ForceUpload = false;
 
 							// Wenn projektbezogene Dateiablage, dann ist es ganz einfach 
@@ -253,6 +253,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
 											// not processed.
 											if (!NFSystemTools.WaitForFileUnlock(File.FilenameCheckedOut, 1000))
 											{
+												File.ForceUpload = true;
 												PR.Close();
 												return false;
 											}
@@ -273,6 +274,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
 										}
 										catch (Exception ex)
 										{
+											File.ForceUpload = true;
 											this._EventAggregator.GetEvent<NFProtocolCompleteItemEvent>().Publish(string.Format(Strings.NFDocumentClientService_Download_, File.FilenameCheckedOut));
 											this._EventAggregator.GetEvent<NFProtocolCompleteItemEvent>().Publish(NFDebugTools.GetExceptionMessage(ex, true, true, true, -1));
 											if (ShowErrorMessage)
@@ -376,6 +378,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
 								}
 								catch (Exception ex)
 								{
+									File.ForceUpload = true;
 									this._EventAggregator.GetEvent<NFProtocolCompleteItemEvent>().Publish(string.Format(Strings.NFDocumentClientService_Download_, File.FilenameCheckedOut));
 									this._EventAggregator.GetEvent<NFProtocolCompleteItemEvent>().Publish(NFDebugTools.GetExceptionMessage(ex, true, true, true, -1));
 									if (ShowErrorMessage)
