@@ -152,12 +152,12 @@ namespace Elvobex.Presentation.WPF.Module.Services
                                             // assigns the result to the captured local, so
                                             // FoundVirtualRepository is only read after the
                                             // dispatcher operation completes.
-                                            GetUiDispatcher().BeginInvoke((Action)(() => { FoundVirtualRepository = ProjectController.PrepareProjectAsFile(AccessibleEngines[0].EndpointNamePostfix, ProjectFilename); })).Wait();
+                                            GetUiDispatcher().BeginInvoke((Action)(() => { FoundVirtualRepository = ProjectController.PrepareProjectAsFile(Engine.EndpointNamePostfix, ProjectFilename); })).Wait();
                                             if (FoundVirtualRepository != null)
                                             {
                                                 // Virtuelles Repository auffuellen
 
-                                                var FoundProject = RepositoryService.GetProjects(AccessibleEngines[0].EndpointNamePostfix, FoundVirtualRepository.Id).FirstOrDefault();
+                                                var FoundProject = RepositoryService.GetProjects(Engine.EndpointNamePostfix, FoundVirtualRepository.Id).FirstOrDefault();
                                                 if (FoundProject != null)
                                                 {
                                                     var AuthorizationContext = FoundProject.AuthorizationContexts.FirstOrDefault(n => n.Credential.Equals(GroupAndUserId, StringComparison.InvariantCultureIgnoreCase) && n.Role.Equals("owner", StringComparison.InvariantCultureIgnoreCase));
@@ -198,10 +198,10 @@ namespace Elvobex.Presentation.WPF.Module.Services
 
                                                 // Virtuelles Repository entsorgen.
 
-                                                if (SystemService.RemoveVirtualRepository(AccessibleEngines[0].EndpointNamePostfix, FoundVirtualRepository))
+                                                if (SystemService.RemoveVirtualRepository(Engine.EndpointNamePostfix, FoundVirtualRepository))
                                                 {
-                                                    RepositoryService.RemoveRepositoryInstance(AccessibleEngines[0].EndpointNamePostfix, FoundVirtualRepository.Id);
-                                                    DocumentService.RemoveRepositoryInstance(AccessibleEngines[0].EndpointNamePostfix, FoundVirtualRepository.Id);
+                                                    RepositoryService.RemoveRepositoryInstance(Engine.EndpointNamePostfix, FoundVirtualRepository.Id);
+                                                    DocumentService.RemoveRepositoryInstance(Engine.EndpointNamePostfix, FoundVirtualRepository.Id);
                                                 }
                                             }
                                         }
