@@ -125,10 +125,12 @@ namespace Elvobex.Presentation.WPF.Module.Services
                     EventAggregator.GetEvent<NFOpenProjectEvent>().Publish(new string[]{SelectedRepository.EnginePostfix, SelectedRepository.Id.ToString(), ProjectGuid.ToString(), NewOrSelectStructureNodeTitle}); 
                 }
             }
-            // This waits at most one minute, and the result of the wait is not checked. After a
-            // timeout, the context and owner steps below run against whatever project is active at
-            // that moment.
-            ProjectNewOpenWaitHandle.WaitOne(TimeSpan.FromMinutes(1));
+            // This waits at most one minute. After a timeout with a context id the method returns
+            // false, and the context and owner steps below do not run.
+            if (!ProjectNewOpenWaitHandle.WaitOne(TimeSpan.FromMinutes(1)) && !string.IsNullOrWhiteSpace(ExternalContextId))
+            {
+                return false;
+            }
             // The external context, owner and guest steps only run when a context id is given.
             // Without one, the method returns true once the wait ends.
             if (!string.IsNullOrWhiteSpace(ExternalContextId))
@@ -216,6 +218,10 @@ namespace Elvobex.Presentation.WPF.Module.Services
                 if (ProjectViewModel != null)
                 {
                     EventAggregator.GetEvent<NFCloseProjectEvent>().Publish(ProjectViewModel); 
+                }
+                else
+                {
+                    return true;
                 }
             }
             else
@@ -370,7 +376,8 @@ namespace Elvobex.Presentation.WPF.Module.Services
                         // The folder handover needs an engine whose postfix is "$Localhost",
                         // compared without regard to case. Otherwise HandOverLocalEngineMissing is
                         // returned.
-                        if (AccessibleEngines.FirstOrDefault(e => e.EndpointNamePostfix.Equals("$Localhost", StringComparison.InvariantCultureIgnoreCase)) != null)
+                        var LocalEngine = AccessibleEngines.FirstOrDefault(e => e.EndpointNamePostfix.Equals("$Localhost", StringComparison.InvariantCultureIgnoreCase));
+                        if (LocalEngine != null)
                         {
                             // Outside an integrated context the folder branch does nothing, and OK
                             // is returned.
@@ -419,12 +426,12 @@ namespace Elvobex.Presentation.WPF.Module.Services
                                     // FoundVirtualRepository is set before it is read.
                                     GetUiDispatcher().BeginInvoke(new Action(() =>
                                     {
-                                        FoundVirtualRepository = ProjectController.PrepareProjectAsFile(AccessibleEngines[0].EndpointNamePostfix, ProjectFilename);
+                                        FoundVirtualRepository = ProjectController.PrepareProjectAsFile(LocalEngine.EndpointNamePostfix, ProjectFilename);
                                     })).Wait();
 
                                     if (FoundVirtualRepository != null)
                                     {
-                                        NFProject ProjectModel = RepositoryService.GetProjects(AccessibleEngines[0].EndpointNamePostfix, FoundVirtualRepository.Id).FirstOrDefault();
+                                        NFProject ProjectModel = RepositoryService.GetProjects(LocalEngine.EndpointNamePostfix, FoundVirtualRepository.Id).FirstOrDefault();
                                         if (ProjectModel != null)
                                         {
                                             NFAuthorizationContext OwnerAuthCtx = ProjectModel.AuthorizationContexts.FirstOrDefault(n =>
@@ -437,7 +444,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
                                                 // so that the save includes the changed owner.
                                                 OwnerAuthCtx.Modified(true);
                                                 ProjectModel.Modified(true);
-                                                RepositoryService.SaveProject(AccessibleEngines[0].EndpointNamePostfix, FoundVirtualRepository.Id, ProjectModel, false, false, false, false);
+                                                RepositoryService.SaveProject(LocalEngine.EndpointNamePostfix, FoundVirtualRepository.Id, ProjectModel, false, false, false, false);
                                             }
                                             else
                                             {
@@ -446,10 +453,10 @@ namespace Elvobex.Presentation.WPF.Module.Services
                                         }
                                         // The temporary virtual repository is always removed after
                                         // the edit, whether or not an owner was found.
-                                        if (SystemService.RemoveVirtualRepository(AccessibleEngines[0].EndpointNamePostfix, FoundVirtualRepository))
+                                        if (SystemService.RemoveVirtualRepository(LocalEngine.EndpointNamePostfix, FoundVirtualRepository))
                                         {
-                                            RepositoryService.RemoveRepositoryInstance(AccessibleEngines[0].EndpointNamePostfix, FoundVirtualRepository.Id);
-                                            DocumentClientService.RemoveRepositoryInstance(AccessibleEngines[0].EndpointNamePostfix, FoundVirtualRepository.Id);
+                                            RepositoryService.RemoveRepositoryInstance(LocalEngine.EndpointNamePostfix, FoundVirtualRepository.Id);
+                                            DocumentClientService.RemoveRepositoryInstance(LocalEngine.EndpointNamePostfix, FoundVirtualRepository.Id);
                                         }
                                     }
                                 }
