@@ -186,9 +186,8 @@ namespace Elvobex.Presentation.WPF.Module.Services
                     }
 
                     // If the repository path succeeds it does not return, so when both settings
-                    // are true the filesystem source is also tried. Both then call
-                    // TagConfigurationMap.Add with the same key, and the second Add throws
-                    // ArgumentException.
+                    // are true the filesystem source is only tried if the repository source
+                    // added nothing to the map.
                     if (TagsFromRepository)
                     {
                         Guid TagDefinitionsProjectGuid = SystemService.GetGuidSetting("TagsProjectGuid");
@@ -224,7 +223,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
                             return true;
                         }
                     }
-                    if (TagsFromFilesystem)
+                    if (TagsFromFilesystem && !TagConfigurationMap.ContainsKey(Project.Id))
                     {
                         string TagFile = SystemService.GetStringSetting("TagsProjectFilename", "");
 
@@ -356,9 +355,9 @@ namespace Elvobex.Presentation.WPF.Module.Services
                 }
             }
 
-            // Reached only when the map already held the project or one of the branches above
-            // added it, so the indexer finds the entry.
-            CurrentTagConfiguration = TagConfigurationMap[Project.Id];
+            // When no branch above added the project to the map, the empty configuration
+            // becomes current.
+            CurrentTagConfiguration = TagConfigurationMap.ContainsKey(Project.Id) ? TagConfigurationMap[Project.Id] : EmptyTagConfiguration;
             RaisePropertyChanged(nameof(CurrentTagConfiguration));
             CurrentTagConfiguration.RefreshTagColumnsinUi();
             return true;
