@@ -102,7 +102,8 @@ namespace Elvobex.Presentation.WPF.Module.Services
                 // Only the calendar date is compared, so a stored value at 14:30 matches a filter
                 // of the same day, e.g. 2.3. at any time.
                 DateTime DateTimeValue = DateTime.Parse(FilterDescriptorProxy.Value.ToString()).Date;
-                return Li => Li.ReferencedOn.Value.Year == DateTimeValue.Year &&
+                return Li => Li.ReferencedOn.HasValue &&
+                             Li.ReferencedOn.Value.Year == DateTimeValue.Year &&
                              Li.ReferencedOn.Value.Month == DateTimeValue.Month &&
                              Li.ReferencedOn.Value.Day == DateTimeValue.Day;
             }
@@ -188,8 +189,9 @@ namespace Elvobex.Presentation.WPF.Module.Services
                 return Li => !Li.Remarks.Equals(FilterDescriptorProxy.Value.ToString(), StringComparison.InvariantCulture);
               case "referencedon":
                 DateTime DateTimeValue = DateTime.Parse(FilterDescriptorProxy.Value.ToString()).Date;
-                // Day-level inequality; the date is read without a HasValue check.
-                return Li => Li.ReferencedOn.Value.Year != DateTimeValue.Year ||
+                // Day-level inequality; rows without a date count as not equal.
+                return Li => !Li.ReferencedOn.HasValue ||
+                             Li.ReferencedOn.Value.Year != DateTimeValue.Year ||
                              Li.ReferencedOn.Value.Month != DateTimeValue.Month ||
                              Li.ReferencedOn.Value.Day != DateTimeValue.Day;
             }
