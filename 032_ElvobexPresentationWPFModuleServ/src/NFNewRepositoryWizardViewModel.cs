@@ -2394,12 +2394,12 @@ namespace Elvobex.Presentation.WPF.Module.Services
                 // for light stores, and also in the parameter block when there is a server login.
                 PasswordEncrypted = NFCryptography.Encrypt(NFSecureString.SecureStringToString(this.LightRepositoryPassword));
             }
-            if (this.PasswordLogin != null && this.PasswordLogin.Length > 0)
+            if (this.TypeLightRepository == false && this.PasswordLogin != null && this.PasswordLogin.Length > 0)
             {
                 // When a server login password is present, its encrypted form replaces the store
                 // password computed above, so only one of the two reaches Initialize. For Standard
-                // and Offline types the login fields are not filled through the database page, so
-                // the store password normally wins there.
+                // and Offline types the login password is ignored, so the store password is used
+                // there.
                 PasswordEncrypted = NFSecureString.SecureStringToString(NFCryptography.Encrypt(this.PasswordLogin));
             }
 
