@@ -335,7 +335,9 @@ namespace Elvobex.Presentation.WPF.Module.Services
             NFRepositoryServiceProxy clientProxy = new NFRepositoryServiceProxy(EnginePostfix);
             try
             {
-                return clientProxy.RepositoryService.GetStructureNodeChildrenCount(RepositoryGuid, StructureNodeGuid);
+                var result = clientProxy.RepositoryService.GetStructureNodeChildrenCount(RepositoryGuid, StructureNodeGuid);
+                clientProxy.Close();
+                return result;
             }
             catch (Exception)
             {
