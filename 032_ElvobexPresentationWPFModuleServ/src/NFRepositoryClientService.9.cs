@@ -144,13 +144,12 @@ namespace Elvobex.Presentation.WPF.Module.Services
             // Sichert die One-to-Zero-or-One-Referenzen mit Backpointer. 
             foreach (var attachment in Attachments)
             {
-                // Only one of the two references is saved per attachment: if StructureNode is set,
-                // a ListItem on the same attachment is not saved, yet both are nulled below, so
-                // that ListItem is lost after the call. An attachment Id that appears twice keeps
+                // Each of the two references is saved separately per attachment before both are
+                // nulled below. An attachment Id that appears twice keeps
                 // the first reference seen.
                 if (attachment.StructureNode != null && !structureNodes.ContainsKey(attachment.Id))
                     structureNodes.Add(attachment.Id, attachment.StructureNode);
-                else if (attachment.ListItem != null && !listItems.ContainsKey(attachment.Id))
+                if (attachment.ListItem != null && !listItems.ContainsKey(attachment.Id))
                     listItems.Add(attachment.Id, attachment.ListItem);
 
                 attachment.StructureNode = null;  // Fehlermeldung bei Freigabe (Serverseitig), wenn StructureNode noch gesetzt und nicht persistiert.
@@ -202,7 +201,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
                     // the service call throws.
                     if (structureNodes.ContainsKey(attachment.Id))
                         attachment.StructureNode = structureNodes[attachment.Id];
-                    else if (listItems.ContainsKey(attachment.Id))
+                    if (listItems.ContainsKey(attachment.Id))
                         attachment.ListItem = listItems[attachment.Id];
                 }
                 // The dictionaries are local, so clearing them only drops references early.
