@@ -14,16 +14,20 @@ namespace Elvobex.Presentation.WPF.Module.Services
     string[] _buffer = new string[Capacity];
     int _index;
     StringBuilder _sb = new StringBuilder(50000);
+    readonly object _sync = new object();
     #endregion
     #region Methods (5)
     // Public Methods (5) 
 
     public void Append(string message)
     {
-      // Wraps one slot early, so at most Capacity - 1 slots (99) are ever filled.
-      if (_index + 1 >= Capacity)
-        _index = 0;
-      _buffer[_index++] = message;
+      lock (_sync)
+      {
+        // Wraps one slot early, so at most Capacity - 1 slots (99) are ever filled.
+        if (_index + 1 >= Capacity)
+          _index = 0;
+        _buffer[_index++] = message;
+      }
     }
 
     public void AppendFormat(string message, params object[] p)
