@@ -66,7 +66,7 @@ namespace Elvobex.BusinessLayer.ApplicationServices
 
         private void Dispose(bool disposing)
         {
-            if (!_Disposed)
+            if (!_Disposed && disposing)
             {
                 // "NoTrace" goes through Stop into CommonInfrastructureService.TraceCategory. It
                 // overwrites whatever category Start or Init last set.
@@ -79,7 +79,7 @@ namespace Elvobex.BusinessLayer.ApplicationServices
 
         ~NFEngineServer()
         {
-            // Finalizer path. It reaches Stop only when Dispose was never called.
+            // Finalizer path. It does not reach Stop, because managed objects may already be finalized.
             Dispose(false);
         }
 
