@@ -136,18 +136,18 @@ namespace Elvobex.Client.Core.DataServices
                 case System.Net.HttpStatusCode.Unauthorized:
 	                string msg = $"Unauthorized command request to Elvobex Services ({methodName} with {(type != null ? type.Name : "NONE")})";
 					  // _Logger stays null after the parameterless constructor, so these branches
-					  // need the logging constructor.
-					  _Logger.WriteTrace(msg);
+					  // then skip the trace and only throw.
+					  _Logger?.WriteTrace(msg);
                     throw new ServiceCallException(msg, statusCode);
 
                 case System.Net.HttpStatusCode.InternalServerError:
 	                string msg2 = $"Internal server error at command request to Elvobex Services ({methodName} with {(type != null ? type.Name : "NONE")})";
-					  _Logger.WriteTrace(msg2);
+					  _Logger?.WriteTrace(msg2);
                     throw new ServiceCallException(msg2, statusCode);
 
                 default:
 	                string msg3 = $"Command request to Elvobex Services not successful ({methodName} with {(type != null ? type.Name : "NONE")}). HTTP status code: {statusCode}";
-					  _Logger.WriteTrace(msg3);
+					  _Logger?.WriteTrace(msg3);
                     throw new ServiceCallException(msg3, statusCode);
             }
         }
