@@ -302,11 +302,9 @@ namespace Elvobex.Client.Core.DataServices {
                             }
                         }
                         else if(saveRes == NFSaveResult.NeedsReload) {
-                            // NeedsReload is turned into Saved before the loop condition is
-                            // tested, so the do-while body always runs exactly once and a reload
-                            // result is reported to the caller as Saved without any row versions
-                            // or states being refreshed.
-                            saveRes = NFSaveResult.Saved;
+                            // NeedsReload is kept, so the loop condition sends the save again
+                            // with fresh update info and a new concurrency bag.
+                            continue;
                         }
                     } while(saveRes == NFSaveResult.NeedsReload);
 
