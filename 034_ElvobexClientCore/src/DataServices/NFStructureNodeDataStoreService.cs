@@ -372,7 +372,7 @@ namespace Elvobex.Client.Core.DataServices
 
                     // Wiederholungsversuch wegen Konkurrenzproblemen
                     if (outcome == NFSaveResult.Retry)
-                        outcome = NFSaveResult.Success;
+                        continue;
                 } while (outcome == NFSaveResult.Retry);
 
                 // Service-Channel schliessen
@@ -543,7 +543,7 @@ namespace Elvobex.Client.Core.DataServices
 
                     // Wiederholungsversuch wegen Konkurrenzproblemen
                     else if (outcome == NFSaveResult.Retry)
-                        outcome = NFSaveResult.Success;
+                        continue;
 
                 }
                 while (outcome == NFSaveResult.Retry);
