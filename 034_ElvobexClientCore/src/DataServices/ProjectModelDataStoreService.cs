@@ -166,8 +166,8 @@ namespace Elvobex.Client.Core.DataServices
         {
             try
             {
-                await GetProjectQueryService(clientDataServiceConfiguration).GetMissingAsync(repositoryGuid, cancellationToken).ConfigureAwait(true);
-                return new List<ProjectModel>().ToList();
+                var result = await GetProjectQueryService(clientDataServiceConfiguration).GetMissingAsync(repositoryGuid, cancellationToken).ConfigureAwait(true);
+                return SimpleInjectorContainerHelper.Container.GetInstance<AutoMapper.IMapper>().Map<IList<ProjectModel>>(result);
             }
             catch (ServiceCallException sce)
             {

@@ -367,7 +367,7 @@ namespace Elvobex.Client.Core.ElvobexApiClient
             try
             {
                 var missingProjects = await GetMissingAsync(repositoryGuid, cancellationToken);
-                return new List<ProjectModel>().ToList();
+                return _mapper.Map<IList<ProjectModel>>(missingProjects);
             }
             catch (ElvobexApiClientException serviceCallException)
             {
