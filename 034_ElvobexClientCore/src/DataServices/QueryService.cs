@@ -28,7 +28,7 @@ namespace Elvobex.Client.Core.DataServices
         /// <summary>
         /// Default constructor
         /// </summary>
-        protected QueryService()
+        protected QueryService() : this(null)
         {
         }
 
