@@ -565,6 +565,7 @@ namespace Elvobex.Client.Core.DomainManagers
         /// </summary>
         public void SetEventsAndAddToDictionary(NF.NFStructureNode nodeModel)
         {
+            nodeModel.PropertyChanged -= StructureNodePropertyChanged;
             nodeModel.PropertyChanged += StructureNodePropertyChanged;
             if (nodeModel.Children.Count == 0)
             {
@@ -655,11 +656,24 @@ namespace Elvobex.Client.Core.DomainManagers
         {
             if (parent is NFProject project)
             {
-                project.RootNodes.OrderBy(n => n.SortIndex);
+                ReorderBySortIndex(project.RootNodes);
             }
             else
             {
-                (parent as NFStructureNode).Children.OrderBy(n => n.SortIndex);
+                ReorderBySortIndex((parent as NFStructureNode).Children);
+            }
+        }
+
+        private static void ReorderBySortIndex(System.Collections.ObjectModel.ObservableCollection<NFStructureNode> items)
+        {
+            var sorted = items.OrderBy(n => n.SortIndex).ToList();
+            for (var i = 0; i < sorted.Count; i++)
+            {
+                var current = items.IndexOf(sorted[i]);
+                if (current != i)
+                {
+                    items.Move(current, i);
+                }
             }
         }
 
