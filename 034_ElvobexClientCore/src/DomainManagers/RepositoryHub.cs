@@ -192,7 +192,8 @@ namespace Elvobex.Client.Core.DomainManagers
         {
             var repositoryManager = new RepositoryManager
             {
-                RepositoryModel = repositoryModel
+                RepositoryModel = repositoryModel,
+                HostConfiguration = client.ClientConfiguration
             };
             await repositoryManager.InitializeAsync();
             var tryAdd = _repositoryManagers.TryAdd(repositoryManager.RepositoryModel.Id, repositoryManager);
