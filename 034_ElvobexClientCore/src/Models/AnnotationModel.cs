@@ -209,6 +209,10 @@ namespace Elvobex.Client.Core.Models
                 // A memberwise copy shares reference members such as Data with the source.
                 var cloneObject = this.MemberwiseClone() as AnnotationModel;
 
+                // The clone gets its own data part, owned by the clone, with the source's content.
+                cloneObject._Data = new AnnotationDataModel(cloneObject, nameof(Data));
+                cloneObject._Data.CopyFrom(this.Data);
+
                 if (setParentNull)
                 {
                     cloneObject.Project = null;

@@ -139,8 +139,8 @@ namespace Elvobex.Client.Core.Models
         }
 
         /// <summary>
-        /// A shallow clone shares Data and Category with the source; only authorization and
-        /// external reference lists get new copies. setParentNull detaches every parent reference
+        /// A shallow clone shares Category with the source; Data, authorization and external
+        /// reference lists get new copies. setParentNull detaches every parent reference
         /// and id so the clone is not attached anywhere until placed.
         /// </summary>
         public CustomEntityModel CreateClone(bool deepClone = false, bool initialize = true, bool newIds = true, bool setParentNull = true)
@@ -193,6 +193,8 @@ namespace Elvobex.Client.Core.Models
             // The lists are replaced below, so the clone does not add into or share the source's
             // collections.
             nodeClone = MemberwiseClone() as CustomEntityModel;
+            nodeClone._Data = new CustomEntityDataModel(nodeClone, nameof(Data));
+            nodeClone._Data.CopyFrom(Data);
 
             if (setParentNull)
             {

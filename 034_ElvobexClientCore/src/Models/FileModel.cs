@@ -260,9 +260,11 @@ namespace Elvobex.Client.Core.Models
             }
             else
             {
-                // A shallow clone shares the Data instance with the original, so an edit to the
-                // clone's name or hash also shows on the original.
+                // A shallow clone gets its own Data with the original's content, so an edit to the
+                // clone's name or hash does not show on the original.
                 FileModel dm = this.MemberwiseClone() as FileModel;
+                dm._Data = new FileDataModel(dm, "Data");
+                dm._Data.CopyFrom(this.Data);
                 if (setParentNull)
                 {
                     dm.Document = null;

@@ -393,6 +393,8 @@ namespace Elvobex.Client.Core.Models {
             // collection is replaced below before anything is added; otherwise adding clones would
             // modify the source project.
             var copy = this.MemberwiseClone() as ProjectModel;
+            copy._Data = new ProjectDataModel(copy, "Data");
+            copy._Data.CopyFrom(this.Data);
             // Ensure a new list is created with clones, preserving the same order
             copy.TableSheets = new System.Collections.ObjectModel.ObservableCollection<TableSheetModel>();
             // Ensure a new list is created with clones, preserving the same order

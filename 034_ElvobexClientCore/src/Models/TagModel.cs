@@ -272,9 +272,11 @@ namespace Elvobex.Client.Core.Models
 			}
 			else
 			{
-				// MemberwiseClone shares Data and the collection references with the source. Only
+				// MemberwiseClone shares the collection references with the source. Only Data,
 				// Authorizations and ExternalReferences are rebuilt here.
 				var tagClone = MemberwiseClone() as TagModel;
+				tagClone._Data = new TagDataModel(tagClone, "Data");
+				tagClone._Data.CopyFrom(Data);
 
 				// set navigation Properties to null
 				if (setParentNull)
