@@ -226,9 +226,12 @@ namespace Elvobex.Client.Core.Models
             else
             {
                 // A memberwise copy shares reference members such as Data with the source, so
-                // changing the clone's Page or Uri also changes the source unless Data is
-                // replaced.
+                // the clone gets its own data part, owned by the clone, with the source's content
+                // (CopyFrom leaves out DocumentId).
                 var cloneObject = this.MemberwiseClone() as AttachmentModel;
+                cloneObject._Data = new AttachmentDataModel(cloneObject, nameof(Data));
+                cloneObject._Data.CopyFrom(this.Data);
+                cloneObject._Data.DocumentId = this.Data.DocumentId;
 
                 if (setParentNull)
                 {
