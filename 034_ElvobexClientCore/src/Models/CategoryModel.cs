@@ -365,7 +365,7 @@ namespace Elvobex.Client.Core.Models
 
                 // An empty or placeholder image yields the built-in GIF, so bindings never receive
                 // an empty array.
-                if (_ImageSmall.Length < 2)
+                if (_ImageSmall == null || _ImageSmall.Length < 2)
                 {
                     return _DummyGif;
                 }
@@ -389,7 +389,7 @@ namespace Elvobex.Client.Core.Models
             get
             {
 
-                if (_ImageLarge.Length < 2)
+                if (_ImageLarge == null || _ImageLarge.Length < 2)
                 {
                     return _DummyGif;
                 }
@@ -411,7 +411,7 @@ namespace Elvobex.Client.Core.Models
             get
             {
 
-                if (_Image2Small.Length < 2)
+                if (_Image2Small == null || _Image2Small.Length < 2)
                 {
                     return _DummyGif;
                 }
@@ -433,7 +433,7 @@ namespace Elvobex.Client.Core.Models
             get
             {
 
-                if (_Image2Large.Length < 2)
+                if (_Image2Large == null || _Image2Large.Length < 2)
                 {
                     return _DummyGif;
                 }
@@ -555,7 +555,7 @@ namespace Elvobex.Client.Core.Models
         /// </summary>
         public override int GetHashCode()
         {
-            return CategoryName.GetHashCode();
+            return CategoryName?.GetHashCode() ?? 0;
         }
 
         public bool Equals(CategoryModel other)
@@ -565,7 +565,7 @@ namespace Elvobex.Client.Core.Models
                 return false;
             }
 
-            return CategoryName.Equals(other.CategoryName);
+            return string.Equals(CategoryName, other.CategoryName);
         }
     }
 }
