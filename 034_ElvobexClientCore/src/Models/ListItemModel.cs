@@ -221,7 +221,7 @@ namespace Elvobex.Client.Core.Models
                     sm.Category = "StructureNode_Standard";
                 }
 
-                if (Category.EndsWith("_SyncCopy"))
+                if (Category.EndsWith("_SyncCopy") && !sm.Category.EndsWith("_SyncCopy"))
                 {
                     sm.Category += "_SyncCopy";
                 }
