@@ -67,6 +67,12 @@ namespace Elvobex.Tests.Shell
         }
 
         [Fact]
+        public void A_proxy_closed_after_a_call_reaches_the_local_Engine_again()
+        {
+            Assert.True(_Manager.PingAfterClose());
+        }
+
+        [Fact]
         public void What_the_Engine_publishes_reaches_the_shells_status_text_and_progress_bar_through_the_callback()
         {
             Assert.Equal(new[] { "Status Index fertig", "Status Indexiere|Visible True|Progress 40", "Status Fertig|Visible False|Progress 100" }, _Manager.Published());
@@ -115,6 +121,16 @@ namespace Elvobex.Tests.Shell
         {
             using (var Proxy = new NFSystemServiceProxy())
                 return Proxy.SystemService.Ping();
+        }
+
+        public bool PingAfterClose()
+        {
+            using (var Proxy = new NFSystemServiceProxy())
+            {
+                Proxy.SystemService.Ping();
+                Proxy.Close();
+                return Proxy.SystemService.Ping();
+            }
         }
 
         /// <summary>
