@@ -121,6 +121,26 @@ namespace Elvobex.Tests.Modules2
             }
         }
 
+        [Fact]
+        public void DocxExportAfterAFailedOneWritesEachHeadingOnce()
+        {
+            var Manager = this.Manager();
+            NFExportDefinition Failed = this.Definition(NFExportTarget.TextDocument, Path.Combine("fehlt", "akte.docx"));
+            Manager.Initialize(new NFRepository(), Failed, null);
+            var Provider = new NFDocxExportProvider(Manager);
+            Assert.ThrowsAny<Exception>(() => Provider.Execute(new List<NFNode> { _Project }, Failed));
+            NFExportDefinition Definition = this.Definition(NFExportTarget.TextDocument, "akte.docx");
+
+            NFExportResult Result = Provider.Execute(new List<NFNode> { _Project }, Definition);
+
+            Assert.Equal(NFExportResultCode.Ok, Result.ResultCode);
+            using (WordprocessingDocument Document = WordprocessingDocument.Open(Definition.TargetUri, false))
+            {
+                List<string> Texts = Document.MainDocumentPart.Document.Body.Elements<Paragraph>().Select(p => p.InnerText.Trim()).Where(t => t.Length > 0).ToList();
+                Assert.Equal(new[] { "Akte Müller", "Sachverhalt", "Rechtslage", "Gewährleistung" }, Texts);
+            }
+        }
+
         /// <summary>
         /// What the import wizard's finish hands on for an archive of 005's own export, imported back into the
         /// repository that still holds the project: a new project with new ids, its files in the file system, under
@@ -198,6 +218,29 @@ namespace Elvobex.Tests.Modules2
             NFStructureNode Letters = Assert.Single(Root.Children);
             Assert.Equal("Briefe", Letters.Title);
             Assert.Equal("Antwort.docx", Assert.Single(Items(Letters)).Title);
+        }
+
+        [Fact]
+        public void FileSystemImportIntoAProjectGivesTheNewFolderThatProject()
+        {
+            string Source = Path.Combine(_Folder, "Briefe");
+            Directory.CreateDirectory(Source);
+            var Manager = new NFImportManager
+            {
+                TraceManager = EnterpriseLibraryContainer.Current.GetInstance<TraceManager>(),
+                CommonInfrastructureService = _Services.Stand<INFCommonInfrastructureService>(),
+            };
+            Manager.Initialize(new NFRepository(), null);
+
+            NFImportResult Result = new NFFileSystemImportProvider(Manager).Execute(new NFImportDefinition
+            {
+                ImportSource = NFImportSource.FileSystem, SourceUri = Source, CreateNewProject = false, TargetProject = _Project,
+            }, out NFProject RootProject, out NFStructureNode Folder);
+
+            Assert.True(Result.ResultCode == NFImportResultCode.Ok, Result.ErrorMessage);
+            Assert.Equal("Briefe", Folder.Title);
+            Assert.Equal(_Project.Id, Assert.Single(Folder.Annotations).MyProjectId);
+            Assert.Equal(_Project.Id, Assert.Single(Folder.Tags, t => t.Name == "$NF_RelationRowTitle").MyProjectId);
         }
 
         /// <summary>
