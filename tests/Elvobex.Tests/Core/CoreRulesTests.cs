@@ -24,6 +24,13 @@ namespace Elvobex.Tests.Core
         }
 
         [Fact]
+        public void ValueObjectsEqualWithinAMillisecondHashAlike()
+        {
+            var now = DateTimeOffset.Now;
+            Assert.Equal(new Temporal(now).GetHashCode(), new Temporal(now.AddTicks(4000)).GetHashCode());
+        }
+
+        [Fact]
         public void PathIsBuiltFromTheParentAndReadBack()
         {
             var project = ProjectDto.CreateInstance();
