@@ -54,5 +54,18 @@ namespace Elvobex.Tests.Common
             Assert.Contains(marker, File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "trace.log")));
             Assert.Throws<ExceptionHandlingException>(() => manager.HandleException(new Exception(), "NoSuchPolicy", out target));
         }
+
+        // An NFException that crosses an AppDomain or remoting boundary is serialized and must come back as itself.
+        [Fact]
+        public void NFExceptionKeepsItsMessageWhenSerialized()
+        {
+            var formatter = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
+            using (var stream = new MemoryStream())
+            {
+                formatter.Serialize(stream, new NFException("-1"));
+                stream.Position = 0;
+                Assert.Equal("-1", Assert.IsType<NFException>(formatter.Deserialize(stream)).Message);
+            }
+        }
     }
 }
