@@ -116,6 +116,18 @@ namespace Elvobex.Tests.Shell
         }
 
         [Fact]
+        public void DocumentManagementPageShowsAndKeepsTheStoredStoreType()
+        {
+            _Stored["DocumentStoreType"] = "OpenDMS";
+            var Page = new NFSettingsDocumentManagementViewModel();
+            Page.GetSettings();
+            Assert.Equal(NFSettingsDocumentManagementViewModel.EnumDocumentStoreType.OpenDMS, Page.DocumentStoreType);
+
+            Page.SaveSettings();
+            Assert.Equal("OpenDMS", _Stored["DocumentStoreType"]);
+        }
+
+        [Fact]
         public void FilePoolPageStoresTheGlobalPoolUnderTheNamesTheFilePoolReads()
         {
             var Page = new NFSettingsFilePoolViewModel();
