@@ -125,5 +125,18 @@ namespace Elvobex.Tests.Common
             Assert.NotEqual(Project.Id, Clone.Id);
             Assert.NotEqual(Node.Id, Clone.RootNodes.Single().Id);
         }
+
+        // An annotation copied into a new one (which has no blob yet) must carry its blob along.
+        [Fact]
+        public void CopyingAnAnnotationCarriesItsBlobIntoOneWithoutBlob()
+        {
+            var Source = NFAnnotation.GetInstance(Guid.NewGuid());
+            Source.ContentBlob = new byte[] { 1, 2, 3 };
+            var Target = NFAnnotation.GetInstance(Guid.NewGuid());
+
+            Target.CopyFrom(Source);
+
+            Assert.Equal(new byte[] { 1, 2, 3 }, Target.ContentBlob);
+        }
     }
 }
