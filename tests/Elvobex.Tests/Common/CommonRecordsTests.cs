@@ -138,5 +138,17 @@ namespace Elvobex.Tests.Common
 
             Assert.Equal(new byte[] { 1, 2, 3 }, Target.ContentBlob);
         }
+
+        // A record added to a shallow clone of a project belongs to the clone only.
+        [Fact]
+        public void ARecordAddedToAShallowProjectCloneLeavesTheSourceAlone()
+        {
+            var Project = NFProject.GetInstance();
+            var Clone = (NFProject)Project.CreateClone();
+
+            Clone.AddRecord(NFRecord.GetInstance(Clone.Id, "Unknown"));
+
+            Assert.Empty(Project.Records);
+        }
     }
 }
