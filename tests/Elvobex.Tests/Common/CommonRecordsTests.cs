@@ -150,5 +150,16 @@ namespace Elvobex.Tests.Common
 
             Assert.Empty(Project.Records);
         }
+
+        // A cloned record keeps its category.
+        [Fact]
+        public void ACloneOfARecordKeepsItsCategory()
+        {
+            var Record = NFRecord.GetInstance(Guid.NewGuid(), "Frist");
+
+            var Clone = (NFRecord)Record.CreateClone();
+
+            Assert.Equal("Frist", Clone.Category);
+        }
     }
 }
