@@ -161,5 +161,18 @@ namespace Elvobex.Tests.Common
 
             Assert.Equal("Frist", Clone.Category);
         }
+
+        // Converting a node to a list item keeps its category as it is: a sync copy's suffix once,
+        // a plain category without it.
+        [Fact]
+        public void ConvertingANodeToAListItemKeepsItsCategory()
+        {
+            var Node = NFStructureNode.GetInstance(Guid.NewGuid());
+            Node.Category = "Ordner_SyncCopy";
+            var Plain = NFStructureNode.GetInstance(Guid.NewGuid());
+
+            Assert.Equal("Ordner_SyncCopy", Node.ConvertToListItem(false).Category);
+            Assert.Equal("StructureNode_Standard", Plain.ConvertToListItem(false).Category);
+        }
     }
 }
