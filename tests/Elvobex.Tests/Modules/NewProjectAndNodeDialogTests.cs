@@ -55,6 +55,20 @@ namespace Elvobex.Tests.Modules
         }
 
         [Fact]
+        public void New_node_dialog_without_a_standard_category_closes_on_ok_and_hands_on_no_category()
+        {
+            var ViewModel = new NFNewStructureNodeViewModel { ProjectController = _Controller, View = _Services.Stand<INFNewStructureNodeView>() };
+
+            ViewModel.Title = "Ordner";
+            ViewModel.OkCommand.Execute(null);
+
+            Assert.True(_Controller.NewNodeOk);
+            Assert.Equal("Ordner", _Controller.NewNodeTitle);
+            Assert.Null(_Controller.NewNodeCategory);
+            Assert.Contains("Close", _Services.Calls);
+        }
+
+        [Fact]
         public void Tag_definitions_from_a_file_need_the_file_and_are_saved_and_handed_to_the_controller()
         {
             var ViewModel = new NFSelectTagDefinitionsViewModel { View = _Services.Stand<Elvobex.Presentation.WPF.Module.Projects.INFSelectTagDefinitionsView>() };
