@@ -49,6 +49,13 @@ namespace Elvobex.Tests.Modules
             Assert.Equal(new[] { "Kaufvertrag", "Kaufpreis" }, _Manager.FilteredStructureNodes("title$$$[$$$Kauf"));
         }
 
+        [Fact]
+        public void A_title_suffix_filter_matches_a_title_that_holds_the_text_earlier_as_well()
+        {
+            Assert.True(_Manager.TitleMatches("GetQueryWhereExpressionForListItems", "title$$$]$$$note", "Fußnote zur Endnote"));
+            Assert.True(_Manager.TitleMatches("GetQueryWhereExpressionForStructureNodes", "title$$$]$$$vertrag", "Kaufvertrag und Mietvertrag"));
+        }
+
         [Theory]
         [InlineData("MySql", "title$$$[$$$Kauf", "Kaufangebot, Kaufvertrag")]
         [InlineData("SqLite", "title$$$[$$$Kauf", "Kaufangebot, Kaufvertrag")]
@@ -263,6 +270,15 @@ namespace Elvobex.Tests.Modules
                 }
             }
             return Results.ToArray();
+        }
+
+        /// <summary>Whether a list item (or structure node) of the given title passes a query node's filter with one filter item.</summary>
+        public bool TitleMatches(string Method, string Filter, string Title)
+        {
+            NFListItem ListItem = NFListItem.GetInstance(_Project.Id);
+            NFStructureNode Node = NFStructureNode.GetInstance(_Project.Id);
+            ListItem.Title = Node.Title = Title;
+            return Method.EndsWith("ListItems") ? QueryFilter<NFListItem>(Method, Filter).Compile()(ListItem) : QueryFilter<NFStructureNode>(Method, Filter).Compile()(Node);
         }
 
         /// <summary>The query controller's expression for a query node's filter holding one filter item.</summary>
