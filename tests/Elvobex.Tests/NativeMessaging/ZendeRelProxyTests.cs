@@ -15,6 +15,10 @@ namespace Elvobex.Tests.NativeMessaging
             public string Title(IDictionary<string, string> coins) => GetTitleFromCOinSMetaData(coins);
 
             public DateTime? Date(IDictionary<string, string> coins) => GetRefDateTimeFromCOinSMetaData(coins);
+
+            public AttachOperation Listed;
+
+            protected override void AttachToList(AttachOperation attachOperation) => Listed = attachOperation;
         }
 
         private readonly Proxy _proxy = new Proxy();
@@ -29,6 +33,15 @@ namespace Elvobex.Tests.NativeMessaging
             Assert.False(coins.ContainsKey("rft.date"));
             Assert.False(coins.ContainsKey("broken"));
             Assert.False(coins.ContainsKey("a"));
+        }
+
+        [Fact]
+        public void AWebPageWithoutMetaDataPayloadIsStillDispatched()
+        {
+            _proxy.Attach(new Newtonsoft.Json.Linq.JObject { ["Command"] = "attachToList", ["SourceType"] = "web", ["Url"] = "https://example.org/" });
+
+            Assert.Equal("https://example.org/", _proxy.Listed.Url);
+            Assert.Null(_proxy.Listed.MetaDataPayload);
         }
 
         [Fact]
