@@ -263,5 +263,27 @@ namespace Elvobex.Tests.Modules2
             Assert.Equal(new[] { "Anlagen" }, Definition.Bookmarks);
             Assert.Equal("Anlagen", Definition.AtBookmark);
         }
+
+        /// <summary>
+        /// The services module's walk of a project whose first chapter keeps its items table's saved query (the
+        /// $NF_ItemsTableQuery tag), up to three levels: the next chapter stays on the first level, its sub node is walked.
+        /// </summary>
+        [Fact]
+        public void ObjectGraphWalkAfterAChapterWithASavedItemsQueryKeepsTheDepthOfTheNextChapter()
+        {
+            NFTag Query = NFTag.GetInstance(_Project.Id);
+            Query.Name = "$NF_ItemsTableQuery";
+            Query.ValueBlob = System.Text.Encoding.UTF8.GetBytes("<Persistence />");
+            _Project.RootNodes[0].AddTag(Query);
+            var Parser = new Elvobex.Presentation.WPF.Module.Services.NFClientObjectGraphParser();
+            Parser.Initialize(new NFExportDefinition { CompleteSubtree = false, MaxExportDepth = 3 });
+            var Parsed = new List<NFDomainObjectParsedEventArgs>();
+            Parser.DomainObjectParsed += (sender, args) => Parsed.Add(args);
+
+            Parser.Parse(_Project);
+
+            Assert.Equal(1, Parsed.Single(a => a.DomainObject.Id == _Project.RootNodes[1].Id).LogicalDepth);
+            Assert.Contains(Parsed, a => a.DomainObject.Id == _Project.RootNodes[1].Children[0].Id);
+        }
     }
 }
