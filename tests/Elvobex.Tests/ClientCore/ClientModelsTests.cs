@@ -1,0 +1,24 @@
+using System;
+using Elvobex.Client.Core.Models;
+using Xunit;
+
+namespace Elvobex.Tests.ClientCore
+{
+    public class ClientModelsTests
+    {
+        [Fact]
+        public void A_shallow_clone_of_an_attachment_gets_its_own_data_with_the_document_link()
+        {
+            var documentId = Guid.NewGuid();
+            var source = AttachmentModel.CreateInstance(Guid.NewGuid(), documentId);
+            source.Data.Page = 3;
+
+            var clone = source.CreateClone();
+            clone.Data.Page = 5;
+
+            Assert.Equal(3, source.Data.Page);
+            Assert.Same(clone, clone.Data.DomainObjectModel);
+            Assert.Equal(documentId, clone.Data.DocumentId);
+        }
+    }
+}
