@@ -20,5 +20,17 @@ namespace Elvobex.Tests.ClientCore
             Assert.Same(clone, clone.Data.DomainObjectModel);
             Assert.Equal(documentId, clone.Data.DocumentId);
         }
+
+        [Fact]
+        public void A_shallow_clone_of_an_annotation_gets_its_own_data()
+        {
+            var source = AnnotationModel.CreateInstance(Guid.NewGuid());
+            source.Data.ContentText = "Note";
+
+            var clone = source.CreateClone();
+            clone.Data.ContentText = "Edited";
+
+            Assert.Equal("Note", source.Data.ContentText);
+        }
     }
 }
