@@ -61,5 +61,17 @@ namespace Elvobex.Tests.ClientCore
             Assert.Equal(new[] { "a", "c", "b" }, Sorted(new NodeReferencedOnAscendingComparer()));
             Assert.Equal(new[] { "b", "c", "a" }, Sorted(new NodeReferencedOnDescendingComparer()));
         }
+
+        [Fact]
+        public void A_list_item_of_a_sync_copy_category_converts_to_a_node_with_the_suffix_once()
+        {
+            var item = ListItemModel.CreateInstance(Guid.Empty);
+            item.Category = "Vertrag_SyncCopy";
+            var standard = ListItemModel.CreateInstance(Guid.Empty);
+            standard.Category = "ListItem_Standard_SyncCopy";
+
+            Assert.Equal("Vertrag_SyncCopy", item.ConvertToStructureNode().Category);
+            Assert.Equal("StructureNode_Standard_SyncCopy", standard.ConvertToStructureNode().Category);
+        }
     }
 }
