@@ -55,6 +55,12 @@ namespace Elvobex.Tests.Modules
         }
 
         [Fact]
+        public void A_node_moved_down_takes_the_next_ones_place_in_the_project_trees_order()
+        {
+            Assert.Equal("Antwort:1 Klage:2 Beweis:3", _Manager.MovedDown());
+        }
+
+        [Fact]
         public void A_node_converted_to_a_list_item_leaves_the_tree_for_its_parents_first_column()
         {
             Assert.Equal(new[] { "Kaufvertrag", "Notiz" }, _Manager.ConvertedToListItem());
@@ -257,6 +263,15 @@ namespace Elvobex.Tests.Modules
                 Results.Add(string.Join(" ", Service.GetStructureNode(Engine, _Repository.Id, Chapter.GetNode().Id, false, true).Children.OrderBy(n => n.SortIndex).Select(n => n.Title)));
             }
             return Results.ToArray();
+        }
+
+        /// <summary>The chapter's first child moved down as OnMoveDown moves it (034 MoveNode); the chapter's children in the project tree's order.</summary>
+        public string MovedDown()
+        {
+            NFTreeNodeViewModel Chapter = Open(Project(new[] { "Klage", "Antwort", "Beweis" }, new string[0]), out _);
+            NFStructureNode Parent = _Item.ProjectManager.FindStructureNodeById(Chapter.GetNode().Id);
+            _Item.ProjectManager.MoveNode(Parent.Children[0].Id, Elvobex.Core.Constants.NodeMoveDirection.Down);
+            return string.Join(" ", Parent.Children.Select(n => n.Title + ":" + n.SortIndex));
         }
 
         /// <summary>
