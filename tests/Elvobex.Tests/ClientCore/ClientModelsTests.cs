@@ -32,5 +32,15 @@ namespace Elvobex.Tests.ClientCore
 
             Assert.Equal("Note", source.Data.ContentText);
         }
+
+        [Fact]
+        public void A_category_without_images_or_name_shows_the_placeholder_and_hashes()
+        {
+            var category = new CategoryModel { CategoryName = null, ImageSmall = null };
+
+            Assert.Equal(new CategoryModel().ImageSmall, category.ImageSmall);
+            Assert.Equal(0, category.GetHashCode());
+            Assert.True(category.Equals(new CategoryModel { CategoryName = null }));
+        }
     }
 }
