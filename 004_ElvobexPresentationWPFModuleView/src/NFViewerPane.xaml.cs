@@ -230,10 +230,8 @@ namespace Elvobex.Presentation.WPF.Module.Viewer
         /// </summary>
         public void Clear(bool CloseAll = true, bool Enabled = false, bool KeepPdfViewerVisible = false)
         {
-            PdfViewModel.IsVisible = KeepPdfViewerVisible;
-            // Documents are closed only when the PDF viewer stays visible; when
-            // KeepPdfViewerVisible is false the PDF view is hidden but its documents are not
-            // closed here.
+            // Documents are closed when the PDF viewer was visible; its visibility is then set
+            // from KeepPdfViewerVisible.
             if (this.PdfViewModel.IsVisible)
             {
                 if (CloseAll)
@@ -241,6 +239,7 @@ namespace Elvobex.Presentation.WPF.Module.Viewer
                     this.PdfViewerViewUserControl.PdfXChangeWrapper.CloseAllDocuments(true);
                 }
             }
+            PdfViewModel.IsVisible = KeepPdfViewerVisible;
             if (this.BitmapViewModel.IsVisible)
             {
                 this.BitmapViewModel.IsVisible = false;
@@ -281,21 +280,25 @@ namespace Elvobex.Presentation.WPF.Module.Viewer
 
         /// <summary>
         /// Opening guards against reentry: a second open request made while one is running is
-        /// dropped, not queued. Each open in this class clears the flag only at its end, so an
-        /// exception thrown part way leaves the flag set and the wait cursor showing.
+        /// dropped, not queued. The flag and the wait cursor are cleared at the end, also when an
+        /// exception is thrown part way.
         /// </summary>
         public void OpenPdfFile(NFExtendedAttachmentInfo AttachmentInfo)
         {
             if (Opening) { return; }
             Opening = true;
+            try
+            {
             Mouse.OverrideCursor = Cursors.Wait;
             if (this.BitmapViewModel.IsVisible || this.VideoAudioViewModel.IsVisible)
             {
                 Clear();
             }
-            // The file is loaded only when nothing is shown yet or the attachment has no file id.
-            // Otherwise the document already open is reused and only the target page changes.
-            if ((this.ViewModel.ShownAttachmentInfo == null) || (AttachmentInfo.FileGuid == Guid.Empty))
+            // The file is loaded when nothing is shown yet, the attachment has no file id, or its
+            // file id differs from the shown one. Otherwise the document already open is reused
+            // and only the target page changes.
+            if ((this.ViewModel.ShownAttachmentInfo == null) || (AttachmentInfo.FileGuid == Guid.Empty) ||
+                (this.ViewModel.ShownAttachmentInfo.FileGuid != AttachmentInfo.FileGuid))
             {
                 this.PdfViewerViewUserControl.OpenPdfFile(AttachmentInfo);
             }
@@ -413,8 +416,12 @@ namespace Elvobex.Presentation.WPF.Module.Viewer
             this.ViewModel.RelationColumnSelectionEnabled = true;
             this.ViewModel.Initialize();
             this.ViewModel.UpdateCommandStates();
-            Mouse.OverrideCursor = null;
-            Opening = false;
+            }
+            finally
+            {
+                Mouse.OverrideCursor = null;
+                Opening = false;
+            }
         }
 
 

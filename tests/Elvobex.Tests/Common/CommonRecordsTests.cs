@@ -125,5 +125,54 @@ namespace Elvobex.Tests.Common
             Assert.NotEqual(Project.Id, Clone.Id);
             Assert.NotEqual(Node.Id, Clone.RootNodes.Single().Id);
         }
+
+        // An annotation copied into a new one (which has no blob yet) must carry its blob along.
+        [Fact]
+        public void CopyingAnAnnotationCarriesItsBlobIntoOneWithoutBlob()
+        {
+            var Source = NFAnnotation.GetInstance(Guid.NewGuid());
+            Source.ContentBlob = new byte[] { 1, 2, 3 };
+            var Target = NFAnnotation.GetInstance(Guid.NewGuid());
+
+            Target.CopyFrom(Source);
+
+            Assert.Equal(new byte[] { 1, 2, 3 }, Target.ContentBlob);
+        }
+
+        // A record added to a shallow clone of a project belongs to the clone only.
+        [Fact]
+        public void ARecordAddedToAShallowProjectCloneLeavesTheSourceAlone()
+        {
+            var Project = NFProject.GetInstance();
+            var Clone = (NFProject)Project.CreateClone();
+
+            Clone.AddRecord(NFRecord.GetInstance(Clone.Id, "Unknown"));
+
+            Assert.Empty(Project.Records);
+        }
+
+        // A cloned record keeps its category.
+        [Fact]
+        public void ACloneOfARecordKeepsItsCategory()
+        {
+            var Record = NFRecord.GetInstance(Guid.NewGuid(), "Frist");
+
+            var Clone = (NFRecord)Record.CreateClone();
+
+            Assert.Equal("Frist", Clone.Category);
+        }
+
+        // Converting a node to a list item keeps its category as it is: a sync copy's suffix once,
+        // a plain category without it.
+        [Fact]
+        public void ConvertingANodeToAListItemKeepsItsCategory()
+        {
+            var Node = NFStructureNode.GetInstance(Guid.NewGuid());
+            Node.Category = "Ordner_SyncCopy";
+            var Plain = NFStructureNode.GetInstance(Guid.NewGuid());
+
+            Assert.Equal("Ordner_SyncCopy", Node.ConvertToListItem(false).Category);
+            Assert.Equal("StructureNode_Standard", Plain.ConvertToListItem(false).Category);
+        }
     }
 }

@@ -121,6 +121,26 @@ namespace Elvobex.Tests.Modules2
             }
         }
 
+        [Fact]
+        public void DocxExportAfterAFailedOneWritesEachHeadingOnce()
+        {
+            var Manager = this.Manager();
+            NFExportDefinition Failed = this.Definition(NFExportTarget.TextDocument, Path.Combine("fehlt", "akte.docx"));
+            Manager.Initialize(new NFRepository(), Failed, null);
+            var Provider = new NFDocxExportProvider(Manager);
+            Assert.ThrowsAny<Exception>(() => Provider.Execute(new List<NFNode> { _Project }, Failed));
+            NFExportDefinition Definition = this.Definition(NFExportTarget.TextDocument, "akte.docx");
+
+            NFExportResult Result = Provider.Execute(new List<NFNode> { _Project }, Definition);
+
+            Assert.Equal(NFExportResultCode.Ok, Result.ResultCode);
+            using (WordprocessingDocument Document = WordprocessingDocument.Open(Definition.TargetUri, false))
+            {
+                List<string> Texts = Document.MainDocumentPart.Document.Body.Elements<Paragraph>().Select(p => p.InnerText.Trim()).Where(t => t.Length > 0).ToList();
+                Assert.Equal(new[] { "Akte Müller", "Sachverhalt", "Rechtslage", "Gewährleistung" }, Texts);
+            }
+        }
+
         /// <summary>
         /// What the import wizard's finish hands on for an archive of 005's own export, imported back into the
         /// repository that still holds the project: a new project with new ids, its files in the file system, under
@@ -200,6 +220,29 @@ namespace Elvobex.Tests.Modules2
             Assert.Equal("Antwort.docx", Assert.Single(Items(Letters)).Title);
         }
 
+        [Fact]
+        public void FileSystemImportIntoAProjectGivesTheNewFolderThatProject()
+        {
+            string Source = Path.Combine(_Folder, "Briefe");
+            Directory.CreateDirectory(Source);
+            var Manager = new NFImportManager
+            {
+                TraceManager = EnterpriseLibraryContainer.Current.GetInstance<TraceManager>(),
+                CommonInfrastructureService = _Services.Stand<INFCommonInfrastructureService>(),
+            };
+            Manager.Initialize(new NFRepository(), null);
+
+            NFImportResult Result = new NFFileSystemImportProvider(Manager).Execute(new NFImportDefinition
+            {
+                ImportSource = NFImportSource.FileSystem, SourceUri = Source, CreateNewProject = false, TargetProject = _Project,
+            }, out NFProject RootProject, out NFStructureNode Folder);
+
+            Assert.True(Result.ResultCode == NFImportResultCode.Ok, Result.ErrorMessage);
+            Assert.Equal("Briefe", Folder.Title);
+            Assert.Equal(_Project.Id, Assert.Single(Folder.Annotations).MyProjectId);
+            Assert.Equal(_Project.Id, Assert.Single(Folder.Tags, t => t.Name == "$NF_RelationRowTitle").MyProjectId);
+        }
+
         /// <summary>
         /// The first page's "..." for a text document into an existing one: the file its open dialog picks (WinForms,
         /// under WPF's wait cursor, which Mono can't show) has its bookmarks read, those of Word's own ("_") left out.
@@ -219,6 +262,28 @@ namespace Elvobex.Tests.Modules2
 
             Assert.Equal(new[] { "Anlagen" }, Definition.Bookmarks);
             Assert.Equal("Anlagen", Definition.AtBookmark);
+        }
+
+        /// <summary>
+        /// The services module's walk of a project whose first chapter keeps its items table's saved query (the
+        /// $NF_ItemsTableQuery tag), up to three levels: the next chapter stays on the first level, its sub node is walked.
+        /// </summary>
+        [Fact]
+        public void ObjectGraphWalkAfterAChapterWithASavedItemsQueryKeepsTheDepthOfTheNextChapter()
+        {
+            NFTag Query = NFTag.GetInstance(_Project.Id);
+            Query.Name = "$NF_ItemsTableQuery";
+            Query.ValueBlob = System.Text.Encoding.UTF8.GetBytes("<Persistence />");
+            _Project.RootNodes[0].AddTag(Query);
+            var Parser = new Elvobex.Presentation.WPF.Module.Services.NFClientObjectGraphParser();
+            Parser.Initialize(new NFExportDefinition { CompleteSubtree = false, MaxExportDepth = 3 });
+            var Parsed = new List<NFDomainObjectParsedEventArgs>();
+            Parser.DomainObjectParsed += (sender, args) => Parsed.Add(args);
+
+            Parser.Parse(_Project);
+
+            Assert.Equal(1, Parsed.Single(a => a.DomainObject.Id == _Project.RootNodes[1].Id).LogicalDepth);
+            Assert.Contains(Parsed, a => a.DomainObject.Id == _Project.RootNodes[1].Children[0].Id);
         }
     }
 }

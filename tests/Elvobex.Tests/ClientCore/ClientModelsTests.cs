@@ -1,0 +1,46 @@
+using System;
+using Elvobex.Client.Core.Models;
+using Xunit;
+
+namespace Elvobex.Tests.ClientCore
+{
+    public class ClientModelsTests
+    {
+        [Fact]
+        public void A_shallow_clone_of_an_attachment_gets_its_own_data_with_the_document_link()
+        {
+            var documentId = Guid.NewGuid();
+            var source = AttachmentModel.CreateInstance(Guid.NewGuid(), documentId);
+            source.Data.Page = 3;
+
+            var clone = source.CreateClone();
+            clone.Data.Page = 5;
+
+            Assert.Equal(3, source.Data.Page);
+            Assert.Same(clone, clone.Data.DomainObjectModel);
+            Assert.Equal(documentId, clone.Data.DocumentId);
+        }
+
+        [Fact]
+        public void A_shallow_clone_of_an_annotation_gets_its_own_data()
+        {
+            var source = AnnotationModel.CreateInstance(Guid.NewGuid());
+            source.Data.ContentText = "Note";
+
+            var clone = source.CreateClone();
+            clone.Data.ContentText = "Edited";
+
+            Assert.Equal("Note", source.Data.ContentText);
+        }
+
+        [Fact]
+        public void A_category_without_images_or_name_shows_the_placeholder_and_hashes()
+        {
+            var category = new CategoryModel { CategoryName = null, ImageSmall = null };
+
+            Assert.Equal(new CategoryModel().ImageSmall, category.ImageSmall);
+            Assert.Equal(0, category.GetHashCode());
+            Assert.True(category.Equals(new CategoryModel { CategoryName = null }));
+        }
+    }
+}
