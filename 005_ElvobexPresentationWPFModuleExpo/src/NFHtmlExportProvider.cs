@@ -635,19 +635,10 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
                                         else
                                         {
                                             _RelationSubTableAnalyzation = true;
-                                            var enumerable = _TableData.First();
-                                            // A nested node's column is kept only if a column with
-                                            // the same title exists in the first entry. Otherwise
-                                            // the column itself is stored as a placeholder key,
-                                            // since a Dictionary cannot hold a null key.
-                                            if (enumerable.Value.Keys.Where(n => n.Title == relationColumn.Title).ToList().Count == 1)
-                                            {
-                                                _TableData.Add((NFStructureNode)_PreviousNodeObject, new Dictionary<NFRelationColumn, List<NFListItem>> { { relationColumn, new List<NFListItem>() } });
-                                            }
-                                            else
-                                            {
-                                                _TableData.Add((NFStructureNode)_PreviousNodeObject, new Dictionary<NFRelationColumn, List<NFListItem>> { { relationColumn, new List<NFListItem>() } });
-                                            }
+                                            // A nested node's column is kept whether or not a column
+                                            // with the same title exists in the first entry (a
+                                            // Dictionary cannot hold a null placeholder key).
+                                            _TableData.Add((NFStructureNode)_PreviousNodeObject, new Dictionary<NFRelationColumn, List<NFListItem>> { { relationColumn, new List<NFListItem>() } });
                                         }
                                     }
                                     else
@@ -658,17 +649,8 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
                                         // the first entry.
                                         if (_RelationSubTableAnalyzation)
                                         {
-                                            var enumerable = _TableData.First();
-                                            if (enumerable.Value.Keys.Where(n => n.Title == relationColumn.Title).ToList().Count == 1)
-                                            {
-                                                var lastEnumerable = _TableData.Last();
-                                                lastEnumerable.Value.Add(relationColumn, new List<NFListItem>());
-                                            }
-                                            else
-                                            {
-                                                var lastEnumerable = _TableData.Last();
-                                                lastEnumerable.Value.Add(relationColumn, new List<NFListItem>());
-                                            }
+                                            var lastEnumerable = _TableData.Last();
+                                            lastEnumerable.Value.Add(relationColumn, new List<NFListItem>());
                                         }
                                         else
                                         {
