@@ -1123,8 +1123,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
         /// <summary>
         /// Copies title, value and sort index of each "$NF_PropertyN" tag into the list item's flat
         /// fields. A null item does nothing, and tags with other names are ignored. If a name
-        /// occurs twice, the later tag wins. Fields with no matching tag keep their previous
-        /// values.
+        /// occurs twice, the later tag wins. Fields with no matching tag are emptied.
         /// </summary>
         private void FillTagProperties(NFListItem ListItem)
         {
@@ -1167,6 +1166,16 @@ namespace Elvobex.Presentation.WPF.Module.Items
                         break;
                 }
             }
+
+            // Emptied after the loop, not before it, so a slot whose tag is still there is not
+            // reset and set again (which would mark an unchanged list item modified).
+            var Names = ListItem.Tags.Select(T => T.Name).ToList();
+            if (!Names.Contains("$NF_Property1")) { ListItem.TagClass1 = ""; ListItem.TagValue1 = ""; ListItem.TagValueSortIndex1 = 0; }
+            if (!Names.Contains("$NF_Property2")) { ListItem.TagClass2 = ""; ListItem.TagValue2 = ""; ListItem.TagValueSortIndex2 = 0; }
+            if (!Names.Contains("$NF_Property3")) { ListItem.TagClass3 = ""; ListItem.TagValue3 = ""; ListItem.TagValueSortIndex3 = 0; }
+            if (!Names.Contains("$NF_Property4")) { ListItem.TagClass4 = ""; ListItem.TagValue4 = ""; ListItem.TagValueSortIndex4 = 0; }
+            if (!Names.Contains("$NF_Property5")) { ListItem.TagClass5 = ""; ListItem.TagValue5 = ""; ListItem.TagValueSortIndex5 = 0; }
+            if (!Names.Contains("$NF_Property6")) { ListItem.TagClass6 = ""; ListItem.TagValue6 = ""; ListItem.TagValueSortIndex6 = 0; }
         }
 
         private void SelectionChanged(bool Selected)

@@ -1020,8 +1020,8 @@ namespace Elvobex.Client.Core.Models
         }
 
         /// <summary>
-        /// Only slot 1 is reset before the loop. Slots 2 to 10 keep their old values when no
-        /// matching tag exists. A tag name appearing twice means the last tag wins. Names are
+        /// All ten slots are reset before the loop, so a slot without a matching tag reads as
+        /// empty. A tag name appearing twice means the last tag wins. Names are
         /// compared case-sensitively here, unlike in GetTag.
         /// </summary>
         public void FillTagProperties()
@@ -1029,6 +1029,33 @@ namespace Elvobex.Client.Core.Models
             TagClass1 = string.Empty;
             TagValue1 = string.Empty;
             TagValueSortIndex1 = -1;
+            TagClass2 = string.Empty;
+            TagValue2 = string.Empty;
+            TagValueSortIndex2 = -1;
+            TagClass3 = string.Empty;
+            TagValue3 = string.Empty;
+            TagValueSortIndex3 = -1;
+            TagClass4 = string.Empty;
+            TagValue4 = string.Empty;
+            TagValueSortIndex4 = -1;
+            TagClass5 = string.Empty;
+            TagValue5 = string.Empty;
+            TagValueSortIndex5 = -1;
+            TagClass6 = string.Empty;
+            TagValue6 = string.Empty;
+            TagValueSortIndex6 = -1;
+            TagClass7 = string.Empty;
+            TagValue7 = string.Empty;
+            TagValueSortIndex7 = -1;
+            TagClass8 = string.Empty;
+            TagValue8 = string.Empty;
+            TagValueSortIndex8 = -1;
+            TagClass9 = string.Empty;
+            TagValue9 = string.Empty;
+            TagValueSortIndex9 = -1;
+            TagClass10 = string.Empty;
+            TagValue10 = string.Empty;
+            TagValueSortIndex10 = -1;
             foreach (TagModel tagLoop in Tags)
             {
                 switch (tagLoop.Data.Name)
