@@ -254,8 +254,8 @@ namespace Elvobex.Client.Core.Models
             // The clone always starts without list items, whatever the flags say.
             relColumn.ListItems = new ObservableCollection<ListItemModel>();
 
-            // Authorizations and external references are always cloned, while annotations, custom
-            // entities and tags are cloned only when withDependencies is true.
+            // Authorizations and external references are always cloned, while annotations, attachments,
+            // custom entities and tags are cloned only when withDependencies is true.
             relColumn.Authorizations = new ObservableCollection<AuthorizationModel>();
             foreach (var authorization in Authorizations)
             {
@@ -278,6 +278,18 @@ namespace Elvobex.Client.Core.Models
                     if (checkStateofDependencies == false || (annotationItem.State != EntityState.Unchanged))
                     {
                         relColumn.Annotations.Add(annotationItem.CreateClone(false, true, true, true)); // do not use deepClone for dependencies, only shallow copy of owner row
+                    }
+                }
+            }
+
+            relColumn.Attachments = new ObservableCollection<AttachmentModel>();
+            if (withDependencies)
+            {
+                foreach (var attachment in Attachments)
+                {
+                    if (checkStateofDependencies == false || (attachment.State != EntityState.Unchanged))
+                    {
+                        relColumn.Attachments.Add(attachment.CreateClone(false, true, true, true)); // do not use deepClone for dependencies, only shallow copy of owner row
                     }
                 }
             }
