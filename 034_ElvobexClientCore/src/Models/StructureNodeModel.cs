@@ -858,8 +858,8 @@ namespace Elvobex.Client.Core.Models
 				foreach (TableSheetModel sheet in TableSheets)
 				{
 					// With checkStateofDependencies set, only dependencies whose state is not
-					// Unchanged are carried over.
-					if (!checkStateofDependencies || sheet.State != EntityState.Unchanged)
+					// Deleted are carried over.
+					if (!checkStateofDependencies || sheet.State != EntityState.Deleted)
 					{
 						// Table sheets are always cloned deeply, even on the shallow path.
 						sn.TableSheets.Add(sheet.CreateClone(true, withDependencies, initialize, newIds, setParentNull, false) as TableSheetModel);
@@ -873,7 +873,7 @@ namespace Elvobex.Client.Core.Models
 			{
 				foreach (AnnotationModel annotation in Annotations)
 				{
-					if (!checkStateofDependencies || annotation.State != EntityState.Unchanged)
+					if (!checkStateofDependencies || annotation.State != EntityState.Deleted)
 					{
 						sn.Annotations.Add(annotation.CreateClone(deepClone, initialize, newIds, setParentNull));
 					}
@@ -886,7 +886,7 @@ namespace Elvobex.Client.Core.Models
 			{
 				foreach (CustomEntityModel ce in CustomEntities)
 				{
-					if (!checkStateofDependencies || ce.State != EntityState.Unchanged)
+					if (!checkStateofDependencies || ce.State != EntityState.Deleted)
 					{
 						sn.CustomEntities.Add(ce.CreateClone(deepClone, initialize, newIds, setParentNull));
 					}
@@ -899,7 +899,7 @@ namespace Elvobex.Client.Core.Models
 			{
 				foreach (AttachmentModel attachment in Attachments)
 				{
-					if (!checkStateofDependencies || attachment.State != EntityState.Unchanged)
+					if (!checkStateofDependencies || attachment.State != EntityState.Deleted)
 					{
 						sn.Attachments.Add(attachment.CreateClone(deepClone, initialize, newIds, setParentNull));
 					}
@@ -912,7 +912,7 @@ namespace Elvobex.Client.Core.Models
 			{
 				foreach (TagModel tag in Tags)
 				{
-					if (!checkStateofDependencies || tag.State != EntityState.Unchanged)
+					if (!checkStateofDependencies || tag.State != EntityState.Deleted)
 					{
 						sn.Tags.Add(tag.CreateClone(deepClone, initialize, newIds, setParentNull));
 					}
