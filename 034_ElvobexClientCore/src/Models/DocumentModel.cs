@@ -289,6 +289,7 @@ namespace Elvobex.Client.Core.Models
                 // MemberwiseClone shares the collection instances, so each one is replaced here so
                 // the clone and the original don't change each other's lists.
                 dm.Files = new ObservableCollection<FileModel>();
+                dm.Attachments = new ObservableCollection<AttachmentModel>(this.Attachments);
                 dm.Authorizations = new ObservableCollection<AuthorizationModel>();
                 foreach (var item in this.Authorizations)
                 {

@@ -270,6 +270,7 @@ namespace Elvobex.Client.Core.Models
                     dm.Document = null;
                     dm.DocumentId = null;
                 }
+                dm.Attachments = new ObservableCollection<AttachmentModel>(this.Attachments);
                 dm.Authorizations = new ObservableCollection<AuthorizationModel>();
                 foreach (var item in this.Authorizations)
                 {

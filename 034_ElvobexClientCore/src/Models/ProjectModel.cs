@@ -399,6 +399,7 @@ namespace Elvobex.Client.Core.Models {
             copy.TableSheets = new System.Collections.ObjectModel.ObservableCollection<TableSheetModel>();
             // Ensure a new list is created with clones, preserving the same order
             copy.RootNodes = new System.Collections.ObjectModel.ObservableCollection<StructureNodeModel>();
+            copy.Attachments = new System.Collections.ObjectModel.ObservableCollection<AttachmentModel>(this.Attachments);
             // Ensure a new list is created with clones, preserving the same order
             copy.Authorizations = new System.Collections.ObjectModel.ObservableCollection<AuthorizationModel>();
             foreach (var authorization in this.Authorizations) {

@@ -173,6 +173,7 @@ namespace Elvobex.Client.Core.Models
 				node.TableSheet = null;
 				node.TableSheetId = null;
 			}
+			node.Attachments = new ObservableCollection<AttachmentModel>(this.Attachments);
 
 			node.Authorizations = new ObservableCollection<AuthorizationModel>();
 			foreach (var auth in this.Authorizations)
