@@ -192,8 +192,8 @@ namespace Elvobex.Client.Core.Models
 				foreach (var note in this.Annotations)
 				{
 					// With checkStateofDependencies set, only children whose State is not
-					// Unchanged are cloned.
-					if (!checkStateofDependencies || note.State != EntityState.Unchanged)
+					// Deleted are cloned.
+					if (!checkStateofDependencies || note.State != EntityState.Deleted)
 					{
 						node.Annotations.Add(note.CreateClone(false, true, true, true));
 					}
@@ -205,7 +205,7 @@ namespace Elvobex.Client.Core.Models
 			{
 				foreach (var sig in this.CustomEntities)
 				{
-					if (!checkStateofDependencies || sig.State != EntityState.Unchanged)
+					if (!checkStateofDependencies || sig.State != EntityState.Deleted)
 					{
 						node.CustomEntities.Add(sig.CreateClone(false, true, true, true));
 					}
@@ -217,7 +217,7 @@ namespace Elvobex.Client.Core.Models
 			{
 				foreach (var tag in this.Tags)
 				{
-					if (!checkStateofDependencies || tag.State != EntityState.Unchanged)
+					if (!checkStateofDependencies || tag.State != EntityState.Deleted)
 					{
 						node.Tags.Add(tag.CreateClone(false, true, true, true));
 					}
