@@ -148,6 +148,7 @@ namespace Elvobex.Client.Core.Models
             clone.TableSheetId = null;
          }
 
+         clone.Attachments = new ObservableCollection<AttachmentModel>(Attachments);
          clone.Authorizations = new ObservableCollection<AuthorizationModel>();
          foreach (var authorizationModel in Authorizations)
          {
