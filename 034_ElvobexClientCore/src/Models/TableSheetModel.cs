@@ -360,6 +360,7 @@ namespace Elvobex.Client.Core.Models
 				tableSheetClone.Rows = new ObservableCollection<TableRowModel>();
 				tableSheetClone.Columns = new ObservableCollection<TableColumnModel>();
 				tableSheetClone.Cells = new ObservableCollection<TableCellModel>();
+				tableSheetClone.Attachments = new ObservableCollection<AttachmentModel>(Attachments);
 
 				tableSheetClone.Authorizations = new ObservableCollection<AuthorizationModel>();
 				foreach (var authorization in Authorizations)
