@@ -2175,6 +2175,10 @@ namespace Elvobex.Presentation.WPF.Module.Search
                                                     {
                                                         result.Synopsis = string.Format("{0}{1}", result.Synopsis.Substring(0, iOpening), result.Synopsis.Substring(iClosing + closingTag.Length));
                                                     }
+                                                    else
+                                                    {
+                                                        break;
+                                                    }
                                                     iOpening = result.Synopsis.IndexOf(pTagBlueRed, StringComparison.InvariantCultureIgnoreCase);
                                                 }
                                             }
@@ -2395,6 +2399,10 @@ namespace Elvobex.Presentation.WPF.Module.Search
                                                     if (iClosing > iOpening)
                                                     {
                                                         result.Synopsis = string.Format("{0}{1}", result.Synopsis.Substring(0, iOpening), result.Synopsis.Substring(iClosing + closingTag.Length));
+                                                    }
+                                                    else
+                                                    {
+                                                        break;
                                                     }
                                                     iOpening = result.Synopsis.IndexOf(pTagBlueRed, StringComparison.InvariantCultureIgnoreCase);
                                                 }
@@ -3533,14 +3541,14 @@ namespace Elvobex.Presentation.WPF.Module.Search
         /// <summary>
         /// These setters save each value straight back, so loading the settings also writes them
         /// again. FileContents is loaded after the constructor's integration-context block and
-        /// replaces the value set there.
+        /// stays false in those restricted contexts.
         /// </summary>
         public override void GetSettings()
         {
             #region Suche
 
             // TileView...
-            FileContents        = base.SystemService.GetBoolSetting("SearchFileContents", true);
+            FileContents        = base.SystemService.GetBoolSetting("SearchFileContents", true) && !((NFIntegrationContext.EIP) || (NFIntegrationContext.E2A) || (NFIntegrationContext.ESTA_ANY));
             OneEntryPerFile     = base.SystemService.GetBoolSetting("SearchOneEntryPerFile", true);
             OpenAttachments     = base.SystemService.GetBoolSetting("SearchOpenAttachments", false);
 
