@@ -63,7 +63,9 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
         {
             var binDate = BitConverter.GetBytes(DateTime.Now.Ticks);
             var binGuid = Guid.NewGuid().ToByteArray();
-            Array.Copy(binDate, binDate.Length - 7, binGuid, binGuid.Length - 7, 6);
+            if (BitConverter.IsLittleEndian)
+                Array.Reverse(binDate);
+            Array.Copy(binDate, 1, binGuid, binGuid.Length - 6, 6);
             return new Guid(binGuid);
         }
 

@@ -16,16 +16,18 @@ namespace Elvobex.Common
         private static Guid CreateGuidComb()
         {
             var ticksAsBytes = BitConverter.GetBytes(DateTime.Now.Ticks);
-            // BitConverter gives the ticks in machine byte order, so on little-endian hardware the
-            // low bytes come first. Offset Length - 7 takes bytes 1 to 6 of the eight, leaving out
-            // the lowest byte and the highest byte.
+            // BitConverter gives the ticks in machine byte order, so they are turned big-endian
+            // first. Offset 1 takes bytes 1 to 6 of the eight, leaving out the highest byte and
+            // the lowest byte.
+            if (BitConverter.IsLittleEndian)
+                Array.Reverse(ticksAsBytes);
             var guidAsBytes = Guid.NewGuid().ToByteArray();
 
             // copy 6 bytes of the date into the end of the guid
             Array.Copy(ticksAsBytes,
-                ticksAsBytes.Length - 7,
+                1,
                 guidAsBytes,
-                guidAsBytes.Length - 7,
+                guidAsBytes.Length - 6,
                 6);
 
             // Only the last six bytes carry the timestamp; the rest stay random from NewGuid. Ids

@@ -11,9 +11,11 @@ namespace MELTETIX.Common.Tools
         {
             byte[] lTimeArray = BitConverter.GetBytes(DateTime.Now.Ticks);
             byte[] lGuidArray = Guid.NewGuid().ToByteArray();
-            // Copies six bytes from index 1 of the 8-byte tick value into guid bytes 9 to 14. All
+            if (BitConverter.IsLittleEndian)
+                Array.Reverse(lTimeArray);
+            // Copies six bytes from index 1 of the big-endian 8-byte tick value into guid bytes 10 to 15. All
             // other guid bytes stay random.
-            Array.Copy(lTimeArray, lTimeArray.Length - 7, lGuidArray, lGuidArray.Length - 7, 6);
+            Array.Copy(lTimeArray, 1, lGuidArray, lGuidArray.Length - 6, 6);
             return new Guid(lGuidArray);
         }
     }

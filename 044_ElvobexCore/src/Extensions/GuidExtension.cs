@@ -8,7 +8,9 @@ namespace Elvobex.Core.Extensions
         {
             var array = BitConverter.GetBytes(DateTime.Now.Ticks);
             var array2 = guid.ToByteArray();
-            Array.Copy(array, array.Length - 7, array2, array2.Length - 7, 6);
+            if (BitConverter.IsLittleEndian)
+                Array.Reverse(array);
+            Array.Copy(array, 1, array2, array2.Length - 6, 6);
             return new Guid(array2);
         }
     }
