@@ -41,7 +41,9 @@ namespace Elvobex.BusinessLayer.ApplicationServices
         /// </summary>
         public void ReadXml(System.Xml.XmlReader reader)
         {
+            reader.ReadStartElement();
             project = new DataContractSerializer<NFProject>().ReadObject(reader);
+            reader.ReadEndElement();
         }
 
         public void WriteXml(System.Xml.XmlWriter writer)
