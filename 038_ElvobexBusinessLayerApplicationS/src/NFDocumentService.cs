@@ -129,19 +129,22 @@ namespace Elvobex.BusinessLayer.ApplicationServices
                 case "FileSystem":
                     INFDocumentDataService DocumentDataService = ServiceLocator.Current.GetInstance<NFFilesystemDocumentDataService>();
                     var repository = _RepositoryDictionary.GetRepository(RepositoryGuid);
-                    if (!_Projects.ContainsKey(ProjectGuid))
+                    NFProject Project;
+                    lock (_LockObject)
                     {
-                        lock(_LockObject)
+                        if (!_Projects.ContainsKey(ProjectGuid))
+                        {
                             _Projects.Add(ProjectGuid, _EngineServer.RepositoryService.Value.GetProject(RepositoryGuid, ProjectGuid, false, false, false, false, false, false, false));
-                    }
-                    else if (_Projects[ProjectGuid] == null || !_Projects[ProjectGuid].FileWorkspacePath.Contains(repository.ProjectFilesBasePath))
-                    {
-                        lock (_LockObject)
+                        }
+                        else if (_Projects[ProjectGuid] == null || !_Projects[ProjectGuid].FileWorkspacePath.Contains(repository.ProjectFilesBasePath))
+                        {
                             _Projects[ProjectGuid] = _EngineServer.RepositoryService.Value.GetProject(RepositoryGuid, ProjectGuid, false, false, false, false, false, false, false);
+                        }
+                        Project = _Projects[ProjectGuid];
                     }
                     if (_RepositoryDictionary.ContainsKey(RepositoryGuid))
                     {
-                        DocumentDataService.Initialize(repository, _Projects[ProjectGuid], FilesytemBasePath);
+                        DocumentDataService.Initialize(repository, Project, FilesytemBasePath);
                     }
                     else
                     {
@@ -272,11 +275,12 @@ namespace Elvobex.BusinessLayer.ApplicationServices
         {
             try
             {
-                _DocumentDataService = GetNFDocumentDataService(Request.RepositoryGuid, Request.ProjectGuid, Request.File.SourceType, Request.FilesytemBasePath);
-                if (_DocumentDataService != null)
+                INFDocumentDataService DocumentDataService = GetNFDocumentDataService(Request.RepositoryGuid, Request.ProjectGuid, Request.File.SourceType, Request.FilesytemBasePath);
+                _DocumentDataService = DocumentDataService;
+                if (DocumentDataService != null)
                 {
 
-                    _DocumentDataService.UploadFile(Request);
+                    DocumentDataService.UploadFile(Request);
                 }
             }
             catch (Exception ex)
@@ -293,11 +297,12 @@ namespace Elvobex.BusinessLayer.ApplicationServices
         {
             try
             {
-                _DocumentDataService = GetNFDocumentDataService(Request.RepositoryGuid, Request.ProjectGuid, Request.File.SourceType);
-                if (_DocumentDataService != null)
+                INFDocumentDataService DocumentDataService = GetNFDocumentDataService(Request.RepositoryGuid, Request.ProjectGuid, Request.File.SourceType);
+                _DocumentDataService = DocumentDataService;
+                if (DocumentDataService != null)
                 {
 
-                    return _DocumentDataService.DownloadFile(Request);
+                    return DocumentDataService.DownloadFile(Request);
                 }
                 return null;
             }
@@ -316,11 +321,12 @@ namespace Elvobex.BusinessLayer.ApplicationServices
         {
             try
             {
-                _DocumentDataService = GetNFDocumentDataService(Request.RepositoryGuid, Request.ProjectGuid, Request.File.SourceType);
-                if (_DocumentDataService != null)
+                INFDocumentDataService DocumentDataService = GetNFDocumentDataService(Request.RepositoryGuid, Request.ProjectGuid, Request.File.SourceType);
+                _DocumentDataService = DocumentDataService;
+                if (DocumentDataService != null)
                 {
 
-                    _DocumentDataService.UploadFile(Request);
+                    DocumentDataService.UploadFile(Request);
                 }
             }
             catch (Exception ex)
@@ -337,10 +343,11 @@ namespace Elvobex.BusinessLayer.ApplicationServices
         {
             try
             {
-                _DocumentDataService = GetNFDocumentDataService(Request.RepositoryGuid, Request.ProjectGuid, Request.File.SourceType);
-                if (_DocumentDataService != null)
+                INFDocumentDataService DocumentDataService = GetNFDocumentDataService(Request.RepositoryGuid, Request.ProjectGuid, Request.File.SourceType);
+                _DocumentDataService = DocumentDataService;
+                if (DocumentDataService != null)
                 {
-                    return _DocumentDataService.DeleteFile(Request);
+                    return DocumentDataService.DeleteFile(Request);
                 }
                 return null;
             }
@@ -358,10 +365,11 @@ namespace Elvobex.BusinessLayer.ApplicationServices
         {
             try
             {
-                _DocumentDataService = GetNFDocumentDataService(Request.RepositoryGuid, Request.ProjectGuid, Request.File.SourceType);
-                if (_DocumentDataService != null)
+                INFDocumentDataService DocumentDataService = GetNFDocumentDataService(Request.RepositoryGuid, Request.ProjectGuid, Request.File.SourceType);
+                _DocumentDataService = DocumentDataService;
+                if (DocumentDataService != null)
                 {
-                    return _DocumentDataService.FileExists(Request);
+                    return DocumentDataService.FileExists(Request);
                 }
                 return null;
             }
@@ -379,11 +387,12 @@ namespace Elvobex.BusinessLayer.ApplicationServices
         {
             try
             {
-                _DocumentDataService = GetNFDocumentDataService(Request.RepositoryGuid, Request.ProjectGuid, Request.File.SourceType);
+                INFDocumentDataService DocumentDataService = GetNFDocumentDataService(Request.RepositoryGuid, Request.ProjectGuid, Request.File.SourceType);
+                _DocumentDataService = DocumentDataService;
 
-                if (_DocumentDataService != null)
+                if (DocumentDataService != null)
                 {
-                    var LoggingHash = _DocumentDataService.GetFileContentHash(Request);
+                    var LoggingHash = DocumentDataService.GetFileContentHash(Request);
 
                     if (string.IsNullOrWhiteSpace(Request.File.Hash) || !Request.File.Hash.Equals(LoggingHash.Text, StringComparison.InvariantCulture))
                     {
