@@ -165,8 +165,8 @@ namespace Elvobex.BusinessLayer.ApplicationServices
                 }
             }
             // If OrderByMap is empty or holds no recognised key, orderedListItems is still null at
-            // this point and this call throws instead of returning the items unsorted.
-            return orderedListItems.AsEnumerable<NFListItem>();
+            // this point and the items are returned unsorted.
+            return orderedListItems != null ? orderedListItems.AsEnumerable<NFListItem>() : temp;
         }
 
         /// <summary>
