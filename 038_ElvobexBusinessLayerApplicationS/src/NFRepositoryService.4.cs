@@ -179,9 +179,9 @@ namespace Elvobex.BusinessLayer.ApplicationServices
 
                                 if (CreateOwnDocumentCopy)
                                 {
-                                    // sourceStructureNode is dereferenced here. When the source
-                                    // was a project (the hyperlink path), this variable is null.
-                                    targetRepositoryDataService.CreateOwnDocumentCopiesForStructureNode(newStructureNode, sourceStructureNode.MyProjectId, repositoryDataService);
+                                    // When the source was a project (the hyperlink path),
+                                    // sourceStructureNode is null and the project's id is used.
+                                    targetRepositoryDataService.CreateOwnDocumentCopiesForStructureNode(newStructureNode, (sourceStructureNode != null) ? sourceStructureNode.MyProjectId : sourceProject.Id, repositoryDataService);
                                 }
 
                                 if (AsHyperlink)
