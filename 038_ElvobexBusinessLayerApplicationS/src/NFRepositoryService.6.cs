@@ -597,11 +597,12 @@ namespace Elvobex.BusinessLayer.ApplicationServices
         {
             try
             {
-                // Unlike the other operations, this result is used directly. A null lookup result
-                // raises a NullReferenceException here, and that exception goes through the
-                // shielding policy instead of producing an empty list.
-                return GetRepositoryDataService(RepositoryGuid, ForWriting: false, CheckIfLoaded: true)
-                   .GetAttachmentsForStructureNode(StructureNodeGuid);
+                // Like the other operations, an empty list is returned when the repository is
+                // unavailable.
+                var RepositoryDataService = GetRepositoryDataService(RepositoryGuid, ForWriting: false, CheckIfLoaded: true);
+                return (RepositoryDataService != null)
+                   ? RepositoryDataService.GetAttachmentsForStructureNode(StructureNodeGuid)
+                   : new List<Elvobex.Common.NFAttachment>();
             }
             catch (Exception ex)
             {
@@ -624,10 +625,12 @@ namespace Elvobex.BusinessLayer.ApplicationServices
         {
             try
             {
-                // The same direct use as GetAttachmentsForStructureNode, so a null data layer ends
-                // in the catch block. How deep the recursion goes is decided by the data layer.
-                return GetRepositoryDataService(RepositoryGuid, ForWriting: false, CheckIfLoaded: true)
-                   .GetAttachmentsForStructureNodeRecursive(StructureNodeGuid);
+                // The same empty-list fallback as GetAttachmentsForStructureNode. How deep the
+                // recursion goes is decided by the data layer.
+                var RepositoryDataService = GetRepositoryDataService(RepositoryGuid, ForWriting: false, CheckIfLoaded: true);
+                return (RepositoryDataService != null)
+                   ? RepositoryDataService.GetAttachmentsForStructureNodeRecursive(StructureNodeGuid)
+                   : new List<Elvobex.Common.NFAttachment>();
             }
             catch (Exception ex)
             {
