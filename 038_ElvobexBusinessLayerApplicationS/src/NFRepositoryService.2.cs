@@ -184,18 +184,19 @@ namespace Elvobex.BusinessLayer.ApplicationServices
             try
             {
                 // Registers the repository only on first sight; the lock guards the dictionary
-                // write so parallel calls do not add it at the same time.
-                if (!_RepositoryDictionary.ContainsKey(Repository.Id))
+                // and the result text, so parallel calls neither add it at the same time nor
+                // overwrite the text before it is returned.
+                lock (_LockObject)
                 {
-                    lock (_LockObject)
+                    if (!_RepositoryDictionary.ContainsKey(Repository.Id))
                     {
                         _RepositoryDictionary.AddRepository(Repository);
                     }
+                    // Returns _InitResultText, which is filled by the call below; with ThrowException
+                    // false, a failure is meant to come back as text instead of an exception.
+                    GetRepositoryDataService(Repository.Id, CreateIfNotExists, ThrowException, Secret, true);
+                    return _InitResultText;
                 }
-                // Returns _InitResultText, which is filled by the call above; with ThrowException
-                // false, a failure is meant to come back as text instead of an exception.
-                GetRepositoryDataService(Repository.Id, CreateIfNotExists, ThrowException, Secret, true);
-                return _InitResultText;
             }
             catch (Exception ex)
             {
@@ -318,8 +319,11 @@ namespace Elvobex.BusinessLayer.ApplicationServices
 
                 // Here CreateIfNotExists is true and ThrowException is false, so initialization
                 // problems end up in _InitResultText instead of being thrown.
-                GetRepositoryDataService(Repository.Id, true, false, "", false);
-                return _InitResultText;
+                lock (_LockObject)
+                {
+                    GetRepositoryDataService(Repository.Id, true, false, "", false);
+                    return _InitResultText;
+                }
             }
             catch (Exception ex)
             {

@@ -137,6 +137,7 @@ namespace Elvobex.BusinessLayer.ApplicationServices {
         /// <param name="ForceNew">If true, a new data access instance is created even if one exists already.</param>
         /// <returns>INFRepositoryDataService instance</returns>
         private INFRepositoryDataService GetRepositoryDataService(Guid RepositoryGuid, bool CreateIfNotExists = false, bool ThrowException = true, string Secret = "", bool ForceNew = false) {
+            lock (_LockObject) {
             // Reset the init result text
             _InitResultText = "";
             // If not forced (option of the caller), try to get an IO service instance from the _DataService-Dictionary
@@ -177,6 +178,7 @@ namespace Elvobex.BusinessLayer.ApplicationServices {
                     _DataServices.Remove(RepositoryGuid);
                 _DataServices.Add(RepositoryGuid, rds);
                 return rds;
+            }
             }
         }
 
@@ -315,7 +317,7 @@ namespace Elvobex.BusinessLayer.ApplicationServices {
             }
 
             // The sort is deferred and only runs when the caller enumerates the result.
-            return orderedStructureNodes.AsEnumerable();
+            return orderedStructureNodes != null ? orderedStructureNodes.AsEnumerable() : structureNodes;
         }
         #endregion
     }
