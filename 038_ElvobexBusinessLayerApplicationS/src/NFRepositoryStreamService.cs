@@ -184,6 +184,8 @@ namespace Elvobex.BusinessLayer.ApplicationServices
         /// </summary>
         private INFRepositoryDataService GetRepositoryDataService(Guid RepositoryGuid, bool CreateIfNotExists = false, bool ThrowException = true, string Secret = "", bool ForceNew = false)
           {
+            lock (_LockObject)
+            {
             _InitResultText = "";
             if (!ForceNew)
               {
@@ -242,6 +244,7 @@ namespace Elvobex.BusinessLayer.ApplicationServices
                 _DataServices.Add(RepositoryGuid, ds);
                 return ds;
               }
+            }
           }    
 
 
@@ -286,10 +289,10 @@ namespace Elvobex.BusinessLayer.ApplicationServices
                   {
                     if (exOut != null)
                       throw exOut;
+                    throw;
                   }
                 else
                   throw;
-                return null;
               }
           }
 
