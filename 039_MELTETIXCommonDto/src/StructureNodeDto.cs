@@ -507,6 +507,14 @@ namespace MELTETIX.Common.Dto
                     shallowClone.AddTag(tag.CreateClone(guidProvider, deepClone, withDependencies, newIds) as TagDto);
                 }
             }
+            shallowClone.ListItems = new List<ListItemDto>();
+            if (withDependencies)
+            {
+                foreach (var listItem in ListItems)
+                {
+                    shallowClone.AddListItem(listItem.CreateClone(guidProvider, deepClone, withDependencies, newIds) as ListItemDto);
+                }
+            }
             shallowClone.Attachments = new List<AttachmentDto>();
             if (withDependencies)
             {
