@@ -354,12 +354,12 @@ namespace Devart.Data.Synchronization
         }
 
         /// <summary>
-        /// Counts config rows joined to the scope with the given name; any non-zero count makes
-        /// ThrowExceptionIfProvisioning throw.
+        /// Counts the config rows, still being provisioned (status 'P'), of the scope with the given
+        /// name; any non-zero count makes ThrowExceptionIfProvisioning throw.
         /// </summary>
         private string GetIsProvisioningCommandText(string scopeName)
         {
-            return String.Format("SELECT COUNT(*) FROM {0} sc JOIN {1} si ON sc.config_id = si.scope_id WHERE si.scope_name = {2}", this.GetFullName(SyncObjectType.ScopeConfigTable), this.GetFullName(SyncObjectType.ScopeInfoTable), this.EscapeString(scopeName));
+            return String.Format("SELECT COUNT(*) FROM {0} sc JOIN {1} si ON sc.config_id = si.scope_config_id WHERE si.scope_name = {2} AND sc.scope_status = 'P'", this.GetFullName(SyncObjectType.ScopeConfigTable), this.GetFullName(SyncObjectType.ScopeInfoTable), this.EscapeString(scopeName));
         }
         #endregion
 
@@ -1106,8 +1106,10 @@ namespace Devart.Data.Synchronization
         {
             sb.Clear();
             sb.Append(String.Format("ALTER TABLE {0} ", trackingTable));
+            int headerLength = sb.Length;
             foreach (var column in newFilterColumns)
             {
+                if (sb.Length > headerLength) sb.Append(",");
                 sb.Append(String.Format(" ADD COLUMN {0}", GetColumnDefinition(column)));
             }
 
