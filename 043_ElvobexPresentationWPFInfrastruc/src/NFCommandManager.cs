@@ -392,14 +392,22 @@ namespace Elvobex.Presentation.WPF.Infrastructure
 
         /// <summary>
         /// Allows MaxDepth + 1 entries, with the extra slot for the trailing ProjectActivated
-        /// entry, and removes from the front, which holds the oldest items. The index is not
-        /// changed here.
+        /// entry, and removes from the front, which holds the oldest items. The matching index of
+        /// the active project is moved back by one for each removed entry.
         /// </summary>
         private void EnsureMaxDepth(ObservableCollection<NFCommandHistoryItem> History)
         {
             while (History.Count > _MaxDepth + 1)
             {
                 History.RemoveAt(0);
+                if (ReferenceEquals(History, _EditHistory[_ActiveProjectGuid]))
+                {
+                    _EditIndex[_ActiveProjectGuid]--;
+                }
+                else if (ReferenceEquals(History, _NavigationHistory[_ActiveProjectGuid]))
+                {
+                    _NavigationIndex[_ActiveProjectGuid]--;
+                }
             }
         }
 
