@@ -881,9 +881,8 @@ namespace Elvobex.Presentation.WPF.Infrastructure
 					}
 				);
 			
-				// Any exception while attaching, refreshing sync copies or saving is swallowed, so
-				// the method may still return insertedNode although its SyncGroup was never
-				// persisted.
+				// Any exception while attaching, refreshing sync copies or saving is passed on to
+				// the caller.
 				try
 				{
 					// Wenn die Kopiere-Operation erfolgreich ausgefuehrt wurde, haengen wir den neuen Knoten noch an die Ziel-Knoten:
@@ -968,7 +967,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
 				}
 				catch
 				{
-
+					throw;
 				}
 			}
 			else if (Operation == NFCutCopyPasteOperation.Link)
@@ -1187,9 +1186,8 @@ namespace Elvobex.Presentation.WPF.Infrastructure
 					try
 					{
 						// Single throws when the id is not in LastCopiedNodeList, for example
-						// after a copy in another process; the surrounding catch then swallows it
-						// and the method returns null even though CopyListItem already created the
-						// copy on the server.
+						// after a copy in another process; the exception is passed on to the
+						// caller.
 						NFListItem cloneSource = LastCopiedNodeList.Single(n => n.Id == SourceNodeGuid) as NFListItem;
 
 						// The copy is reloaded with the same depth rule used for CopyListItem so
@@ -1255,7 +1253,9 @@ namespace Elvobex.Presentation.WPF.Infrastructure
 						}
 					}
 					catch
-					{}
+					{
+						throw;
+					}
 				}
 			}
 			else if (Operation == NFCutCopyPasteOperation.Link)
