@@ -74,10 +74,8 @@ namespace Elvobex.Presentation.WPF.Infrastructure
                         // Centres on the main window: left 100, width 1000 and dialog width 400
                         // give 100 + 500 - 200 = 400.
                         var result = _InfrastructureClientService.MainWindowLeft + (_InfrastructureClientService.MainWindowWidth / 2) - (MyWidth / 2);
-                        // Clamped to zero first, then to the virtual screen, so a monitor at
-                        // negative coordinates still ends at 0 or more.
-                        if (result < 0)
-                            result = 0;
+                        // Clamped to the virtual screen, so a monitor at negative coordinates
+                        // keeps its negative position.
                         if (result < SystemParameters.VirtualScreenLeft)
                             return SystemParameters.VirtualScreenLeft;
                         // Pulls the dialog back so its right edge stays inside the virtual screen.
@@ -111,8 +109,6 @@ namespace Elvobex.Presentation.WPF.Infrastructure
                         _InfrastructureClientService.MainWindowHeight != 0)
                     {
                         var result = _InfrastructureClientService.MainWindowTop + (_InfrastructureClientService.MainWindowHeight / 2) - (MyHeight / 2);
-                        if (result < 0)
-                            result = 0;
                         if (result < SystemParameters.VirtualScreenTop)
                             return SystemParameters.VirtualScreenTop;
                         if (result + MyHeight > SystemParameters.VirtualScreenTop + SystemParameters.VirtualScreenHeight)
