@@ -472,6 +472,12 @@ namespace Elvobex.Presentation.WPF.Infrastructure
         {
             List<NFListItem> SaveList = new List<NFListItem>();
             
+            // If the anchor is not among the children, or is the child itself, nothing is changed
+            // and nothing is saved.
+            if (ChildNode.GetNode() == BeforeAfterNode.GetNode() || !this.ListItem.Children.Contains(BeforeAfterNode.GetNode() as NFListItem))
+            {
+                return;
+            }
             //Ist noch in der listitem Collection drin
             if (this.ListItem.Children.Contains(ChildNode.GetNode() as NFListItem))
             {
@@ -481,8 +487,6 @@ namespace Elvobex.Presentation.WPF.Infrastructure
             {
                 this.Children.Remove(ChildNode);
             }
-            // If the anchor is not among the children, nothing is inserted back and nothing is
-            // saved.
             int Index = this.ListItem.Children.IndexOf(BeforeAfterNode.GetNode() as NFListItem);
             if (Index >= 0)
             {

@@ -629,6 +629,12 @@ namespace Elvobex.Presentation.WPF.Infrastructure
         {
             List<NFStructureNode> nodes = new List<NFStructureNode>();
 
+            // If the anchor is not a root node, or is the child itself, nothing is changed and
+            // nothing is saved.
+            var Anchor = BeforeAfterNode.IsLink ? BeforeAfterNode.LinkNode as NFStructureNode : BeforeAfterNode.GetNode() as NFStructureNode;
+            if (Anchor == (ChildNode.IsLink ? ChildNode.LinkNode as NFStructureNode : ChildNode.GetNode() as NFStructureNode) || !Project.RootNodes.Contains(Anchor))
+                return;
+
             // The child is taken out of both lists first, so the anchor index below refers to the
             // list without the child. Moving item 1 after item 3 of four yields the order 2, 3, 1,
             // 4.
@@ -640,8 +646,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
             if (Children.Contains(ChildNode))
                 Children.Remove(ChildNode);
 
-            var BeforeIndex = Project.RootNodes.IndexOf(BeforeAfterNode.IsLink ? BeforeAfterNode.LinkNode as NFStructureNode : BeforeAfterNode.GetNode() as NFStructureNode);
-            // The insert, renumbering and save only happen when the anchor is found in RootNodes.
+            var BeforeIndex = Project.RootNodes.IndexOf(Anchor);
             if (BeforeIndex >= 0)
             {
                 if (Before)

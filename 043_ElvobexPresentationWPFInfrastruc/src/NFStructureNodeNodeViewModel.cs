@@ -1028,6 +1028,14 @@ namespace Elvobex.Presentation.WPF.Infrastructure
                 return;
             }
 
+            // If the anchor is not among the children, or is the child itself, nothing is changed
+            // and nothing is saved.
+            NFStructureNode Anchor = BeforeAfterNode.IsLink ? BeforeAfterNode.LinkNode as NFStructureNode : BeforeAfterNode.GetNode() as NFStructureNode;
+            if (Anchor == (ChildNode.IsLink ? ChildNode.LinkNode as NFStructureNode : ChildNode.GetNode() as NFStructureNode) || !this.StructureNode.Children.Contains(Anchor))
+            {
+                return;
+            }
+
             List<NFStructureNode> SaveList = new List<NFStructureNode>();
 
             // The child is taken out of both lists first, so the anchor's index is read from the
@@ -1040,9 +1048,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
             {
                 this.Children.Remove(ChildNode);
             }
-            Int32 Index = this.StructureNode.Children.IndexOf(BeforeAfterNode.IsLink ? BeforeAfterNode.LinkNode as NFStructureNode : BeforeAfterNode.GetNode() as NFStructureNode);
-            // If the anchor is not found, the child is left removed from both lists and nothing is
-            // saved, but ChildrenModified is still set.
+            Int32 Index = this.StructureNode.Children.IndexOf(Anchor);
             if (Index >= 0)
             {
                 if (Before)
