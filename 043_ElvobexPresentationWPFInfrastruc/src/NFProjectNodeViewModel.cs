@@ -574,17 +574,21 @@ namespace Elvobex.Presentation.WPF.Infrastructure
                 }
                 else
                 {
-                    // For a child from another project, sync group membership is dropped and each
-                    // node is saved singly. A "_SyncCopy" category suffix is stripped, so
-                    // "Folder_SyncCopy" becomes "Folder".
+                    // For a child from another project, each node is saved singly and the moved
+                    // node drops its sync group membership. A "_SyncCopy" category suffix is
+                    // stripped, so "Folder_SyncCopy" becomes "Folder".
+                    var movedNode = ChildNode.IsLink ? ChildNode.LinkNode as NFStructureNode : ChildNode.GetNode() as NFStructureNode;
                     foreach (var node in nodes)
                     {
-                        node.SyncGroup = Guid.Empty;
-                        if (node.Category.EndsWith("_SyncCopy"))
+                        if (node == movedNode)
                         {
-                            node.Category = node.Category.Substring(0, node.Category.Length - "_SyncCopy".Length);
-                            ChildNode.Refresh();
-                            node.NotifyPropertyChanged("Category");
+                            node.SyncGroup = Guid.Empty;
+                            if (node.Category.EndsWith("_SyncCopy"))
+                            {
+                                node.Category = node.Category.Substring(0, node.Category.Length - "_SyncCopy".Length);
+                                ChildNode.Refresh();
+                                node.NotifyPropertyChanged("Category");
+                            }
                         }
                         ProjectStructureViewModel.RepositoryService.SaveStructureNode(ProjectStructureViewModel.MyStructureItemViewModel.Engine.EndpointNamePostfix, ProjectStructureViewModel.MyStructureItemViewModel.Repository.Id, node, true, null, true, false);
                     }

@@ -948,24 +948,28 @@ namespace Elvobex.Presentation.WPF.Infrastructure
             if (Save)
             {
                 // Inside one project a single batch save is enough. From another project each node
-                // leaves its sync group, loses the "_SyncCopy" category suffix and is saved on its
-                // own.
+                // is saved on its own, and the moved node leaves its sync group and loses the
+                // "_SyncCopy" category suffix.
                 if (sourceStructureItemGuid == this.ProjectStructureViewModel.MyStructureItemViewModel.Project.Id)
                 {
                     this.ProjectStructureViewModel.RepositoryService.SaveStructureNodes(this.ProjectStructureViewModel.MyStructureItemViewModel.Engine.EndpointNamePostfix, this.ProjectStructureViewModel.MyStructureItemViewModel.Repository.Id, this.ProjectStructureViewModel.MyStructureItemViewModel.Project.Id, SaveList, true, false);
                 }
                 else
                 {
+                    NFStructureNode movedNode = ChildNode.IsLink ? ChildNode.LinkNode as NFStructureNode : ChildNode.GetNode() as NFStructureNode;
                     foreach (NFStructureNode node in SaveList)
                     {
-                        node.SyncGroup = Guid.Empty;
-                        if (node.Category.EndsWith("_SyncCopy"))
+                        if (node == movedNode)
                         {
-                            // Example: "StructureNode_Standard_SyncCopy" becomes
-                            // "StructureNode_Standard".
-                            node.Category = node.Category.Substring(0, node.Category.Length - "_SyncCopy".Length);
-                            ChildNode.Refresh();
-                            node.NotifyPropertyChanged("Category");
+                            node.SyncGroup = Guid.Empty;
+                            if (node.Category.EndsWith("_SyncCopy"))
+                            {
+                                // Example: "StructureNode_Standard_SyncCopy" becomes
+                                // "StructureNode_Standard".
+                                node.Category = node.Category.Substring(0, node.Category.Length - "_SyncCopy".Length);
+                                ChildNode.Refresh();
+                                node.NotifyPropertyChanged("Category");
+                            }
                         }
                         this.ProjectStructureViewModel.RepositoryService.SaveStructureNode(this.ProjectStructureViewModel.MyStructureItemViewModel.Engine.EndpointNamePostfix, this.ProjectStructureViewModel.MyStructureItemViewModel.Repository.Id, node, true, null, true, false);
                     }
