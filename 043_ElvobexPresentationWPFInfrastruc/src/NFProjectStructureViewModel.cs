@@ -3005,8 +3005,10 @@ namespace Elvobex.Presentation.WPF.Infrastructure
                 }
                 return true;
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                _logWriter.Write("NFProjectStructureViewModel:MoveListItems error " + ex.Message);
+                _logWriter.Write("NFProjectStructureViewModel:MoveListItems error " + ex.StackTrace);
                 return false;
 
             }
