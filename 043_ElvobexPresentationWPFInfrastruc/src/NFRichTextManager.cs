@@ -112,9 +112,9 @@ namespace Elvobex.Presentation.WPF.Infrastructure
         public string ConvertPlainTextToRtf(string sourceText)
         {
             string Result = string.Empty;
-            // Encoding.Default is the system ANSI code page, so characters outside it are lost
-            // before Aspose.Words reads the stream.
-            using (MemoryStream MsMemStream = new MemoryStream(Encoding.Default.GetBytes(sourceText)))
+            // The text is passed as UTF-8 with a byte order mark, so Aspose.Words reads every
+            // character as written.
+            using (MemoryStream MsMemStream = new MemoryStream(Encoding.UTF8.GetPreamble().Concat(Encoding.UTF8.GetBytes(sourceText)).ToArray()))
             {
                 WordDocument MyDocument = new WordDocument(MsMemStream);
                 using (MemoryStream MyMemStream = new MemoryStream())
