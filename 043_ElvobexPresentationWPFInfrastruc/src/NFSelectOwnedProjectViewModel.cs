@@ -371,7 +371,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
                 {
                     // When the project being deleted is the one currently open, all projects are
                     // closed before its folder is removed.
-                    if (InfrastructureClientService.ActiveOpenStructureItemViewModel.Project.Id == this.SelectedProjectId)
+                    if (InfrastructureClientService.ActiveOpenStructureItemViewModel != null && InfrastructureClientService.ActiveOpenStructureItemViewModel.Project.Id == this.SelectedProjectId)
                     {
                         ProjectController.CloseAllProjects();
                     }
@@ -501,11 +501,11 @@ namespace Elvobex.Presentation.WPF.Infrastructure
                                                 // which then stays registered.
                                                 if (NFIntegrationContext.EipOwnedProjectsShowActiveProject == false && InfrastructureClientService.ActiveOpenStructureItemViewModel != null && InfrastructureClientService.ActiveOpenStructureItemViewModel.Project.Id == proj.Id)
                                                 { continue; }
-                                                else
+                                                else if (!_ProjectGuidNfdatFilenameMap.ContainsKey(proj.Id))
                                                 {
                                                     this.Projects.Add(proj);
-                                                    // Dictionary.Add throws if two files contain the
-                                                    // same project id.
+                                                    // A project id already mapped from another file
+                                                    // is not added again.
                                                     _ProjectGuidNfdatFilenameMap.Add(proj.Id, firstProjFile.FullName);
                                                 }
                                             }
@@ -534,7 +534,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
                                         {
                                             if (NFIntegrationContext.EipOwnedProjectsShowActiveProject == false && InfrastructureClientService.ActiveOpenStructureItemViewModel != null && InfrastructureClientService.ActiveOpenStructureItemViewModel.Project.Id == proj.Id)
                                             { continue; }
-                                            else
+                                            else if (!_ProjectGuidNfdatFilenameMap.ContainsKey(proj.Id))
                                             {
                                                 this.Projects.Add(proj);
                                                 _ProjectGuidNfdatFilenameMap.Add(proj.Id, firstProjFile.FullName);
