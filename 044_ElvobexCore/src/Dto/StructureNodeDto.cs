@@ -423,8 +423,13 @@ namespace Elvobex.Core.Dto
                     clonedInstance.AddTag(item.CreateClone(deepClone, withDependencies, newIds) as TagDto);
 
             // ** there might be dependencies, add them to the clone **
+            clonedInstance.ListItems = new List<ListItemDto>();
+            if (withDependencies)
+                foreach (var item in ListItems)
+                    clonedInstance.AddListItem(item.CreateClone(deepClone, withDependencies, newIds) as ListItemDto);
+
+            // ** there might be dependencies, add them to the clone **
             clonedInstance.Attachments = new List<AttachmentDto>();
-            // ListItems is not replaced here and stays shared with the source node.
             if (withDependencies)
                 foreach (var item in Attachments)
                     clonedInstance.AddAttachment(item.CreateClone(deepClone, withDependencies, newIds) as AttachmentDto);
