@@ -13,7 +13,7 @@ namespace Elvobex.Core.Extensions
             {
                 jsonSerializerSettings = new JsonSerializerSettings
                 {
-                    Formatting = Formatting.None, MaxDepth = null, ContractResolver = new CamelCasePropertyNamesContractResolver(), TypeNameHandling = TypeNameHandling.All, ReferenceLoopHandling = ReferenceLoopHandling.Ignore, DateParseHandling = DateParseHandling.DateTimeOffset
+                    Formatting = Formatting.None, MaxDepth = null, ContractResolver = new CamelCasePropertyNamesContractResolver(), TypeNameHandling = TypeNameHandling.None, ReferenceLoopHandling = ReferenceLoopHandling.Ignore, DateParseHandling = DateParseHandling.DateTimeOffset
                 };
             }
 
