@@ -40,7 +40,10 @@ namespace Elvobex.Tools
         {
             if (ZlpIOHelper.FileExists(Filename))
             {
-                return ImageToByteArray(System.Drawing.Image.FromFile(Filename));
+                using (System.Drawing.Image image = System.Drawing.Image.FromFile(Filename))
+                {
+                    return ImageToByteArray(image);
+                }
             }
             else
             {
@@ -89,6 +92,7 @@ namespace Elvobex.Tools
             Byte[] buffer = null;
             if (stream != null && stream.Length > 0)
             {
+                stream.Position = 0;
                 using (BinaryReader br = new BinaryReader(stream))
                 {
                     buffer = br.ReadBytes((Int32)stream.Length);
