@@ -77,9 +77,11 @@ namespace Elvobex.Tools
         {
             var SortedItemsList = SortedItems.ToList();
 
-            foreach (var Item in SortedItemsList)
+            for (int NewIndex = 0; NewIndex < SortedItemsList.Count; NewIndex++)
             {
-                Move(this.IndexOf(Item), SortedItemsList.IndexOf(Item));
+                int OldIndex = NewIndex;
+                while (!EqualityComparer<T>.Default.Equals(this[OldIndex], SortedItemsList[NewIndex])) OldIndex++;
+                Move(OldIndex, NewIndex);
             }
         }
     }
