@@ -711,8 +711,8 @@ namespace Elvobex.Tools
 
 			try
 			{
-				// Ping.Send takes the timeout in milliseconds, so the default waits 5 ms.
-				PingReply PingReply = pingsender.Send(HostName, Timeout, buffer, options);
+				// Timeout is in seconds. Ping.Send takes milliseconds, so the default waits 5 s.
+				PingReply PingReply = pingsender.Send(HostName, Timeout * 1000, buffer, options);
 
 				bool OkPing = (PingReply != null) && (PingReply.Status == IPStatus.Success);
 				return OkPing;
