@@ -21,7 +21,7 @@ namespace Elvobex.Presentation.WPF.Module.TextEditor
         /// </summary>
         public NFRelationColumnViewModel(NFTextEditorViewModel TextEditorViewModel, NFRelationColumn RelationColumn) : base(true)
         {
-            TextEditorViewModel = TextEditorViewModel;
+            this.TextEditorViewModel = TextEditorViewModel;
             this.RelationColumn = RelationColumn;
             Category = SystemService.GetCategory((int)NFDomainObjectType.RelationColumn,
                 RelationColumn.GetFullCategoryName(false));
