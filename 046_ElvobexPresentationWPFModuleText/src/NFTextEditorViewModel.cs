@@ -268,9 +268,9 @@ namespace Elvobex.Presentation.WPF.Module.TextEditor
                         }
 
                         string oldText;
-                        // Both texts are compared as plain text; the old one is saved only if it
-                        // differs from the new one. Formatting-only edits therefore are not saved
-                        // on a switch to another annotation.
+                        // Both texts are compared as plain text; the old one is saved if it
+                        // differs from the new one or if the editor content was edited.
+                        // Stored formatting-only differences alone do not trigger a save.
                         oldText = this.RichTextManager.ConvertTextFormatAsText(_Annotation.ContentTextMimeFormat, "text/plain", _Annotation.ContentText, null, true);
 
                         if (value != null)
@@ -281,7 +281,7 @@ namespace Elvobex.Presentation.WPF.Module.TextEditor
                             // RefreshAnnotationText must run before SaveCurrentAnnotation, because
                             // it moves the editor content into the annotation text that is then
                             // saved.
-                            if (!oldText.Equals(newText))
+                            if (!oldText.Equals(newText) || this.ContentEdited)
                             {
                                 // Den RtfContent in der TextEditor View speichern und RefreshRtfContent von TextEditorView aufrufen.
                                 // Der aktuelle Text wird in der VolltextEditor View in den Annotation-Text übertragen.
