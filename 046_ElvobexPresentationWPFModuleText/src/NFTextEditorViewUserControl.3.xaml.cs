@@ -150,7 +150,7 @@ namespace Elvobex.Presentation.WPF.Module.TextEditor
             };
 
             int nInputPos = TxTextControl.Selection.Start;
-            if ((TxTextControl.TextChars.Count > 0) && (TxTextControl.TextChars[nInputPos] != null) && (TxTextControl.Paragraphs.GetItem(nInputPos) != null) && (nInputPos < TxTextControl.TextChars.Count))
+            if ((TxTextControl.TextChars.Count > 0) && (nInputPos < TxTextControl.TextChars.Count) && (TxTextControl.TextChars[nInputPos] != null) && (TxTextControl.Paragraphs.GetItem(nInputPos) != null))
             {
                 System.Drawing.Rectangle texCharsBounds = TxTextControl.TextChars[nInputPos].Bounds;
                 System.Drawing.Rectangle paraFirstChar = TxTextControl.TextChars[TxTextControl.Paragraphs.GetItem(nInputPos).Start].Bounds;
