@@ -236,16 +236,16 @@ namespace Elvobex.Presentation.WPF.Module.TextEditor
 
 		private void TxTextControl_HypertextLinkClicked(object sender, TXTextControl.HypertextLinkEventArgs e)
 		{
-			string target = e.HypertextLink.Target.ToLower();
+			string target = e.HypertextLink.Target;
 			if(target.StartsWith("elvobex://", StringComparison.InvariantCultureIgnoreCase))
 			{
-				ParentView.ExecuteElvobexHyperlink(target);
+				ParentView.ExecuteElvobexHyperlink(target.ToLower());
 				return;
 			}
 
 			if(target == string.Empty) return;
 
-			if(!target.StartsWith("http:") && !target.StartsWith("ftp:") && !target.StartsWith("mailto:") && !target.StartsWith("file:") && !NFSystemTools.IsValidFilename(target, true, true))
+			if(!target.StartsWith("http:", StringComparison.InvariantCultureIgnoreCase) && !target.StartsWith("https:", StringComparison.InvariantCultureIgnoreCase) && !target.StartsWith("ftp:", StringComparison.InvariantCultureIgnoreCase) && !target.StartsWith("mailto:", StringComparison.InvariantCultureIgnoreCase) && !target.StartsWith("file:", StringComparison.InvariantCultureIgnoreCase) && !NFSystemTools.IsValidFilename(target, true, true))
 			{
 				target = "http://" + target;
 			}
