@@ -875,6 +875,7 @@ namespace Elvobex.Presentation.WPF.Module.Projects
 
             this.EventAggregator.GetEvent<NFProjectCreatedEvent>().Publish(structureItem);
           }
+          Mouse.OverrideCursor = null;
           this.View.Close();
         }
         #endregion
@@ -982,7 +983,7 @@ namespace Elvobex.Presentation.WPF.Module.Projects
           this.InfrastructureClientService.BackgroundOperationIsRunning = true;
           Mouse.OverrideCursor = System.Windows.Input.Cursors.AppStarting;
           // Async starten
-          NFProjectServiceProxy client = new NFProjectServiceProxy(this.Repositories.FirstOrDefault(Repository => Repository.Id == this.SelectedRepositoryId)?.EnginePostfix, null);
+          NFProjectServiceProxy client = new NFProjectServiceProxy(repo.EnginePostfix, null);
           client.ProjectServiceAsync.BeginImport(importDefinition, importDefinition.FilesBasePath, OnImportCompleted, client);
         }
         else
@@ -1116,6 +1117,7 @@ namespace Elvobex.Presentation.WPF.Module.Projects
           }
 
           // Fenster schließen
+          Mouse.OverrideCursor = null;
           this.View.Close();
         }
 
@@ -1207,7 +1209,22 @@ namespace Elvobex.Presentation.WPF.Module.Projects
       {
         // EndImport must be called before Close so the result is read while the proxy channel is
         // still open.
-        NFImportResult ImportResult = client.ProjectServiceAsync.EndImport(Result);
+        NFImportResult ImportResult;
+        try
+        {
+          ImportResult = client.ProjectServiceAsync.EndImport(Result);
+        }
+        catch
+        {
+          try { client.Close(); } catch { }
+          this.InfrastructureClientService.GetUiDispatcher().BeginInvoke(new Action(() =>
+          {
+            Mouse.OverrideCursor = null;
+            this.InfrastructureClientService.BackgroundOperationIsInDeterminate = false;
+            this.InfrastructureClientService.BackgroundOperationIsRunning = false;
+          }));
+          return;
+        }
         client.Close();
         // Tag definition source is applied only after a successful import, because the import
         // itself does not carry the tag definition choice; each branch saves the project again
