@@ -310,6 +310,10 @@ namespace Elvobex.Presentation.WPF.Module.Projects
 
             RepositoryItems.Clear();
 
+            InfrastructureClientService.AccessibleStructureItems.Clear();
+            InfrastructureClientService.InAccessibleRepositorys.Clear();
+            InfrastructureClientService.RepositorysNotFound.Clear();
+
             IsBusy = true;
 
             var allRepositories = new Dictionary<NFRepository, IList<NFProject>>( );
