@@ -1720,8 +1720,10 @@ namespace Elvobex.Presentation.WPF.Module.Search
                     })).Wait();
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                // Reported, not rethrown: on this callback thread an exception would end the application.
+                (Result.AsyncState as NFFulltextSearchServiceProxy)?.Close();
                 base.InfrastructureClientService.GetUiDispatcher().BeginInvoke(new Action(() =>
                 {
                     _ = Mouse.OverrideCursor = null;
@@ -1732,10 +1734,9 @@ namespace Elvobex.Presentation.WPF.Module.Search
 
                     SearchIsRunning                 = false;
                     UpdateCommandStates();
+
+                    base.InfrastructureClientService.ShowMessageBox(string.Format(Strings.NFSearchViewModel_OnReindexCompleted_Bei_der_Volltext_Indizierung_trat_ein_Fehler_auf_, ex.Message), Strings.NFSearchViewModel_OnReindexCompleted_Fehler, NFMessageBoxButton.OK, NFMessageBoxImage.Stop);
                 })).Wait();
-                // The exception is rethrown after the UI is reset to idle, so that a failed
-                // reindex does not leave the commands disabled.
-                throw;
             }
         }
 

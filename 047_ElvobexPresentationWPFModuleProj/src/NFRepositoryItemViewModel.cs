@@ -739,7 +739,24 @@ namespace Elvobex.Presentation.WPF.Module.Projects
 			// Runs on the callback thread of the asynchronous service call, which is why every UI
 			// change below goes through the UI dispatcher.
 			var projectServiceProxy = Result.AsyncState as NFProjectServiceProxy;
-			var syncResult = projectServiceProxy.ProjectServiceAsync.EndSyncProjects(Result);
+			bool endFailed;
+			var syncResult = EndAsyncCall(() => projectServiceProxy.ProjectServiceAsync.EndSyncProjects(Result), out endFailed);
+			if (endFailed)
+			{
+				CloseProxy(() => projectServiceProxy.Close());
+				_StopWatch.Stop();
+				InfrastructureClientService.GetUiDispatcher().BeginInvoke(new Action(() =>
+				{
+					Mouse.OverrideCursor = null;
+					InfrastructureClientService.BackgroundOperationIsInDeterminate = false;
+					InfrastructureClientService.BackgroundOperationIsRunning = false;
+					InfrastructureClientService.ShowMessageBox(string.Format(Strings.NFRepositoryItemViewModel_OnSyncOfflineCopyCompleted_2, _SyncRemoteItem.Project.Title),
+																			 Strings.NFRepositoryItemViewModel_OnSyncOfflineCopyCompleted_Fehler,
+																			 NFMessageBoxButton.OK,
+																			 NFMessageBoxImage.Error);
+				}));
+				return;
+			}
 			projectServiceProxy.Close();
 
 			if (syncResult.ResultCode == NFSyncResultCode.Ok)
@@ -786,7 +803,7 @@ namespace Elvobex.Presentation.WPF.Module.Projects
 				EventAggregator.GetEvent<NFProgressEvent>().Publish(95);
 
 				// Neue Online Navigationsdaten regenerieren und NavigationViewModel für Online-Repository aktualisieren
-				_ProjectNavigationViewModel.ReloadProjectByItem(SelectedItem);
+				_ProjectNavigationViewModel.ReloadProjectByItem(_SyncRemoteItem);
 
 				// Projekt auf db4o Server auschecken
 				_SyncRemoteItem.Project.LastSyncBy = NFSystemTools.GetExecutingUsername();
@@ -959,7 +976,24 @@ namespace Elvobex.Presentation.WPF.Module.Projects
 		private void OnSyncWithOnlineSourceCompleted(IAsyncResult Result)
 		{
 			var projectServiceProxy = Result.AsyncState as NFProjectServiceProxy;
-			var syncResult = projectServiceProxy.ProjectServiceAsync.EndSyncProjects(Result);
+			bool endFailed;
+			var syncResult = EndAsyncCall(() => projectServiceProxy.ProjectServiceAsync.EndSyncProjects(Result), out endFailed);
+			if (endFailed)
+			{
+				CloseProxy(() => projectServiceProxy.Close());
+				_StopWatch.Stop();
+				InfrastructureClientService.GetUiDispatcher().BeginInvoke(new Action(() =>
+				{
+					Mouse.OverrideCursor = null;
+					InfrastructureClientService.BackgroundOperationIsInDeterminate = false;
+					InfrastructureClientService.BackgroundOperationIsRunning = false;
+					InfrastructureClientService.ShowMessageBox(string.Format(Strings.NFRepositoryItemViewModel_OnSyncWithOnlineSourceCompleted_3, _SyncLocalItem.Project.Title),
+																			 Strings.NFRepositoryItemViewModel_OnSyncOfflineCopyCompleted_Fehler,
+																			 NFMessageBoxButton.OK,
+																			 NFMessageBoxImage.Error);
+				}));
+				return;
+			}
 			projectServiceProxy.Close();
 
 			if (syncResult.ResultCode == NFSyncResultCode.Ok)
@@ -1191,7 +1225,7 @@ namespace Elvobex.Presentation.WPF.Module.Projects
 
 		private void OnCreateFulltextIndexCompleted(IAsyncResult Result)
 		{
-			// The catch resets the background status before rethrowing, so a failing
+			// The catch resets the background status and reports the error, so a failing
 			// EndCreateUpdateIndex does not leave the UI stuck in the busy state.
 			try
 			{
@@ -1271,16 +1305,49 @@ namespace Elvobex.Presentation.WPF.Module.Projects
 					}));
 				}
 			}
-			catch (Exception)
+			catch (Exception ex)
 			{
+				var failedProxy = Result.AsyncState as NFFulltextSearchServiceProxy;
+				if (failedProxy != null)
+				{
+					CloseProxy(() => failedProxy.Close());
+				}
 				InfrastructureClientService.GetUiDispatcher().BeginInvoke(new Action(() =>
 				{
 					InfrastructureClientService.BackgroundOperationIsInDeterminate = false;
 					InfrastructureClientService.BackgroundOperationText = "";
 					InfrastructureClientService.BackgroundOperationIsRunning = false;
 					Mouse.OverrideCursor = null;
+					InfrastructureClientService.ShowMessageBox(string.Format(Strings.NFRepositoryItemViewModel_OnCreateFulltextIndexCompleted_Bei_der_Volltext_Indizierung_für_den_Elvobex_Projektspeicher___0___trat_ein_Fehler_auf_, Repository.Name, ex.Message),
+															Strings.NFRepositoryItemViewModel_OnSyncOfflineCopyCompleted_Fehler,
+															NFMessageBoxButton.OK,
+															NFMessageBoxImage.Error);
 				}));
-				throw;
+			}
+		}
+
+		private static T EndAsyncCall<T>(Func<T> end, out bool failed)
+		{
+			failed = false;
+			try
+			{
+				return end();
+			}
+			catch (Exception)
+			{
+				failed = true;
+				return default(T);
+			}
+		}
+
+		private static void CloseProxy(Action close)
+		{
+			try
+			{
+				close();
+			}
+			catch (Exception)
+			{
 			}
 		}
 
