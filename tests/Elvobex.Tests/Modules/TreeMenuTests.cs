@@ -95,6 +95,12 @@ namespace Elvobex.Tests.Modules
         {
             Assert.Equal(new[] { "ElvobexHyperlink", "Quelle", "Rechtslage" }, _Manager.PastedAsHyperlink());
         }
+
+        [Fact]
+        public void A_node_dropped_from_another_project_before_a_root_node_leaves_that_root_node_in_its_sync_group()
+        {
+            Assert.Equal("Beweis:1:False Sachverhalt:2:True", _Manager.DroppedFromAnotherProject());
+        }
     }
 
     /// <summary>The Manager's side, in the domain that reads the Manager's config.</summary>
@@ -436,6 +442,29 @@ namespace Elvobex.Tests.Modules
             Assert.True(NFHyperlinkTools.ParseHyperlink(Stored.Hyperlink, Types, Ids, ref Parameters, ref ProjectFilename, ref EnginePostfix));
             var Found = (NFNode)Service.GetDomainObject(Engine, Ids[Types.IndexOf(NFDomainObjectType.Repository)], Ids.Last(), Types.Last());
             return new[] { Stored.Category, Found.Id == Source ? "Quelle" : Found.Title, Service.GetStructureNode(Engine, _Repository.Id, Stored.StructureNodeParentId.Value).Title };
+        }
+
+        /// <summary>
+        /// The chapter of another project dropped before this project's chapter (in a sync group) as MoveTreeNodes drops
+        /// it: new ids in this project, added, then the project node's AddChild, which saves each root node. The root
+        /// nodes as stored, in their order, as "title:sort index:whether in a sync group".
+        /// </summary>
+        public string DroppedFromAnotherProject()
+        {
+            NFProject Target = Project(new string[0], new string[0]);
+            NFTreeNodeViewModel Anchor = Open(Target, out _);
+            Anchor.GetNode().SyncGroup = Guid.NewGuid();
+            NFProject Other = Project(new string[0], new string[0]);
+            Other.RootNodes[0].Title = "Beweis";
+            NFTreeNodeViewModel Dropped = Open(Other, out _);
+            var Node = (NFStructureNode)Dropped.GetNode();
+            var Pairs = new Dictionary<Guid, Guid>();
+            Node.CreateNewIds(Target.Id, Pairs);
+            Node.UpdateLinkIds(Pairs);
+            Node.SetState(NFEntityState.Added);
+            Anchor.Parent.AddChild(Dropped, Anchor, true, true);
+            return string.Join(" ", new[] { Node.Id, Anchor.GetNode().Id }.Select(Id => Service.GetStructureNode(Engine, _Repository.Id, Id))
+                .Select(n => n.Title + ":" + n.SortIndex + ":" + (n.SyncGroup != Guid.Empty)));
         }
     }
 }
