@@ -34,6 +34,20 @@ namespace Elvobex.Tests.ClientCore
         }
 
         [Fact]
+        public void A_shallow_clone_of_a_table_cell_gets_its_own_attachment_list()
+        {
+            var projectId = Guid.NewGuid();
+            var source = TableCellModel.CreateInstance(projectId, TableCellType.Text);
+            source.Attachments.Add(AttachmentModel.CreateInstance(projectId));
+
+            var clone = (TableCellModel)source.CreateClone();
+            clone.Attachments.Add(AttachmentModel.CreateInstance(projectId));
+
+            Assert.Single(source.Attachments);
+            Assert.Equal(2, clone.Attachments.Count);
+        }
+
+        [Fact]
         public void A_category_without_images_or_name_shows_the_placeholder_and_hashes()
         {
             var category = new CategoryModel { CategoryName = null, ImageSmall = null };
