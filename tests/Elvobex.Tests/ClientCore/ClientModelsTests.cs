@@ -48,6 +48,19 @@ namespace Elvobex.Tests.ClientCore
         }
 
         [Fact]
+        public void A_shallow_clone_of_a_relation_column_gets_its_own_attachments()
+        {
+            var projectId = Guid.NewGuid();
+            var source = RelationColumnModel.CreateInstance(projectId, MELTETIX.Common.Infrastructure.RelationColumnType.Standard);
+            source.Attachments.Add(AttachmentModel.CreateInstance(projectId));
+
+            var clone = source.CreateClone();
+            clone.Attachments.Clear();
+
+            Assert.Single(source.Attachments);
+        }
+
+        [Fact]
         public void A_category_without_images_or_name_shows_the_placeholder_and_hashes()
         {
             var category = new CategoryModel { CategoryName = null, ImageSmall = null };
