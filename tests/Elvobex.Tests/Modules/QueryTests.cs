@@ -50,6 +50,12 @@ namespace Elvobex.Tests.Modules
         }
 
         [Fact]
+        public void A_structure_node_query_sorted_by_remarks_finds_its_structure_nodes_in_their_own_order()
+        {
+            Assert.Equal(new[] { "Kaufvertrag", "Kaufpreis" }, _Manager.FilteredStructureNodes("title$$$[$$$Kauf", "remarks$$$ASC"));
+        }
+
+        [Fact]
         public void A_title_suffix_filter_matches_a_title_that_holds_the_text_earlier_as_well()
         {
             Assert.True(_Manager.TitleMatches("GetQueryWhereExpressionForListItems", "title$$$]$$$note", "Fußnote zur Endnote"));
@@ -166,12 +172,25 @@ namespace Elvobex.Tests.Modules
                 .OrderBy(Li => Li.SortIndex).Select(Li => Li.Title).ToArray();
         }
 
-        /// <summary>The structure nodes under the chapter that a query node's filter with one filter item selects.</summary>
-        public string[] FilteredStructureNodes(string Filter)
+        /// <summary>
+        /// The structure nodes under the chapter that a query node's filter with one filter item selects, sorted by the
+        /// map the query controller makes of a sort node with one sort item, if one is given.
+        /// </summary>
+        public string[] FilteredStructureNodes(string Filter, string Sort = null)
         {
             var Where = LinqKit.PredicateBuilder.And(LinqKit.PredicateBuilder.True<NFStructureNode>(), QueryFilter<NFStructureNode>("GetQueryWhereExpressionForStructureNodes", Filter));
             NFStructureNode Chapter = _Project.RootNodes[0];
-            return _Services.GetInstance<INFRepositoryClientService>().QueryStructureNodes("", _Repository.Id, _Project.Id, Chapter.Id, NFDomainObjectType.StructureNode, Where, new Dictionary<string, bool>())
+            NFStructureNode QuerySort = NFStructureNode.GetInstance(_Project.Id);
+            QuerySort.LogicalType = (int)NFStructureNodeType.QuerySort;
+            if (Sort != null)
+            {
+                NFStructureNode Item = NFStructureNode.GetInstance(_Project.Id);
+                Item.LogicalType = (int)NFStructureNodeType.QuerySortItem;
+                Item.ExternalId1 = Sort;
+                QuerySort.AddChild(Item);
+            }
+            var OrderBy = (Dictionary<string, bool>)typeof(NFQueryController).GetMethod("GetQueryOrderByExpression", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(new NFQueryController(), new object[] { QuerySort });
+            return _Services.GetInstance<INFRepositoryClientService>().QueryStructureNodes("", _Repository.Id, _Project.Id, Chapter.Id, NFDomainObjectType.StructureNode, Where, OrderBy)
                 .Select(Sn => Sn.Title).ToArray();
         }
 
