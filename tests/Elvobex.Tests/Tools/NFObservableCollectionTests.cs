@@ -24,5 +24,14 @@ namespace Elvobex.Tests.Tools
             Assert.Equal(new[] { "a", "b", "c", "d" }, list.ToArray());
             Assert.All(actions, a => Assert.Equal(NotifyCollectionChangedAction.Move, a));
         }
+
+        [Fact]
+        public void SortingOrdersRepeatedItems()
+        {
+            var list = new NFObservableCollection<string>(new[] { "a", "b", "b", "a" });
+
+            list.Sort(x => x, ListSortDirection.Ascending);
+            Assert.Equal(new[] { "a", "a", "b", "b" }, list.ToArray());
+        }
     }
 }
