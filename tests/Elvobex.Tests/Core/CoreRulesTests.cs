@@ -63,6 +63,23 @@ namespace Elvobex.Tests.Core
         }
 
         [Fact]
+        public void RemovingAListItemFromANodesCloneLeavesTheNodesItems()
+        {
+            var projectId = Guid.NewGuid();
+            var node = StructureNodeDto.CreateInstance(projectId);
+            var first = ListItemDto.CreateInstance(projectId);
+            var second = ListItemDto.CreateInstance(projectId);
+            node.AddListItem(first);
+            node.AddListItem(second);
+
+            var clone = (StructureNodeDto)node.CreateClone();
+            clone.RemoveListItem(clone.ListItems[0]);
+
+            Assert.Equal(new[] { first, second }, node.ListItems);
+            Assert.Equal(new[] { 1, 2 }, node.ListItems.Select(item => item.SortIndex));
+        }
+
+        [Fact]
         public void CombKeepsTheRandomPartAndStampsTheTime()
         {
             var guid = Guid.NewGuid();
