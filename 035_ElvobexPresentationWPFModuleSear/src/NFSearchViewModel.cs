@@ -1720,8 +1720,10 @@ namespace Elvobex.Presentation.WPF.Module.Search
                     })).Wait();
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                // Reported, not rethrown: on this callback thread an exception would end the application.
+                (Result.AsyncState as NFFulltextSearchServiceProxy)?.Close();
                 base.InfrastructureClientService.GetUiDispatcher().BeginInvoke(new Action(() =>
                 {
                     _ = Mouse.OverrideCursor = null;
@@ -1732,10 +1734,9 @@ namespace Elvobex.Presentation.WPF.Module.Search
 
                     SearchIsRunning                 = false;
                     UpdateCommandStates();
+
+                    base.InfrastructureClientService.ShowMessageBox(string.Format(Strings.NFSearchViewModel_OnReindexCompleted_Bei_der_Volltext_Indizierung_trat_ein_Fehler_auf_, ex.Message), Strings.NFSearchViewModel_OnReindexCompleted_Fehler, NFMessageBoxButton.OK, NFMessageBoxImage.Stop);
                 })).Wait();
-                // The exception is rethrown after the UI is reset to idle, so that a failed
-                // reindex does not leave the commands disabled.
-                throw;
             }
         }
 
@@ -2175,6 +2176,10 @@ namespace Elvobex.Presentation.WPF.Module.Search
                                                     {
                                                         result.Synopsis = string.Format("{0}{1}", result.Synopsis.Substring(0, iOpening), result.Synopsis.Substring(iClosing + closingTag.Length));
                                                     }
+                                                    else
+                                                    {
+                                                        break;
+                                                    }
                                                     iOpening = result.Synopsis.IndexOf(pTagBlueRed, StringComparison.InvariantCultureIgnoreCase);
                                                 }
                                             }
@@ -2395,6 +2400,10 @@ namespace Elvobex.Presentation.WPF.Module.Search
                                                     if (iClosing > iOpening)
                                                     {
                                                         result.Synopsis = string.Format("{0}{1}", result.Synopsis.Substring(0, iOpening), result.Synopsis.Substring(iClosing + closingTag.Length));
+                                                    }
+                                                    else
+                                                    {
+                                                        break;
                                                     }
                                                     iOpening = result.Synopsis.IndexOf(pTagBlueRed, StringComparison.InvariantCultureIgnoreCase);
                                                 }
@@ -3533,14 +3542,14 @@ namespace Elvobex.Presentation.WPF.Module.Search
         /// <summary>
         /// These setters save each value straight back, so loading the settings also writes them
         /// again. FileContents is loaded after the constructor's integration-context block and
-        /// replaces the value set there.
+        /// stays false in those restricted contexts.
         /// </summary>
         public override void GetSettings()
         {
             #region Suche
 
             // TileView...
-            FileContents        = base.SystemService.GetBoolSetting("SearchFileContents", true);
+            FileContents        = base.SystemService.GetBoolSetting("SearchFileContents", true) && !((NFIntegrationContext.EIP) || (NFIntegrationContext.E2A) || (NFIntegrationContext.ESTA_ANY));
             OneEntryPerFile     = base.SystemService.GetBoolSetting("SearchOneEntryPerFile", true);
             OpenAttachments     = base.SystemService.GetBoolSetting("SearchOpenAttachments", false);
 

@@ -574,17 +574,21 @@ namespace Elvobex.Presentation.WPF.Infrastructure
                 }
                 else
                 {
-                    // For a child from another project, sync group membership is dropped and each
-                    // node is saved singly. A "_SyncCopy" category suffix is stripped, so
-                    // "Folder_SyncCopy" becomes "Folder".
+                    // For a child from another project, each node is saved singly and the moved
+                    // node drops its sync group membership. A "_SyncCopy" category suffix is
+                    // stripped, so "Folder_SyncCopy" becomes "Folder".
+                    var movedNode = ChildNode.IsLink ? ChildNode.LinkNode as NFStructureNode : ChildNode.GetNode() as NFStructureNode;
                     foreach (var node in nodes)
                     {
-                        node.SyncGroup = Guid.Empty;
-                        if (node.Category.EndsWith("_SyncCopy"))
+                        if (node == movedNode)
                         {
-                            node.Category = node.Category.Substring(0, node.Category.Length - "_SyncCopy".Length);
-                            ChildNode.Refresh();
-                            node.NotifyPropertyChanged("Category");
+                            node.SyncGroup = Guid.Empty;
+                            if (node.Category.EndsWith("_SyncCopy"))
+                            {
+                                node.Category = node.Category.Substring(0, node.Category.Length - "_SyncCopy".Length);
+                                ChildNode.Refresh();
+                                node.NotifyPropertyChanged("Category");
+                            }
                         }
                         ProjectStructureViewModel.RepositoryService.SaveStructureNode(ProjectStructureViewModel.MyStructureItemViewModel.Engine.EndpointNamePostfix, ProjectStructureViewModel.MyStructureItemViewModel.Repository.Id, node, true, null, true, false);
                     }
@@ -629,6 +633,12 @@ namespace Elvobex.Presentation.WPF.Infrastructure
         {
             List<NFStructureNode> nodes = new List<NFStructureNode>();
 
+            // If the anchor is not a root node, or is the child itself, nothing is changed and
+            // nothing is saved.
+            var Anchor = BeforeAfterNode.IsLink ? BeforeAfterNode.LinkNode as NFStructureNode : BeforeAfterNode.GetNode() as NFStructureNode;
+            if (Anchor == (ChildNode.IsLink ? ChildNode.LinkNode as NFStructureNode : ChildNode.GetNode() as NFStructureNode) || !Project.RootNodes.Contains(Anchor))
+                return;
+
             // The child is taken out of both lists first, so the anchor index below refers to the
             // list without the child. Moving item 1 after item 3 of four yields the order 2, 3, 1,
             // 4.
@@ -640,8 +650,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
             if (Children.Contains(ChildNode))
                 Children.Remove(ChildNode);
 
-            var BeforeIndex = Project.RootNodes.IndexOf(BeforeAfterNode.IsLink ? BeforeAfterNode.LinkNode as NFStructureNode : BeforeAfterNode.GetNode() as NFStructureNode);
-            // The insert, renumbering and save only happen when the anchor is found in RootNodes.
+            var BeforeIndex = Project.RootNodes.IndexOf(Anchor);
             if (BeforeIndex >= 0)
             {
                 if (Before)
