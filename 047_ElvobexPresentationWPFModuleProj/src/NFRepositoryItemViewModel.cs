@@ -743,18 +743,7 @@ namespace Elvobex.Presentation.WPF.Module.Projects
 			var syncResult = EndAsyncCall(() => projectServiceProxy.ProjectServiceAsync.EndSyncProjects(Result), out endFailed);
 			if (endFailed)
 			{
-				CloseProxy(() => projectServiceProxy.Close());
-				_StopWatch.Stop();
-				InfrastructureClientService.GetUiDispatcher().BeginInvoke(new Action(() =>
-				{
-					Mouse.OverrideCursor = null;
-					InfrastructureClientService.BackgroundOperationIsInDeterminate = false;
-					InfrastructureClientService.BackgroundOperationIsRunning = false;
-					InfrastructureClientService.ShowMessageBox(string.Format(Strings.NFRepositoryItemViewModel_OnSyncOfflineCopyCompleted_2, _SyncRemoteItem.Project.Title),
-																			 Strings.NFRepositoryItemViewModel_OnSyncOfflineCopyCompleted_Fehler,
-																			 NFMessageBoxButton.OK,
-																			 NFMessageBoxImage.Error);
-				}));
+				FailSync(projectServiceProxy, string.Format(Strings.NFRepositoryItemViewModel_OnSyncOfflineCopyCompleted_2, _SyncRemoteItem.Project.Title));
 				return;
 			}
 			projectServiceProxy.Close();
@@ -980,18 +969,7 @@ namespace Elvobex.Presentation.WPF.Module.Projects
 			var syncResult = EndAsyncCall(() => projectServiceProxy.ProjectServiceAsync.EndSyncProjects(Result), out endFailed);
 			if (endFailed)
 			{
-				CloseProxy(() => projectServiceProxy.Close());
-				_StopWatch.Stop();
-				InfrastructureClientService.GetUiDispatcher().BeginInvoke(new Action(() =>
-				{
-					Mouse.OverrideCursor = null;
-					InfrastructureClientService.BackgroundOperationIsInDeterminate = false;
-					InfrastructureClientService.BackgroundOperationIsRunning = false;
-					InfrastructureClientService.ShowMessageBox(string.Format(Strings.NFRepositoryItemViewModel_OnSyncWithOnlineSourceCompleted_3, _SyncLocalItem.Project.Title),
-																			 Strings.NFRepositoryItemViewModel_OnSyncOfflineCopyCompleted_Fehler,
-																			 NFMessageBoxButton.OK,
-																			 NFMessageBoxImage.Error);
-				}));
+				FailSync(projectServiceProxy, string.Format(Strings.NFRepositoryItemViewModel_OnSyncWithOnlineSourceCompleted_3, _SyncLocalItem.Project.Title));
 				return;
 			}
 			projectServiceProxy.Close();
@@ -1324,6 +1302,22 @@ namespace Elvobex.Presentation.WPF.Module.Projects
 															NFMessageBoxImage.Error);
 				}));
 			}
+		}
+
+		private void FailSync(NFProjectServiceProxy projectServiceProxy, string message)
+		{
+			CloseProxy(() => projectServiceProxy.Close());
+			_StopWatch.Stop();
+			InfrastructureClientService.GetUiDispatcher().BeginInvoke(new Action(() =>
+			{
+				Mouse.OverrideCursor = null;
+				InfrastructureClientService.BackgroundOperationIsInDeterminate = false;
+				InfrastructureClientService.BackgroundOperationIsRunning = false;
+				InfrastructureClientService.ShowMessageBox(message,
+														 Strings.NFRepositoryItemViewModel_OnSyncOfflineCopyCompleted_Fehler,
+														 NFMessageBoxButton.OK,
+														 NFMessageBoxImage.Error);
+			}));
 		}
 
 		private static T EndAsyncCall<T>(Func<T> end, out bool failed)
