@@ -657,9 +657,9 @@ namespace Elvobex.Tests.Engine
             file.Extension = ".txt";
             document.AddFile(file);
             node.AddAttachment(NFAttachment.GetInstance(project.Id, document.Id));
-            var services = new Elvobex.Tests.Modules2.ModuleServices();
+            var services = new Elvobex.Tests.Modules.ModuleServices();
             foreach (Type service in new[] { typeof(INFDocumentClientService), typeof(INFSystemClientService), typeof(INFRepositoryClientService), typeof(INFRichTextManager) })
-                typeof(Elvobex.Tests.Modules2.ModuleServices).GetMethod("Stand").MakeGenericMethod(service).Invoke(services, null);
+                typeof(Elvobex.Tests.Modules.ModuleServices).GetMethod("Stand").MakeGenericMethod(service).Invoke(services, null);
             services.Answers["GetAllProjectDataByDownloadFile"] = args => project;
             services.Answers["GetAllAttachmentDataByDownloadFile"] = args => node.Attachments.ToList();
             services.Answers["GetDocumentDataByIdByDownloadFile"] = args => new List<NFDocument> { document };

@@ -151,7 +151,7 @@ namespace Elvobex.Tests.Engine
         /// <summary>The repository client service (032) as the Manager's module creates it.</summary>
         private static Elvobex.Presentation.WPF.Module.Services.NFRepositoryClientService ClientService()
         {
-            var services = new Elvobex.Tests.Modules2.ModuleServices();
+            var services = new Elvobex.Tests.Modules.ModuleServices();
             services.Register<INFCommonInfrastructureService>(new NFCommonInfrastructureService());
             return new Elvobex.Presentation.WPF.Module.Services.NFRepositoryClientService(null, EnterpriseLibraryContainer.Current.GetInstance<Microsoft.Practices.EnterpriseLibrary.ExceptionHandling.ExceptionManager>(),
                 services.Stand<Elvobex.Presentation.WPF.Infrastructure.INFSystemClientService>(), null, null, EnterpriseLibraryContainer.Current.GetInstance<Microsoft.Practices.EnterpriseLibrary.Logging.TraceManager>(), new NFCommonInfrastructureService());
@@ -218,7 +218,7 @@ namespace Elvobex.Tests.Engine
         /// </summary>
         public string RenamedRepository(Guid repositoryGuid)
         {
-            new Elvobex.Tests.Modules2.ModuleServices();
+            new Elvobex.Tests.Modules.ModuleServices();
             var service = new Elvobex.Presentation.WPF.Module.Services.NFSystemClientService(new Microsoft.Practices.Prism.Events.EventAggregator(),
                 EnterpriseLibraryContainer.Current.GetInstance<Microsoft.Practices.EnterpriseLibrary.ExceptionHandling.ExceptionManager>());
             NFRepository repository = service.GetRepositories("$Localhost").Single(r => r.Id == repositoryGuid);

@@ -12,7 +12,6 @@ using Elvobex.Presentation.WPF.Module.Attachment;
 using Elvobex.Presentation.WPF.Module.Items;
 using Elvobex.Presentation.WPF.Module.Services;
 using Elvobex.Tests.Engine;
-using Elvobex.Tests.Modules2;
 using Elvobex.Tests.Shell;
 using Microsoft.Practices.EnterpriseLibrary.Common.Configuration;
 using Microsoft.Practices.EnterpriseLibrary.ExceptionHandling;

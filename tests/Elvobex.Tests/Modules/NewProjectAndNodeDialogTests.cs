@@ -5,7 +5,6 @@ using Elvobex.Common;
 using Elvobex.Presentation.WPF.Infrastructure;
 using Elvobex.Presentation.WPF.Module.Projects;
 using Elvobex.Presentation.WPF.Module.Structures;
-using Elvobex.Tests.Modules2;
 using Xunit;
 
 namespace Elvobex.Tests.Modules

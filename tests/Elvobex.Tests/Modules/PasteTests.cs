@@ -9,7 +9,6 @@ using Elvobex.Common;
 using Elvobex.Presentation.ApplicationServices;
 using Elvobex.Presentation.WPF.Module.Services;
 using Elvobex.Tests.Engine;
-using Elvobex.Tests.Modules2;
 using Elvobex.Tests.Shell;
 using MELTETIX.Common.Infrastructure;
 using Microsoft.Practices.EnterpriseLibrary.Common.Configuration;

@@ -4,7 +4,6 @@ using System.Linq;
 using Elvobex.Common;
 using Elvobex.Presentation.WPF.Infrastructure;
 using Elvobex.Presentation.WPF.Module.Projects;
-using Elvobex.Tests.Modules2;
 using Microsoft.Practices.Prism.Events;
 using Xunit;
 

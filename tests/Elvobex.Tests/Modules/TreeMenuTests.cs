@@ -14,7 +14,6 @@ using Elvobex.Presentation.WPF.Infrastructure;
 using Elvobex.Presentation.WPF.Module.Services;
 using Elvobex.Presentation.WPF.Module.Structures;
 using Elvobex.Tests.Engine;
-using Elvobex.Tests.Modules2;
 using Elvobex.Tests.Shell;
 using Microsoft.Practices.EnterpriseLibrary.Common.Configuration;
 using Microsoft.Practices.EnterpriseLibrary.ExceptionHandling;

@@ -9,7 +9,7 @@ using Elvobex.Presentation.WPF.Infrastructure;
 using Elvobex.Presentation.WPF.Shell;
 using Elvobex.Presentation.WPF.Shell.Http;
 using Elvobex.Presentation.WPF.Shell.Interface;
-using Elvobex.Tests.Modules2;
+using Elvobex.Tests.Modules;
 using Microsoft.Practices.Prism.Events;
 using Newtonsoft.Json.Linq;
 using SyneRen.Shared.NativeMessaging.Interfaces.NF7;

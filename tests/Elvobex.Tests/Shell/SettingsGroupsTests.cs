@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using Elvobex.Common;
 using Elvobex.Presentation.WPF.Infrastructure;
 using Elvobex.Presentation.WPF.Shell;
-using Elvobex.Tests.Modules2;
+using Elvobex.Tests.Modules;
 using Xunit;
 
 namespace Elvobex.Tests.Shell

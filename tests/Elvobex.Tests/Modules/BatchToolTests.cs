@@ -7,7 +7,7 @@ using Elvobex.Tests.Engine;
 using Elvobex.Tests.Shell;
 using Xunit;
 
-namespace Elvobex.Tests.Modules2
+namespace Elvobex.Tests.Modules
 {
     /// <summary>
     /// The batch tool that a repository's "export all projects" and "import all projects" (047) start beside the

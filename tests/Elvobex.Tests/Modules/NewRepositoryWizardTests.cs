@@ -1,7 +1,7 @@
 using Elvobex.Presentation.WPF.Module.Services;
 using Xunit;
 
-namespace Elvobex.Tests.Modules2
+namespace Elvobex.Tests.Modules
 {
     public class NewRepositoryWizardTests
     {

@@ -8,7 +8,7 @@ using PdfSharp.Pdf;
 using PdfSharp.Pdf.IO;
 using Xunit;
 
-namespace Elvobex.Tests.Modules2
+namespace Elvobex.Tests.Modules
 {
     /// <summary>
     /// The viewer's document operations through the PDF-XChange wrapper (014) on PDF files made here, each page known by

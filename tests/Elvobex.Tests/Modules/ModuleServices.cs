@@ -7,7 +7,7 @@ using System.Runtime.Remoting.Proxies;
 using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.ServiceLocation;
 
-namespace Elvobex.Tests.Modules2
+namespace Elvobex.Tests.Modules
 {
     /// <summary>
     /// The service locator the modules resolve their services through, as the bootstrapper sets it: a real event

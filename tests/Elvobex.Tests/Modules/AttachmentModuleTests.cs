@@ -17,7 +17,7 @@ using Microsoft.Practices.ServiceLocation;
 using Xunit;
 using ZetaLongPaths;
 
-namespace Elvobex.Tests.Modules2
+namespace Elvobex.Tests.Modules
 {
     /// <summary>
     /// The attachment module as the Manager composes it: a catalog over the library (its types that load here), the

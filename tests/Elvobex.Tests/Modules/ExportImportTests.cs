@@ -12,7 +12,7 @@ using Microsoft.Practices.EnterpriseLibrary.Common.Configuration;
 using Microsoft.Practices.EnterpriseLibrary.Logging;
 using Xunit;
 
-namespace Elvobex.Tests.Modules2
+namespace Elvobex.Tests.Modules
 {
     public class ExportImportTests : IDisposable
     {

@@ -21,7 +21,7 @@ using Microsoft.Practices.Prism.Regions;
 using Microsoft.Practices.ServiceLocation;
 using Xunit;
 
-namespace Elvobex.Tests.Modules2
+namespace Elvobex.Tests.Modules
 {
     /// <summary>
     /// 005's imports into repositories of the started Engine: an .nfx archive of 005's export (the batch tool's) as a new

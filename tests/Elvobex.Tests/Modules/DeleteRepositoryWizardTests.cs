@@ -3,7 +3,7 @@ using Elvobex.Presentation.WPF.Infrastructure;
 using Elvobex.Presentation.WPF.Module.Services;
 using Xunit;
 
-namespace Elvobex.Tests.Modules2
+namespace Elvobex.Tests.Modules
 {
     public class DeleteRepositoryWizardTests
     {
