@@ -180,8 +180,8 @@ namespace Elvobex.Tests.Engine
 
         /// <summary>
         /// A tag project file (a first-level tag node over two second-level ones) and a text template file (two template
-        /// nodes), both made as new project files; read as 032's file branches read them (UpdateTagLists .8.cs:239,
-        /// GetTextTemplateLists .9.cs:241, each releasing the file again); then a missing file given to Initialize with
+        /// nodes), both made as new project files; read as 032's file branches read them (UpdateTagLists .AttachmentsAndTagConfiguration.cs:239,
+        /// GetTextTemplateLists .TagAndTemplateLists.cs:241, each releasing the file again); then a missing file given to Initialize with
         /// CreateIfNotExists false (047's password login): the tags, the template titles, that answer and whether the
         /// file came to exist.
         /// </summary>
