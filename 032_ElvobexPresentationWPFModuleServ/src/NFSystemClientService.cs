@@ -792,7 +792,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
             {
                 if (DomainObject.DomainObjectType == (int)NFDomainObjectType.StructureNode)
                 {
-                    if (((NFNode)(object)DomainObject).IsHyperlink)
+                    if (((NFNode)DomainObject).IsHyperlink)
                     {
                         DomainObject.Category = "ElvobexHyperlink";
                     }
@@ -803,7 +803,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
                 }
                 if (DomainObject.DomainObjectType == (int)NFDomainObjectType.ListItem)
                 {
-                    if (((NFNode)(object)DomainObject).IsHyperlink)
+                    if (((NFNode)DomainObject).IsHyperlink)
                     {
                         DomainObject.Category = "ElvobexHyperlink";
                     }
