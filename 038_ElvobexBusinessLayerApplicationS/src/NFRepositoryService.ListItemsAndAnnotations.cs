@@ -326,8 +326,8 @@ namespace Elvobex.BusinessLayer.ApplicationServices
                                     // treated as note entries; their hyperlinks in the main text
                                     // are rewritten to the new ids.
                                     var noteLis = itemClone.Children
-                                        .Where(n => (n.LogicalType >= 10) &&
-                                            (n.LogicalType <= 25));
+                                        .Where(n => (n.LogicalType >= (int)NFListItemType.FootnoteTypeA) &&
+                                            (n.LogicalType <= (int)NFListItemType.EndnoteTypeF));
                                     foreach (var ChildNoteListItem in noteLis) {
                                         // The map is keyed by new id, so the lookup searches
                                         // values for the child's current Id, which CreateNewIds
