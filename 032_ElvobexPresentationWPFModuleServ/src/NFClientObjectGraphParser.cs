@@ -90,27 +90,22 @@ namespace Elvobex.Presentation.WPF.Module.Services {
             if (ForcedSortBySortIndex || _SortBySortIndex) {
                 // SortedSet keeps only one of any nodes its comparer ranks as equal. The order and
                 // the count of reported nodes therefore depend on the comparer used.
-                SortedSet<NFNode> _SortedSet = new SortedSet<NFNode>(UnsortedList, new NFNodeSortIndexComparer());
-                return _SortedSet;
+                return new SortedSet<NFNode>(UnsortedList, new NFNodeSortIndexComparer());
             }
             else if (_SortByTitle) {
                 if (_SortAscending) {
-                    SortedSet<NFNode> _SortedSet = new SortedSet<NFNode>(UnsortedList, new NFNodeTitleAscendingComparer());
-                    return _SortedSet;
+                    return new SortedSet<NFNode>(UnsortedList, new NFNodeTitleAscendingComparer());
                 }
                 else {
-                    SortedSet<NFNode> _SortedSet = new SortedSet<NFNode>(UnsortedList, new NFNodeTitleDescendingComparer());
-                    return _SortedSet;
+                    return new SortedSet<NFNode>(UnsortedList, new NFNodeTitleDescendingComparer());
                 }
             }
             else if (_SortByReferencedOn) {
                 if (_SortAscending) {
-                    SortedSet<NFNode> _SortedSet = new SortedSet<NFNode>(UnsortedList, new NFNodeReferencedOnAscendingComparer());
-                    return _SortedSet;
+                    return new SortedSet<NFNode>(UnsortedList, new NFNodeReferencedOnAscendingComparer());
                 }
                 else {
-                    SortedSet<NFNode> _SortedSet = new SortedSet<NFNode>(UnsortedList, new NFNodeReferencedOnDescendingComparer());
-                    return _SortedSet;
+                    return new SortedSet<NFNode>(UnsortedList, new NFNodeReferencedOnDescendingComparer());
                 }
             }
             else {
