@@ -330,8 +330,7 @@ namespace Elvobex.BusinessLayer.ApplicationServices
                 // Every exception in this method is turned into message text for the caller and
                 // never rethrown, so callers must read the returned string to tell success from
                 // failure.
-                var retn = NFDebugTools.GetExceptionMessage(ex, true, true, true, -1);
-                return retn;
+                return NFDebugTools.GetExceptionMessage(ex, true, true, true, -1);
             }
         }
 
