@@ -271,11 +271,9 @@ namespace Elvobex.BusinessLayer.ApplicationServices
                   {              
                     var project = ds.GetProject(ProjectGuid, true, true, true, true, true, true, true);
                
-                    ObjectSerializerStream<NFProject> serial_stream = new ObjectSerializerStream<NFProject>(project);
-
                     // WCF disposes a returned Stream once the reply has been written, so this
                     // method must not dispose it.
-                    return serial_stream;
+                    return new ObjectSerializerStream<NFProject>(project);
                   }
                   else
                   {
