@@ -358,7 +358,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
                 }
                 INFProjectController ProjectController = ServiceLocator.Current.GetInstance<INFProjectController>();
                 INFDocumentClientService DocumentClientService = ServiceLocator.Current.GetInstance<INFDocumentClientService>();
-                NFComMethodResultCode r = NFComMethodResultCode.Ok;
+                NFComMethodResultCode ResultCode = NFComMethodResultCode.Ok;
                 string OldGroupAndUserId = string.IsNullOrWhiteSpace(OldGroupId) ? OldUserId : OldGroupId + @"\" + OldUserId;
                 string NewGroupAndUserId = string.IsNullOrWhiteSpace(NewGroupId) ? NewUserId : NewGroupId + @"\" + NewUserId;
                 string NewSubject = string.IsNullOrWhiteSpace(NewGroupName) ? NewUserName : string.Format("{0} ({1})", NewUserName, NewGroupName);
@@ -448,7 +448,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
                                             }
                                             else
                                             {
-                                                r = NFComMethodResultCode.HandOverCurrentUserNotProjectOwner;
+                                                ResultCode = NFComMethodResultCode.HandOverCurrentUserNotProjectOwner;
                                             }
                                         }
                                         // The temporary virtual repository is always removed after
@@ -462,13 +462,13 @@ namespace Elvobex.Presentation.WPF.Module.Services
                                 }
                                 else
                                 {
-                                    r = NFComMethodResultCode.HandOverMovedTargetProjectMissing;
+                                    ResultCode = NFComMethodResultCode.HandOverMovedTargetProjectMissing;
                                 }
                             }
                         }
                         else
                         {
-                            r = NFComMethodResultCode.HandOverLocalEngineMissing;
+                            ResultCode = NFComMethodResultCode.HandOverLocalEngineMissing;
                         }
                     }
                     else    // No path, retrieve main repository
@@ -541,11 +541,11 @@ namespace Elvobex.Presentation.WPF.Module.Services
                             // HandOverCurrentUserNotProjectOwner is set when no context project
                             // has the old user as owner, including when no project matches the
                             // context.
-                            if (!FoundOwner) r = NFComMethodResultCode.HandOverCurrentUserNotProjectOwner;
+                            if (!FoundOwner) ResultCode = NFComMethodResultCode.HandOverCurrentUserNotProjectOwner;
                         }
                     }
                 }
-                return (int) r;
+                return (int) ResultCode;
             }
             
         }
