@@ -33,7 +33,7 @@ namespace Elvobex.BusinessLayer.ApplicationServices
             IOrderedEnumerable<NFListItem> orderedListItems = null;
             // Materialises the input once, unless it already is an IList, so the deferred ordering
             // below does not enumerate the caller's sequence again.
-            var temp = ListItems as IList<NFListItem> ?? ListItems.ToList();
+            var materializedItems = ListItems as IList<NFListItem> ?? ListItems.ToList();
 
             foreach (var item in OrderByMap)
             {
@@ -44,19 +44,19 @@ namespace Elvobex.BusinessLayer.ApplicationServices
                 {
                     case "title":
                         if (orderedListItems == null)
-                            orderedListItems = item.Value ? temp.OrderBy(li => li.Title) : temp.OrderByDescending(li => li.Title);
+                            orderedListItems = item.Value ? materializedItems.OrderBy(li => li.Title) : materializedItems.OrderByDescending(li => li.Title);
                         else
                             orderedListItems = item.Value ? orderedListItems.ThenBy(li => li.Title) : orderedListItems.ThenByDescending(li => li.Title);
                         break;
                     case "remarks":
                         if (orderedListItems == null)
-                            orderedListItems = item.Value ? temp.OrderBy(li => li.Remarks) : temp.OrderByDescending(li => li.Remarks);
+                            orderedListItems = item.Value ? materializedItems.OrderBy(li => li.Remarks) : materializedItems.OrderByDescending(li => li.Remarks);
                         else
                             orderedListItems = item.Value ? orderedListItems.ThenBy(li => li.Remarks) : orderedListItems.ThenByDescending(li => li.Remarks);
                         break;
                     case "referencedon":
                         if (orderedListItems == null)
-                            orderedListItems = item.Value ? temp.OrderBy(li => li.ReferencedOn) : temp.OrderByDescending(li => li.ReferencedOn);
+                            orderedListItems = item.Value ? materializedItems.OrderBy(li => li.ReferencedOn) : materializedItems.OrderByDescending(li => li.ReferencedOn);
                         else
                             orderedListItems = item.Value ? orderedListItems.ThenBy(li => li.ReferencedOn) : orderedListItems.ThenByDescending(li => li.ReferencedOn);
                         break;
@@ -75,37 +75,37 @@ namespace Elvobex.BusinessLayer.ApplicationServices
                             {
                                 case "$NF_Property1":
                                     if (orderedListItems == null)
-                                        orderedListItems = item.Value ? temp.OrderBy(li => li.TagValue1) : temp.OrderByDescending(li => li.TagValue1);
+                                        orderedListItems = item.Value ? materializedItems.OrderBy(li => li.TagValue1) : materializedItems.OrderByDescending(li => li.TagValue1);
                                     else
                                         orderedListItems = item.Value ? orderedListItems.ThenBy(li => li.TagValue1) : orderedListItems.ThenByDescending(li => li.TagValue1);
                                     break;
                                 case "$NF_Property2":
                                     if (orderedListItems == null)
-                                        orderedListItems = item.Value ? temp.OrderBy(li => li.TagValue2) : temp.OrderByDescending(li => li.TagValue2);
+                                        orderedListItems = item.Value ? materializedItems.OrderBy(li => li.TagValue2) : materializedItems.OrderByDescending(li => li.TagValue2);
                                     else
                                         orderedListItems = item.Value ? orderedListItems.ThenBy(li => li.TagValue2) : orderedListItems.ThenByDescending(li => li.TagValue2);
                                     break;
                                 case "$NF_Property3":
                                     if (orderedListItems == null)
-                                        orderedListItems = item.Value ? temp.OrderBy(li => li.TagValue3) : temp.OrderByDescending(li => li.TagValue3);
+                                        orderedListItems = item.Value ? materializedItems.OrderBy(li => li.TagValue3) : materializedItems.OrderByDescending(li => li.TagValue3);
                                     else
                                         orderedListItems = item.Value ? orderedListItems.ThenBy(li => li.TagValue3) : orderedListItems.ThenByDescending(li => li.TagValue3);
                                     break;
                                 case "$NF_Property4":
                                     if (orderedListItems == null)
-                                        orderedListItems = item.Value ? temp.OrderBy(li => li.TagValue4) : temp.OrderByDescending(li => li.TagValue4);
+                                        orderedListItems = item.Value ? materializedItems.OrderBy(li => li.TagValue4) : materializedItems.OrderByDescending(li => li.TagValue4);
                                     else
                                         orderedListItems = item.Value ? orderedListItems.ThenBy(li => li.TagValue4) : orderedListItems.ThenByDescending(li => li.TagValue4);
                                     break;
                                 case "$NF_Property5":
                                     if (orderedListItems == null)
-                                        orderedListItems = item.Value ? temp.OrderBy(li => li.TagValue5) : temp.OrderByDescending(li => li.TagValue5);
+                                        orderedListItems = item.Value ? materializedItems.OrderBy(li => li.TagValue5) : materializedItems.OrderByDescending(li => li.TagValue5);
                                     else
                                         orderedListItems = item.Value ? orderedListItems.ThenBy(li => li.TagValue5) : orderedListItems.ThenByDescending(li => li.TagValue5);
                                     break;
                                 case "$NF_Property6":
                                     if (orderedListItems == null)
-                                        orderedListItems = item.Value ? temp.OrderBy(li => li.TagValue6) : temp.OrderByDescending(li => li.TagValue6);
+                                        orderedListItems = item.Value ? materializedItems.OrderBy(li => li.TagValue6) : materializedItems.OrderByDescending(li => li.TagValue6);
                                     else
                                         orderedListItems = item.Value ? orderedListItems.ThenBy(li => li.TagValue6) : orderedListItems.ThenByDescending(li => li.TagValue6);
                                     break;
@@ -123,37 +123,37 @@ namespace Elvobex.BusinessLayer.ApplicationServices
                             {
                                 case "$NF_Property1":
                                     if (orderedListItems == null)
-                                        orderedListItems = item.Value ? temp.OrderBy(li => li.TagValueSortIndex1) : temp.OrderByDescending(li => li.TagValueSortIndex1);
+                                        orderedListItems = item.Value ? materializedItems.OrderBy(li => li.TagValueSortIndex1) : materializedItems.OrderByDescending(li => li.TagValueSortIndex1);
                                     else
                                         orderedListItems = item.Value ? orderedListItems.ThenBy(li => li.TagValueSortIndex1) : orderedListItems.ThenByDescending(li => li.TagValueSortIndex1);
                                     break;
                                 case "$NF_Property2":
                                     if (orderedListItems == null)
-                                        orderedListItems = item.Value ? temp.OrderBy(li => li.TagValueSortIndex2) : temp.OrderByDescending(li => li.TagValueSortIndex2);
+                                        orderedListItems = item.Value ? materializedItems.OrderBy(li => li.TagValueSortIndex2) : materializedItems.OrderByDescending(li => li.TagValueSortIndex2);
                                     else
                                         orderedListItems = item.Value ? orderedListItems.ThenBy(li => li.TagValueSortIndex2) : orderedListItems.ThenByDescending(li => li.TagValueSortIndex2);
                                     break;
                                 case "$NF_Property3":
                                     if (orderedListItems == null)
-                                        orderedListItems = item.Value ? temp.OrderBy(li => li.TagValueSortIndex3) : temp.OrderByDescending(li => li.TagValueSortIndex3);
+                                        orderedListItems = item.Value ? materializedItems.OrderBy(li => li.TagValueSortIndex3) : materializedItems.OrderByDescending(li => li.TagValueSortIndex3);
                                     else
                                         orderedListItems = item.Value ? orderedListItems.ThenBy(li => li.TagValueSortIndex3) : orderedListItems.ThenByDescending(li => li.TagValueSortIndex3);
                                     break;
                                 case "$NF_Property4":
                                     if (orderedListItems == null)
-                                        orderedListItems = item.Value ? temp.OrderBy(li => li.TagValueSortIndex4) : temp.OrderByDescending(li => li.TagValueSortIndex4);
+                                        orderedListItems = item.Value ? materializedItems.OrderBy(li => li.TagValueSortIndex4) : materializedItems.OrderByDescending(li => li.TagValueSortIndex4);
                                     else
                                         orderedListItems = item.Value ? orderedListItems.ThenBy(li => li.TagValueSortIndex4) : orderedListItems.ThenByDescending(li => li.TagValueSortIndex4);
                                     break;
                                 case "$NF_Property5":
                                     if (orderedListItems == null)
-                                        orderedListItems = item.Value ? temp.OrderBy(li => li.TagValueSortIndex5) : temp.OrderByDescending(li => li.TagValueSortIndex5);
+                                        orderedListItems = item.Value ? materializedItems.OrderBy(li => li.TagValueSortIndex5) : materializedItems.OrderByDescending(li => li.TagValueSortIndex5);
                                     else
                                         orderedListItems = item.Value ? orderedListItems.ThenBy(li => li.TagValueSortIndex5) : orderedListItems.ThenByDescending(li => li.TagValueSortIndex5);
                                     break;
                                 case "$NF_Property6":
                                     if (orderedListItems == null)
-                                        orderedListItems = item.Value ? temp.OrderBy(li => li.TagValueSortIndex6) : temp.OrderByDescending(li => li.TagValueSortIndex6);
+                                        orderedListItems = item.Value ? materializedItems.OrderBy(li => li.TagValueSortIndex6) : materializedItems.OrderByDescending(li => li.TagValueSortIndex6);
                                     else
                                         orderedListItems = item.Value ? orderedListItems.ThenBy(li => li.TagValueSortIndex6) : orderedListItems.ThenByDescending(li => li.TagValueSortIndex6);
                                     break;
@@ -166,7 +166,7 @@ namespace Elvobex.BusinessLayer.ApplicationServices
             }
             // If OrderByMap is empty or holds no recognised key, orderedListItems is still null at
             // this point and the items are returned unsorted.
-            return orderedListItems != null ? orderedListItems.AsEnumerable<NFListItem>() : temp;
+            return orderedListItems != null ? orderedListItems.AsEnumerable<NFListItem>() : materializedItems;
         }
 
         /// <summary>
