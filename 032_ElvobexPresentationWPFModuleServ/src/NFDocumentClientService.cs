@@ -115,15 +115,15 @@ namespace Elvobex.Presentation.WPF.Module.Services
 
 			// Every call opens its own proxy. It is closed on success, and aborted and rethrown on
 			// any exception.
-			NFDocumentServiceProxy PR = new NFDocumentServiceProxy(EnginePostfix);
+			NFDocumentServiceProxy Proxy = new NFDocumentServiceProxy(EnginePostfix);
 			try
 			{
-				Result = PR.DocumentService.Initialize(Repository);
-				PR.Close();
+				Result = Proxy.DocumentService.Initialize(Repository);
+				Proxy.Close();
 			}
 			catch (Exception)
 			{
-				PR.Abort();
+				Proxy.Abort();
 				throw;
 			}
 
@@ -135,15 +135,15 @@ namespace Elvobex.Presentation.WPF.Module.Services
 		/// </summary>
 		public void LoadAvailableRepositories(string EnginePostfix)
 		{
-			NFDocumentServiceProxy PR = new NFDocumentServiceProxy(EnginePostfix);
+			NFDocumentServiceProxy Proxy = new NFDocumentServiceProxy(EnginePostfix);
 			try
 			{
-				PR.DocumentService.LoadAvailableRepositories();
-				PR.Close();
+				Proxy.DocumentService.LoadAvailableRepositories();
+				Proxy.Close();
 			}
 			catch (Exception)
 			{
-				PR.Abort();
+				Proxy.Abort();
 				throw;
 			}
 		}
@@ -153,15 +153,15 @@ namespace Elvobex.Presentation.WPF.Module.Services
 		/// </summary>
 		public void RemoveRepositoryInstance(string EnginePostfix, Guid RepositoryGuid)
 		{
-			NFDocumentServiceProxy PR = new NFDocumentServiceProxy(EnginePostfix);
+			NFDocumentServiceProxy Proxy = new NFDocumentServiceProxy(EnginePostfix);
 			try
 			{
-				PR.DocumentService.RemoveRepositoryInstance(RepositoryGuid);
-				PR.Close();
+				Proxy.DocumentService.RemoveRepositoryInstance(RepositoryGuid);
+				Proxy.Close();
 			}
 			catch (Exception)
 			{
-				PR.Abort();
+				Proxy.Abort();
 				throw;
 			}
 		}
@@ -180,7 +180,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
 		/// <returns>Flag ob der Vorgang erfolgreich war o.Ä., oder nicht.</returns>
 		public bool Upload(string EnginePostfix, Guid RepositoryGuid, Guid ProjectGuid, NFDocument Document, bool OverWrite = true, bool ShowErrorMessage = false, string FilesytemBasePath = "")
 		{
-			NFDocumentServiceProxy PR = new NFDocumentServiceProxy(EnginePostfix);
+			NFDocumentServiceProxy Proxy = new NFDocumentServiceProxy(EnginePostfix);
 			try
 			{
 				NFRepository Repository = this.AccessibleRepository(EnginePostfix, RepositoryGuid);
@@ -254,7 +254,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
 											if (!NFSystemTools.WaitForFileUnlock(File.FilenameCheckedOut, 1000))
 											{
 												File.ForceUpload = true;
-												PR.Close();
+												Proxy.Close();
 												return false;
 											}
 										}
@@ -373,7 +373,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
 										};
 
 										// Diese Anweisung überträgt die Datei an den Server.
-										PR.DocumentService.UploadFile(FInfo);
+										Proxy.DocumentService.UploadFile(FInfo);
 									}
 								}
 								catch (Exception ex)
@@ -390,7 +390,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
 											this._InfrastructureClientService.ShowMessageBox(string.Format(Strings.NFDocumentClientService_Download_, File1.FilenameCheckedOut), Strings.NFDocumentClientService_Download_Dateisperre, NFMessageBoxButton.OK, NFMessageBoxImage.Error);
 										})).Wait();
 									}
-									PR.Close();
+									Proxy.Close();
 									return false;
 								}
 							}
@@ -398,12 +398,12 @@ namespace Elvobex.Presentation.WPF.Module.Services
 					}
 				}
 
-				PR.Close();
+				Proxy.Close();
 				return true;
 			}
 			catch (Exception)
 			{
-				PR.Abort();
+				Proxy.Abort();
 				throw;
 			}
 		}
@@ -424,7 +424,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
 		public bool Download(string EnginePostfix, Guid RepositoryGuid, Guid ProjectGuid, NFDocument Document, string DownloadPath, 
 			bool Force = false, bool ShowLockMessage = false, bool AcceptLockedFile = false, bool ShowErrorMessage = false)
 		{
-			NFDocumentServiceProxy PR = new NFDocumentServiceProxy(EnginePostfix);
+			NFDocumentServiceProxy Proxy = new NFDocumentServiceProxy(EnginePostfix);
 			try
 			{
 				NFRepository Repository = this.AccessibleRepository(EnginePostfix, RepositoryGuid);
@@ -480,14 +480,14 @@ namespace Elvobex.Presentation.WPF.Module.Services
 								{
 									// This returns for the whole document, so any files after this
 									// one in Document.Files are not processed.
-									PR.Close();
+									Proxy.Close();
 									return true;
 								}
 
 								// Sind die Verzeichnisse verschieden, dann ist es result=true und raus hier.
 								if (!DownloadPath.Equals(Repository.FileWorkspacePath, StringComparison.OrdinalIgnoreCase))
 								{
-									PR.Close();
+									Proxy.Close();
 									return true;
 								}
 
@@ -525,7 +525,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
 								// remaining files are not processed.
 								if (NFSystemTools.IsFileLocked(File.FilenameCheckedOut))
 								{
-									PR.Close();
+									Proxy.Close();
 									if (ShowLockMessage)
 									{
 										this._InfrastructureClientService.GetUiDispatcher().BeginInvoke((Action)(() =>
@@ -550,7 +550,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
 								}
 								catch (Exception)
 								{
-									PR.Close();
+									Proxy.Close();
 									return false;
 								}
 							}
@@ -578,7 +578,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
 												this._InfrastructureClientService.ShowMessageBox(string.Format(Strings.NFDocumentClientService_Download_, File.FilenameCheckedOut), Strings.NFDocumentClientService_Download_Dateisperre, NFMessageBoxButton.OK, NFMessageBoxImage.Error);
 											})).Wait();
 										}
-										PR.Close();
+										Proxy.Close();
 										return false;
 									}
 								}
@@ -600,7 +600,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
 								};
 
 								// Vom Server die Daten ziehen.
-								var FInfoRemote = PR.DocumentService.DownloadFile(MyRemoteFile);
+								var FInfoRemote = Proxy.DocumentService.DownloadFile(MyRemoteFile);
 								// A null reply is not treated as an error, and the loop goes on
 								// with the next file.
 								if (FInfoRemote != null)
@@ -630,7 +630,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
 											{
 												if (!NFSystemTools.DeleteLockedFile(HashFileOfFile, 1000))
 												{
-													PR.Close();
+													Proxy.Close();
 													return false;
 												}
 											}
@@ -651,7 +651,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
 											File.FilenameCheckedOut,
 											FInfoRemote.ErrorCode,
 											FInfoRemote.ErrorText));
-										PR.Close();
+										Proxy.Close();
 										// The proxy is closed before the message box so that the
 										// channel is not held open while waiting on the user.
 										if (ShowErrorMessage)
@@ -670,12 +670,12 @@ namespace Elvobex.Presentation.WPF.Module.Services
 					}
 				}
 
-				PR.Close();
+				Proxy.Close();
 				return true;
 			}
 			catch (Exception)
 			{
-				PR.Abort();
+				Proxy.Abort();
 				throw;
 			}
 		}
@@ -690,7 +690,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
 		/// <returns>Flag ob der Vorgang erfolgreich war o.Ä., oder nicht.</returns>
 		public bool Delete(string EnginePostfix, Guid RepositoryGuid, Guid ProjectGuid, NFDocument Document)
 		{
-			NFDocumentServiceProxy PR = new NFDocumentServiceProxy(EnginePostfix);
+			NFDocumentServiceProxy Proxy = new NFDocumentServiceProxy(EnginePostfix);
 			try
 			{
 				var TempResult = 0;
@@ -731,7 +731,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
 					}
 
 					// Die Datei auf dem Server löschen.
-					var FInfoRemote = PR.DocumentService.DeleteFile(MyRemoteFile);
+					var FInfoRemote = Proxy.DocumentService.DeleteFile(MyRemoteFile);
 					if (FInfoRemote.ErrorCode == NFRemoteFileInfoResultCode.OK)
 					{
 						TempResult++;
@@ -739,14 +739,14 @@ namespace Elvobex.Presentation.WPF.Module.Services
 				}
 
 
-				PR.Close();
+				Proxy.Close();
 				// This is true only when every file was deleted on the server. An empty file list
 				// gives 0 == 0 and so returns true.
 				return (TempResult == Document.Files.Count);
 			}
 			catch (Exception)
 			{
-				PR.Abort();
+				Proxy.Abort();
 				throw;
 			}
 		}
@@ -761,7 +761,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
 		/// <returns>Flag ob der Vorgang erfolgreich war o.Ä., oder nicht.</returns>
 		public bool Exists(string EnginePostfix, Guid RepositoryGuid, Guid ProjectGuid, NFDocument Document)
 		{
-			NFDocumentServiceProxy PR = new NFDocumentServiceProxy(EnginePostfix);
+			NFDocumentServiceProxy Proxy = new NFDocumentServiceProxy(EnginePostfix);
 			try
 			{
 				NFFile TempFile = null;
@@ -777,7 +777,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
 					this._EventAggregator.GetEvent<NFProtocolCompleteItemEvent>().Publish(
 						string.Format("Error in NFDocumentClientService.Exists(): Document object contains no file objects!"));
 
-					PR.Close();
+					Proxy.Close();
 					return false;
 				}
 
@@ -801,11 +801,11 @@ namespace Elvobex.Presentation.WPF.Module.Services
 				}
 
 				// Vom Server die Daten erfragen.
-				var TempFileInfo = PR.DocumentService.FileExists(MyRemoteFile);
+				var TempFileInfo = Proxy.DocumentService.FileExists(MyRemoteFile);
 
 				// The proxy is closed right after the call. The reply is evaluated afterwards and
 				// does not need the channel.
-				PR.Close();
+				Proxy.Close();
 
 				if (TempFileInfo != null)
 				{
@@ -826,7 +826,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
 			}
 			catch (Exception)
 			{
-				PR.Abort();
+				Proxy.Abort();
 				throw;
 			}
 		}
@@ -841,7 +841,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
 		/// <returns>Der Hash-Code der Datei auf dem Server.</returns>
 		public string GetFileContentHash(string EnginePostfix, Guid RepositoryGuid, Guid ProjectGuid, NFFile File)
 		{
-			NFDocumentServiceProxy PR = new NFDocumentServiceProxy(EnginePostfix);
+			NFDocumentServiceProxy Proxy = new NFDocumentServiceProxy(EnginePostfix);
 			try
 			{
 				// Erzeuge die entsprechende Datei-Instanz mit den korrigierten Pfad-Informationen.
@@ -859,16 +859,16 @@ namespace Elvobex.Presentation.WPF.Module.Services
 				}
 
 				// Vom Server die Daten erfragen.
-				var TempFileInfo = PR.DocumentService.GetFileContentHash(MyRemoteFile);
+				var TempFileInfo = Proxy.DocumentService.GetFileContentHash(MyRemoteFile);
 				// Text is read after Dispose has been called on the reply.
 				TempFileInfo.Dispose();
 
-				PR.Close();
+				Proxy.Close();
 				return TempFileInfo.Text;
 			}
 			catch (Exception)
 			{
-				PR.Abort();
+				Proxy.Abort();
 				throw;
 			}
 		}
@@ -880,7 +880,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
 		/// </summary>
 		public bool FileUploadNeccessary(string EnginePostfix, Guid RepositoryGuid, Guid ProjectGuid, ZlpFileInfo FInfo, NFFile File, ref bool FileExists)
 		{
-			NFDocumentServiceProxy PR = new NFDocumentServiceProxy(EnginePostfix);
+			NFDocumentServiceProxy Proxy = new NFDocumentServiceProxy(EnginePostfix);
 			try
 			{
 				FileExists = false;
@@ -891,28 +891,28 @@ namespace Elvobex.Presentation.WPF.Module.Services
 					ProjectGuid = ProjectGuid,
 					File = File
 				};
-				var FInfoRemote = PR.DocumentService.FileExists(MyRemoteFile);
+				var FInfoRemote = Proxy.DocumentService.FileExists(MyRemoteFile);
 				if (FInfoRemote.ErrorCode == NFRemoteFileInfoResultCode.OK)
 				{
 					FileExists = true;
-					FInfoRemote = PR.DocumentService.GetFileContentHash(MyRemoteFile);
+					FInfoRemote = Proxy.DocumentService.GetFileContentHash(MyRemoteFile);
 					if (FInfoRemote.ErrorCode == NFRemoteFileInfoResultCode.OK)
 					{
 						var TempHashLocal = NFCryptography.GetMD5HashFromFile(FInfo.FullName);
 						// Hat der Hash des Servers einen anderen Wert?
-						PR.Close();
+						Proxy.Close();
 						// The comparison is ordinal and case-sensitive, unlike the hash comparison
 						// in Download.
 						return (!FInfoRemote.Text.Equals(TempHashLocal, StringComparison.Ordinal));
 					}
 				}
 
-				PR.Close();
+				Proxy.Close();
 				return true;
 			}
 			catch (Exception)
 			{
-				PR.Abort();
+				Proxy.Abort();
 				throw;
 			}
 		}
@@ -923,7 +923,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
 		/// </summary>
 		public NFProject GetAllProjectDataByDownloadFile(string EnginePostfix, Guid RepositoryGuid, Guid ProjectGuid, bool OnlyStructureNodes = false)
 		{
-			var PR = new NFDocumentServiceProxy(EnginePostfix);
+			var Proxy = new NFDocumentServiceProxy(EnginePostfix);
 			NFProject Project = null;
 			try
 			{
@@ -938,7 +938,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
 						OnlyStructureNodes = OnlyStructureNodes
 					};
 
-					var FInfoRemote = PR.DocumentService.GetAllProjectDataByDownloadFile(MyRemoteFile);
+					var FInfoRemote = Proxy.DocumentService.GetAllProjectDataByDownloadFile(MyRemoteFile);
 					if (FInfoRemote != null)
 					{
 						if (FInfoRemote.ErrorCode == NFRemoteFileInfoResultCode.OK)
@@ -1019,19 +1019,19 @@ namespace Elvobex.Presentation.WPF.Module.Services
 						}
 					}
 				}
-				PR.Close();
+				Proxy.Close();
 				return Project;
 			}
 			catch (Exception)
 			{
-				PR.Abort();
+				Proxy.Abort();
 				throw;
 			}
 		}
 
 		public bool SaveProjectByUploadFile(string EnginePostfix, Guid RepositoryGuid, NFProject Project)
 		{
-			var PR = new NFDocumentServiceProxy(EnginePostfix);
+			var Proxy = new NFDocumentServiceProxy(EnginePostfix);
 			try
 			{
 				// Result is never set to false, so a call that does not throw always reports true,
@@ -1098,24 +1098,24 @@ namespace Elvobex.Presentation.WPF.Module.Services
 							};
 							// The server takes the project id from Project.Id, not from a separate
 							// argument.
-							PR.DocumentService.SaveProjectByUploadFile(FInfo);
+							Proxy.DocumentService.SaveProjectByUploadFile(FInfo);
 						}
 						ZlpIOHelper.DeleteFile(ZipFilename);
 					}
 				}
-				PR.Close();
+				Proxy.Close();
 				return Result;
 			}
 			catch (Exception)
 			{
-				PR.Abort();
+				Proxy.Abort();
 				throw;
 			}
 		}
 
 		public IList<NFAttachment> GetAllAttachmentDataByDownloadFile(string EnginePostfix, Guid RepositoryGuid, Guid ProjectGuid)
 		{
-			var PR = new NFDocumentServiceProxy(EnginePostfix);
+			var Proxy = new NFDocumentServiceProxy(EnginePostfix);
 			// When the repository is unknown or the reply is not OK, an empty list is returned
 			// rather than null.
 			IList<NFAttachment> Attachments = new List<NFAttachment>();
@@ -1132,7 +1132,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
 						Guids = new List<Guid>()
 					};
 
-					var FInfoRemote = PR.DocumentService.GetAllAttachmentDataByDownloadFile(MyRemoteFile);
+					var FInfoRemote = Proxy.DocumentService.GetAllAttachmentDataByDownloadFile(MyRemoteFile);
 
 					if (FInfoRemote != null)
 					{
@@ -1208,19 +1208,19 @@ namespace Elvobex.Presentation.WPF.Module.Services
 						}
 					}
 				}
-				PR.Close();
+				Proxy.Close();
 				return Attachments;
 			}
 			catch (Exception)
 			{
-				PR.Abort();
+				Proxy.Abort();
 				throw;
 			}
 		}
 
 		public IList<NFDocument> GetDocumentDataByIdByDownloadFile(string EnginePostfix, Guid RepositoryGuid, IList<Guid> DocumentGuids)
 		{
-			var PR = new NFDocumentServiceProxy(EnginePostfix);
+			var Proxy = new NFDocumentServiceProxy(EnginePostfix);
 			IList<NFDocument> Documents = new List<NFDocument>();
 			try
 			{
@@ -1236,7 +1236,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
 						Guids = DocumentGuids.ToList()
 					};
 
-					var FInfoRemote = PR.DocumentService.GetDocumentDataByIdByDownloadFile(MyRemoteFile);
+					var FInfoRemote = Proxy.DocumentService.GetDocumentDataByIdByDownloadFile(MyRemoteFile);
 
 					if (FInfoRemote != null)
 					{
@@ -1312,12 +1312,12 @@ namespace Elvobex.Presentation.WPF.Module.Services
 						}
 					}
 				}
-				PR.Close();
+				Proxy.Close();
 				return Documents;
 			}
 			catch (Exception)
 			{
-				PR.Abort();
+				Proxy.Abort();
 				throw;
 			}
 		}
