@@ -43,10 +43,10 @@ namespace Elvobex.Presentation.WPF.Module.Services
             {
                 lock (_NFListItems)
                 {
-                    var ListOfRemoved = from n in _NFListItems where !Guids.Contains(n.Id) select n;
+                    var RemainingItems = from n in _NFListItems where !Guids.Contains(n.Id) select n;
                     // The deferred query runs here, while the lock is still held, and its results
                     // go into a new HashSet instance that replaces the old one.
-                    _NFListItems = new HashSet<NFListItem>(ListOfRemoved);
+                    _NFListItems = new HashSet<NFListItem>(RemainingItems);
                 }
             }
 
