@@ -119,16 +119,16 @@ namespace Elvobex.Presentation.WPF.Module.Services
                                 var GroupUserFolders = new List<string>();
                                 var ProjectsFoldersAndFiles = new Dictionary<string, NFUserProjectInfo>();
                                 var ProjectsFilesnames = new Dictionary<string, string>();
-                                var tmpPath = ZlpPathHelper.Combine(RepositoryId, ExternalContextId2);
+                                var ContextFolder = ZlpPathHelper.Combine(RepositoryId, ExternalContextId2);
                                 // The requesting user always gets an entry first. Its new guid and
                                 // file path are used when no file of this user exists yet.
                                 ProjectsFoldersAndFiles.Add(GroupAndUserId, new NFUserProjectInfo { NewProjectGuid = Guid.NewGuid(), GroupUserId = GroupAndUserId, GroupUserName = GroupAndUserName });
-                                ProjectsFilesnames.Add(GroupAndUserId, ZlpPathHelper.Combine(tmpPath, UserId2, ExternalContextId2 + ".nfdat"));
-                                if (ZlpIOHelper.DirectoryExists(tmpPath))
+                                ProjectsFilesnames.Add(GroupAndUserId, ZlpPathHelper.Combine(ContextFolder, UserId2, ExternalContextId2 + ".nfdat"));
+                                if (ZlpIOHelper.DirectoryExists(ContextFolder))
                                 {
                                     // Gemeinschaftsprojekte zusammenstellen.
 
-                                    var Directories = ZlpIOHelper.GetDirectories(tmpPath, "*", SearchOption.TopDirectoryOnly);
+                                    var Directories = ZlpIOHelper.GetDirectories(ContextFolder, "*", SearchOption.TopDirectoryOnly);
                                     foreach (var Directory in Directories)
                                     {
                                         if (ZlpIOHelper.FileExists(ZlpPathHelper.Combine(Directory.FullName, ExternalContextId2 + ".nfdat")))
@@ -143,7 +143,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
                                     foreach (var GroupUserFolder in GroupUserFolders)
                                     {
                                         Repository FoundVirtualRepository;
-                                        var ProjectFilename = ZlpPathHelper.Combine(tmpPath, GroupUserFolder, ExternalContextId2 + ".nfdat");
+                                        var ProjectFilename = ZlpPathHelper.Combine(ContextFolder, GroupUserFolder, ExternalContextId2 + ".nfdat");
                                         if (ZlpIOHelper.FileExists(ProjectFilename))
                                         {
                                             FoundVirtualRepository = null;
@@ -190,7 +190,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
                                                                 // so a later lookup by the selected user id finds
                                                                 // both the project and its file.
                                                                 ProjectsFoldersAndFiles.Add(AuthorizationContext.Credential, new NFUserProjectInfo { Project = FoundProject.DeepClone(), GroupUserId = AuthorizationContext.Credential, GroupUserName = string.IsNullOrWhiteSpace(AuthorizationContext.Subject) ? AuthorizationContext.Credential : AuthorizationContext.Subject });
-                                                                ProjectsFilesnames.Add(AuthorizationContext.Credential, ZlpPathHelper.Combine(tmpPath, GroupUserFolder, ExternalContextId2 + ".nfdat"));
+                                                                ProjectsFilesnames.Add(AuthorizationContext.Credential, ZlpPathHelper.Combine(ContextFolder, GroupUserFolder, ExternalContextId2 + ".nfdat"));
                                                             }
                                                         }
                                                     }
