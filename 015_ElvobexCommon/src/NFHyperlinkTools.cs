@@ -19,8 +19,7 @@ namespace Elvobex.Common
         /// </summary>
         public static string ReplacePathInHyperlink(string Hyperlink, string OrgPath, string NewPath)
         {
-            var Result = Hyperlink.Replace(OrgPath, NewPath);
-            return Result;
+            return Hyperlink.Replace(OrgPath, NewPath);
         }
 
         public static string GetHyperlink(NFRepository Repository,
