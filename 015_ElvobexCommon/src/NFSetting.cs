@@ -20,8 +20,7 @@ namespace Elvobex.Common
 
         public static NFSetting GetInstance()
         {
-            NFSetting _NewSetting = new NFSetting();
-            return _NewSetting;
+            return new NFSetting();
         }
 
         #region INotifyPropertyChanged Members
