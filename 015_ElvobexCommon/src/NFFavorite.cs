@@ -35,8 +35,7 @@ namespace Elvobex.Common {
         /// <returns>A new instance of NFFavorite.</returns>
         public static NFFavorite GetInstance() {
             // Only constructs a new object; all fields keep their defaults.
-            NFFavorite instance = new NFFavorite();
-            return instance;
+            return new NFFavorite();
         }
 
         /// <summary>This event is raised when property is changing. It passes the property name.</summary>
