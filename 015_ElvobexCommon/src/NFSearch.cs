@@ -25,8 +25,7 @@ namespace Elvobex.Common
         /// </summary>
         public static NFSearch GetInstance()
         {
-            NFSearch _NewSearch = new NFSearch();
-            return _NewSearch;
+            return new NFSearch();
         }
 
         /// <summary>
