@@ -351,16 +351,16 @@ namespace Elvobex.Presentation.WPF.Module.Items
 				NFDocument document = base.RepositoryService.GetDocument(base.MyStructureItemViewModel.Engine.EndpointNamePostfix, base.MyStructureItemViewModel.Repository.Id, documentId);
 				if (document != null && document.Files.Any())
 				{
-					string text = ZlpPathHelper.Combine(base.MyStructureItemViewModel.Project.FileWorkspacePath, document.Files.First().Name + document.Files.First().Extension);
-					if (ZlpIOHelper.FileExists(text))
+					string filePath = ZlpPathHelper.Combine(base.MyStructureItemViewModel.Project.FileWorkspacePath, document.Files.First().Name + document.Files.First().Extension);
+					if (ZlpIOHelper.FileExists(filePath))
 					{
 						// The /select switch opens Explorer with the file highlighted; the path is
 						// quoted so spaces in it do not split the argument.
-						Process.Start("explorer.exe", $"/select,\"{text}\"");
+						Process.Start("explorer.exe", $"/select,\"{filePath}\"");
 					}
 					else
 					{
-						base.InfrastructureClientService.ShowMessageBox($"Die Datei\n\n{text}\n\nexistiert nicht.", Strings.ElvobexManagerDialogTitle, NFMessageBoxButton.OK, NFMessageBoxImage.Stop);
+						base.InfrastructureClientService.ShowMessageBox($"Die Datei\n\n{filePath}\n\nexistiert nicht.", Strings.ElvobexManagerDialogTitle, NFMessageBoxButton.OK, NFMessageBoxImage.Stop);
 					}
 				}
 			}
@@ -384,7 +384,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
 
 		private void OnExportDocuments()
 		{
-			string text = "";
+			string targetFolder = "";
 			// The Vista-style folder picker needs Windows major version 6 or later; older systems
 			// fall back to the Windows Forms folder browser.
 			if (Environment.OSVersion.Version.Major >= 6)
@@ -399,7 +399,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
 				{
 					return;
 				}
-				text = commonOpenFileDialog2.FileName;
+				targetFolder = commonOpenFileDialog2.FileName;
 			}
 			else
 			{
@@ -412,16 +412,16 @@ namespace Elvobex.Presentation.WPF.Module.Items
 				{
 					return;
 				}
-				text = folderBrowserDialog.SelectedPath;
+				targetFolder = folderBrowserDialog.SelectedPath;
 			}
 			// Exporting into the project or repository workspace itself is refused without a
 			// message, because downloads would write over the stored files. The comparison ignores
 			// case.
-			if (base.InfrastructureClientService.ActiveOpenStructureItemViewModel.Project.FilesInFilesystem && base.InfrastructureClientService.ActiveOpenStructureItemViewModel.Project.FileWorkspacePath.ToLower() == text.ToLower())
+			if (base.InfrastructureClientService.ActiveOpenStructureItemViewModel.Project.FilesInFilesystem && base.InfrastructureClientService.ActiveOpenStructureItemViewModel.Project.FileWorkspacePath.ToLower() == targetFolder.ToLower())
 			{
 				return;
 			}
-			if (base.InfrastructureClientService.ActiveOpenStructureItemViewModel.Repository.FileWorkspacePath.ToLower() == text.ToLower())
+			if (base.InfrastructureClientService.ActiveOpenStructureItemViewModel.Repository.FileWorkspacePath.ToLower() == targetFolder.ToLower())
 			{
 				return;
 			}
@@ -432,7 +432,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
 				// again in finally, so these writes are not picked up as workspace changes, even
 				// when the export fails.
 				base.RepositoryService.EnableFileWatcher(base.InfrastructureClientService.ActiveOpenStructureItemViewModel.Engine.EndpointNamePostfix, base.InfrastructureClientService.ActiveOpenStructureItemViewModel.Repository.Id, Enable: false);
-				List<Guid> list = new List<Guid>();
+				List<Guid> documentIds = new List<Guid>();
 				foreach (NFItemRowViewModel selectedRow in SelectedRows)
 				{
 					if (selectedRow.Node.HasAttachments && selectedRow.Node is NFListItem)
@@ -440,22 +440,22 @@ namespace Elvobex.Presentation.WPF.Module.Items
 						foreach (NFAttachment attachment in ((NFListItem)selectedRow.Node).Attachments)
 						{
 							// A document attached to several selected entries is exported once.
-							if (!list.Contains(attachment.DocumentId))
+							if (!documentIds.Contains(attachment.DocumentId))
 							{
-								list.Add(attachment.DocumentId);
+								documentIds.Add(attachment.DocumentId);
 							}
 						}
 					}
 				}
-				if (list.Count > 0)
+				if (documentIds.Count > 0)
 				{
-					IList<NFDocument> documentsById = base.RepositoryService.GetDocumentsById(base.InfrastructureClientService.ActiveOpenStructureItemViewModel.Engine.EndpointNamePostfix, base.MyStructureItemViewModel.Repository.Id, list);
+					IList<NFDocument> documentsById = base.RepositoryService.GetDocumentsById(base.InfrastructureClientService.ActiveOpenStructureItemViewModel.Engine.EndpointNamePostfix, base.MyStructureItemViewModel.Repository.Id, documentIds);
 					if (documentsById != null && documentsById.Count > 0)
 					{
 						HashSet<string> existingXfdfFiles = null;
 						try
 						{
-							existingXfdfFiles = new HashSet<string>(ZlpIOHelper.GetFiles(text, "*.xfdf", SearchOption.AllDirectories).Select((ZlpFileInfo f) => f.FullName), StringComparer.OrdinalIgnoreCase);
+							existingXfdfFiles = new HashSet<string>(ZlpIOHelper.GetFiles(targetFolder, "*.xfdf", SearchOption.AllDirectories).Select((ZlpFileInfo f) => f.FullName), StringComparer.OrdinalIgnoreCase);
 						}
 						catch
 						{
@@ -464,7 +464,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
 						{
 							if (base.DocumentService.Exists(base.InfrastructureClientService.ActiveOpenStructureItemViewModel.Engine.EndpointNamePostfix, base.InfrastructureClientService.ActiveOpenStructureItemViewModel.Repository.Id, base.InfrastructureClientService.ActiveOpenStructureItemViewModel.Project.Id, item))
 							{
-								base.DocumentService.Download(base.InfrastructureClientService.ActiveOpenStructureItemViewModel.Engine.EndpointNamePostfix, base.InfrastructureClientService.ActiveOpenStructureItemViewModel.Repository.Id, base.InfrastructureClientService.ActiveOpenStructureItemViewModel.Project.Id, item, text);
+								base.DocumentService.Download(base.InfrastructureClientService.ActiveOpenStructureItemViewModel.Engine.EndpointNamePostfix, base.InfrastructureClientService.ActiveOpenStructureItemViewModel.Repository.Id, base.InfrastructureClientService.ActiveOpenStructureItemViewModel.Project.Id, item, targetFolder);
 							}
 						}
 						try
@@ -473,7 +473,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
 							// the whole target tree; files of that type that were already in the
 							// folder are kept. A failure to delete or list them is ignored,
 							// because the export itself is already done.
-							ZlpFileInfo[] files = ZlpIOHelper.GetFiles(text, "*.xfdf", SearchOption.AllDirectories);
+							ZlpFileInfo[] files = ZlpIOHelper.GetFiles(targetFolder, "*.xfdf", SearchOption.AllDirectories);
 							foreach (ZlpFileInfo zlpFileInfo in files)
 							{
 								if (existingXfdfFiles == null || existingXfdfFiles.Contains(zlpFileInfo.FullName))
@@ -540,7 +540,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
 			{
 				return;
 			}
-			List<string> list = new List<string>();
+			List<string> packedFiles = new List<string>();
 			// Documents are first downloaded to the temp folder and then packed; only the files
 			// that were added to the archive are deleted afterwards.
 			string tempDirectoryPath = ZlpPathHelper.GetTempDirectoryPath();
@@ -548,23 +548,23 @@ namespace Elvobex.Presentation.WPF.Module.Items
 			try
 			{
 				base.RepositoryService.EnableFileWatcher(base.InfrastructureClientService.ActiveOpenStructureItemViewModel.Engine.EndpointNamePostfix, base.InfrastructureClientService.ActiveOpenStructureItemViewModel.Repository.Id, Enable: false);
-				List<Guid> list2 = new List<Guid>();
+				List<Guid> documentIds = new List<Guid>();
 				foreach (NFItemRowViewModel selectedRow in SelectedRows)
 				{
 					if (selectedRow.Node.HasAttachments && selectedRow.Node is NFListItem)
 					{
 						foreach (NFAttachment attachment in ((NFListItem)selectedRow.Node).Attachments)
 						{
-							if (!list2.Contains(attachment.DocumentId))
+							if (!documentIds.Contains(attachment.DocumentId))
 							{
-								list2.Add(attachment.DocumentId);
+								documentIds.Add(attachment.DocumentId);
 							}
 						}
 					}
 				}
-				if (list2.Count > 0)
+				if (documentIds.Count > 0)
 				{
-					IList<NFDocument> documentsById = base.RepositoryService.GetDocumentsById(base.InfrastructureClientService.ActiveOpenStructureItemViewModel.Engine.EndpointNamePostfix, base.MyStructureItemViewModel.Repository.Id, list2);
+					IList<NFDocument> documentsById = base.RepositoryService.GetDocumentsById(base.InfrastructureClientService.ActiveOpenStructureItemViewModel.Engine.EndpointNamePostfix, base.MyStructureItemViewModel.Repository.Id, documentIds);
 					if (documentsById != null && documentsById.Count > 0)
 					{
 						using (ZipFile zipFile = new ZipFile(Encoding.UTF8))
@@ -585,25 +585,25 @@ namespace Elvobex.Presentation.WPF.Module.Items
 									NFFile nFFile = item.Files.FirstOrDefault((NFFile f) => f.Extension != ".xfdf");
 									if (nFFile != null)
 									{
-										string text2;
-										int num = nFFile.Name.LastIndexOf("\\", StringComparison.InvariantCultureIgnoreCase);
+										string tempFilePath;
+										int lastBackslash = nFFile.Name.LastIndexOf("\\", StringComparison.InvariantCultureIgnoreCase);
 										// The file name may hold a relative folder; the download
 										// puts only its last part in the temp folder. For example,
 										// "A\B\doc" with ".pdf" becomes temp\doc.pdf.
-										text2 = ((num < 0) ? ZlpPathHelper.Combine(tempDirectoryPath, nFFile.Name + nFFile.Extension) : ZlpPathHelper.Combine(tempDirectoryPath, nFFile.Name.Substring(num + 1) + nFFile.Extension));
-										if (ZlpIOHelper.FileExists(text2))
+										tempFilePath = ((lastBackslash < 0) ? ZlpPathHelper.Combine(tempDirectoryPath, nFFile.Name + nFFile.Extension) : ZlpPathHelper.Combine(tempDirectoryPath, nFFile.Name.Substring(lastBackslash + 1) + nFFile.Extension));
+										if (ZlpIOHelper.FileExists(tempFilePath))
 										{
 											string directoryPath = "";
 											// The folder part of the first file's name, such as
 											// "A\B", becomes the entry's folder in the archive; a
 											// name without a backslash goes to the archive root.
-											int num2 = item.Files[0].Name.LastIndexOf("\\", StringComparison.InvariantCulture);
-											if (num2 >= 0)
+											int folderEnd = item.Files[0].Name.LastIndexOf("\\", StringComparison.InvariantCulture);
+											if (folderEnd >= 0)
 											{
-												directoryPath = item.Files[0].Name.Substring(0, num2);
+												directoryPath = item.Files[0].Name.Substring(0, folderEnd);
 											}
-											zipFile.AddFile(text2, directoryPath);
-											list.Add(text2);
+											zipFile.AddFile(tempFilePath, directoryPath);
+											packedFiles.Add(tempFilePath);
 										}
 									}
 								}
@@ -612,9 +612,9 @@ namespace Elvobex.Presentation.WPF.Module.Items
 						}
 					}
 				}
-				foreach (string item2 in list)
+				foreach (string packedFile in packedFiles)
 				{
-					ZlpIOHelper.DeleteFile(item2);
+					ZlpIOHelper.DeleteFile(packedFile);
 				}
 			}
 			finally
