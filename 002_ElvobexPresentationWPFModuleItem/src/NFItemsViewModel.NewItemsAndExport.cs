@@ -394,12 +394,11 @@ namespace Elvobex.Presentation.WPF.Module.Items
 				commonOpenFileDialog.InitialDirectory = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
 				commonOpenFileDialog.RestoreDirectory = true;
 				commonOpenFileDialog.IsFolderPicker = true;
-				CommonOpenFileDialog commonOpenFileDialog2 = commonOpenFileDialog;
-				if (commonOpenFileDialog2.ShowDialog() != CommonFileDialogResult.Ok)
+				if (commonOpenFileDialog.ShowDialog() != CommonFileDialogResult.Ok)
 				{
 					return;
 				}
-				targetFolder = commonOpenFileDialog2.FileName;
+				targetFolder = commonOpenFileDialog.FileName;
 			}
 			else
 			{
