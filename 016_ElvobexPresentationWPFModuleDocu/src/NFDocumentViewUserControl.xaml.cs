@@ -197,7 +197,7 @@ namespace Elvobex.Presentation.WPF.Module.Documents
     {
       var SenderControl = sender as NFDocumentViewUserControl;
       // Focus events bubble, so only events raised by this control itself are handled.
-      if ((object)SenderControl == (object)this)
+      if (SenderControl == this)
       { // nur diese Pane behandeln, die den Focus bekommen hat. ansonsten wird diese Methode auch von untergelagerten / enthalteneden Usercontrols aufgerufen
         this.ViewModel.EventAggregator.GetEvent<NFModuleViewGotFocusEvent>().Publish("Document");
 
@@ -219,7 +219,7 @@ namespace Elvobex.Presentation.WPF.Module.Documents
     private void UserControl_LostFocus(object sender, RoutedEventArgs e)
     {
       var SenderControl = sender as NFDocumentViewUserControl;
-      if ((object)SenderControl == (object)this)
+      if (SenderControl == this)
       { // nur diese Pane behandeln, die den Lostfocus bekommen hat. ansonsten wird diese Methode auch von untergelagerten / enthalteneden Usercontrols aufgerufen
         this.ViewModel.EventAggregator.GetEvent<NFModuleViewLostFocusEvent>().Publish("Document");
         // The shared focus marker is cleared only if it still names this pane, so a marker another
