@@ -528,8 +528,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
           this.PreventSelectionEvents = preventSelectionEvents;
           // The source row is looked up by the captured id. It is refreshed only if it is shown in
           // this list, so its display picks up the new sync membership.
-          Guid Guid = sourceListItemGuid;
-          List<NFItemRowViewModel> rmm = this.Rows.Where(r => r.Node.Id == Guid).ToList();
+          List<NFItemRowViewModel> rmm = this.Rows.Where(r => r.Node.Id == sourceListItemGuid).ToList();
           if (rmm.Any())
           {
             rmm.First().Refresh();
