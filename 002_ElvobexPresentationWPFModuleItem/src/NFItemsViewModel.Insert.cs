@@ -528,10 +528,10 @@ namespace Elvobex.Presentation.WPF.Module.Items
           this.PreventSelectionEvents = preventSelectionEvents;
           // The source row is looked up by the captured id. It is refreshed only if it is shown in
           // this list, so its display picks up the new sync membership.
-          List<NFItemRowViewModel> rmm = this.Rows.Where(r => r.Node.Id == sourceListItemGuid).ToList();
-          if (rmm.Any())
+          List<NFItemRowViewModel> sourceRows = this.Rows.Where(r => r.Node.Id == sourceListItemGuid).ToList();
+          if (sourceRows.Any())
           {
-            rmm.First().Refresh();
+            sourceRows.First().Refresh();
           }
           // As in OnInsert, the position only advances for entries that were actually created.
           // Failed entries are not logged here.
