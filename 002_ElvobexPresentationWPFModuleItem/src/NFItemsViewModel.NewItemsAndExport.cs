@@ -224,7 +224,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
 								break;
 							}
 						}
-						NFExtendedAttachmentInfo nFExtendedAttachmentInfo = new NFExtendedAttachmentInfo
+						NFExtendedAttachmentInfo fileInfo = new NFExtendedAttachmentInfo
 						{
 							EnginePostfix = base.InfrastructureClientService.ActiveOpenStructureItemViewModel.Engine.EndpointNamePostfix,
 							RepositoryGuid = base.MyStructureItemViewModel.Repository.Id,
@@ -240,7 +240,6 @@ namespace Elvobex.Presentation.WPF.Module.Items
 								base.InfrastructureClientService.ActiveOpenProjectStructureViewModel.SelectedNodeViewModel
 							}
 						};
-						NFExtendedAttachmentInfo fileInfo = nFExtendedAttachmentInfo;
 						INFAttachmentController iNFAttachmentController = ServiceLocator.Current.GetInstance<INFAttachmentController>();
 						// Files that fail the upload check are dropped without a message, and the
 						// rest are still attached. If the controller cannot be resolved, no file
