@@ -181,18 +181,18 @@ namespace Elvobex.Presentation.WPF.Module.Items
 		{
 			try
 			{
-				string stringSetting = base.SystemService.GetStringSetting("AddDocumentPath", Environment.GetFolderPath(Environment.SpecialFolder.Personal));
+				string documentFolder = base.SystemService.GetStringSetting("AddDocumentPath", Environment.GetFolderPath(Environment.SpecialFolder.Personal));
 				// A saved folder that no longer exists falls back to the user's documents folder,
 				// so the dialog never opens on a missing path.
-				if (!ZlpIOHelper.DirectoryExists(stringSetting))
+				if (!ZlpIOHelper.DirectoryExists(documentFolder))
 				{
-					stringSetting = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
+					documentFolder = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
 				}
 				System.Windows.Forms.OpenFileDialog openFileDialog = new System.Windows.Forms.OpenFileDialog
 				{
 					Title = Strings.NFItemsViewModel_OnNewDocumentListItem_Dateien_wählen__Mehrfachauswahl_möglich_,
 					Multiselect = true,
-					InitialDirectory = stringSetting,
+					InitialDirectory = documentFolder,
 					RestoreDirectory = true
 				};
 				if (openFileDialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
@@ -200,13 +200,13 @@ namespace Elvobex.Presentation.WPF.Module.Items
 					// The folder of the first chosen file is remembered for next time; every file
 					// in a multi-selection comes from that same folder.
 					base.SystemService.SaveSetting("AddDocumentPath", new ZlpFileInfo(openFileDialog.FileNames[0]).DirectoryName);
-					List<NFExtendedAttachmentInfo> list = new List<NFExtendedAttachmentInfo>();
+					List<NFExtendedAttachmentInfo> attachmentInfos = new List<NFExtendedAttachmentInfo>();
 					string[] fileNames = openFileDialog.FileNames;
-					foreach (string text in fileNames)
+					foreach (string fileName in fileNames)
 					{
-						ZlpFileInfo zlpFileInfo = new ZlpFileInfo(text);
+						ZlpFileInfo zlpFileInfo = new ZlpFileInfo(fileName);
 						zlpFileInfo.Refresh();
-						DateTime? lastWriteTime = null;
+						DateTime? referenceDate = null;
 						if (base.SystemService.GetBoolSetting("AutoDateTimeForDocuments", true))
 						{
 							// "LastAccess" uses the file's last write time. "Now" and any value
@@ -214,13 +214,13 @@ namespace Elvobex.Presentation.WPF.Module.Items
 							switch (base.SystemService.GetStringSetting("DateForAttachedDocuments", "LastAccess"))
 							{
 							case "Now":
-								lastWriteTime = DateTime.Now;
+								referenceDate = DateTime.Now;
 								break;
 							case "LastAccess":
-								lastWriteTime = zlpFileInfo.LastWriteTime;
+								referenceDate = zlpFileInfo.LastWriteTime;
 								break;
 							default:
-								lastWriteTime = DateTime.Now;
+								referenceDate = DateTime.Now;
 								break;
 							}
 						}
@@ -234,7 +234,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
 							SourceUri = zlpFileInfo.FullName,
 							SourceType = zlpFileInfo.Extension,
 							Title = zlpFileInfo.Name,
-							ReferenceDate = lastWriteTime,
+							ReferenceDate = referenceDate,
 							ParentTreeNodes = new List<NFTreeNodeViewModel>
 							{
 								base.InfrastructureClientService.ActiveOpenProjectStructureViewModel.SelectedNodeViewModel
@@ -246,14 +246,14 @@ namespace Elvobex.Presentation.WPF.Module.Items
 						// is attached.
 						if (iNFAttachmentController != null && iNFAttachmentController.CheckUploadPrerequisits(zlpFileInfo, fileInfo))
 						{
-							list.Add(fileInfo);
+							attachmentInfos.Add(fileInfo);
 						}
 					}
-					if (list.Any())
+					if (attachmentInfos.Any())
 					{
 						// All accepted files go out in one silent multi-attach event; nothing is
 						// published when every file was rejected.
-						base.EventAggregator.GetEvent<NFMultipleAttachSilentEvent>().Publish(list);
+						base.EventAggregator.GetEvent<NFMultipleAttachSilentEvent>().Publish(attachmentInfos);
 					}
 				}
 			}
