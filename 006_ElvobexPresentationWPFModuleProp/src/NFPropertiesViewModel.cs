@@ -449,9 +449,8 @@ namespace Elvobex.Presentation.WPF.Module.Properties
         {
             var SaveSuccessful = false;
             var TargetRelationColumn = RelationColumnGuidViewModelItem.RelationColumnViewModel.RelationColumn;
-            foreach (NFListItem ListItem in ListItemList)
+            foreach (NFListItem TargetListItem in ListItemList)
             {
-                var TargetListItem = ListItem;
                 var SourceRelationColumn = TargetListItem.GetParentRelationColumn();
                 if (SourceRelationColumn != null)
                 {
