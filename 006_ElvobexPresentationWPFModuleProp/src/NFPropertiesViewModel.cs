@@ -463,8 +463,8 @@ namespace Elvobex.Presentation.WPF.Module.Properties
                         // count after the append. For example, if the target held 3 entries, the
                         // moved entry gets SortIndex 4.
                         TargetRelationColumn.AddListItem(TargetListItem, -1, true);
-                        ((NFNode)TargetListItem).SortIndex = TargetRelationColumn.ListItems.Count;
-                        ((NFDomainObject)TargetListItem).State = NFEntityState.Modified;
+                        TargetListItem.SortIndex = TargetRelationColumn.ListItems.Count;
+                        TargetListItem.State = NFEntityState.Modified;
                         // Verweis auf der Datenbank abspeichern
                         if (RepositoryService.SaveListItem(MyStructureItemViewModel.Engine.EndpointNamePostfix, MyStructureItemViewModel.Repository.Id, TargetListItem, true, null) == NFSaveResult.Ok)
                         {
@@ -510,7 +510,7 @@ namespace Elvobex.Presentation.WPF.Module.Properties
                         // Deletions are collected and sent to the repository as one call after the
                         // loop, instead of one call per entry.
                         DeleteTagsList.Add(Tag.Id);
-                        ((NFNode)ListItem).RemoveTag(Tag);
+                        ListItem.RemoveTag(Tag);
                     }
                 }
                 else if (Tag != null)
@@ -521,8 +521,8 @@ namespace Elvobex.Presentation.WPF.Module.Properties
                     {
                         Tag.Context = InfrastructureClientService.CurrentTagConfiguration.Tag1ColumnHeader;
                         Tag.ValueString = TagItem.Text;
-                        ((NFNode)Tag).SortIndex = TagItem.SortIndex;
-                        ((NFDomainObject)Tag).Modified();
+                        Tag.SortIndex = TagItem.SortIndex;
+                        Tag.Modified();
                         // Loaded copies of the same entry are refreshed first, so the save can
                         // update them along with the original.
                         var NodesToUpdate = ProjectController.RefreshLoadedSyncCopies(MyStructureItemViewModel, (NFNode)ListItem);
@@ -537,10 +537,10 @@ namespace Elvobex.Presentation.WPF.Module.Properties
                     var Tag2 = NFTag.GetInstance(ListItem.MyProjectId);
                     Tag2.Context = InfrastructureClientService.CurrentTagConfiguration.Tag1ColumnHeader;
                     Tag2.ValueString = TagItem.Text;
-                    ((NFNode)Tag2).SortIndex = TagItem.SortIndex;
-                    ((NFDomainObject)Tag2).MyProjectId = ListItem.MyProjectId;
+                    Tag2.SortIndex = TagItem.SortIndex;
+                    Tag2.MyProjectId = ListItem.MyProjectId;
                     Tag2.Name = "$NF_Property1";
-                    ((NFNode)ListItem).AddTag(Tag2);
+                    ListItem.AddTag(Tag2);
                     var NodesToUpdate = ProjectController.RefreshLoadedSyncCopies(MyStructureItemViewModel, (NFNode)ListItem);
                     RepositoryService.SaveListItem(MyStructureItemViewModel.Engine.EndpointNamePostfix, MyStructureItemViewModel.Repository.Id, ListItem, false, NodesToUpdate);
                 }
@@ -575,7 +575,7 @@ namespace Elvobex.Presentation.WPF.Module.Properties
                     if (Tag != null)
                     {
                         DeleteTagsList.Add(Tag.Id);
-                        ((NFNode)ListItem).RemoveTag(Tag);
+                        ListItem.RemoveTag(Tag);
                     }
                 }
                 else if (Tag != null)
@@ -584,8 +584,8 @@ namespace Elvobex.Presentation.WPF.Module.Properties
                     {
                         Tag.Context = InfrastructureClientService.CurrentTagConfiguration.Tag2ColumnHeader;
                         Tag.ValueString = TagItem.Text;
-                        ((NFNode)Tag).SortIndex = TagItem.SortIndex;
-                        ((NFDomainObject)Tag).Modified();
+                        Tag.SortIndex = TagItem.SortIndex;
+                        Tag.Modified();
                         var NodesToUpdate = ProjectController.RefreshLoadedSyncCopies(MyStructureItemViewModel, (NFNode)ListItem);
                         if (RepositoryService.SaveListItem(MyStructureItemViewModel.Engine.EndpointNamePostfix, MyStructureItemViewModel.Repository.Id, ListItem, false, NodesToUpdate) != NFSaveResult.Ok)
                             continue;
@@ -596,10 +596,10 @@ namespace Elvobex.Presentation.WPF.Module.Properties
                     var Tag2 = NFTag.GetInstance(ListItem.MyProjectId);
                     Tag2.Context = InfrastructureClientService.CurrentTagConfiguration.Tag2ColumnHeader;
                     Tag2.ValueString = TagItem.Text;
-                    ((NFNode)Tag2).SortIndex = TagItem.SortIndex;
-                    ((NFDomainObject)Tag2).MyProjectId = ListItem.MyProjectId;
+                    Tag2.SortIndex = TagItem.SortIndex;
+                    Tag2.MyProjectId = ListItem.MyProjectId;
                     Tag2.Name = "$NF_Property2";
-                    ((NFNode)ListItem).AddTag(Tag2);
+                    ListItem.AddTag(Tag2);
                     var NodesToUpdate = ProjectController.RefreshLoadedSyncCopies(MyStructureItemViewModel, (NFNode)ListItem);
                     RepositoryService.SaveListItem(MyStructureItemViewModel.Engine.EndpointNamePostfix, MyStructureItemViewModel.Repository.Id, ListItem, false, NodesToUpdate);
                 }
@@ -630,7 +630,7 @@ namespace Elvobex.Presentation.WPF.Module.Properties
                     if (Tag != null)
                     {
                         DeleteTagsList.Add(Tag.Id);
-                        ((NFNode)ListItem).RemoveTag(Tag);
+                        ListItem.RemoveTag(Tag);
                     }
                 }
                 else if (Tag != null)
@@ -639,8 +639,8 @@ namespace Elvobex.Presentation.WPF.Module.Properties
                     {
                         Tag.Context = InfrastructureClientService.CurrentTagConfiguration.Tag3ColumnHeader;
                         Tag.ValueString = TagItem.Text;
-                        ((NFNode)Tag).SortIndex = TagItem.SortIndex;
-                        ((NFDomainObject)Tag).Modified();
+                        Tag.SortIndex = TagItem.SortIndex;
+                        Tag.Modified();
                         var NodesToUpdate = ProjectController.RefreshLoadedSyncCopies(MyStructureItemViewModel, (NFNode)ListItem);
                         if (RepositoryService.SaveListItem(MyStructureItemViewModel.Engine.EndpointNamePostfix, MyStructureItemViewModel.Repository.Id, ListItem, false, NodesToUpdate) != NFSaveResult.Ok)
                             continue;
@@ -651,10 +651,10 @@ namespace Elvobex.Presentation.WPF.Module.Properties
                     var Tag2 = NFTag.GetInstance(ListItem.MyProjectId);
                     Tag2.Context = InfrastructureClientService.CurrentTagConfiguration.Tag3ColumnHeader;
                     Tag2.ValueString = TagItem.Text;
-                    ((NFNode)Tag2).SortIndex = TagItem.SortIndex;
-                    ((NFDomainObject)Tag2).MyProjectId = ListItem.MyProjectId;
+                    Tag2.SortIndex = TagItem.SortIndex;
+                    Tag2.MyProjectId = ListItem.MyProjectId;
                     Tag2.Name = "$NF_Property3";
-                    ((NFNode)ListItem).AddTag(Tag2);
+                    ListItem.AddTag(Tag2);
                     var NodesToUpdate = ProjectController.RefreshLoadedSyncCopies(MyStructureItemViewModel, (NFNode)ListItem);
                     RepositoryService.SaveListItem(MyStructureItemViewModel.Engine.EndpointNamePostfix, MyStructureItemViewModel.Repository.Id, ListItem, false, NodesToUpdate);
                 }
@@ -685,7 +685,7 @@ namespace Elvobex.Presentation.WPF.Module.Properties
                     if (Tag != null)
                     {
                         DeleteTagsList.Add(Tag.Id);
-                        ((NFNode)ListItem).RemoveTag(Tag);
+                        ListItem.RemoveTag(Tag);
                     }
                 }
                 else if (Tag != null)
@@ -694,8 +694,8 @@ namespace Elvobex.Presentation.WPF.Module.Properties
                     {
                         Tag.Context = InfrastructureClientService.CurrentTagConfiguration.Tag4ColumnHeader;
                         Tag.ValueString = TagItem.Text;
-                        ((NFNode)Tag).SortIndex = TagItem.SortIndex;
-                        ((NFDomainObject)Tag).Modified();
+                        Tag.SortIndex = TagItem.SortIndex;
+                        Tag.Modified();
                         var NodesToUpdate = ProjectController.RefreshLoadedSyncCopies(MyStructureItemViewModel, (NFNode)ListItem);
                         if (RepositoryService.SaveListItem(MyStructureItemViewModel.Engine.EndpointNamePostfix, MyStructureItemViewModel.Repository.Id, ListItem, false, NodesToUpdate) != NFSaveResult.Ok)
                             continue;
@@ -706,10 +706,10 @@ namespace Elvobex.Presentation.WPF.Module.Properties
                     var Tag2 = NFTag.GetInstance(ListItem.MyProjectId);
                     Tag2.Context = InfrastructureClientService.CurrentTagConfiguration.Tag4ColumnHeader;
                     Tag2.ValueString = TagItem.Text;
-                    ((NFNode)Tag2).SortIndex = TagItem.SortIndex;
-                    ((NFDomainObject)Tag2).MyProjectId = ListItem.MyProjectId;
+                    Tag2.SortIndex = TagItem.SortIndex;
+                    Tag2.MyProjectId = ListItem.MyProjectId;
                     Tag2.Name = "$NF_Property4";
-                    ((NFNode)ListItem).AddTag(Tag2);
+                    ListItem.AddTag(Tag2);
                     var NodesToUpdate = ProjectController.RefreshLoadedSyncCopies(MyStructureItemViewModel, (NFNode)ListItem);
                     RepositoryService.SaveListItem(MyStructureItemViewModel.Engine.EndpointNamePostfix, MyStructureItemViewModel.Repository.Id, ListItem, false, NodesToUpdate);
                 }
@@ -740,7 +740,7 @@ namespace Elvobex.Presentation.WPF.Module.Properties
                     if (Tag != null)
                     {
                         DeleteTagsList.Add(Tag.Id);
-                        ((NFNode)ListItem).RemoveTag(Tag);
+                        ListItem.RemoveTag(Tag);
                     }
                 }
                 else if (Tag != null)
@@ -749,8 +749,8 @@ namespace Elvobex.Presentation.WPF.Module.Properties
                     {
                         Tag.Context = InfrastructureClientService.CurrentTagConfiguration.Tag5ColumnHeader;
                         Tag.ValueString = TagItem.Text;
-                        ((NFNode)Tag).SortIndex = TagItem.SortIndex;
-                        ((NFDomainObject)Tag).Modified();
+                        Tag.SortIndex = TagItem.SortIndex;
+                        Tag.Modified();
                         var NodesToUpdate = ProjectController.RefreshLoadedSyncCopies(MyStructureItemViewModel, (NFNode)ListItem);
                         if (RepositoryService.SaveListItem(MyStructureItemViewModel.Engine.EndpointNamePostfix, MyStructureItemViewModel.Repository.Id, ListItem, false, NodesToUpdate) != NFSaveResult.Ok)
                             continue;
@@ -761,10 +761,10 @@ namespace Elvobex.Presentation.WPF.Module.Properties
                     var Tag2 = NFTag.GetInstance(ListItem.MyProjectId);
                     Tag2.Context = InfrastructureClientService.CurrentTagConfiguration.Tag5ColumnHeader;
                     Tag2.ValueString = TagItem.Text;
-                    ((NFNode)Tag2).SortIndex = TagItem.SortIndex;
-                    ((NFDomainObject)Tag2).MyProjectId = ListItem.MyProjectId;
+                    Tag2.SortIndex = TagItem.SortIndex;
+                    Tag2.MyProjectId = ListItem.MyProjectId;
                     Tag2.Name = "$NF_Property5";
-                    ((NFNode)ListItem).AddTag(Tag2);
+                    ListItem.AddTag(Tag2);
                     var NodesToUpdate = ProjectController.RefreshLoadedSyncCopies(MyStructureItemViewModel, (NFNode)ListItem);
                     RepositoryService.SaveListItem(MyStructureItemViewModel.Engine.EndpointNamePostfix, MyStructureItemViewModel.Repository.Id, ListItem, false, NodesToUpdate);
                 }
@@ -795,7 +795,7 @@ namespace Elvobex.Presentation.WPF.Module.Properties
                     if (Tag != null)
                     {
                         DeleteTagsList.Add(Tag.Id);
-                        ((NFNode)ListItem).RemoveTag(Tag);
+                        ListItem.RemoveTag(Tag);
                     }
                 }
                 else if (Tag != null)
@@ -804,8 +804,8 @@ namespace Elvobex.Presentation.WPF.Module.Properties
                     {
                         Tag.Context = InfrastructureClientService.CurrentTagConfiguration.Tag6ColumnHeader;
                         Tag.ValueString = TagItem.Text;
-                        ((NFNode)Tag).SortIndex = TagItem.SortIndex;
-                        ((NFDomainObject)Tag).Modified();
+                        Tag.SortIndex = TagItem.SortIndex;
+                        Tag.Modified();
                         var NodesToUpdate = ProjectController.RefreshLoadedSyncCopies(MyStructureItemViewModel, (NFNode)ListItem);
                         if (RepositoryService.SaveListItem(MyStructureItemViewModel.Engine.EndpointNamePostfix, MyStructureItemViewModel.Repository.Id, ListItem, false, NodesToUpdate) != NFSaveResult.Ok)
                             continue;
@@ -816,10 +816,10 @@ namespace Elvobex.Presentation.WPF.Module.Properties
                     var Tag2 = NFTag.GetInstance(ListItem.MyProjectId);
                     Tag2.Context = InfrastructureClientService.CurrentTagConfiguration.Tag6ColumnHeader;
                     Tag2.ValueString = TagItem.Text;
-                    ((NFNode)Tag2).SortIndex = TagItem.SortIndex;
-                    ((NFDomainObject)Tag2).MyProjectId = ListItem.MyProjectId;
+                    Tag2.SortIndex = TagItem.SortIndex;
+                    Tag2.MyProjectId = ListItem.MyProjectId;
                     Tag2.Name = "$NF_Property6";
-                    ((NFNode)ListItem).AddTag(Tag2);
+                    ListItem.AddTag(Tag2);
                     var NodesToUpdate = ProjectController.RefreshLoadedSyncCopies(MyStructureItemViewModel, (NFNode)ListItem);
                     RepositoryService.SaveListItem(MyStructureItemViewModel.Engine.EndpointNamePostfix, MyStructureItemViewModel.Repository.Id, ListItem, false, NodesToUpdate);
                 }
