@@ -225,7 +225,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
                         if (this.ViewModel.ListItemCategories.Last().CategoryName != "$$$MULTIPLE")
                         {
                             NFCategory MultipleCategory = new NFCategory();
-                            MultipleCategory.NodeType = 4;
+                            MultipleCategory.NodeType = (int)NFDomainObjectType.ListItem;
                             MultipleCategory.CategoryName = "$$$MULTIPLE";
                             MultipleCategory.LocalizedName = Elvobex.Tools.Strings.NFItemsViewUserControl_TreeListView_SelectionChanged__Mehrfachauswahl_;
 
