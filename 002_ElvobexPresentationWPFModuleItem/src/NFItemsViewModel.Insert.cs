@@ -21,26 +21,26 @@ namespace Elvobex.Presentation.WPF.Module.Items
 
       if (this.CutCopyPasteManager.LastCopyOperationForCut)
       {
-        List<NFListItem> nod = new List<NFListItem>();
+        List<NFListItem> cutListItems = new List<NFListItem>();
         // Cut rows are collected in SortIndex order so the moved items keep their relative order
         // at the target. A link row contributes the item it links to, not the link itself.
-        foreach (NFItemRowViewModel nvrm in this.ClipboardCutRows.OrderBy(n => n.Node.SortIndex))
+        foreach (NFItemRowViewModel cutRow in this.ClipboardCutRows.OrderBy(n => n.Node.SortIndex))
         {
-          if (nvrm.IsLink)
+          if (cutRow.IsLink)
           {
-            if (nvrm.LinkNode is NFListItem)
+            if (cutRow.LinkNode is NFListItem)
             {
-              nod.Add(nvrm.LinkNode as NFListItem);
+              cutListItems.Add(cutRow.LinkNode as NFListItem);
             }
           }
-          else if (nvrm.Node is NFListItem)
+          else if (cutRow.Node is NFListItem)
           {
-            nod.Add(nvrm.Node as NFListItem);
+            cutListItems.Add(cutRow.Node as NFListItem);
           }
         }
         // A cut is completed as a move into the selected structure node. No copy is made, and the
         // clipboard data is not read on this path.
-        this.InfrastructureClientService.ActiveOpenProjectStructureViewModel.MoveListItems(this.MoveSourceStructureItemViewModel, nod, this.InfrastructureClientService.ActiveOpenProjectStructureViewModel.SelectedNodeViewModel, false);
+        this.InfrastructureClientService.ActiveOpenProjectStructureViewModel.MoveListItems(this.MoveSourceStructureItemViewModel, cutListItems, this.InfrastructureClientService.ActiveOpenProjectStructureViewModel.SelectedNodeViewModel, false);
         this.InfrastructureClientService.ActiveOpenProjectStructureViewModel.RemoveAllCutFlags(true);
         this.RemoveAllCutFlags();
         // The current node is captured and Node is cleared before reselecting it, so the list is
