@@ -1277,9 +1277,9 @@ namespace Elvobex.Presentation.WPF.Module.Documents
                         }
                         else
                         {
-                            NFFilePoolRowViewModel gpr = GetParentRow(ParentDirectoryName, row);
-                            if (gpr != null)
-                                return gpr;
+                            NFFilePoolRowViewModel foundRow = GetParentRow(ParentDirectoryName, row);
+                            if (foundRow != null)
+                                return foundRow;
                         }
                     }
                 }
@@ -1296,9 +1296,9 @@ namespace Elvobex.Presentation.WPF.Module.Documents
                         }
                         else
                         {
-                            NFFilePoolRowViewModel gpr = GetParentRow(ParentDirectoryName, row);
-                            if (gpr != null)
-                                return gpr;
+                            NFFilePoolRowViewModel foundRow = GetParentRow(ParentDirectoryName, row);
+                            if (foundRow != null)
+                                return foundRow;
                         }
                     }
                 }
