@@ -238,16 +238,16 @@ namespace Elvobex.Presentation.WPF.Module.Items
                 }
                 else
                 {
-                    string fNWOCompat = NFSystemTools.MakeStringFileSystemCompatible(filename, true);
+                    string compatibleName = NFSystemTools.MakeStringFileSystemCompatible(filename, true);
                     // The mail file name is capped at 40 characters plus a GUID suffix. For
                     // example, a 70-character subject becomes its first 40 characters, then "_",
                     // the GUID and ".msg", which keeps temp paths short and unique.
-                    if (fNWOCompat.Length > 40)
+                    if (compatibleName.Length > 40)
                     {
-                        fNWOCompat = fNWOCompat.Substring(0, 40).Trim();
+                        compatibleName = compatibleName.Substring(0, 40).Trim();
                     }
 
-                    string filenameCompat = ZlpPathHelper.Combine(ZlpPathHelper.GetTempDirectoryPath(), fNWOCompat + "_" + Guid.NewGuid() + ".msg");
+                    string filenameCompat = ZlpPathHelper.Combine(ZlpPathHelper.GetTempDirectoryPath(), compatibleName + "_" + Guid.NewGuid() + ".msg");
 
                     // If the sanitised name is still invalid, a generic "Mail_<guid>.msg" name is
                     // tried instead. If even that fails, the whole method returns, which drops
@@ -314,13 +314,13 @@ namespace Elvobex.Presentation.WPF.Module.Items
                                     }
                                     else
                                     {
-                                        fNWOCompat = ZlpPathHelper.GetFileNameWithoutExtension(attachment.Filename);
-                                        if (fNWOCompat.Length > 40)
+                                        compatibleName = ZlpPathHelper.GetFileNameWithoutExtension(attachment.Filename);
+                                        if (compatibleName.Length > 40)
                                         {
-                                            fNWOCompat = fNWOCompat.Substring(0, 40).Trim();
+                                            compatibleName = compatibleName.Substring(0, 40).Trim();
                                         }
                                         attachmentFilename = ZlpPathHelper.Combine(tempMailFolder,
-                                                                                   fNWOCompat + "_" +
+                                                                                   compatibleName + "_" +
                                                                                    Guid.NewGuid() + mattFi.Extension);
 
                                         if (NFSystemTools.IsValidFilename(attachmentFilename))
@@ -356,13 +356,13 @@ namespace Elvobex.Presentation.WPF.Module.Items
                                 // characters. Unlike the outer mail name, the result is not
                                 // trimmed and not validated before Save; failures land in the
                                 // catch below.
-                                string fNWOCompatSub = NFSystemTools.MakeStringFileSystemCompatible(subMessage.Subject, false);
-                                if (fNWOCompatSub.Length > 40)
+                                string compatibleSubjectName = NFSystemTools.MakeStringFileSystemCompatible(subMessage.Subject, false);
+                                if (compatibleSubjectName.Length > 40)
                                 {
-                                    fNWOCompatSub = fNWOCompatSub.Substring(0, 40);
+                                    compatibleSubjectName = compatibleSubjectName.Substring(0, 40);
                                 }
                                 subMessageFilename = ZlpPathHelper.Combine(tempMailFolder,
-                                                                           fNWOCompatSub + "_" + Guid.NewGuid() + ".msg");
+                                                                           compatibleSubjectName + "_" + Guid.NewGuid() + ".msg");
 
                                 subMessage.Save(subMessageFilename);
                             }
@@ -721,16 +721,16 @@ namespace Elvobex.Presentation.WPF.Module.Items
                                         fileNamePlain = file.Name.Substring(file.Name.LastIndexOf(@"\", StringComparison.InvariantCultureIgnoreCase) + 1);
                                     }
 
-                                    string dwnFile = ZlpPathHelper.Combine(tempClipboardFolder, fileNamePlain + file.Extension);
+                                    string downloadedFile = ZlpPathHelper.Combine(tempClipboardFolder, fileNamePlain + file.Extension);
 
                                     // A file is returned only if it actually arrived on disk. Its
                                     // attributes are reset to Normal, clearing read-only among
                                     // others, so that the clipboard target can handle it.
-                                    if (ZlpIOHelper.FileExists(dwnFile))
+                                    if (ZlpIOHelper.FileExists(downloadedFile))
                                     {
-                                        ZlpIOHelper.SetFileAttributes(dwnFile, ZetaLongPaths.Native.FileAttributes.Normal);
+                                        ZlpIOHelper.SetFileAttributes(downloadedFile, ZetaLongPaths.Native.FileAttributes.Normal);
                                         
-                                        result.Add(dwnFile);
+                                        result.Add(downloadedFile);
                                     }
                                 }
                             }
