@@ -21,26 +21,26 @@ namespace Elvobex.Presentation.WPF.Module.Items
 
       if (this.CutCopyPasteManager.LastCopyOperationForCut)
       {
-        List<NFListItem> nod = new List<NFListItem>();
+        List<NFListItem> cutListItems = new List<NFListItem>();
         // Cut rows are collected in SortIndex order so the moved items keep their relative order
         // at the target. A link row contributes the item it links to, not the link itself.
-        foreach (NFItemRowViewModel nvrm in this.ClipboardCutRows.OrderBy(n => n.Node.SortIndex))
+        foreach (NFItemRowViewModel cutRow in this.ClipboardCutRows.OrderBy(n => n.Node.SortIndex))
         {
-          if (nvrm.IsLink)
+          if (cutRow.IsLink)
           {
-            if (nvrm.LinkNode is NFListItem)
+            if (cutRow.LinkNode is NFListItem)
             {
-              nod.Add(nvrm.LinkNode as NFListItem);
+              cutListItems.Add(cutRow.LinkNode as NFListItem);
             }
           }
-          else if (nvrm.Node is NFListItem)
+          else if (cutRow.Node is NFListItem)
           {
-            nod.Add(nvrm.Node as NFListItem);
+            cutListItems.Add(cutRow.Node as NFListItem);
           }
         }
         // A cut is completed as a move into the selected structure node. No copy is made, and the
         // clipboard data is not read on this path.
-        this.InfrastructureClientService.ActiveOpenProjectStructureViewModel.MoveListItems(this.MoveSourceStructureItemViewModel, nod, this.InfrastructureClientService.ActiveOpenProjectStructureViewModel.SelectedNodeViewModel, false);
+        this.InfrastructureClientService.ActiveOpenProjectStructureViewModel.MoveListItems(this.MoveSourceStructureItemViewModel, cutListItems, this.InfrastructureClientService.ActiveOpenProjectStructureViewModel.SelectedNodeViewModel, false);
         this.InfrastructureClientService.ActiveOpenProjectStructureViewModel.RemoveAllCutFlags(true);
         this.RemoveAllCutFlags();
         // The current node is captured and Node is cleared before reselecting it, so the list is
@@ -528,11 +528,10 @@ namespace Elvobex.Presentation.WPF.Module.Items
           this.PreventSelectionEvents = preventSelectionEvents;
           // The source row is looked up by the captured id. It is refreshed only if it is shown in
           // this list, so its display picks up the new sync membership.
-          Guid Guid = sourceListItemGuid;
-          List<NFItemRowViewModel> rmm = this.Rows.Where(r => r.Node.Id == Guid).ToList();
-          if (rmm.Any())
+          List<NFItemRowViewModel> sourceRows = this.Rows.Where(r => r.Node.Id == sourceListItemGuid).ToList();
+          if (sourceRows.Any())
           {
-            rmm.First().Refresh();
+            sourceRows.First().Refresh();
           }
           // As in OnInsert, the position only advances for entries that were actually created.
           // Failed entries are not logged here.

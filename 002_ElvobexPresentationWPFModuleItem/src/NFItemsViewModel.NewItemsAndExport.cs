@@ -181,18 +181,18 @@ namespace Elvobex.Presentation.WPF.Module.Items
 		{
 			try
 			{
-				string stringSetting = base.SystemService.GetStringSetting("AddDocumentPath", Environment.GetFolderPath(Environment.SpecialFolder.Personal));
+				string documentFolder = base.SystemService.GetStringSetting("AddDocumentPath", Environment.GetFolderPath(Environment.SpecialFolder.Personal));
 				// A saved folder that no longer exists falls back to the user's documents folder,
 				// so the dialog never opens on a missing path.
-				if (!ZlpIOHelper.DirectoryExists(stringSetting))
+				if (!ZlpIOHelper.DirectoryExists(documentFolder))
 				{
-					stringSetting = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
+					documentFolder = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
 				}
 				System.Windows.Forms.OpenFileDialog openFileDialog = new System.Windows.Forms.OpenFileDialog
 				{
 					Title = Strings.NFItemsViewModel_OnNewDocumentListItem_Dateien_wählen__Mehrfachauswahl_möglich_,
 					Multiselect = true,
-					InitialDirectory = stringSetting,
+					InitialDirectory = documentFolder,
 					RestoreDirectory = true
 				};
 				if (openFileDialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
@@ -200,13 +200,13 @@ namespace Elvobex.Presentation.WPF.Module.Items
 					// The folder of the first chosen file is remembered for next time; every file
 					// in a multi-selection comes from that same folder.
 					base.SystemService.SaveSetting("AddDocumentPath", new ZlpFileInfo(openFileDialog.FileNames[0]).DirectoryName);
-					List<NFExtendedAttachmentInfo> list = new List<NFExtendedAttachmentInfo>();
+					List<NFExtendedAttachmentInfo> attachmentInfos = new List<NFExtendedAttachmentInfo>();
 					string[] fileNames = openFileDialog.FileNames;
-					foreach (string text in fileNames)
+					foreach (string fileName in fileNames)
 					{
-						ZlpFileInfo zlpFileInfo = new ZlpFileInfo(text);
+						ZlpFileInfo zlpFileInfo = new ZlpFileInfo(fileName);
 						zlpFileInfo.Refresh();
-						DateTime? lastWriteTime = null;
+						DateTime? referenceDate = null;
 						if (base.SystemService.GetBoolSetting("AutoDateTimeForDocuments", true))
 						{
 							// "LastAccess" uses the file's last write time. "Now" and any value
@@ -214,17 +214,17 @@ namespace Elvobex.Presentation.WPF.Module.Items
 							switch (base.SystemService.GetStringSetting("DateForAttachedDocuments", "LastAccess"))
 							{
 							case "Now":
-								lastWriteTime = DateTime.Now;
+								referenceDate = DateTime.Now;
 								break;
 							case "LastAccess":
-								lastWriteTime = zlpFileInfo.LastWriteTime;
+								referenceDate = zlpFileInfo.LastWriteTime;
 								break;
 							default:
-								lastWriteTime = DateTime.Now;
+								referenceDate = DateTime.Now;
 								break;
 							}
 						}
-						NFExtendedAttachmentInfo nFExtendedAttachmentInfo = new NFExtendedAttachmentInfo
+						NFExtendedAttachmentInfo fileInfo = new NFExtendedAttachmentInfo
 						{
 							EnginePostfix = base.InfrastructureClientService.ActiveOpenStructureItemViewModel.Engine.EndpointNamePostfix,
 							RepositoryGuid = base.MyStructureItemViewModel.Repository.Id,
@@ -234,27 +234,26 @@ namespace Elvobex.Presentation.WPF.Module.Items
 							SourceUri = zlpFileInfo.FullName,
 							SourceType = zlpFileInfo.Extension,
 							Title = zlpFileInfo.Name,
-							ReferenceDate = lastWriteTime,
+							ReferenceDate = referenceDate,
 							ParentTreeNodes = new List<NFTreeNodeViewModel>
 							{
 								base.InfrastructureClientService.ActiveOpenProjectStructureViewModel.SelectedNodeViewModel
 							}
 						};
-						NFExtendedAttachmentInfo fileInfo = nFExtendedAttachmentInfo;
 						INFAttachmentController iNFAttachmentController = ServiceLocator.Current.GetInstance<INFAttachmentController>();
 						// Files that fail the upload check are dropped without a message, and the
 						// rest are still attached. If the controller cannot be resolved, no file
 						// is attached.
 						if (iNFAttachmentController != null && iNFAttachmentController.CheckUploadPrerequisits(zlpFileInfo, fileInfo))
 						{
-							list.Add(fileInfo);
+							attachmentInfos.Add(fileInfo);
 						}
 					}
-					if (list.Any())
+					if (attachmentInfos.Any())
 					{
 						// All accepted files go out in one silent multi-attach event; nothing is
 						// published when every file was rejected.
-						base.EventAggregator.GetEvent<NFMultipleAttachSilentEvent>().Publish(list);
+						base.EventAggregator.GetEvent<NFMultipleAttachSilentEvent>().Publish(attachmentInfos);
 					}
 				}
 			}
@@ -283,7 +282,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
 				// Besides being editable, exactly one node must be selected in the project tree,
 				// and its logical type must be 0, 10, 11 or 12, because the new attachment's
 				// parent is that selected tree node.
-				if (base.Node is NFStructureNode && base.MyStructureItemViewModel.IsEditable && base.InfrastructureClientService.ActiveOpenProjectStructureViewModel != null && base.InfrastructureClientService.ActiveOpenProjectStructureViewModel.SelectedNodes.Count == 1 && (base.InfrastructureClientService.ActiveOpenProjectStructureViewModel.SelectedNodeViewModel.GetNode().LogicalType == 0 || base.InfrastructureClientService.ActiveOpenProjectStructureViewModel.SelectedNodeViewModel.GetNode().LogicalType == 11 || base.InfrastructureClientService.ActiveOpenProjectStructureViewModel.SelectedNodeViewModel.GetNode().LogicalType == 10 || base.InfrastructureClientService.ActiveOpenProjectStructureViewModel.SelectedNodeViewModel.GetNode().LogicalType == 12))
+				if (base.Node is NFStructureNode && base.MyStructureItemViewModel.IsEditable && base.InfrastructureClientService.ActiveOpenProjectStructureViewModel != null && base.InfrastructureClientService.ActiveOpenProjectStructureViewModel.SelectedNodes.Count == 1 && (base.InfrastructureClientService.ActiveOpenProjectStructureViewModel.SelectedNodeViewModel.GetNode().LogicalType == (int)NFStructureNodeType.Standard || base.InfrastructureClientService.ActiveOpenProjectStructureViewModel.SelectedNodeViewModel.GetNode().LogicalType == (int)NFStructureNodeType.EFile || base.InfrastructureClientService.ActiveOpenProjectStructureViewModel.SelectedNodeViewModel.GetNode().LogicalType == (int)NFStructureNodeType.CollectionFolder || base.InfrastructureClientService.ActiveOpenProjectStructureViewModel.SelectedNodeViewModel.GetNode().LogicalType == (int)NFStructureNodeType.Documents))
 				{
 					return true;
 				}
@@ -351,16 +350,16 @@ namespace Elvobex.Presentation.WPF.Module.Items
 				NFDocument document = base.RepositoryService.GetDocument(base.MyStructureItemViewModel.Engine.EndpointNamePostfix, base.MyStructureItemViewModel.Repository.Id, documentId);
 				if (document != null && document.Files.Any())
 				{
-					string text = ZlpPathHelper.Combine(base.MyStructureItemViewModel.Project.FileWorkspacePath, document.Files.First().Name + document.Files.First().Extension);
-					if (ZlpIOHelper.FileExists(text))
+					string filePath = ZlpPathHelper.Combine(base.MyStructureItemViewModel.Project.FileWorkspacePath, document.Files.First().Name + document.Files.First().Extension);
+					if (ZlpIOHelper.FileExists(filePath))
 					{
 						// The /select switch opens Explorer with the file highlighted; the path is
 						// quoted so spaces in it do not split the argument.
-						Process.Start("explorer.exe", $"/select,\"{text}\"");
+						Process.Start("explorer.exe", $"/select,\"{filePath}\"");
 					}
 					else
 					{
-						base.InfrastructureClientService.ShowMessageBox($"Die Datei\n\n{text}\n\nexistiert nicht.", Strings.ElvobexManagerDialogTitle, NFMessageBoxButton.OK, NFMessageBoxImage.Stop);
+						base.InfrastructureClientService.ShowMessageBox($"Die Datei\n\n{filePath}\n\nexistiert nicht.", Strings.ElvobexManagerDialogTitle, NFMessageBoxButton.OK, NFMessageBoxImage.Stop);
 					}
 				}
 			}
@@ -384,7 +383,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
 
 		private void OnExportDocuments()
 		{
-			string text = "";
+			string targetFolder = "";
 			// The Vista-style folder picker needs Windows major version 6 or later; older systems
 			// fall back to the Windows Forms folder browser.
 			if (Environment.OSVersion.Version.Major >= 6)
@@ -394,12 +393,11 @@ namespace Elvobex.Presentation.WPF.Module.Items
 				commonOpenFileDialog.InitialDirectory = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
 				commonOpenFileDialog.RestoreDirectory = true;
 				commonOpenFileDialog.IsFolderPicker = true;
-				CommonOpenFileDialog commonOpenFileDialog2 = commonOpenFileDialog;
-				if (commonOpenFileDialog2.ShowDialog() != CommonFileDialogResult.Ok)
+				if (commonOpenFileDialog.ShowDialog() != CommonFileDialogResult.Ok)
 				{
 					return;
 				}
-				text = commonOpenFileDialog2.FileName;
+				targetFolder = commonOpenFileDialog.FileName;
 			}
 			else
 			{
@@ -412,16 +410,16 @@ namespace Elvobex.Presentation.WPF.Module.Items
 				{
 					return;
 				}
-				text = folderBrowserDialog.SelectedPath;
+				targetFolder = folderBrowserDialog.SelectedPath;
 			}
 			// Exporting into the project or repository workspace itself is refused without a
 			// message, because downloads would write over the stored files. The comparison ignores
 			// case.
-			if (base.InfrastructureClientService.ActiveOpenStructureItemViewModel.Project.FilesInFilesystem && base.InfrastructureClientService.ActiveOpenStructureItemViewModel.Project.FileWorkspacePath.ToLower() == text.ToLower())
+			if (base.InfrastructureClientService.ActiveOpenStructureItemViewModel.Project.FilesInFilesystem && base.InfrastructureClientService.ActiveOpenStructureItemViewModel.Project.FileWorkspacePath.ToLower() == targetFolder.ToLower())
 			{
 				return;
 			}
-			if (base.InfrastructureClientService.ActiveOpenStructureItemViewModel.Repository.FileWorkspacePath.ToLower() == text.ToLower())
+			if (base.InfrastructureClientService.ActiveOpenStructureItemViewModel.Repository.FileWorkspacePath.ToLower() == targetFolder.ToLower())
 			{
 				return;
 			}
@@ -432,7 +430,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
 				// again in finally, so these writes are not picked up as workspace changes, even
 				// when the export fails.
 				base.RepositoryService.EnableFileWatcher(base.InfrastructureClientService.ActiveOpenStructureItemViewModel.Engine.EndpointNamePostfix, base.InfrastructureClientService.ActiveOpenStructureItemViewModel.Repository.Id, Enable: false);
-				List<Guid> list = new List<Guid>();
+				List<Guid> documentIds = new List<Guid>();
 				foreach (NFItemRowViewModel selectedRow in SelectedRows)
 				{
 					if (selectedRow.Node.HasAttachments && selectedRow.Node is NFListItem)
@@ -440,22 +438,22 @@ namespace Elvobex.Presentation.WPF.Module.Items
 						foreach (NFAttachment attachment in ((NFListItem)selectedRow.Node).Attachments)
 						{
 							// A document attached to several selected entries is exported once.
-							if (!list.Contains(attachment.DocumentId))
+							if (!documentIds.Contains(attachment.DocumentId))
 							{
-								list.Add(attachment.DocumentId);
+								documentIds.Add(attachment.DocumentId);
 							}
 						}
 					}
 				}
-				if (list.Count > 0)
+				if (documentIds.Count > 0)
 				{
-					IList<NFDocument> documentsById = base.RepositoryService.GetDocumentsById(base.InfrastructureClientService.ActiveOpenStructureItemViewModel.Engine.EndpointNamePostfix, base.MyStructureItemViewModel.Repository.Id, list);
+					IList<NFDocument> documentsById = base.RepositoryService.GetDocumentsById(base.InfrastructureClientService.ActiveOpenStructureItemViewModel.Engine.EndpointNamePostfix, base.MyStructureItemViewModel.Repository.Id, documentIds);
 					if (documentsById != null && documentsById.Count > 0)
 					{
 						HashSet<string> existingXfdfFiles = null;
 						try
 						{
-							existingXfdfFiles = new HashSet<string>(ZlpIOHelper.GetFiles(text, "*.xfdf", SearchOption.AllDirectories).Select((ZlpFileInfo f) => f.FullName), StringComparer.OrdinalIgnoreCase);
+							existingXfdfFiles = new HashSet<string>(ZlpIOHelper.GetFiles(targetFolder, "*.xfdf", SearchOption.AllDirectories).Select((ZlpFileInfo f) => f.FullName), StringComparer.OrdinalIgnoreCase);
 						}
 						catch
 						{
@@ -464,7 +462,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
 						{
 							if (base.DocumentService.Exists(base.InfrastructureClientService.ActiveOpenStructureItemViewModel.Engine.EndpointNamePostfix, base.InfrastructureClientService.ActiveOpenStructureItemViewModel.Repository.Id, base.InfrastructureClientService.ActiveOpenStructureItemViewModel.Project.Id, item))
 							{
-								base.DocumentService.Download(base.InfrastructureClientService.ActiveOpenStructureItemViewModel.Engine.EndpointNamePostfix, base.InfrastructureClientService.ActiveOpenStructureItemViewModel.Repository.Id, base.InfrastructureClientService.ActiveOpenStructureItemViewModel.Project.Id, item, text);
+								base.DocumentService.Download(base.InfrastructureClientService.ActiveOpenStructureItemViewModel.Engine.EndpointNamePostfix, base.InfrastructureClientService.ActiveOpenStructureItemViewModel.Repository.Id, base.InfrastructureClientService.ActiveOpenStructureItemViewModel.Project.Id, item, targetFolder);
 							}
 						}
 						try
@@ -473,7 +471,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
 							// the whole target tree; files of that type that were already in the
 							// folder are kept. A failure to delete or list them is ignored,
 							// because the export itself is already done.
-							ZlpFileInfo[] files = ZlpIOHelper.GetFiles(text, "*.xfdf", SearchOption.AllDirectories);
+							ZlpFileInfo[] files = ZlpIOHelper.GetFiles(targetFolder, "*.xfdf", SearchOption.AllDirectories);
 							foreach (ZlpFileInfo zlpFileInfo in files)
 							{
 								if (existingXfdfFiles == null || existingXfdfFiles.Contains(zlpFileInfo.FullName))
@@ -540,7 +538,7 @@ namespace Elvobex.Presentation.WPF.Module.Items
 			{
 				return;
 			}
-			List<string> list = new List<string>();
+			List<string> packedFiles = new List<string>();
 			// Documents are first downloaded to the temp folder and then packed; only the files
 			// that were added to the archive are deleted afterwards.
 			string tempDirectoryPath = ZlpPathHelper.GetTempDirectoryPath();
@@ -548,23 +546,23 @@ namespace Elvobex.Presentation.WPF.Module.Items
 			try
 			{
 				base.RepositoryService.EnableFileWatcher(base.InfrastructureClientService.ActiveOpenStructureItemViewModel.Engine.EndpointNamePostfix, base.InfrastructureClientService.ActiveOpenStructureItemViewModel.Repository.Id, Enable: false);
-				List<Guid> list2 = new List<Guid>();
+				List<Guid> documentIds = new List<Guid>();
 				foreach (NFItemRowViewModel selectedRow in SelectedRows)
 				{
 					if (selectedRow.Node.HasAttachments && selectedRow.Node is NFListItem)
 					{
 						foreach (NFAttachment attachment in ((NFListItem)selectedRow.Node).Attachments)
 						{
-							if (!list2.Contains(attachment.DocumentId))
+							if (!documentIds.Contains(attachment.DocumentId))
 							{
-								list2.Add(attachment.DocumentId);
+								documentIds.Add(attachment.DocumentId);
 							}
 						}
 					}
 				}
-				if (list2.Count > 0)
+				if (documentIds.Count > 0)
 				{
-					IList<NFDocument> documentsById = base.RepositoryService.GetDocumentsById(base.InfrastructureClientService.ActiveOpenStructureItemViewModel.Engine.EndpointNamePostfix, base.MyStructureItemViewModel.Repository.Id, list2);
+					IList<NFDocument> documentsById = base.RepositoryService.GetDocumentsById(base.InfrastructureClientService.ActiveOpenStructureItemViewModel.Engine.EndpointNamePostfix, base.MyStructureItemViewModel.Repository.Id, documentIds);
 					if (documentsById != null && documentsById.Count > 0)
 					{
 						using (ZipFile zipFile = new ZipFile(Encoding.UTF8))
@@ -585,25 +583,25 @@ namespace Elvobex.Presentation.WPF.Module.Items
 									NFFile nFFile = item.Files.FirstOrDefault((NFFile f) => f.Extension != ".xfdf");
 									if (nFFile != null)
 									{
-										string text2;
-										int num = nFFile.Name.LastIndexOf("\\", StringComparison.InvariantCultureIgnoreCase);
+										string tempFilePath;
+										int lastBackslash = nFFile.Name.LastIndexOf("\\", StringComparison.InvariantCultureIgnoreCase);
 										// The file name may hold a relative folder; the download
 										// puts only its last part in the temp folder. For example,
 										// "A\B\doc" with ".pdf" becomes temp\doc.pdf.
-										text2 = ((num < 0) ? ZlpPathHelper.Combine(tempDirectoryPath, nFFile.Name + nFFile.Extension) : ZlpPathHelper.Combine(tempDirectoryPath, nFFile.Name.Substring(num + 1) + nFFile.Extension));
-										if (ZlpIOHelper.FileExists(text2))
+										tempFilePath = ((lastBackslash < 0) ? ZlpPathHelper.Combine(tempDirectoryPath, nFFile.Name + nFFile.Extension) : ZlpPathHelper.Combine(tempDirectoryPath, nFFile.Name.Substring(lastBackslash + 1) + nFFile.Extension));
+										if (ZlpIOHelper.FileExists(tempFilePath))
 										{
 											string directoryPath = "";
 											// The folder part of the first file's name, such as
 											// "A\B", becomes the entry's folder in the archive; a
 											// name without a backslash goes to the archive root.
-											int num2 = item.Files[0].Name.LastIndexOf("\\", StringComparison.InvariantCulture);
-											if (num2 >= 0)
+											int folderEnd = item.Files[0].Name.LastIndexOf("\\", StringComparison.InvariantCulture);
+											if (folderEnd >= 0)
 											{
-												directoryPath = item.Files[0].Name.Substring(0, num2);
+												directoryPath = item.Files[0].Name.Substring(0, folderEnd);
 											}
-											zipFile.AddFile(text2, directoryPath);
-											list.Add(text2);
+											zipFile.AddFile(tempFilePath, directoryPath);
+											packedFiles.Add(tempFilePath);
 										}
 									}
 								}
@@ -612,9 +610,9 @@ namespace Elvobex.Presentation.WPF.Module.Items
 						}
 					}
 				}
-				foreach (string item2 in list)
+				foreach (string packedFile in packedFiles)
 				{
-					ZlpIOHelper.DeleteFile(item2);
+					ZlpIOHelper.DeleteFile(packedFile);
 				}
 			}
 			finally
