@@ -1799,8 +1799,8 @@ namespace Elvobex.PDFXChangeWrapper {
         /// </summary>
         /// <param name="Filename"></param>
         public void CreateNewBlankDocument(String Filename) {
-            Object OO = new Object();
-            this.DoVerb(null, "NewBlankDocument", null, ref OO, (int)PXCVA_Flags.PXCVA_NoUI);
+            Object parmDataOut = new Object();
+            this.DoVerb(null, "NewBlankDocument", null, ref parmDataOut, (int)PXCVA_Flags.PXCVA_NoUI);
 
             // Saving and then closing every open document means any other document open at the
             // time is closed as well.
@@ -1836,10 +1836,10 @@ namespace Elvobex.PDFXChangeWrapper {
                 DoVerb_SET_String("Operations.ExtractPages.DestFileName", TargetFInfo.Name);
 
                 // Execute Extract pages command:
-                Object zzz = new Object();
+                Object parmDataOut = new Object();
                 // The verb addresses Documents[0] by index, not the ID of the document just
                 // opened.
-                this.DoVerb("Documents[0]", "ExtractPages", null, ref zzz, (int)PXCVA_Flags.PXCVA_NoUI);
+                this.DoVerb("Documents[0]", "ExtractPages", null, ref parmDataOut, (int)PXCVA_Flags.PXCVA_NoUI);
                 CloseAllDocuments(UseGui: true);
 
                 return ZlpIOHelper.FileExists(TargetFilename);
@@ -1881,8 +1881,8 @@ namespace Elvobex.PDFXChangeWrapper {
                     DoVerb_SET_Integer("Operations.InsertPages.InsertBefore", InsertBefore);
                 }
 
-                Object zzz = new Object();
-                this.DoVerb("Documents[0]", "InsertDocumentPages", null, ref zzz, (int)PXCVA_Flags.PXCVA_NoUI);
+                Object parmDataOut = new Object();
+                this.DoVerb("Documents[0]", "InsertDocumentPages", null, ref parmDataOut, (int)PXCVA_Flags.PXCVA_NoUI);
 
                 // When inserting into a one-page blank document, the blank page is deleted
                 // afterwards. If the insert went before it (InsertBefore 0), the blank page has
@@ -1895,7 +1895,7 @@ namespace Elvobex.PDFXChangeWrapper {
                         DoVerb_SET_String("Operations.DeletePages.RangeText", "1");
                     }
 
-                    this.DoVerb("Documents[0]", "DeleteDocumentPages", null, ref zzz, (int)PXCVA_Flags.PXCVA_NoUI);
+                    this.DoVerb("Documents[0]", "DeleteDocumentPages", null, ref parmDataOut, (int)PXCVA_Flags.PXCVA_NoUI);
                 }
 
                 // Save document
@@ -1934,9 +1934,9 @@ namespace Elvobex.PDFXChangeWrapper {
                     }
                 }
 
-                object A = new object();
+                object parmDataOut = new object();
                 string[] filenames = new string[] { FromFilename };
-                DoVerb(null, "NewDocumentFromImages", filenames, ref A, 0);
+                DoVerb(null, "NewDocumentFromImages", filenames, ref parmDataOut, 0);
 
                 // The temporary PDF is written next to the image with the same base name, so an
                 // existing PDF of that name there is overwritten and then deleted.
