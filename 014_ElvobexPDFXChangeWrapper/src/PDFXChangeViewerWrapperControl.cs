@@ -1765,9 +1765,9 @@ namespace Elvobex.PDFXChangeWrapper {
             object parmDataIn = null;
             parmDataIn = 1;
 
-            int ggg = 0;
-            if (Modified) { ggg = 1; } else { ggg = 0; }
-            AxCoPDFXCview1.DoVerb("Documents[#" + parmDocumentID.ToString() + "].Modified", "SET", ggg, out parmDataOut);
+            int modifiedValue = 0;
+            if (Modified) { modifiedValue = 1; } else { modifiedValue = 0; }
+            AxCoPDFXCview1.DoVerb("Documents[#" + parmDocumentID.ToString() + "].Modified", "SET", modifiedValue, out parmDataOut);
         }
 
         /// <summary>
@@ -1784,14 +1784,14 @@ namespace Elvobex.PDFXChangeWrapper {
             object parmDataIn = null;
             parmDataIn = 1;
 
-            int ggg = 0;
+            int modifiedValue = 0;
             if (parmModified) {
-                ggg = 1;
+                modifiedValue = 1;
             } else {
-                ggg = 0;
+                modifiedValue = 0;
             }
 
-            AxCoPDFXCview1.DoVerb("Documents[#" + Documents_Active.ToString() + "].Modified", "SET", ggg, out parmDataOut);
+            AxCoPDFXCview1.DoVerb("Documents[#" + Documents_Active.ToString() + "].Modified", "SET", modifiedValue, out parmDataOut);
         }
 
         /// <summary>
