@@ -1948,7 +1948,7 @@ namespace Elvobex.PDFXChangeWrapper {
 
                 // Because the target was closed by CloseAllDocuments above, InsertDocumentPages
                 // reopens it itself.
-                bool BRES = InsertDocumentPages(TempPdfFilename, IntoFilename, String.Empty, InsertBefore, BlankDocument);
+                bool inserted = InsertDocumentPages(TempPdfFilename, IntoFilename, String.Empty, InsertBefore, BlankDocument);
 
                 try {
                     // Failing to delete the temporary PDF is ignored and does not change the
@@ -1956,7 +1956,7 @@ namespace Elvobex.PDFXChangeWrapper {
                     ZlpIOHelper.DeleteFile(TempPdfFilename);
                 } catch { }
 
-                return BRES;
+                return inserted;
             } else {
                 return false;
             }
