@@ -404,8 +404,7 @@ namespace Elvobex.Presentation.WPF.Module.Structures
 							// Expand inlines the nested predicates, so the result is one plain
 							// expression tree that a query provider can translate. The unexpanded
 							// Invoke calls from PredicateBuilder would not be.
-							var ExpandableExpression = LinqKit.ExtensionsCore.Expand(x);
-							return ExpandableExpression;
+							return LinqKit.ExtensionsCore.Expand(x);
 						}
 						else
 						{							
@@ -464,8 +463,7 @@ namespace Elvobex.Presentation.WPF.Module.Structures
 				if (!ExpressionMapChanged)
 				{
 					// Sollte NIE eintreten
-					var CompleteFilterExpression = LinqKit.PredicateBuilder.False<NFListItem>();
-					return CompleteFilterExpression;
+					return LinqKit.PredicateBuilder.False<NFListItem>();
 				}
 			}
 		}
@@ -510,8 +508,7 @@ namespace Elvobex.Presentation.WPF.Module.Structures
 								x = LinqKit.PredicateBuilder.And<NFStructureNode>(x, ExpressionMap[childNode.Id]);
 							}
 
-							var ExpandableExpression = LinqKit.ExtensionsCore.Expand(x);
-							return ExpandableExpression;
+							return LinqKit.ExtensionsCore.Expand(x);
 						}
 						else
 						{							
@@ -561,8 +558,7 @@ namespace Elvobex.Presentation.WPF.Module.Structures
 				if (!ExpressionMapChanged)
 				{
 					// Sollte NIE eintreten
-					var CompleteFilterExpression = LinqKit.PredicateBuilder.False<NFStructureNode>();
-					return CompleteFilterExpression;
+					return LinqKit.PredicateBuilder.False<NFStructureNode>();
 				}
 			}
 		}
