@@ -254,8 +254,7 @@ namespace SyneRen.Shared.NativeMessaging.ZendeRelProxy {
 		protected string GetDownloadPath() {
 			// Assumes the Downloads folder sits directly under the user profile; a relocated
 			// folder is not followed.
-			var tDownloadPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), "Downloads");
-			return tDownloadPath;
+			return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), "Downloads");
 		}
 	}
 }
