@@ -169,7 +169,7 @@ namespace Elvobex.Presentation.Plugin.Office.Applications
                             // byte.
                             if ($"{rot.Key}" == "!{EE3EDD80-FDE9-45E1-A1E3-2F530C0B4EC2}")
                             {
-                                _ElvobexApplication = (object)rot.Value;
+                                _ElvobexApplication = rot.Value;
                                 // der Elvobex-Manager ist jetzt die Instanz die wir benutzen.
                                 break;
                             }
