@@ -2029,7 +2029,7 @@ namespace Beihilfe.VALVARIAShared
             try
             {
                 var messageSB = new StringBuilder();
-                messageSB.AppendFormat(PipeMessageFormat, "W", (int) cmd, version, message);
+                messageSB.AppendFormat(PipeMessageFormat, PipeModeSyncWait, (int) cmd, version, message);
 
                 if (generalSwitch.TraceVerbose)
                 {
