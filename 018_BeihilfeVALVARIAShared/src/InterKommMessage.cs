@@ -136,7 +136,7 @@ namespace Beihilfe.VALVARIAShared
                 // "A!007!0001!...". A command above 999 or a version above 9999, or a negative
                 // one, widens its field, and the text no longer round-trips through the parsing
                 // constructor.
-                sb.AppendFormat("{0}!{1:000}!{2:0000}!{3}", this.typeNachricht, (int)this.cmdNachricht, this.versionNachricht,
+                sb.AppendFormat(InterKomm.PipeMessageFormat, this.typeNachricht, (int)this.cmdNachricht, this.versionNachricht,
                                 this.nachrichtNetto);
                 // Built once here, so VollNachricht always matches the other fields. Nothing can
                 // change them later.
