@@ -78,8 +78,8 @@ namespace Elvobex.Http
             var jsonString = string.Empty;
             using (var br = new StreamReader(request.InputStream)) jsonString = br.ReadToEnd();
             // An empty or whitespace body reaches the handler as a null MessageObject.
-            var _m = string.IsNullOrWhiteSpace(jsonString) ? null : JsonConvert.DeserializeObject<System.Collections.Hashtable>(jsonString);
-            var args = new MessageHandlerArgs(request.Url.AbsolutePath, _m) { HttpListenerContext = context };
+            var messageObject = string.IsNullOrWhiteSpace(jsonString) ? null : JsonConvert.DeserializeObject<System.Collections.Hashtable>(jsonString);
+            var args = new MessageHandlerArgs(request.Url.AbsolutePath, messageObject) { HttpListenerContext = context };
             try
             {
                 MessageReceived.Invoke(this, args);
