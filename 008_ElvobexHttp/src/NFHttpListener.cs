@@ -102,8 +102,8 @@ namespace Elvobex.Http
             // set before it.
             response.StatusDescription = "Ok";
             response.StatusCode = (int)HttpStatusCode.OK;
-            var _js = JsonConvert.SerializeObject(args.ResponseObject);
-            var buffer = Encoding.UTF8.GetBytes(_js);
+            var responseJson = JsonConvert.SerializeObject(args.ResponseObject);
+            var buffer = Encoding.UTF8.GetBytes(responseJson);
             response.ContentLength64 = buffer.Length;
             var _output = response.OutputStream;
             _output.Write(buffer, 0, buffer.Length);
