@@ -1765,9 +1765,9 @@ namespace Elvobex.PDFXChangeWrapper {
             object parmDataIn = null;
             parmDataIn = 1;
 
-            int ggg = 0;
-            if (Modified) { ggg = 1; } else { ggg = 0; }
-            AxCoPDFXCview1.DoVerb("Documents[#" + parmDocumentID.ToString() + "].Modified", "SET", ggg, out parmDataOut);
+            int modifiedValue = 0;
+            if (Modified) { modifiedValue = 1; } else { modifiedValue = 0; }
+            AxCoPDFXCview1.DoVerb("Documents[#" + parmDocumentID.ToString() + "].Modified", "SET", modifiedValue, out parmDataOut);
         }
 
         /// <summary>
@@ -1784,14 +1784,14 @@ namespace Elvobex.PDFXChangeWrapper {
             object parmDataIn = null;
             parmDataIn = 1;
 
-            int ggg = 0;
+            int modifiedValue = 0;
             if (parmModified) {
-                ggg = 1;
+                modifiedValue = 1;
             } else {
-                ggg = 0;
+                modifiedValue = 0;
             }
 
-            AxCoPDFXCview1.DoVerb("Documents[#" + Documents_Active.ToString() + "].Modified", "SET", ggg, out parmDataOut);
+            AxCoPDFXCview1.DoVerb("Documents[#" + Documents_Active.ToString() + "].Modified", "SET", modifiedValue, out parmDataOut);
         }
 
         /// <summary>
@@ -1799,8 +1799,8 @@ namespace Elvobex.PDFXChangeWrapper {
         /// </summary>
         /// <param name="Filename"></param>
         public void CreateNewBlankDocument(String Filename) {
-            Object OO = new Object();
-            this.DoVerb(null, "NewBlankDocument", null, ref OO, (int)PXCVA_Flags.PXCVA_NoUI);
+            Object parmDataOut = new Object();
+            this.DoVerb(null, "NewBlankDocument", null, ref parmDataOut, (int)PXCVA_Flags.PXCVA_NoUI);
 
             // Saving and then closing every open document means any other document open at the
             // time is closed as well.
@@ -1836,10 +1836,10 @@ namespace Elvobex.PDFXChangeWrapper {
                 DoVerb_SET_String("Operations.ExtractPages.DestFileName", TargetFInfo.Name);
 
                 // Execute Extract pages command:
-                Object zzz = new Object();
+                Object parmDataOut = new Object();
                 // The verb addresses Documents[0] by index, not the ID of the document just
                 // opened.
-                this.DoVerb("Documents[0]", "ExtractPages", null, ref zzz, (int)PXCVA_Flags.PXCVA_NoUI);
+                this.DoVerb("Documents[0]", "ExtractPages", null, ref parmDataOut, (int)PXCVA_Flags.PXCVA_NoUI);
                 CloseAllDocuments(UseGui: true);
 
                 return ZlpIOHelper.FileExists(TargetFilename);
@@ -1881,8 +1881,8 @@ namespace Elvobex.PDFXChangeWrapper {
                     DoVerb_SET_Integer("Operations.InsertPages.InsertBefore", InsertBefore);
                 }
 
-                Object zzz = new Object();
-                this.DoVerb("Documents[0]", "InsertDocumentPages", null, ref zzz, (int)PXCVA_Flags.PXCVA_NoUI);
+                Object parmDataOut = new Object();
+                this.DoVerb("Documents[0]", "InsertDocumentPages", null, ref parmDataOut, (int)PXCVA_Flags.PXCVA_NoUI);
 
                 // When inserting into a one-page blank document, the blank page is deleted
                 // afterwards. If the insert went before it (InsertBefore 0), the blank page has
@@ -1895,7 +1895,7 @@ namespace Elvobex.PDFXChangeWrapper {
                         DoVerb_SET_String("Operations.DeletePages.RangeText", "1");
                     }
 
-                    this.DoVerb("Documents[0]", "DeleteDocumentPages", null, ref zzz, (int)PXCVA_Flags.PXCVA_NoUI);
+                    this.DoVerb("Documents[0]", "DeleteDocumentPages", null, ref parmDataOut, (int)PXCVA_Flags.PXCVA_NoUI);
                 }
 
                 // Save document
@@ -1934,9 +1934,9 @@ namespace Elvobex.PDFXChangeWrapper {
                     }
                 }
 
-                object A = new object();
+                object parmDataOut = new object();
                 string[] filenames = new string[] { FromFilename };
-                DoVerb(null, "NewDocumentFromImages", filenames, ref A, 0);
+                DoVerb(null, "NewDocumentFromImages", filenames, ref parmDataOut, 0);
 
                 // The temporary PDF is written next to the image with the same base name, so an
                 // existing PDF of that name there is overwritten and then deleted.
@@ -1948,7 +1948,7 @@ namespace Elvobex.PDFXChangeWrapper {
 
                 // Because the target was closed by CloseAllDocuments above, InsertDocumentPages
                 // reopens it itself.
-                bool BRES = InsertDocumentPages(TempPdfFilename, IntoFilename, String.Empty, InsertBefore, BlankDocument);
+                bool inserted = InsertDocumentPages(TempPdfFilename, IntoFilename, String.Empty, InsertBefore, BlankDocument);
 
                 try {
                     // Failing to delete the temporary PDF is ignored and does not change the
@@ -1956,7 +1956,7 @@ namespace Elvobex.PDFXChangeWrapper {
                     ZlpIOHelper.DeleteFile(TempPdfFilename);
                 } catch { }
 
-                return BRES;
+                return inserted;
             } else {
                 return false;
             }
