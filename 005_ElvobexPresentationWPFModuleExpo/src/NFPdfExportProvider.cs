@@ -140,7 +140,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
         return;
       foreach (NFFile file in document.Files)
       {
-        this._ExportManager.EventAggregator.GetEvent<NFProtocolLineWithDateTimeStampEvent>().Publish(string.Format(Strings._E7CB88F4_53D8_446A_8DEE_000000000122, (object) (file.Name + file.Extension)));
+        this._ExportManager.EventAggregator.GetEvent<NFProtocolLineWithDateTimeStampEvent>().Publish(string.Format(Strings._E7CB88F4_53D8_446A_8DEE_000000000122, (file.Name + file.Extension)));
         // Extensions not listed here are skipped silently.
         switch (file.Extension.ToLower())
         {
@@ -246,7 +246,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
         {
           // The paginated variant carries the page placeholder; the other variant names only the
           // file and the optional title.
-          File.AttachmentText = !this.FiletypeWithPagination(File) ? string.Format(Strings._E7CB88F4_53D8_446A_8DEE_000000000127, (object) shortName, (object) File.Extension, this.bl.PdfExportShowSourceWithTitleAndRemarks ? (object) this.EscapeFormatBraces(title) : (object) string.Empty) : string.Format(Strings._E7CB88F4_53D8_446A_8DEE_000000000126, (object) shortName, (object) File.Extension, (object) Strings.NFExportImportController_CreateMergedPdf___Seite__0_, this.bl.PdfExportShowSourceWithTitleAndRemarks ? (object) this.EscapeFormatBraces(title) : (object) string.Empty);
+          File.AttachmentText = !this.FiletypeWithPagination(File) ? string.Format(Strings._E7CB88F4_53D8_446A_8DEE_000000000127, shortName, File.Extension, this.bl.PdfExportShowSourceWithTitleAndRemarks ? this.EscapeFormatBraces(title) : string.Empty) : string.Format(Strings._E7CB88F4_53D8_446A_8DEE_000000000126, shortName, File.Extension, Strings.NFExportImportController_CreateMergedPdf___Seite__0_, this.bl.PdfExportShowSourceWithTitleAndRemarks ? this.EscapeFormatBraces(title) : string.Empty);
           if (this.bl.PdfExportShowSourceWithTitleAndRemarks && !string.IsNullOrEmpty(remarks))
           {
             File.AttachmentText += "\n";
@@ -497,7 +497,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
               }
               catch (Exception ex)
               {
-                this._ExportManager.EventAggregator.GetEvent<NFProtocolCompleteItemEvent>().Publish(string.Format("Die\u00A0Datei\u00A0'{0}'\u00A0konnte\u00A0nicht\u00A0geladen werden. Das Dateiformat bzw. der Inhalt ist ggf. ungültig.\nAusnahmemeldung: {1}", (object) (File.Name + File.Extension), (object) ex.Message));
+                this._ExportManager.EventAggregator.GetEvent<NFProtocolCompleteItemEvent>().Publish(string.Format("Die\u00A0Datei\u00A0'{0}'\u00A0konnte\u00A0nicht\u00A0geladen werden. Das Dateiformat bzw. der Inhalt ist ggf. ungültig.\nAusnahmemeldung: {1}", (File.Name + File.Extension), ex.Message));
                 return;
               }
               // Every section is forced to A4 so that converted pages match in size within the
@@ -514,7 +514,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
               }
               else
               {
-                this._ExportManager.EventAggregator.GetEvent<NFProtocolCompleteItemEvent>().Publish(string.Format(Strings._E7CB88F4_53D8_446A_8DEE_000000000120, (object) (File.Name + File.Extension)));
+                this._ExportManager.EventAggregator.GetEvent<NFProtocolCompleteItemEvent>().Publish(string.Format(Strings._E7CB88F4_53D8_446A_8DEE_000000000120, (File.Name + File.Extension)));
                 return;
               }
             }
@@ -557,7 +557,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
                 {
                   // _SourceTextPageMap is keyed by target page. Add throws if a key repeats, so
                   // _TargetPage may only ever move forward.
-                  this._SourceTextPageMap.Add(this._TargetPage, new Tuple<string, string, int>(string.Format(File.AttachmentText, (object) page), NFHyperlinkTools.GetHyperlink(this._ExportManager.Repository, Attachment.GetParent(), false), page));
+                  this._SourceTextPageMap.Add(this._TargetPage, new Tuple<string, string, int>(string.Format(File.AttachmentText, page), NFHyperlinkTools.GetHyperlink(this._ExportManager.Repository, Attachment.GetParent(), false), page));
                   // Pagination annotations are collected only in out-of-band mode, one entry per
                   // target page.
                   if (this._OutOfBandMode)
@@ -567,17 +567,17 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
               }
             }
             else
-              this._ExportManager.EventAggregator.GetEvent<NFProtocolCompleteItemEvent>().Publish(string.Format(Strings.NFExportImportController_CreateMergedPdf_Die_angebundenen_Seiten_aus_der_PDF_Datei___0___konnten_nicht_extrahiert_und_hinzugefügt_werden_, (object) (File.Name + File.Extension)));
+              this._ExportManager.EventAggregator.GetEvent<NFProtocolCompleteItemEvent>().Publish(string.Format(Strings.NFExportImportController_CreateMergedPdf_Die_angebundenen_Seiten_aus_der_PDF_Datei___0___konnten_nicht_extrahiert_und_hinzugefügt_werden_, (File.Name + File.Extension)));
           }
           else
-            this._ExportManager.EventAggregator.GetEvent<NFProtocolCompleteItemEvent>().Publish(string.Format(Strings.NFExportImportController_CreateMergedPdf_Die_Datei___0___konnte_nicht_aus_dem_Dateispeicher_entnommen_werden_, (object) localPath));
+            this._ExportManager.EventAggregator.GetEvent<NFProtocolCompleteItemEvent>().Publish(string.Format(Strings.NFExportImportController_CreateMergedPdf_Die_Datei___0___konnte_nicht_aus_dem_Dateispeicher_entnommen_werden_, localPath));
         }
         else
-          this._ExportManager.EventAggregator.GetEvent<NFProtocolCompleteItemEvent>().Publish(string.Format(Strings.NFExportImportController_CreateMergedPdf_Die_Datei___0___konnte_nicht_aus_dem_Dateispeicher_entnommen_werden_, (object) (File.Name + File.Extension)));
+          this._ExportManager.EventAggregator.GetEvent<NFProtocolCompleteItemEvent>().Publish(string.Format(Strings.NFExportImportController_CreateMergedPdf_Die_Datei___0___konnte_nicht_aus_dem_Dateispeicher_entnommen_werden_, (File.Name + File.Extension)));
       }
       catch (Exception ex)
       {
-        this._ExportManager.EventAggregator.GetEvent<NFProtocolCompleteItemEvent>().Publish(string.Format("Eine Ausnahme ist beim PDF-Export der Textdatei '{0}' aufgetreten:\n{1}", (object) (File.Name + File.Extension), (object) NFDebugTools.GetExceptionMessage(ex)));
+        this._ExportManager.EventAggregator.GetEvent<NFProtocolCompleteItemEvent>().Publish(string.Format("Eine Ausnahme ist beim PDF-Export der Textdatei '{0}' aufgetreten:\n{1}", (File.Name + File.Extension), NFDebugTools.GetExceptionMessage(ex)));
       }
     }
 
@@ -593,7 +593,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
           shortName = File.Name.Substring(separatorIndex + 1);
         // Image pages get a fixed source text with no page placeholder, so the page recorded for
         // them is always 1.
-        File.AttachmentText = string.Format(Strings._E7CB88F4_53D8_446A_8DEE_000000000127, (object) this.EscapeFormatBraces(this._Project.Title), (object) shortName, (object) File.Extension);
+        File.AttachmentText = string.Format(Strings._E7CB88F4_53D8_446A_8DEE_000000000127, this.EscapeFormatBraces(this._Project.Title), shortName, File.Extension);
         if (this._ExportManager.DocumentService.Download(this.bl.EnginePostfix, File.Document.MyRepositoryId, this.bl.ProjectGuid, File.Document, this._DownloadTempPath, !this._DownloadedFilenames.Contains(File.FilenameCheckedOut), false, false, false))
         {
           string localPath = File.FilenameCheckedOut;
@@ -610,17 +610,17 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
               ++this._TargetPage;
             }
             else
-              this._ExportManager.EventAggregator.GetEvent<NFProtocolCompleteItemEvent>().Publish(string.Format(Strings.NFExportImportController_CreateMergedPdf_Die_angebundenen_Seiten_aus_der_PDF_Datei___0___konnten_nicht_extrahiert_und_hinzugefügt_werden_, (object) (File.Name + File.Extension)));
+              this._ExportManager.EventAggregator.GetEvent<NFProtocolCompleteItemEvent>().Publish(string.Format(Strings.NFExportImportController_CreateMergedPdf_Die_angebundenen_Seiten_aus_der_PDF_Datei___0___konnten_nicht_extrahiert_und_hinzugefügt_werden_, (File.Name + File.Extension)));
           }
           else
-            this._ExportManager.EventAggregator.GetEvent<NFProtocolCompleteItemEvent>().Publish(string.Format(Strings.NFExportImportController_CreateMergedPdf_Die_Datei___0___konnte_nicht_aus_dem_Dateispeicher_entnommen_werden_, (object) localPath));
+            this._ExportManager.EventAggregator.GetEvent<NFProtocolCompleteItemEvent>().Publish(string.Format(Strings.NFExportImportController_CreateMergedPdf_Die_Datei___0___konnte_nicht_aus_dem_Dateispeicher_entnommen_werden_, localPath));
         }
         else
-          this._ExportManager.EventAggregator.GetEvent<NFProtocolCompleteItemEvent>().Publish(string.Format(Strings.NFExportImportController_CreateMergedPdf_Die_Datei___0___konnte_nicht_aus_dem_Dateispeicher_entnommen_werden_, (object) (File.Name + File.Extension)));
+          this._ExportManager.EventAggregator.GetEvent<NFProtocolCompleteItemEvent>().Publish(string.Format(Strings.NFExportImportController_CreateMergedPdf_Die_Datei___0___konnte_nicht_aus_dem_Dateispeicher_entnommen_werden_, (File.Name + File.Extension)));
       }
       catch (Exception ex)
       {
-        this._ExportManager.EventAggregator.GetEvent<NFProtocolCompleteItemEvent>().Publish(string.Format("Eine Ausnahme ist beim PDF-Export der Bitmap-Datei '{0}' aufgetreten:\n{1}", (object) (File.Name + File.Extension), (object) NFDebugTools.GetExceptionMessage(ex)));
+        this._ExportManager.EventAggregator.GetEvent<NFProtocolCompleteItemEvent>().Publish(string.Format("Eine Ausnahme ist beim PDF-Export der Bitmap-Datei '{0}' aufgetreten:\n{1}", (File.Name + File.Extension), NFDebugTools.GetExceptionMessage(ex)));
       }
     }
 
@@ -634,7 +634,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
         int separatorIndex = File.Name.LastIndexOf("\\", StringComparison.InvariantCultureIgnoreCase);
         if (separatorIndex >= 0)
           shortName = File.Name.Substring(separatorIndex + 1);
-        File.AttachmentText = string.Format(Strings._E7CB88F4_53D8_446A_8DEE_000000000127, (object) this.EscapeFormatBraces(this._Project.Title), (object) shortName, (object) File.Extension);
+        File.AttachmentText = string.Format(Strings._E7CB88F4_53D8_446A_8DEE_000000000127, this.EscapeFormatBraces(this._Project.Title), shortName, File.Extension);
         if (this._ExportManager.DocumentService.Download(this.bl.EnginePostfix, File.Document.MyRepositoryId, this.bl.ProjectGuid, File.Document, this._DownloadTempPath, !this._DownloadedFilenames.Contains(File.FilenameCheckedOut), false, false, false))
         {
           string localPath = File.FilenameCheckedOut;
@@ -683,7 +683,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
               }
               else
               {
-                this._ExportManager.EventAggregator.GetEvent<NFProtocolCompleteItemEvent>().Publish(string.Format(Strings._E7CB88F4_53D8_446A_8DEE_000000000120, (object) (File.Name + File.Extension)));
+                this._ExportManager.EventAggregator.GetEvent<NFProtocolCompleteItemEvent>().Publish(string.Format(Strings._E7CB88F4_53D8_446A_8DEE_000000000120, (File.Name + File.Extension)));
                 return;
               }
             }
@@ -704,24 +704,24 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
               this._PagesAdded = true;
               for (int page = 1; page <= pageCount; ++page)
               {
-                this._SourceTextPageMap.Add(this._TargetPage, new Tuple<string, string, int>(string.Format(File.AttachmentText, (object) page), NFHyperlinkTools.GetHyperlink(this._ExportManager.Repository, Attachment.GetParent(), false), page));
+                this._SourceTextPageMap.Add(this._TargetPage, new Tuple<string, string, int>(string.Format(File.AttachmentText, page), NFHyperlinkTools.GetHyperlink(this._ExportManager.Repository, Attachment.GetParent(), false), page));
                 if (this._OutOfBandMode)
                   this._PaginationAnnotationMap.Add(this._TargetPage, this.GetPaginationAnnotationXElements(File, page));
                 ++this._TargetPage;
               }
             }
             else
-              this._ExportManager.EventAggregator.GetEvent<NFProtocolCompleteItemEvent>().Publish(string.Format(Strings.NFExportImportController_CreateMergedPdf_Die_angebundenen_Seiten_aus_der_PDF_Datei___0___konnten_nicht_extrahiert_und_hinzugefügt_werden_, (object) (File.Name + File.Extension)));
+              this._ExportManager.EventAggregator.GetEvent<NFProtocolCompleteItemEvent>().Publish(string.Format(Strings.NFExportImportController_CreateMergedPdf_Die_angebundenen_Seiten_aus_der_PDF_Datei___0___konnten_nicht_extrahiert_und_hinzugefügt_werden_, (File.Name + File.Extension)));
           }
           else
-            this._ExportManager.EventAggregator.GetEvent<NFProtocolCompleteItemEvent>().Publish(string.Format(Strings.NFExportImportController_CreateMergedPdf_Die_Datei___0___konnte_nicht_aus_dem_Dateispeicher_entnommen_werden_, (object) localPath));
+            this._ExportManager.EventAggregator.GetEvent<NFProtocolCompleteItemEvent>().Publish(string.Format(Strings.NFExportImportController_CreateMergedPdf_Die_Datei___0___konnte_nicht_aus_dem_Dateispeicher_entnommen_werden_, localPath));
         }
         else
-          this._ExportManager.EventAggregator.GetEvent<NFProtocolCompleteItemEvent>().Publish(string.Format(Strings.NFExportImportController_CreateMergedPdf_Die_Datei___0___konnte_nicht_aus_dem_Dateispeicher_entnommen_werden_, (object) (File.Name + File.Extension)));
+          this._ExportManager.EventAggregator.GetEvent<NFProtocolCompleteItemEvent>().Publish(string.Format(Strings.NFExportImportController_CreateMergedPdf_Die_Datei___0___konnte_nicht_aus_dem_Dateispeicher_entnommen_werden_, (File.Name + File.Extension)));
       }
       catch (Exception ex)
       {
-        this._ExportManager.EventAggregator.GetEvent<NFProtocolCompleteItemEvent>().Publish(string.Format("Eine Ausnahme ist beim PDF-Export der E-Mail Datei '{0}' aufgetreten:\n{1}", (object) (File.Name + File.Extension), (object) NFDebugTools.GetExceptionMessage(ex)));
+        this._ExportManager.EventAggregator.GetEvent<NFProtocolCompleteItemEvent>().Publish(string.Format("Eine Ausnahme ist beim PDF-Export der E-Mail Datei '{0}' aufgetreten:\n{1}", (File.Name + File.Extension), NFDebugTools.GetExceptionMessage(ex)));
       }
     }
 
@@ -804,9 +804,9 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
         // before anything is written.
         if (ZetaLongPaths.ZlpIOHelper.FileExists(ExportDefinition.TargetUri) && !NFSystemTools.DeleteLockedFile(ExportDefinition.TargetUri, 3000))
         {
-          this._ExportManager.EventAggregator.GetEvent<NFProtocolCompleteItemEvent>().Publish(string.Format(Strings.NFExportImportController_CreateMergedPdf_, (object) ExportDefinition.TargetUri));
+          this._ExportManager.EventAggregator.GetEvent<NFProtocolCompleteItemEvent>().Publish(string.Format(Strings.NFExportImportController_CreateMergedPdf_, ExportDefinition.TargetUri));
           result.ResultCode = NFExportResultCode.Error;
-          result.ErrorMessage = string.Format(Strings.NFExportImportController_CreateMergedPdf_, (object) ExportDefinition.TargetUri);
+          result.ErrorMessage = string.Format(Strings.NFExportImportController_CreateMergedPdf_, ExportDefinition.TargetUri);
           return result;
         }
         // The target PDF is created empty first, and all pages are then inserted into it.
@@ -830,7 +830,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
         // An export that added no pages reports error code 1 while its result code stays Success.
         if (!this._PagesAdded)
         {
-          this._ExportManager.EventAggregator.GetEvent<NFProtocolCompleteItemEvent>().Publish(string.Format("No pages were added to the target PDF file '{0}'", (object) ExportDefinition.TargetUri));
+          this._ExportManager.EventAggregator.GetEvent<NFProtocolCompleteItemEvent>().Publish(string.Format("No pages were added to the target PDF file '{0}'", ExportDefinition.TargetUri));
           result.ErrorCode = 1;
         }
         else
@@ -840,12 +840,12 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
           // because their maps are keyed by final target page numbers.
           if (this.bl.PdfExportShowSource && !this.ViewerController.AddSourceAnnotations(this.bl.TargetUri, this._SourceTextPageMap))
           {
-            this._ExportManager.EventAggregator.GetEvent<NFProtocolCompleteItemEvent>().Publish(string.Format(Strings.NFExportImportController_CreateMergedPdf_Die_Herkunftsnachweise_konnten_in_der_PDF_Datei___0___nicht_bzw__nicht_vollständig_erzeugt_werden_, (object) ExportDefinition.TargetUri));
+            this._ExportManager.EventAggregator.GetEvent<NFProtocolCompleteItemEvent>().Publish(string.Format(Strings.NFExportImportController_CreateMergedPdf_Die_Herkunftsnachweise_konnten_in_der_PDF_Datei___0___nicht_bzw__nicht_vollständig_erzeugt_werden_, ExportDefinition.TargetUri));
             result.ErrorCode = 1;
           }
           if (this._OutOfBandMode && !this.ViewerController.AddOriginPaginationAnnotations(ExportDefinition.TargetUri, this._PaginationAnnotationMap))
           {
-            this._ExportManager.EventAggregator.GetEvent<NFProtocolCompleteItemEvent>().Publish(string.Format(Strings._E7CB88F4_53D8_446A_8DEE_000000000110, (object) ExportDefinition.TargetUri));
+            this._ExportManager.EventAggregator.GetEvent<NFProtocolCompleteItemEvent>().Publish(string.Format(Strings._E7CB88F4_53D8_446A_8DEE_000000000110, ExportDefinition.TargetUri));
             result.ErrorCode = 1;
           }
         }
