@@ -339,9 +339,7 @@ namespace Elvobex.Presentation.WPF.Shell
         {
             // Resolved through the service locator, which Prism points at the MEF container, so
             // the main window is a composed export.
-            var shell = ServiceLocator.Current.GetInstance<NFShellViewWindow>();
-
-            return shell as DependencyObject;
+            return ServiceLocator.Current.GetInstance<NFShellViewWindow>();
         }
 
         /// <summary>
@@ -351,8 +349,7 @@ namespace Elvobex.Presentation.WPF.Shell
         /// <returns>An instance of <see cref="ILoggerFacade"/> that will be used as the default logger.</returns>
         protected override ILoggerFacade CreateLogger()
         {
-            var logger = new NFEnterpriseLibraryLoggerAdapter(_TraceCategory);
-            return logger;
+            return new NFEnterpriseLibraryLoggerAdapter(_TraceCategory);
         }
 
         /// <summary>
