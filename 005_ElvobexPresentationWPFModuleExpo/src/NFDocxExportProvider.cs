@@ -303,7 +303,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
                     // the first index for which no column has any item, so items after a gap in
                     // the indices are never written.
                     var RelationRowIndex = 0;
-                    var first1 = false;
+                    var rowHasItems = false;
 
                     do
                     {
@@ -367,7 +367,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
                                         InsertAnnotationInTableCell(tableCell, item.Annotations[0]);
                                 }
 
-                                first1 = true;
+                                rowHasItems = true;
                             }
 
                             if (items.Count == 0)
@@ -379,12 +379,12 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
                             tableRow1.AppendChild<TableCell>(tableCell);
                         }
 
-                        if (first1)
+                        if (rowHasItems)
                             table.AppendChild<TableRow>(tableRow1);
                         else
                             break;
 
-                        first1 = false;
+                        rowHasItems = false;
                         RelationRowIndex += 1;
                     } while (true);
 
@@ -435,7 +435,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
                     table.AppendChild<TableRow>(tableRow);
 
                     var RelationRowIndex = 0;
-                    var first1 = false;
+                    var rowHasItems = false;
 
                     do
                     {
@@ -494,7 +494,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
                                         InsertAnnotationInTableCell(tableCell, item.Annotations[0]);
                                 }
 
-                                first1 = true;
+                                rowHasItems = true;
                             }
                             else
                             {
@@ -507,12 +507,12 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
                             tableRow1.AppendChild<TableCell>(tableCell);
                         }
 
-                        if (first1)
+                        if (rowHasItems)
                             table.AppendChild<TableRow>(tableRow1);
                         else
                             break;
 
-                        first1 = false;
+                        rowHasItems = false;
                         RelationRowIndex += 1;
                     } while (true);
                 }
