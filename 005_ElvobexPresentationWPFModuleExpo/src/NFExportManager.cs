@@ -248,17 +248,17 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
         case NFDomainObjectType.Project:
           return ProjectCategory;
         case NFDomainObjectType.StructureNode:
-          var list = Categories.Where(n => n.NodeType == (int)NFDomainObjectType.StructureNode && n.CategoryName == CategoryName).ToList();
-          if (list.Count() > 0)
+          var structureNodeCategories = Categories.Where(n => n.NodeType == (int)NFDomainObjectType.StructureNode && n.CategoryName == CategoryName).ToList();
+          if (structureNodeCategories.Count() > 0)
           {
-            return list.First();
+            return structureNodeCategories.First();
           }
           else
           {
-            list = Categories.Where(n => n.NodeType == (int)NFDomainObjectType.StructureNode && n.CategoryName == "StructureNode_Standard").ToList();
-            if (list.Count() > 0)
+            structureNodeCategories = Categories.Where(n => n.NodeType == (int)NFDomainObjectType.StructureNode && n.CategoryName == "StructureNode_Standard").ToList();
+            if (structureNodeCategories.Count() > 0)
             {
-              return list.First();
+              return structureNodeCategories.First();
             }
             else
             {
@@ -266,17 +266,17 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
             }
           }
         case NFDomainObjectType.RelationColumn:
-          var list2 = Categories.Where(n => n.NodeType == (int)NFDomainObjectType.RelationColumn && n.CategoryName == CategoryName).ToList();
-          if (list2.Count() > 0)
+          var relationColumnCategories = Categories.Where(n => n.NodeType == (int)NFDomainObjectType.RelationColumn && n.CategoryName == CategoryName).ToList();
+          if (relationColumnCategories.Count() > 0)
           {
-            return list2.First();
+            return relationColumnCategories.First();
           }
           else
           {
-            list2 = Categories.Where(n => n.NodeType == (int)NFDomainObjectType.RelationColumn && n.CategoryName == "RelationColumn_Standard").ToList();
-            if (list2.Count() > 0)
+            relationColumnCategories = Categories.Where(n => n.NodeType == (int)NFDomainObjectType.RelationColumn && n.CategoryName == "RelationColumn_Standard").ToList();
+            if (relationColumnCategories.Count() > 0)
             {
-              return list2.First();
+              return relationColumnCategories.First();
             }
             else
             {
@@ -284,17 +284,17 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
             }
           }
         case NFDomainObjectType.ListItem:
-          var list3 = Categories.Where(n => n.NodeType == (int)NFDomainObjectType.ListItem && n.CategoryName == CategoryName).ToList();
-          if(list3.Count() > 0)
+          var listItemCategories = Categories.Where(n => n.NodeType == (int)NFDomainObjectType.ListItem && n.CategoryName == CategoryName).ToList();
+          if(listItemCategories.Count() > 0)
           {
-            return list3.First();
+            return listItemCategories.First();
           }
           else
           {
-            list3 = Categories.Where(n => n.NodeType == (int)NFDomainObjectType.ListItem && n.CategoryName == "ListItem_Standard").ToList();
-            if (list3.Count() > 0)
+            listItemCategories = Categories.Where(n => n.NodeType == (int)NFDomainObjectType.ListItem && n.CategoryName == "ListItem_Standard").ToList();
+            if (listItemCategories.Count() > 0)
             {
-              return list3.First();
+              return listItemCategories.First();
             }
             else
             {
