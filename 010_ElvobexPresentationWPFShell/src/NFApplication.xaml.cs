@@ -127,9 +127,9 @@ namespace Elvobex.Presentation.WPF.Shell
                 if(e.Exception.ReportUserData(out userData))
                 {
                     string customExceptionMessage = e.Exception.BuildCustomExceptionMessage(NFSystemTools.GetOsVersion(), Loc.NormManager, userData);
-                    string customExceptionMessage2 = e.Exception.BuildCustomExceptionMessage(NFSystemTools.GetOsVersion(), CultureStringGui, userData);
+                    string tracedExceptionMessage = e.Exception.BuildCustomExceptionMessage(NFSystemTools.GetOsVersion(), CultureStringGui, userData);
 
-                    NFTrace.addTrace("Error: " + customExceptionMessage2, TraceCategory);
+                    NFTrace.addTrace("Error: " + tracedExceptionMessage, TraceCategory);
 
                     CopyTextToClipboardThread.ClipBoardText = customExceptionMessage;
                 }
@@ -153,9 +153,9 @@ namespace Elvobex.Presentation.WPF.Shell
                 if(ex.ReportUserData(out userData))
                 {
                     string customExceptionMessage = ex.BuildCustomExceptionMessage(NFSystemTools.GetOsVersion(), Loc.NormManager, userData);
-                    string customExceptionMessage2 = ex.BuildCustomExceptionMessage(NFSystemTools.GetOsVersion(), CultureStringGui, userData);
+                    string tracedExceptionMessage = ex.BuildCustomExceptionMessage(NFSystemTools.GetOsVersion(), CultureStringGui, userData);
 
-                    NFTrace.addTrace("Error: " + customExceptionMessage2, TraceCategory);
+                    NFTrace.addTrace("Error: " + tracedExceptionMessage, TraceCategory);
 
                     CopyTextToClipboardThread.ClipBoardText = customExceptionMessage;
                 }
