@@ -1123,12 +1123,12 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
                         }
 
                         // Papierformat
-                        var pageSize = new SectionProperties();
+                        var sectionProperties = new SectionProperties();
                         PageSize pageSize1 = null;
                         PageMargin pageMargin1 = null;
                         // The section properties are appended as the last child of the body, after
                         // all content, as the document format expects.
-                        var pageSize2 = new Columns() { Space = "708" };
+                        var columns = new Columns() { Space = "708" };
                         var docGrid = new DocGrid() { LinePitch = 360 };
 
                         if (ExportDefinition.Landscape)
@@ -1145,11 +1145,11 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
                             pageMargin1 = new PageMargin() { Top = 720, Right = (UInt32Value)720U, Bottom = 720, Left = (UInt32Value)1134U, Header = (UInt32Value)708U, Footer = (UInt32Value)708U, Gutter = (UInt32Value)0U };
                         }
 
-                        pageSize.AppendChild<PageSize>(pageSize1);
-                        pageSize.AppendChild<PageMargin>(pageMargin1);
-                        pageSize.AppendChild<Columns>(pageSize2);
-                        pageSize.AppendChild<DocGrid>(docGrid);
-                        _DocumentBody.AppendChild<SectionProperties>(pageSize);
+                        sectionProperties.AppendChild<PageSize>(pageSize1);
+                        sectionProperties.AppendChild<PageMargin>(pageMargin1);
+                        sectionProperties.AppendChild<Columns>(columns);
+                        sectionProperties.AppendChild<DocGrid>(docGrid);
+                        _DocumentBody.AppendChild<SectionProperties>(sectionProperties);
                         // Hyperlink relationships are registered only after parsing, from the ids
                         // collected in _ExternalHyperlinks; a Hyperlink element whose id is not
                         // registered here would point at a missing relationship. Each stored value
