@@ -54,7 +54,7 @@ namespace Elvobex.Presentation.WPF.Shell
         {
             // The dialog opens on the desktop and picks folders only; AllowNonFileSystemItems lets
             // the user pick shell locations that are not plain folders.
-            var settings = new CommonOpenFileDialog
+            var dialog = new CommonOpenFileDialog
             {
                 InitialDirectory = Environment.GetFolderPath(Environment.SpecialFolder.Desktop),
                 AllowNonFileSystemItems = true,
@@ -62,10 +62,10 @@ namespace Elvobex.Presentation.WPF.Shell
             };
 
             // On cancel ProjectBasePath keeps its previous value.
-            if (CommonFileDialogResult.Ok == settings.ShowDialog())
+            if (CommonFileDialogResult.Ok == dialog.ShowDialog())
             {
                 // FileName holds the chosen folder because IsFolderPicker is set. The page's text box shows it.
-                ProjectBasePath = settings.FileName;
+                ProjectBasePath = dialog.FileName;
                 RaisePropertyChanged(() => ProjectBasePath);
             }
         }
