@@ -761,19 +761,19 @@ namespace Elvobex.Presentation.WPF.Module.Viewer
 
             ViewVisible = true;
 
-            var attachmentInfo = new ZetaLongPaths.ZlpFileInfo(Filename);
+            var fileInfo = new ZetaLongPaths.ZlpFileInfo(Filename);
             // Without an active open project the engine postfix falls back to "$Localhost", so
             // local files can still be shown.
             var extendedAttachmentInfo = new NFExtendedAttachmentInfo
             {
                 EnginePostfix = InfrastructureClientService.ActiveOpenStructureItemViewModel != null ? InfrastructureClientService.ActiveOpenStructureItemViewModel.Engine.EndpointNamePostfix : "$Localhost",
-                SourceUri = attachmentInfo.FullName,
-                SourceType = attachmentInfo.Extension
+                SourceUri = fileInfo.FullName,
+                SourceType = fileInfo.Extension
             };
 
             this.Filename = Filename;
 
-            var extension = attachmentInfo.Extension.ToLower();
+            var extension = fileInfo.Extension.ToLower();
 
             switch (extension)
             {
