@@ -13,7 +13,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
 
         protected INFExportManager _ExportManager;
         protected NFObjectGraphParser _Parser;
-        protected NFExportDefinition bl = null;
+        protected NFExportDefinition _Definition = null;
         
         public CancellationToken CancelToken { get; set; }
 

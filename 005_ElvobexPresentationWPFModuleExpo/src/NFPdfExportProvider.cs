@@ -203,7 +203,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
         // A document already met earlier in this run is exported again only when its file type is
         // paginated and attached pages are recognized. Only then can a second attachment add
         // different pages rather than the whole file again.
-        if (!FirstUsage && (!this.FiletypeWithPagination(File) || !this.bl.PdfExportRecognizeAttachedPages))
+        if (!FirstUsage && (!this.FiletypeWithPagination(File) || !this._Definition.PdfExportRecognizeAttachedPages))
           return;
         string shortName = File.Name;
         int separatorIndex = File.Name.LastIndexOf("\\", StringComparison.InvariantCultureIgnoreCase);
@@ -224,7 +224,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
         bool pdfAttachedToNode = File.Extension.Equals(".pdf", StringComparison.InvariantCultureIgnoreCase) && (Attachment.AttachmentType == 25 || Attachment.AttachmentType == 26 || Attachment.AttachmentType == 27);
         if (pdfAttachedToNode)
         {
-          NFStructureNode parentNode = this._ExportManager.RepositoryService.GetStructureNode(this.bl.EnginePostfix, this.bl.RepositoryGuid, ParentNodeGuid, false, false, false, false, false, false, false, false, true);
+          NFStructureNode parentNode = this._ExportManager.RepositoryService.GetStructureNode(this._Definition.EnginePostfix, this._Definition.RepositoryGuid, ParentNodeGuid, false, false, false, false, false, false, false, false, true);
           if (parentNode != null)
           {
             // The texts appended after the title contain a page placeholder, so AttachmentText is
@@ -236,7 +236,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
           }
           if (string.IsNullOrWhiteSpace(File.AttachmentText))
             File.AttachmentText = Strings.NFExportImportController_CreateMergedPdf_____Die_zugehörige_Akte_kann_nicht_geladen_werden____ + " (" + shortName + File.Extension + Strings.NFExportImportController_CreateMergedPdf___Seite__0__;
-          if (this.bl.PdfExportShowSourceWithTitleAndRemarks && !string.IsNullOrEmpty(remarks))
+          if (this._Definition.PdfExportShowSourceWithTitleAndRemarks && !string.IsNullOrEmpty(remarks))
           {
             File.AttachmentText += "\n";
             File.AttachmentText += this.EscapeFormatBraces(remarks);
@@ -246,8 +246,8 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
         {
           // The paginated variant carries the page placeholder; the other variant names only the
           // file and the optional title.
-          File.AttachmentText = !this.FiletypeWithPagination(File) ? string.Format(Strings._E7CB88F4_53D8_446A_8DEE_000000000127, shortName, File.Extension, this.bl.PdfExportShowSourceWithTitleAndRemarks ? this.EscapeFormatBraces(title) : string.Empty) : string.Format(Strings._E7CB88F4_53D8_446A_8DEE_000000000126, shortName, File.Extension, Strings.NFExportImportController_CreateMergedPdf___Seite__0_, this.bl.PdfExportShowSourceWithTitleAndRemarks ? this.EscapeFormatBraces(title) : string.Empty);
-          if (this.bl.PdfExportShowSourceWithTitleAndRemarks && !string.IsNullOrEmpty(remarks))
+          File.AttachmentText = !this.FiletypeWithPagination(File) ? string.Format(Strings._E7CB88F4_53D8_446A_8DEE_000000000127, shortName, File.Extension, this._Definition.PdfExportShowSourceWithTitleAndRemarks ? this.EscapeFormatBraces(title) : string.Empty) : string.Format(Strings._E7CB88F4_53D8_446A_8DEE_000000000126, shortName, File.Extension, Strings.NFExportImportController_CreateMergedPdf___Seite__0_, this._Definition.PdfExportShowSourceWithTitleAndRemarks ? this.EscapeFormatBraces(title) : string.Empty);
+          if (this._Definition.PdfExportShowSourceWithTitleAndRemarks && !string.IsNullOrEmpty(remarks))
           {
             File.AttachmentText += "\n";
             File.AttachmentText += this.EscapeFormatBraces(remarks);
@@ -256,7 +256,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
         // Pages requested by this attachment. If the list stays empty, the whole file is exported
         // further down.
         List<int> pageNumbers = new List<int>();
-        if (this.bl.PdfExportRecognizeAttachedPages && this.FiletypeWithPagination(File))
+        if (this._Definition.PdfExportRecognizeAttachedPages && this.FiletypeWithPagination(File))
         {
           // The first attachment seen for a file creates its entry in _FileGuidPageMap. Later
           // attachments for the same file extend that entry and use it to detect pages that were
@@ -359,7 +359,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
               {
                 this._FileGuidPageMap[File.Id].Add(page);
               }
-              else if (this.bl.PdfExportEachPageOnce)
+              else if (this._Definition.PdfExportEachPageOnce)
                 return;
             }
             else if (rangeParts.Length == 2)
@@ -372,7 +372,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
               {
                 // With PdfExportEachPageOnce, pages already taken are skipped. Without it, they
                 // are inserted again, but the map still records each page once.
-                if (this.bl.PdfExportEachPageOnce)
+                if (this._Definition.PdfExportEachPageOnce)
                 {
                   if (!this._FileGuidPageMap[File.Id].Contains(page))
                   {
@@ -387,7 +387,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
                     this._FileGuidPageMap[File.Id].Add(page);
                 }
               }
-              if (this.bl.PdfExportEachPageOnce && firstPage <= lastPage && !pageNumbers.Any<int>())
+              if (this._Definition.PdfExportEachPageOnce && firstPage <= lastPage && !pageNumbers.Any<int>())
                 return;
             }
           }
@@ -399,7 +399,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
             int.TryParse(Attachment.RangeEnd, out lastPage);
             for (int page = firstPage; page <= lastPage; ++page)
             {
-              if (this.bl.PdfExportEachPageOnce)
+              if (this._Definition.PdfExportEachPageOnce)
               {
                 if (!this._FileGuidPageMap[File.Id].Contains(page))
                 {
@@ -414,7 +414,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
                   this._FileGuidPageMap[File.Id].Add(page);
               }
             }
-            if (this.bl.PdfExportEachPageOnce && firstPage <= lastPage && !pageNumbers.Any<int>())
+            if (this._Definition.PdfExportEachPageOnce && firstPage <= lastPage && !pageNumbers.Any<int>())
               return;
           }
           else if (Attachment.Page > 0 || Attachment.AttachmentType == 25 || Attachment.AttachmentType == 26 || Attachment.AttachmentType == 27)
@@ -424,7 +424,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
               pageNumbers.Add(Attachment.Page);
               if (!this._FileGuidPageMap[File.Id].Contains(Attachment.Page))
                 this._FileGuidPageMap[File.Id].Add(Attachment.Page);
-              else if (this.bl.PdfExportEachPageOnce)
+              else if (this._Definition.PdfExportEachPageOnce)
                 return;
             }
             else
@@ -432,7 +432,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
               pageNumbers.Add(1);
               if (!this._FileGuidPageMap[File.Id].Contains(1))
                 this._FileGuidPageMap[File.Id].Add(1);
-              else if (this.bl.PdfExportEachPageOnce)
+              else if (this._Definition.PdfExportEachPageOnce)
                 return;
             }
           }
@@ -443,7 +443,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
             pageNumbers.Add(page);
             if (!this._FileGuidPageMap[File.Id].Contains(page))
               this._FileGuidPageMap[File.Id].Add(page);
-            else if (this.bl.PdfExportEachPageOnce)
+            else if (this._Definition.PdfExportEachPageOnce)
               return;
           }
           else
@@ -451,14 +451,14 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
             pageNumbers.Add(1);
             if (!this._FileGuidPageMap[File.Id].Contains(1))
               this._FileGuidPageMap[File.Id].Add(1);
-            else if (this.bl.PdfExportEachPageOnce)
+            else if (this._Definition.PdfExportEachPageOnce)
               return;
           }
         }
         // The download overwrites the local copy only when this run has not fetched that
         // checked-out file name before. This lets several attachments of one document share a
         // single download.
-        if (this._ExportManager.DocumentService.Download(this.bl.EnginePostfix, File.Document.MyRepositoryId, this.bl.ProjectGuid, File.Document, this._DownloadTempPath, !this._DownloadedFilenames.Contains(File.FilenameCheckedOut), false, false, false))
+        if (this._ExportManager.DocumentService.Download(this._Definition.EnginePostfix, File.Document.MyRepositoryId, this._Definition.ProjectGuid, File.Document, this._DownloadTempPath, !this._DownloadedFilenames.Contains(File.FilenameCheckedOut), false, false, false))
         {
           string localPath = File.FilenameCheckedOut;
           if (ZetaLongPaths.ZlpIOHelper.FileExists(localPath))
@@ -521,7 +521,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
             int pageCount = this.ViewerController.GetPageCount(localPath);
             // The whole file is taken when no pages were requested, when attached-page recognition
             // is off, or when the type has no pagination.
-            if (!pageNumbers.Any<int>() || !this.bl.PdfExportRecognizeAttachedPages || !this.FiletypeWithPagination(File))
+            if (!pageNumbers.Any<int>() || !this._Definition.PdfExportRecognizeAttachedPages || !this.FiletypeWithPagination(File))
             {
               pageNumbers.Clear();
               for (int page = 1; page <= pageCount; ++page)
@@ -544,7 +544,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
             }
             // The last argument tells the viewer whether this is the first insertion into the
             // blank target document.
-            if (this.ViewerController.InsertPdfDocumentPages(localPath, this.bl.TargetUri, pages, -1, this._FirstDocument))
+            if (this.ViewerController.InsertPdfDocumentPages(localPath, this._Definition.TargetUri, pages, -1, this._FirstDocument))
             {
               this._FirstDocument = false;
               this._PagesAdded = true;
@@ -594,7 +594,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
         // Image pages get a fixed source text with no page placeholder, so the page recorded for
         // them is always 1.
         File.AttachmentText = string.Format(Strings._E7CB88F4_53D8_446A_8DEE_000000000127, this.EscapeFormatBraces(this._Project.Title), shortName, File.Extension);
-        if (this._ExportManager.DocumentService.Download(this.bl.EnginePostfix, File.Document.MyRepositoryId, this.bl.ProjectGuid, File.Document, this._DownloadTempPath, !this._DownloadedFilenames.Contains(File.FilenameCheckedOut), false, false, false))
+        if (this._ExportManager.DocumentService.Download(this._Definition.EnginePostfix, File.Document.MyRepositoryId, this._Definition.ProjectGuid, File.Document, this._DownloadTempPath, !this._DownloadedFilenames.Contains(File.FilenameCheckedOut), false, false, false))
         {
           string localPath = File.FilenameCheckedOut;
           if (ZetaLongPaths.ZlpIOHelper.FileExists(localPath))
@@ -602,7 +602,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
             if (!this._DownloadedFilenames.Contains(localPath))
               this._DownloadedFilenames.Add(localPath);
             // Each image becomes exactly one page, optionally turned to landscape by the viewer.
-            if (this.ViewerController.InsertPdfBitmapPage(localPath, this.bl.TargetUri, -1, this.bl.PdfExportAutoLandscape, this._FirstDocument))
+            if (this.ViewerController.InsertPdfBitmapPage(localPath, this._Definition.TargetUri, -1, this._Definition.PdfExportAutoLandscape, this._FirstDocument))
             {
               this._FirstDocument = false;
               this._PagesAdded = true;
@@ -635,7 +635,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
         if (separatorIndex >= 0)
           shortName = File.Name.Substring(separatorIndex + 1);
         File.AttachmentText = string.Format(Strings._E7CB88F4_53D8_446A_8DEE_000000000127, this.EscapeFormatBraces(this._Project.Title), shortName, File.Extension);
-        if (this._ExportManager.DocumentService.Download(this.bl.EnginePostfix, File.Document.MyRepositoryId, this.bl.ProjectGuid, File.Document, this._DownloadTempPath, !this._DownloadedFilenames.Contains(File.FilenameCheckedOut), false, false, false))
+        if (this._ExportManager.DocumentService.Download(this._Definition.EnginePostfix, File.Document.MyRepositoryId, this._Definition.ProjectGuid, File.Document, this._DownloadTempPath, !this._DownloadedFilenames.Contains(File.FilenameCheckedOut), false, false, false))
         {
           string localPath = File.FilenameCheckedOut;
           if (ZetaLongPaths.ZlpIOHelper.FileExists(localPath))
@@ -698,7 +698,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
               pages += page.ToString();
               first = false;
             }
-            if (this.ViewerController.InsertPdfDocumentPages(localPath, this.bl.TargetUri, pages, -1, this._FirstDocument))
+            if (this.ViewerController.InsertPdfDocumentPages(localPath, this._Definition.TargetUri, pages, -1, this._FirstDocument))
             {
               this._FirstDocument = false;
               this._PagesAdded = true;
@@ -775,8 +775,8 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
 
     public NFExportResult Execute(IList<NFNode> RootNodes, NFExportDefinition ExportDefinition)
     {
-      // bl must be set before anything else, because every export step reads its options from it.
-      this.bl = ExportDefinition;
+      // _Definition must be set before anything else, because every export step reads its options from it.
+      this._Definition = ExportDefinition;
       try
       {
         // Per-run state is reset here so that one provider instance can run several exports one
@@ -786,7 +786,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
         this._TargetPage = 1;
         // Out-of-band mode is read once per run. It decides whether pagination annotations are
         // collected and written.
-        this._OutOfBandMode = this._ExportManager.InfrastructureClientService.OutOfBandModeIsActive(this.bl.RepositoryGuid);
+        this._OutOfBandMode = this._ExportManager.InfrastructureClientService.OutOfBandModeIsActive(this._Definition.RepositoryGuid);
         this.ObjectGraphParser.Initialize(ExportDefinition);
         this.ObjectGraphParser.DomainObjectParsed += new EventHandler<NFDomainObjectParsedEventArgs>(this.Parser_DomainObjectParsed);
         NFExportResult result = new NFExportResult()
@@ -795,7 +795,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
           TargetUri = ExportDefinition.TargetUri,
           ExportDefinition = ExportDefinition
         };
-        this._Project = this._ExportManager.RepositoryService.GetProject(this.bl.EnginePostfix, this.bl.RepositoryGuid, this.bl.ProjectGuid, false, false, false, false, false, false, false);
+        this._Project = this._ExportManager.RepositoryService.GetProject(this._Definition.EnginePostfix, this._Definition.RepositoryGuid, this._Definition.ProjectGuid, false, false, false, false, false, false, false);
         // Each run downloads into its own folder under the temp path, named with a new GUID, and
         // deletes that folder at the end.
         this._DownloadTempPath = ZetaLongPaths.ZlpPathHelper.Combine(ZetaLongPaths.ZlpPathHelper.GetTempDirectoryPath(), Guid.NewGuid().ToString());
@@ -838,7 +838,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
           this.CancelToken.ThrowIfCancellationRequested();
           // Source notes and pagination annotations are applied only after all pages exist,
           // because their maps are keyed by final target page numbers.
-          if (this.bl.PdfExportShowSource && !this.ViewerController.AddSourceAnnotations(this.bl.TargetUri, this._SourceTextPageMap))
+          if (this._Definition.PdfExportShowSource && !this.ViewerController.AddSourceAnnotations(this._Definition.TargetUri, this._SourceTextPageMap))
           {
             this._ExportManager.EventAggregator.GetEvent<NFProtocolCompleteItemEvent>().Publish(string.Format(Strings.NFExportImportController_CreateMergedPdf_Die_Herkunftsnachweise_konnten_in_der_PDF_Datei___0___nicht_bzw__nicht_vollständig_erzeugt_werden_, ExportDefinition.TargetUri));
             result.ErrorCode = 1;
