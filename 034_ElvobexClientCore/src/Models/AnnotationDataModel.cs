@@ -42,8 +42,7 @@ namespace Elvobex.Client.Core.Models
                 // Arrays compare by reference here, so assigning the same array instance is
                 // ignored, while an equal copy still raises both notifications. Assigning null
                 // when the field is already null also notifies.
-                bool flag = _ContentBlob != null && ((object)_ContentBlob).Equals(value);
-                if (!flag)
+                if (!(_ContentBlob != null && ((object)_ContentBlob).Equals(value)))
                 {
                     NotifyBeforePropertyChanged("ContentBlob");
                     _ContentBlob = value;
@@ -63,13 +62,11 @@ namespace Elvobex.Client.Core.Models
             {
                 // A null backing field is normalized to empty before comparing, so null and "" do
                 // not count as distinct stored states.
-                bool flag = _ContentBlobMimeFormat == null;
-                if (flag)
+                if (_ContentBlobMimeFormat == null)
                 {
                     _ContentBlobMimeFormat = "";
                 }
-                bool flag2 = value != _ContentBlobMimeFormat;
-                if (flag2)
+                if (value != _ContentBlobMimeFormat)
                 {
                     NotifyBeforePropertyChanged("ContentBlobMimeFormat");
                     _ContentBlobMimeFormat = value;
@@ -90,15 +87,13 @@ namespace Elvobex.Client.Core.Models
                 // Setting null over an empty or null text stores "" without notifying; in every
                 // other case null is stored as "" after notification, so the field never holds
                 // null from this path.
-                bool flag = (string.IsNullOrEmpty(_ContentText) && value == null);
-                if (flag)
+                if (string.IsNullOrEmpty(_ContentText) && value == null)
                 {
                     _ContentText = "";
                 }
                 else
                 {
-                    bool flag2 = value != _ContentText;
-                    if (flag2)
+                    if (value != _ContentText)
                     {
                         NotifyBeforePropertyChanged("ContentText");
                         _ContentText = (value ?? "");
@@ -120,8 +115,7 @@ namespace Elvobex.Client.Core.Models
             {
                 // Setting false is a no-op and leaves the format unchanged; only true rewrites the
                 // format to the nf variant.
-                bool flag = value;
-                if (flag)
+                if (value)
                 {
                     this.ContentTextMimeFormat = "application/nfrtf";
                 }
@@ -137,13 +131,11 @@ namespace Elvobex.Client.Core.Models
             }
             set
             {
-                bool flag = _ContentTextMimeFormat == null;
-                if (flag)
+                if (_ContentTextMimeFormat == null)
                 {
                     _ContentTextMimeFormat = "";
                 }
-                bool flag2 = value != _ContentTextMimeFormat;
-                if (flag2)
+                if (value != _ContentTextMimeFormat)
                 {
                     NotifyBeforePropertyChanged("ContentTextMimeFormat");
                     _ContentTextMimeFormat = value;
@@ -161,13 +153,11 @@ namespace Elvobex.Client.Core.Models
             }
             set
             {
-                bool flag = _Name == null;
-                if (flag)
+                if (_Name == null)
                 {
                     _Name = "";
                 }
-                bool flag2 = value != _Name;
-                if (flag2)
+                if (value != _Name)
                 {
                     NotifyBeforePropertyChanged("Name");
                     _Name = value;
@@ -185,8 +175,7 @@ namespace Elvobex.Client.Core.Models
             }
             set
             {
-                bool flag = value != _ReadOnly;
-                if (flag)
+                if (value != _ReadOnly)
                 {
                     NotifyBeforePropertyChanged("ReadOnly");
                     _ReadOnly = value;
@@ -204,13 +193,11 @@ namespace Elvobex.Client.Core.Models
             }
             set
             {
-                bool flag = _SourceMimeFormat == null;
-                if (flag)
+                if (_SourceMimeFormat == null)
                 {
                     _SourceMimeFormat = "";
                 }
-                bool flag2 = value != _SourceMimeFormat;
-                if (flag2)
+                if (value != _SourceMimeFormat)
                 {
                     NotifyBeforePropertyChanged("SourceMimeFormat");
                     _SourceMimeFormat = value;
@@ -228,8 +215,7 @@ namespace Elvobex.Client.Core.Models
             }
             set
             {
-                bool flag = value != _Type;
-                if (flag)
+                if (value != _Type)
                 {
                     NotifyBeforePropertyChanged("Type");
                     _Type = value;
@@ -252,8 +238,7 @@ namespace Elvobex.Client.Core.Models
             // an AnnotationDataModel, otherwise just the base part changes.
             base.CopyFrom(other);
 			AnnotationDataModel annotationDataModel = other as AnnotationDataModel;
-			bool flag = annotationDataModel != null;
-			if (flag)
+			if (annotationDataModel != null)
 			{
 				this.Type = annotationDataModel.Type;
 				this.Name = annotationDataModel.Name;
