@@ -36,8 +36,7 @@ namespace Elvobex.Client.Core.Models
             {
                 // AllowedOperations is compared as a whole int; any change to any bit notifies
                 // once.
-                bool flag = value != _AllowedOperations;
-                if (flag)
+                if (value != _AllowedOperations)
                 {
                     NotifyBeforePropertyChanged("AllowedOperations");
                     _AllowedOperations = value;
@@ -80,8 +79,7 @@ namespace Elvobex.Client.Core.Models
                 // Unlike the other models, null is stored as given; the getter still reports it as
                 // empty, and a later null-to-"" assignment notifies even though the visible value
                 // stays empty.
-                bool flag = value != _Credential;
-                if (flag)
+                if (value != _Credential)
                 {
                     NotifyBeforePropertyChanged("Credential");
                     _Credential = value;
@@ -99,8 +97,7 @@ namespace Elvobex.Client.Core.Models
             }
             set
             {
-                bool flag = value != _Role;
-                if (flag)
+                if (value != _Role)
                 {
                     NotifyBeforePropertyChanged("Role");
                     _Role = value;
@@ -118,8 +115,7 @@ namespace Elvobex.Client.Core.Models
             }
             set
             {
-                bool flag = value != _Subject;
-                if (flag)
+                if (value != _Subject)
                 {
                     NotifyBeforePropertyChanged("Subject");
                     _Subject = value;
@@ -137,8 +133,7 @@ namespace Elvobex.Client.Core.Models
             }
             set
             {
-                bool flag = value != _Type;
-                if (flag)
+                if (value != _Type)
                 {
                     NotifyBeforePropertyChanged("Type");
                     _Type = value;
