@@ -49,8 +49,7 @@ namespace Elvobex.Client.Core.Models
             }
             set
             {
-                bool flag = value != _AttachmentType;
-                if (flag)
+                if (value != _AttachmentType)
                 {
                     NotifyBeforePropertyChanged("AttachmentType");
                     _AttachmentType = value;
@@ -76,8 +75,7 @@ namespace Elvobex.Client.Core.Models
             {
                 // Reference comparison as for ContentBlob; image changes raise only
                 // PropertyChanged, with no before-notification.
-                bool flag = _FileSourceImageLarge != null && ((object)_FileSourceImageLarge).Equals(value);
-                if (!flag)
+                if (!(_FileSourceImageLarge != null && ((object)_FileSourceImageLarge).Equals(value)))
                 {
                     _FileSourceImageLarge = value;
                     NotifyPropertyChanged("FileSourceImageLarge");
@@ -94,8 +92,7 @@ namespace Elvobex.Client.Core.Models
             }
             set
             {
-                bool flag = _FileSourceImageSmall != null && ((object)_FileSourceImageSmall).Equals(value);
-                if (!flag)
+                if (!(_FileSourceImageSmall != null && ((object)_FileSourceImageSmall).Equals(value)))
                 {
                     _FileSourceImageSmall = value;
                     NotifyPropertyChanged("FileSourceImageSmall");
@@ -112,8 +109,7 @@ namespace Elvobex.Client.Core.Models
             }
             set
             {
-                bool flag = value != _Page;
-                if (flag)
+                if (value != _Page)
                 {
                     NotifyBeforePropertyChanged("Page");
                     _Page = value;
@@ -131,15 +127,13 @@ namespace Elvobex.Client.Core.Models
             }
             set
             {
-                bool flag = _RangeEnd == null;
-                if (flag)
+                if (_RangeEnd == null)
                 {
                     _RangeEnd = "";
                 }
                 // RangeStart, RangeEnd, ShowUriDisplayValue and UriDisplayValue also skip the
                 // before-notification, so listeners relying on it miss these edits.
-                bool flag2 = value != _RangeEnd;
-                if (flag2)
+                if (value != _RangeEnd)
                 {
                     _RangeEnd = value;
                     NotifyPropertyChanged("RangeEnd");
@@ -156,13 +150,11 @@ namespace Elvobex.Client.Core.Models
             }
             set
             {
-                bool flag = _RangeStart == null;
-                if (flag)
+                if (_RangeStart == null)
                 {
                     _RangeStart = "";
                 }
-                bool flag2 = value != _RangeStart;
-                if (flag2)
+                if (value != _RangeStart)
                 {
                     _RangeStart = value;
                     NotifyPropertyChanged("RangeStart");
@@ -179,8 +171,7 @@ namespace Elvobex.Client.Core.Models
             }
             set
             {
-                bool flag = value != _Sheet;
-                if (flag)
+                if (value != _Sheet)
                 {
                     NotifyBeforePropertyChanged("Sheet");
                     _Sheet = value;
@@ -198,8 +189,7 @@ namespace Elvobex.Client.Core.Models
             }
             set
             {
-                bool flag = value != _ShowUriDisplayValue;
-                if (flag)
+                if (value != _ShowUriDisplayValue)
                 {
                     _ShowUriDisplayValue = value;
                     NotifyPropertyChanged("ShowUriDisplayValue");
@@ -216,8 +206,7 @@ namespace Elvobex.Client.Core.Models
             }
             set
             {
-                bool flag = value != _TargetType;
-                if (flag)
+                if (value != _TargetType)
                 {
                     NotifyBeforePropertyChanged("TargetType");
                     _TargetType = value;
@@ -235,13 +224,11 @@ namespace Elvobex.Client.Core.Models
             }
             set
             {
-                bool flag = _TargetValue1 == null;
-                if (flag)
+                if (_TargetValue1 == null)
                 {
                     _TargetValue1 = "";
                 }
-                bool flag2 = value != _TargetValue1;
-                if (flag2)
+                if (value != _TargetValue1)
                 {
                     NotifyBeforePropertyChanged("TargetValue1");
                     _TargetValue1 = value;
@@ -249,13 +236,11 @@ namespace Elvobex.Client.Core.Models
                     // With TargetType 1 a positive integer text also sets Page, e.g. "12" gives
                     // Page 12; text that fails to parse yields 0 and leaves Page unchanged.
                     // TargetType must be set before this value for the sync to happen.
-                    bool flag3 = this.TargetType == 1;
-                    if (flag3)
+                    if (this.TargetType == 1)
                     {
                         int num;
                         int.TryParse(this._TargetValue1, out num);
-                        bool flag4 = num > 0;
-                        if (flag4)
+                        if (num > 0)
                         {
                             this.Page = num;
                         }
@@ -273,13 +258,11 @@ namespace Elvobex.Client.Core.Models
             }
             set
             {
-                bool flag = _TargetValue2 == null;
-                if (flag)
+                if (_TargetValue2 == null)
                 {
                     _TargetValue2 = "";
                 }
-                bool flag2 = value != _TargetValue2;
-                if (flag2)
+                if (value != _TargetValue2)
                 {
                     NotifyBeforePropertyChanged("TargetValue2");
                     _TargetValue2 = value;
@@ -297,13 +280,11 @@ namespace Elvobex.Client.Core.Models
             }
             set
             {
-                bool flag = _Uri == null;
-                if (flag)
+                if (_Uri == null)
                 {
                     _Uri = "";
                 }
-                bool flag2 = value != _Uri;
-                if (flag2)
+                if (value != _Uri)
                 {
                     NotifyBeforePropertyChanged("Uri");
                     _Uri = value;
@@ -321,13 +302,11 @@ namespace Elvobex.Client.Core.Models
             }
             set
             {
-                bool flag = _UriDisplayValue == null;
-                if (flag)
+                if (_UriDisplayValue == null)
                 {
                     _UriDisplayValue = "";
                 }
-                bool flag2 = value != _UriDisplayValue;
-                if (flag2)
+                if (value != _UriDisplayValue)
                 {
                     _UriDisplayValue = value;
                     NotifyPropertyChanged("UriDisplayValue");
@@ -347,8 +326,7 @@ namespace Elvobex.Client.Core.Models
 		{
             base.CopyFrom(other);
 			AttachmentDataModel attachmentDataModel = other as AttachmentDataModel;
-			bool flag = attachmentDataModel != null;
-			if (flag)
+			if (attachmentDataModel != null)
 			{
 				this.AttachmentType = attachmentDataModel.AttachmentType;
 				this.Uri = attachmentDataModel.Uri;
