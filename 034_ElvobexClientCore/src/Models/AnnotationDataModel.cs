@@ -42,7 +42,7 @@ namespace Elvobex.Client.Core.Models
                 // Arrays compare by reference here, so assigning the same array instance is
                 // ignored, while an equal copy still raises both notifications. Assigning null
                 // when the field is already null also notifies.
-                if (!(_ContentBlob != null && ((object)_ContentBlob).Equals(value)))
+                if (!(_ContentBlob != null && _ContentBlob.Equals(value)))
                 {
                     NotifyBeforePropertyChanged("ContentBlob");
                     _ContentBlob = value;
