@@ -75,7 +75,7 @@ namespace Elvobex.Client.Core.Models
             {
                 // Reference comparison as for ContentBlob; image changes raise only
                 // PropertyChanged, with no before-notification.
-                if (!(_FileSourceImageLarge != null && ((object)_FileSourceImageLarge).Equals(value)))
+                if (!(_FileSourceImageLarge != null && _FileSourceImageLarge.Equals(value)))
                 {
                     _FileSourceImageLarge = value;
                     NotifyPropertyChanged("FileSourceImageLarge");
@@ -92,7 +92,7 @@ namespace Elvobex.Client.Core.Models
             }
             set
             {
-                if (!(_FileSourceImageSmall != null && ((object)_FileSourceImageSmall).Equals(value)))
+                if (!(_FileSourceImageSmall != null && _FileSourceImageSmall.Equals(value)))
                 {
                     _FileSourceImageSmall = value;
                     NotifyPropertyChanged("FileSourceImageSmall");
