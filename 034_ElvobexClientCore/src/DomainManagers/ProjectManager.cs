@@ -88,16 +88,16 @@ namespace Elvobex.Client.Core.DomainManagers
             structureNode.MyRepositoryId = _projectModel.MyRepositoryId;
             structureNode.MyProjectId = _projectModel.Id;
 
-            var pOrs = parentOrSibling;
+            var parent = parentOrSibling;
             if (asSibling)
             {
                 // For a sibling insert, the actual parent is the sibling's parent. GetParentNode
                 // throws if that parent is a structure node missing from the index.
-                pOrs = GetParentNode(parentOrSibling) as NFNode;
+                parent = GetParentNode(parentOrSibling) as NFNode;
             }
 
             var targetChildren = new System.Collections.ObjectModel.ObservableCollection<NF.NFStructureNode>();
-            switch (pOrs)
+            switch (parent)
             {
                 case NF.NFStructureNode node:
                     targetChildren = node.Children;
@@ -144,7 +144,7 @@ namespace Elvobex.Client.Core.DomainManagers
                     exChild.SortIndex++;
                 }
             }
-            else if (pOrs != null) // create as last child (without a parent SortIndex stays 0: the tree's AddChildNode appends it)
+            else if (parent != null) // create as last child (without a parent SortIndex stays 0: the tree's AddChildNode appends it)
             {
                 // Appending after 4 children gives SortIndex 5.
                 structureNode.SortIndex = targetChildren.Count() + 1;
@@ -162,13 +162,13 @@ namespace Elvobex.Client.Core.DomainManagers
 
             // A structure-node parent also gets its parent id and reference set. A root node is
             // attached through the project only.
-            switch (pOrs)
+            switch (parent)
             {
                 case NF.NFProject project:
                     project.AddRootNode(structureNode);
                     break;
                 case NF.NFStructureNode node:
-                    structureNode.StructureNodeParentId = pOrs.Id;
+                    structureNode.StructureNodeParentId = parent.Id;
                     structureNode.StructureNodeParent = node;
                     node.AddChild(structureNode);
                     break;
