@@ -223,20 +223,20 @@ namespace Elvobex.Client.Core.Models
             {
                 // The deep path returns here and never runs the per-collection handling below;
                 // only Category and the parent links are set afterwards.
-                var drwGroupModel = this.DeepClone();
+                var columnClone = this.DeepClone();
                 if (initialize)
                 {
-                    drwGroupModel.Initialize(newIds);
+                    columnClone.Initialize(newIds);
                 }
-                drwGroupModel.Category = Category;
+                columnClone.Category = Category;
                 if (setParentNull)
                 {
-                    drwGroupModel.Project = null;
-                    drwGroupModel.ProjectId = null;
-                    drwGroupModel.StructureNode = null;
-                    drwGroupModel.StructureNodeId = null;
+                    columnClone.Project = null;
+                    columnClone.ProjectId = null;
+                    columnClone.StructureNode = null;
+                    columnClone.StructureNodeId = null;
                 }
-                return drwGroupModel;
+                return columnClone;
             }
 
             // The shallow clone shares every reference with this column, so each collection below
