@@ -2255,8 +2255,7 @@ namespace Elvobex.Client.Core.ElvobexApiClient
 
             if (httpResponseMessage.StatusCode == HttpStatusCode.OK)
             {
-                var multipleDtos = await httpResponseMessage.Content.ReadAsAsync<List<T>>(cancellationToken).ConfigureAwait(true);
-                return multipleDtos;
+                return await httpResponseMessage.Content.ReadAsAsync<List<T>>(cancellationToken).ConfigureAwait(true);
             }
 
             HandleStatusCode(httpResponseMessage.StatusCode, nameof(GetMultipleAsync), typeof(T));
@@ -2285,8 +2284,7 @@ namespace Elvobex.Client.Core.ElvobexApiClient
 
             if (httpResponseMessage.StatusCode == HttpStatusCode.OK)
             {
-                var queryResultDtos = await httpResponseMessage.Content.ReadAsAsync<List<T>>(cancellationToken).ConfigureAwait(true);
-                return queryResultDtos;
+                return await httpResponseMessage.Content.ReadAsAsync<List<T>>(cancellationToken).ConfigureAwait(true);
             }
 
             // The log name is fixed to the structure-node query whatever T is, so log lines from
