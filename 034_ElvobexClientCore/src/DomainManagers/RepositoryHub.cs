@@ -196,8 +196,7 @@ namespace Elvobex.Client.Core.DomainManagers
                 HostConfiguration = client.ClientConfiguration
             };
             await repositoryManager.InitializeAsync();
-            var tryAdd = _repositoryManagers.TryAdd(repositoryManager.RepositoryModel.Id, repositoryManager);
-            return tryAdd;
+            return _repositoryManagers.TryAdd(repositoryManager.RepositoryModel.Id, repositoryManager);
         }
     }
 }
