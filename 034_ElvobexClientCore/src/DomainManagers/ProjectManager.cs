@@ -405,8 +405,7 @@ namespace Elvobex.Client.Core.DomainManagers
         {
             // Keys are unique, so at most one entry matches. When none matches, the default pair's
             // Value is null.
-            var structureNode = _structureNodes.SingleOrDefault(n => n.Key == structureNodeId).Value;
-            return structureNode;
+            return _structureNodes.SingleOrDefault(n => n.Key == structureNodeId).Value;
         }
 
         /// <summary>
@@ -417,13 +416,11 @@ namespace Elvobex.Client.Core.DomainManagers
         {
             if (onlyRootNodes)
             {
-                var r = _projectModel.RootNodes.FirstOrDefault(n => string.Equals(n.Title.Trim(), nodeTitle, StringComparison.OrdinalIgnoreCase));
-                return r;
+                return _projectModel.RootNodes.FirstOrDefault(n => string.Equals(n.Title.Trim(), nodeTitle, StringComparison.OrdinalIgnoreCase));
             }
             else
             {
-                var node = _structureNodes.Values.FirstOrDefault(n => string.Equals(n.Title.Trim(), nodeTitle, StringComparison.OrdinalIgnoreCase));
-                return node;
+                return _structureNodes.Values.FirstOrDefault(n => string.Equals(n.Title.Trim(), nodeTitle, StringComparison.OrdinalIgnoreCase));
             }
         }
 
