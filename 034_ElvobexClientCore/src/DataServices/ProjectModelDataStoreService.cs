@@ -72,8 +72,7 @@ namespace Elvobex.Client.Core.DataServices
         {
             try
             {
-                var result = await GetProjectCommandService(clientDataServiceConfiguration).DeleteAuthorizationsAsync(repositoryGuid, projectGuid, subjects, cancellationToken).ConfigureAwait(true);
-                return result;
+                return await GetProjectCommandService(clientDataServiceConfiguration).DeleteAuthorizationsAsync(repositoryGuid, projectGuid, subjects, cancellationToken).ConfigureAwait(true);
             }
             catch (ServiceCallException sce)
             {
@@ -185,8 +184,7 @@ namespace Elvobex.Client.Core.DataServices
         {
             try
             {
-                var result = await GetProjectQueryService(clientDataServiceConfiguration).GetCountAsync(repositoryGuid, projectGuid, entityType, cancellationToken).ConfigureAwait(true);
-                return result;
+                return await GetProjectQueryService(clientDataServiceConfiguration).GetCountAsync(repositoryGuid, projectGuid, entityType, cancellationToken).ConfigureAwait(true);
             }
             catch (TaskCanceledException)
             {
