@@ -352,9 +352,9 @@ namespace Elvobex.Client.Core.Models
         /// </summary>
         public bool IsFileAttachment()
         {
-            return Data.AttachmentType == 9 ||
-                   Data.AttachmentType == 1 ||
-                   Data.AttachmentType == 8;
+            return Data.AttachmentType == (int)MELTETIX.Common.Infrastructure.AttachmentType.ElvobexFileStore ||
+                   Data.AttachmentType == (int)MELTETIX.Common.Infrastructure.AttachmentType.FileSystem ||
+                   Data.AttachmentType == (int)MELTETIX.Common.Infrastructure.AttachmentType.JurisOffline;
         }
 
         public override void RefreshPathLists()
