@@ -236,7 +236,7 @@ namespace Elvobex.Client.Core.Models
                     // With TargetType 1 a positive integer text also sets Page, e.g. "12" gives
                     // Page 12; text that fails to parse yields 0 and leaves Page unchanged.
                     // TargetType must be set before this value for the sync to happen.
-                    if (this.TargetType == 1)
+                    if (this.TargetType == (int)MELTETIX.Common.Infrastructure.AttachmentTargetType.Page)
                     {
                         int num;
                         int.TryParse(this._TargetValue1, out num);
