@@ -6,12 +6,12 @@ namespace Elvobex.Core.Extensions
     {
         public static Guid Comb(this Guid guid)
         {
-            var array = BitConverter.GetBytes(DateTime.Now.Ticks);
-            var array2 = guid.ToByteArray();
+            var timestampBytes = BitConverter.GetBytes(DateTime.Now.Ticks);
+            var guidBytes = guid.ToByteArray();
             if (BitConverter.IsLittleEndian)
-                Array.Reverse(array);
-            Array.Copy(array, 1, array2, array2.Length - 6, 6);
-            return new Guid(array2);
+                Array.Reverse(timestampBytes);
+            Array.Copy(timestampBytes, 1, guidBytes, guidBytes.Length - 6, 6);
+            return new Guid(guidBytes);
         }
     }
 }
