@@ -238,11 +238,11 @@ namespace Elvobex.Client.Core.Models
                     // TargetType must be set before this value for the sync to happen.
                     if (this.TargetType == (int)MELTETIX.Common.Infrastructure.AttachmentTargetType.Page)
                     {
-                        int num;
-                        int.TryParse(this._TargetValue1, out num);
-                        if (num > 0)
+                        int pageNumber;
+                        int.TryParse(this._TargetValue1, out pageNumber);
+                        if (pageNumber > 0)
                         {
-                            this.Page = num;
+                            this.Page = pageNumber;
                         }
                     }
                 }
