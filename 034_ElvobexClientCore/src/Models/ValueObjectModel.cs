@@ -124,8 +124,8 @@ namespace Elvobex.Client.Core.Models
                 return false;
             }
 
-            IEnumerable<FieldInfo> ti = thisType.GetRuntimeFields();
-            foreach (FieldInfo fi in ti)
+            IEnumerable<FieldInfo> fields = thisType.GetRuntimeFields();
+            foreach (FieldInfo fi in fields)
             {
                 object otherValue = fi.GetValue(other);
                 object thisValue = fi.GetValue(this);
