@@ -318,11 +318,11 @@ namespace Elvobex.Client.Core.Models
 			node.CustomEntities = new ObservableCollection<CustomEntityModel>();
 			if (withDependencies)
 			{
-				foreach (var sig in this.CustomEntities)
+				foreach (var customEntity in this.CustomEntities)
 				{
-					if (!checkStateofDependencies || sig.State != EntityState.Deleted)
+					if (!checkStateofDependencies || customEntity.State != EntityState.Deleted)
 					{
-						node.CustomEntities.Add(sig.CreateClone(false, true, true, true));
+						node.CustomEntities.Add(customEntity.CreateClone(false, true, true, true));
 					}
 				}
 			}
@@ -381,11 +381,11 @@ namespace Elvobex.Client.Core.Models
 				note.TableCellId = this.Id;
 				note.CreatePathList();
 			}
-			foreach (var sig in this.CustomEntities.ToList())
+			foreach (var customEntity in this.CustomEntities.ToList())
 			{
-				sig.CreateNewIds(projectGuid, oldNewGuidMap);
-				sig.TableCellId = this.Id;
-				sig.CreatePathList();
+				customEntity.CreateNewIds(projectGuid, oldNewGuidMap);
+				customEntity.TableCellId = this.Id;
+				customEntity.CreatePathList();
 			}
 			foreach (var tag in this.Tags.ToList())
 			{
@@ -518,11 +518,11 @@ namespace Elvobex.Client.Core.Models
 				note.TableCellId = this.Id;
 				note.TableCell = this;
 			}
-			foreach (var sig in this.CustomEntities)
+			foreach (var customEntity in this.CustomEntities)
 			{
-				sig.Initialize(newId);
-				sig.TableCellId = this.Id;
-				sig.TableCell = this;
+				customEntity.Initialize(newId);
+				customEntity.TableCellId = this.Id;
+				customEntity.TableCell = this;
 			}
 			foreach (var tag in this.Tags)
 			{
@@ -550,10 +550,10 @@ namespace Elvobex.Client.Core.Models
 				note.TableCell = this;
 				note.TableCellId = this.Id;
 			}
-			foreach (var sig in this.CustomEntities)
+			foreach (var customEntity in this.CustomEntities)
 			{
-				sig.TableCell = this;
-				sig.TableCellId = this.Id;
+				customEntity.TableCell = this;
+				customEntity.TableCellId = this.Id;
 			}
 			foreach (var tag in this.Tags)
 			{
@@ -598,9 +598,9 @@ namespace Elvobex.Client.Core.Models
 			{
 				att.RefreshPathLists();
 			}
-			foreach (var sig in this.CustomEntities.ToList())
+			foreach (var customEntity in this.CustomEntities.ToList())
 			{
-				sig.RefreshPathLists();
+				customEntity.RefreshPathLists();
 			}
 			foreach (var tag in this.Tags.ToList())
 			{
@@ -670,9 +670,9 @@ namespace Elvobex.Client.Core.Models
 			{
 				att.MyProjectId = projectGuid;
 			}
-			foreach (var sig in this.CustomEntities.ToList())
+			foreach (var customEntity in this.CustomEntities.ToList())
 			{
-				sig.MyProjectId = projectGuid;
+				customEntity.MyProjectId = projectGuid;
 			}
 			foreach (var tag in this.Tags.ToList())
 			{

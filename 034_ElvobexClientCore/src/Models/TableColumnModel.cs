@@ -203,11 +203,11 @@ namespace Elvobex.Client.Core.Models
 			node.CustomEntities = new ObservableCollection<CustomEntityModel>();
 			if (withDependencies)
 			{
-				foreach (var sig in this.CustomEntities)
+				foreach (var customEntity in this.CustomEntities)
 				{
-					if (!checkStateofDependencies || sig.State != EntityState.Deleted)
+					if (!checkStateofDependencies || customEntity.State != EntityState.Deleted)
 					{
-						node.CustomEntities.Add(sig.CreateClone(false, true, true, true));
+						node.CustomEntities.Add(customEntity.CreateClone(false, true, true, true));
 					}
 				}
 			}
@@ -258,11 +258,11 @@ namespace Elvobex.Client.Core.Models
 				note.TableColumnId = this.Id;
 				note.CreatePathList();
 			}
-			foreach (var sig in this.CustomEntities.ToList())
+			foreach (var customEntity in this.CustomEntities.ToList())
 			{
-				sig.CreateNewIds(projectGuid, oldNewGuidMap);
-				sig.TableColumnId = this.Id;
-				sig.CreatePathList();
+				customEntity.CreateNewIds(projectGuid, oldNewGuidMap);
+				customEntity.TableColumnId = this.Id;
+				customEntity.CreatePathList();
 			}
 			foreach (var tag in this.Tags.ToList())
 			{
@@ -359,11 +359,11 @@ namespace Elvobex.Client.Core.Models
 				note.TableColumnId = this.Id;
 				note.TableColumn = this;
 			}
-			foreach (var sig in this.CustomEntities)
+			foreach (var customEntity in this.CustomEntities)
 			{
-				sig.Initialize(newId);
-				sig.TableColumnId = this.Id;
-				sig.TableColumn = this;
+				customEntity.Initialize(newId);
+				customEntity.TableColumnId = this.Id;
+				customEntity.TableColumn = this;
 			}
 			foreach (var tag in this.Tags)
 			{
@@ -384,10 +384,10 @@ namespace Elvobex.Client.Core.Models
 				note.TableColumn = this;
 				note.TableColumnId = this.Id;
 			}
-			foreach (var sig in this.CustomEntities)
+			foreach (var customEntity in this.CustomEntities)
 			{
-				sig.TableColumn = this;
-				sig.TableColumnId = this.Id;
+				customEntity.TableColumn = this;
+				customEntity.TableColumnId = this.Id;
 			}
 			foreach (var tag in this.Tags)
 			{
@@ -420,9 +420,9 @@ namespace Elvobex.Client.Core.Models
 			{
 				att.RefreshPathLists();
 			}
-			foreach (var sig in this.CustomEntities.ToList())
+			foreach (var customEntity in this.CustomEntities.ToList())
 			{
-				sig.RefreshPathLists();
+				customEntity.RefreshPathLists();
 			}
 			foreach (var tag in this.Tags.ToList())
 			{
@@ -447,9 +447,9 @@ namespace Elvobex.Client.Core.Models
 			{
 				att.MyProjectId = projectGuid;
 			}
-			foreach (var sig in this.CustomEntities.ToList())
+			foreach (var customEntity in this.CustomEntities.ToList())
 			{
-				sig.MyProjectId = projectGuid;
+				customEntity.MyProjectId = projectGuid;
 			}
 			foreach (var tag in this.Tags.ToList())
 			{
