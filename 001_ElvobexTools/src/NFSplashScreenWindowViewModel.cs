@@ -96,8 +96,7 @@ namespace Elvobex.Tools
         {
             Dispatcher.BeginInvoke(new Action<Type>(input =>
             {
-                var NewObject = Activator.CreateInstance(input);
-                Content = NewObject;
+                Content = Activator.CreateInstance(input);
             }), contentType);
 
         }
