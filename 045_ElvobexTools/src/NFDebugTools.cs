@@ -81,7 +81,7 @@ namespace Elvobex.Tools
         /// </summary>
         public static void WriteTextToFileAsUtf8(string Text, string Filename)
         {
-            String conv2 = Encoding.UTF8.GetString(Encoding.Convert(Encoding.Unicode, Encoding.UTF8, Encoding.Unicode.GetBytes(Text)));
+            String Utf8Text = Encoding.UTF8.GetString(Encoding.Convert(Encoding.Unicode, Encoding.UTF8, Encoding.Unicode.GetBytes(Text)));
 
             string FolderPath = ZlpPathHelper.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), @"Elvobex\Logs");
             if (!ZlpIOHelper.DirectoryExists(FolderPath))
@@ -93,7 +93,7 @@ namespace Elvobex.Tools
 
             FileStream fs = FInfo.OpenCreate();
             StreamWriter w = new StreamWriter(fs);
-            w.Write(conv2);
+            w.Write(Utf8Text);
             w.Close();
             fs.Close();
         }
