@@ -546,11 +546,11 @@ namespace Elvobex.Tools
 		{
 			// Only the first process with that name is used. Without a main window nothing
 			// happens.
-			var ProcToImportNfontFor = System.Diagnostics.Process.GetProcessesByName(ProcessName).FirstOrDefault();
+			var FirstProcess = System.Diagnostics.Process.GetProcessesByName(ProcessName).FirstOrDefault();
 
-			if (ProcToImportNfontFor != null)
+			if (FirstProcess != null)
 			{
-				System.IntPtr ProcessHandle = ProcToImportNfontFor.MainWindowHandle;
+				System.IntPtr ProcessHandle = FirstProcess.MainWindowHandle;
 				if (ProcessHandle != System.IntPtr.Zero)
 				{
 					SetForegroundWindow(ProcessHandle);
