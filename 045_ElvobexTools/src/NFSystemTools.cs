@@ -733,13 +733,13 @@ namespace Elvobex.Tools
 				// IsReady.
 				if (Drive.DriveType == DriveType.Network)
 				{
-					int ReturnValue = 256;
-					var dr = new StringBuilder(ReturnValue);
+					int BufferLength = 256;
+					var dr = new StringBuilder(BufferLength);
 
 					try
 					{
 						// Passes just the "X:" part of a name such as "X:\".
-						uint result = WNetGetConnectionA(Drive.Name.Substring(0, 2), dr, ref ReturnValue);
+						uint result = WNetGetConnectionA(Drive.Name.Substring(0, 2), dr, ref BufferLength);
 						if (dr.ToString().Trim().Length >= 3)
 						{
 							// Takes the host between the leading "\\" and the next backslash, so
