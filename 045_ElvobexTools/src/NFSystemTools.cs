@@ -272,19 +272,19 @@ namespace Elvobex.Tools
 
 		public static string GetSystemDirectory(bool ForceX86 = false)
 		{
-			StringBuilder WindowsDirectory = new StringBuilder(260);
+			StringBuilder SystemDirectory = new StringBuilder(260);
 
 			if (ForceX86)
 			{
-				SHGetSpecialFolderPath(IntPtr.Zero, WindowsDirectory, 0x29, false);
+				SHGetSpecialFolderPath(IntPtr.Zero, SystemDirectory, 0x29, false);
 			}
 			else
 			{
-				SHGetSpecialFolderPath(IntPtr.Zero, WindowsDirectory, 0x25, false);
+				SHGetSpecialFolderPath(IntPtr.Zero, SystemDirectory, 0x25, false);
 			}
 
 			// If the call fails the buffer stays empty and an empty string is returned.
-			return WindowsDirectory.ToString();
+			return SystemDirectory.ToString();
 		}
 
 		public static bool IsValidFilename(string TestName, bool ForPath = false, bool MustBeAbsolute = false)
