@@ -211,9 +211,9 @@ namespace Elvobex.Tools
 				foreach (ManagementBaseObject managementObject in searcher.Get())
 				{
 					var propertyCollection = ((ManagementObject)managementObject).Properties;
-					foreach (PropertyData matchingAdapter in propertyCollection) //Iterate thru properties, found on a give match
+					foreach (PropertyData propertyData in propertyCollection) //Iterate thru properties, found on a give match
 					{
-						dict.Add(matchingAdapter.Name, matchingAdapter.Value);
+						dict.Add(propertyData.Name, propertyData.Value);
 					}
 				}
 			}
