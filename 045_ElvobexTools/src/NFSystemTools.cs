@@ -714,8 +714,7 @@ namespace Elvobex.Tools
 				// Timeout is in seconds. Ping.Send takes milliseconds, so the default waits 5 s.
 				PingReply PingReply = pingsender.Send(HostName, Timeout * 1000, buffer, options);
 
-				bool OkPing = (PingReply != null) && (PingReply.Status == IPStatus.Success);
-				return OkPing;
+				return (PingReply != null) && (PingReply.Status == IPStatus.Success);
 			}
 			catch
 			{
