@@ -23,8 +23,7 @@ namespace Elvobex.Tools
 
         public new static Match Match(string input, string pattern, RegexOptions options)
         {
-            var str = WildcardToRegex(pattern);
-            return Regex.Match(input, str, options);
+            return Regex.Match(input, WildcardToRegex(pattern), options);
         }
 
         public new static Match Match(string input, string pattern)
@@ -34,8 +33,7 @@ namespace Elvobex.Tools
 
         public new static bool IsMatch(string input, string pattern, RegexOptions options)
         {
-            var str = WildcardToRegex(pattern);
-            return Regex.IsMatch(input, str, options);
+            return Regex.IsMatch(input, WildcardToRegex(pattern), options);
         }
 
         public new static bool IsMatch(string input, string pattern)
@@ -45,8 +43,7 @@ namespace Elvobex.Tools
 
         public new static MatchCollection Matches(string input, string pattern, RegexOptions options)
         {
-            var str = WildcardToRegex(pattern);
-            return Regex.Matches(input, str, options);
+            return Regex.Matches(input, WildcardToRegex(pattern), options);
         }
 
         public new static MatchCollection Matches(string input, string pattern)
