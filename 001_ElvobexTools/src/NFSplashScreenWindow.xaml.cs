@@ -33,7 +33,7 @@ namespace Elvobex.Tools
         /// </summary>
         private void Window_Loaded(object sender, RoutedEventArgs e)
         {
-            var _UseBeta = _Loaded;
+            var WasLoaded = _Loaded;
             _Loaded = true;
         }
     }
