@@ -211,9 +211,9 @@ namespace Elvobex.Tools
 				foreach (ManagementBaseObject managementObject in searcher.Get())
 				{
 					var propertyCollection = ((ManagementObject)managementObject).Properties;
-					foreach (PropertyData matchingAdapter in propertyCollection) //Iterate thru properties, found on a give match
+					foreach (PropertyData propertyData in propertyCollection) //Iterate thru properties, found on a give match
 					{
-						dict.Add(matchingAdapter.Name, matchingAdapter.Value);
+						dict.Add(propertyData.Name, propertyData.Value);
 					}
 				}
 			}
@@ -272,19 +272,19 @@ namespace Elvobex.Tools
 
 		public static string GetSystemDirectory(bool ForceX86 = false)
 		{
-			StringBuilder WindowsDirectory = new StringBuilder(260);
+			StringBuilder SystemDirectory = new StringBuilder(260);
 
 			if (ForceX86)
 			{
-				SHGetSpecialFolderPath(IntPtr.Zero, WindowsDirectory, 0x29, false);
+				SHGetSpecialFolderPath(IntPtr.Zero, SystemDirectory, 0x29, false);
 			}
 			else
 			{
-				SHGetSpecialFolderPath(IntPtr.Zero, WindowsDirectory, 0x25, false);
+				SHGetSpecialFolderPath(IntPtr.Zero, SystemDirectory, 0x25, false);
 			}
 
 			// If the call fails the buffer stays empty and an empty string is returned.
-			return WindowsDirectory.ToString();
+			return SystemDirectory.ToString();
 		}
 
 		public static bool IsValidFilename(string TestName, bool ForPath = false, bool MustBeAbsolute = false)
@@ -546,11 +546,11 @@ namespace Elvobex.Tools
 		{
 			// Only the first process with that name is used. Without a main window nothing
 			// happens.
-			var ProcToImportNfontFor = System.Diagnostics.Process.GetProcessesByName(ProcessName).FirstOrDefault();
+			var FirstProcess = System.Diagnostics.Process.GetProcessesByName(ProcessName).FirstOrDefault();
 
-			if (ProcToImportNfontFor != null)
+			if (FirstProcess != null)
 			{
-				System.IntPtr ProcessHandle = ProcToImportNfontFor.MainWindowHandle;
+				System.IntPtr ProcessHandle = FirstProcess.MainWindowHandle;
 				if (ProcessHandle != System.IntPtr.Zero)
 				{
 					SetForegroundWindow(ProcessHandle);
@@ -714,8 +714,7 @@ namespace Elvobex.Tools
 				// Timeout is in seconds. Ping.Send takes milliseconds, so the default waits 5 s.
 				PingReply PingReply = pingsender.Send(HostName, Timeout * 1000, buffer, options);
 
-				bool OkPing = (PingReply != null) && (PingReply.Status == IPStatus.Success);
-				return OkPing;
+				return (PingReply != null) && (PingReply.Status == IPStatus.Success);
 			}
 			catch
 			{
@@ -733,13 +732,13 @@ namespace Elvobex.Tools
 				// IsReady.
 				if (Drive.DriveType == DriveType.Network)
 				{
-					int ReturnValue = 256;
-					var dr = new StringBuilder(ReturnValue);
+					int BufferLength = 256;
+					var dr = new StringBuilder(BufferLength);
 
 					try
 					{
 						// Passes just the "X:" part of a name such as "X:\".
-						uint result = WNetGetConnectionA(Drive.Name.Substring(0, 2), dr, ref ReturnValue);
+						uint result = WNetGetConnectionA(Drive.Name.Substring(0, 2), dr, ref BufferLength);
 						if (dr.ToString().Trim().Length >= 3)
 						{
 							// Takes the host between the leading "\\" and the next backslash, so
