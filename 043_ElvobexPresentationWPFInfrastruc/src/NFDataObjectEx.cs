@@ -1,6 +1,6 @@
-// Added with the build: the extended data object that NFCutCopyPasteManager puts on the clipboard. No part holds
-// it. Beside the formats set on it, it offers its items as virtual files (FileGroupDescriptorW and FileContents),
-// so that the shell and mail programs can drop the links as files.
+// The extended data object that NFCutCopyPasteManager puts on the clipboard. Beside the formats set on it, it
+// offers its items as virtual files (FileGroupDescriptorW and FileContents), so that the shell and mail programs
+// can drop the links as files.
 using System;
 using System.IO;
 using System.Runtime.InteropServices.ComTypes;

@@ -1,4 +1,4 @@
-// Added with the build: extension methods that 043's files call and no part holds
+// Extension methods that 043's files call
 // (NFWindowWrapper: Window.HideMinimizeAndMaximizeButtons; NFProjectStructureViewModel: string.IsNotNullOrWhiteSpace).
 using System;
 using System.Runtime.InteropServices;

@@ -1,5 +1,5 @@
-// Added with the build: the Outlook .msg reader that 043 (NFTreeNodeViewModel), 002 (NFItemsViewModel) and
-// 032 (NFInfrastructureClientService) call as Elvobex.Tools.NFOutlookStorage. No part holds it; it hands the
+// The Outlook .msg reader that 043 (NFTreeNodeViewModel), 002 (NFItemsViewModel) and
+// 032 (NFInfrastructureClientService) call as Elvobex.Tools.NFOutlookStorage. It hands the
 // compound file on to the MsgReader package.
 using System;
 using System.Collections.Generic;

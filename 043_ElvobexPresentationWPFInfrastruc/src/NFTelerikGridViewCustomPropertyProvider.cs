@@ -1,5 +1,5 @@
-// Added with the build: the persistence provider that the grid views of 043 (NFSelectView), 016 (NFDocumentView)
-// and 035 (NFSearchView) register for RadGridView, so that a table's layout is saved and loaded. No part holds it.
+// The persistence provider that the grid views of 043 (NFSelectView), 016 (NFDocumentView) and 035
+// (NFSearchView) register for RadGridView, so that a table's layout is saved and loaded.
 // It keeps the columns (order, width, visibility), the sorting, the grouping and the column filters, each as chosen.
 using System.Collections.Generic;
 using System.ComponentModel;
