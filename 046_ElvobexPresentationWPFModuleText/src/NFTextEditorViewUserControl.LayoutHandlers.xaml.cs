@@ -14,8 +14,8 @@ using TXTextControl;
 namespace Elvobex.Presentation.WPF.Module.TextEditor
 {
     /// <summary>
-    /// The handlers that the layout's command bindings and events name and no other piece holds: each hands on to the
-    /// text control or to the piece's method doing that work.
+    /// Handlers that the layout's command bindings and events name: each hands on to the text control or to the method
+    /// doing that work.
     /// </summary>
     public partial class NFTextEditorViewUserControl
     {
