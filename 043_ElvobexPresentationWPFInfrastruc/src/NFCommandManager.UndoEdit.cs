@@ -38,13 +38,13 @@ namespace Elvobex.Presentation.WPF.Infrastructure
                 AsyncAction = false;
                 AsyncActionCount = 0;
 
-                // temp is the nesting depth of attachment brackets met while walking backwards.
+                // groupDepth is the nesting depth of attachment brackets met while walking backwards.
                 // Example: entries [Begin, Add, Add, End] at indices 3..6 with Steps = 1. End
-                // gives temp 1 and the flag goes true, so the two Adds do not raise i. Begin
-                // brings temp back to 0 and clears the flag, so the whole bracket counts as one
+                // gives groupDepth 1 and the flag goes true, so the two Adds do not raise i. Begin
+                // brings groupDepth back to 0 and clears the flag, so the whole bracket counts as one
                 // step.
                 bool attachmentInProgress = false;
-                int temp = 0;
+                int groupDepth = 0;
                 // Lets an undone list item deletion count the items module as a pending handler
                 // once per run, not once per item.
                 bool attachmentCompleted = true;
@@ -80,14 +80,14 @@ namespace Elvobex.Presentation.WPF.Infrastructure
                     // counted until the matching Begin closes it.
                     if (_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].Action == NFCommandUndoRedoAction.GroupEnd)
                     {
-                        temp++;
+                        groupDepth++;
                         attachmentInProgress = true;
                     }
 
                     if (_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].Action == NFCommandUndoRedoAction.GroupStart)
                     {
-                        temp--;
-                        if (temp == 0)
+                        groupDepth--;
+                        if (groupDepth == 0)
                         {
                             attachmentInProgress = false;
                         }
@@ -232,14 +232,14 @@ namespace Elvobex.Presentation.WPF.Infrastructure
 
                         if (_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].Action == NFCommandUndoRedoAction.GroupEnd)
                         {
-                            temp++;
+                            groupDepth++;
                             attachmentInProgress = true;
                         }
 
                         if (_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].Action == NFCommandUndoRedoAction.GroupStart)
                         {
-                            temp--;
-                            if (temp == 0)
+                            groupDepth--;
+                            if (groupDepth == 0)
                             {
                                 attachmentInProgress = false;
                             }
@@ -301,14 +301,14 @@ namespace Elvobex.Presentation.WPF.Infrastructure
 
                             if (_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].Action == NFCommandUndoRedoAction.GroupEnd)
                             {
-                                temp++;
+                                groupDepth++;
                                 attachmentInProgress = true;
                             }
 
                             if (_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].Action == NFCommandUndoRedoAction.GroupStart)
                             {
-                                temp--;
-                                if (temp == 0)
+                                groupDepth--;
+                                if (groupDepth == 0)
                                 {
                                     attachmentInProgress = false;
                                 }
