@@ -503,7 +503,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
                             InternalClearNavigationHistory();
                             break;
                         // Moves an entry back to the old parent and position it had before a sort
-                        // or move. OldValue is a one-based position, so tmp_index - 1 is the
+                        // or move. OldValue is a one-based position, so oldPosition - 1 is the
                         // insert index.
                         case NFCommandUndoRedoAction.MoveNode:
 
@@ -513,7 +513,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
                                     var d = _EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].Node as NFListItem;
                                     if (d != null)
                                     {
-                                        int tmp_index = (int)_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].OldValue;
+                                        int oldPosition = (int)_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].OldValue;
                                         // The result is not used, but the call still runs, so an
                                         // item without a parent structure node fails here.
                                         Guid node_id = d.GetParentStructureNode().Id;
@@ -538,12 +538,12 @@ namespace Elvobex.Presentation.WPF.Infrastructure
                                             if (_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].OldParent is NFListItem)
                                             {
                                                 (_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].OldParent as NFListItem).AddChild(
-                                                    d, tmp_index - 1, true);
-                                                // After inserting at tmp_index - 1, every child from
+                                                    d, oldPosition - 1, true);
+                                                // After inserting at oldPosition - 1, every child from
                                                 // there on has a new position and is queued. When
-                                                // tmp_index is 0 the start is -1, and the i1 >= 0
+                                                // oldPosition is 0 the start is -1, and the i1 >= 0
                                                 // guard skips that slot.
-                                                for (int i1 = tmp_index - 1; i1 < (_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].OldParent as NFListItem).Children.Count; i1++)
+                                                for (int i1 = oldPosition - 1; i1 < (_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].OldParent as NFListItem).Children.Count; i1++)
                                                 {
                                                     if (i1 >= 0 && savedListItems.Contains((_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].OldParent as NFListItem).Children[i1]) == false)
                                                     {
@@ -554,8 +554,8 @@ namespace Elvobex.Presentation.WPF.Infrastructure
 
                                             if (_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].OldParent is NFRelationColumn)
                                             {
-                                                (_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].OldParent as NFRelationColumn).AddListItem(d, tmp_index - 1, true);
-                                                for (int i1 = tmp_index - 1; i1 < (_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].OldParent as NFRelationColumn).ListItems.Count; i1++)
+                                                (_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].OldParent as NFRelationColumn).AddListItem(d, oldPosition - 1, true);
+                                                for (int i1 = oldPosition - 1; i1 < (_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].OldParent as NFRelationColumn).ListItems.Count; i1++)
                                                 {
                                                     if (i1 >= 0 && savedListItems.Contains((_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].OldParent as NFRelationColumn).ListItems[i1]) == false)
                                                     {
@@ -584,8 +584,8 @@ namespace Elvobex.Presentation.WPF.Infrastructure
                                             if (_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].OldParent is NFListItem)
                                             {
                                                 (_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].OldParent as NFListItem).AddChild(
-                                                    d, tmp_index - 1, true);
-                                                for (int i1 = tmp_index - 1; i1 < (_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].OldParent as NFListItem).Children.Count; i1++)
+                                                    d, oldPosition - 1, true);
+                                                for (int i1 = oldPosition - 1; i1 < (_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].OldParent as NFListItem).Children.Count; i1++)
                                                 {
                                                     if (i1 >= 0 && savedListItems.Contains((_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].OldParent as NFListItem).Children[i1]) == false)
                                                     {
@@ -596,8 +596,8 @@ namespace Elvobex.Presentation.WPF.Infrastructure
 
                                             if (_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].OldParent is NFRelationColumn)
                                             {
-                                                (_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].OldParent as NFRelationColumn).AddListItem(d, tmp_index - 1, true);
-                                                for (int i1 = tmp_index - 1; i1 < (_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].OldParent as NFRelationColumn).ListItems.Count; i1++)
+                                                (_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].OldParent as NFRelationColumn).AddListItem(d, oldPosition - 1, true);
+                                                for (int i1 = oldPosition - 1; i1 < (_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].OldParent as NFRelationColumn).ListItems.Count; i1++)
                                                 {
                                                     if (i1 >= 0 && savedListItems.Contains((_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].OldParent as NFRelationColumn).ListItems[i1]) == false)
                                                     {
