@@ -510,23 +510,23 @@ namespace Elvobex.Presentation.WPF.Infrastructure
                             switch (_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].Node.DomainObjectType)
                             {
                                 case (int)NFDomainObjectType.ListItem:
-                                    var d = _EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].Node as NFListItem;
-                                    if (d != null)
+                                    var movedItem = _EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].Node as NFListItem;
+                                    if (movedItem != null)
                                     {
                                         int oldPosition = (int)_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].OldValue;
                                         // The result is not used, but the call still runs, so an
                                         // item without a parent structure node fails here.
-                                        Guid node_id = d.GetParentStructureNode().Id;
+                                        Guid node_id = movedItem.GetParentStructureNode().Id;
 
-                                        if (d.ListItemParent != null)
+                                        if (movedItem.ListItemParent != null)
                                         {
-                                            var node_parent = d.ListItemParent;
+                                            var node_parent = movedItem.ListItemParent;
 
                                             // RemoveChild returns the index the item was removed
                                             // from. Every sibling from that index on has shifted,
                                             // so it is queued for saving. Example: removing
                                             // position 2 of 5 queues the children now at 2 and 3.
-                                            for (int i1 = node_parent.RemoveChild(d);
+                                            for (int i1 = node_parent.RemoveChild(movedItem);
                                                  i1 < node_parent.Children.Count;
                                                  i1++)
                                             {
@@ -538,7 +538,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
                                             if (_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].OldParent is NFListItem)
                                             {
                                                 (_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].OldParent as NFListItem).AddChild(
-                                                    d, oldPosition - 1, true);
+                                                    movedItem, oldPosition - 1, true);
                                                 // After inserting at oldPosition - 1, every child from
                                                 // there on has a new position and is queued. When
                                                 // oldPosition is 0 the start is -1, and the i1 >= 0
@@ -554,7 +554,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
 
                                             if (_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].OldParent is NFRelationColumn)
                                             {
-                                                (_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].OldParent as NFRelationColumn).AddListItem(d, oldPosition - 1, true);
+                                                (_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].OldParent as NFRelationColumn).AddListItem(movedItem, oldPosition - 1, true);
                                                 for (int i1 = oldPosition - 1; i1 < (_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].OldParent as NFRelationColumn).ListItems.Count; i1++)
                                                 {
                                                     if (i1 >= 0 && savedListItems.Contains((_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].OldParent as NFRelationColumn).ListItems[i1]) == false)
@@ -568,10 +568,10 @@ namespace Elvobex.Presentation.WPF.Infrastructure
                                         // An item attached to a relation column is removed from
                                         // that column. It then goes through the same re-insert
                                         // under OldParent as the list parent case.
-                                        if (d.RelationColumn != null)
+                                        if (movedItem.RelationColumn != null)
                                         {
-                                            var column_parent = d.RelationColumn;
-                                            for (int i1 = column_parent.RemoveListItem(d);
+                                            var column_parent = movedItem.RelationColumn;
+                                            for (int i1 = column_parent.RemoveListItem(movedItem);
                                                  i1 < column_parent.ListItems.Count;
                                                  i1++)
                                             {
@@ -584,7 +584,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
                                             if (_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].OldParent is NFListItem)
                                             {
                                                 (_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].OldParent as NFListItem).AddChild(
-                                                    d, oldPosition - 1, true);
+                                                    movedItem, oldPosition - 1, true);
                                                 for (int i1 = oldPosition - 1; i1 < (_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].OldParent as NFListItem).Children.Count; i1++)
                                                 {
                                                     if (i1 >= 0 && savedListItems.Contains((_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].OldParent as NFListItem).Children[i1]) == false)
@@ -596,7 +596,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
 
                                             if (_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].OldParent is NFRelationColumn)
                                             {
-                                                (_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].OldParent as NFRelationColumn).AddListItem(d, oldPosition - 1, true);
+                                                (_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].OldParent as NFRelationColumn).AddListItem(movedItem, oldPosition - 1, true);
                                                 for (int i1 = oldPosition - 1; i1 < (_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].OldParent as NFRelationColumn).ListItems.Count; i1++)
                                                 {
                                                     if (i1 >= 0 && savedListItems.Contains((_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].OldParent as NFRelationColumn).ListItems[i1]) == false)
@@ -609,16 +609,16 @@ namespace Elvobex.Presentation.WPF.Infrastructure
 
                                         // Marks the moved item itself dirty. It is saved with the
                                         // shifted siblings only if it is among them.
-                                        d.Modified(true);
+                                        movedItem.Modified(true);
 
-                                        Guid tmp_id = d.GetParentStructureNode().Id;
+                                        Guid tmp_id = movedItem.GetParentStructureNode().Id;
                                         // selectListItemId holds a repository id, which the batch
                                         // save after the loop needs. The item to select after the
                                         // reload is handed over through SelectListItemGuid.
                                         selectListItemId = _EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].StructureItemViewModel.Repository.Id;
                                         selectStructureNode = true;
                                         selectStructureNodeId = tmp_id;
-                                        InfrastructureClientService.SelectListItemGuid = d.Id;
+                                        InfrastructureClientService.SelectListItemGuid = movedItem.Id;
                                     }
                                     break;
 
