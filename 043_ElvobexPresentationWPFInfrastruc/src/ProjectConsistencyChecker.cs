@@ -214,7 +214,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
                 if (vm.IsExpanded)
                 {
                     // Child counts are compared only for expanded nodes.
-                    if (vm.Children.Count != ((NFStructureNode)(object)vm.GetNode()).Children.Count)
+                    if (vm.Children.Count != ((NFStructureNode)vm.GetNode()).Children.Count)
                     {
                         retList.Add(string.Format("ALERT: VM node {0}: children out of sync.", id));
                     }
@@ -394,11 +394,11 @@ namespace Elvobex.Presentation.WPF.Infrastructure
                 {
                     if (n.IsLink)
                     {
-                        result.Add((NFStructureNode)(object)n.LinkNode);
+                        result.Add((NFStructureNode)n.LinkNode);
                     }
                     else
                     {
-                        result.Add((NFStructureNode)(object)n.Node);
+                        result.Add((NFStructureNode)n.Node);
                     }
                 }
 
