@@ -70,13 +70,11 @@ namespace Elvobex.Presentation.WPF.Infrastructure
 						return "";
 				}
 
-				String _Result = txtFormatProvider.Export(doc);
-				return _Result;
+				return txtFormatProvider.Export(doc);
 			}
 			catch (Exception ex)
 			{
-				var help = "";
-				return help;
+				return "";
 			}
 		}
 
@@ -126,9 +124,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
 						return "";
 				}
 				
-				String _Result = rtfSourceFormatProvider.Export(doc);
-				
-				return _Result;
+				return rtfSourceFormatProvider.Export(doc);
 			}
 			catch (Exception ex)
 			{
