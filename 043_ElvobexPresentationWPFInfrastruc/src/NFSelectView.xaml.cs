@@ -91,8 +91,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
             // rejected.
             persistenceManager.AllowCrossVersion = true;
             // The caller owns the returned stream and keeps it to pass back into LoadTableLayout.
-            Stream LayoutData = persistenceManager.Save( ObjectsGridView );
-            return LayoutData;
+            return persistenceManager.Save( ObjectsGridView );
         }
         /// <summary>
         /// 
