@@ -494,7 +494,7 @@ namespace Elvobex.Presentation.WPF.Module.TextEditor
             {
                 // The stored size is in points and is returned in device-independent pixels.
                 // Example: 11 pt gives about 14.67 DIP (11 * 96 / 72).
-                return (double)Unit.PointToDip(_DefaultFontSize);
+                return Unit.PointToDip(_DefaultFontSize);
             }
             set
             {
