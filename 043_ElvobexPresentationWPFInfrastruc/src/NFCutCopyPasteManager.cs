@@ -1012,7 +1012,7 @@ namespace Elvobex.Presentation.WPF.Infrastructure
 			else if (Operation == NFCutCopyPasteOperation.Hyperlink)
 			{
 				// Die Quelle ist ein Strukturpunkt oder (als Verknuepfung kopiert) das Projekt:
-				NFNode sourceNode = (NFNode)sourceProject.FindStructureNodeById(SourceNodeGuid) ?? LastCopiedNodeLinkList.FirstOrDefault(n => n.Id == SourceNodeGuid);
+				NFNode sourceNode = sourceProject.FindStructureNodeById(SourceNodeGuid) ?? LastCopiedNodeLinkList.FirstOrDefault(n => n.Id == SourceNodeGuid);
 
 				// Kopier-Operation an der Infrastruktur ausloesen:
 				insertedNode = targetProject.CopyStructureNode(sourceNode, TargetParentObject.Id, new CopyConfiguration()
