@@ -38,13 +38,13 @@ namespace Elvobex.Presentation.WPF.Infrastructure
                 AsyncAction = false;
                 AsyncActionCount = 0;
 
-                // temp is the nesting depth of attachment brackets met while walking backwards.
+                // groupDepth is the nesting depth of attachment brackets met while walking backwards.
                 // Example: entries [Begin, Add, Add, End] at indices 3..6 with Steps = 1. End
-                // gives temp 1 and the flag goes true, so the two Adds do not raise i. Begin
-                // brings temp back to 0 and clears the flag, so the whole bracket counts as one
+                // gives groupDepth 1 and the flag goes true, so the two Adds do not raise i. Begin
+                // brings groupDepth back to 0 and clears the flag, so the whole bracket counts as one
                 // step.
                 bool attachmentInProgress = false;
-                int temp = 0;
+                int groupDepth = 0;
                 // Lets an undone list item deletion count the items module as a pending handler
                 // once per run, not once per item.
                 bool attachmentCompleted = true;
@@ -80,14 +80,14 @@ namespace Elvobex.Presentation.WPF.Infrastructure
                     // counted until the matching Begin closes it.
                     if (_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].Action == NFCommandUndoRedoAction.GroupEnd)
                     {
-                        temp++;
+                        groupDepth++;
                         attachmentInProgress = true;
                     }
 
                     if (_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].Action == NFCommandUndoRedoAction.GroupStart)
                     {
-                        temp--;
-                        if (temp == 0)
+                        groupDepth--;
+                        if (groupDepth == 0)
                         {
                             attachmentInProgress = false;
                         }
@@ -232,14 +232,14 @@ namespace Elvobex.Presentation.WPF.Infrastructure
 
                         if (_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].Action == NFCommandUndoRedoAction.GroupEnd)
                         {
-                            temp++;
+                            groupDepth++;
                             attachmentInProgress = true;
                         }
 
                         if (_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].Action == NFCommandUndoRedoAction.GroupStart)
                         {
-                            temp--;
-                            if (temp == 0)
+                            groupDepth--;
+                            if (groupDepth == 0)
                             {
                                 attachmentInProgress = false;
                             }
@@ -301,14 +301,14 @@ namespace Elvobex.Presentation.WPF.Infrastructure
 
                             if (_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].Action == NFCommandUndoRedoAction.GroupEnd)
                             {
-                                temp++;
+                                groupDepth++;
                                 attachmentInProgress = true;
                             }
 
                             if (_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].Action == NFCommandUndoRedoAction.GroupStart)
                             {
-                                temp--;
-                                if (temp == 0)
+                                groupDepth--;
+                                if (groupDepth == 0)
                                 {
                                     attachmentInProgress = false;
                                 }
@@ -503,30 +503,30 @@ namespace Elvobex.Presentation.WPF.Infrastructure
                             InternalClearNavigationHistory();
                             break;
                         // Moves an entry back to the old parent and position it had before a sort
-                        // or move. OldValue is a one-based position, so tmp_index - 1 is the
+                        // or move. OldValue is a one-based position, so oldPosition - 1 is the
                         // insert index.
                         case NFCommandUndoRedoAction.MoveNode:
 
                             switch (_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].Node.DomainObjectType)
                             {
                                 case (int)NFDomainObjectType.ListItem:
-                                    var d = _EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].Node as NFListItem;
-                                    if (d != null)
+                                    var movedItem = _EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].Node as NFListItem;
+                                    if (movedItem != null)
                                     {
-                                        int tmp_index = (int)_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].OldValue;
+                                        int oldPosition = (int)_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].OldValue;
                                         // The result is not used, but the call still runs, so an
                                         // item without a parent structure node fails here.
-                                        Guid node_id = d.GetParentStructureNode().Id;
+                                        Guid node_id = movedItem.GetParentStructureNode().Id;
 
-                                        if (d.ListItemParent != null)
+                                        if (movedItem.ListItemParent != null)
                                         {
-                                            var node_parent = d.ListItemParent;
+                                            var node_parent = movedItem.ListItemParent;
 
                                             // RemoveChild returns the index the item was removed
                                             // from. Every sibling from that index on has shifted,
                                             // so it is queued for saving. Example: removing
                                             // position 2 of 5 queues the children now at 2 and 3.
-                                            for (int i1 = node_parent.RemoveChild(d);
+                                            for (int i1 = node_parent.RemoveChild(movedItem);
                                                  i1 < node_parent.Children.Count;
                                                  i1++)
                                             {
@@ -538,12 +538,12 @@ namespace Elvobex.Presentation.WPF.Infrastructure
                                             if (_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].OldParent is NFListItem)
                                             {
                                                 (_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].OldParent as NFListItem).AddChild(
-                                                    d, tmp_index - 1, true);
-                                                // After inserting at tmp_index - 1, every child from
+                                                    movedItem, oldPosition - 1, true);
+                                                // After inserting at oldPosition - 1, every child from
                                                 // there on has a new position and is queued. When
-                                                // tmp_index is 0 the start is -1, and the i1 >= 0
+                                                // oldPosition is 0 the start is -1, and the i1 >= 0
                                                 // guard skips that slot.
-                                                for (int i1 = tmp_index - 1; i1 < (_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].OldParent as NFListItem).Children.Count; i1++)
+                                                for (int i1 = oldPosition - 1; i1 < (_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].OldParent as NFListItem).Children.Count; i1++)
                                                 {
                                                     if (i1 >= 0 && savedListItems.Contains((_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].OldParent as NFListItem).Children[i1]) == false)
                                                     {
@@ -554,8 +554,8 @@ namespace Elvobex.Presentation.WPF.Infrastructure
 
                                             if (_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].OldParent is NFRelationColumn)
                                             {
-                                                (_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].OldParent as NFRelationColumn).AddListItem(d, tmp_index - 1, true);
-                                                for (int i1 = tmp_index - 1; i1 < (_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].OldParent as NFRelationColumn).ListItems.Count; i1++)
+                                                (_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].OldParent as NFRelationColumn).AddListItem(movedItem, oldPosition - 1, true);
+                                                for (int i1 = oldPosition - 1; i1 < (_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].OldParent as NFRelationColumn).ListItems.Count; i1++)
                                                 {
                                                     if (i1 >= 0 && savedListItems.Contains((_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].OldParent as NFRelationColumn).ListItems[i1]) == false)
                                                     {
@@ -568,10 +568,10 @@ namespace Elvobex.Presentation.WPF.Infrastructure
                                         // An item attached to a relation column is removed from
                                         // that column. It then goes through the same re-insert
                                         // under OldParent as the list parent case.
-                                        if (d.RelationColumn != null)
+                                        if (movedItem.RelationColumn != null)
                                         {
-                                            var column_parent = d.RelationColumn;
-                                            for (int i1 = column_parent.RemoveListItem(d);
+                                            var column_parent = movedItem.RelationColumn;
+                                            for (int i1 = column_parent.RemoveListItem(movedItem);
                                                  i1 < column_parent.ListItems.Count;
                                                  i1++)
                                             {
@@ -584,8 +584,8 @@ namespace Elvobex.Presentation.WPF.Infrastructure
                                             if (_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].OldParent is NFListItem)
                                             {
                                                 (_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].OldParent as NFListItem).AddChild(
-                                                    d, tmp_index - 1, true);
-                                                for (int i1 = tmp_index - 1; i1 < (_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].OldParent as NFListItem).Children.Count; i1++)
+                                                    movedItem, oldPosition - 1, true);
+                                                for (int i1 = oldPosition - 1; i1 < (_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].OldParent as NFListItem).Children.Count; i1++)
                                                 {
                                                     if (i1 >= 0 && savedListItems.Contains((_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].OldParent as NFListItem).Children[i1]) == false)
                                                     {
@@ -596,8 +596,8 @@ namespace Elvobex.Presentation.WPF.Infrastructure
 
                                             if (_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].OldParent is NFRelationColumn)
                                             {
-                                                (_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].OldParent as NFRelationColumn).AddListItem(d, tmp_index - 1, true);
-                                                for (int i1 = tmp_index - 1; i1 < (_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].OldParent as NFRelationColumn).ListItems.Count; i1++)
+                                                (_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].OldParent as NFRelationColumn).AddListItem(movedItem, oldPosition - 1, true);
+                                                for (int i1 = oldPosition - 1; i1 < (_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].OldParent as NFRelationColumn).ListItems.Count; i1++)
                                                 {
                                                     if (i1 >= 0 && savedListItems.Contains((_EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].OldParent as NFRelationColumn).ListItems[i1]) == false)
                                                     {
@@ -609,16 +609,16 @@ namespace Elvobex.Presentation.WPF.Infrastructure
 
                                         // Marks the moved item itself dirty. It is saved with the
                                         // shifted siblings only if it is among them.
-                                        d.Modified(true);
+                                        movedItem.Modified(true);
 
-                                        Guid tmp_id = d.GetParentStructureNode().Id;
+                                        Guid tmp_id = movedItem.GetParentStructureNode().Id;
                                         // selectListItemId holds a repository id, which the batch
                                         // save after the loop needs. The item to select after the
                                         // reload is handed over through SelectListItemGuid.
                                         selectListItemId = _EditHistory[_ActiveProjectGuid][_EditIndex[_ActiveProjectGuid]].StructureItemViewModel.Repository.Id;
                                         selectStructureNode = true;
                                         selectStructureNodeId = tmp_id;
-                                        InfrastructureClientService.SelectListItemGuid = d.Id;
+                                        InfrastructureClientService.SelectListItemGuid = movedItem.Id;
                                     }
                                     break;
 
