@@ -140,7 +140,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
         return;
       foreach (NFFile file in document.Files)
       {
-        this._ExportManager.EventAggregator.GetEvent<NFProtocolLineWithDateTimeStampEvent>().Publish(string.Format(Strings._E7CB88F4_53D8_446A_8DEE_000000000122, (file.Name + file.Extension)));
+        this._ExportManager.EventAggregator.GetEvent<NFProtocolLineWithDateTimeStampEvent>().Publish(string.Format(Strings._E7CB88F4_53D8_446A_8DEE_000000000122, file.Name + file.Extension));
         // Extensions not listed here are skipped silently.
         switch (file.Extension.ToLower())
         {
@@ -497,7 +497,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
               }
               catch (Exception ex)
               {
-                this._ExportManager.EventAggregator.GetEvent<NFProtocolCompleteItemEvent>().Publish(string.Format("Die\u00A0Datei\u00A0'{0}'\u00A0konnte\u00A0nicht\u00A0geladen werden. Das Dateiformat bzw. der Inhalt ist ggf. ungültig.\nAusnahmemeldung: {1}", (File.Name + File.Extension), ex.Message));
+                this._ExportManager.EventAggregator.GetEvent<NFProtocolCompleteItemEvent>().Publish(string.Format("Die\u00A0Datei\u00A0'{0}'\u00A0konnte\u00A0nicht\u00A0geladen werden. Das Dateiformat bzw. der Inhalt ist ggf. ungültig.\nAusnahmemeldung: {1}", File.Name + File.Extension, ex.Message));
                 return;
               }
               // Every section is forced to A4 so that converted pages match in size within the
@@ -514,7 +514,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
               }
               else
               {
-                this._ExportManager.EventAggregator.GetEvent<NFProtocolCompleteItemEvent>().Publish(string.Format(Strings._E7CB88F4_53D8_446A_8DEE_000000000120, (File.Name + File.Extension)));
+                this._ExportManager.EventAggregator.GetEvent<NFProtocolCompleteItemEvent>().Publish(string.Format(Strings._E7CB88F4_53D8_446A_8DEE_000000000120, File.Name + File.Extension));
                 return;
               }
             }
@@ -567,17 +567,17 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
               }
             }
             else
-              this._ExportManager.EventAggregator.GetEvent<NFProtocolCompleteItemEvent>().Publish(string.Format(Strings.NFExportImportController_CreateMergedPdf_Die_angebundenen_Seiten_aus_der_PDF_Datei___0___konnten_nicht_extrahiert_und_hinzugefügt_werden_, (File.Name + File.Extension)));
+              this._ExportManager.EventAggregator.GetEvent<NFProtocolCompleteItemEvent>().Publish(string.Format(Strings.NFExportImportController_CreateMergedPdf_Die_angebundenen_Seiten_aus_der_PDF_Datei___0___konnten_nicht_extrahiert_und_hinzugefügt_werden_, File.Name + File.Extension));
           }
           else
             this._ExportManager.EventAggregator.GetEvent<NFProtocolCompleteItemEvent>().Publish(string.Format(Strings.NFExportImportController_CreateMergedPdf_Die_Datei___0___konnte_nicht_aus_dem_Dateispeicher_entnommen_werden_, localPath));
         }
         else
-          this._ExportManager.EventAggregator.GetEvent<NFProtocolCompleteItemEvent>().Publish(string.Format(Strings.NFExportImportController_CreateMergedPdf_Die_Datei___0___konnte_nicht_aus_dem_Dateispeicher_entnommen_werden_, (File.Name + File.Extension)));
+          this._ExportManager.EventAggregator.GetEvent<NFProtocolCompleteItemEvent>().Publish(string.Format(Strings.NFExportImportController_CreateMergedPdf_Die_Datei___0___konnte_nicht_aus_dem_Dateispeicher_entnommen_werden_, File.Name + File.Extension));
       }
       catch (Exception ex)
       {
-        this._ExportManager.EventAggregator.GetEvent<NFProtocolCompleteItemEvent>().Publish(string.Format("Eine Ausnahme ist beim PDF-Export der Textdatei '{0}' aufgetreten:\n{1}", (File.Name + File.Extension), NFDebugTools.GetExceptionMessage(ex)));
+        this._ExportManager.EventAggregator.GetEvent<NFProtocolCompleteItemEvent>().Publish(string.Format("Eine Ausnahme ist beim PDF-Export der Textdatei '{0}' aufgetreten:\n{1}", File.Name + File.Extension, NFDebugTools.GetExceptionMessage(ex)));
       }
     }
 
@@ -610,17 +610,17 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
               ++this._TargetPage;
             }
             else
-              this._ExportManager.EventAggregator.GetEvent<NFProtocolCompleteItemEvent>().Publish(string.Format(Strings.NFExportImportController_CreateMergedPdf_Die_angebundenen_Seiten_aus_der_PDF_Datei___0___konnten_nicht_extrahiert_und_hinzugefügt_werden_, (File.Name + File.Extension)));
+              this._ExportManager.EventAggregator.GetEvent<NFProtocolCompleteItemEvent>().Publish(string.Format(Strings.NFExportImportController_CreateMergedPdf_Die_angebundenen_Seiten_aus_der_PDF_Datei___0___konnten_nicht_extrahiert_und_hinzugefügt_werden_, File.Name + File.Extension));
           }
           else
             this._ExportManager.EventAggregator.GetEvent<NFProtocolCompleteItemEvent>().Publish(string.Format(Strings.NFExportImportController_CreateMergedPdf_Die_Datei___0___konnte_nicht_aus_dem_Dateispeicher_entnommen_werden_, localPath));
         }
         else
-          this._ExportManager.EventAggregator.GetEvent<NFProtocolCompleteItemEvent>().Publish(string.Format(Strings.NFExportImportController_CreateMergedPdf_Die_Datei___0___konnte_nicht_aus_dem_Dateispeicher_entnommen_werden_, (File.Name + File.Extension)));
+          this._ExportManager.EventAggregator.GetEvent<NFProtocolCompleteItemEvent>().Publish(string.Format(Strings.NFExportImportController_CreateMergedPdf_Die_Datei___0___konnte_nicht_aus_dem_Dateispeicher_entnommen_werden_, File.Name + File.Extension));
       }
       catch (Exception ex)
       {
-        this._ExportManager.EventAggregator.GetEvent<NFProtocolCompleteItemEvent>().Publish(string.Format("Eine Ausnahme ist beim PDF-Export der Bitmap-Datei '{0}' aufgetreten:\n{1}", (File.Name + File.Extension), NFDebugTools.GetExceptionMessage(ex)));
+        this._ExportManager.EventAggregator.GetEvent<NFProtocolCompleteItemEvent>().Publish(string.Format("Eine Ausnahme ist beim PDF-Export der Bitmap-Datei '{0}' aufgetreten:\n{1}", File.Name + File.Extension, NFDebugTools.GetExceptionMessage(ex)));
       }
     }
 
@@ -683,7 +683,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
               }
               else
               {
-                this._ExportManager.EventAggregator.GetEvent<NFProtocolCompleteItemEvent>().Publish(string.Format(Strings._E7CB88F4_53D8_446A_8DEE_000000000120, (File.Name + File.Extension)));
+                this._ExportManager.EventAggregator.GetEvent<NFProtocolCompleteItemEvent>().Publish(string.Format(Strings._E7CB88F4_53D8_446A_8DEE_000000000120, File.Name + File.Extension));
                 return;
               }
             }
@@ -711,17 +711,17 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
               }
             }
             else
-              this._ExportManager.EventAggregator.GetEvent<NFProtocolCompleteItemEvent>().Publish(string.Format(Strings.NFExportImportController_CreateMergedPdf_Die_angebundenen_Seiten_aus_der_PDF_Datei___0___konnten_nicht_extrahiert_und_hinzugefügt_werden_, (File.Name + File.Extension)));
+              this._ExportManager.EventAggregator.GetEvent<NFProtocolCompleteItemEvent>().Publish(string.Format(Strings.NFExportImportController_CreateMergedPdf_Die_angebundenen_Seiten_aus_der_PDF_Datei___0___konnten_nicht_extrahiert_und_hinzugefügt_werden_, File.Name + File.Extension));
           }
           else
             this._ExportManager.EventAggregator.GetEvent<NFProtocolCompleteItemEvent>().Publish(string.Format(Strings.NFExportImportController_CreateMergedPdf_Die_Datei___0___konnte_nicht_aus_dem_Dateispeicher_entnommen_werden_, localPath));
         }
         else
-          this._ExportManager.EventAggregator.GetEvent<NFProtocolCompleteItemEvent>().Publish(string.Format(Strings.NFExportImportController_CreateMergedPdf_Die_Datei___0___konnte_nicht_aus_dem_Dateispeicher_entnommen_werden_, (File.Name + File.Extension)));
+          this._ExportManager.EventAggregator.GetEvent<NFProtocolCompleteItemEvent>().Publish(string.Format(Strings.NFExportImportController_CreateMergedPdf_Die_Datei___0___konnte_nicht_aus_dem_Dateispeicher_entnommen_werden_, File.Name + File.Extension));
       }
       catch (Exception ex)
       {
-        this._ExportManager.EventAggregator.GetEvent<NFProtocolCompleteItemEvent>().Publish(string.Format("Eine Ausnahme ist beim PDF-Export der E-Mail Datei '{0}' aufgetreten:\n{1}", (File.Name + File.Extension), NFDebugTools.GetExceptionMessage(ex)));
+        this._ExportManager.EventAggregator.GetEvent<NFProtocolCompleteItemEvent>().Publish(string.Format("Eine Ausnahme ist beim PDF-Export der E-Mail Datei '{0}' aufgetreten:\n{1}", File.Name + File.Extension, NFDebugTools.GetExceptionMessage(ex)));
       }
     }
 
