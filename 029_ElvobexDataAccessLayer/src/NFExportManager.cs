@@ -138,10 +138,12 @@ namespace Elvobex.DataAccessLayer
 
 		#region INFSystemDataService
 
+		[Import]
 		public INFSystemDataService SystemDataService
 		{
 			[DebuggerStepThrough]
 			get { return mFDESystemDataService; }
+			set { mFDESystemDataService = value; }
 		}
 
 		#endregion
@@ -231,6 +233,7 @@ namespace Elvobex.DataAccessLayer
 		{
 			// Categories stays null until Initialize runs; both GetCategory overloads throw if
 			// called before it.
+			mFDERepository = SystemDataService.GetRepository(ExportDefinition.RepositoryGuid);
 			SetCategoriesProperty(ExportDefinition);
 		}
 
