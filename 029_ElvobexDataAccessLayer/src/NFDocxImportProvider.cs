@@ -314,14 +314,14 @@ namespace Elvobex.DataAccessLayer
                             if (obj is NStandardsElement)
                             {
                                 // A null StandardManagers list gives index 0; when the current
-                                // manager is absent, IndexOf returns -1, and indexing TouchColumns
-                                // with it throws.
+                                // manager is absent, IndexOf returns -1 and the word keeps its
+                                // text column.
                                 Int32 index = ((NStandardsElement)obj).StandardManagers == null ? 0 :((NStandardsElement)obj).StandardManagers.IndexOf(
                                     CurrentSMan.StandardManager);
 
                                 word.Object = obj;
 
-                                if (word.Type == NFSectionType.ChildNode)
+                                if (word.Type == NFSectionType.ChildNode && index >= 0)
                                 {
                                     word.TextColumn = word.TouchColumns[index];
                                 }
