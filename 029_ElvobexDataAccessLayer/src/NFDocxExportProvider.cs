@@ -475,6 +475,13 @@ namespace Elvobex.DataAccessLayer
                     HeadRun.AppendChild(new Text(head));
 
                     HeadRun.RunProperties.Bold = new Bold();
+                    // A given head color shades the head, e.g. light green behind "Demontageauflage: ".
+                    if (HeadColor.A > 0)
+                    {
+                        HeadRun.RunProperties.Shading = new Shading() { Val = ShadingPatternValues.Clear, Color = "auto", Fill = String.Format("{0:X2}{1:X2}{2:X2}", HeadColor.R, HeadColor.G, HeadColor.B) };
+                    }
+
+                    TableCell.AppendChild(HeadRun);
                 }
             }
 
