@@ -23,7 +23,7 @@ namespace Elvobex.DataAccessLayer
         /// The constructor takes no connection argument, so the connection is resolved by Entity
         /// Framework from the class name.
         /// </summary>
-        NFDbContext7()
+        public NFDbContext7()
         {
             try
             {
