@@ -143,10 +143,8 @@ namespace Elvobex.Presentation.WPF.Infrastructure
                     Result = Encoding.UTF8.GetString(buffer, 0, respLength);  // Interpretation der Antwort als UTF-8 String
 
                     // Release the socket.
-                    sender.Disconnect(false);
-                    // Shutdown after Disconnect(false); if either throws, the catch resends the
-                    // same message over loopback.
                     sender.Shutdown(SocketShutdown.Both);
+                    sender.Disconnect(false);
                     sender.Close();
                 }
                 return Result;
@@ -192,8 +190,8 @@ namespace Elvobex.Presentation.WPF.Infrastructure
                         Result = Encoding.UTF8.GetString(buffer, 0, respLength);  // Interpretation der Antwort als UTF-8 String
 
                         // Release the socket.
-                        sender.Disconnect(false);
                         sender.Shutdown(SocketShutdown.Both);
+                        sender.Disconnect(false);
                         sender.Close();
                     }
 
