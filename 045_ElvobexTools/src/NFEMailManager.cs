@@ -57,7 +57,7 @@ namespace Elvobex.Tools
                 }
 
                 // finally popup the mail via native MAPI
-                Mapi.SendMailPopup(Subject, Body);
+                Mapi.SendMailPopup(RecipientTo, Subject, Body);
             }
         }
 

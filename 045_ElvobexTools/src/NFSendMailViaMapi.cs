@@ -6,13 +6,15 @@ using System.Runtime.InteropServices;
 namespace Elvobex.Tools
 {
     /// <summary>
-    /// Opens a new mail in the default mail program through Simple MAPI, with the added files
-    /// attached. Used by NFEMailManager where Outlook is not installed.
+    /// Opens a new mail in the default mail program through Simple MAPI, addressed to the given
+    /// recipient (if any), with the added files attached. Used by NFEMailManager where Outlook is
+    /// not installed.
     /// </summary>
     public class NFSendMailViaMapi
     {
         private const int MAPI_LOGON_UI = 0x1;
         private const int MAPI_DIALOG = 0x8;
+        private const int MAPI_TO = 1;
 
         private readonly List<string> _Attachments = new List<string>();
 
@@ -24,9 +26,15 @@ namespace Elvobex.Tools
         /// <summary>
         /// Returns the MAPI result code: 0 on success.
         /// </summary>
-        public int SendMailPopup(string Subject, string Body)
+        public int SendMailPopup(string RecipientTo, string Subject, string Body)
         {
             var Message = new MapiMessage { subject = Subject, noteText = Body };
+            if (!string.IsNullOrEmpty(RecipientTo))
+            {
+                Message.recips = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(MapiRecipDesc)));
+                Marshal.StructureToPtr(new MapiRecipDesc { recipClass = MAPI_TO, name = RecipientTo }, Message.recips, false);
+                Message.recipCount = 1;
+            }
             int Size = Marshal.SizeOf(typeof(MapiFileDesc));
             IntPtr Files = IntPtr.Zero;
             if (_Attachments.Count > 0)
@@ -55,6 +63,11 @@ namespace Elvobex.Tools
                 {
                     Marshal.FreeHGlobal(Files);
                 }
+                if (Message.recipCount > 0)
+                {
+                    Marshal.DestroyStructure(Message.recips, typeof(MapiRecipDesc));
+                    Marshal.FreeHGlobal(Message.recips);
+                }
             }
         }
 
@@ -76,6 +89,17 @@ namespace Elvobex.Tools
             public IntPtr recips;
             public int fileCount;
             public IntPtr files;
+        }
+
+        [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Ansi)]
+        private class MapiRecipDesc
+        {
+            public int reserved;
+            public int recipClass;
+            public string name;
+            public string address;
+            public int eIDSize;
+            public IntPtr entryID;
         }
 
         [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Ansi)]
