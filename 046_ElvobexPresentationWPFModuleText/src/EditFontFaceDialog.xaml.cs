@@ -93,14 +93,14 @@ namespace Elvobex.Presentation.WPF.Module.TextEditor
 
         private void checkBoxEnablePDFA_Checked(object sender, RoutedEventArgs e)
         {
-            groupBoxUserPassword.IsEnabled = true;
-            groupBoxPDFSecurity.IsEnabled = true;
+            groupBoxUserPassword.IsEnabled = false;
+            groupBoxPDFSecurity.IsEnabled = false;
         }
 
         private void checkBoxEnablePDFA_Unchecked(object sender, RoutedEventArgs e)
         {
-            groupBoxUserPassword.IsEnabled = false;
-            groupBoxPDFSecurity.IsEnabled = false;
+            groupBoxUserPassword.IsEnabled = true;
+            groupBoxPDFSecurity.IsEnabled = true;
         }
 
         private void buttonOK_Click(object sender, RoutedEventArgs e)
