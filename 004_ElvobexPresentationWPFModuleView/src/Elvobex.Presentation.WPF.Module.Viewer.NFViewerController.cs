@@ -546,6 +546,16 @@ namespace Elvobex.Presentation.WPF.Module.Viewer
 
       var XamlNamespace = XNamespace.Get("http://ns.adobe.com/xfdf/");
 
+      if (XDoc.Root == null)
+        return false;
+
+      var annots = XDoc.Root.Element(XamlNamespace + "annots");
+
+      // An XFDF without its root or annots element returns false before any stored annotation is
+      // removed.
+      if (annots == null)
+        return false;
+
       var Document = this.RepositoryService.GetDocument(EngineNamePostfix, RepositoryGuid, DocumentGuid);
 
       if (Document == null)
@@ -585,9 +595,6 @@ namespace Elvobex.Presentation.WPF.Module.Viewer
         }
       }
 
-      // Repository deletion happens before the XFDF is parsed for annots. If the root or annots
-      // element is missing after this point, the method returns false with the old annotations
-      // already deleted.
       if (NfAnnotationMap.Any())
       {
         //Nicht zwingend notwendig...
@@ -598,14 +605,6 @@ namespace Elvobex.Presentation.WPF.Module.Viewer
           return false;
         }
       }
-
-      if (XDoc.Root == null)
-        return false;
-
-      var annots = XDoc.Root.Element(XamlNamespace + "annots");
-
-      if (annots == null)
-        return false;
 
       var sheetNumberAnnotationMap = new List<XElement>();
       var attachmentMarkingAnnotationMap = new List<XElement>();
