@@ -94,7 +94,6 @@ namespace Elvobex.Presentation.WPF.Shell
             {
                 var regas = new RegistrationServices();
                 var assembly = Assembly.GetExecutingAssembly();
-                regas.RegisterAssembly(assembly, AssemblyRegistrationFlags.SetCodeBase);
                 RegistryKey key;
 
                 key = Registry.LocalMachine.OpenSubKey("Software\\Microsoft\\Office\\PowerPoint\\Addins", true);
@@ -129,6 +128,8 @@ namespace Elvobex.Presentation.WPF.Shell
                 catch (Exception)
                 {
                 }
+
+                regas.RegisterAssembly(assembly, AssemblyRegistrationFlags.SetCodeBase);
 
                 // This must be the same GUID as the CLSID keys deleted above, or stale entries
                 // would remain next to the new registration.
