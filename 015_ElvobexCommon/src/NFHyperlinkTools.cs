@@ -502,7 +502,7 @@ namespace Elvobex.Common
         public static string RemoveAllHyperlinks(string Text)
         {
             var result = System.Text.RegularExpressions.Regex.Replace(Text,
-                                                                      @"<elvobex://.*>",
+                                                                      @"<elvobex://.*?>",
                                                                       "",
                                                                       System.Text.RegularExpressions.RegexOptions.IgnoreCase);
             return result;

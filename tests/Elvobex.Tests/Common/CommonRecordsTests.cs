@@ -55,6 +55,15 @@ namespace Elvobex.Tests.Common
             Assert.Equal(string.Empty, NFHyperlinkTools.RefreshGuidsInHyperlink("http://other/", "", Repository, new Dictionary<Guid, Guid>()));
         }
 
+        // Two links on one line: only the links go, the text between them stays.
+        [Fact]
+        public void RemovingHyperlinksKeepsTheTextBetweenThem()
+        {
+            string Text = "see <elvobex://localhost/rp:1/pj:2> and <elvobex://localhost/rp:1/pj:3> here";
+
+            Assert.Equal("see  and  here", NFHyperlinkTools.RemoveAllHyperlinks(Text));
+        }
+
         // The export walks the object graph in the order the user chose: by title here.
         [Fact]
         public void GraphParserReportsRootNodesInTitleOrder()
