@@ -35,10 +35,11 @@ namespace Elvobex.DataAccessLayer
 		/// Annotations and Post-it notes
 		/// Fulltext comments indexing in PDF docs: we need to check actual comments each time, and remove from index those that are missing
 		/// </summary>
-		public NFAnnotationDataSource(IList<NFAnnotation> Annotations, bool Update = false) : base()
+		public NFAnnotationDataSource(IList<NFAnnotation> Annotations, bool Update = false, IList<NFFulltextIndexInfo> FulltextInfos = null) : base()
 		{
 			this.annotations = Annotations;
 			update = Update;
+			nfFulltextInfos = FulltextInfos;
 		}
 
 

@@ -47,12 +47,13 @@ namespace Elvobex.DataAccessLayer
 		/// <summary>
 		/// Konstruktor des TitleAndFileDataSource-Objekts.
 		/// </summary>
-		public NFTitleAndFileDataSource(NFRepository Repository, INFDocumentService DocumentService, IList<NFNode> Nodes, bool Update = false) : base()
+		public NFTitleAndFileDataSource(NFRepository Repository, INFDocumentService DocumentService, IList<NFNode> Nodes, bool Update = false, IList<NFFulltextIndexInfo> FulltextInfos = null) : base()
 		{
 			this.repository = Repository;
 			this.dmService = DocumentService;
 			this.nodes = Nodes;
 			this.update = Update;
+			this.nfFulltextInfos = FulltextInfos;
 		}
 
 
