@@ -2437,8 +2437,8 @@ namespace Beihilfe.VALVARIAShared
                     clientProcess = null;
                 }
 
-                // This uses the same TypeNull rule as the runtime thread's finally block, so a
-                // child that exits before any connect or stop still reports a disconnect once.
+                // A child that exits before any connect or stop still reports a disconnect once;
+                // after a connect, the runtime thread's finally block reports the broken pipe.
                 if (pipeStatusIntern == InterKommEventArgs.ArgumentType.TypeNull)
                 {
                     pipeStatusIntern = InterKommEventArgs.ArgumentType.TypeStatusDisConnected;
@@ -2798,10 +2798,10 @@ namespace Beihilfe.VALVARIAShared
                 }
                 isInterKommRunntimeRunning = false;
 
-                // TypeNull is only the initial state. A disconnect event is raised here only if no
-                // start or stop has ever set the status. After a successful start (Connected) or
-                // InterKommStop (DisConnected), no second StatusChanged comes from here.
-                if (pipeStatusIntern == InterKommEventArgs.ArgumentType.TypeNull)
+                // A disconnect event is raised here unless InterKommStop has already set the status
+                // to DisConnected: a pipe that breaks after a successful start (Connected) or before
+                // any start (TypeNull) is reported once.
+                if (pipeStatusIntern != InterKommEventArgs.ArgumentType.TypeStatusDisConnected)
                 {
                     pipeStatusIntern = InterKommEventArgs.ArgumentType.TypeStatusDisConnected;
                     var ea = new InterKommEventArgs(InterKommEventArgs.ArgumentType.TypeStatusDisConnected);
