@@ -68,8 +68,8 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
     private string _EmptyDocumentTemplatePayload=string.Empty;
 
     /// <summary>
-    /// Both text controls are created and switched to millimetres right away. The table width
-    /// arithmetic in InsertRelationTable subtracts a fixed 300 from page sizes read in this unit.
+    /// Both text controls are created right away; the document reads its page sizes in twips, the
+    /// unit of TX table column widths, as the table width arithmetic in InsertRelationTable needs.
     /// </summary>
     public NFTextDocumentExportProvider(INFExportManager ExportManager)
       : base(ExportManager)
@@ -82,7 +82,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
 
       _TextControlDocument = new ServerTextControl();
       _TextControlDocument.Create();
-      _TextControlDocument.PageUnit = MeasuringUnit.Millimeter;
+      _TextControlDocument.PageUnit = MeasuringUnit.Twips;
 
       _StyleNames = new List<string>();
       _SelectionsForTableContents = new List<SelectionTupel>();
@@ -761,9 +761,9 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
       {
         ColumnIndex=2;
         WidthColumnCount--;
-        // When row names are shown, column 1 keeps its fixed width of 300 and the remaining
-        // printable page width is split evenly. For example, with a page width of 210, margins of
-        // 25 each and 300 reserved, (210-300-50)/n is negative.
+        // When row names are shown, column 1 keeps its fixed width of 300 twips and the remaining
+        // printable page width is split evenly. For example, an A4 page of 11906 twips with
+        // margins of 1417 each leaves (11906-300-2834)/n for each of the other n columns.
         ColumnWidth = (int)((_TextControlDocument.Sections.GetItem().Format.PageSize.Width 
           - 300
           - _TextControlDocument.Sections.GetItem().Format.PageMargins.Left
