@@ -273,6 +273,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
                         }
                         else
                         {
+                            objWord.Quit(0);
                             xResult.ResultCode = NFImportResultCode.Error;
                             xResult.ErrorCode = -1;
                             xResult.ErrorMessage = "Invalid parent node";
