@@ -62,8 +62,8 @@ public class StructureNodeModelDataStoreService : DataStoreServiceBase
           WithTags = true,
           WithExternalReferences = true
         };
-        await this.GetStructureNodeAsync(clientDataServiceConfiguration, repositoryId, projectId, structureNodeId, loadConfiguration, cancellationToken).ConfigureAwait(true);
-        ListItemModel itemModel = null;
+        StructureNodeDto structureNodeDto = await this.GetStructureNodeAsync(clientDataServiceConfiguration, repositoryId, projectId, structureNodeId, loadConfiguration, cancellationToken).ConfigureAwait(true);
+        ListItemModel itemModel = structureNodeDto == null ? null : this._mapper.Map<StructureNodeModel>(structureNodeDto).ConvertToListItem(saveConfiguration.DeepSave);
         if (itemModel != null)
         {
           itemModel.SortIndex = 0;

@@ -171,7 +171,7 @@ namespace Elvobex.Client.Core.ElvobexApiClient
                 };
 
                 var structureNodeModel = await GetStructureNodeAsync(repositoryId, projectId, structureNodeId, loadConfig, cancellationToken).ConfigureAwait(true);
-                var newListItem = (ListItemModel) null;
+                var newListItem = structureNodeModel == null ? null : _mapper.Map<StructureNodeModel>(structureNodeModel).ConvertToListItem(saveConfiguration.DeepSave);
 
                 if (newListItem != null)
                 {

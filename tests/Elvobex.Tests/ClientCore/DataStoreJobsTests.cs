@@ -97,6 +97,20 @@ namespace Elvobex.Tests.ClientCore
         }
 
         [Fact]
+        public async Task A_structure_node_converted_to_a_list_item_joins_its_parent_and_leaves_the_tree()
+        {
+            var project = await NewProjectAsync();
+            var parent = await NewNodeAsync(project, "Parent");
+            var node = await NewNodeAsync(project, "Node", parent.Id);
+
+            var item = await _nodes.ConvertStructureNodeToListItemAsync(_host.Configuration, _host.RepositoryId, project.Id, node.Id, parent, new SaveConfiguration());
+
+            Assert.Equal("Node", item.Title);
+            Assert.Same(item, parent.ListItems.Single());
+            Assert.Empty(await _query.GetChildNodesAsync(_host.RepositoryId, project.Id, parent.Id));
+        }
+
+        [Fact]
         public async Task A_refused_service_call_is_reported_as_ServiceCallException_and_SaveFail()
         {
             var project = await NewProjectAsync();
