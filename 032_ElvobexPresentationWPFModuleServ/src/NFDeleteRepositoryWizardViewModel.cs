@@ -290,12 +290,6 @@ namespace Elvobex.Presentation.WPF.Module.Services
 
       private void OnFinish()
       {
-         // The view is closed and all open projects are closed before the confirmation prompt, so
-         // answering No still leaves the wizard and the project tabs closed.
-         View.Close();
-         //schliesst alle geöffneten tabs
-         EventAggregator.GetEvent<NFCloseAllProjectsEvent>().Publish(null);
-
          // Removing only the registration asks a Question; once the database or file store is
          // included the prompt becomes a Warning. Both default to No.
          if (DeleteDatastore == false && DeleteFilestore == false)
@@ -316,6 +310,12 @@ namespace Elvobex.Presentation.WPF.Module.Services
                return;
             }
          }
+
+         // The view and all open projects are closed only once the deletion is confirmed, so
+         // answering No leaves the wizard and the project tabs open.
+         View.Close();
+         //schliesst alle geöffneten tabs
+         EventAggregator.GetEvent<NFCloseAllProjectsEvent>().Publish(null);
 
          Mouse.OverrideCursor = Cursors.Wait;
          // Deletion runs synchronously on the calling thread; the wait cursor is set first because
