@@ -490,14 +490,10 @@ namespace Elvobex.DataAccessLayer
                 // Bullet-plus-tab prefixes from the source text are removed before writing.
                 text = text.Replace("\u2022\x09", "");
 
-                // An empty list number and any real number both set the whole document flag; only
-                // the literal "(null)" leaves it unchanged, and only a real number writes the text
-                // run here.
+                // An empty list number and any real number both write the text run and set the
+                // whole document flag; only the literal "(null)" leaves both out.
                 switch (listNumber)
                 {/*If we have a list number we do not want to complicate things by creating the chapternumber again*/
-                    case "":
-                        m_wholeDocument = true;
-                        break;
                     case "(null)":
                         break;
                     default:
