@@ -452,6 +452,9 @@ namespace Elvobex.DataAccessLayer
                 return;
             }
 
+            // Head and text runs go into one paragraph of the cell.
+            Paragraph paragraph = TableCell.AppendChild(new Paragraph());
+
             if (head.Length > 0)
             {/*We can determine the style via head. e.g: contrat,document,...*/
 
@@ -481,7 +484,7 @@ namespace Elvobex.DataAccessLayer
                         HeadRun.RunProperties.Shading = new Shading() { Val = ShadingPatternValues.Clear, Color = "auto", Fill = String.Format("{0:X2}{1:X2}{2:X2}", HeadColor.R, HeadColor.G, HeadColor.B) };
                     }
 
-                    TableCell.AppendChild(HeadRun);
+                    paragraph.AppendChild(HeadRun);
                 }
             }
 
@@ -498,10 +501,8 @@ namespace Elvobex.DataAccessLayer
                         break;
                     default:
                         {
-                            RunProperties rp = new RunProperties();
-                            rp.WithFont("Wingdings");
                             // Pilcrows become spaces, so "a¶b" is written as "a b".
-                            TableCell.AppendChild(new Run(rp, new Text(text.Replace("¶ ", " ").Replace("¶", " ").Replace("€", "€"))));
+                            paragraph.AppendChild(new Run(new Text(text.Replace("¶ ", " ").Replace("¶", " ").Replace("€", "€"))));
                         }
 
                         m_wholeDocument = true;
