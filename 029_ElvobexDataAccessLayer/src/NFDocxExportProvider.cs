@@ -617,7 +617,7 @@ namespace Elvobex.DataAccessLayer
                             fieldChar.FieldCharType = FieldCharValues.End;
                             run.AppendChild(fieldChar);
                             para.AppendChild(run);
-                            para.AppendChild(new Break());
+                            para.AppendChild(new Run(new Break()));
                             m_body.Append(para);
                         }
 
