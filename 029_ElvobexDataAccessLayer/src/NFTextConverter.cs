@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using Telerik.Windows.Documents.FormatProviders.Html;
 using Telerik.Windows.Documents.FormatProviders.Txt;
 using Telerik.Windows.Documents.Model;
 
@@ -54,11 +55,12 @@ namespace Elvobex.DataAccessLayer
                 var pr = new TxtFormatProvider();
                 string text;
                 var encoding = new System.Text.UTF8Encoding();
-                // The text is encoded as UTF-8 and decoded with the same encoding instance, so the
-                // round trip keeps non-ASCII characters.
+                // The text is encoded as UTF-8, which the HTML import reads its stream in, and the
+                // imported document is exported as plain text, so the markup goes and non-ASCII
+                // characters are kept.
                 using (var ms = new MemoryStream(encoding.GetBytes(SourceText)))
                 {
-                    var doc = pr.Import(ms, encoding);
+                    var doc = new HtmlFormatProvider().Import(ms);
                     // In case the format does not support streams for writing the text, 
                     // use the export method which uses strings (like the Html format for example).
                     text = pr.Export(doc, encoding);
