@@ -84,7 +84,7 @@ namespace Elvobex.DataAccessLayer
             }
             catch (Exception)
             {
-
+                pkg.Dispose();
                 throw;
             }
             NFilePath = ImportDefinition.FilePath;
@@ -406,9 +406,10 @@ namespace Elvobex.DataAccessLayer
 
             finally
             {
-                // The tick is removed on every exit, including after a failure, so an aborted
-                // import leaves no open timing entry.
+                // The tick is removed and the package closed on every exit, including after a
+                // failure, so an aborted import leaves no open timing entry and no locked file.
                 NStopwatch.RemoveTick();
+                pkg.Dispose();
             }
         }
         #endregion
