@@ -452,6 +452,9 @@ namespace Elvobex.DataAccessLayer
                 return;
             }
 
+            // Head and text runs go into one paragraph of the cell.
+            Paragraph paragraph = TableCell.AppendChild(new Paragraph());
+
             if (head.Length > 0)
             {/*We can determine the style via head. e.g: contrat,document,...*/
 
@@ -481,7 +484,7 @@ namespace Elvobex.DataAccessLayer
                         HeadRun.RunProperties.Shading = new Shading() { Val = ShadingPatternValues.Clear, Color = "auto", Fill = String.Format("{0:X2}{1:X2}{2:X2}", HeadColor.R, HeadColor.G, HeadColor.B) };
                     }
 
-                    TableCell.AppendChild(HeadRun);
+                    paragraph.AppendChild(HeadRun);
                 }
             }
 
@@ -490,22 +493,16 @@ namespace Elvobex.DataAccessLayer
                 // Bullet-plus-tab prefixes from the source text are removed before writing.
                 text = text.Replace("\u2022\x09", "");
 
-                // An empty list number and any real number both set the whole document flag; only
-                // the literal "(null)" leaves it unchanged, and only a real number writes the text
-                // run here.
+                // An empty list number and any real number both write the text run and set the
+                // whole document flag; only the literal "(null)" leaves both out.
                 switch (listNumber)
                 {/*If we have a list number we do not want to complicate things by creating the chapternumber again*/
-                    case "":
-                        m_wholeDocument = true;
-                        break;
                     case "(null)":
                         break;
                     default:
                         {
-                            RunProperties rp = new RunProperties();
-                            rp.WithFont("Wingdings");
                             // Pilcrows become spaces, so "a¶b" is written as "a b".
-                            TableCell.AppendChild(new Run(rp, new Text(text.Replace("¶ ", " ").Replace("¶", " ").Replace("€", "€"))));
+                            paragraph.AppendChild(new Run(new Text(text.Replace("¶ ", " ").Replace("¶", " ").Replace("€", "€"))));
                         }
 
                         m_wholeDocument = true;
@@ -620,7 +617,7 @@ namespace Elvobex.DataAccessLayer
                             fieldChar.FieldCharType = FieldCharValues.End;
                             run.AppendChild(fieldChar);
                             para.AppendChild(run);
-                            para.AppendChild(new Break());
+                            para.AppendChild(new Run(new Break()));
                             m_body.Append(para);
                         }
 
