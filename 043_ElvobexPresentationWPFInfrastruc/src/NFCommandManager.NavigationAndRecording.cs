@@ -129,9 +129,8 @@ namespace Elvobex.Presentation.WPF.Infrastructure
             // the end, so the last entry is never replayed.
             for (Int32 i = 1; i <= steps && this._NavigationIndex[this._ActiveProjectGuid] < this._NavigationHistory[this._ActiveProjectGuid].Count - 1; i++)
             {
-                // Unlike undo, the index advances only inside this branch. An entry whose old and
-                // new strings match is never passed, so the remaining loop iterations spin on it
-                // and no further redo happens.
+                // As in undo, an entry whose old and new strings match is skipped but still counts
+                // as a step, and the index advances past it.
                 if (!_NavigationHistory[this._ActiveProjectGuid][_NavigationIndex[this._ActiveProjectGuid]].OldValue.ToString().Equals(_NavigationHistory[this._ActiveProjectGuid][_NavigationIndex[this._ActiveProjectGuid]].NewValue.ToString(), StringComparison.CurrentCultureIgnoreCase))
                 {
                     NFCommandUndoRedoAction action = _NavigationHistory[this._ActiveProjectGuid][_NavigationIndex[this._ActiveProjectGuid]].Action;
@@ -169,8 +168,8 @@ namespace Elvobex.Presentation.WPF.Infrastructure
                             this.EventAggregator.GetEvent<NFSelectListItemEvent>().Publish(new Guid[] { _NavigationHistory[this._ActiveProjectGuid][this._NavigationIndex[this._ActiveProjectGuid]].StructureItemViewModel.Project.Id, (Guid)_NavigationHistory[this._ActiveProjectGuid][this._NavigationIndex[this._ActiveProjectGuid]].NewValue });
                             break;
                     }
-                    this._NavigationIndex[this._ActiveProjectGuid]++;
                 }
+                this._NavigationIndex[this._ActiveProjectGuid]++;
             }
             if (this.AsyncAction)
             {
