@@ -216,14 +216,14 @@ namespace Elvobex.Presentation.WPF.Infrastructure
 
     public void Show()
     {
-      // Fixed sizes freeze the current Height and Width. An unset Height is NaN, which makes the
-      // limits NaN too.
-      if (FixedHeight)
+      // Fixed sizes freeze the current Height and Width. An unset Height or Width is NaN, which
+      // WPF refuses as a limit, so that side stays free.
+      if (FixedHeight && !double.IsNaN(_Window.Height))
       {
         _Window.MinHeight = _Window.Height;
         _Window.MaxHeight = _Window.Height;
       }
-      if (FixedWidth)
+      if (FixedWidth && !double.IsNaN(_Window.Width))
       {
         _Window.MinWidth = _Window.Width;
         _Window.MaxWidth = _Window.Width;
@@ -233,12 +233,12 @@ namespace Elvobex.Presentation.WPF.Infrastructure
 
     public void ShowDialog()
     {
-      if (FixedHeight)
+      if (FixedHeight && !double.IsNaN(_Window.Height))
       {
         _Window.MinHeight = _Window.Height;
         _Window.MaxHeight = _Window.Height;
       }
-      if (FixedWidth)
+      if (FixedWidth && !double.IsNaN(_Window.Width))
       {
         _Window.MinWidth = _Window.Width;
         _Window.MaxWidth = _Window.Width;
