@@ -119,7 +119,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
               case "referencedon":
                 DateTime DateTimeValue = DateTime.Parse(FilterDescriptorProxy.Value.ToString()).Date;
                 // Rows without a date always pass the date range operators.
-                return Li => !Li.ReferencedOn.HasValue || Li.ReferencedOn.Value > DateTimeValue;
+                return Li => !Li.ReferencedOn.HasValue || Li.ReferencedOn.Value.Date > DateTimeValue;
             }
             break;
           case FilterOperator.IsGreaterThanOrEqualTo:
@@ -156,7 +156,7 @@ namespace Elvobex.Presentation.WPF.Module.Services
                 return Li => string.Compare(Li.Remarks, FilterDescriptorProxy.Value.ToString()) <= 0;
               case "referencedon":
                 DateTime DateTimeValue = DateTime.Parse(FilterDescriptorProxy.Value.ToString()).Date;
-                return Li => !Li.ReferencedOn.HasValue || Li.ReferencedOn.Value <= DateTimeValue;
+                return Li => !Li.ReferencedOn.HasValue || Li.ReferencedOn.Value.Date <= DateTimeValue;
             }
             break;
 

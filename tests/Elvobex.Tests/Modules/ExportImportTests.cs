@@ -285,5 +285,29 @@ namespace Elvobex.Tests.Modules
             Assert.Equal(1, Parsed.Single(a => a.DomainObject.Id == _Project.RootNodes[1].Id).LogicalDepth);
             Assert.Contains(Parsed, a => a.DomainObject.Id == _Project.RootNodes[1].Children[0].Id);
         }
+
+        /// <summary>
+        /// A saved items query's date condition, as the walk restores it and the Engine applies it: a list item
+        /// dated later on the filter's day is not after that day, but is on or before it.
+        /// </summary>
+        [Theory]
+        [InlineData(Telerik.Windows.Data.FilterOperator.IsGreaterThan, false)]
+        [InlineData(Telerik.Windows.Data.FilterOperator.IsLessThanOrEqualTo, true)]
+        public void ASavedDateConditionComparesAnItemLaterThatDayByItsDay(Telerik.Windows.Data.FilterOperator Operator, bool Passes)
+        {
+            var Container = new Elvobex.Presentation.WPF.Module.Services.NFListItemExpressionContainer { Expression = LinqKit.PredicateBuilder.True<NFListItem>() };
+            var Setting = new Elvobex.Presentation.WPF.Module.Services.NFFilterSetting
+            {
+                ColumnUniqueName = "Node.ReferencedOn",
+                Filter1 = new Elvobex.Presentation.WPF.Module.Services.NFFilterDescriptorProxy { Operator = Operator, Value = "2024-03-02" }
+            };
+            new Elvobex.Presentation.WPF.Module.Services.NFListItemFilterCustomPropertyProvider().RestoreValue(
+                new Telerik.Windows.Persistence.Services.CustomPropertyInfo("FilterDescriptors", typeof(List<Elvobex.Presentation.WPF.Module.Services.NFFilterSetting>)),
+                Container, new List<Elvobex.Presentation.WPF.Module.Services.NFFilterSetting> { Setting });
+            NFListItem Item = NFListItem.GetInstance(_Project.Id);
+            Item.ReferencedOn = new DateTime(2024, 3, 2, 14, 30, 0);
+
+            Assert.Equal(Passes, Serialize.Linq.Extensions.ExpressionExtensions.ToExpressionNode(Container.Expression).ToBooleanExpression<NFListItem>().Compile()(Item));
+        }
     }
 }
