@@ -503,9 +503,10 @@ namespace Elvobex.Presentation.WPF.Infrastructure
             if (this._NavigationIndex.ContainsKey(StructureItemViewModel.Project.Id))
                 this._NavigationIndex.Remove(StructureItemViewModel.Project.Id);
 
-            // The active project is cleared even if a different project was closed. Afterwards
-            // every Add*Action returns early until a project is activated.
-            this._ActiveProjectGuid = Guid.Empty;
+            // The active project is cleared only when it is the one closed. Afterwards every
+            // Add*Action returns early until a project is activated.
+            if (this._ActiveProjectGuid == StructureItemViewModel.Project.Id)
+                this._ActiveProjectGuid = Guid.Empty;
 
             this.Enabled = true;
         }

@@ -143,5 +143,19 @@ namespace Elvobex.Tests.Infrastructure
             Assert.True(_Manager.AddEditAction(_Item, _Node, "Title", "String", "ab", "abc"));
             Assert.Empty(_Manager.EditHistory);
         }
+
+        [Fact]
+        public void ClosingAnotherProjectKeepsTheActiveOneRecordingAndUndoable()
+        {
+            var other = new NFStructureItemViewModel { Project = NFProject.GetInstance(), Repository = NFRepository.GetInstance(), Engine = NFEngine.GetInstance() };
+            _Manager.ProjectOpened(other);
+            _Manager.ProjectActivated(_Item);
+
+            _Manager.ProjectClosed(other);
+            _Manager.AddEditAction(_Item, _Node, "Title", "String", "a", "ab");
+
+            Assert.True(_Manager.CanUndo());
+            Assert.Contains(_Manager.EditHistory[_Item.Project.Id], n => n.Action == NFCommandUndoRedoAction.EditNode);
+        }
     }
 }
