@@ -77,17 +77,18 @@ namespace Elvobex.Http
             }
             var jsonString = string.Empty;
             using (var br = new StreamReader(request.InputStream)) jsonString = br.ReadToEnd();
-            // An empty or whitespace body reaches the handler as a null MessageObject.
-            var messageObject = string.IsNullOrWhiteSpace(jsonString) ? null : JsonConvert.DeserializeObject<System.Collections.Hashtable>(jsonString);
-            var args = new MessageHandlerArgs(request.Url.AbsolutePath, messageObject) { HttpListenerContext = context };
+            MessageHandlerArgs args;
             try
             {
+                // An empty or whitespace body reaches the handler as a null MessageObject.
+                var messageObject = string.IsNullOrWhiteSpace(jsonString) ? null : JsonConvert.DeserializeObject<System.Collections.Hashtable>(jsonString);
+                args = new MessageHandlerArgs(request.Url.AbsolutePath, messageObject) { HttpListenerContext = context };
                 MessageReceived.Invoke(this, args);
             }
             catch (Exception ex)
             {
-                // A handler that throws is answered at once with an error status, so the client does not wait for
-                // its timeout.
+                // A body that is no JSON object, or a handler that throws, is answered at once with an error status,
+                // so the client does not wait for its timeout.
                 Console.WriteLine(ex);
                 response.StatusCode = (int)HttpStatusCode.InternalServerError;
                 return;
