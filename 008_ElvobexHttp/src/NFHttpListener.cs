@@ -133,7 +133,7 @@ namespace Elvobex.Http
                     default:
                         response.StatusCode = (int)HttpStatusCode.InternalServerError;
                         // Only pauses when a debugger is attached; the client otherwise gets 500.
-                        System.Diagnostics.Debugger.Break();
+                        if (System.Diagnostics.Debugger.IsAttached) System.Diagnostics.Debugger.Break();
                         break;
                 }
 
