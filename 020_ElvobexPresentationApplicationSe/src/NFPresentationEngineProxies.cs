@@ -55,7 +55,8 @@ namespace Elvobex.Presentation.ApplicationServices {
 
 		/// <summary>
 		/// Every call checks the factory state. A Created factory is opened and a fresh
-		/// channel replaces the cached one. An Opened factory returns the channel cached earlier.
+		/// channel replaces the cached one. An Opened factory returns the channel cached earlier, or
+		/// a fresh one in its place once that channel has faulted (the Engine restarted).
 		/// Any other state, such as Closed, Faulted, Opening or Closing, goes to the last branch,
 		/// which builds a new factory for the same endpoint.
 		/// </summary>
@@ -66,6 +67,11 @@ namespace Elvobex.Presentation.ApplicationServices {
 					this._RepositoryService = this._FactoryRepositoryService.CreateChannel();
 					return (this._RepositoryService);
 				} else if (this._FactoryRepositoryService.State == CommunicationState.Opened) {
+					ICommunicationObject Channel = this._RepositoryService as ICommunicationObject;
+					if (Channel != null && Channel.State == CommunicationState.Faulted) {
+						Channel.Abort();
+						this._RepositoryService = this._FactoryRepositoryService.CreateChannel();
+					} //:if
 					return (this._RepositoryService);
 				} else {
 					// Close errors are ignored so that the Open and CreateChannel below still run.
@@ -259,9 +265,9 @@ namespace Elvobex.Presentation.ApplicationServices {
 		} //Proc DTor
 
 		/// <summary>
-		/// Created: open and create a new channel. Opened: return the cached channel. Any other
-		/// state, Closed included: close quietly, build a new factory, then open and create a new
-		/// channel.
+		/// Created: open and create a new channel. Opened: return the cached channel, or a new one
+		/// once it has faulted. Any other state, Closed included: close quietly, build a new
+		/// factory, then open and create a new channel.
 		/// </summary>
 		public INFPublishingService PublishingService {
 			get {
@@ -270,6 +276,11 @@ namespace Elvobex.Presentation.ApplicationServices {
 					this._PublishingService = this._FactoryPublishingService.CreateChannel();
 					return (this._PublishingService);
 				} else if (this._FactoryPublishingService.State == CommunicationState.Opened) {
+					ICommunicationObject Channel = this._PublishingService as ICommunicationObject;
+					if (Channel != null && Channel.State == CommunicationState.Faulted) {
+						Channel.Abort();
+						this._PublishingService = this._FactoryPublishingService.CreateChannel();
+					} //:if
 					return (this._PublishingService);
 				} else {
 					try {
@@ -395,7 +406,8 @@ namespace Elvobex.Presentation.ApplicationServices {
 		} //Proc DTor
 
 		/// <summary>
-		/// The synchronous channel is created only when this property is first read.
+		/// The synchronous channel is created only when this property is first read, and anew once
+		/// it has faulted.
 		/// </summary>
 		public INFDocumentService DocumentService {
 			get {
@@ -404,6 +416,11 @@ namespace Elvobex.Presentation.ApplicationServices {
 					this._DocumentService = this._FactoryDocumentService.CreateChannel();
 					return (this._DocumentService);
 				} else if (this._FactoryDocumentService.State == CommunicationState.Opened) {
+					ICommunicationObject Channel = this._DocumentService as ICommunicationObject;
+					if (Channel != null && Channel.State == CommunicationState.Faulted) {
+						Channel.Abort();
+						this._DocumentService = this._FactoryDocumentService.CreateChannel();
+					} //:if
 					return (this._DocumentService);
 				} else {
 					try {
@@ -429,6 +446,11 @@ namespace Elvobex.Presentation.ApplicationServices {
 					this._DocumentServiceAsync = this._FactoryDocumentServiceAsync.CreateChannel();
 					return (this._DocumentServiceAsync);
 				} else if (this._FactoryDocumentServiceAsync.State == CommunicationState.Opened) {
+					ICommunicationObject Channel = this._DocumentServiceAsync as ICommunicationObject;
+					if (Channel != null && Channel.State == CommunicationState.Faulted) {
+						Channel.Abort();
+						this._DocumentServiceAsync = this._FactoryDocumentServiceAsync.CreateChannel();
+					} //:if
 					return (this._DocumentServiceAsync);
 				} else {
 					try {
@@ -545,9 +567,9 @@ namespace Elvobex.Presentation.ApplicationServices {
 		} //Proc DTor
 
 		/// <summary>
-		/// Created: open and create a new channel. Opened: return the cached channel. Any other
-		/// state, Closed included: close quietly, build a new factory, then open and create a new
-		/// channel.
+		/// Created: open and create a new channel. Opened: return the cached channel, or a new one
+		/// once it has faulted. Any other state, Closed included: close quietly, build a new
+		/// factory, then open and create a new channel.
 		/// </summary>
 		public INFFulltextSearchService FulltextSearchService {
 			get {
@@ -556,6 +578,11 @@ namespace Elvobex.Presentation.ApplicationServices {
 					this._FulltextSearchService = this._FactoryFulltextSearchService.CreateChannel();
 					return (this._FulltextSearchService);
 				} else if (this._FactoryFulltextSearchService.State == CommunicationState.Opened) {
+					ICommunicationObject Channel = this._FulltextSearchService as ICommunicationObject;
+					if (Channel != null && Channel.State == CommunicationState.Faulted) {
+						Channel.Abort();
+						this._FulltextSearchService = this._FactoryFulltextSearchService.CreateChannel();
+					} //:if
 					return (this._FulltextSearchService);
 				} else {
 					try {
@@ -580,6 +607,11 @@ namespace Elvobex.Presentation.ApplicationServices {
 					this._FulltextSearchServiceAsync = this._FactoryFulltextSearchServiceAsync.CreateChannel();
 					return (this._FulltextSearchServiceAsync);
 				} else if (this._FactoryFulltextSearchServiceAsync.State == CommunicationState.Opened) {
+					ICommunicationObject Channel = this._FulltextSearchServiceAsync as ICommunicationObject;
+					if (Channel != null && Channel.State == CommunicationState.Faulted) {
+						Channel.Abort();
+						this._FulltextSearchServiceAsync = this._FactoryFulltextSearchServiceAsync.CreateChannel();
+					} //:if
 					return (this._FulltextSearchServiceAsync);
 				} else {
 					try {
@@ -689,9 +721,9 @@ namespace Elvobex.Presentation.ApplicationServices {
 		} //Proc DTor
 
 		/// <summary>
-		/// Created: open and create a new channel. Opened: return the cached channel. Any other
-		/// state, Closed included: close quietly, build a new factory, then open and create a new
-		/// channel.
+		/// Created: open and create a new channel. Opened: return the cached channel, or a new one
+		/// once it has faulted. Any other state, Closed included: close quietly, build a new
+		/// factory, then open and create a new channel.
 		/// </summary>
 		public INFProjectService ProjectService {
 			get {
@@ -700,6 +732,11 @@ namespace Elvobex.Presentation.ApplicationServices {
 					this._ProjectService = this._FactoryProjectService.CreateChannel();
 					return (this._ProjectService);
 				} else if (this._FactoryProjectService.State == CommunicationState.Opened) {
+					ICommunicationObject Channel = this._ProjectService as ICommunicationObject;
+					if (Channel != null && Channel.State == CommunicationState.Faulted) {
+						Channel.Abort();
+						this._ProjectService = this._FactoryProjectService.CreateChannel();
+					} //:if
 					return (this._ProjectService);
 				} else {
 					try {
@@ -724,6 +761,11 @@ namespace Elvobex.Presentation.ApplicationServices {
 					this._ProjectServiceAsync = this._FactoryProjectServiceAsync.CreateChannel();
 					return (this._ProjectServiceAsync);
 				} else if (this._FactoryProjectServiceAsync.State == CommunicationState.Opened) {
+					ICommunicationObject Channel = this._ProjectServiceAsync as ICommunicationObject;
+					if (Channel != null && Channel.State == CommunicationState.Faulted) {
+						Channel.Abort();
+						this._ProjectServiceAsync = this._FactoryProjectServiceAsync.CreateChannel();
+					} //:if
 					return (this._ProjectServiceAsync);
 				} else {
 					try {
@@ -830,9 +872,9 @@ namespace Elvobex.Presentation.ApplicationServices {
 		} //Proc DTor
 
 		/// <summary>
-		/// Created: open and create a new channel. Opened: return the cached channel. Any other
-		/// state, Closed included: close quietly, build a new factory, then open and create a new
-		/// channel.
+		/// Created: open and create a new channel. Opened: return the cached channel, or a new one
+		/// once it has faulted. Any other state, Closed included: close quietly, build a new
+		/// factory, then open and create a new channel.
 		/// </summary>
 		public INFRepositoryService RepositoryService {
 			get {
@@ -841,6 +883,11 @@ namespace Elvobex.Presentation.ApplicationServices {
 					this._RepositoryService = this._FactoryRepositoryService.CreateChannel();
 					return (this._RepositoryService);
 				} else if (this._FactoryRepositoryService.State == CommunicationState.Opened) {
+					ICommunicationObject Channel = this._RepositoryService as ICommunicationObject;
+					if (Channel != null && Channel.State == CommunicationState.Faulted) {
+						Channel.Abort();
+						this._RepositoryService = this._FactoryRepositoryService.CreateChannel();
+					} //:if
 					return (this._RepositoryService);
 				} else {
 					try {
@@ -865,6 +912,11 @@ namespace Elvobex.Presentation.ApplicationServices {
 					this._RepositoryServiceAsync = this._FactoryRepositoryServiceAsync.CreateChannel();
 					return (this._RepositoryServiceAsync);
 				} else if (this._FactoryRepositoryServiceAsync.State == CommunicationState.Opened) {
+					ICommunicationObject Channel = this._RepositoryServiceAsync as ICommunicationObject;
+					if (Channel != null && Channel.State == CommunicationState.Faulted) {
+						Channel.Abort();
+						this._RepositoryServiceAsync = this._FactoryRepositoryServiceAsync.CreateChannel();
+					} //:if
 					return (this._RepositoryServiceAsync);
 				} else {
 					try {

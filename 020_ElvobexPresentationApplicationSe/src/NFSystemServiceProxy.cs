@@ -98,7 +98,13 @@ namespace Elvobex.Presentation.ApplicationServices
                 else if (_FactorySystemService.State == CommunicationState.Opened)
                 {
                     // An opened factory returns the cached channel, so repeated reads share one
-                    // channel.
+                    // channel; one that has faulted (the Engine restarted) is replaced first.
+                    ICommunicationObject Channel = _SystemService as ICommunicationObject;
+                    if (Channel != null && Channel.State == CommunicationState.Faulted)
+                    {
+                        Channel.Abort();
+                        _SystemService = _FactorySystemService.CreateChannel();
+                    }
                     return _SystemService;
                 }
                 else
@@ -128,6 +134,12 @@ namespace Elvobex.Presentation.ApplicationServices
                 }
                 else if (_FactorySystemServiceAsync.State == CommunicationState.Opened)
                 {
+                    ICommunicationObject Channel = _SystemServiceAsync as ICommunicationObject;
+                    if (Channel != null && Channel.State == CommunicationState.Faulted)
+                    {
+                        Channel.Abort();
+                        _SystemServiceAsync = _FactorySystemServiceAsync.CreateChannel();
+                    }
                     return _SystemServiceAsync;
                 }
                 else
