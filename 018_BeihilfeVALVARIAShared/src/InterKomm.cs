@@ -2714,7 +2714,7 @@ namespace Beihilfe.VALVARIAShared
                                         #region Internal  - Outbound
 
                                     // Mode X and any unknown mode letter throw. The general catch
-                                    // below rethrows them, which ends the runtime thread.
+                                    // below traces them and ends the runtime thread, not the process.
                                     case PipeModeInternal:
                                         throw new NotImplementedException("Type [X] noch nicht implementiert");
 
@@ -2787,7 +2787,6 @@ namespace Beihilfe.VALVARIAShared
                 {
                     Trace.WriteLine("InterKomm.InterKommThreadRuntime() Exception e " + e.Message, "ERROR");
                 }
-                throw;
             }
             finally
             {
