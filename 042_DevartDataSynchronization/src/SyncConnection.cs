@@ -822,7 +822,7 @@ namespace Devart.Data.Synchronization
         /// <summary>
         /// Expects exactly one matching scope and throws when no row exists. The LEFT JOIN makes
         /// stored parameter values optional; when present, each value overwrites the configured
-        /// filter parameter with the same name, always in the first adapter configuration.
+        /// filter parameter with the same name, in the adapter configuration of the same table.
         /// </summary>
         public virtual SyncProviderScopeConfiguration ReadScopeConfiguraton(string name)
         {
@@ -845,7 +845,7 @@ namespace Devart.Data.Synchronization
                             var scopeParameters = SyncUtils.DeserializeObject<SyncProviderScopeParameters>(reader.GetString(2));
                             foreach (var adapterParameters in scopeParameters.AdapterParameters)
                             {
-                                var adapterConfiguration = configuration.AdapterConfigurations[0];
+                                var adapterConfiguration = configuration.AdapterConfigurations.Where(a => a.TableName == adapterParameters.TableName).FirstOrDefault();
                                 foreach (var scopeParameter in adapterParameters.FilterParameters)
                                 {
                                     var configParameter = adapterConfiguration.FilterParameters.Where(p => p.ParameterName == scopeParameter.ParameterName).FirstOrDefault();
