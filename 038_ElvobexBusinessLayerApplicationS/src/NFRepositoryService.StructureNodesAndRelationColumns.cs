@@ -608,9 +608,8 @@ namespace Elvobex.BusinessLayer.ApplicationServices
                 }
                 else
                 {
-                    // A repository that cannot be resolved is reported as Successful, even though
-                    // nothing was saved.
-                    return NFSaveResult.Ok;
+                    // A repository that cannot be resolved saves nothing.
+                    return NFSaveResult.OtherException;
                 }
             }
             catch (Exception exception)
@@ -640,9 +639,8 @@ namespace Elvobex.BusinessLayer.ApplicationServices
                 }
                 else
                 {
-                    // An unresolved repository likewise reports Successful without saving
-                    // anything.
-                    return NFSaveResult.Ok;
+                    // An unresolved repository likewise saves nothing.
+                    return NFSaveResult.OtherException;
                 }
             }
             catch (Exception exception)

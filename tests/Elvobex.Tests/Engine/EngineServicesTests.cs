@@ -452,8 +452,8 @@ namespace Elvobex.Tests.Engine
 
         /// <summary>
         /// Through one repository proxy: creates a SQLite repository in the folder, saves a project with this title,
-        /// and returns the title read back by its id, the one read for an unknown id, and the message of the fault
-        /// that saving no project (null) brings back.
+        /// and returns the title read back by its id, the one read for an unknown id, the message of the fault
+        /// that saving no project (null) brings back, and the answer to saving a relation column into an unknown repository.
         /// </summary>
         public string[] RepositoryJobs(string folder, string title)
         {
@@ -469,6 +469,7 @@ namespace Elvobex.Tests.Engine
                 Assert.Equal(NFSaveResult.Ok, proxy.RepositoryService.SaveProject(repository.Id, project, ref bag));
                 var read = proxy.RepositoryService.GetProject(repository.Id, project.Id);
                 var unknown = proxy.RepositoryService.GetProject(repository.Id, Guid.NewGuid());
+                var column = proxy.RepositoryService.SaveRelationColumn(Guid.NewGuid(), NFRelationColumn.GetInstance(project.Id, NFRelationColumnType.Standard), ref bag);
                 string fault = null;
                 try
                 {
@@ -478,7 +479,7 @@ namespace Elvobex.Tests.Engine
                 {
                     fault = ex.Message;
                 }
-                return new[] { read == null ? null : read.Title, unknown == null ? null : unknown.Title, fault };
+                return new[] { read == null ? null : read.Title, unknown == null ? null : unknown.Title, fault, column.ToString() };
             }
         }
 
@@ -735,6 +736,7 @@ namespace Elvobex.Tests.Engine
             Assert.Equal("Akte", results[0]);
             Assert.Null(results[1]);
             Assert.StartsWith("An error has occurred while consuming this service.", results[2]);
+            Assert.Equal(NFSaveResult.OtherException.ToString(), results[3]);
         }
 
         [Fact]
