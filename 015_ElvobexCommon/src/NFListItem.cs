@@ -308,9 +308,9 @@ namespace Elvobex.Common
                     // SortIndex - 1 rather than a list position. The item goes before the first
                     // child whose SortIndex is larger, and ties land after existing equals.
                     // Example: existing SortIndex 1,2,4 and Index 2 give SortIndex 3, inserted at
-                    // position 2. Index -1 gives SortIndex 0, which sorts ahead of every positive
-                    // index.
-                    Item.SortIndex = Index + 1;
+                    // position 2. With Index -1 the item keeps the SortIndex it carries.
+                    if (Index >= 0)
+                        Item.SortIndex = Index + 1;
                     int InsertAt = Children.Count;
                     for (int i = 0; i < Children.Count; i++)
                         if (Children[i].SortIndex > Item.SortIndex)

@@ -181,9 +181,9 @@ namespace Elvobex.Common
 				else
 				{
 					// Without renumbering, the item goes in front of the first entry whose
-					// SortIndex is larger. The default Index -1 gives SortIndex 0, which places
-					// the item before every entry with a positive SortIndex.
-					Item.SortIndex = Index + 1;
+					// SortIndex is larger. A given Index sets SortIndex to Index + 1; with the
+					// default Index -1 the item keeps its SortIndex.
+					if (Index >= 0) Item.SortIndex = Index + 1;
 					Int32 n = ListItems.Count;
 					for (Int32 i = 0; i < ListItems.Count; i++)
 					{

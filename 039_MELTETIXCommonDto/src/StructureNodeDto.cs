@@ -688,10 +688,13 @@ namespace MELTETIX.Common.Dto
                 }
                 else
                 {
-                    // Without updateSortIndex, the item's SortIndex is forced to index + 1 and no
-                    // other item is renumbered. The default index of -1 therefore gives SortIndex
-                    // 0.
-                    item.SortIndex = index + 1;
+                    // Without updateSortIndex, a given index sets the item's SortIndex to index + 1
+                    // and no other item is renumbered. With the default index of -1 the item keeps
+                    // its SortIndex.
+                    if (index >= 0)
+                    {
+                        item.SortIndex = index + 1;
+                    }
                     // insert at specific index
                     int i = ListItems.Count;
                     // The item goes before the first entry whose SortIndex is greater than its

@@ -144,10 +144,14 @@ namespace Elvobex.Client.Core.Models
                 }
                 else
                 {
-                    // Without renumbering, the item gets SortIndex index + 1 and goes in before
-                    // the first child with a higher SortIndex, or at the end. Siblings keep their
-                    // SortIndex, so duplicates can appear.
-                    item.SortIndex = index + 1;
+                    // Without renumbering, the item gets SortIndex index + 1 (with the default
+                    // index -1 it keeps its own) and goes in before the first child with a higher
+                    // SortIndex, or at the end. Siblings keep their SortIndex, so duplicates can
+                    // appear.
+                    if (index >= 0)
+                    {
+                        item.SortIndex = index + 1;
+                    }
                     var insertIndex = Children.Count;
                     for (var i = 0; i < Children.Count; i++)
                     {

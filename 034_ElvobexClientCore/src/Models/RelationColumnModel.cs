@@ -158,10 +158,12 @@ namespace Elvobex.Client.Core.Models
                 else
                 {
                     // Without renumbering, the item takes SortIndex index + 1 and goes before the
-                    // first item whose SortIndex is larger, or at the end. The default index of -1
-                    // gives SortIndex 0, which places it before every item with a positive
-                    // SortIndex. Other items keep their SortIndex.
-                    item.SortIndex = index + 1;
+                    // first item whose SortIndex is larger, or at the end. With the default index
+                    // of -1 the item keeps its SortIndex. Other items keep their SortIndex.
+                    if (index >= 0)
+                    {
+                        item.SortIndex = index + 1;
+                    }
                     var insertIndex = ListItems.Count;
                     for (int alIndex = 0; alIndex < ListItems.Count; alIndex++)
                     {

@@ -423,10 +423,13 @@ namespace Elvobex.Client.Core.Models
 				}
 				else
 				{
-					// Here the index argument only sets the SortIndex (index + 1), so the default
-					// -1 yields SortIndex 0. Other items' sort indices are never shifted and
+					// Here a given index only sets the SortIndex (index + 1); with the default -1
+					// the item keeps its SortIndex. Other items' sort indices are never shifted and
 					// Modified() is not called.
-					item.SortIndex = index + 1;
+					if (index >= 0)
+					{
+						item.SortIndex = index + 1;
+					}
 
 					int insertIndex = ListItems.Count;
 

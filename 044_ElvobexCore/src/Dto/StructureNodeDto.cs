@@ -269,8 +269,9 @@ namespace Elvobex.Core.Dto
 
         /// <summary>
         /// With updateSortIndex false the list is not renumbered: the item gets SortIndex index + 1
-        /// and goes before the first item whose SortIndex is larger, or at the end. For example,
-        /// index 4 gives SortIndex 5, placed before the first item above 5.
+        /// (with the default index -1 it keeps its own) and goes before the first item whose
+        /// SortIndex is larger, or at the end. For example, index 4 gives SortIndex 5, placed
+        /// before the first item above 5.
         /// </summary>
         public int AddListItem(ListItemDto item, int index = -1, bool updateSortIndex = true)
         {
@@ -299,8 +300,9 @@ namespace Elvobex.Core.Dto
                 }
                 else
                 {
-                    // The default index of -1 gives SortIndex 0 in this branch.
-                    item.SortIndex = index + 1;
+                    // The default index of -1 keeps the item's SortIndex in this branch.
+                    if (index >= 0)
+                        item.SortIndex = index + 1;
 
                     int i;
                     for (i = 0; i < ListItems.Count; i++)

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using Elvobex.Client.Core.Models;
 using Xunit;
 
@@ -58,6 +60,28 @@ namespace Elvobex.Tests.ClientCore
             clone.Attachments.Clear();
 
             Assert.Single(source.Attachments);
+        }
+
+        [Fact]
+        public void A_list_item_added_without_index_or_renumbering_keeps_its_sort_index_and_place()
+        {
+            var projectId = Guid.NewGuid();
+            void Check(Func<ListItemModel, int, bool, int> add, IList<ListItemModel> items)
+            {
+                add(ListItemModel.CreateInstance(projectId), -1, true);
+                add(ListItemModel.CreateInstance(projectId), -1, true);
+                var item = ListItemModel.CreateInstance(projectId);
+                item.SortIndex = 3;
+
+                add(item, -1, false);
+
+                Assert.Equal(new[] { 1, 2, 3 }, items.Select(i => i.SortIndex));
+                Assert.Same(item, items[2]);
+            }
+            var node = StructureNodeModel.CreateInstance(projectId);
+            Check(node.AddListItem, node.ListItems);
+            var column = RelationColumnModel.CreateInstance(projectId, MELTETIX.Common.Infrastructure.RelationColumnType.Standard);
+            Check(column.AddListItem, column.ListItems);
         }
 
         [Fact]
