@@ -344,9 +344,7 @@ namespace Elvobex.Client.Core.Models
             foreach (var structureNodeAssignment in ListItems.ToList())
             {
                 structureNodeAssignment.CreateNewIds(projectGuid, oldNewGuidMap);
-                // Each list item's StructureNodeId is set to this column's new Id, not to a
-                // structure node's id.
-                structureNodeAssignment.StructureNodeId = Id; // updates the references to this structurenode
+                structureNodeAssignment.RelationColumnId = Id; // updates the references to this relation column
                 structureNodeAssignment.CreatePathList();
             }
 

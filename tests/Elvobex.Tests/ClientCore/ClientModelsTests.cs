@@ -85,6 +85,20 @@ namespace Elvobex.Tests.ClientCore
         }
 
         [Fact]
+        public void New_ids_of_a_relation_column_link_its_list_items_to_the_column_under_the_new_id()
+        {
+            var projectId = Guid.NewGuid();
+            var column = RelationColumnModel.CreateInstance(projectId, MELTETIX.Common.Infrastructure.RelationColumnType.Standard);
+            var item = ListItemModel.CreateInstance(projectId);
+            column.AddListItem(item);
+
+            column.CreateNewIds(projectId, new Dictionary<Guid, Guid>());
+
+            Assert.Equal(column.Id, item.RelationColumnId);
+            Assert.Null(item.StructureNodeId);
+        }
+
+        [Fact]
         public void A_category_without_images_or_name_shows_the_placeholder_and_hashes()
         {
             var category = new CategoryModel { CategoryName = null, ImageSmall = null };
