@@ -348,29 +348,28 @@ namespace Elvobex.Client.Core.Models
                 structureNodeAssignment.CreatePathList();
             }
 
-            // These dependencies take this column's new Id as their owner, which is why
-            // CreateNewId runs first.
+            // These dependencies get new ids in the same project.
             foreach (var annotation in Annotations.ToList())
             {
-                annotation.CreateNewIds(Id, oldNewGuidMap);
+                annotation.CreateNewIds(projectGuid, oldNewGuidMap);
                 annotation.CreatePathList();
             }
 
             foreach (var attachment in Attachments.ToList())
             {
-                attachment.CreateNewIds(Id, oldNewGuidMap);
+                attachment.CreateNewIds(projectGuid, oldNewGuidMap);
                 attachment.CreatePathList();
             }
 
             foreach (var customEntity in CustomEntities.ToList())
             {
-                customEntity.CreateNewIds(Id, oldNewGuidMap);
+                customEntity.CreateNewIds(projectGuid, oldNewGuidMap);
                 customEntity.CreatePathList();
             }
 
             foreach (var tag in Tags.ToList())
             {
-                tag.CreateNewIds(Id, oldNewGuidMap);
+                tag.CreateNewIds(projectGuid, oldNewGuidMap);
                 tag.CreatePathList();
             }
         }

@@ -85,17 +85,20 @@ namespace Elvobex.Tests.ClientCore
         }
 
         [Fact]
-        public void New_ids_of_a_relation_column_link_its_list_items_to_the_column_under_the_new_id()
+        public void New_ids_of_a_relation_column_link_its_list_items_to_the_column_under_the_new_id_and_keep_its_tags_in_the_project()
         {
             var projectId = Guid.NewGuid();
             var column = RelationColumnModel.CreateInstance(projectId, MELTETIX.Common.Infrastructure.RelationColumnType.Standard);
             var item = ListItemModel.CreateInstance(projectId);
             column.AddListItem(item);
+            var tag = TagModel.CreateInstance(projectId);
+            column.Tags.Add(tag);
 
             column.CreateNewIds(projectId, new Dictionary<Guid, Guid>());
 
             Assert.Equal(column.Id, item.RelationColumnId);
             Assert.Null(item.StructureNodeId);
+            Assert.Equal(projectId, tag.MyProjectId);
         }
 
         [Fact]
