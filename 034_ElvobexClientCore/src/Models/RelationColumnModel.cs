@@ -158,10 +158,12 @@ namespace Elvobex.Client.Core.Models
                 else
                 {
                     // Without renumbering, the item takes SortIndex index + 1 and goes before the
-                    // first item whose SortIndex is larger, or at the end. The default index of -1
-                    // gives SortIndex 0, which places it before every item with a positive
-                    // SortIndex. Other items keep their SortIndex.
-                    item.SortIndex = index + 1;
+                    // first item whose SortIndex is larger, or at the end. With the default index
+                    // of -1 the item keeps its SortIndex. Other items keep their SortIndex.
+                    if (index >= 0)
+                    {
+                        item.SortIndex = index + 1;
+                    }
                     var insertIndex = ListItems.Count;
                     for (int alIndex = 0; alIndex < ListItems.Count; alIndex++)
                     {
@@ -342,35 +344,32 @@ namespace Elvobex.Client.Core.Models
             foreach (var structureNodeAssignment in ListItems.ToList())
             {
                 structureNodeAssignment.CreateNewIds(projectGuid, oldNewGuidMap);
-                // Each list item's StructureNodeId is set to this column's new Id, not to a
-                // structure node's id.
-                structureNodeAssignment.StructureNodeId = Id; // updates the references to this structurenode
+                structureNodeAssignment.RelationColumnId = Id; // updates the references to this relation column
                 structureNodeAssignment.CreatePathList();
             }
 
-            // These dependencies take this column's new Id as their owner, which is why
-            // CreateNewId runs first.
+            // These dependencies get new ids in the same project.
             foreach (var annotation in Annotations.ToList())
             {
-                annotation.CreateNewIds(Id, oldNewGuidMap);
+                annotation.CreateNewIds(projectGuid, oldNewGuidMap);
                 annotation.CreatePathList();
             }
 
             foreach (var attachment in Attachments.ToList())
             {
-                attachment.CreateNewIds(Id, oldNewGuidMap);
+                attachment.CreateNewIds(projectGuid, oldNewGuidMap);
                 attachment.CreatePathList();
             }
 
             foreach (var customEntity in CustomEntities.ToList())
             {
-                customEntity.CreateNewIds(Id, oldNewGuidMap);
+                customEntity.CreateNewIds(projectGuid, oldNewGuidMap);
                 customEntity.CreatePathList();
             }
 
             foreach (var tag in Tags.ToList())
             {
-                tag.CreateNewIds(Id, oldNewGuidMap);
+                tag.CreateNewIds(projectGuid, oldNewGuidMap);
                 tag.CreatePathList();
             }
         }

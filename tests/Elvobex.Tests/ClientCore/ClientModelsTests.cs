@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using Elvobex.Client.Core.Models;
 using Xunit;
 
@@ -58,6 +60,45 @@ namespace Elvobex.Tests.ClientCore
             clone.Attachments.Clear();
 
             Assert.Single(source.Attachments);
+        }
+
+        [Fact]
+        public void A_list_item_added_without_index_or_renumbering_keeps_its_sort_index_and_place()
+        {
+            var projectId = Guid.NewGuid();
+            void Check(Func<ListItemModel, int, bool, int> add, IList<ListItemModel> items)
+            {
+                add(ListItemModel.CreateInstance(projectId), -1, true);
+                add(ListItemModel.CreateInstance(projectId), -1, true);
+                var item = ListItemModel.CreateInstance(projectId);
+                item.SortIndex = 3;
+
+                add(item, -1, false);
+
+                Assert.Equal(new[] { 1, 2, 3 }, items.Select(i => i.SortIndex));
+                Assert.Same(item, items[2]);
+            }
+            var node = StructureNodeModel.CreateInstance(projectId);
+            Check(node.AddListItem, node.ListItems);
+            var column = RelationColumnModel.CreateInstance(projectId, MELTETIX.Common.Infrastructure.RelationColumnType.Standard);
+            Check(column.AddListItem, column.ListItems);
+        }
+
+        [Fact]
+        public void New_ids_of_a_relation_column_link_its_list_items_to_the_column_under_the_new_id_and_keep_its_tags_in_the_project()
+        {
+            var projectId = Guid.NewGuid();
+            var column = RelationColumnModel.CreateInstance(projectId, MELTETIX.Common.Infrastructure.RelationColumnType.Standard);
+            var item = ListItemModel.CreateInstance(projectId);
+            column.AddListItem(item);
+            var tag = TagModel.CreateInstance(projectId);
+            column.Tags.Add(tag);
+
+            column.CreateNewIds(projectId, new Dictionary<Guid, Guid>());
+
+            Assert.Equal(column.Id, item.RelationColumnId);
+            Assert.Null(item.StructureNodeId);
+            Assert.Equal(projectId, tag.MyProjectId);
         }
 
         [Fact]
