@@ -115,9 +115,8 @@ namespace Elvobex.BusinessLayer.ApplicationServices
                 // unless the caller opts out.
                 if (oNFDataService != null) return oNFDataService.SaveDomainObject(Object, UpdateFulltextIndex);
 
-                // When no data service is found, nothing is written and ResultOk is still
-                // returned. A caller that checks only the result sees this as a successful save.
-                return NFSaveResult.Ok;
+                // When no data service is found, nothing is written and the save fails.
+                return NFSaveResult.OtherException;
             }
             catch (Exception ex1)
             {
@@ -251,9 +250,8 @@ namespace Elvobex.BusinessLayer.ApplicationServices
                 if (oNFDataService != null)
                     return oNFDataService.SaveNodes(Nodes, ref ConcurrencyItemBag);
 
-                // As with the other saves, a missing data service still yields ResultOk with
-                // nothing stored.
-                return NFSaveResult.Ok;
+                // As with the other saves, a missing data service stores nothing and fails.
+                return NFSaveResult.OtherException;
             }
             catch (Exception ex1)
             {
@@ -323,8 +321,8 @@ namespace Elvobex.BusinessLayer.ApplicationServices
                 if (oNFDataService != null)
                     return oNFDataService.SaveCompleteProject(Project, UpdateFulltextIndex);
 
-                // Nothing is saved here, yet ResultOk is returned.
-                return NFSaveResult.Ok;
+                // Nothing is saved here, and the save fails.
+                return NFSaveResult.OtherException;
             }
             catch (Exception ex1)
             {
@@ -361,7 +359,7 @@ namespace Elvobex.BusinessLayer.ApplicationServices
                     return oNFDataService.SaveProject(Project, ref ConcurrencyItemBag, DeepSave,
                         UpdateFulltextIndex);
 
-                return NFSaveResult.Ok;
+                return NFSaveResult.OtherException;
             }
             catch (Exception ex1)
             {
@@ -817,8 +815,8 @@ namespace Elvobex.BusinessLayer.ApplicationServices
                     return oNFDataService.SaveStructureNode(Node, ref ConcurrencyItemBag, DeepSave,
                         UpdateFulltextIndex);
 
-                // Nothing is saved here, yet ResultOk is returned.
-                return NFSaveResult.Ok;
+                // Nothing is saved here, and the save fails.
+                return NFSaveResult.OtherException;
             }
             catch (Exception ex1)
             {
@@ -850,7 +848,7 @@ namespace Elvobex.BusinessLayer.ApplicationServices
                     return oNFDataService.SaveStructureNodes(Nodes,
                         ref ConcurrencyItemBag, UpdateFulltextIndex);
 
-                return NFSaveResult.Ok;
+                return NFSaveResult.OtherException;
             }
             catch (Exception ex1)
             {

@@ -27,14 +27,14 @@ namespace Elvobex.BusinessLayer.ApplicationServices
         public NFSaveResult SaveListItem(Guid RepositoryGuid, NFListItem ListItem, ref NFConcurrencyItemBag ConcurrencyItemBag, bool DeepSave = true, bool UpdateFulltextIndex = true)
         {
             // Every operation resolves the store by repository id; when none is found, saves
-            // report Success without writing, deletes report false and reads return an empty
+            // fail without writing, deletes report false and reads return an empty
             // result or null.
             try {
                 INFRepositoryDataService service = GetRepositoryDataService(RepositoryGuid);
                 if (service != null) {
                     return service.SaveListItem(ListItem, ref ConcurrencyItemBag, DeepSave, UpdateFulltextIndex);
                 }
-                return NFSaveResult.Ok;
+                return NFSaveResult.OtherException;
             }
             catch (Exception ex) {
                 Exception newEx;
@@ -55,7 +55,7 @@ namespace Elvobex.BusinessLayer.ApplicationServices
                 if (service != null) {
                     return service.SaveListItems(ListItems, ref ConcurrencyItemBag, UpdateFulltextIndex);
                 }
-                return NFSaveResult.Ok;
+                return NFSaveResult.OtherException;
             }
             catch (Exception ex) {
                 Exception newEx;
@@ -777,7 +777,7 @@ namespace Elvobex.BusinessLayer.ApplicationServices
                 if (service != null) {
                     return service.SaveAnnotation(Annotation, ref ConcurrencyItemBag, UpdateFulltextIndex);
                 }
-                return NFSaveResult.Ok;
+                return NFSaveResult.OtherException;
             }
             catch (Exception ex) {
                 Exception newEx;
@@ -795,7 +795,7 @@ namespace Elvobex.BusinessLayer.ApplicationServices
                 if (service != null) {
                     return service.SaveAnnotations(Annotations, ref ConcurrencyItemBag, UpdateFulltextIndex);
                 }
-                return NFSaveResult.Ok;
+                return NFSaveResult.OtherException;
             }
             catch (Exception ex) {
                 Exception newEx;

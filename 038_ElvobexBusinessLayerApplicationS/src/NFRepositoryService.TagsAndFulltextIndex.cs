@@ -236,14 +236,14 @@ namespace Elvobex.BusinessLayer.ApplicationServices
             {
                 INFRepositoryDataService Rds = this.GetRepositoryDataService(RepositoryGuid);
 
-                // When no data service is found for the repository, the call reports NoError and
-                // nothing is saved.
+                // When no data service is found for the repository, nothing is saved and the
+                // call fails.
                 if (Rds != null)
                 {
                     return Rds.SaveFulltextIndexInfos(FulltextIndexInfos);
                 }
 
-                return NFSaveResult.Ok;
+                return NFSaveResult.OtherException;
             }
             catch (Exception ex)
             {
