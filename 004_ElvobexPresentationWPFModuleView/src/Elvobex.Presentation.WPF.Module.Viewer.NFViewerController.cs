@@ -450,12 +450,11 @@ namespace Elvobex.Presentation.WPF.Module.Viewer
            Annotation.LogicalType == (Int32)NFAnnotationType.AttachmentMarkingPdfAnnotations ||
            Annotation.LogicalType == (Int32)NFAnnotationType.SheetNumberPdfAnnotations)
         {
-          // A private annotation from another user is skipped, unless annotations are being
-          // deleted. When deleting, it is exported too, so its id is in the map and it is not lost
-          // without a copy.
+          // A private annotation from another user is skipped, also when annotations are being
+          // deleted: it is neither exported nor deleted, so it stays that user's.
           if (Annotation.LogicalType == (Int32)NFAnnotationType.FreePrivatePdfAnnotations) //Falls die Annotation PivateFree ist, ist sie bei Falschen Login eine Sicht
           {
-            if (!Annotation.Name.Equals(LoginName, StringComparison.CurrentCultureIgnoreCase) && !DeleteAnnotations)
+            if (!Annotation.Name.Equals(LoginName, StringComparison.CurrentCultureIgnoreCase))
               continue;
           }
           AnnotationFound = true;

@@ -1,8 +1,14 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Xml.Linq;
+using Elvobex.Common;
 using Elvobex.PDFXChangeWrapper;
+using Elvobex.Presentation.WPF.Infrastructure;
+using Elvobex.Presentation.WPF.Module.Viewer;
 using Elvobex.Tests.Office;
+using Elvobex.Tools;
 using PdfSharp.Drawing;
 using PdfSharp.Pdf;
 using PdfSharp.Pdf.IO;
@@ -12,7 +18,8 @@ namespace Elvobex.Tests.Modules
 {
     /// <summary>
     /// The viewer's document operations through the PDF-XChange wrapper (014) on PDF files made here, each page known by
-    /// its width. The wrapper is a WinForms control: under Mono it needs a display (the Office tests' Xvfb).
+    /// its width. The wrapper is a WinForms control: under Mono it needs a display (the Office tests' Xvfb). Besides, the
+    /// viewer controller's XFDF of a document's stored annotations.
     /// </summary>
     public class PdfViewerWrapperTests : IClassFixture<OfficePluginTests.XDisplay>, IDisposable
     {
@@ -66,6 +73,48 @@ namespace Elvobex.Tests.Modules
                 Assert.Equal(new[] { 300 }, Widths(Extracted));
                 Assert.Equal(0, Wrapper.GetDocumentsCount());
             }
+        }
+
+        /// <summary>
+        /// The viewer controller loads a document's stored annotations into the XFDF that the viewer reads, deleting
+        /// them from the repository as the viewer does outside out-of-band mode: another user's private annotation
+        /// stays out of the file and in the repository, so that a save can't store it as the current user's.
+        /// </summary>
+        [Fact]
+        public void Loading_the_annotations_with_deleting_leaves_another_users_private_annotation_stored()
+        {
+            var Services = new ModuleServices();
+            foreach (Type Service in new[] { typeof(INFRepositoryClientService), typeof(INFSystemClientService), typeof(INFProjectController), typeof(INFCommandManager) })
+                typeof(ModuleServices).GetMethod("Stand").MakeGenericMethod(Service).Invoke(Services, null);
+            NFDocument Document = NFDocument.GetInstance();
+            NFFile Pdf = NFFile.GetInstance();
+            Pdf.Name = "Vertrag";
+            Pdf.Extension = ".pdf";
+            Document.AddFile(Pdf);
+            NFAnnotation Own = Annotation(NFAnnotationType.FreePrivatePdfAnnotations, NFSystemTools.GetExecutingUsername(), "$NFFreePrivateAnnotation__mine");
+            NFAnnotation Others = Annotation(NFAnnotationType.FreePrivatePdfAnnotations, "someone-else", "$NFFreePrivateAnnotation__theirs");
+            NFAnnotation Public = Annotation(NFAnnotationType.FreePublicPdfAnnotations, "", "$NFFreePublicAnnotation__all");
+            foreach (NFAnnotation Stored in new[] { Own, Others, Public })
+                Pdf.AddAnnotation(Stored);
+            List<Guid> Deleted = null;
+            Services.Answers["GetDocument"] = Args => Document;
+            Services.Answers["DeleteAnnotations"] = Args => { Deleted = ((IEnumerable<Guid>)Args[2]).ToList(); return true; };
+            string Xfdf = Path.Combine(_Folder, "annotations.xfdf");
+
+            Assert.True(new NFViewerController().LoadAnnotationsAsXfdfFile("", Guid.NewGuid(), Document.Id, true, Xfdf));
+
+            Assert.Equal(new[] { Own.Id, Public.Id }, Deleted);
+            Assert.Equal(new[] { "$NFFreePrivateAnnotation__mine", "$NFFreePublicAnnotation__all" },
+                XDocument.Load(Xfdf).Descendants().Select(n => (string)n.Attribute("name")).Where(n => n != null).ToArray());
+        }
+
+        private static NFAnnotation Annotation(NFAnnotationType Type, string Owner, string Name)
+        {
+            NFAnnotation Annotation = NFAnnotation.GetInstance(Guid.Empty);
+            Annotation.LogicalType = (int)Type;
+            Annotation.Name = Owner;
+            Annotation.ContentText = "<annots><text xmlns=\"http://ns.adobe.com/xfdf/\" name=\"" + Name + "\" /></annots>";
+            return Annotation;
         }
     }
 }
