@@ -560,6 +560,11 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
                     objWord.Quit(0);
                     objWord = null;
                 }
+                else
+                {
+                    xResult.ResultCode = NFImportResultCode.Error;
+                    xResult.ErrorMessage = string.Format(Strings.NFDocxImportProvider_Execute_MS_Word_can_not_open_fhe_file___0___, ImportDefinition.SourceUri);
+                }
 
                 // assign results
                 RootProject = _RootProject;

@@ -243,6 +243,31 @@ namespace Elvobex.Tests.Modules
             Assert.Equal(_Project.Id, Assert.Single(Folder.Tags, t => t.Name == "$NF_RelationRowTitle").MyProjectId);
         }
 
+        /// <summary>A Word import of a file that isn't there or isn't a .docx imports nothing: it fails, not succeeds.</summary>
+        [Fact]
+        public void DocxImportOfAMissingOrNonDocxFileFails()
+        {
+            string Text = Path.Combine(_Folder, "Brief.txt");
+            File.WriteAllText(Text, "x");
+            var Manager = new NFImportManager
+            {
+                TraceManager = EnterpriseLibraryContainer.Current.GetInstance<TraceManager>(),
+                CommonInfrastructureService = _Services.Stand<INFCommonInfrastructureService>(),
+            };
+            Manager.Initialize(new NFRepository(), null);
+
+            foreach (string Source in new[] { Path.Combine(_Folder, "Fehlt.docx"), Text })
+            {
+                NFImportResult Result = Manager.Import(new NFImportDefinition
+                {
+                    ImportSource = NFImportSource.Docx, SourceUri = Source, CreateNewProject = true, ProjectTitle = "Brief",
+                });
+
+                Assert.Equal(NFImportResultCode.Error, Result.ResultCode);
+                Assert.Equal(Guid.Empty, Result.ImportRootGuid);
+            }
+        }
+
         /// <summary>
         /// The first page's "..." for a text document into an existing one: the file its open dialog picks (WinForms,
         /// under WPF's wait cursor, which Mono can't show) has its bookmarks read, those of Word's own ("_") left out.
