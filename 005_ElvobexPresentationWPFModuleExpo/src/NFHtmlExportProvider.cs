@@ -28,6 +28,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
         NFExportDefinition _ExportDefinition;
         NFDomainObject _CurrentObject;
         NFNode _PreviousNodeObject;
+        NFRelationColumn _CurrentRelationColumn;
         int _RtfChunkIndex = 1;
         bool _RelationTableAnalyzation;
         bool _RelationSubTableAnalyzation;
@@ -595,11 +596,13 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
                             if (_RelationTableAnalyzation)
                             {
                                 // While a table is being collected, list items are not written
-                                // directly. They go into the column added most recently, so the
-                                // order in which the parser visits items matters.
+                                // directly. They go into the column added most recently if that is
+                                // the column the parser visits them under; items of a column that
+                                // is not in the table are dropped.
                                 var enumerable = _TableData.Last();
                                 var subEnumerable = enumerable.Value.Last();
-                                subEnumerable.Value.Add(listItem);
+                                if (subEnumerable.Key == _CurrentRelationColumn)
+                                    subEnumerable.Value.Add(listItem);
                             }
                             else
                             {
@@ -612,6 +615,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
                 case NFDomainObjectType.Category:
                     {
                         var relationColumn = (NFRelationColumn)e.DomainObject;
+                        _CurrentRelationColumn = relationColumn;
                         if (_ExportDefinition.WithRelationColumns)
                         {
                             if (_ExportDefinition.RelationsAsTable)
