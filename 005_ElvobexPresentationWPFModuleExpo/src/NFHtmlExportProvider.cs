@@ -570,7 +570,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
                                 // closes the table. The table is written before this node's
                                 // heading so the content stays in order. Deeper structure nodes
                                 // are skipped while a table is being collected; they become
-                                // sub-entries through the Category branch.
+                                // sub-entries through the relation column branch.
                                 if (e.LogicalDepth + 1 <= _RelationTableAnalyzationStartAtLevel)
                                 {
                                     _RelationTableAnalyzation = false;
@@ -612,7 +612,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
                         _PreviousNodeObject = listItem;
                     }
                     break;
-                case NFDomainObjectType.Category:
+                case NFDomainObjectType.RelationColumn:
                     {
                         var relationColumn = (NFRelationColumn)e.DomainObject;
                         _CurrentRelationColumn = relationColumn;
