@@ -645,12 +645,13 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
                                             _TableData.Add((NFStructureNode)_PreviousNodeObject, new Dictionary<NFRelationColumn, List<NFListItem>> { { relationColumn, new List<NFListItem>() } });
                                         }
                                     }
-                                    else
+                                    else if (_RelationTableAnalyzation)
                                     {
                                         // When the previous object is not a structure node, this
                                         // category is a further column of the current entry. It is
                                         // added to the last sub-entry if one exists, otherwise to
-                                        // the first entry.
+                                        // the first entry. Without a table being collected (the
+                                        // node's first column is not in the table) it starts none.
                                         if (_RelationSubTableAnalyzation)
                                         {
                                             var lastEnumerable = _TableData.Last();
