@@ -306,7 +306,9 @@ namespace Elvobex.Presentation.WPF.Shell
         }
 
         /// <summary>
-        /// Event is called when the user wants to zoom using the control.
+        /// Event is called when the user wants to zoom using the control: a double click on the
+        /// zoom slider resets the UI scale. The window hears every double click within it, so one
+        /// whose source is no slider is left alone.
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
@@ -314,7 +316,8 @@ namespace Elvobex.Presentation.WPF.Shell
         {
             Arg.ValueIsNotNull(sender);
             Arg.ValueIsNotNull(e);
-            ViewModel.UiScale = 1;
+            if (e.Source is Slider)
+                ViewModel.UiScale = 1;
         }
 
         private void RadRibbonWindow_PreviewMouseWheel(object sender, MouseWheelEventArgs e)
