@@ -28,6 +28,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
         NFExportDefinition _ExportDefinition;
         NFDomainObject _CurrentObject;
         NFNode _PreviousNodeObject;
+        NFRelationColumn _CurrentRelationColumn;
         int _RtfChunkIndex = 1;
         bool _RelationTableAnalyzation;
         bool _RelationSubTableAnalyzation;
@@ -569,7 +570,7 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
                                 // closes the table. The table is written before this node's
                                 // heading so the content stays in order. Deeper structure nodes
                                 // are skipped while a table is being collected; they become
-                                // sub-entries through the Category branch.
+                                // sub-entries through the relation column branch.
                                 if (e.LogicalDepth + 1 <= _RelationTableAnalyzationStartAtLevel)
                                 {
                                     _RelationTableAnalyzation = false;
@@ -595,11 +596,13 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
                             if (_RelationTableAnalyzation)
                             {
                                 // While a table is being collected, list items are not written
-                                // directly. They go into the column added most recently, so the
-                                // order in which the parser visits items matters.
+                                // directly. They go into the column added most recently if that is
+                                // the column the parser visits them under; items of a column that
+                                // is not in the table are dropped.
                                 var enumerable = _TableData.Last();
                                 var subEnumerable = enumerable.Value.Last();
-                                subEnumerable.Value.Add(listItem);
+                                if (subEnumerable.Key == _CurrentRelationColumn)
+                                    subEnumerable.Value.Add(listItem);
                             }
                             else
                             {
@@ -609,9 +612,10 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
                         _PreviousNodeObject = listItem;
                     }
                     break;
-                case NFDomainObjectType.Category:
+                case NFDomainObjectType.RelationColumn:
                     {
                         var relationColumn = (NFRelationColumn)e.DomainObject;
+                        _CurrentRelationColumn = relationColumn;
                         if (_ExportDefinition.WithRelationColumns)
                         {
                             if (_ExportDefinition.RelationsAsTable)
@@ -641,12 +645,13 @@ namespace Elvobex.Presentation.WPF.Module.ExportImport
                                             _TableData.Add((NFStructureNode)_PreviousNodeObject, new Dictionary<NFRelationColumn, List<NFListItem>> { { relationColumn, new List<NFListItem>() } });
                                         }
                                     }
-                                    else
+                                    else if (_RelationTableAnalyzation)
                                     {
                                         // When the previous object is not a structure node, this
                                         // category is a further column of the current entry. It is
                                         // added to the last sub-entry if one exists, otherwise to
-                                        // the first entry.
+                                        // the first entry. Without a table being collected (the
+                                        // node's first column is not in the table) it starts none.
                                         if (_RelationSubTableAnalyzation)
                                         {
                                             var lastEnumerable = _TableData.Last();
