@@ -1452,7 +1452,7 @@ namespace Elvobex.Client.Core.ElvobexApiClient
                             {
                                 ioIssueRetry = IoIssueRetryResult.None;
 
-                                createUpdateResultDto = await CreateUpdateChildNodesAsync(repositoryId, projectId, structureNodeModel.StructureNodeParentId.Value, new List<StructureNodeDto>(), saveConfig.WaitForCreateResult,
+                                createUpdateResultDto = await CreateUpdateChildNodesAsync(repositoryId, projectId, structureNodeModel.StructureNodeParentId.Value, new List<StructureNodeDto> {dto}, saveConfig.WaitForCreateResult,
                                                                 saveConfig.WaitForUpdateResult, cancellationToken)
                                                             .ConfigureAwait(true);
                             } while (ioIssueRetry == IoIssueRetryResult.Retry);

@@ -135,6 +135,23 @@ namespace Elvobex.Tests.ClientCore
         }
 
         [Fact]
+        public async Task The_api_client_saves_a_child_node_under_its_parent()
+        {
+            var project = await NewProjectAsync();
+            var parent = await NewNodeAsync(project, "Parent");
+            var client = new ElvobexApiHttpClient(_host.Configuration);
+            var child = StructureNodeModel.CreateInstance(project.Id);
+            child.Title = "Child";
+            child.StructureNodeParentId = parent.Id;
+
+            var saved = await client.SaveStructureNodeAsync(_host.RepositoryId, project.Id, child);
+
+            Assert.Equal(SaveResult.Success, saved.Result);
+            Assert.Equal(1, child.Version);
+            Assert.Equal(new[] { "Child" }, (await _query.GetChildNodesAsync(_host.RepositoryId, project.Id, parent.Id)).Select(n => n.Description.Title));
+        }
+
+        [Fact]
         public async Task The_api_client_reports_a_refused_call_as_ElvobexApiClientException()
         {
             var project = await NewProjectAsync();
