@@ -38,6 +38,11 @@ namespace ElvobexApiServer
 
         public string BaseUri { get; }
 
+        // The number of saves still to be answered as the services host answers an IO issue that
+        // it raised gracefully: each posted entity gets IoIssueRaisedGracefullyGetNewItemAndRetry
+        // and nothing is stored, so the client is to send it again.
+        public int IoIssues { get; set; }
+
         public void Dispose() => _listener.Close();
 
         private void Listen()
@@ -123,6 +128,13 @@ namespace ElvobexApiServer
         private int Save(Dictionary<Guid, JObject> store, JArray entities, Guid? parentId, out object body)
         {
             var items = new List<object>();
+            if (IoIssues > 0)
+            {
+                IoIssues--;
+                items.AddRange(entities.Select(e => new { EntityId = (Guid)e["Id"], EntityVersion = 0, CreateUpdateResultType = "IoIssueRaisedGracefullyGetNewItemAndRetry" }));
+                body = new { CreateUpdateResultItems = items, TransactionId = Guid.NewGuid() };
+                return 200;
+            }
             foreach (JObject entity in entities.Cast<JObject>())
             {
                 Guid id = (Guid)entity["Id"];

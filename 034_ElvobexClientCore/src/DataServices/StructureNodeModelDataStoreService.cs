@@ -499,7 +499,8 @@ public class StructureNodeModelDataStoreService : DataStoreServiceBase
                 {
                   dto
                 }, saveConfig.WaitForCreateResult, saveConfig.WaitForUpdateResult, cancellationToken).ConfigureAwait(true);
-                resultDto.CreateUpdateResultItems.Any<CreateUpdateResultItemDto>(n => n.CreateUpdateResultType == CreateUpdateResultType.IoIssueRaisedGracefullyGetNewItemAndRetry);
+                if (resultDto.CreateUpdateResultItems.Any<CreateUpdateResultItemDto>(n => n.CreateUpdateResultType == CreateUpdateResultType.IoIssueRaisedGracefullyGetNewItemAndRetry))
+                  ioIssueRetryResult = IoIssueRetryResult.Retry;
               }
               while (ioIssueRetryResult != IoIssueRetryResult.ItemOk);
               result.Result = this.GetSaveResultFromResultDto(resultDto);
@@ -514,7 +515,8 @@ public class StructureNodeModelDataStoreService : DataStoreServiceBase
                 {
                   dto
                 }, saveConfig.WaitForCreateResult, saveConfig.WaitForUpdateResult, cancellationToken).ConfigureAwait(true);
-                resultDto.CreateUpdateResultItems.Any<CreateUpdateResultItemDto>(n => n.CreateUpdateResultType == CreateUpdateResultType.IoIssueRaisedGracefullyGetNewItemAndRetry);
+                if (resultDto.CreateUpdateResultItems.Any<CreateUpdateResultItemDto>(n => n.CreateUpdateResultType == CreateUpdateResultType.IoIssueRaisedGracefullyGetNewItemAndRetry))
+                  ioIssueRetryResult = IoIssueRetryResult.Retry;
               }
               while (ioIssueRetryResult != IoIssueRetryResult.ItemOk);
               result.Result = this.GetSaveResultFromResultDto(resultDto);

@@ -1432,13 +1432,17 @@ namespace Elvobex.Client.Core.ElvobexApiClient
                         {
                             var ioIssueRetry = IoIssueRetryResult.None;
 
-                            // The inner loop exits after one pass because ioIssueRetry is reset to
-                            // None before the call and not changed afterwards.
+                            // The inner loop sends the node again while the server answers that it
+                            // raised an IO issue gracefully and asks for a retry.
                             do
                             {
                                 ioIssueRetry = IoIssueRetryResult.None;
 
                                 createUpdateResultDto = await CreateUpdateRootNodesAsync(repositoryId, projectId, new List<StructureNodeDto> {dto}, saveConfig.WaitForCreateResult, saveConfig.WaitForUpdateResult, cancellationToken).ConfigureAwait(true);
+                                if (createUpdateResultDto.CreateUpdateResultItems.Any(n => n.CreateUpdateResultType == CreateUpdateResultType.IoIssueRaisedGracefullyGetNewItemAndRetry))
+                                {
+                                    ioIssueRetry = IoIssueRetryResult.Retry;
+                                }
                             } while (ioIssueRetry == IoIssueRetryResult.Retry);
 
                             result.Result = GetSaveResultFromResultDto(createUpdateResultDto);
@@ -1455,6 +1459,10 @@ namespace Elvobex.Client.Core.ElvobexApiClient
                                 createUpdateResultDto = await CreateUpdateChildNodesAsync(repositoryId, projectId, structureNodeModel.StructureNodeParentId.Value, new List<StructureNodeDto> {dto}, saveConfig.WaitForCreateResult,
                                                                 saveConfig.WaitForUpdateResult, cancellationToken)
                                                             .ConfigureAwait(true);
+                                if (createUpdateResultDto.CreateUpdateResultItems.Any(n => n.CreateUpdateResultType == CreateUpdateResultType.IoIssueRaisedGracefullyGetNewItemAndRetry))
+                                {
+                                    ioIssueRetry = IoIssueRetryResult.Retry;
+                                }
                             } while (ioIssueRetry == IoIssueRetryResult.Retry);
 
                             result.Result = GetSaveResultFromResultDto(createUpdateResultDto);

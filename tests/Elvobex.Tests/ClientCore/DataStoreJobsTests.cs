@@ -135,6 +135,33 @@ namespace Elvobex.Tests.ClientCore
         }
 
         [Fact]
+        public async Task A_node_save_that_the_services_answer_with_an_IO_issue_is_sent_again()
+        {
+            var project = await NewProjectAsync();
+            var client = new ElvobexApiHttpClient(_host.Configuration);
+            var root = StructureNodeModel.CreateInstance(project.Id);
+            root.ProjectId = project.Id;
+            var child = StructureNodeModel.CreateInstance(project.Id);
+            child.StructureNodeParentId = root.Id;
+            var apiRoot = StructureNodeModel.CreateInstance(project.Id);
+            apiRoot.ProjectId = project.Id;
+            var apiChild = StructureNodeModel.CreateInstance(project.Id);
+            apiChild.StructureNodeParentId = root.Id;
+
+            _host.Server.IoIssues = 1;
+            Assert.Equal(SaveResult.SuccessfullySaved, (await _nodes.SaveStructureNodeAsync(_host.Configuration, _host.RepositoryId, project.Id, root)).Result);
+            _host.Server.IoIssues = 1;
+            Assert.Equal(SaveResult.SuccessfullySaved, (await _nodes.SaveStructureNodeAsync(_host.Configuration, _host.RepositoryId, project.Id, child)).Result);
+            _host.Server.IoIssues = 1;
+            Assert.Equal(SaveResult.Success, (await client.SaveStructureNodeAsync(_host.RepositoryId, project.Id, apiRoot)).Result);
+            _host.Server.IoIssues = 1;
+            Assert.Equal(SaveResult.Success, (await client.SaveStructureNodeAsync(_host.RepositoryId, project.Id, apiChild)).Result);
+
+            Assert.Equal(new[] { root.Id, apiRoot.Id }, (await _query.GetRootNodesAsync(_host.RepositoryId, project.Id)).Select(n => n.Id).OrderBy(id => id == apiRoot.Id));
+            Assert.Equal(new[] { child.Id, apiChild.Id }, (await _query.GetChildNodesAsync(_host.RepositoryId, project.Id, root.Id)).Select(n => n.Id).OrderBy(id => id == apiChild.Id));
+        }
+
+        [Fact]
         public async Task The_api_client_saves_a_child_node_under_its_parent()
         {
             var project = await NewProjectAsync();
