@@ -124,7 +124,9 @@ namespace ElvobexApiServer
         }
 
         // Nodes go under the parent their route names (the project for root nodes); a parent that
-        // is neither a stored project nor a stored node is refused, so the tree stays whole.
+        // is neither a stored project nor a stored node is refused, so the tree stays whole. A
+        // stored entity posted with another version than the stored one (another client saved it
+        // since) is a conflict: it stays as stored, and the answer is 409.
         private int Save(Dictionary<Guid, JObject> store, JArray entities, Guid? parentId, out object body)
         {
             var items = new List<object>();
@@ -135,6 +137,7 @@ namespace ElvobexApiServer
                 body = new { CreateUpdateResultItems = items, TransactionId = Guid.NewGuid() };
                 return 200;
             }
+            bool conflict = false;
             foreach (JObject entity in entities.Cast<JObject>())
             {
                 Guid id = (Guid)entity["Id"];
@@ -143,14 +146,20 @@ namespace ElvobexApiServer
                     body = null;
                     return 400;
                 }
-                if (parentId.HasValue) entity["ParentId"] = parentId.Value;
                 bool known = store.TryGetValue(id, out JObject old);
+                if (known && (int)entity["Version"] != (int)old["Version"])
+                {
+                    conflict = true;
+                    items.Add(new { EntityId = id, EntityVersion = (int)old["Version"], CreateUpdateResultType = "ConcurrencyConflict" });
+                    continue;
+                }
+                if (parentId.HasValue) entity["ParentId"] = parentId.Value;
                 entity["Version"] = known ? (int)old["Version"] + 1 : 1;
                 store[id] = entity;
                 items.Add(new { EntityId = id, EntityVersion = (int)entity["Version"], CreateUpdateResultType = known ? "Updated" : "Created" });
             }
             body = new { CreateUpdateResultItems = items, TransactionId = Guid.NewGuid() };
-            return 200;
+            return conflict ? 409 : 200;
         }
 
         private int Delete(Guid id, out object body)

@@ -1417,8 +1417,8 @@ namespace Elvobex.Client.Core.ElvobexApiClient
                     var useStructureNodeModel = structureNodeModel;
                     var createUpdateResultDto = (CreateUpdateResultDto) null;
 
-                    // The outer loop repeats the whole map-and-send cycle while the server reports
-                    // a conflict. No retry count bounds it.
+                    // The outer loop repeats the whole map-and-send cycle only for SavedRetry. A
+                    // conflict ends it and is returned to the caller, as the batch save returns it.
                     do
                     {
                         if (!saveConfig.DeepSave)
@@ -1473,7 +1473,7 @@ namespace Elvobex.Client.Core.ElvobexApiClient
                             result.Result = SaveResult.Failed;
                             return result;
                         }
-                    } while (result.Result == SaveResult.ConditionalConcurrencyFailed);
+                    } while (result.Result == SaveResult.SavedRetry);
 
                     // The refresh runs after the final attempt only, using that attempt's result
                     // items.
@@ -1691,7 +1691,7 @@ namespace Elvobex.Client.Core.ElvobexApiClient
                                                        .ConfigureAwait(true);
                             saveResult = GetSaveResultFromResultDto(createUpdateResultDto);
                         }
-                    } while (saveResult == SaveResult.ConditionalConcurrencyFailed);
+                    } while (saveResult == SaveResult.SavedRetry);
 
                     RefreshVersionRecursive(structureNodeModel, createUpdateResultDto);
                     SetStateRecursive(structureNodeModel, EntityState.Unchanged, createUpdateResultDto);
@@ -2200,8 +2200,8 @@ namespace Elvobex.Client.Core.ElvobexApiClient
             }
 
             // The checks run in priority order. A batch holding both a Conflict and a
-            // NotAuthorized item reports ConditionalConcurrencyFailed, which is what drives the
-            // save loops to retry.
+            // NotAuthorized item reports ConditionalConcurrencyFailed, which the project save loops
+            // hand to HandleConcurrencyAccessAsync.
             if (createUpdateResultDto.CreateUpdateResultItems.Any(item => item.CreateUpdateResultType == CreateUpdateResultType.Conflict))
             {
                 return SaveResult.ConditionalConcurrencyFailed;

@@ -179,6 +179,28 @@ namespace Elvobex.Tests.ClientCore
         }
 
         [Fact]
+        public async Task A_node_save_of_the_api_client_that_conflicts_with_a_newer_version_returns_the_conflict()
+        {
+            var project = await NewProjectAsync();
+            var node = await NewNodeAsync(project, "Node");
+            var theirs = (StructureNodeModel)node.CreateClone(false, false, false, false, false, false);
+            theirs.Title = "Theirs";
+            Assert.Equal(SaveResult.SuccessfullySaved, (await _nodes.SaveStructureNodeAsync(_host.Configuration, _host.RepositoryId, project.Id, theirs)).Result);
+            var client = new ElvobexApiHttpClient(_host.Configuration);
+            node.Title = "Mine";
+
+            var save = client.SaveStructureNodeAsync(_host.RepositoryId, project.Id, node);
+            Assert.Same(save, await Task.WhenAny(save, Task.Delay(TimeSpan.FromSeconds(10))));
+            var saveOld = client.SaveStructureNodeOldAsync(_host.RepositoryId, project.Id, node, new SaveConfiguration());
+            Assert.Same(saveOld, await Task.WhenAny(saveOld, Task.Delay(TimeSpan.FromSeconds(10))));
+
+            Assert.Equal(SaveResult.ConditionalConcurrencyFailed, save.Result.Result);
+            Assert.Equal(SaveResult.ConditionalConcurrencyFailed, saveOld.Result);
+            Assert.Equal(1, node.Version);
+            Assert.Equal("Theirs", (await _nodes.GetStructureNodeAsync(_host.Configuration, _host.RepositoryId, project.Id, node.Id, new LoadConfiguration())).Description.Title);
+        }
+
+        [Fact]
         public async Task The_api_client_reports_a_refused_call_as_ElvobexApiClientException()
         {
             var project = await NewProjectAsync();
