@@ -100,6 +100,7 @@ namespace ElvobexApiServer
             if (rest.Length == 0 && method == "DELETE") return Delete(projectId, out body);
             if (rest.Length == 1 && rest[0] == "StructureNodes" && method == "GET") { body = Children(projectId); return 200; }
             if (rest.Length == 1 && rest[0] == "StructureNodes" && method == "POST") return Save(_nodes, (JArray)input, projectId, out body);
+            if (rest.Length == 1 && rest[0] == "GetStructureNodesById" && method == "POST") { body = input.Select(id => (Guid)id).Where(_nodes.ContainsKey).Select(id => _nodes[id]).ToList(); return 200; }
             if (rest.Length < 2 || rest[0] != "StructureNode") return 404;
 
             Guid nodeId = Guid.Parse(rest[1]);

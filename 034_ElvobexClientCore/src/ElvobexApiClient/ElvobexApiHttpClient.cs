@@ -2272,6 +2272,7 @@ namespace Elvobex.Client.Core.ElvobexApiClient
 
         protected async Task<IList<T>> GetMultipleByIdAsync<T>(string subUrl, IList<Guid> ids, CancellationToken cancellationToken = default) where T : EntityDto, new()
         {
+            subUrl = new string(subUrl.Where(c => !char.IsWhiteSpace(c) && !char.IsControl(c)).ToArray());
             var httpResponseMessage = await _httpClient.PostAsJsonAsync(subUrl, ids, cancellationToken).ConfigureAwait(true);
 
             if (httpResponseMessage.StatusCode == HttpStatusCode.OK)

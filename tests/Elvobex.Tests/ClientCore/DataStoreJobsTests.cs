@@ -179,6 +179,20 @@ namespace Elvobex.Tests.ClientCore
         }
 
         [Fact]
+        public async Task The_api_client_and_the_query_service_get_structure_nodes_by_their_ids()
+        {
+            var project = await NewProjectAsync();
+            var a = await NewNodeAsync(project, "A");
+            await NewNodeAsync(project, "B");
+            var c = await NewNodeAsync(project, "C", a.Id);
+            var client = new ElvobexApiHttpClient(_host.Configuration);
+            var ids = new List<Guid> { a.Id, c.Id };
+
+            Assert.Equal(new[] { "A", "C" }, (await _query.GetByIdsAsync(_host.RepositoryId, project.Id, ids)).Select(n => n.Description.Title));
+            Assert.Equal(new[] { "A", "C" }, (await client.GetByIdsAsync(_host.RepositoryId, project.Id, ids)).Select(n => n.Description.Title));
+        }
+
+        [Fact]
         public async Task A_node_save_of_the_api_client_that_conflicts_with_a_newer_version_returns_the_conflict()
         {
             var project = await NewProjectAsync();
