@@ -38,6 +38,11 @@ namespace ElvobexApiServer
 
         public string BaseUri { get; }
 
+        // The number of saves still to be answered as the services host answers an IO issue that
+        // it raised gracefully: each posted entity gets IoIssueRaisedGracefullyGetNewItemAndRetry
+        // and nothing is stored, so the client is to send it again.
+        public int IoIssues { get; set; }
+
         public void Dispose() => _listener.Close();
 
         private void Listen()
@@ -95,6 +100,7 @@ namespace ElvobexApiServer
             if (rest.Length == 0 && method == "DELETE") return Delete(projectId, out body);
             if (rest.Length == 1 && rest[0] == "StructureNodes" && method == "GET") { body = Children(projectId); return 200; }
             if (rest.Length == 1 && rest[0] == "StructureNodes" && method == "POST") return Save(_nodes, (JArray)input, projectId, out body);
+            if (rest.Length == 1 && rest[0] == "GetStructureNodesById" && method == "POST") { body = input.Select(id => (Guid)id).Where(_nodes.ContainsKey).Select(id => _nodes[id]).ToList(); return 200; }
             if (rest.Length < 2 || rest[0] != "StructureNode") return 404;
 
             Guid nodeId = Guid.Parse(rest[1]);
@@ -119,10 +125,20 @@ namespace ElvobexApiServer
         }
 
         // Nodes go under the parent their route names (the project for root nodes); a parent that
-        // is neither a stored project nor a stored node is refused, so the tree stays whole.
+        // is neither a stored project nor a stored node is refused, so the tree stays whole. A
+        // stored entity posted with another version than the stored one (another client saved it
+        // since) is a conflict: it stays as stored, and the answer is 409.
         private int Save(Dictionary<Guid, JObject> store, JArray entities, Guid? parentId, out object body)
         {
             var items = new List<object>();
+            if (IoIssues > 0)
+            {
+                IoIssues--;
+                items.AddRange(entities.Select(e => new { EntityId = (Guid)e["Id"], EntityVersion = 0, CreateUpdateResultType = "IoIssueRaisedGracefullyGetNewItemAndRetry" }));
+                body = new { CreateUpdateResultItems = items, TransactionId = Guid.NewGuid() };
+                return 200;
+            }
+            bool conflict = false;
             foreach (JObject entity in entities.Cast<JObject>())
             {
                 Guid id = (Guid)entity["Id"];
@@ -131,14 +147,20 @@ namespace ElvobexApiServer
                     body = null;
                     return 400;
                 }
-                if (parentId.HasValue) entity["ParentId"] = parentId.Value;
                 bool known = store.TryGetValue(id, out JObject old);
+                if (known && (int)entity["Version"] != (int)old["Version"])
+                {
+                    conflict = true;
+                    items.Add(new { EntityId = id, EntityVersion = (int)old["Version"], CreateUpdateResultType = "ConcurrencyConflict" });
+                    continue;
+                }
+                if (parentId.HasValue) entity["ParentId"] = parentId.Value;
                 entity["Version"] = known ? (int)old["Version"] + 1 : 1;
                 store[id] = entity;
                 items.Add(new { EntityId = id, EntityVersion = (int)entity["Version"], CreateUpdateResultType = known ? "Updated" : "Created" });
             }
             body = new { CreateUpdateResultItems = items, TransactionId = Guid.NewGuid() };
-            return 200;
+            return conflict ? 409 : 200;
         }
 
         private int Delete(Guid id, out object body)

@@ -1417,8 +1417,8 @@ namespace Elvobex.Client.Core.ElvobexApiClient
                     var useStructureNodeModel = structureNodeModel;
                     var createUpdateResultDto = (CreateUpdateResultDto) null;
 
-                    // The outer loop repeats the whole map-and-send cycle while the server reports
-                    // a conflict. No retry count bounds it.
+                    // The outer loop repeats the whole map-and-send cycle only for SavedRetry. A
+                    // conflict ends it and is returned to the caller, as the batch save returns it.
                     do
                     {
                         if (!saveConfig.DeepSave)
@@ -1432,13 +1432,17 @@ namespace Elvobex.Client.Core.ElvobexApiClient
                         {
                             var ioIssueRetry = IoIssueRetryResult.None;
 
-                            // The inner loop exits after one pass because ioIssueRetry is reset to
-                            // None before the call and not changed afterwards.
+                            // The inner loop sends the node again while the server answers that it
+                            // raised an IO issue gracefully and asks for a retry.
                             do
                             {
                                 ioIssueRetry = IoIssueRetryResult.None;
 
                                 createUpdateResultDto = await CreateUpdateRootNodesAsync(repositoryId, projectId, new List<StructureNodeDto> {dto}, saveConfig.WaitForCreateResult, saveConfig.WaitForUpdateResult, cancellationToken).ConfigureAwait(true);
+                                if (createUpdateResultDto.CreateUpdateResultItems.Any(n => n.CreateUpdateResultType == CreateUpdateResultType.IoIssueRaisedGracefullyGetNewItemAndRetry))
+                                {
+                                    ioIssueRetry = IoIssueRetryResult.Retry;
+                                }
                             } while (ioIssueRetry == IoIssueRetryResult.Retry);
 
                             result.Result = GetSaveResultFromResultDto(createUpdateResultDto);
@@ -1452,9 +1456,13 @@ namespace Elvobex.Client.Core.ElvobexApiClient
                             {
                                 ioIssueRetry = IoIssueRetryResult.None;
 
-                                createUpdateResultDto = await CreateUpdateChildNodesAsync(repositoryId, projectId, structureNodeModel.StructureNodeParentId.Value, new List<StructureNodeDto>(), saveConfig.WaitForCreateResult,
+                                createUpdateResultDto = await CreateUpdateChildNodesAsync(repositoryId, projectId, structureNodeModel.StructureNodeParentId.Value, new List<StructureNodeDto> {dto}, saveConfig.WaitForCreateResult,
                                                                 saveConfig.WaitForUpdateResult, cancellationToken)
                                                             .ConfigureAwait(true);
+                                if (createUpdateResultDto.CreateUpdateResultItems.Any(n => n.CreateUpdateResultType == CreateUpdateResultType.IoIssueRaisedGracefullyGetNewItemAndRetry))
+                                {
+                                    ioIssueRetry = IoIssueRetryResult.Retry;
+                                }
                             } while (ioIssueRetry == IoIssueRetryResult.Retry);
 
                             result.Result = GetSaveResultFromResultDto(createUpdateResultDto);
@@ -1465,7 +1473,7 @@ namespace Elvobex.Client.Core.ElvobexApiClient
                             result.Result = SaveResult.Failed;
                             return result;
                         }
-                    } while (result.Result == SaveResult.ConditionalConcurrencyFailed);
+                    } while (result.Result == SaveResult.SavedRetry);
 
                     // The refresh runs after the final attempt only, using that attempt's result
                     // items.
@@ -1683,7 +1691,7 @@ namespace Elvobex.Client.Core.ElvobexApiClient
                                                        .ConfigureAwait(true);
                             saveResult = GetSaveResultFromResultDto(createUpdateResultDto);
                         }
-                    } while (saveResult == SaveResult.ConditionalConcurrencyFailed);
+                    } while (saveResult == SaveResult.SavedRetry);
 
                     RefreshVersionRecursive(structureNodeModel, createUpdateResultDto);
                     SetStateRecursive(structureNodeModel, EntityState.Unchanged, createUpdateResultDto);
@@ -2192,8 +2200,8 @@ namespace Elvobex.Client.Core.ElvobexApiClient
             }
 
             // The checks run in priority order. A batch holding both a Conflict and a
-            // NotAuthorized item reports ConditionalConcurrencyFailed, which is what drives the
-            // save loops to retry.
+            // NotAuthorized item reports ConditionalConcurrencyFailed, which the project save loops
+            // hand to HandleConcurrencyAccessAsync.
             if (createUpdateResultDto.CreateUpdateResultItems.Any(item => item.CreateUpdateResultType == CreateUpdateResultType.Conflict))
             {
                 return SaveResult.ConditionalConcurrencyFailed;
@@ -2264,6 +2272,7 @@ namespace Elvobex.Client.Core.ElvobexApiClient
 
         protected async Task<IList<T>> GetMultipleByIdAsync<T>(string subUrl, IList<Guid> ids, CancellationToken cancellationToken = default) where T : EntityDto, new()
         {
+            subUrl = new string(subUrl.Where(c => !char.IsWhiteSpace(c) && !char.IsControl(c)).ToArray());
             var httpResponseMessage = await _httpClient.PostAsJsonAsync(subUrl, ids, cancellationToken).ConfigureAwait(true);
 
             if (httpResponseMessage.StatusCode == HttpStatusCode.OK)

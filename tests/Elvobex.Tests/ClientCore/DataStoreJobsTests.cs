@@ -135,6 +135,86 @@ namespace Elvobex.Tests.ClientCore
         }
 
         [Fact]
+        public async Task A_node_save_that_the_services_answer_with_an_IO_issue_is_sent_again()
+        {
+            var project = await NewProjectAsync();
+            var client = new ElvobexApiHttpClient(_host.Configuration);
+            var root = StructureNodeModel.CreateInstance(project.Id);
+            root.ProjectId = project.Id;
+            var child = StructureNodeModel.CreateInstance(project.Id);
+            child.StructureNodeParentId = root.Id;
+            var apiRoot = StructureNodeModel.CreateInstance(project.Id);
+            apiRoot.ProjectId = project.Id;
+            var apiChild = StructureNodeModel.CreateInstance(project.Id);
+            apiChild.StructureNodeParentId = root.Id;
+
+            _host.Server.IoIssues = 1;
+            Assert.Equal(SaveResult.SuccessfullySaved, (await _nodes.SaveStructureNodeAsync(_host.Configuration, _host.RepositoryId, project.Id, root)).Result);
+            _host.Server.IoIssues = 1;
+            Assert.Equal(SaveResult.SuccessfullySaved, (await _nodes.SaveStructureNodeAsync(_host.Configuration, _host.RepositoryId, project.Id, child)).Result);
+            _host.Server.IoIssues = 1;
+            Assert.Equal(SaveResult.Success, (await client.SaveStructureNodeAsync(_host.RepositoryId, project.Id, apiRoot)).Result);
+            _host.Server.IoIssues = 1;
+            Assert.Equal(SaveResult.Success, (await client.SaveStructureNodeAsync(_host.RepositoryId, project.Id, apiChild)).Result);
+
+            Assert.Equal(new[] { root.Id, apiRoot.Id }, (await _query.GetRootNodesAsync(_host.RepositoryId, project.Id)).Select(n => n.Id).OrderBy(id => id == apiRoot.Id));
+            Assert.Equal(new[] { child.Id, apiChild.Id }, (await _query.GetChildNodesAsync(_host.RepositoryId, project.Id, root.Id)).Select(n => n.Id).OrderBy(id => id == apiChild.Id));
+        }
+
+        [Fact]
+        public async Task The_api_client_saves_a_child_node_under_its_parent()
+        {
+            var project = await NewProjectAsync();
+            var parent = await NewNodeAsync(project, "Parent");
+            var client = new ElvobexApiHttpClient(_host.Configuration);
+            var child = StructureNodeModel.CreateInstance(project.Id);
+            child.Title = "Child";
+            child.StructureNodeParentId = parent.Id;
+
+            var saved = await client.SaveStructureNodeAsync(_host.RepositoryId, project.Id, child);
+
+            Assert.Equal(SaveResult.Success, saved.Result);
+            Assert.Equal(1, child.Version);
+            Assert.Equal(new[] { "Child" }, (await _query.GetChildNodesAsync(_host.RepositoryId, project.Id, parent.Id)).Select(n => n.Description.Title));
+        }
+
+        [Fact]
+        public async Task The_api_client_and_the_query_service_get_structure_nodes_by_their_ids()
+        {
+            var project = await NewProjectAsync();
+            var a = await NewNodeAsync(project, "A");
+            await NewNodeAsync(project, "B");
+            var c = await NewNodeAsync(project, "C", a.Id);
+            var client = new ElvobexApiHttpClient(_host.Configuration);
+            var ids = new List<Guid> { a.Id, c.Id };
+
+            Assert.Equal(new[] { "A", "C" }, (await _query.GetByIdsAsync(_host.RepositoryId, project.Id, ids)).Select(n => n.Description.Title));
+            Assert.Equal(new[] { "A", "C" }, (await client.GetByIdsAsync(_host.RepositoryId, project.Id, ids)).Select(n => n.Description.Title));
+        }
+
+        [Fact]
+        public async Task A_node_save_of_the_api_client_that_conflicts_with_a_newer_version_returns_the_conflict()
+        {
+            var project = await NewProjectAsync();
+            var node = await NewNodeAsync(project, "Node");
+            var theirs = (StructureNodeModel)node.CreateClone(false, false, false, false, false, false);
+            theirs.Title = "Theirs";
+            Assert.Equal(SaveResult.SuccessfullySaved, (await _nodes.SaveStructureNodeAsync(_host.Configuration, _host.RepositoryId, project.Id, theirs)).Result);
+            var client = new ElvobexApiHttpClient(_host.Configuration);
+            node.Title = "Mine";
+
+            var save = client.SaveStructureNodeAsync(_host.RepositoryId, project.Id, node);
+            Assert.Same(save, await Task.WhenAny(save, Task.Delay(TimeSpan.FromSeconds(10))));
+            var saveOld = client.SaveStructureNodeOldAsync(_host.RepositoryId, project.Id, node, new SaveConfiguration());
+            Assert.Same(saveOld, await Task.WhenAny(saveOld, Task.Delay(TimeSpan.FromSeconds(10))));
+
+            Assert.Equal(SaveResult.ConditionalConcurrencyFailed, save.Result.Result);
+            Assert.Equal(SaveResult.ConditionalConcurrencyFailed, saveOld.Result);
+            Assert.Equal(1, node.Version);
+            Assert.Equal("Theirs", (await _nodes.GetStructureNodeAsync(_host.Configuration, _host.RepositoryId, project.Id, node.Id, new LoadConfiguration())).Description.Title);
+        }
+
+        [Fact]
         public async Task The_api_client_reports_a_refused_call_as_ElvobexApiClientException()
         {
             var project = await NewProjectAsync();
