@@ -658,9 +658,9 @@ namespace Elvobex.DataAccessLayer
             foreach (NFTag tag in NFLibrary.CurrentLibrary.CurrentRepository.GetCachedTagsByIds(NFLibrary.CurrentLibrary.CurrentUser, NFLibrary.CurrentLibrary.CurrentRepository.GetCachedTagHierarchy(NFLibrary.CurrentLibrary.CurrentUser, NFLibrary.CurrentLibrary.CurrentVersion.Name + "." + NFLibrary.CurrentLibrary.CurrentDocumentView.CurrentPointType.GetValue(NFConstants.Name))))
             {
                 m_exportDefinition.AdditionalTagFilter = tag;
-                // Every item of every relation column is flattened into one list, which is rebuilt
-                // from the dictionary for each tag.
-                elementsList = RelationDictionary.Values.SelectMany(n => n.ToList()).ToList();/*SelecMany -> target values of the nfvorgaben element "RelationColumns"*/
+                // The items of every relation column that carry the tag are flattened into one
+                // list, which is rebuilt from the dictionary for each tag.
+                elementsList = RelationDictionary.Values.SelectMany(n => n.ToList()).Where(n => n.Tags.Contains(tag)).ToList();/*SelecMany -> target values of the nfvorgaben element "RelationColumns"*/
 
                 if (elementsList == null || elementsList.Count == 0)
                 {
