@@ -760,7 +760,7 @@ namespace Elvobex.DataAccessLayer
                             // point number is left out while the counter is zero.
                             head = Head == null ? String.Empty : Head + "\u0009";
                             WriteStyledString(head + (m_zaehlerPunktTabelle == 0 ? String.Empty : m_zaehlerPunktTabelle.ToString()) + "\u0009" + listItem.HeadLine + "\u0009", listItem.Text, listItem.ListNumber, TableCell);
-                            m_lastList = listItem.TableNode.TableName.Equals("Unterpunkt");
+                            m_lastList = listItem.TableNode != null && listItem.TableNode.TableName.Equals("Unterpunkt");
                         }
                     }
                     else
