@@ -2289,6 +2289,7 @@ namespace Elvobex.Client.Core.ElvobexApiClient
             // The LINQ predicate cannot be sent as-is. Serialize.Linq turns it into an
             // ExpressionNode graph, which is posted with the type-aware formatter and an explicit
             // JSON media type.
+            subUrl = new string(subUrl.Where(c => !char.IsWhiteSpace(c) && !char.IsControl(c)).ToArray());
             var httpResponseMessage = await _httpClient.PostAsync(subUrl, query.ToExpressionNode(), _Formatters[0], _MediaTypeJson, cancellationToken).ConfigureAwait(true);
 
             if (httpResponseMessage.StatusCode == HttpStatusCode.OK)
