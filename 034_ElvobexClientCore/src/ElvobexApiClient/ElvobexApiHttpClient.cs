@@ -278,8 +278,6 @@ namespace Elvobex.Client.Core.ElvobexApiClient
             }
             catch (ElvobexApiClientException serviceCallException)
             {
-                // loadConfiguration is optional in the signature but is read here and inside
-                // GetAllAsync, so passing null ends in a NullReferenceException.
                 HandleServiceCallException(repositoryId, serviceCallException, loadConfiguration.ShowMessages);
                 return new List<ProjectDto>();
             }
